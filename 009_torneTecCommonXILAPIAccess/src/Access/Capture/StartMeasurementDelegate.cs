@@ -1,0 +1,7 @@
+namespace torneTec.Common.XILAPIAccess.Access.Capture
+{
+    /// <summary>
+    /// Delegate for StartMeasurment method from Capture class.
+    /// </summary>
+    public delegate void StartMeasurmentDelegate(Capture capture);
+}

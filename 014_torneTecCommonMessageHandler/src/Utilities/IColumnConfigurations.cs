@@ -1,0 +1,7 @@
+namespace torneTec.Common.MessageHandler.Utilities
+{
+  internal interface IColumnConfigurations
+  {
+    ColumnConfiguration GetConfiguration(string key);
+  }
+}

@@ -1,0 +1,44 @@
+using System;
+
+namespace DsDTADotNetWrapper
+{
+	/// <summary>
+	/// Time stamps of the steps in order; the array stays null until the first step arrives.
+	/// </summary>
+	public class DsCDTADNTimeAxisData
+	{
+		private double[] m_xAxis;
+
+		public uint getNumSteps()
+		{
+			int num = 0;
+			if (m_xAxis != null)
+			{
+				num = m_xAxis.Length;
+			}
+			return (uint)num;
+		}
+
+		public void appendTimeStep(double dStepTime)
+		{
+			int num = 0;
+			// The first step creates a one-element array; later steps grow it by exactly one.
+			if (null == m_xAxis)
+			{
+				m_xAxis = new double[1];
+			}
+			else
+			{
+				num = m_xAxis.Length;
+				// Resizing copies the whole array, so appending n steps costs O(n²).
+				Array.Resize(ref m_xAxis, num + 1);
+			}
+			m_xAxis[num] = dStepTime;
+		}
+
+		internal DsCDTADNTimeAxisData()
+		{
+			m_xAxis = null;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace torneTec.SessionManager.Licensing
+{
+    /// <summary>
+    /// Borrow state of a license.
+    /// </summary>
+    internal enum BorrowType
+    {
+        None = 0,
+        Borrowable = 1,
+        Borrowed = 2,
+    }
+}

@@ -1,0 +1,11 @@
+namespace torneTec.SessionManager.Licensing
+{
+    /// <summary>
+    /// Where a CodeMeter container is reached.
+    /// </summary>
+    internal enum CmContainerLocation
+    {
+        Local = 0,
+        LAN = 1,
+    }
+}

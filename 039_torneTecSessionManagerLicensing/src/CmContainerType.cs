@@ -1,0 +1,11 @@
+namespace torneTec.SessionManager.Licensing
+{
+    /// <summary>
+    /// Kind of CodeMeter container.
+    /// </summary>
+    internal enum CmContainerType
+    {
+        CmDongle = 0,
+        Act = 1,
+    }
+}

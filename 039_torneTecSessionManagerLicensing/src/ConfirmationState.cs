@@ -1,0 +1,12 @@
+namespace torneTec.SessionManager.Licensing
+{
+    /// <summary>
+    /// Confirmation state of a license update.
+    /// </summary>
+    internal enum ConfirmationState
+    {
+        None = 0,
+        Unconfirmed = 1,
+        Confirmed = 2,
+    }
+}

@@ -1,0 +1,52 @@
+namespace torneTec.PlatformManagement.Automation.Internal
+{
+		using torneTec.Common.Types.InterfaceGenerator;
+		using System.ComponentModel;
+
+		/// <summary> IPmRegisteredDS1005PlatformInternal Interface </summary>
+		[InterfaceDeclarationAttribute("torneTec.PlatformManagement.Automation",
+			"IPmRegisteredDS1005Platform",
+			System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
+		[BaseInterfaces(
+			"IPmSimpleBasePlatform2", 
+			"IPmFlashRealTimeApplicationSupportingPlatform",
+			"IPmSimpleFlightRecorderSupportingPlatform",
+			"IPmRealTimeApplicationSupportingPlatform", 
+			"IPmInventoryInformationSupportingPlatform",
+			"IPmIOPlatformSupportingPlatform")]
+
+		[Description("IPmRegisteredDS1005PlatformInternal Interface")]
+		public interface IPmRegisteredDS1005PlatformInternal
+		{
+			/// <summary>
+			/// Returns the BoardDetails object
+			/// </summary>
+			PlatformManagement.Automation.IPmDS1005BoardDetails BoardDetails { [Description("Returns the BoardDetails object")] get; }
+
+			/// <summary>
+			/// Gets the current connection state to indicate whether the device is connected.
+			/// </summary>
+			PlatformManagement.Automation.ConnectionState ConnectionState { [Description("Gets the current connection state to indicate whether the device is connected.")] get; }
+
+			/// <summary>
+			/// Gets or sets the connection type (BUS/Net).
+			/// </summary>
+			PlatformManagement.Automation.InterfaceConnectionType ConnectionType { [Description("Gets or sets the connection type (BUS/Net).")] get; }
+
+			/// <summary>
+			/// Returns the memory information object
+			/// </summary>
+			PlatformManagement.Automation.IPmDS1005MemoryInfo MemoryInfo { [Description("Returns the memory information object")] get; }
+
+			/// <summary>
+			/// To specify a net connection by IP address or alias name. Always returns the IP address.
+			/// </summary>
+			string NetClient { [Description("To specify a net connection by IP address or alias name. Always returns the IP address.")] get; }
+
+			/// <summary>
+			/// Gets the supported property collection of the pu properties.
+			/// </summary>
+			PlatformManagement.Automation.IPmProperties Properties { [Description("Gets the supported property collection of the pu properties.")] get; }
+
+		}
+}

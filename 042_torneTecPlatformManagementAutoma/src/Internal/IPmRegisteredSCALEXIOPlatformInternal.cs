@@ -1,0 +1,52 @@
+namespace torneTec.PlatformManagement.Automation.Internal
+{
+		using torneTec.Common.Types.InterfaceGenerator;
+		using System.ComponentModel;
+
+		/// <summary> IPmRegisteredSCALEXIOPlatformInternal Interface (RCP Device) </summary>
+		[InterfaceDeclarationAttribute("torneTec.PlatformManagement.Automation",
+			"IPmRegisteredSCALEXIOPlatform",
+			System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
+		[BaseInterfaces(
+			"IPmSimpleBasePlatform2", 
+			"IPmFlashRealTimeApplicationSupportingPlatform",
+			"IPmAdvancedControllableRealTimeApplicationSupportingPlatform",
+			"IPmIOPlatformSupportingPlatform")]
+
+		[Description("IPmRegisteredSCALEXIOPlatformInternal Interface (RCP Device)")]
+		public interface IPmRegisteredSCALEXIOPlatformInternal
+		{
+			/// <summary>
+			/// Gets the Substitute collection.
+			/// </summary>
+			PlatformManagement.Automation.IPmPlatformsCollection ProcessingUnits { [Description("Gets the Substitute collection.")] get; }
+
+			/// <summary>
+			/// Gets the currently loaded real-time application collection.
+			/// </summary>
+			PlatformManagement.Automation.IPmRealTimeApplications RealTimeApplications { [Description("Gets the currently loaded real-time application collection.")] get; }
+
+			/// <summary>
+			/// Loads an application from its full path. The base interfaces do not include
+			/// IPmRealTimeApplicationSupportingPlatform, so the method is declared here.
+			/// </summary>
+			void LoadRealtimeApplication(string ApplicationFullPath);
+
+			/// <summary>
+			/// Gets the units of the platform.
+			/// </summary>
+			PlatformManagement.Automation.IPmUnits IOUnits { [Description("Gets the units of the platform.")] get; }
+
+			/// <summary>
+			/// Initializes the hardware configuration from the file at HtfxFilePath. The
+			/// declaration matches the DS1403 interface, so keep the two signatures in step.
+			/// </summary>
+			void InitializeHardwareConfiguration(string HtfxFilePath);
+
+			/// <summary>
+			/// Gets the supported property collection of the platform properties.
+			/// </summary>
+			PlatformManagement.Automation.IPmProperties Properties { [Description("Gets the supported property collection of the platform properties.")] get; }
+
+		}
+}

@@ -1,0 +1,200 @@
+using System;
+using System.Runtime.InteropServices;
+using System.ComponentModel;
+using torneTec.Common.PropertyGrid;
+
+namespace torneTec.PlatformManagement.Automation
+{
+    /// <summary>
+    /// PlatformType enumeration type.
+    /// </summary>
+    [ComVisible(true)]
+    [Description("PlatformType enumeration type.")]
+    public enum PlatformType
+    {
+        /// Type is MABX platform
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_MABX", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        MABX = 0,
+
+        /// Type is CAN data output
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_CAN_DATA_OUTPUT", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        CANDataOutput = 1,
+
+        /// Type is GME interface
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_GME", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        GME = 2,
+
+        /// Type is DS1005 processor board"
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_DS1005", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        DS1005 = 3,
+
+        /// <summary>
+        /// Type is XCP over CAN Interface
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_XCP_ON_CAN", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        XCPonCAN = 4,
+
+        /// <summary>
+        /// Type is XCP on USB
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_XCP_ON_USB", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        XCPonUSB = 5,
+
+        /// <summary>
+        /// Type is CCP
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_CCP", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        CCP = 6,
+
+        /// <summary>
+        /// Type is GSI Interface
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_GSI", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        GSI = 7,
+
+        /// <summary>
+        /// Type is RapidPro Interface
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_RAPID_PRO", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        RapidPro = 8,
+
+        /// <summary>
+        /// Type is RapidProIO Interface
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_RAPID_PRO_IO", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        RapidProIO = 9,
+
+        /// CAN monitoring interface.
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_CAN_MONITORING", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        CANMonitoring = 10,
+
+        /// Ipetronik SIM interface.
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_IPETRONIK_SIM", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        IpetronikSIM = 11,
+
+        /// IMC CANSAS interface.
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_IMC_CANSAS", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        IMCCansas = 12,
+
+        /// CSM scanMess interface.
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_CSM_SCAN_MESS", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        CSMScanMess = 13,
+
+        /// Diagnostic interface.
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_DIAGNOSTIC", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        Diagnostic = 14,
+
+        /// Type is DS1103 processor board
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_DS1103", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        DS1103 = 15,
+
+        /// Type is DS1104 processor board
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_DS1104", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        DS1104 = 16,
+
+        /// Type is DS1006 processor board
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_DS1006", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        DS1006 = 17,
+
+        /// <summary>
+        /// Multi Processor Hardware Board
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_MULTI_PROCESSOR", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        MultiProcessor = 18,
+
+        /// <summary>
+        /// LINMonitoring interface.
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_LIN_MONITORING", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        LINMonitoring = 19,
+
+        /// <summary>
+        /// XCP on Ethernet interface.
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_XCP_ON_ETHERNET", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        XCPonEthernet = 20,
+
+        /// <summary>
+        /// XCP on FlexRay interface.
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_XCP_ON_FLEXRAY", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        XCPonFlexRay = 21,
+
+        /// Type is DS2510 processor board"
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_DS2510", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        SCALEXIO = 22,
+
+
+        /// Type is not in use.
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_NOTINUSE", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        NotInUse = 23,
+
+        /// <summary>
+        /// Type is FlexRay Monitoring interface
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_FLEXRAY_MONITORING", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        FlexRayMonitoring = 24,
+
+        /// <summary>
+        /// Type is GSI2 Interface
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_GSI2", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        GSI2 = 25,
+
+        /// <summary>
+        /// Type is VEOS processor
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_VEOS", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        VEOS = 26,
+
+        /// Short written diagnostic
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_DIAGNOSTIC2", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        Diagnostic2 = 27,
+
+        /// Video capturing
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_VIDEO_CAPTURING", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        VideoCapturing = 28,
+
+
+        /// <summary>
+        /// Type is DS1007 processor hardware board
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_DS1007", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        DS1007 = 29,
+
+        /// <summary>
+        /// Type is DS1202 PowerPC Module
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_DS1202", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        DS1202 = 30,
+
+        /// <summary>
+        /// Type is XIL API MAPort
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_XILAPIMAPort", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        XILAPIMAPort = 31,
+
+        /// <summary>
+        /// Ethernet monitoring interface.
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_ETHERNET_MONITORING", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        EthernetMonitoring = 32,
+
+        /// <summary>
+        /// Type is DS1403 PowerPC Module
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_DS1403", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        DS1403 = 33,
+
+        /// <summary>
+        /// GNSS (Global Navigation Satellite System) Platform
+        /// </summary>
+        [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_GNSS", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        GNSS = 34
+
+
+
+        
+#pragma warning restore 1591 // missing XML comment
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+using Prism.Events;
+
+namespace torneTec.InstallationManager.Licensing.Misc
+{
+    /// <inheritdoc />
+    public class RequestResetEvent : PubSubEvent<Type> { }
+}

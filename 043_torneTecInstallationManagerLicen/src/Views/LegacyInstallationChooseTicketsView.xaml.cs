@@ -1,0 +1,24 @@
+using System.ComponentModel.Composition;
+using torneTec.InstallationManager.Licensing.Controls;
+using torneTec.InstallationManager.Licensing.Converters;
+using torneTec.InstallationManager.Licensing.Pages;
+using torneTec.InstallationManager.Licensing.ViewModels;
+
+namespace torneTec.InstallationManager.Licensing.Views
+{
+    /// <summary>
+    /// Interaction logic for LegacyInstallationChooseTicketsView.xaml
+    /// </summary>
+    [Export("LegacyInstallationChooseTicketsView")]
+    public partial class LegacyInstallationChooseTicketsView : LicenseAdministrationBaseView
+    {
+        /// <summary>
+        /// Exported by MEF under the contract name in the attribute. Requests for that exact string
+        /// find this view.
+        /// </summary>
+        public LegacyInstallationChooseTicketsView()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.ComponentModel;
+using System.Windows;
+
+namespace torneTec.InstallationManager.Views
+{
+    public partial class ConfigureBooleanPropertiesDialog : Window
+    {
+        #region Constructors
+
+        public ConfigureBooleanPropertiesDialog()
+        {
+            this.InitializeComponent();
+        }
+
+        #endregion
+
+        #region Event Handlers
+
+        /// <summary>
+        /// Setting DialogResult closes a window shown with ShowDialog.
+        /// </summary>
+        private void ButtonClick(Object sender, RoutedEventArgs e)
+        {
+            DialogResult = true;
+        }
+
+        /// <summary>
+        /// Closing by any route also sets DialogResult to true, so every close reports acceptance.
+        /// </summary>
+        private void WindowClosing(Object sender, CancelEventArgs e)
+        {
+            DialogResult = true;
+        }
+
+        #endregion
+    }
+}

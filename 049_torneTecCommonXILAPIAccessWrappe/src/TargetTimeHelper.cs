@@ -1,0 +1,62 @@
+using System;
+
+namespace torneTec.Common.XILAPIAccess.Wrapper.XIL
+{
+	/// <summary>
+	/// Helper class for managing a lock on a target time executed code part
+	/// </summary>
+	internal class TargetTimeHelper
+	{
+		private readonly object monitor = new object();
+		private bool canExecute = true;
+
+		/// <summary>
+		/// Executes the code when not locked
+		/// </summary>
+		/// <param name="action">code part to execute</param>
+		public void Execute(Action action)
+		{
+			lock (this.monitor)
+			{
+				while (!this.canExecute)
+				{
+					// Wait inside a loop guards against waking while the flag is still false.
+					System.Threading.Monitor.Wait(this.monitor);
+				}
+
+				// The action runs holding the monitor, so concurrent Execute calls run one at a
+				// time, and Lock cannot set the flag while one runs.
+				action();
+			}
+		}
+
+		/// <summary>
+		/// Performs a lock with a given code part
+		/// </summary>
+		/// <param name="action">code part to execute in lock</param>
+		public void Lock(Action action)
+		{
+			try
+			{
+				lock (this.monitor)
+				{
+					this.canExecute = false;
+				}
+
+				// Runs outside the monitor, so a long action does not block the flag reset; the
+				// finally restores execution even if it throws.
+				action();
+			}
+			finally
+			{
+				lock (this.monitor)
+				{
+					this.canExecute = true;
+					// Pulse wakes one waiting Execute; others wake as each one exits and its lock
+					// is released, not by further pulses.
+					System.Threading.Monitor.Pulse(this.monitor);
+				}
+			}
+		}
+	}
+}

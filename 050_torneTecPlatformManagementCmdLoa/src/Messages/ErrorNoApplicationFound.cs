@@ -1,0 +1,23 @@
+using torneTec.Common.MessageHandler;
+using torneTec.PlatformManagement.CmdLoader.Properties;
+
+namespace torneTec.PlatformManagement.CmdLoader.Messages
+{
+    public class ErrorNoApplicationFound : BaseMessage
+    {
+        /// <summary>
+        /// Message code 31 adds the application and then the platform; the message text expects
+        /// this order.
+        /// </summary>
+        public ErrorNoApplicationFound(string applicationName, string platformName) : base(Severity.Error)
+        {
+            this.ModuleName = "CmdLoader";
+            this.MainModuleNumber = 6;
+            this.SubModuleNumber = 1826;
+            this.MessageCode = 31;
+            this.DialogFormat = DialogFormat.LogAndTextOnly;
+            this.AddParameter(applicationName);
+            this.AddParameter(platformName);
+        }
+    }
+}

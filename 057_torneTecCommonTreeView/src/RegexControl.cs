@@ -1,0 +1,278 @@
+using System.ComponentModel;
+
+using torneTec.Common.Foundation.BasicDataStructures.Containers;
+using torneTec.Common.Foundation.BasicDataStructureInterfaces;
+using System.Text.RegularExpressions;
+
+namespace torneTec.Common.TreeView
+{
+  #region UI helper for filter control
+
+  /// <summary>
+  /// Panel for a filter text and its options. Its state goes in and out as a string-keyed function
+  /// that uses the Key constants below.
+  /// </summary>
+  public class RegexControl : System.Windows.Forms.UserControl
+  {
+    public const string RegularExpressionKey = "RegularExpression";
+
+    public const string MatchCaseKey = "MatchCase";
+
+    public const string MatchWholeWordOnlyKey = "MatchWholeWordOnly";
+
+    public const string AsRegularExpressionKey = "AsRegularExpression";
+
+    public const string InverseKey = "Inverse";
+
+    /// <summary>
+    /// Gets a value that indicates whether the current regular expression is valid.
+    /// </summary>
+    public bool IsRegexValid
+    {
+      get
+      {
+        // A pattern can only be invalid while the regular expression option is checked. Plain text
+        // is always accepted.
+        if (regularExpressionCheckBox.Checked)
+        {
+          try
+          {
+            string pattern = regexTextBox.Text;
+            // The Regex constructor throws for a malformed pattern, and that is reported as false.
+            new Regex(pattern);
+            return true;
+          }
+          catch
+          { 
+            return false;
+          }
+        }
+        else
+        {
+          return true;
+        }
+      }
+    }
+
+    private void ValidateRegEx(object sender, System.EventArgs eA)
+    {
+      if (IsRegexValid)
+      {
+        // An empty message clears any error icon left from an earlier invalid pattern.
+        regExErrorProvider.SetError(regexTextBox, "");
+        return;
+      }
+      regExErrorProvider.SetError(regexTextBox, Localization.LocalizeDefault("Not a valid regular expression", "TreeView.RegexControl"));
+    }
+
+    private void ApplyContents(System.Windows.Forms.CheckBox checkBox, IFunction<string, object> contents, string key)
+    {
+      object v = contents.Apply(key);
+      // A missing key keeps the designer default, so the regular expression option stays checked
+      // unless it is given false. A value that is not a bool throws on the cast.
+      if (v != null) checkBox.Checked = (bool)v;
+    }
+
+    #region construction
+
+    /// <summary>
+    /// defaultContents may be null, which leaves all inputs at their designer defaults.
+    /// </summary>
+    public RegexControl(IFunction<string, object> defaultContents)
+    {
+      // this call starts it all
+      InitializeComponent();
+
+      // load default values
+      if (defaultContents != null)
+      {
+        regexTextBox.Text = (string)defaultContents.Apply(RegularExpressionKey);
+        ApplyContents(matchCaseCheckBox, defaultContents, MatchCaseKey);
+        ApplyContents(matchWholeWordOnlyCheckBox, defaultContents, MatchWholeWordOnlyKey);
+        ApplyContents(regularExpressionCheckBox, defaultContents, AsRegularExpressionKey);
+        ApplyContents(inverseCheckBox, defaultContents, InverseKey);
+      }
+      // Selecting the loaded text lets the first keystroke replace it.
+      regexTextBox.SelectAll();
+
+      // events
+      regExErrorProvider = new System.Windows.Forms.ErrorProvider();
+      // Validation runs once focus leaves the text box, not on every keystroke.
+      regexTextBox.Validated += new System.EventHandler(ValidateRegEx);
+    }
+
+    #endregion construction
+
+    #region props
+
+    /// <summary>
+    /// Gets or set the entered regular expression. 
+    /// </summary>
+    public string Regex
+    {
+      get
+      {
+        return regexTextBox.Text;
+      }
+      set
+      {
+        regexTextBox.Text = value;
+      }
+    }
+
+    /// <summary>
+    /// Enables difference between upper case and lower case in filter expressions.
+    /// </summary>
+    public bool MatchCase
+    {
+      get
+      {
+        return matchCaseCheckBox.Checked;
+      }
+      set
+      {
+        matchCaseCheckBox.Checked = value;
+      }
+    }
+
+    #endregion
+
+    /// <summary>
+    /// Transfers the user inputs to a general dialog data structure. 
+    /// </summary>
+    /// <returns>Applicable IFunction instance.</returns>
+    public IFunction<string, object> GetContents()
+    {
+      // These are the same keys the constructor reads, so the result can be passed back as
+      // defaultContents to restore the panel.
+      ExtendedDictionary<string, object> contents = new ExtendedDictionary<string, object>();
+
+      // transfer data
+      contents[RegularExpressionKey] = regexTextBox.Text;
+      contents[MatchCaseKey] = matchCaseCheckBox.Checked;
+      contents[MatchWholeWordOnlyKey] = matchWholeWordOnlyCheckBox.Checked;
+      contents[AsRegularExpressionKey] = regularExpressionCheckBox.Checked;
+      contents[InverseKey] = inverseCheckBox.Checked;
+
+      return contents;
+    }
+
+    #region Code generated by WinForms
+    /// <summary>
+    /// Required method for Designer support - do not modify
+    /// the contents of this method with the code editor.
+    /// </summary>
+    private System.Windows.Forms.ErrorProvider regExErrorProvider;
+    private System.Windows.Forms.TextBox regexTextBox;
+    private System.Windows.Forms.Label RegexLabel;
+    private System.Windows.Forms.CheckBox matchCaseCheckBox;
+    private System.Windows.Forms.CheckBox matchWholeWordOnlyCheckBox;
+    private System.Windows.Forms.CheckBox regularExpressionCheckBox;
+    private System.Windows.Forms.CheckBox inverseCheckBox;
+
+    private System.ComponentModel.IContainer components = null;
+
+    protected override void Dispose(bool disposing)
+    {
+      if (disposing && this.components != null)
+        this.components.Dispose();
+      base.Dispose(disposing);
+    }
+
+    private void InitializeComponent()
+    {
+      this.regexTextBox = new System.Windows.Forms.TextBox();
+      this.RegexLabel = new System.Windows.Forms.Label();
+      this.matchCaseCheckBox = new System.Windows.Forms.CheckBox();
+      this.matchWholeWordOnlyCheckBox = new System.Windows.Forms.CheckBox();
+      this.regularExpressionCheckBox = new System.Windows.Forms.CheckBox();
+      this.inverseCheckBox = new System.Windows.Forms.CheckBox();
+      this.SuspendLayout();
+      // 
+      // regexTextBox
+      // 
+      this.regexTextBox.AccessibleName = "FilterExpression";
+      this.regexTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+            | System.Windows.Forms.AnchorStyles.Right)));
+      this.regexTextBox.Location = new System.Drawing.Point(106, 3);
+      this.regexTextBox.Name = "regexTextBox";
+      this.regexTextBox.Size = new System.Drawing.Size(324, 20);
+      this.regexTextBox.TabIndex = 0;
+      // 
+      // RegexLabel
+      // 
+      this.RegexLabel.AccessibleName = "FilterExpressionLabel";
+      this.RegexLabel.AutoSize = true;
+      this.RegexLabel.Location = new System.Drawing.Point(3, 6);
+      this.RegexLabel.Name = "RegexLabel";
+      this.RegexLabel.Size = new System.Drawing.Size(85, 13);
+      this.RegexLabel.TabIndex = 5;
+      this.RegexLabel.Text = "Filter expression:";
+      // 
+      // matchCaseCheckBox
+      // 
+      this.matchCaseCheckBox.AccessibleName = "MatchCase";
+      this.matchCaseCheckBox.AutoSize = true;
+      this.matchCaseCheckBox.Location = new System.Drawing.Point(106, 52);
+      this.matchCaseCheckBox.Name = "matchCaseCheckBox";
+      this.matchCaseCheckBox.Size = new System.Drawing.Size(82, 17);
+      this.matchCaseCheckBox.TabIndex = 2;
+      this.matchCaseCheckBox.Text = "Match case";
+      this.matchCaseCheckBox.UseVisualStyleBackColor = true;
+      // 
+      // matchWholeWordOnlyCheckBox
+      // 
+      this.matchWholeWordOnlyCheckBox.AccessibleName = "MatchWholeWordOnly";
+      this.matchWholeWordOnlyCheckBox.AutoSize = true;
+      this.matchWholeWordOnlyCheckBox.Location = new System.Drawing.Point(106, 29);
+      this.matchWholeWordOnlyCheckBox.Name = "matchWholeWordOnlyCheckBox";
+      this.matchWholeWordOnlyCheckBox.Size = new System.Drawing.Size(135, 17);
+      this.matchWholeWordOnlyCheckBox.TabIndex = 1;
+      this.matchWholeWordOnlyCheckBox.Text = "Match whole word only";
+      this.matchWholeWordOnlyCheckBox.UseVisualStyleBackColor = true;
+      // 
+      // regularExpressionCheckBox
+      // 
+      this.regularExpressionCheckBox.AccessibleName = "AsRegularExpression";
+      this.regularExpressionCheckBox.AutoSize = true;
+      this.regularExpressionCheckBox.Checked = true;
+      this.regularExpressionCheckBox.CheckState = System.Windows.Forms.CheckState.Checked;
+      this.regularExpressionCheckBox.Location = new System.Drawing.Point(261, 29);
+      this.regularExpressionCheckBox.Name = "regularExpressionCheckBox";
+      this.regularExpressionCheckBox.Size = new System.Drawing.Size(116, 17);
+      this.regularExpressionCheckBox.TabIndex = 3;
+      this.regularExpressionCheckBox.Text = "Regular expression";
+      this.regularExpressionCheckBox.UseVisualStyleBackColor = true;
+      // 
+      // inverseCheckBox
+      // 
+      this.inverseCheckBox.AccessibleDescription = "";
+      this.inverseCheckBox.AccessibleName = "InverseCheckBox";
+      this.inverseCheckBox.AutoSize = true;
+      this.inverseCheckBox.Location = new System.Drawing.Point(261, 52);
+      this.inverseCheckBox.Name = "inverseCheckBox";
+      this.inverseCheckBox.Size = new System.Drawing.Size(61, 17);
+      this.inverseCheckBox.TabIndex = 4;
+      this.inverseCheckBox.Text = RegexControl.InverseKey;
+      this.inverseCheckBox.UseVisualStyleBackColor = true;
+      // 
+      // RegexControl
+      // 
+      this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+      this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+      this.Controls.Add(this.inverseCheckBox);
+      this.Controls.Add(this.regularExpressionCheckBox);
+      this.Controls.Add(this.matchWholeWordOnlyCheckBox);
+      this.Controls.Add(this.matchCaseCheckBox);
+      this.Controls.Add(this.RegexLabel);
+      this.Controls.Add(this.regexTextBox);
+      this.Name = "RegexControl";
+      this.Size = new System.Drawing.Size(446, 77);
+      this.ResumeLayout(false);
+      this.PerformLayout();
+
+    }
+    #endregion
+  }
+  #endregion UI helper for filter control
+}
