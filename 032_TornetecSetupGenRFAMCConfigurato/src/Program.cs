@@ -45,7 +45,7 @@ namespace Tornetec.SetupGen.RFAMCConfigurator
             string tempDir = Environment.GetEnvironmentVariable("tmp", EnvironmentVariableTarget.Process);
             if (string.IsNullOrEmpty(tempDir))
             {
-                tempDir = @"C:\Windows\Temp";
+                tempDir = Path.GetTempPath();
             }
 
             string tmpDir = string.Empty;
