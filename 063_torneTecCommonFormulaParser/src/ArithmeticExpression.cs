@@ -228,7 +228,10 @@ namespace torneTec.Common.FormulaParser
             if (IllegalOperationsVisitor.Visit(_expression))
                 return false;
 
-            return IsPolynomialVisitor.Instance.Visit(_expression);
+            // The structural check passes quotients and fractional powers, so the coefficients
+            // decide.
+            return IsPolynomialVisitor.Instance.Visit(_expression)
+                && FindCoefficientsVisitor.Instance.Visit(_expression) != null;
         }
 
         double[] ComputePolynomialCoefficients()

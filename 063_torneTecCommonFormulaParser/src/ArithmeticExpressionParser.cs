@@ -85,7 +85,7 @@ namespace torneTec.Common.FormulaParser
         /// <exception cref="ArgumentException">Thrown when any of the provided <paramref name="expressions"/> cannot be parsed.</exception>
         public IEnumerable<IArithmeticExpression> Parse(IEnumerable<string> expressions)
         {
-            return expressions.AsParallel().Select(Parse);
+            return expressions.AsParallel().AsOrdered().Select(Parse);
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace torneTec.Common.FormulaParser
         /// <returns>True if the attempt was successful.</returns>
         public bool TryParse(IEnumerable<string> expressions, out IEnumerable<IArithmeticExpression> results)
         {
-            results = expressions.AsParallel().Select(ex =>
+            results = expressions.AsParallel().AsOrdered().Select(ex =>
             {
                 TryParse(ex, out IArithmeticExpression result);
                 return result;

@@ -128,8 +128,8 @@ namespace torneTec.Common.FormulaParser.Visitors
                 return new List<double> { Math.Pow(left[0], right[0]) };
             }
 
-            // Non-integer exponents of a polynomial give no polynomial.
-            if (exponent != Math.Floor(exponent))
+            // Non-integer and negative exponents of a polynomial give no polynomial.
+            if (exponent != Math.Floor(exponent) || exponent < 0)
             {
                 return null;
             }
@@ -191,14 +191,13 @@ namespace torneTec.Common.FormulaParser.Visitors
         }
 
         /// <summary>
-        /// Reuses the longer list as the result and changes it in place; its extra higher terms
-        /// keep their values. For subtraction with a longer right side, those extra terms are not
-        /// negated.
+        /// Reuses the longer list as the result and changes it in place; the shorter list counts
+        /// as 0 in its missing higher terms.
         /// </summary>
         private List<double> Aggregate(List<double> left, List<double> right, Func<double, double, double> func)
         {
             var result = left.Count < right.Count ? right : left;
-            for (var i = 0; i < Math.Min(left.Count, right.Count); i++)
+            for (var i = 0; i < Math.Max(left.Count, right.Count); i++)
             {
                 var valueLeft = i < left.Count ? left[i] : 0;
                 var valueRight = i < right.Count ? right[i] : 0;
