@@ -89,6 +89,43 @@ namespace Jaldevia
             return query_for_query_analysis;
         }
 
+        //Get a simple query for query analysis: the plain search words without operators, excluded
+        //words and wildcard or fuzzy markers. Quoted phrases are not part of it; their analysed terms
+        //are put in list_phrase. Words typed as prefixes ("print*") are put in list_prefixes too.
+        public Query GetSimpleQueryForQueryAnalysis(List<String> list_prefixes, List<String> list_phrase)
+        {
+            QueryParser contentQueryParser = new QueryParser(Indexer.INDEX_FIELD_CONTENT, m_analyzer);
+            String str_rest = mstr_search_for;
+            foreach (System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(mstr_search_for, "\"[^\"]*\""))
+            {
+                str_rest = str_rest.Replace(match.Value, " ");
+                HashSet<Term> set_terms = new HashSet<Term>();
+                if (match.Value.Trim('\"').Trim().Length > 0) { contentQueryParser.Parse(match.Value).ExtractTerms(set_terms); }
+                foreach (Term term in set_terms)
+                {
+                    if (!list_phrase.Contains(term.Text())) { list_phrase.Add(term.Text()); }
+                }
+            }
+
+            List<String> list_words = new List<String>();
+            bool b_after_not = false;
+            foreach (String str_part in str_rest.Replace("\"", " ").Split(new char[] { ' ', '(', ')' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                // NOT, "-" and "!" mark words that must not be found, so they are no search terms.
+                bool b_excluded = b_after_not || str_part.StartsWith("-") || str_part.StartsWith("!");
+                b_after_not = str_part == "NOT";
+                if (b_excluded || str_part == "NOT" || str_part == "AND" || str_part == "OR" || str_part == "&&" || str_part == "||") { continue; }
+
+                String str_word = System.Text.RegularExpressions.Regex.Replace(str_part.TrimStart('+'), "[~^][0-9.]*|[*?]", "");
+                if (String.IsNullOrEmpty(str_word)) { continue; }
+                if (str_part.EndsWith("*") && !list_prefixes.Contains(str_word)) { list_prefixes.Add(str_word); }
+                list_words.Add(str_word);
+            }
+
+            if (list_words.Count > 0) { return contentQueryParser.Parse(String.Join(" ", list_words)); }
+            return new MatchAllDocsQuery();
+        }
+
         /// <summary>
         /// Rebuilds the query as it would look with one facet value added or removed, for example
         /// for facet links. Returns null if the extra data is missing.

@@ -7,8 +7,7 @@ using FlexLucene.Analysis.Core;
 using FlexLucene.Analysis.Util;
 using FlexLucene.Document;
 using FlexLucene.Index;
-using FlexLucene.Queries;
-using FlexLucene.QueryParser.Classic;
+using FlexLucene.Queryparser.Classic;
 using FlexLucene.Search;
 using FlexLucene.Search.Highlight;
 using FlexLucene.Search.Spell;
@@ -262,6 +261,36 @@ namespace Jaldevia
                 LastErrorMessage = "Exception: " + e.Message + " --- StackTrace:" + "\r\n" + e.StackTrace;
             }
             return list_result;
+        }
+
+        /// <summary>
+        /// Adds the text of every term of the query to the list, once each; wildcard, prefix and
+        /// fuzzy parts are first expanded into the terms of the index.
+        /// </summary>
+        private void GetTermsFromQuery(Query query, IndexSearcher searcher, List<string> list_terms)
+        {
+            HashSet<Term> set_terms = new HashSet<Term>();
+            searcher.Rewrite(query).ExtractTerms(set_terms);
+            foreach (Term term in set_terms)
+            {
+                if (!list_terms.Contains(term.Text()))
+                    list_terms.Add(term.Text());
+            }
+        }
+
+        /// <summary>
+        /// Sorts the terms of the query by whether the document holds them.
+        /// </summary>
+        private void GetMatchingTermsFromQuery(Query query, IndexSearcher searcher, int i_doc, List<string> list_terms_matches, List<string> list_terms_not_matches)
+        {
+            HashSet<Term> set_terms = new HashSet<Term>();
+            searcher.Rewrite(query).ExtractTerms(set_terms);
+            foreach (Term term in set_terms)
+            {
+                List<string> list_target = searcher.Explain(new TermQuery(term), i_doc).IsMatch() ? list_terms_matches : list_terms_not_matches;
+                if (!list_target.Contains(term.Text()))
+                    list_target.Add(term.Text());
+            }
         }
 
         public int GetNumberOfHitsFromSearchResults(double d_searchID)
