@@ -43,6 +43,8 @@ namespace HelpSearchHost
                         str_extra = "<MetaData>" + str_extra + "</MetaData>";
                     bool b_similar = Array.IndexOf(args, "similar") > 4;
                     b_ok = accessor.SearchFor(args[4], str_extra, str_index, 50, 1, args[2], "language", args[3], "", "LanguageBasedAnalyzer", b_similar);
+                    if (!b_ok)
+                        break;
                     Console.WriteLine("Hits: " + accessor.GetNumberOfHitsFromSearchResults(1));
                     Console.WriteLine("Query: " + accessor.GetUsedQueryAsString(1));
                     foreach (string str_result in accessor.GetSearchResults(1, 0, 0, false, false))
