@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using torneTec.Common.Foundation.FundamentalTypes;
+
+namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
+{
+    /// <summary>A function from T to R.</summary>
+    public interface IFunction<T, R>
+    {
+        R Apply(T t);
+
+        /// <summary>The arguments on which the function has a value of interest, or null when unknown.</summary>
+        IEnumerable<T> PreSet { get; }
+    }
+
+    /// <summary>A relation between A and B, walked in both directions.</summary>
+    public interface IRelation<A, B>
+    {
+        IEnumerable<B> GetRelatedForward(A a);
+
+        IEnumerable<A> GetRelatedBackward(B b);
+    }
+
+    /// <summary>What changed in a property: the objects whose value or meta data changed.</summary>
+    public abstract class PropertyChangedEventArgs<O, V> : EventArgs
+    {
+        /// <summary>Changed(o) is true when the value of o may have changed; null: all may have.</summary>
+        public abstract IFunction<O, bool> Changed { get; }
+
+        public abstract IFunction<O, bool> MetaDataChanged { get; }
+    }
+
+    /// <summary>A property of objects of type O with values of type V.</summary>
+    public interface IProperty<O, V>
+    {
+        IFunction<O, V> GetterFunction { get; }
+
+        IFunction<Pair<O, V>, IResult> SetterFunction { get; }
+
+        IFunction<O, Bool3> SettableFunction { get; }
+
+        IFunction<O, IType> ValueTypeFunction { get; }
+
+        event VoidFunctor<object, PropertyChangedEventArgs<O, V>> Changed;
+    }
+
+    /// <summary>What changed in a forest: its top nodes and the children of which nodes.</summary>
+    public abstract class ForestChangedEventArgs<T> : EventArgs
+    {
+        public abstract bool TopNodesChanged { get; }
+
+        /// <summary>ChildrenChanged(n) is true when the children of n may have changed; null: all may have.</summary>
+        public abstract IFunction<T, bool> ChildrenChanged { get; }
+
+        public abstract IFunction<T, bool> MetaDataChanged { get; }
+    }
+
+    /// <summary>A forest: top nodes and the children of each node.</summary>
+    public interface IForest<T>
+    {
+        IEnumerable<T> TopNodes { get; }
+
+        IEnumerable<T> Children(T t);
+
+        event VoidFunctor<object, ForestChangedEventArgs<T>> Changed;
+    }
+
+    /// <summary>A forest whose nodes are sequences of the nodes on their path.</summary>
+    public interface ISeqForest<T> : IForest<IList<T>>
+    {
+    }
+
+    /// <summary>A forest whose nodes lie on numbered levels.</summary>
+    public interface ILevelledForest<T> : IForest<T>
+    {
+        int NumberOfLevels { get; }
+
+        int Level(T t);
+    }
+
+    public interface IReadSet<T> : IEnumerable<T>
+    {
+        int Count { get; }
+
+        bool IsIn(T t);
+
+        event VoidFunctor<object, EventArgs> Changed;
+    }
+
+    public interface IChangeSet<T> : IReadSet<T>
+    {
+        bool Add(T t);
+
+        bool Remove(T t);
+
+        void Clear();
+    }
+
+    /// <summary>A set that keeps its items in the order they were put in.</summary>
+    public interface IOrderedSet<T> : ISet<T>
+    {
+        int IndexOf(T item);
+
+        T GetAt(int index);
+
+        void AddRange(IEnumerable<T> items);
+
+        bool Insert(int index, T item);
+
+        void InsertRange(int index, IEnumerable<T> items);
+
+        bool InsertBefore(T item, T newValue);
+
+        bool InsertAfter(T item, T newValue);
+
+        void InsertRangeBefore(T item, IEnumerable<T> items);
+
+        void InsertRangeAfter(T item, IEnumerable<T> items);
+
+        bool Remove(T item, out int index);
+
+        void RemoveRange(int index, int count);
+    }
+}

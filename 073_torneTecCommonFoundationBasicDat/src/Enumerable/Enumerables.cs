@@ -1,0 +1,70 @@
+using System.Collections;
+using System.Collections.Generic;
+using torneTec.Common.Foundation.BasicDataStructureInterfaces;
+using torneTec.Common.Foundation.FundamentalTypes;
+
+namespace torneTec.Common.Foundation.BasicDataStructures.Enumerable
+{
+    public class EmptyEnumerable<T> : IEnumerable<T>
+    {
+        public IEnumerator<T> GetEnumerator()
+        {
+            yield break;
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    public class OneValueEnumerable<T> : IEnumerable<T>
+    {
+        private readonly T m_Value;
+
+        public OneValueEnumerable(T value)
+        {
+            m_Value = value;
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            yield return m_Value;
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    public static class CompareEnumerables
+    {
+        /// <summary>True when both have the same length and equal items in order; unknown when one is null.</summary>
+        public static Bool3 AreEqual<T>(IEnumerable<T> e1, IEnumerable<T> e2, Functor<T, T, bool> equals)
+        {
+            if (e1 == null || e2 == null) return Bool3.Unknown;
+            using (var i1 = e1.GetEnumerator())
+            using (var i2 = e2.GetEnumerator())
+            {
+                while (true)
+                {
+                    bool m1 = i1.MoveNext();
+                    bool m2 = i2.MoveNext();
+                    if (m1 != m2) return Bool3.False;
+                    if (!m1) return Bool3.True;
+                    if (!equals(i1.Current, i2.Current)) return Bool3.False;
+                }
+            }
+        }
+
+        /// <summary>The items for which the filter is true, read lazily.</summary>
+        public static IEnumerable<T> Filter<T>(this IEnumerable<T> eN, Functor<T, bool> filter)
+        {
+            foreach (var t in eN)
+            {
+                if (filter(t)) yield return t;
+            }
+        }
+    }
+}
