@@ -4,21 +4,27 @@ using torneTec.Common.Foundation.FundamentalTypes;
 
 namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
 {
-    /// <summary>A function from T to R.</summary>
-    public interface IFunction<T, R>
-    {
-        R Apply(T t);
-
-        /// <summary>The arguments on which the function has a value of interest, or null when unknown.</summary>
-        IEnumerable<T> PreSet { get; }
-    }
-
-    /// <summary>A relation between A and B, walked in both directions.</summary>
+    /// <summary>
+    /// A relation between A and B, walked in both directions. PreSet and PostSet are the sides
+    /// as far as they are known (null: not enumerable); a null result of a walk means the same.
+    /// </summary>
     public interface IRelation<A, B>
     {
+        IEnumerable<A> PreSet { get; }
+
+        IEnumerable<B> PostSet { get; }
+
+        Bool3 IsIn(A a, B b);
+
         IEnumerable<B> GetRelatedForward(A a);
 
         IEnumerable<A> GetRelatedBackward(B b);
+    }
+
+    /// <summary>A function from T to R: the relation that relates each t to Apply(t) alone.</summary>
+    public interface IFunction<T, R> : IRelation<T, R>
+    {
+        R Apply(T t);
     }
 
     /// <summary>What changed in a property: the objects whose value or meta data changed.</summary>

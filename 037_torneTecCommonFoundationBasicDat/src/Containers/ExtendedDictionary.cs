@@ -7,7 +7,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
     /// A dictionary whose missing keys get the value of a default function; with
     /// CacheCaculatedValue that value is stored under the key.
     /// </summary>
-    public class ExtendedDictionary<K, V> : Dictionary<K, V>, IFunction<K, V>
+    public class ExtendedDictionary<K, V> : Dictionary<K, V>
     {
         private Functor<K, V> m_DefaultFunction;
 
@@ -54,8 +54,6 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
         {
             return this[key];
         }
-
-        public IEnumerable<K> PreSet => Keys;
     }
 
     /// <summary>

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.BasicDataStructures.Misc;
+using torneTec.Common.Foundation.FundamentalTypes;
 
 namespace torneTec.Common.Foundation.BasicDataStructures.Containers
 {
@@ -10,7 +11,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
     /// A hash set that is also its own characteristic function (Apply(t) is true for its members)
     /// and relation (GetRelatedBackward(true) gives the members), and raises Changed on change.
     /// </summary>
-    public class Set<T> : IChangeSet<T>, ICollection<T>, IFunction<T, bool>, IRelation<T, bool>, IDisposable
+    public class Set<T> : IChangeSet<T>, ICollection<T>, IFunction<T, bool>, IDisposable
     {
         private HashSet<T> m_Items;
         private EventWrapper<object, EventArgs> m_Changed;
@@ -122,6 +123,13 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
         }
 
         public IEnumerable<T> PreSet => this;
+
+        public IEnumerable<bool> PostSet => new[] { false, true };
+
+        public Bool3 IsIn(T t, bool b)
+        {
+            return new Bool3(IsIn(t) == b);
+        }
 
         public IEnumerable<bool> GetRelatedForward(T t)
         {

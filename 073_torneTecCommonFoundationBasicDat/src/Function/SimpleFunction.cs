@@ -1,14 +1,37 @@
 using System.Collections.Generic;
+using System.Linq;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
+using torneTec.Common.Foundation.FundamentalTypes;
 
 namespace torneTec.Common.Foundation.BasicDataStructures.Function
 {
-    /// <summary>Base of the functions: Apply is to be written; PreSet is unknown (null) unless overridden.</summary>
+    /// <summary>
+    /// Base of the functions: Apply is to be written. PreSet and PostSet are unknown (null) unless
+    /// overridden; the backward walk runs over PreSet.
+    /// </summary>
     public abstract class FunctionBase<T, R> : IFunction<T, R>
     {
         public abstract R Apply(T t);
 
         public virtual IEnumerable<T> PreSet => null;
+
+        public virtual IEnumerable<R> PostSet => null;
+
+        public virtual Bool3 IsIn(T t, R r)
+        {
+            return new Bool3(Equals(Apply(t), r));
+        }
+
+        public virtual IEnumerable<R> GetRelatedForward(T t)
+        {
+            return new[] { Apply(t) };
+        }
+
+        public virtual IEnumerable<T> GetRelatedBackward(R r)
+        {
+            var preSet = PreSet;
+            return preSet == null ? null : preSet.Where(t => Equals(Apply(t), r));
+        }
     }
 
     /// <summary>A function made of a functor.</summary>
