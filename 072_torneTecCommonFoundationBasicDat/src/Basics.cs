@@ -111,22 +111,17 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
             }
         }
 
-        public bool TryGetObject(H h, out T t)
+        public T GetObject(H h)
         {
             lock (m_Handles)
             {
-                return m_Objects.TryGetValue(h, out t);
+                T t;
+                if (!m_Objects.TryGetValue(h, out t))
+                {
+                    throw new KeyNotFoundException("Unknown handle: " + h);
+                }
+                return t;
             }
-        }
-
-        public T GetObject(H h)
-        {
-            T t;
-            if (!TryGetObject(h, out t))
-            {
-                throw new KeyNotFoundException("Unknown handle: " + h);
-            }
-            return t;
         }
     }
 }

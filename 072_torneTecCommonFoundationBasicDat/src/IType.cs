@@ -68,7 +68,6 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
         public static IType longType;
         public static IType floatType;
         public static IType doubleType;
-        public static IType stringType;
         public static IType imageType;
         public static IType emptyType;
         public static IType unchangeableType;

@@ -71,17 +71,19 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
         event VoidFunctor<object, ForestChangedEventArgs<T>> Changed;
     }
 
-    /// <summary>A forest whose nodes are sequences of the nodes on their path.</summary>
-    public interface ISeqForest<T> : IForest<IList<T>>
+    /// <summary>
+    /// A forest whose children depend on the whole path: Children(path) gives the children of
+    /// the path's first node (the path runs from a node up to its top node); the empty path
+    /// gives the top nodes.
+    /// </summary>
+    public interface ISeqForest<T>
     {
+        IEnumerable<T> Children(IEnumerable<T> path);
     }
 
-    /// <summary>A forest whose nodes lie on numbered levels.</summary>
+    /// <summary>A forest whose nodes lie on levels.</summary>
     public interface ILevelledForest<T> : IForest<T>
     {
-        int NumberOfLevels { get; }
-
-        int Level(T t);
     }
 
     public interface IReadSet<T> : IEnumerable<T>

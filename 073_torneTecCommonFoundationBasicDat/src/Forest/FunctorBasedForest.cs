@@ -31,11 +31,6 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Forest
             add { ChangedWrapper.Event += value; }
             remove { ChangedWrapper.Event -= value; }
         }
-
-        public void RaiseEvent(ForestChangedEventArgs<T> e)
-        {
-            ChangedWrapper.RaiseEvent(this, e);
-        }
     }
 
     /// <summary>Forest change arguments filled by setters; a null function means that everything may have changed.</summary>

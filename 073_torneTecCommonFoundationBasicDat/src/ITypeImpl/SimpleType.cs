@@ -37,8 +37,6 @@ namespace torneTec.Common.Foundation.BasicDataStructures.ITypeImpl
             return new SimpleType(typeof(T));
         }
 
-        public Type Type => m_Type;
-
         public Functor<string, object> StringToValueFunctor { get; set; }
 
         public Functor<object, string> ValueToStringFunctor { get; set; }
@@ -221,7 +219,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.ITypeImpl
                 ITypeServicePoint.longType = Register("long", typeof(long));
                 ITypeServicePoint.floatType = Register("float", typeof(float));
                 ITypeServicePoint.doubleType = Register("double", typeof(double));
-                ITypeServicePoint.stringType = Register("string", typeof(string));
+                Register("string", typeof(string));
                 foreach (var t in new[] { typeof(uint), typeof(ulong), typeof(short), typeof(ushort), typeof(byte), typeof(sbyte), typeof(decimal) })
                 {
                     Register(t.Name, t);

@@ -63,25 +63,6 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Property
             ValueTypeFunction = new SimpleFunction<O, IType>(f);
         }
 
-        public V GetValue(O o)
-        {
-            if (GetterFunction == null)
-            {
-                throw new InvalidOperationException("The property has no getter function.");
-            }
-            return GetterFunction.Apply(o);
-        }
-
-        /// <summary>Sets a value through the setter function; a read-only property throws.</summary>
-        public IResult SetValue(O o, V v)
-        {
-            if (SetterFunction == null)
-            {
-                throw new InvalidOperationException("The property is read-only.");
-            }
-            return SetterFunction.Apply(new Pair<O, V>(o, v));
-        }
-
         public void RaiseEvent(PropertyChangedEventArgs<O, V> e)
         {
             ChangedWrapper.RaiseEvent(this, e);

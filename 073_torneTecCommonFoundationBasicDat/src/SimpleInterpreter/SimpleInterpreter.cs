@@ -21,29 +21,16 @@ namespace torneTec.Common.Foundation.BasicDataStructures.SimpleInterpreter
 
         private readonly Dictionary<string, Functor<SimpleInterpreter, XmlNode, object>> m_Commands =
             new Dictionary<string, Functor<SimpleInterpreter, XmlNode, object>>();
-        private readonly Dictionary<string, DocumentedCommand> m_Documentation = new Dictionary<string, DocumentedCommand>();
 
         /// <summary>Registers a command under a name; a name given again gets the new command.</summary>
         public void AddFullInterpreterFunctor(string name, Functor<SimpleInterpreter, XmlNode, object> f)
         {
             m_Commands[name] = f;
-            m_Documentation.Remove(name);
         }
 
         public void AddInterpreterFunctor(string name, DocumentedCommand command)
         {
             AddFullInterpreterFunctor(name, command.GetFullCommandFunctor());
-            m_Documentation[name] = command;
-        }
-
-        public IEnumerable<string> CommandNames => m_Commands.Keys;
-
-        /// <summary>The documented command registered under the name, or null.</summary>
-        public DocumentedCommand GetDocumentation(string name)
-        {
-            DocumentedCommand c;
-            m_Documentation.TryGetValue(name, out c);
-            return c;
         }
 
         public object Interpret(XmlNode node)

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Xml;
 using torneTec.Common.Foundation.BasicDataStructures.SimpleInterpreter;
 using Xunit;
@@ -39,8 +38,6 @@ namespace torneTec.Tests.F1
             var doc = new XmlDocument();
             doc.LoadXml("<Sum start='1'><Number>2</Number><Sum><Number>3</Number><Number role='ignored'>100</Number></Sum><Call commandCaller='Number'>4</Call></Sum>");
             Assert.Equal(10, sI.Interpret(doc.DocumentElement));
-            Assert.Equal(new[] { "Math" }, sI.GetDocumentation("Sum").Indexes.ToArray());
-            Assert.Equal(typeof(int), sI.GetDocumentation("Sum").ReturnType);
         }
 
         [Fact]
