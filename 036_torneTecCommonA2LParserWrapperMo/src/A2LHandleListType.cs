@@ -7,5 +7,6 @@ namespace torneTec.Common.A2LParserWrapper.Model
     {
         Long = 0,
         Ident = 1,
+        Numeric = Long,
     }
 }
