@@ -46,6 +46,11 @@ namespace torneTec.Common.A2lAddressReplacerApplication
         private readonly List<string> arguments = new List<string>();
 
         /// <summary>
+        /// Holds every argument as given, for the values: file names keep their case and a leading "/".
+        /// </summary>
+        private readonly List<string> givenArguments = new List<string>();
+
+        /// <summary>
         /// Parses the command line elements for switches.
         /// </summary>
         /// <param name="args">The command line elements.</param>
@@ -53,8 +58,7 @@ namespace torneTec.Common.A2lAddressReplacerApplication
         {
             foreach (var commandLineArg in args)
             {
-                // Lower-casing applies to values too, so file names come back lower-cased; a
-                // case-sensitive file system would see a different path.
+                givenArguments.Add(commandLineArg);
                 var argument = commandLineArg.ToLowerInvariant();
                 if (ParamSeparators.Any(separator => argument.StartsWith(separator, System.StringComparison.OrdinalIgnoreCase)))
                 {
@@ -101,8 +105,8 @@ namespace torneTec.Common.A2lAddressReplacerApplication
             }
 
             // The following argument is taken without checking it, so "-i -o out" sets the input
-            // file to "o".
-            optionalValue = this.arguments[switchIndex + 1];
+            // file to "-o".
+            optionalValue = this.givenArguments[switchIndex + 1];
             return true;
         }
 

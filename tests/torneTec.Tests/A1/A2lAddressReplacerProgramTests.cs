@@ -8,9 +8,8 @@ namespace torneTec.Tests.A1
     [Collection("A2L parser")]
     public class A2lAddressReplacerProgramTests : IDisposable
     {
-        // The program lower-cases its arguments and takes a leading '/' for a switch, so the folder is
-        // a lower-case one relative to the current directory.
-        private readonly string dir = "a1-" + Path.GetRandomFileName();
+        // An absolute path in mixed case: the values reach the replacer as given.
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "A1-" + Path.GetRandomFileName());
 
         public A2lAddressReplacerProgramTests()
         {
