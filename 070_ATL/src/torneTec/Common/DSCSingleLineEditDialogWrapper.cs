@@ -1,5 +1,6 @@
 using System;
-
+using System.Collections.Generic;
+using System.Windows.Forms;
 
 namespace torneTec.Common
 {
@@ -38,6 +39,47 @@ namespace torneTec.Common
     /// dialog before any of them is called.
     /// </summary>
     DSCSingleLineEditDialog* m_SingleLineEditDialog;
+
+    /// <summary>
+    /// Creates the single line edit dialog.
+    /// </summary>
+    /// <param name="title">The title of the dialog.</param>
+    /// <param name="label">The text above the edit field.</param>
+    public DSCSingleLineEditDialogWrapper(string title, string label)
+    {
+      m_SingleLineEditDialog = Module1.CreateSingleLineEditDialog(title, label);
+    }
+
+    /// <summary>
+    /// The text of the edit field: set before ShowDialog as the initial text, read after it.
+    /// </summary>
+    public virtual string Text
+    {
+      get
+      {
+        return Module1.GetEditText(m_SingleLineEditDialog);
+      }
+      set
+      {
+        Module1.SetEditText(m_SingleLineEditDialog, value);
+      }
+    }
+
+    /// <summary>
+    /// Specifies the list that validations of type "In List" and "Not In List" check the text against.
+    /// </summary>
+    public virtual void SetValidationList(IEnumerable<string> list)
+    {
+      Module1.SetValidationList(m_SingleLineEditDialog, list);
+    }
+
+    /// <summary>
+    /// Shows the dialog; it closes with OK only when the text passes the enabled validations.
+    /// </summary>
+    public virtual DialogResult ShowDialog()
+    {
+      return Module1.ShowSingleLineEditDialog(m_SingleLineEditDialog);
+    }
 
     /// <param name="validationTypes">The validation types that should be performed</param>
     /// <summary>
