@@ -15,9 +15,9 @@ namespace DsDTADotNetWrapper
 			// UInt32.MaxValue means the logging level has not been read yet. The registry is read
 			// only the first time any result is constructed in the process, not on every
 			// construction.
-			if (UInt32.MaxValue == Module1.g_dwLoggingLevel)
+			if (UInt32.MaxValue == DtaNativeModule.g_dwLoggingLevel)
 			{
-				Module1.readLoggingLevelFromReg();
+				DtaNativeModule.readLoggingLevelFromReg();
 			}
 
 			// Everything starts null and uninitialized. Many getters are safe before the result is
@@ -414,6 +414,30 @@ namespace DsDTADotNetWrapper
 			// The duration added to each start event forms an extra stop event. The flag therefore
 			// only has an effect when a measurement duration is set.
 			this.m_bAddDurationEvent = bAddDurationEvent;
+		}
+
+		/// <summary>Start trigger configuration; created on first use.</summary>
+		public DsCDTADNTriggerConfiguration getStartTriggerConfiguration()
+		{
+			return m_StartTriggerConfiguration ?? (m_StartTriggerConfiguration = new DsCDTADNTriggerConfiguration());
+		}
+
+		/// <summary>Stop trigger configuration; created on first use.</summary>
+		public DsCDTADNTriggerConfiguration getStopTriggerConfiguration()
+		{
+			return m_StopTriggerConfiguration ?? (m_StopTriggerConfiguration = new DsCDTADNTriggerConfiguration());
+		}
+
+		/// <summary>Stream-to-Disk configuration; created on first use.</summary>
+		public DsCDTADNStreamToDiskConfiguration getStreamToDiskConfiguration()
+		{
+			return m_StreamToDiskConfiguration ?? (m_StreamToDiskConfiguration = new DsCDTADNStreamToDiskConfiguration());
+		}
+
+		/// <summary>General MDF meta data; created on first use.</summary>
+		public DsCDTADNMdfMetaDataCollection getGeneralMetaDataCollection()
+		{
+			return m_GeneralMetaDataCollection ?? (m_GeneralMetaDataCollection = new DsCDTADNMdfMetaDataCollection());
 		}
 
 		/// <summary>Capture variables.</summary>

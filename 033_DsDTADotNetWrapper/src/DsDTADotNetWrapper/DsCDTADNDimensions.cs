@@ -38,6 +38,12 @@ namespace DsDTADotNetWrapper
 			return m_uiNumDimensions;
 		}
 
+		/// <summary>Size of one dimension, max + 1 - min.</summary>
+		public uint getNumEntriesOfDimension(uint uiDimension)
+		{
+			return uiDimension < m_uiNumDimensions ? m_puiMax[(int)uiDimension] + 1 - m_puiMin[(int)uiDimension] : 0u;
+		}
+
 		public uint getNumEntries()
 		{
 			byte b = 0;

@@ -25,6 +25,23 @@ namespace DsDTADotNetWrapper
 			m_ArrayIndex = 0u;
 		}
 
+		public string getName()
+		{
+			return m_Name;
+		}
+
+		public string getValue()
+		{
+			return m_Value;
+		}
+
+		internal DsCDTADNMdfMetaData(string name, string value, VarEnum veType) : this()
+		{
+			m_Name = name;
+			m_Value = value;
+			m_Type = veType;
+		}
+
 		public VarEnum getType()
 		{
 			return m_Type;

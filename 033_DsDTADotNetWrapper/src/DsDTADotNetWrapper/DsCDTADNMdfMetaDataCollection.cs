@@ -44,6 +44,25 @@ namespace DsDTADotNetWrapper
 			}
 		}
 
+		/// <summary>Adds a metadata entry; an entry of the same name is replaced.</summary>
+		public void addItem(string Identifier, string Value, VarEnum Type)
+		{
+			for (int i = 0; i < m_MetaDataList.Count; i++)
+			{
+				if (0 == string.Compare(m_MetaDataList[i].getName(), Identifier, false))
+				{
+					m_MetaDataList.RemoveAt(i);
+					break;
+				}
+			}
+			m_MetaDataList.Add(new DsCDTADNMdfMetaData(Identifier, Value, Type));
+		}
+
+		public DsCDTADNMdfMetaData getItem(uint index)
+		{
+			return m_MetaDataList[(int)index];
+		}
+
 		public void removeAll()
 		{
 			// Clears every entry at once; no entry is released one by one.

@@ -36,5 +36,29 @@ namespace DsDTADotNetWrapper
 			m_ProcessorIndex = 0;
 			m_Identifier = null;
 		}
+
+		internal DsCDTADNProcessorData(int processorIndex, string identifier) : this()
+		{
+			m_TaskDataList = new List<DsCDTADNTaskData>();
+			m_ProcessorIndex = processorIndex;
+			m_Identifier = identifier;
+		}
+
+		/// <summary>Member application name of the processor.</summary>
+		public string getIdentifier()
+		{
+			return m_Identifier;
+		}
+
+		/// <summary>Task data at the task collection index; throws when there is none.</summary>
+		public DsCDTADNTaskData getTaskData(uint ulTaskColIndex)
+		{
+			return m_TaskDataList[(int)ulTaskColIndex];
+		}
+
+		internal void addTaskData(DsCDTADNTaskData taskData)
+		{
+			m_TaskDataList.Add(taskData);
+		}
 	}
 }

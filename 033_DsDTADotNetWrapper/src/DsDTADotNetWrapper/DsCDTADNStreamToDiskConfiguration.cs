@@ -44,6 +44,36 @@ namespace DsDTADotNetWrapper
 			return m_StreamToDiskFormat;
 		}
 
+		public void setStreamToDiskMode(DsEDTADNStreamToDiskMode Mode)
+		{
+			m_StreamToDiskMode = Mode;
+		}
+
+		public void setStreamToDiskFormat(DsEDTADNStreamToDiskFormat Format)
+		{
+			m_StreamToDiskFormat = Format;
+		}
+
+		public string getFilePathName()
+		{
+			return m_FilePathName;
+		}
+
+		public void setFilePathName(string FilePathName)
+		{
+			m_FilePathName = FilePathName;
+		}
+
+		public string getDescription()
+		{
+			return m_Description;
+		}
+
+		public string getAuthor()
+		{
+			return m_Author;
+		}
+
 		public void setDescription(string Description)
 		{
 			m_Description = Description;

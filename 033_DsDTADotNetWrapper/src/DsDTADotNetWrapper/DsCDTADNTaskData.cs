@@ -59,5 +59,34 @@ namespace DsDTADotNetWrapper
 			m_DeactivateEvents = null;
 			m_Identifier = null;
 		}
+
+		internal DsCDTADNTaskData(string identifier) : this()
+		{
+			m_StartTrigger = new DsCDTADNTriggerEventData();
+			m_StopTrigger = new DsCDTADNTriggerEventData();
+			m_VariableDataCollection = new DsCDTADNVariableDataCollection();
+			m_XAxis = new DsCDTADNTimeAxisData();
+			m_Identifier = identifier;
+		}
+
+		public DsCDTADNTimeAxisData getXAxis()
+		{
+			return m_XAxis;
+		}
+
+		public DsCDTADNTriggerEventData getStartTriggerEvents()
+		{
+			return m_StartTrigger;
+		}
+
+		public DsCDTADNTriggerEventData getStopTriggerEvents()
+		{
+			return m_StopTrigger;
+		}
+
+		public DsCDTADNVariableDataCollection getVariableDataCollection()
+		{
+			return m_VariableDataCollection;
+		}
 	}
 }

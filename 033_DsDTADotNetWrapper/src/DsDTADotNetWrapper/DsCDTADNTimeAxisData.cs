@@ -19,6 +19,11 @@ namespace DsDTADotNetWrapper
 			return (uint)num;
 		}
 
+		public double getTimeStep(uint ulStep)
+		{
+			return m_xAxis[ulStep];
+		}
+
 		public void appendTimeStep(double dStepTime)
 		{
 			int num = 0;

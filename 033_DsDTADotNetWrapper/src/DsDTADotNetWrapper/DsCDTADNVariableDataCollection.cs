@@ -21,6 +21,18 @@ namespace DsDTADotNetWrapper
 			return (uint)m_VariableDataList.Count;
 		}
 
+		/// <summary>Gets the element at the index.</summary>
+		public DsCDTADNVariableData getItem(uint index)
+		{
+			return m_VariableDataList[(int)index];
+		}
+
+		/// <summary>Adds an element to the collection.</summary>
+		public void add(DsCDTADNVariableData VariableData)
+		{
+			m_VariableDataList.Add(VariableData);
+		}
+
 		/// <summary>RDAQ capture data.</summary>
 		private IList<DsCDTADNVariableData> m_VariableDataList;
 	};
