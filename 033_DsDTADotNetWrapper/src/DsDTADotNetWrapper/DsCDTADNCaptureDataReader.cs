@@ -56,8 +56,8 @@ namespace DsDTADotNetWrapper
 		[HandleProcessCorruptedStateExceptions]
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			// Disposing from Dispose() calls only the managed cleanup; the native release runs on
-			// the other path.
+			// Dispose() runs the managed cleanup, which also releases the native reader; the other
+			// path releases only the native reader.
 			if (disposing)
 			{
 				disposeManaged();
