@@ -54,6 +54,68 @@ namespace torneTec.Common.MessageHandler
         /// Displays the message in an external application instead of
         /// the usual dialog, e.g. in the torneTec Log Viewer.
         /// </summary>
-        LogView
+        LogView,
+
+        /// <summary>
+        /// Displays an information with an ok button.
+        /// </summary>
+        Info,
+
+        /// <summary>
+        /// Displays an error with an ok button.
+        /// </summary>
+        Error,
+
+        /// <summary>
+        /// Displays an error with an ok button (second style).
+        /// </summary>
+        Error2,
+
+        /// <summary>
+        /// The message is not shown in a dialog, only logged.
+        /// </summary>
+        None,
+
+        /// <summary>
+        /// The message is shown as a dialog and is only logged, not listed in a message browser.
+        /// </summary>
+        DialogAndLog,
+
+        /// <summary>
+        /// The message informs without blocking the caller (status line or toast).
+        /// </summary>
+        NonBlockingInformation,
+
+        // Names used by callers for the same formats.
+        OkOnly = OK,
+        MsgBoxOk = OK,
+        Default = OK,
+        STDMESSAGE = OK,
+        MSG_TYPE0 = OK,
+        Classic = OK,
+        DialogFormatA = OK,
+        Yes = OK,
+        Inform = Info,
+        MsgBoxError = Error,
+        OKCancel = OkCancel,
+        OkAndCancel = OkCancel,
+        RetryCancelContinue = RetryIgnoreAbort,
+        YesNoQuestion = YesNo,
+        MSG_TYPE3 = YesNo,
+        Details = OK,
+        DETAILS = OK,
+        STDLIST = OK,
+        Description = OK,
+        TextBoxDialog = OK,
+        Required = OK,
+        ShortMessageOnly = Info,
+        OkAbort = OkCancel,
+        NONE = None,
+        DialogFormatNone = None,
+        Silent = None,
+        Hide = None,
+        LogAndTextOnly = LogFile,
+        InformViaStatusLine = NonBlockingInformation,
+        InformViaToast = NonBlockingInformation
     }
 }

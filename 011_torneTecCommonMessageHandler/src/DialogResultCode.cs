@@ -19,6 +19,11 @@ namespace torneTec.Common.MessageHandler
         OK = 1,
 
         /// <summary>
+        /// The OK button was pressed (same as <see cref="OK"/>).
+        /// </summary>
+        Ok = OK,
+
+        /// <summary>
         /// The cancel button was pressed.
         /// </summary>
         Cancel = 2,

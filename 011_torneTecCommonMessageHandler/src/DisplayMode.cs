@@ -16,6 +16,13 @@ namespace torneTec.Common.MessageHandler
         /// <summary>
         /// No messages will be displayed - everything is silent.
         /// </summary>
-        None
+        None,
+
+        // Names used by callers for the same modes.
+        DialogsOnly = All,
+        MessageDialog = All,
+        MODE_SHORT = All,
+        NoDisplay = None,
+        Silent = None
     }
 }

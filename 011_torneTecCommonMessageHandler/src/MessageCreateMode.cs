@@ -31,6 +31,10 @@ namespace torneTec.Common.MessageHandler
         /// <summary>
         /// No messages are written to log file.
         /// </summary>
-        None
+        None,
+
+        // Names used by callers for the same modes.
+        FullMessageCreation = Verbose,
+        LOG = ErrorWarningMessage
     }
 }

@@ -46,6 +46,23 @@ namespace torneTec.Common.MessageHandler
         /// <summary>
         /// Determines that this message contains an advice.
         /// </summary>
-        Advice
+        Advice,
+
+        /// <summary>
+        /// Determines that this message carries a result, e.g. of a command; it ranks above all errors.
+        /// </summary>
+        Result,
+
+        // Names used by callers for the same severities.
+        Debug = Trace,
+        Information = Info,
+        INFORMATION = Info,
+        WARNING = Warning,
+        ERROR = Error,
+        FatalError = SevereError,
+        Fatal = SevereError,
+        FATAL_ERROR = SevereError,
+        ApplicationError = SystemError,
+        QUESTION = Question
     }
 }

@@ -74,14 +74,14 @@ namespace torneTec.Common.MessageHandler.BrowserDialog
     {
       // The fallback order is hit-test help, then the dialog's help command, then the fixed dialog
       // topic.
-      if (Help.OpenHitTestHelp(DialogService))
+      if (Utilities.Help.OpenHitTestHelp(DialogService))
         return;
 
       ICommand command = ViewModel.HelpCommand;
       if (command.CanExecute(null))
         command.Execute(null);
       else
-        Help.OpenHelp(DialogService, "MessageDialogImpl.MessageBrowserDialog");
+        Utilities.Help.OpenHelp(DialogService, "MessageDialogImpl.MessageBrowserDialog");
     }
 
 

@@ -511,10 +511,10 @@ namespace torneTec.Common.MessageHandler.LogFileView
 		{
 			// Help for the element under the cursor is tried first. The page for the whole view is
 			// the fallback.
-			bool helpOpened = Help.OpenHitTestHelp(DialogService);
+			bool helpOpened = Utilities.Help.OpenHitTestHelp(DialogService);
 			if (!helpOpened)
 			{
-				helpOpened = Help.OpenHelp(DialogService, "MessageDialogImpl.LogFileView");
+				helpOpened = Utilities.Help.OpenHelp(DialogService, "MessageDialogImpl.LogFileView");
 			}
 			return helpOpened;
 		}

@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using torneTec.Common.Configuration;
-using torneTec.Common.MessageDialog;
 using torneTec.Common.MessageHandler.ComAdapter;
 using torneTec.Common.MessageHandler.Utilities;
 
@@ -214,7 +213,7 @@ namespace torneTec.Common.MessageHandler.MessageBrowser
         /// </summary>
         private void OnListViewThumbDragDelta(object sender, DragDeltaEventArgs eventArgs)
         {
-            ((((eventArgs.OriginalSource as Thumb)?.TemplatedParent as GridViewColumnHeader)?.Column as GridViewColumnEx)?.EnsureMinWidth());
+            (((eventArgs.OriginalSource as Thumb)?.TemplatedParent as GridViewColumnHeader)?.Column as GridViewColumnEx)?.EnsureMinWidth();
         }
 
         internal void GetSettings(MessageBrowserSettings settings)
@@ -315,10 +314,10 @@ namespace torneTec.Common.MessageHandler.MessageBrowser
         {
             // Help for the element under the mouse is tried first. The fixed browser topic is only
             // a fallback.
-            bool success = Help.OpenHitTestHelp(DialogService);
+            bool success = Utilities.Help.OpenHitTestHelp(DialogService);
             if (!success)
             {
-                success = Help.OpenHelp(DialogService, "MessageDialogImpl.MessageBrowser");
+                success = Utilities.Help.OpenHelp(DialogService, "MessageDialogImpl.MessageBrowser");
             }
 
             return success;
@@ -555,7 +554,7 @@ namespace torneTec.Common.MessageHandler.MessageBrowser
         {
             // The order is hit-test help first, then the view model's help command if it can run,
             // then the fixed browser topic.
-            bool success = Help.OpenHitTestHelp(DialogService);
+            bool success = Utilities.Help.OpenHitTestHelp(DialogService);
             if (!success)
             {
                 success = CanShowContextHelp();
@@ -565,7 +564,7 @@ namespace torneTec.Common.MessageHandler.MessageBrowser
                 }
                 else
                 {
-                    success = Help.OpenHelp(DialogService, "MessageDialogImpl.MessageBrowser");
+                    success = Utilities.Help.OpenHelp(DialogService, "MessageDialogImpl.MessageBrowser");
                 }
             }
 

@@ -323,7 +323,7 @@ namespace torneTec.Common.MessageHandler.MessageBrowser
         /// Can be called from any thread; it only queues messages. The view is updated only if at
         /// least one message passed the predicate.
         /// </summary>
-        internal void AddMessages(IEnumerable<IMessage> newMessages, Predicate<IMessage> predicate, Boolean addDescendants = true)
+        internal void AddMessages(IEnumerable<IMessage> newMessages, Predicate<IMessage> predicate, Boolean isPredicateChanged = true)
         {
             if (newMessages != null)
             {
@@ -331,7 +331,7 @@ namespace torneTec.Common.MessageHandler.MessageBrowser
 
                 lock (this.pendingMessagesLock)
                 {
-                    foreach (var message in addDescendants ? GetDescendantMessages(newMessages) : newMessages)
+                    foreach (var message in isPredicateChanged ? GetDescendantMessages(newMessages) : newMessages)
                     {
                         if (message == null || !predicate(message))
                             continue;

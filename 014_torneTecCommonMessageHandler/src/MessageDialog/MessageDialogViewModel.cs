@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Input;
-using torneTec.Common.Message;
 using torneTec.Common.Messages;
 using torneTec.Common.MessageHandler.Properties;
 using torneTec.Common.MessageHandler.Tracing;

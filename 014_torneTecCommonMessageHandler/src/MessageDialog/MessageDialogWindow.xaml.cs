@@ -107,7 +107,7 @@ namespace torneTec.Common.MessageHandler.MessageDialog
         {
             // Hit test help wins; then the message help, the details browser help, and finally the
             // general dialog help topic.
-            if (!Help.OpenHitTestHelp(DialogService))
+            if (!Utilities.Help.OpenHitTestHelp(DialogService))
             {
                 ICommand helpCommand = ViewModel.HelpCommand;
                 if (helpCommand.CanExecute(null))
@@ -120,7 +120,7 @@ namespace torneTec.Common.MessageHandler.MessageDialog
                 }
                 else
                 {
-                    Help.OpenHelp(DialogService, "MessageDialogImpl.MessageDialog");
+                    Utilities.Help.OpenHelp(DialogService, "MessageDialogImpl.MessageDialog");
                 }
             }
         }
