@@ -223,7 +223,7 @@ namespace torneTec.Common.MessageHandler.Implementation
                     File.Delete(oldFile);
                     File.Move(fileName, oldFile);
                 }
-                File.AppendAllText(fileName, line + Environment.NewLine, Encoding.UTF8);
+                File.AppendAllText(fileName, line + Environment.NewLine, new UTF8Encoding(false));
             }
             catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
             {
