@@ -7,9 +7,7 @@ namespace torneTec.SessionManager.RepairPlugins
     using System.Reflection;
     using System.Xml.Linq;
 
-    using torneTec.LibPath;
     using torneTec.SessionManager.Logging;
-    using torneTec.SessionManager.Utilities;
     using torneTec.SessionManagerInterfaces;
     using torneTec.SessionManagerInterfaces.Enums;
 

@@ -1,0 +1,14 @@
+namespace torneTec.SessionManagerInterfaces.Enums
+{
+    /// <summary>
+    /// The kind of a product extension.
+    /// </summary>
+    public enum ExtensionKind
+    {
+        Hotfix,
+
+        Patch,
+
+        ServicePack
+    }
+}

@@ -1,0 +1,16 @@
+using torneTec.SessionManagerInterfaces.Enums;
+
+namespace torneTec.SessionManagerInterfaces
+{
+    /// <summary>
+    /// A hotfix, patch or service pack installed on a product.
+    /// </summary>
+    public interface IProductExtension
+    {
+        ExtensionKind Kind { get; }
+
+        string Name { get; }
+
+        int Number { get; }
+    }
+}

@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using torneTec.SessionManager.Logging;
+using torneTec.SessionManagerInterfaces;
+
+namespace torneTec.SessionManager
+{
+    /// <summary>
+    /// Finds the installation sets of this machine. They are recorded in
+    /// <c>&lt;common application data&gt;\torneTec\InstallationSets\InstallationSets.xml</c>, one
+    /// <c>InstallationSet</c> element each; the common application data folder is the one of the
+    /// system unless the environment variable <c>TORNETEC_COMMONAPPDATA</c> names another.
+    /// </summary>
+    public class InstallationSetServer : ISessionManager
+    {
+        /// <summary>
+        /// The environment variable that points the common application data folder elsewhere.
+        /// </summary>
+        public const string CommonApplicationDataVariable = "TORNETEC_COMMONAPPDATA";
+
+        private List<InstallationSet> installationSets = new List<InstallationSet>();
+
+        private bool initialized;
+
+        /// <summary>
+        /// Gets the common application data folder of this machine (or of the setting).
+        /// </summary>
+        public static string CommonApplicationDataFolder
+        {
+            get
+            {
+                string folder = Environment.GetEnvironmentVariable(CommonApplicationDataVariable);
+                return string.IsNullOrEmpty(folder) ? Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) : folder;
+            }
+        }
+
+        /// <summary>
+        /// Gets the file that records the installation sets.
+        /// </summary>
+        public static string InstallationSetsFilePath => Path.Combine(CommonApplicationDataFolder, "torneTec", "InstallationSets", "InstallationSets.xml");
+
+        public IEnumerable<IInstallationSet> InstallationSets => this.installationSets;
+
+        public ILogging Logging => LogItemServer.Instance;
+
+        public bool Initialize()
+        {
+            return this.Initialize(false);
+        }
+
+        /// <summary>
+        /// Reads the installation sets file; without <paramref name="force"/> a second call keeps
+        /// what was read. A missing file means no sets; an unreadable one is logged and gives none.
+        /// </summary>
+        public bool Initialize(bool force)
+        {
+            if (this.initialized && !force)
+            {
+                return true;
+            }
+
+            string path = InstallationSetsFilePath;
+            SessionManagerLogging.WriteInfoLogEntry(this.GetType(), "Reading installation sets from '" + path + "'.", nameof(this.Initialize));
+            try
+            {
+                this.installationSets = File.Exists(path)
+                    ? XElement.Load(path).Elements("InstallationSet").Select(element => new InstallationSet(this, element)).ToList()
+                    : new List<InstallationSet>();
+                this.initialized = true;
+                SessionManagerLogging.WriteInfoLogEntry(this.GetType(), this.installationSets.Count + " installation sets found.", nameof(this.Initialize));
+                return true;
+            }
+            catch (Exception exception)
+            {
+                this.installationSets = new List<InstallationSet>();
+                SessionManagerLogging.WriteExceptionLogEntry(this.GetType(), true, exception, nameof(this.Initialize));
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Gets the set with the given root directory, or null.
+        /// </summary>
+        public InstallationSet GetInstallationSet(string rootDirectory)
+        {
+            string wanted = NormalizePath(rootDirectory);
+            return this.installationSets.FirstOrDefault(set => string.Equals(NormalizePath(set.RootDirectory), wanted, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
+        /// Writes the state of all sets back to the installation sets file.
+        /// </summary>
+        internal void Save()
+        {
+            string path = InstallationSetsFilePath;
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            XDocument document = XDocument.Load(path);
+            foreach (XElement element in document.Root.Elements("InstallationSet"))
+            {
+                InstallationSet set = this.GetInstallationSet((string)element.Attribute("RootDirectory"));
+                set?.WriteState(element);
+            }
+
+            document.Save(path);
+        }
+
+        private static string NormalizePath(string path)
+        {
+            return string.IsNullOrEmpty(path) ? string.Empty : path.Replace('\\', '/').TrimEnd('/');
+        }
+    }
+}
