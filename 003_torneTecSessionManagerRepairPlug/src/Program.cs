@@ -299,7 +299,7 @@ namespace torneTec.SessionManager.RepairPlugins
                 if (solutionPaths == null)
                 {
                     solutionPaths = new List<string>();
-                    var customInstallationSetsFile = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\torneTec\CustomInstallationSets\CustomInstallationSets.xml";
+                    var customInstallationSetsFile = InstallationSetServer.CommonApplicationDataFolder + @"\torneTec\CustomInstallationSets\CustomInstallationSets.xml";
                     if (File.Exists(customInstallationSetsFile))
                     {
                         var document = XElement.Load(customInstallationSetsFile);

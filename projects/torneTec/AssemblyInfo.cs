@@ -6,3 +6,4 @@ using System.Runtime.CompilerServices;
 [assembly: AssemblyFileVersion("1.0.0.0")]
 [assembly: InternalsVisibleTo("torneTec.Tests")]
 [assembly: InternalsVisibleTo("RFAMCConfigurator")]
+[assembly: InternalsVisibleTo("RepairPlugins")]

@@ -29,7 +29,7 @@ namespace torneTec.SessionManager.Logging
         /// <summary>
         /// Gets the one log of this process.
         /// </summary>
-        public static ILogging Instance => instance.Value;
+        public static LogItemServer Instance => instance.Value;
 
         /// <summary>
         /// Gets or sets the file name that replaces <c>SessionManager.log</c>; it is used from the
