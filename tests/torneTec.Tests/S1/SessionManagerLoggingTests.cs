@@ -1,0 +1,24 @@
+using System;
+using System.IO;
+using torneTec.SessionManager;
+using torneTec.SessionManager.Logging;
+using Xunit;
+
+namespace torneTec.Tests.S1
+{
+    /// <summary>
+    /// The session manager's log: entries with their caller go to the log file.
+    /// </summary>
+    public class SessionManagerLoggingTests
+    {
+        [Fact]
+        public void WriteErrorLogEntry_WritesCallerAndMessageToLogFile()
+        {
+            string message = "S1 test " + Guid.NewGuid();
+
+            SessionManagerLogging.WriteErrorLogEntry(typeof(SessionManagerLoggingTests), message, "Run");
+
+            Assert.Contains("ERROR torneTec.Tests.S1.SessionManagerLoggingTests.Run: " + message, File.ReadAllText(LogItemServer.Instance.LogFilePath));
+        }
+    }
+}
