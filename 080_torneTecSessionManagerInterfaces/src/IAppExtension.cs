@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace torneTec.SessionManagerInterfaces
 {
     /// <summary>
@@ -5,10 +7,18 @@ namespace torneTec.SessionManagerInterfaces
     /// </summary>
     public interface IAppExtension
     {
-        string Name { get; }
+        string UniqueName { get; }
+
+        string DisplayName { get; }
+
+        string Description { get; }
 
         string Version { get; }
 
-        string Path { get; }
+        string RootPath { get; }
+
+        bool Hidden { get; }
+
+        IEnumerable<IAppExtensionApplication> Applications { get; }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using torneTec.SessionManagerInterfaces.Enums;
 
@@ -9,7 +8,10 @@ namespace torneTec.SessionManagerInterfaces
     /// </summary>
     public interface IInstallationSet
     {
-        Guid Guid { get; }
+        /// <summary>
+        /// Gets the GUID of the set, as text.
+        /// </summary>
+        string GUID { get; }
 
         InstallationSetKind Type { get; }
 
@@ -22,6 +24,11 @@ namespace torneTec.SessionManagerInterfaces
         bool IsActive { get; }
 
         bool IsPreRelease { get; }
+
+        /// <summary>
+        /// Gets the version as recorded, e.g. "2.1.0".
+        /// </summary>
+        string Version { get; }
 
         int MajorVersion { get; }
 

@@ -16,14 +16,24 @@ namespace torneTec.SessionManagerInterfaces
 
         Guid ProductCode { get; }
 
+        /// <summary>
+        /// Gets the version as recorded, e.g. "3.4.5".
+        /// </summary>
+        string Version { get; }
+
         int MajorVersion { get; }
 
         int MinorVersion { get; }
 
         int MaintenanceVersion { get; }
 
+        /// <summary>
+        /// Gets a value indicating whether the product is left out of the lists shown to users.
+        /// </summary>
+        bool Hidden { get; }
+
         IEnumerable<IEncryptedArchive> EncryptedArchives { get; }
 
-        IEnumerable<IProductExtension> Extensions { get; }
+        IEnumerable<IProductExtension> ProductExtensions { get; }
     }
 }

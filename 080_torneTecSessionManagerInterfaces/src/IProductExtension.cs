@@ -9,8 +9,10 @@ namespace torneTec.SessionManagerInterfaces
     {
         ExtensionKind Kind { get; }
 
-        string Name { get; }
+        string Version { get; }
 
-        int Number { get; }
+        int SubBuildVersion { get; }
+
+        string IssueId { get; }
     }
 }

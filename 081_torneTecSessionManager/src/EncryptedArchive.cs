@@ -6,7 +6,7 @@ using torneTec.SessionManagerInterfaces.Enums;
 namespace torneTec.SessionManager
 {
     /// <summary>
-    /// An encrypted archive of a product: <c>&lt;EncryptedArchive SourcePath= TargetFolderPath= State=&gt;</c>.
+    /// An encrypted archive of a product: <c>&lt;EncryptedArchive SourcePath= TargetFolderPath= State= RequiredToStart=&gt;</c>.
     /// </summary>
     public class EncryptedArchive : IEncryptedArchive
     {
@@ -14,6 +14,7 @@ namespace torneTec.SessionManager
         {
             this.SourcePath = InstallationSet.Attribute(element, "SourcePath");
             this.TargetFolderPath = InstallationSet.Attribute(element, "TargetFolderPath");
+            this.RequiredToStart = InstallationSet.Flag(element, "RequiredToStart");
             string state = InstallationSet.Attribute(element, "State");
             this.State = state == null ? EncryptedArchiveState.None : (EncryptedArchiveState)Enum.Parse(typeof(EncryptedArchiveState), state, true);
         }
@@ -23,5 +24,10 @@ namespace torneTec.SessionManager
         public string TargetFolderPath { get; }
 
         public EncryptedArchiveState State { get; }
+
+        /// <summary>
+        /// Gets a value indicating whether the product needs the archive extracted to start.
+        /// </summary>
+        public bool RequiredToStart { get; }
     }
 }

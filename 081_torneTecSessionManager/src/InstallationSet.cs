@@ -19,7 +19,7 @@ namespace torneTec.SessionManager
         internal InstallationSet(InstallationSetServer server, XElement element)
         {
             this.server = server;
-            this.Guid = Attribute(element, "Guid") == null ? Guid.Empty : new Guid(Attribute(element, "Guid"));
+            this.GUID = Attribute(element, "Guid") ?? string.Empty;
             this.Type = (InstallationSetKind)Enum.Parse(typeof(InstallationSetKind), Attribute(element, "Type"), true);
             this.RootDirectory = Attribute(element, "RootDirectory");
             this.DisplayName = Attribute(element, "DisplayName") ?? this.RootDirectory;
@@ -27,7 +27,8 @@ namespace torneTec.SessionManager
             this.IsActive = Flag(element, "IsActive");
             this.IsPreRelease = Flag(element, "IsPreRelease");
             this.PlatformType = Attribute(element, "PlatformType") == null ? PlatformType.X64 : (PlatformType)Enum.Parse(typeof(PlatformType), Attribute(element, "PlatformType"), true);
-            Version version = ParseVersion(Attribute(element, "Version"));
+            this.Version = Attribute(element, "Version") ?? string.Empty;
+            System.Version version = ParseVersion(this.Version);
             this.MajorVersion = version.Major;
             this.MinorVersion = version.Minor;
             this.MaintenanceVersion = Math.Max(version.Build, 0);
@@ -35,7 +36,7 @@ namespace torneTec.SessionManager
             this.AppExtensions = element.Elements("AppExtension").Select(extension => (IAppExtension)new AppExtension(extension)).ToList();
         }
 
-        public Guid Guid { get; }
+        public string GUID { get; }
 
         public InstallationSetKind Type { get; }
 
@@ -51,6 +52,8 @@ namespace torneTec.SessionManager
 
         public PlatformType PlatformType { get; }
 
+        public string Version { get; }
+
         public int MajorVersion { get; }
 
         public int MinorVersion { get; }
@@ -60,6 +63,14 @@ namespace torneTec.SessionManager
         public IEnumerable<IProduct> Products { get; }
 
         public IEnumerable<IAppExtension> AppExtensions { get; }
+
+        /// <summary>
+        /// Gets the version as recorded.
+        /// </summary>
+        public string GetVersion()
+        {
+            return this.Version;
+        }
 
         internal static string Attribute(XElement element, string name)
         {
@@ -71,10 +82,10 @@ namespace torneTec.SessionManager
             return string.Equals(Attribute(element, name), "true", StringComparison.OrdinalIgnoreCase);
         }
 
-        internal static Version ParseVersion(string text)
+        internal static System.Version ParseVersion(string text)
         {
-            Version version;
-            return Version.TryParse(text, out version) ? version : new Version(0, 0, 0);
+            System.Version version;
+            return System.Version.TryParse(text, out version) ? version : new System.Version(0, 0, 0);
         }
 
         /// <summary>

@@ -42,7 +42,12 @@ namespace torneTec.SessionManager
         /// </summary>
         public static string InstallationSetsFilePath => Path.Combine(CommonApplicationDataFolder, "torneTec", "InstallationSets", "InstallationSets.xml");
 
-        public IEnumerable<IInstallationSet> InstallationSets => this.installationSets;
+        /// <summary>
+        /// Gets the installation sets found by the last <see cref="Initialize()"/>.
+        /// </summary>
+        public IEnumerable<InstallationSet> InstallationSets => this.installationSets;
+
+        IEnumerable<IInstallationSet> ISessionManager.InstallationSets => this.installationSets;
 
         public ILogging Logging => LogItemServer.Instance;
 

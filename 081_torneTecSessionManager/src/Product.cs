@@ -8,7 +8,7 @@ namespace torneTec.SessionManager
 {
     /// <summary>
     /// A product of an installation set:
-    /// <c>&lt;Product UniqueName= DisplayName= RootDirectory= ProductCode= Version=&gt;</c> with
+    /// <c>&lt;Product UniqueName= DisplayName= RootDirectory= ProductCode= Version= Hidden=&gt;</c> with
     /// <c>EncryptedArchive</c> and <c>Extension</c> elements.
     /// </summary>
     public class Product : IProduct
@@ -21,12 +21,14 @@ namespace torneTec.SessionManager
             this.RootDirectory = InstallationSet.Attribute(element, "RootDirectory") ?? installationSet.RootDirectory;
             string productCode = InstallationSet.Attribute(element, "ProductCode");
             this.ProductCode = productCode == null ? Guid.Empty : new Guid(productCode);
-            Version version = InstallationSet.ParseVersion(InstallationSet.Attribute(element, "Version"));
+            this.Version = InstallationSet.Attribute(element, "Version") ?? string.Empty;
+            System.Version version = InstallationSet.ParseVersion(this.Version);
             this.MajorVersion = version.Major;
             this.MinorVersion = version.Minor;
             this.MaintenanceVersion = Math.Max(version.Build, 0);
             this.EncryptedArchives = element.Elements("EncryptedArchive").Select(archive => (IEncryptedArchive)new EncryptedArchive(archive)).ToList();
-            this.Extensions = element.Elements("Extension").Select(extension => (IProductExtension)new ProductExtension(extension)).ToList();
+            this.Hidden = InstallationSet.Flag(element, "Hidden");
+            this.ProductExtensions = element.Elements("Extension").Select(extension => (IProductExtension)new ProductExtension(extension)).ToList();
         }
 
         public InstallationSet InstallationSet { get; }
@@ -39,6 +41,8 @@ namespace torneTec.SessionManager
 
         public Guid ProductCode { get; }
 
+        public string Version { get; }
+
         public int MajorVersion { get; }
 
         public int MinorVersion { get; }
@@ -47,6 +51,16 @@ namespace torneTec.SessionManager
 
         public IEnumerable<IEncryptedArchive> EncryptedArchives { get; }
 
-        public IEnumerable<IProductExtension> Extensions { get; }
+        public bool Hidden { get; }
+
+        public IEnumerable<IProductExtension> ProductExtensions { get; }
+
+        /// <summary>
+        /// Gets the version as "major.minor.maintenance".
+        /// </summary>
+        public string CreateVersionString()
+        {
+            return this.MajorVersion + "." + this.MinorVersion + "." + this.MaintenanceVersion;
+        }
     }
 }

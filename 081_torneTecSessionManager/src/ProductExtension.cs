@@ -6,22 +6,26 @@ using torneTec.SessionManagerInterfaces.Enums;
 namespace torneTec.SessionManager
 {
     /// <summary>
-    /// A hotfix, patch or service pack of a product: <c>&lt;Extension Kind= Name= Number=&gt;</c>.
+    /// A hotfix, patch or service pack of a product:
+    /// <c>&lt;Extension Kind= Version= SubBuildVersion= IssueId=&gt;</c>.
     /// </summary>
     public class ProductExtension : IProductExtension
     {
         internal ProductExtension(XElement element)
         {
             this.Kind = (ExtensionKind)Enum.Parse(typeof(ExtensionKind), InstallationSet.Attribute(element, "Kind"), true);
-            this.Name = InstallationSet.Attribute(element, "Name");
-            int number;
-            this.Number = int.TryParse(InstallationSet.Attribute(element, "Number"), out number) ? number : 0;
+            this.Version = InstallationSet.Attribute(element, "Version") ?? string.Empty;
+            int subBuildVersion;
+            this.SubBuildVersion = int.TryParse(InstallationSet.Attribute(element, "SubBuildVersion"), out subBuildVersion) ? subBuildVersion : 0;
+            this.IssueId = InstallationSet.Attribute(element, "IssueId") ?? string.Empty;
         }
 
         public ExtensionKind Kind { get; }
 
-        public string Name { get; }
+        public string Version { get; }
 
-        public int Number { get; }
+        public int SubBuildVersion { get; }
+
+        public string IssueId { get; }
     }
 }
