@@ -14,11 +14,8 @@ namespace torneTec.SessionManager
     /// </summary>
     public class InstallationSet : IInstallationSet
     {
-        private readonly InstallationSetServer server;
-
-        internal InstallationSet(InstallationSetServer server, XElement element)
+        internal InstallationSet(XElement element)
         {
-            this.server = server;
             this.GUID = Attribute(element, "Guid") ?? string.Empty;
             this.Type = (InstallationSetKind)Enum.Parse(typeof(InstallationSetKind), Attribute(element, "Type"), true);
             this.RootDirectory = Attribute(element, "RootDirectory");
@@ -46,7 +43,7 @@ namespace torneTec.SessionManager
 
         public string Release { get; }
 
-        public bool IsActive { get; private set; }
+        public bool IsActive { get; }
 
         public bool IsPreRelease { get; }
 
@@ -86,14 +83,6 @@ namespace torneTec.SessionManager
         {
             System.Version version;
             return System.Version.TryParse(text, out version) ? version : new System.Version(0, 0, 0);
-        }
-
-        /// <summary>
-        /// Writes the changeable state back into the set's element.
-        /// </summary>
-        internal void WriteState(XElement element)
-        {
-            element.SetAttributeValue("IsActive", this.IsActive ? "true" : "false");
         }
     }
 }

@@ -72,7 +72,7 @@ namespace torneTec.SessionManager
             try
             {
                 this.installationSets = File.Exists(path)
-                    ? XElement.Load(path).Elements("InstallationSet").Select(element => new InstallationSet(this, element)).ToList()
+                    ? XElement.Load(path).Elements("InstallationSet").Select(element => new InstallationSet(element)).ToList()
                     : new List<InstallationSet>();
                 this.initialized = true;
                 SessionManagerLogging.WriteInfoLogEntry(this.GetType(), this.installationSets.Count + " installation sets found.", nameof(this.Initialize));
@@ -93,23 +93,6 @@ namespace torneTec.SessionManager
         {
             string wanted = NormalizePath(rootDirectory);
             return this.installationSets.FirstOrDefault(set => string.Equals(NormalizePath(set.RootDirectory), wanted, StringComparison.OrdinalIgnoreCase));
-        }
-
-        /// <summary>
-        /// Writes the state of all sets back to the installation sets file.
-        /// </summary>
-        internal void Save()
-        {
-            string path = InstallationSetsFilePath;
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            XDocument document = XDocument.Load(path);
-            foreach (XElement element in document.Root.Elements("InstallationSet"))
-            {
-                InstallationSet set = this.GetInstallationSet((string)element.Attribute("RootDirectory"));
-                set?.WriteState(element);
-            }
-
-            document.Save(path);
         }
 
         private static string NormalizePath(string path)
