@@ -18,7 +18,10 @@ namespace torneTec.Tests.S1
 
             SessionManagerLogging.WriteErrorLogEntry(typeof(SessionManagerLoggingTests), message, "Run");
 
-            Assert.Contains("ERROR torneTec.Tests.S1.SessionManagerLoggingTests.Run: " + message, File.ReadAllText(LogItemServer.Instance.LogFilePath));
+            using (StreamReader log = new StreamReader(new FileStream(LogItemServer.Instance.LogFilePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                Assert.Contains("ERROR torneTec.Tests.S1.SessionManagerLoggingTests.Run: " + message, log.ReadToEnd());
+            }
         }
     }
 }
