@@ -8,5 +8,7 @@ namespace torneTec.SessionManager.Licensing
         None = 0,
         Borrowable = 1,
         Borrowed = 2,
+        Unknown = 3,
+        Unlimited = 4,
     }
 }

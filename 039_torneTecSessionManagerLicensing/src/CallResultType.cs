@@ -14,5 +14,12 @@ namespace torneTec.SessionManager.Licensing
         ResponseFormatError = 6,
         CodeMeterError = 7,
         UnknownError = 8,
+        Success = Ok,
+        NoError = Ok,
+        OK = Ok,
+        ok = Ok,
+        Error = UnknownError,
+        Failure = UnknownError,
+        None = -1,
     }
 }

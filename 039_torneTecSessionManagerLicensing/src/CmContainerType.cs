@@ -6,6 +6,7 @@ namespace torneTec.SessionManager.Licensing
     internal enum CmContainerType
     {
         CmDongle = 0,
+        Dongle = CmDongle,
         Act = 1,
     }
 }

@@ -8,5 +8,10 @@ namespace torneTec.SessionManager.Licensing
         None = 0,
         Unconfirmed = 1,
         Confirmed = 2,
+        NotFound = 3,
+        Required = 4,
+        ConfirmationRequired = 5,
+        ContainerLocked = 6,
+        UpdateFileDeliveredButPossiblyNotAppliedToContainer = 7,
     }
 }

@@ -7,5 +7,6 @@ namespace torneTec.SessionManager.Licensing
     {
         TornetecUfc = 0,
         TestUfc = 1,
+        RealUfc = TornetecUfc,
     }
 }

@@ -54,6 +54,11 @@ namespace torneTec.SessionManager
             LogItemServer.Instance.LogException(error, "An error occurred at method " + Prefix(type, methodName).TrimEnd(' ', ':') + ".", exception);
         }
 
+        public static void WriteExceptionLogEntry(Type type, bool error, string message, Exception exception, string methodName = null)
+        {
+            LogItemServer.Instance.LogException(error, Prefix(type, methodName) + message, exception);
+        }
+
         /// <summary>
         /// "Type.Method: ", "Type: " or nothing.
         /// </summary>
