@@ -143,9 +143,9 @@ namespace torneTec.SessionManager.Licensing.Gateway
         /// </summary>
         static JsonCall()
         {
-            // The productive gateway is the default; only the exact values "Develop" and "Test" of
-            // the GatewayAccess setting select another base URL. Any other value, or a failure
-            // reading the config, keeps this one.
+            // The productive gateway is the default; the exact values "Develop" and "Test" of the
+            // GatewayAccess setting select another base URL, and an absolute URL is used as it
+            // stands. Any other value, or a failure reading the config, keeps this one.
             urlBase = RegularGatewayUrl;
 
             try
@@ -161,6 +161,8 @@ namespace torneTec.SessionManager.Licensing.Gateway
                     {
                         if (setGatewayAccess == "Test")
                             urlBase = TestGatewayUrl;
+                        else if (Uri.IsWellFormedUriString(setGatewayAccess, UriKind.Absolute))
+                            urlBase = setGatewayAccess;
                     }
                 }
             }
