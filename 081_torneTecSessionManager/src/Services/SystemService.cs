@@ -1,21 +1,55 @@
+using System;
+using System.Diagnostics;
 using System.Linq;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 
 namespace torneTec.SessionManager.Services
 {
     /// <summary>
-    /// Information about the machine that the session manager runs on.
+    /// Services of the operating system that the session manager and its plug-ins use.
     /// </summary>
-    internal static class SystemService
+    public static class SystemService
     {
         /// <summary>
-        /// The first IPv4 address of this machine, or the loopback address when it has none.
+        /// Gets the first IPv4 address of an active network interface of this machine, else the
+        /// loopback address.
         /// </summary>
-        internal static string GetLocalIpAddress()
+        public static string GetLocalIpAddress()
         {
-            IPAddress address = Dns.GetHostAddresses(Dns.GetHostName()).FirstOrDefault(a => a.AddressFamily == AddressFamily.InterNetwork);
-            return (address ?? IPAddress.Loopback).ToString();
+            try
+            {
+                IPAddress address = NetworkInterface.GetAllNetworkInterfaces()
+                    .Where(networkInterface => networkInterface.OperationalStatus == OperationalStatus.Up && networkInterface.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+                    .SelectMany(networkInterface => networkInterface.GetIPProperties().UnicastAddresses)
+                    .Select(unicast => unicast.Address)
+                    .FirstOrDefault(candidate => candidate.AddressFamily == AddressFamily.InterNetwork);
+                return (address ?? IPAddress.Loopback).ToString();
+            }
+            catch (Exception exception)
+            {
+                SessionManagerLogging.WriteExceptionLogEntry(typeof(SystemService), true, exception, nameof(GetLocalIpAddress));
+                return IPAddress.Loopback.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Starts a program, document or folder; false when it could not be started.
+        /// </summary>
+        public static bool StartExternalProcess(string fileName, string arguments)
+        {
+            try
+            {
+                SessionManagerLogging.WriteInfoLogEntry(typeof(SystemService), $"Starting '{fileName}' with arguments '{arguments}'.", nameof(StartExternalProcess));
+                Process.Start(new ProcessStartInfo(fileName, arguments) { UseShellExecute = true });
+                return true;
+            }
+            catch (Exception exception)
+            {
+                SessionManagerLogging.WriteExceptionLogEntry(typeof(SystemService), true, exception, nameof(StartExternalProcess));
+                return false;
+            }
         }
     }
 }
