@@ -10,7 +10,6 @@ using System.Xml.Linq;
 using TorneTec.Hbc.Data;
 using torneTec.Common.AssemblyLoader;
 using torneTec.Common.DataFramework.DataKernelBase.RelationAccessors;
-using torneTec.Common.DataFramework.DataKernelBase.Serialization;
 using torneTec.Common.Foundation.BasicDataStructures.Misc;
 using torneTec.Common.Foundation.FundamentalTypes;
 

@@ -127,12 +127,12 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory
         // end are skipped.
         if (rel.Source != null && rel.Source is EntityTypeSet)
         {
-          res.Add(rel.Source);
+          res.Add((EntityBase)rel.Source);
         }
 
         if (rel.Target != null && rel.Target is EntityTypeSet)
         {
-          res.Add(rel.Target);
+          res.Add((EntityBase)rel.Target);
         }
 
         return res;

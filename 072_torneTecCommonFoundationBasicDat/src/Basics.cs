@@ -17,6 +17,11 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
         bool Success { get; }
     }
 
+    /// <summary>Marks an object whose ToString gives additional information about it for messages.</summary>
+    public interface IAdditionalInformation
+    {
+    }
+
     public interface IDebug
     {
         object DebugId { get; }

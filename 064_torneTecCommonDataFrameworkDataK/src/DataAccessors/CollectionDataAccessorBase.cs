@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using torneTec.Common.DataFramework.DataKernelBase;
 using torneTec.Common.DataFramework.DataKernelBase.DataAccessors;
-using torneTec.Common.DataFramework.DataKernelBase.Exceptions;
 using torneTec.Common.DataFramework.DataKernelBase.Transactions;
 using torneTec.Common.DataFramework.DataKernelBase.UndoRedo;
 using torneTec.Common.DataFramework.DataKernelInMemory.Entities;

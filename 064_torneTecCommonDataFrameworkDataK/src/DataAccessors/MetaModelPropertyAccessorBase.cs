@@ -14,7 +14,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.DataAccessors
     /// Accessor for a property computed from an entity by delegates rather than stored in the
     /// kernel; it reports itself as read-only and has no dispatch id.
     /// </summary>
-    internal abstract class MetaModelPropertyAccessorBase<TProperty, TEntity> : DataAccessorBase<TProperty>, IKernelDataAccessor 
+    public abstract class MetaModelPropertyAccessorBase<TProperty, TEntity> : DataAccessorBase<TProperty>, IKernelDataAccessor 
         where TEntity : class
     {
         private readonly DataKernel kernel;

@@ -7,7 +7,6 @@ using torneTec.Common.DataFramework.DataKernelInMemory.DataAccessors;
 using torneTec.Common.DataFramework.DataKernelInMemory.RelationAccessors;
 using torneTec.Common.Foundation.BasicDataStructures.Property;
 using TorneTec.Hbc.Data;
-using TorneTec.Hbc.Data.Helpers.DataMapper;
 using TorneTec.Hbc.Data.Helpers.Function;
 
 namespace torneTec.Common.DataFramework.DataKernelInMemory.Entities
@@ -142,6 +141,9 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.Entities
         }
 
         public double Version => version;
+
+        /// <summary>Whether each entity's related entities keep their order (meta relations: no).</summary>
+        internal bool Ordered => (relationAccessor as ToManyRelation)?.Ordered ?? false;
 
         internal override bool IsMetaEntity => isMetaRelation;
 

@@ -2,11 +2,13 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.Generators
 {
     using System;
     using System.Collections;
+    using System.Collections.Generic;
 
     using TorneTec.Hbc.Data;
     using TorneTec.Hbc.Data.Helpers.Generator;
 
     using torneTec.Common.Foundation.BasicDataStructureInterfaces;
+    using torneTec.Common.Foundation.BasicDataStructures.Misc;
 
     using torneTec.Common.DataFramework.DataKernelBase;
     using torneTec.Common.DataFramework.DataKernelBase.Generators;

@@ -59,3 +59,22 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Function
         public override IEnumerable<T> PreSet => m_PreSet;
     }
 }
+
+namespace torneTec.Common.Foundation.BasicDataStructures.Function
+{
+    /// <summary>A function with the same value for every argument.</summary>
+    public class ConstantFunction<T, R> : FunctionBase<T, R>
+    {
+        private readonly R m_Value;
+
+        public ConstantFunction(R value)
+        {
+            m_Value = value;
+        }
+
+        public override R Apply(T t)
+        {
+            return m_Value;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace torneTec.Common.DataFramework.DataKernelInMemory.Entities
+{
+    /// <summary>
+    /// Entity carrying only an id, with no property values of its own.
+    /// </summary>
+    internal class PropertyLessEntity : EntityBase
+    {
+        #region Constructor
+
+        public PropertyLessEntity(long id) : base(id)
+        {
+        }
+
+        #endregion
+    }
+}
