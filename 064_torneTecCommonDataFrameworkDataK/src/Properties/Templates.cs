@@ -16,6 +16,7 @@ using torneTec.Common.DataFramework.DataKernelBase;
 using torneTec.Common.DataFramework.DataKernelBase.UndoRedo;
 using torneTec.Common.DataFramework.DataKernelInMemory.DataAccessors;
 using torneTec.Common.DataFramework.DataKernelInMemory.Entities;
+using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 ";
 
         internal const string Namespace = "namespace torneTec.Common.DataFramework.DataKernelInMemory.Generated";
