@@ -54,6 +54,8 @@ namespace torneTec.Common.DataFramework.DataKernelBase
             this.complement = complement;
             this.transactionManager = transactionManager;
 
+            // The metamodel is no change that could be undone or that flags the kernel as changed.
+            IAccessTransaction transaction = transactionManager.StartWriteTransaction(true, true);
             metaModel.BeforeCreation();
             var t = new Func<string, Type, Pair<string, Type>>(FTuple.Get);
             var metaTypes = new[]
@@ -100,6 +102,8 @@ namespace torneTec.Common.DataFramework.DataKernelBase
             {
                 RegisterEntityType(metaTypes[i], metaTypeNames[i], 1d);
             }
+            transactionManager.ResetChanged();
+            transactionManager.EndWriteTransaction(transaction);
         }
 
         #region registration
