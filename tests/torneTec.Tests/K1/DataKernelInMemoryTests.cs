@@ -188,6 +188,42 @@ namespace torneTec.Tests.K1
         }
 
         [Fact]
+        public void Relations_AcceptOnlyTheTypesOfTheirRoles()
+        {
+            Access access = CreateGarage();
+            IRelationAccessor drives = access.DataAspect.GetRelationAccessor("Drives");
+            IObjectBase anna = null, ben = null, car = null;
+            Write(access, () =>
+            {
+                anna = access.DataAspect.GetGenerator<IObjectBase>("Person").Generate();
+                ben = access.DataAspect.GetGenerator<IObjectBase>("Person").Generate();
+                car = access.DataAspect.GetGenerator<IObjectBase>("Car").Generate();
+                Assert.False(drives.Add(ben, anna).Succeeded);
+                Assert.False(drives.Add(anna, car).Succeeded);
+                return drives.Add(car, anna);
+            });
+
+            Assert.Equal(new[] { car }, drives.Children(anna).ToArray());
+            Assert.Null(drives.InverseRelation);
+        }
+
+        [Fact]
+        public void CustomProperty_CanBeAddedToAnyEntity()
+        {
+            Access access = CreateGarage();
+            IObjectBase car = null;
+            Write(access, () =>
+            {
+                access.DataAspect.GetGenerator<IObjectBase>("CustomProperty").Generate("Colour", typeof(string));
+                car = access.DataAspect.GetGenerator<IObjectBase>("Car").Generate();
+                return access.DataAspect.GetDataAccessor<string>("Colour").SetValue(car, "red");
+            });
+
+            Assert.Equal("red", access.DataAspect.GetDataAccessor<string>("Colour").GetValue(car));
+            Assert.Throws<AccessException>(() => access.DataAspect.GetDataAccessor<int>("Colour"));
+        }
+
+        [Fact]
         public void DeletedEntity_LeavesItsSetAndItsRelations()
         {
             Access access = CreateGarage();
