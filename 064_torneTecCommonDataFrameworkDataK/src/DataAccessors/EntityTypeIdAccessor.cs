@@ -25,11 +25,11 @@ internal class EntityTypeIdAccessor : DataAccessorBase<int>, IKernelDataAccessor
         _kernel = kernel;
     }
     /// <summary>
-    /// Gets the EntityTypeId value of the given obj, if obj is a valid EntityBase in the Cache.
+    /// Gets the EntityTypeId value of the given obj, if obj is a valid EntityBase.
     /// </summary>
     public override int GetValue(IObjectBase t)
     {
-        // The result of the lookup is ignored; an uncached object leaves e null, and reading its
+        // The result of the lookup is ignored; an object that is no entity leaves e null, and reading its
         // type throws.
         EntityBase.TryGet(t,out EntityBase e);
         return e.EntityType.TypeId;

@@ -26,11 +26,11 @@ internal class EntityTypeNameAccessor : DataAccessorBase<string>, IKernelDataAcc
         _kernel = kernel;
     }
     /// <summary>
-    /// Gets the EntityTypeName of the given obj, if obj is a valid EntityBase in the Cache.
+    /// Gets the EntityTypeName of the given obj, if obj is a valid EntityBase.
     /// </summary>
     public override string GetValue(IObjectBase obj)
     {
-        // The result of the lookup is ignored; an object that is not in the cache leaves the
+        // The result of the lookup is ignored; an object that is no entity leaves the
         // entity null, and dereferencing it below throws.
         EntityBase.TryGet(obj, out EntityBase entityType);
 

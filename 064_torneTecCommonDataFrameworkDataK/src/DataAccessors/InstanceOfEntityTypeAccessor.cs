@@ -58,7 +58,7 @@ internal class InstanceOfEntityTypeAccessor : DataAccessorBase<bool>
     public override bool GetValue(IObjectBase obj)
     {
         // Requires an exact type match: an entity of any other type yields false, and so does an
-        // object that is not in the cache.
+        // object that is no entity.
         return EntityBase.TryGet(obj, out EntityBase e) && e.EntityType == _entityType;
     }
 

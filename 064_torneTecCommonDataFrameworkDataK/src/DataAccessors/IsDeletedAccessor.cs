@@ -75,18 +75,18 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.DataAccessors
     Bool3 GetValue(
       IObjectBase obj)
     {
-      // Reading requires read permission from the transaction manager before the cache is
-      // consulted.
+      // Reading requires read permission from the transaction manager before the entity is
+      // looked at.
       this.kernel.TransactionManager
         .EnsureReadPermission();
 
-      // An object that is not in the cache counts as deleted, so the getter answers True instead
+      // An object that is no entity counts as deleted, so the getter answers True instead
       // of throwing.
       if (!EntityBase.TryGet(
             obj,
             out EntityBase e))
       {
-        // All cached entities are not deleted, thus return false, if obj is not a cached entity,
+        // All live entities are not deleted, thus return false, if obj is no entity,
         // we can simply treat it as "true", else the interface of the data framework has
         // been misused
         return Bool3.True;
@@ -242,7 +242,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.DataAccessors
     }
 
     /// <summary>
-    /// Skips permission checks and the one-way rule. The result of the cache lookup is not checked
+    /// Skips permission checks and the one-way rule. The result of the entity lookup is not checked
     /// before the entity is written.
     /// </summary>
     public
@@ -261,7 +261,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.DataAccessors
     object GetUnchecked(
       IObjectBase entity)
     {
-      // Like GetValue but without permission or type checks; objects not in the cache read as
+      // Like GetValue but without permission or type checks; objects that are no entities read as
       // deleted.
       if (!EntityBase.TryGet(
             entity,
@@ -329,8 +329,8 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.DataAccessors
       }
 
       /// <summary>
-      /// True only for a cached entity that is not deleted and whose value equals t2; a deleted or
-      /// uncached entity always gives False, even when t2 is True.
+      /// True only for an entity that is not deleted and whose value equals t2; a deleted or
+      /// non-entity always gives False, even when t2 is True.
       /// </summary>
       public override
       Bool3 IsIn(

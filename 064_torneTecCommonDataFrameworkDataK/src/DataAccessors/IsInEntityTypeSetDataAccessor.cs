@@ -90,7 +90,7 @@ class IsInEntityTypeSetDataAccessor :
     bool GetValue(
       IObjectBase t)
     {
-      // The lookup result is not checked; an object that is not in the cache leaves e null, and
+      // The lookup result is not checked; an object that is no entity leaves e null, and
       // reading its type throws.
       EntityBase.TryGet(t, out EntityBase e);
 

@@ -9,8 +9,8 @@ using torneTec.Common.DataFramework.DataKernelBase;
 namespace torneTec.Common.DataFramework.DataKernelInMemory.Entities
 {
     /// <summary>
-    /// Base of all tracked entities: holds the numeric id, the owning type and a per-relation cache
-    /// of related ids that is filled lazily on first access.
+    /// Base of all tracked entities: holds the numeric id, the owning type and the related
+    /// entities of each relation.
     /// </summary>
     public abstract class EntityBase : IObjectBase, IDispatchable
     {
@@ -19,7 +19,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.Entities
         private Bool3 deleted;
 
         /// <summary>
-        /// Leaves the relation cache null, so the relation methods can only be used on instances
+        /// Leaves the relation table null, so the relation methods can only be used on instances
         /// built through the id constructor.
         /// </summary>
         protected EntityBase()
@@ -180,7 +180,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.Entities
         }
 
         /// <summary>
-        /// An index of -1 means append. With no cached ids the index is forced to 0 whatever was
+        /// An index of -1 means append. With no related entities the index is forced to 0 whatever was
         /// passed. Duplicates are not filtered here, unlike AddRelatedEntity.
         /// </summary>
         internal void AddRelatedEntities(Relation relation, int index, IEnumerable<EntityBase> entities)

@@ -458,7 +458,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.RelationAccessors
                     }
                 }
 
-                // Record and cache updates happen only when the clear actually removed something.
+                // Record and source-set updates happen only when the clear actually removed something.
                 if (sourceEntity.ClearRelatedEntities(this.relationSignature))
                 {
                     this.sourceEntities.Remove(sourceEntity);
@@ -538,7 +538,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.RelationAccessors
             // Nothing is recorded when the target was not linked.
             if (oldIndex >= 0)
             {
-                // The source is removed from the cache's source set once its last link is gone,
+                // The source is removed from the source set once its last link is gone,
                 // keeping SourceEntities limited to sources with links.
                 if (sourceEntity.GetRelatedEntitiesCount(this.relationSignature) == 0)
                 {
@@ -558,7 +558,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.RelationAccessors
         public void AddUnchecked(IObjectBase source, int index, IReadOnlyCollection<IObjectBase> targets)
         {
             EntityBase entity;
-            // The TryGetEntity result is not checked; the source is expected to be cached. These
+            // The TryGetEntity result is not checked; the source is expected to be an entity. These
             // unchecked methods make no record and no inverse update.
             EntityBase.TryGet(source, out entity);
 
@@ -580,7 +580,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.RelationAccessors
 
             entity.RemoveRelatedEntities(this.relationSignature, index, targets.Cast<EntityBase>());
 
-            // Same rule as RemoveRelation: a source with no remaining links leaves the cache's
+            // Same rule as RemoveRelation: a source with no remaining links leaves the
             // source set.
             if (entity.GetRelatedEntitiesCount(this.relationSignature) == 0)
             {
@@ -777,7 +777,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.RelationAccessors
                 foreach (var relatedEntity in relatedEntities)
                 {
                     // Each target is collected for the record while its inverse link is removed;
-                    // targets not found in the cache are still recorded but get no inverse change.
+                    // targets that are no entities are still recorded but get no inverse change.
                     targetEntities.Add(relatedEntity);
 
                     EntityBase target;
@@ -787,7 +787,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.RelationAccessors
                     }
                 }
 
-                // An empty related list produces no clear, no cache change and no record.
+                // An empty related list produces no clear, no source-set change and no record.
                 if (targetEntities.Any())
                 {
                     sourceEntity.ClearRelatedEntities(this.relationSignature);
@@ -938,7 +938,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.RelationAccessors
         /// <returns>Result object with internal source entity.</returns>
         private IResult IsValidSource(IObjectBase source, out EntityBase sourceEntity)
         {
-            // Valid only when the object is in the cache and its entity type is a source type of
+            // Valid only when the object is an entity and its entity type is a source type of
             // this relation.
             return EntityBase.TryGet(source, out sourceEntity) && this.relationSignature.IsSource(sourceEntity.EntityType)
                        ? Result.Success
