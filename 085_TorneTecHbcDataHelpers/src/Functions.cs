@@ -12,9 +12,6 @@ namespace TorneTec.Hbc.Data.Helpers.Function
     {
         public static readonly IFunction<IObjectBase, bool> NothingChanged =
             new SimpleFunction<IObjectBase, bool>(o => false);
-
-        public static readonly IFunction<IObjectBase, bool> AllChanged =
-            new SimpleFunction<IObjectBase, bool>(o => true);
     }
 
     /// <summary>The settable functions of accessors that are writable or read-only for every object.</summary>

@@ -276,18 +276,6 @@ namespace torneTec.Common.DataFramework.DataKernelBase.Transactions
 
         public bool IsEmpty => changes.Count == 0;
 
-        /// <summary>The names of the accessors that changed.</summary>
-        public IEnumerable<string> ChangedNames
-        {
-            get
-            {
-                foreach (var change in changes)
-                {
-                    yield return change.Item1;
-                }
-            }
-        }
-
         /// <summary>A null record (nothing to undo) is left out.</summary>
         public void AddChange(string name, IKernelDataAccessor accessor, Type type, ISerializableUndoRedoAction record)
         {
