@@ -163,6 +163,28 @@ namespace torneTec.Tests.K1
         }
 
         [Fact]
+        public void WriteTransaction_KeepsOtherThreadsFromReading()
+        {
+            Access access = CreateGarage();
+            IRelationAccessor people = access.DataAspect.GetRelationAccessor("PersonEntities");
+            Exception seen = null;
+            Action readElsewhere = () =>
+            {
+                var thread = new System.Threading.Thread(() => { try { people.TopNodes.ToList(); seen = null; } catch (Exception e) { seen = e; } });
+                thread.Start();
+                thread.Join();
+            };
+            IAccessTransaction t = access.TransactionAspect.StartWriteTransaction(true, false);
+            readElsewhere();
+            Assert.IsType<AccessException>(seen);
+            access.TransactionAspect.SwitchToReadingState(t);
+            Assert.Throws<AccessException>(() => access.DataAspect.GetGenerator<IObjectBase>("Person").Generate());
+            access.TransactionAspect.EndWriteTransaction(t);
+            readElsewhere();
+            Assert.Null(seen);
+        }
+
+        [Fact]
         public void ToOneRelation_KeepsItsMultiplicity()
         {
             Access access = CreateGarage();
