@@ -41,11 +41,15 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
     {
         IFunction<O, V> GetterFunction { get; }
 
-        IFunction<Pair<O, V>, IResult> SetterFunction { get; }
+        /// <summary>Sets the value of an object; false when it was not set.</summary>
+        IFunction<Pair<O, V>, bool> SetterFunction { get; }
 
         IFunction<O, Bool3> SettableFunction { get; }
 
         IFunction<O, IType> ValueTypeFunction { get; }
+
+        /// <summary>Information of one object under a name (such as "IsCurrentlySignificantProperty"); null: none.</summary>
+        IFunction<Pair<O, string>, object> IndividualAdditionalInformationFunction { get; }
 
         event VoidFunctor<object, PropertyChangedEventArgs<O, V>> Changed;
     }
@@ -81,6 +85,11 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
         IEnumerable<T> Children(IEnumerable<T> path);
     }
 
+    /// <summary>A forest whose nodes carry marks of type M (such as the category of a property).</summary>
+    public interface IMarkedForest<T, M> : IForest<T>
+    {
+    }
+
     /// <summary>A forest whose nodes lie on levels.</summary>
     public interface ILevelledForest<T> : IForest<T>
     {
@@ -102,6 +111,14 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
         bool Remove(T t);
 
         void Clear();
+
+        /// <summary>
+        /// Holds the Changed event back until the matching EndTransaction; a transaction may
+        /// be nested, and the outermost end raises Changed once when something changed.
+        /// </summary>
+        void BeginTransaction(bool readOnly = false);
+
+        void EndTransaction();
     }
 
     /// <summary>A set that keeps its items in the order they were put in.</summary>

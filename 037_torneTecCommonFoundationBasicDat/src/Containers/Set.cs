@@ -15,6 +15,8 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
     {
         private HashSet<T> m_Items;
         private EventWrapper<object, EventArgs> m_Changed;
+        private int m_TransactionDepth;
+        private bool m_ChangedInTransaction;
 
         public Set()
             : this((IEqualityComparer<T>)null)
@@ -58,7 +60,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
             {
                 return false;
             }
-            m_Changed.RaiseEvent(this, EventArgs.Empty);
+            RaiseChanged();
             return true;
         }
 
@@ -72,7 +74,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
             }
             if (added)
             {
-                m_Changed.RaiseEvent(this, EventArgs.Empty);
+                RaiseChanged();
             }
             return added;
         }
@@ -88,7 +90,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
             {
                 return false;
             }
-            m_Changed.RaiseEvent(this, EventArgs.Empty);
+            RaiseChanged();
             return true;
         }
 
@@ -99,7 +101,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
                 return;
             }
             m_Items.Clear();
-            m_Changed.RaiseEvent(this, EventArgs.Empty);
+            RaiseChanged();
         }
 
         public void CopyTo(T[] array, int arrayIndex)
@@ -140,6 +142,45 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
         {
             // Only the members are known; the complement can't be enumerated.
             return b ? new List<T>(m_Items) : null;
+        }
+
+        public void BeginTransaction(bool readOnly = false)
+        {
+            lock (m_Items)
+            {
+                m_TransactionDepth++;
+            }
+        }
+
+        public void EndTransaction()
+        {
+            lock (m_Items)
+            {
+                if (m_TransactionDepth == 0)
+                {
+                    throw new InvalidOperationException("EndTransaction without BeginTransaction.");
+                }
+                if (--m_TransactionDepth > 0 || !m_ChangedInTransaction)
+                {
+                    return;
+                }
+                m_ChangedInTransaction = false;
+            }
+            m_Changed.RaiseEvent(this, EventArgs.Empty);
+        }
+
+        /// <summary>Raises Changed now, or at the end of the transaction that is open.</summary>
+        protected void RaiseChanged()
+        {
+            lock (m_Items)
+            {
+                if (m_TransactionDepth > 0)
+                {
+                    m_ChangedInTransaction = true;
+                    return;
+                }
+            }
+            m_Changed.RaiseEvent(this, EventArgs.Empty);
         }
 
         public void Dispose()

@@ -58,6 +58,48 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Enumerable
             }
         }
 
+        /// <summary>The item at the index, or the default when the sequence is shorter.</summary>
+        public static T AccessIndex<T>(this IEnumerable<T> eN, int index, T defaultValue)
+        {
+            if (eN == null || index < 0) return defaultValue;
+            foreach (var t in eN)
+            {
+                if (index-- == 0) return t;
+            }
+            return defaultValue;
+        }
+
+        public static T AccessIndex<T>(this IEnumerable<T> eN, int index)
+        {
+            return AccessIndex(eN, index, default(T));
+        }
+
+        /// <summary>The function applied to each item, read lazily.</summary>
+        public static IEnumerable<R> Map<T, R>(IEnumerable<T> eN, Functor<T, R> f)
+        {
+            foreach (var t in eN)
+            {
+                yield return f(t);
+            }
+        }
+
+        /// <summary>True when the sequence has count items or more; reads no more than count items.</summary>
+        public static bool HasAtLeastCountValues<T>(this IEnumerable<T> eN, int count)
+        {
+            if (count <= 0) return true;
+            foreach (var t in eN)
+            {
+                if (--count == 0) return true;
+            }
+            return false;
+        }
+
+        /// <summary>True when the sequence has count items or fewer; reads no more than count + 1 items.</summary>
+        public static bool HasAtMostCountValues<T>(this IEnumerable<T> eN, int count)
+        {
+            return !HasAtLeastCountValues(eN, count + 1);
+        }
+
         /// <summary>The items for which the filter is true, read lazily.</summary>
         public static IEnumerable<T> Filter<T>(this IEnumerable<T> eN, Functor<T, bool> filter)
         {

@@ -59,3 +59,30 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Function
         public override IEnumerable<T> PreSet => m_PreSet;
     }
 }
+
+namespace torneTec.Common.Foundation.BasicDataStructures.Function
+{
+    /// <summary>A function that gives the same value for every argument.</summary>
+    public class ConstantFunction<T, R> : FunctionBase<T, R>
+    {
+        private readonly R m_Value;
+
+        public ConstantFunction(R value)
+        {
+            m_Value = value;
+        }
+
+        public override R Apply(T t)
+        {
+            return m_Value;
+        }
+
+        public override IEnumerable<R> PostSet => new[] { m_Value };
+
+        public override IEnumerable<T> GetRelatedBackward(R r)
+        {
+            // Every argument maps to the value, and the arguments can't be enumerated.
+            return Equals(m_Value, r) ? null : new T[0];
+        }
+    }
+}

@@ -9,24 +9,20 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Property
 {
     /// <summary>
     /// A property made of functions that are set from outside; without a setter it is read-only.
+    /// Its additional information comes from AdditionalInformationFunctor, else from the
+    /// dictionary of CreateWithDictionary (a property without either stores none).
     /// </summary>
-    public class SimpleProperty<O, V> : IProperty<O, V>
+    public class SimpleProperty<O, V> : PropertyBase<O, V>
     {
-        public EventWrapper<object, PropertyChangedEventArgs<O, V>> ChangedWrapper;
+        private Dictionary<string, object> m_AdditionalInformation;
 
-        public IFunction<O, V> GetterFunction { get; private set; }
-
-        public IFunction<Pair<O, V>, IResult> SetterFunction { get; private set; }
-
-        public IFunction<O, Bool3> SettableFunction { get; private set; }
-
-        public IFunction<O, IType> ValueTypeFunction { get; private set; }
-
-        public event VoidFunctor<object, PropertyChangedEventArgs<O, V>> Changed
+        /// <summary>A property whose additional information is kept in a dictionary.</summary>
+        public static SimpleProperty<O, V> CreateWithDictionary()
         {
-            add { ChangedWrapper.Event += value; }
-            remove { ChangedWrapper.Event -= value; }
+            return new SimpleProperty<O, V> { m_AdditionalInformation = new Dictionary<string, object>() };
         }
+
+        public Functor<string, object> AdditionalInformationFunctor { get; set; }
 
         public void SetGetterFunction(IFunction<O, V> f)
         {
@@ -38,9 +34,14 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Property
             GetterFunction = new SimpleFunction<O, V>(f);
         }
 
-        public void SetSetterFunction(IFunction<Pair<O, V>, IResult> f)
+        public void SetSetterFunction(IFunction<Pair<O, V>, bool> f)
         {
             SetterFunction = f;
+        }
+
+        public void SetSetterFunction(Functor<Pair<O, V>, bool> f)
+        {
+            SetterFunction = new SimpleFunction<Pair<O, V>, bool>(f);
         }
 
         public void SetSettableFunction(IFunction<O, Bool3> f)
@@ -63,9 +64,34 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Property
             ValueTypeFunction = new SimpleFunction<O, IType>(f);
         }
 
-        public void RaiseEvent(PropertyChangedEventArgs<O, V> e)
+        /// <summary>Takes the four functions of another property.</summary>
+        public void SetFunctionsFromProperty(IProperty<O, V> p)
         {
-            ChangedWrapper.RaiseEvent(this, e);
+            GetterFunction = p.GetterFunction;
+            SetterFunction = p.SetterFunction;
+            SettableFunction = p.SettableFunction;
+            ValueTypeFunction = p.ValueTypeFunction;
+        }
+
+        public override object AdditionalInformation(string name)
+        {
+            if (AdditionalInformationFunctor != null)
+            {
+                return AdditionalInformationFunctor(name);
+            }
+            object v = null;
+            m_AdditionalInformation?.TryGetValue(name, out v);
+            return v;
+        }
+
+        public override bool SetAdditionalInformation(string name, object v)
+        {
+            if (m_AdditionalInformation == null)
+            {
+                return false;
+            }
+            m_AdditionalInformation[name] = v;
+            return true;
         }
     }
 
