@@ -51,7 +51,12 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
 
         IEnumerable<IType> SuperTypes { get; }
 
-        event VoidFunctor<object, EventArgs> Changed;
+        event VoidFunctor<object, ITypeChangedEventArgs> Changed;
+    }
+
+    /// <summary>The values or the conversions of a type changed; raised as null when all may have.</summary>
+    public class ITypeChangedEventArgs : EventArgs
+    {
     }
 
     /// <summary>

@@ -83,6 +83,15 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
     public interface ISeqForest<T>
     {
         IEnumerable<T> Children(IEnumerable<T> path);
+
+        event VoidFunctor<ISeqForest<T>, SeqForestChangedEventArgs<T>> Changed;
+    }
+
+    /// <summary>What changed in a path forest; raised as null when all may have changed.</summary>
+    public abstract class SeqForestChangedEventArgs<T> : EventArgs
+    {
+        /// <summary>ChildrenChanged(path) is true when the children of the path may have changed; null: all may have.</summary>
+        public abstract IFunction<IEnumerable<T>, bool> ChildrenChanged { get; }
     }
 
     /// <summary>A forest whose nodes carry marks of type M (such as the category of a property).</summary>
@@ -101,7 +110,12 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
 
         bool IsIn(T t);
 
-        event VoidFunctor<object, EventArgs> Changed;
+        event VoidFunctor<IReadSet<T>, ReadSetChangedEventArgs<T>> Changed;
+    }
+
+    /// <summary>A read set changed; raised as null when its members may have changed in any way.</summary>
+    public class ReadSetChangedEventArgs<T> : EventArgs
+    {
     }
 
     public interface IChangeSet<T> : IReadSet<T>

@@ -18,7 +18,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
         private T m_Value;
         private int m_TransactionDepth;
         private bool m_ChangedInTransaction;
-        private Misc.EventWrapper<object, EventArgs> m_Changed;
+        private Misc.EventWrapper<IReadSet<T>, ReadSetChangedEventArgs<T>> m_Changed;
 
         public OneValueSet()
             : this(null)
@@ -30,7 +30,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
             m_Comparer = comparer ?? EqualityComparer<T>.Default;
         }
 
-        public event VoidFunctor<object, EventArgs> Changed
+        public event VoidFunctor<IReadSet<T>, ReadSetChangedEventArgs<T>> Changed
         {
             add { m_Changed.Event += value; }
             remove { m_Changed.Event -= value; }
@@ -110,7 +110,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
                 }
                 m_ChangedInTransaction = false;
             }
-            m_Changed.RaiseEvent(this, EventArgs.Empty);
+            m_Changed.RaiseEvent(this, null);
         }
 
         private void RaiseChanged()
@@ -123,7 +123,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
                     return;
                 }
             }
-            m_Changed.RaiseEvent(this, EventArgs.Empty);
+            m_Changed.RaiseEvent(this, null);
         }
 
         public IEnumerator<T> GetEnumerator()

@@ -14,7 +14,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
     public class Set<T> : IChangeSet<T>, ICollection<T>, IFunction<T, bool>, IDisposable
     {
         private HashSet<T> m_Items;
-        private EventWrapper<object, EventArgs> m_Changed;
+        private EventWrapper<IReadSet<T>, ReadSetChangedEventArgs<T>> m_Changed;
         private int m_TransactionDepth;
         private bool m_ChangedInTransaction;
 
@@ -34,7 +34,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
             Add(items);
         }
 
-        public event VoidFunctor<object, EventArgs> Changed
+        public event VoidFunctor<IReadSet<T>, ReadSetChangedEventArgs<T>> Changed
         {
             add { m_Changed.Event += value; }
             remove { m_Changed.Event -= value; }
@@ -166,7 +166,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
                 }
                 m_ChangedInTransaction = false;
             }
-            m_Changed.RaiseEvent(this, EventArgs.Empty);
+            m_Changed.RaiseEvent(this, null);
         }
 
         /// <summary>Raises Changed now, or at the end of the transaction that is open.</summary>
@@ -180,7 +180,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
                     return;
                 }
             }
-            m_Changed.RaiseEvent(this, EventArgs.Empty);
+            m_Changed.RaiseEvent(this, null);
         }
 
         public void Dispose()

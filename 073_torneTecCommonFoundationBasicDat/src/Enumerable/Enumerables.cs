@@ -7,6 +7,11 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Enumerable
 {
     public class EmptyEnumerable<T> : IEnumerable<T>
     {
+        public static EmptyEnumerable<T> Create()
+        {
+            return new EmptyEnumerable<T>();
+        }
+
         public IEnumerator<T> GetEnumerator()
         {
             yield break;

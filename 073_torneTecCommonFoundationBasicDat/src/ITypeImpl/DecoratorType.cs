@@ -77,7 +77,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.ITypeImpl
             set { throw new NotSupportedException("The super types of a decorated type come from the type it decorates."); }
         }
 
-        public event VoidFunctor<object, EventArgs> Changed
+        public event VoidFunctor<object, ITypeChangedEventArgs> Changed
         {
             add { Decorated.Changed += value; }
             remove { Decorated.Changed -= value; }

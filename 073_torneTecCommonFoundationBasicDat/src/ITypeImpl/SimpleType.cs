@@ -15,7 +15,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.ITypeImpl
     /// </summary>
     public class SimpleType : IType
     {
-        public EventWrapper<object, EventArgs> ChangedWrapper;
+        public EventWrapper<object, ITypeChangedEventArgs> ChangedWrapper;
 
         private readonly Type m_Type;
         private IEqualityComparer<object> m_EqualityComparer = EqualityComparer<object>.Default;
@@ -47,7 +47,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.ITypeImpl
 
         public Functor<IEnumerable<object>> ValuesFunctor { get; set; }
 
-        public event VoidFunctor<object, EventArgs> Changed
+        public event VoidFunctor<object, ITypeChangedEventArgs> Changed
         {
             add { ChangedWrapper.Event += value; }
             remove { ChangedWrapper.Event -= value; }
