@@ -130,6 +130,7 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
         /// Holds the Changed event back until the matching EndTransaction; a transaction may
         /// be nested, and the outermost end raises Changed once when something changed.
         /// </summary>
+        /// <param name="readOnly">The caller only reads in it; the events are held back all the same.</param>
         void BeginTransaction(bool readOnly = false);
 
         void EndTransaction();

@@ -91,7 +91,9 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Property
         public DecoratorProperty(IProperty<O, V> decorated)
         {
             m_Decorated = decorated;
-            ChangedWrapper.SetConnectFunctors(c => m_Decorated.Changed += DecoratedChanged, c => m_Decorated.Changed -= DecoratedChanged);
+            ChangedWrapper.SetConnectFunctors(
+                c => { if (m_Decorated != null) m_Decorated.Changed += DecoratedChanged; },
+                c => { if (m_Decorated != null) m_Decorated.Changed -= DecoratedChanged; });
         }
 
         public IProperty<O, V> Decorated
