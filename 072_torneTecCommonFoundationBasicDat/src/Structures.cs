@@ -41,11 +41,15 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
     {
         IFunction<O, V> GetterFunction { get; }
 
-        IFunction<Pair<O, V>, IResult> SetterFunction { get; }
+        /// <summary>Sets the value of an object; false when it was not set.</summary>
+        IFunction<Pair<O, V>, bool> SetterFunction { get; }
 
         IFunction<O, Bool3> SettableFunction { get; }
 
         IFunction<O, IType> ValueTypeFunction { get; }
+
+        /// <summary>Information of one object under a name (such as "IsCurrentlySignificantProperty"); null: none.</summary>
+        IFunction<Pair<O, string>, object> IndividualAdditionalInformationFunction { get; }
 
         event VoidFunctor<object, PropertyChangedEventArgs<O, V>> Changed;
     }
@@ -79,6 +83,20 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
     public interface ISeqForest<T>
     {
         IEnumerable<T> Children(IEnumerable<T> path);
+
+        event VoidFunctor<ISeqForest<T>, SeqForestChangedEventArgs<T>> Changed;
+    }
+
+    /// <summary>What changed in a path forest; raised as null when all may have changed.</summary>
+    public abstract class SeqForestChangedEventArgs<T> : EventArgs
+    {
+        /// <summary>ChildrenChanged(path) is true when the children of the path may have changed; null: all may have.</summary>
+        public abstract IFunction<IEnumerable<T>, bool> ChildrenChanged { get; }
+    }
+
+    /// <summary>A forest whose nodes carry marks of type M (such as the category of a property).</summary>
+    public interface IMarkedForest<T, M> : IForest<T>
+    {
     }
 
     /// <summary>A forest whose nodes lie on levels.</summary>
@@ -92,7 +110,12 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
 
         bool IsIn(T t);
 
-        event VoidFunctor<object, EventArgs> Changed;
+        event VoidFunctor<IReadSet<T>, ReadSetChangedEventArgs<T>> Changed;
+    }
+
+    /// <summary>A read set changed; raised as null when its members may have changed in any way.</summary>
+    public class ReadSetChangedEventArgs<T> : EventArgs
+    {
     }
 
     public interface IChangeSet<T> : IReadSet<T>
@@ -102,6 +125,15 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
         bool Remove(T t);
 
         void Clear();
+
+        /// <summary>
+        /// Holds the Changed event back until the matching EndTransaction; a transaction may
+        /// be nested, and the outermost end raises Changed once when something changed.
+        /// </summary>
+        /// <param name="readOnly">The caller only reads in it; the events are held back all the same.</param>
+        void BeginTransaction(bool readOnly = false);
+
+        void EndTransaction();
     }
 
     /// <summary>A set that keeps its items in the order they were put in.</summary>

@@ -31,6 +31,13 @@ namespace TorneTec.Hbc.Data.Helpers.DataAccessor
         public virtual IFunction<Pair<IObjectBase, T>, IResult> SetterFunction =>
             setterFunction ?? (setterFunction = new SimpleFunction<Pair<IObjectBase, T>, IResult>(p => SetValue(p.First, p.Second)));
 
+        /// <summary>The setter as a property's: true when SetValue succeeded.</summary>
+        IFunction<Pair<IObjectBase, T>, bool> IProperty<IObjectBase, T>.SetterFunction =>
+            new SimpleFunction<Pair<IObjectBase, T>, bool>(p => SetterFunction.Apply(p).Succeeded);
+
+        IFunction<Pair<IObjectBase, string>, object> IProperty<IObjectBase, T>.IndividualAdditionalInformationFunction =>
+            new SimpleFunction<Pair<IObjectBase, string>, object>(p => null);
+
         public virtual IFunction<IObjectBase, Bool3> SettableFunction => SettableFunctions.Writable;
 
         public virtual IFunction<IObjectBase, IType> ValueTypeFunction => ValueTypeFunctions<T>.Instance;

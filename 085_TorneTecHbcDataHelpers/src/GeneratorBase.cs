@@ -54,5 +54,21 @@ namespace TorneTec.Hbc.Data.Helpers.Generator
         {
             GetGenerateMultipleRange1(out min, out max, args ?? new object[] { null });
         }
+
+        private readonly Dictionary<string, object> additionalInformation = new Dictionary<string, object>();
+
+        /// <summary>The information stored under the name, or null.</summary>
+        public virtual object AdditionalInformation(string name)
+        {
+            object v;
+            additionalInformation.TryGetValue(name, out v);
+            return v;
+        }
+
+        public virtual bool SetAdditionalInformation(string name, object v)
+        {
+            additionalInformation[name] = v;
+            return true;
+        }
     }
 }
