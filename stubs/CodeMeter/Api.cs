@@ -40,7 +40,7 @@ namespace CodeMeter
         /// </summary>
         public HCMSysEntry CmAccess2(CmAccessOption option, CmAccess2 access)
         {
-            if (access == null || access.FirmCode != 0 || access.ProductCode != 0 || access.SerialNumber != 0
+            if (access == null || access.FirmCode != 0 || access.ProductCode != 0 || access.ProductItemReference != 0 || access.SerialNumber != 0
                 || (access.BoxMask != 0 && (access.Ctrl & CmAccess.Option.IgnoreBoxMask) == 0))
             {
                 return Refuse<HCMSysEntry>(null);
