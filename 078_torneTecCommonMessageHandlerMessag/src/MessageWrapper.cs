@@ -86,6 +86,11 @@ namespace torneTec.Common.MessageHandler.MessageWrapper
         /// <summary>
         /// Submits the message (into the current context, if any) without showing it.
         /// </summary>
+        public DialogResultCode Submit(IMessage message)
+        {
+            return Handler.DisplayMessages(message);
+        }
+
         public IMessage SubmitAndForget(BaseMessage message)
         {
             var context = currentContext;

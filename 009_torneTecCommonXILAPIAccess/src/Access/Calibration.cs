@@ -4,9 +4,12 @@ using torneTec.Common.XILAPIAccess.Model;
 using torneTec.Common.XILAPIAccess.Wrapper;
 using torneTec.Common.XILAPIInterfaces.Interfaces.Access;
 using torneTec.Common.XILAPIInterfaces.Interfaces.Model;
+using torneTec.Common.XILAPIInterfaces.Interfaces.Model.Access.Calibration;
 
 namespace torneTec.Common.XILAPIAccess.Access
 {
+    using Exception = System.Exception;
+
     /// <summary>
     /// Reads and writes calibration values through the wrapper and, after each access, pushes the
     /// value to the measurement's variable observer. An observer failure is shown as a message and

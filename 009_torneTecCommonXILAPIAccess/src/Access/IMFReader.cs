@@ -5,6 +5,8 @@ using torneTec.Common.XILAPIInterfaces.Interfaces.Model;
 
 namespace torneTec.Common.XILAPIAccess.Access
 {
+    using Exception = System.Exception;
+
     /// <summary>
     /// Turns one implementation node from a manifest into a port identifier.
     /// </summary>

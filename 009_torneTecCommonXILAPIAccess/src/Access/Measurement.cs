@@ -18,6 +18,7 @@ namespace torneTec.Common.XILAPIAccess.Access
   using Wrapper.Interfaces;
   using Wrapper.XIL;
   using Resource = torneTec.Common.XILAPIAccess.Resource;
+  using CaptureState = torneTec.Common.XILAPIInterfaces.Enums.CaptureState;
 
   /// <summary>
   /// Class providing measurement data capture functionality.

@@ -13,6 +13,8 @@ using torneTec.Common.XILAPIServices;
 
 namespace torneTec.Common.XILAPIAccess.Access
 {
+    using Exception = System.Exception;
+
     /// <summary>
     /// Lazily created single instance holding the port implementations found in manifest files.
     /// </summary>

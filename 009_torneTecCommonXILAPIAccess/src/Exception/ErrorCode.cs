@@ -80,6 +80,35 @@ namespace torneTec.Common.XILAPIAccess.Exception
         /// <summary>
         /// Access error 'AvailablePortTypes'
         /// </summary>
-        AvailablePortTypes = 18
+        AvailablePortTypes = 18,
+        /// <summary>
+        /// Access error 'CaptureStartedOutsideMeasurement'
+        /// </summary>
+        CaptureStartedOutsideMeasurement = 19,
+        /// <summary>
+        /// Access error 'UserAbortion'
+        /// </summary>
+        UserAbortion = 20,
+        /// <summary>
+        /// Access error 'ERR_AUTOMATION_EXCEPTION'
+        /// </summary>
+        ERR_AUTOMATION_EXCEPTION = 21,
+
+        // The names the port wrapper uses for the codes above.
+        CANNOT_PARSE_CONFIGURATION = UnexpectedConfigurationError,
+        CHECK_FAILED = AvailablePortTypes,
+        CREATE_TESTBENCH_FAILED = CreateVendorSpecificTestbench,
+        NO_IMPLEMENTATION_OF_XIL = InitializeMaPort,
+        START_OF_SIMULATION_FAILED = StartSimulationFailed,
+        STOP_OF_SIMULATION_FAILED = StopSimulationFailed,
+        TARGET_TIME_ERROR = TargetTimeNotSupported,
+        XIL_API_CAPTURE_FETCH_ERROR = FetchResultFailed,
+        XIL_API_CAPTURE_FETCH_FAILED = FatalFetchResultFailed,
+        XIL_API_CAPTURE_INIT_FAILED = InitialCapturingFailed,
+        XIL_API_CAPTURE_START_FAILED = StartCapturingFailed,
+        XIL_API_CAPTURE_STOP_FAILED = StopCapturingFailed,
+        XIL_API_READ_VARIABLE_FAILED = ReadVariableFailed,
+        ReadFailed = ReadVariableFailed,
+        WriteFailed = WriteVariableFailed
     }
 }

@@ -8,6 +8,8 @@ using System.Runtime.InteropServices;
 
 namespace torneTec.Common.XILAPIAccess.Messages
 {
+    using Exception = System.Exception;
+
     /// <summary>
     /// Architecture:
     /// |module|    submodule    |    moduleName (enum)

@@ -605,7 +605,7 @@ namespace torneTec.Common.XILAPIAccess.Access.Capture
             }
             else
             {
-                if (exceptionFetchResult.ErrorCode == XILAPIAccess.Exception.ErrorCode.FatalFetchResultFailed)
+                if (exceptionFetchResult.ErrorCode == Exception.ErrorCode.FatalFetchResultFailed)
                 {
                     BaseMessage errorCantFetchFatalMessage = new IDS_API_ERROR_FETCH_RESULT_FATAL(TaskInfo.Name, exceptionFetchResult.Message);
                     messageHandler.ShowMessage(errorCantFetchFatalMessage);
@@ -643,7 +643,7 @@ namespace torneTec.Common.XILAPIAccess.Access.Capture
             // this check.
             if (!apiInfo.SupportSubElementMeasurement && !TaskInfo.IsHardwarePolling)
             {
-                throw new APIException(string.Format(Resource.SignalInfo_UniqueVariableName_Measure_sub_elements_not_supported_, variableInfo.UniqueName), XILAPIAccess.Exception.ErrorCode.SubElementMeasurementNotSupported);
+                throw new APIException(string.Format(Resource.SignalInfo_UniqueVariableName_Measure_sub_elements_not_supported_, variableInfo.UniqueName), Exception.ErrorCode.SubElementMeasurementNotSupported);
             }
             var positionInfo = new PositionInfo(lengthOfValueInByte, lastOffset);
             return new MatrixElementSignalInfo(taskInfo, signalName, variableInfo, positionInfo, xPosition, yPosition, apiInfo);
@@ -661,7 +661,7 @@ namespace torneTec.Common.XILAPIAccess.Access.Capture
             ulong lengthOfValueInByte = VariableHelper.CalculateMeasurementVariableSize(variableInfo);
             if (!apiInfo.SupportSubElementMeasurement && !TaskInfo.IsHardwarePolling)
             {
-                throw new APIException(string.Format(Resource.SignalInfo_UniqueVariableName_Measure_sub_elements_not_supported_, variableInfo.UniqueName), XILAPIAccess.Exception.ErrorCode.SubElementMeasurementNotSupported);
+                throw new APIException(string.Format(Resource.SignalInfo_UniqueVariableName_Measure_sub_elements_not_supported_, variableInfo.UniqueName), Exception.ErrorCode.SubElementMeasurementNotSupported);
             }
             PositionInfo positionInfo = new PositionInfo(lengthOfValueInByte, lastOffset);
             

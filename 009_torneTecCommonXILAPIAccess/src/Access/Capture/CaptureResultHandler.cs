@@ -6,6 +6,8 @@ using torneTec.Common.XILAPIInterfaces.Interfaces.Access;
 
 namespace torneTec.Common.XILAPIAccess.Access.Capture
 {
+    using Exception = System.Exception;
+
     /// <summary>
     /// Hands results from a background fetch loop to a consumer one at a time. The worker blocks
     /// until the result it holds has been taken.

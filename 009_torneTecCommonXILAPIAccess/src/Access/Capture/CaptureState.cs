@@ -23,6 +23,22 @@ namespace torneTec.Common.XILAPIAccess.Access.Capture
         /// <summary>
         /// Capture is in state configured
         /// </summary>
-        Configured
+        Configured,
+
+        /// <summary>
+        /// The state is not known
+        /// </summary>
+        Unknown,
+
+        /// <summary>
+        /// Capturing failed
+        /// </summary>
+        Error,
+
+        // The names the port wrapper uses for the states above.
+        FirstChunkReady = Activated,
+        NewChunkReady = Running,
+        Finalized = Finished,
+        InitalExecution = Configured
     }
 }

@@ -9,4 +9,10 @@ public enum APIStateInternal
     SimulationStarted,
     SimulationStopped,
     Exception,
+
+    // The names the port wrapper uses for the states above.
+    NOT_CONNECTED = Disconnected,
+    CONFIGURED = SimulationStopped,
+    CONNECTED = SimulationStarted,
+    PROBLEM = Exception,
 }
