@@ -1,5 +1,4 @@
 using ASAM.XIL.Interfaces.Testbench.MAPort;
-using ASAM.XIL.Interfaces.Testbench.ValueContainer;
 using System;
 using Int = System.Int32;
 using torneTec.Common.XILAPIInterfaces.Interfaces.Model;
@@ -7,8 +6,6 @@ using ASAM.XIL.Interfaces.Testbench.Common.Error;
 using ASAM.XIL.Interfaces.Testbench;
 using torneTec.Common.XILAPIAccess.Exception;
 using torneTec.Common.XILAPIInterfaces.Enums;
-using torneTec.Common.XILAPIAccess.Base;
-using torneTec.Common.XILAPIAccess.Model.MAPortConfig;
 
 namespace torneTec.Common.XILAPIAccess.Wrapper.XIL
 {

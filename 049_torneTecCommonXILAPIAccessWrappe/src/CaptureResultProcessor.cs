@@ -5,7 +5,6 @@ using torneTec.Common.XILAPIInterfaces.Interfaces.Access;
 using ASAM.XIL.Interfaces.Testbench.MAPort;
 using ASAM.XIL.Interfaces.Testbench.Common.Capturing.Enum;
 using ASAM.XIL.Interfaces.Testbench.Common.CaptureResult;
-using ASAM.XIL.Interfaces.Testbench.MAPort.Access.Enum;
 using System.Collections;
 using Int = System.Int32;
 using ASAM.XIL.Interfaces.Testbench.Common.ValueContainer.Enum;
@@ -14,7 +13,6 @@ using torneTec.Common.XILAPIInterfaces.Enums;
 using System.Linq;
 using torneTec.Common.XILAPIAccess.Model;
 using torneTec.Common.XILAPIInterfaces.Interfaces.Model;
-using torneTec.Common.XILAPIAccess.Base;
 using torneTec.Common.XILAPIInterfaces.Base;
 
 namespace torneTec.Common.XILAPIAccess.Wrapper.XIL
@@ -24,6 +22,7 @@ namespace torneTec.Common.XILAPIAccess.Wrapper.XIL
     using ASAM.XIL.Interfaces.Testbench.Common.Error;
     using AsamCaptureState = ASAM.XIL.Interfaces.Testbench.Common.Capturing.Enum.CaptureState;
     using AsamCaptureResult = ASAM.XIL.Interfaces.Testbench.Common.CaptureResult.ICaptureResult;
+    using DataType = ASAM.XIL.Interfaces.Testbench.Common.ValueContainer.Enum.DataType;
 
     /// <summary>
     /// Turns one ASAM capture chunk into a flat byte buffer. Each sample row is capture.GetSize()
@@ -263,7 +262,7 @@ namespace torneTec.Common.XILAPIAccess.Wrapper.XIL
 
             firstTimeStamp = long.MinValue;
 
-            result = new byte[resultSize * capture.GetSize()];
+            result = new byte[resultSize * (long)capture.GetSize()];
 
             Int dataSize = (Int)capture.GetSize();
             Int offset = 0;

@@ -1,6 +1,6 @@
 using ASAM.XIL.Interfaces.Testbench.Common.ValueContainer;
 using ASAM.XIL.Interfaces.Testbench.Common.ValueContainer.Enum;
-using ASAM.XIL.Interfaces.Testbench.ITestbench;
+using ASAM.XIL.Interfaces.Testbench;
 using torneTec.Common.XILAPIAccess.Model;
 using torneTec.Common.XILAPIInterfaces.Base;
 using torneTec.Common.XILAPIInterfaces.Interfaces.Model;

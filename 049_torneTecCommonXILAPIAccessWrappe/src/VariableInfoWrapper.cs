@@ -9,7 +9,6 @@ using ASAM.XIL.Interfaces.Testbench.Common.ValueContainer.Enum;
 using torneTec.Common.XILAPIInterfaces.Interfaces;
 using torneTec.Common.XILAPIInterfaces.Enums;
 using torneTec.Common.XILAPIInterfaces.Interfaces.Model;
-using torneTec.Common.XILAPIInterfaces.Interfaces.Model.Variable;
 
 using torneTec.Common.XILAPIAccess.Messages;
 using torneTec.Common.XILAPIAccess.Wrapper.Interfaces;

@@ -24,6 +24,11 @@ public class PerformanceMonitor
 
     public long SampleCount { get; private set; }
 
+    /// <summary>
+    /// The fetches completed since <see cref="Init"/>.
+    /// </summary>
+    public long StepCount { get; private set; }
+
     public static PerformanceMonitor GetInstance(string name)
     {
         lock (instances)
@@ -44,6 +49,7 @@ public class PerformanceMonitor
         {
             SignalCount = signalCount;
             SampleCount = 0;
+            StepCount = 0;
             elapsed.Clear();
         }
     }
@@ -53,6 +59,17 @@ public class PerformanceMonitor
         lock (elapsed)
         {
             SampleCount += count;
+        }
+    }
+
+    /// <summary>
+    /// Closes the measurement of one fetch.
+    /// </summary>
+    public void WriteStep()
+    {
+        lock (elapsed)
+        {
+            StepCount++;
         }
     }
 

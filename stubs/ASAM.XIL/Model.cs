@@ -1,0 +1,241 @@
+// Stand-in for a vendor test bench: the simulated model that the in-memory MAPort runs
+// (Simulation.cs). A model file lists tasks and variables:
+//   <Model>
+//     <Task Name="Periodic" Period="0.01" />
+//     <Variable Name="Model Root/Speed" Type="Float" Value="0" Slope="2" Task="Periodic" />
+//     <Variable Name="Model Root/Gains" Type="Int" Size="3" Value="1;2;3" />
+//     <Variable Name="Model Root/Map" Type="Float" Rows="2" Columns="2" Value="1;2;3;4" />
+//   </Model>
+// Type is Float, Int, Uint, Bool or String; Size makes a vector, Rows and Columns a matrix (values
+// row by row). A numeric scalar with a Slope grows by Slope per second of simulation time, in the
+// steps of its task. ReadOnly="true" refuses writes.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Xml.Linq;
+using ASAM.XIL.Interfaces.Testbench.Common.MetaInfo;
+using ASAM.XIL.Interfaces.Testbench.Common.MetaInfo.Enum;
+using ASAM.XIL.Interfaces.Testbench.Common.ValueContainer;
+using ASAM.XIL.Interfaces.Testbench.Common.ValueContainer.Enum;
+using ASAM.XIL.Interfaces.Testbench.MAPort;
+
+namespace ASAM.XIL.Implementation.Simulation
+{
+    internal class SimTask : ITaskInfo
+    {
+        public string Name { get; set; }
+
+        public TaskType Type => Period > 0 ? TaskType.Periodic : TaskType.NonPeriodic;
+
+        public double Period { get; set; }
+    }
+
+    internal class SimVariable : IMAPortVariableInfo
+    {
+        public string Name { get; set; }
+
+        public DataType DataType { get; set; }
+
+        public ulong XSize { get; set; } = 1;
+
+        public ulong YSize { get; set; } = 1;
+
+        public bool Readable => true;
+
+        public bool Writeable { get; set; } = true;
+
+        /// <summary>The tasks that can sample the variable.</summary>
+        public IList<string> AvailableTasks { get; set; }
+
+        public double Slope { get; set; }
+
+        /// <summary>double, long, ulong, bool or string; an array for a vector, an array of rows for a matrix.</summary>
+        public object Value { get; set; }
+    }
+
+    internal class SimModel
+    {
+        public readonly List<SimTask> Tasks = new List<SimTask>();
+        public readonly Dictionary<string, SimVariable> Variables = new Dictionary<string, SimVariable>();
+
+        public static SimModel Load(string path)
+        {
+            var model = new SimModel();
+            XElement root = XDocument.Load(path).Root;
+            foreach (XElement task in root.Elements("Task"))
+            {
+                model.Tasks.Add(new SimTask { Name = (string)task.Attribute("Name"), Period = Number((string)task.Attribute("Period") ?? "0") });
+            }
+
+            foreach (XElement element in root.Elements("Variable"))
+            {
+                string type = (string)element.Attribute("Type") ?? "Float";
+                ulong size = ulong.Parse((string)element.Attribute("Size") ?? "0", CultureInfo.InvariantCulture);
+                ulong rows = ulong.Parse((string)element.Attribute("Rows") ?? "0", CultureInfo.InvariantCulture);
+                ulong columns = ulong.Parse((string)element.Attribute("Columns") ?? "0", CultureInfo.InvariantCulture);
+                int kind = rows > 0 ? 2 : size > 0 ? 1 : 0;
+                string task = (string)element.Attribute("Task");
+                var variable = new SimVariable
+                {
+                    Name = (string)element.Attribute("Name"),
+                    DataType = TypeOf(type, kind),
+                    XSize = kind == 2 ? rows : Math.Max(size, 1),
+                    YSize = kind == 2 ? columns : 1,
+                    Writeable = (string)element.Attribute("ReadOnly") != "true",
+                    Slope = Number((string)element.Attribute("Slope") ?? "0"),
+                    AvailableTasks = task != null ? new List<string> { task } : model.Tasks.Select(item => item.Name).ToList()
+                };
+                string[] texts = ((string)element.Attribute("Value") ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
+                int count = (int)(variable.XSize * variable.YSize);
+                object[] values = Enumerable.Range(0, count).Select(i => Parse(type, i < texts.Length ? texts[i] : null)).ToArray();
+                if (kind == 0)
+                {
+                    variable.Value = values[0];
+                }
+                else if (kind == 1)
+                {
+                    variable.Value = ToArray(type, values);
+                }
+                else
+                {
+                    variable.Value = Enumerable.Range(0, (int)rows).Select(r => ToArray(type, values.Skip(r * (int)columns).Take((int)columns).ToArray())).ToArray();
+                }
+
+                model.Variables.Add(variable.Name, variable);
+            }
+
+            return model;
+        }
+
+        /// <summary>Runs one step of the task: the variables that it computes move on by their slope.</summary>
+        public void Step(SimTask task)
+        {
+            foreach (SimVariable variable in Variables.Values.Where(v => v.Slope != 0 && v.AvailableTasks.FirstOrDefault() == task.Name))
+            {
+                double delta = variable.Slope * task.Period;
+                switch (variable.Value)
+                {
+                    case double d:
+                        variable.Value = d + delta;
+                        break;
+                    case long l:
+                        variable.Value = l + (long)Math.Round(delta);
+                        break;
+                    case ulong u:
+                        variable.Value = (ulong)((long)u + (long)Math.Round(delta));
+                        break;
+                }
+            }
+        }
+
+        public IBaseValue Read(SimVariable variable, string name = null)
+        {
+            switch (variable.Value)
+            {
+                case double d: return new ScalarValue<double>(DataType.eFLOAT, d);
+                case long l: return new ScalarValue<long>(DataType.eINT, l);
+                case ulong u: return new ScalarValue<ulong>(DataType.eUINT, u);
+                case bool b: return new ScalarValue<bool>(DataType.eBOOLEAN, b);
+                case string s: return new ScalarValue<string>(DataType.eSTRING, s);
+                case double[] d: return new VectorValue<double>(DataType.eFLOAT_VECTOR, d);
+                case long[] l: return new VectorValue<long>(DataType.eINT_VECTOR, l);
+                case ulong[] u: return new VectorValue<ulong>(DataType.eUINT_VECTOR, u);
+                case bool[] b: return new VectorValue<bool>(DataType.eBOOLEAN_VECTOR, b);
+                case double[][] d: return new MatrixValue<double>(DataType.eFLOAT_MATRIX, d);
+                case long[][] l: return new MatrixValue<long>(DataType.eINT_MATRIX, l);
+                case ulong[][] u: return new MatrixValue<ulong>(DataType.eUINT_MATRIX, u);
+                case bool[][] b: return new MatrixValue<bool>(DataType.eBOOLEAN_MATRIX, b);
+                default: throw new NotSupportedException();
+            }
+        }
+
+        /// <summary>The value as it is stored, taken from a value of the variable's own type.</summary>
+        public static object ToStored(SimVariable variable, IBaseValue value)
+        {
+            if (value.Type != variable.DataType)
+            {
+                throw new ArgumentException(string.Format("The value of type {0} does not fit the variable {1} of type {2}.", value.Type, variable.Name, variable.DataType));
+            }
+
+            switch (value)
+            {
+                case ScalarValue<double> d: return d.Value;
+                case ScalarValue<long> l: return l.Value;
+                case ScalarValue<ulong> u: return u.Value;
+                case ScalarValue<bool> b: return b.Value;
+                case ScalarValue<string> s: return s.Value;
+                case VectorValue<double> d: return Sized(variable, d.Value.ToArray());
+                case VectorValue<long> l: return Sized(variable, l.Value.ToArray());
+                case VectorValue<ulong> u: return Sized(variable, u.Value.ToArray());
+                case VectorValue<bool> b: return Sized(variable, b.Value.ToArray());
+                case MatrixValue<double> d: return Sized(variable, d.Value.Select(r => r.ToArray()).ToArray());
+                case MatrixValue<long> l: return Sized(variable, l.Value.Select(r => r.ToArray()).ToArray());
+                case MatrixValue<ulong> u: return Sized(variable, u.Value.Select(r => r.ToArray()).ToArray());
+                case MatrixValue<bool> b: return Sized(variable, b.Value.Select(r => r.ToArray()).ToArray());
+                default: throw new NotSupportedException();
+            }
+        }
+
+        /// <summary>The value as a number, for conditions: booleans count as 1 and 0.</summary>
+        public static double AsNumber(object value)
+        {
+            return value is bool b ? (b ? 1 : 0) : Convert.ToDouble(value, CultureInfo.InvariantCulture);
+        }
+
+        private static T[] Sized<T>(SimVariable variable, T[] value)
+        {
+            if ((ulong)value.Length != variable.XSize)
+            {
+                throw new ArgumentException(string.Format("The variable {0} has {1} elements, not {2}.", variable.Name, variable.XSize, value.Length));
+            }
+
+            return value;
+        }
+
+        private static double Number(string text)
+        {
+            return double.Parse(text, CultureInfo.InvariantCulture);
+        }
+
+        private static DataType TypeOf(string type, int kind)
+        {
+            DataType scalar;
+            switch (type)
+            {
+                case "Float": scalar = DataType.eFLOAT; break;
+                case "Int": scalar = DataType.eINT; break;
+                case "Uint": scalar = DataType.eUINT; break;
+                case "Bool": scalar = DataType.eBOOLEAN; break;
+                case "String": scalar = DataType.eSTRING; break;
+                default: throw new FormatException("Unknown variable type " + type);
+            }
+
+            return kind == 0 ? scalar : scalar + (kind == 1 ? 5 : 10);
+        }
+
+        private static object Parse(string type, string text)
+        {
+            switch (type)
+            {
+                case "Float": return text == null ? 0.0 : Number(text);
+                case "Int": return text == null ? 0L : long.Parse(text, CultureInfo.InvariantCulture);
+                case "Uint": return text == null ? 0UL : ulong.Parse(text, CultureInfo.InvariantCulture);
+                case "Bool": return text == "true" || text == "1";
+                default: return text ?? string.Empty;
+            }
+        }
+
+        private static object ToArray(string type, object[] values)
+        {
+            switch (type)
+            {
+                case "Float": return values.Cast<double>().ToArray();
+                case "Int": return values.Cast<long>().ToArray();
+                case "Uint": return values.Cast<ulong>().ToArray();
+                case "Bool": return values.Cast<bool>().ToArray();
+                default: return values.Cast<string>().ToArray();
+            }
+        }
+    }
+}
