@@ -123,7 +123,7 @@ namespace ASAM.XIL.Implementation.Simulation
         internal readonly object SyncRoot = new object();
         internal readonly List<SimCapture> Captures = new List<SimCapture>();
         private readonly Stopwatch clock = new Stopwatch();
-        private readonly Dictionary<SimTask, double> nextStep = new Dictionary<SimTask, double>();
+        private readonly Dictionary<SimTask, long> stepsDone = new Dictionary<SimTask, long>();
         private SimConfiguration configuration;
         private double timeAtStart;
         private double time;
@@ -201,7 +201,7 @@ namespace ASAM.XIL.Implementation.Simulation
                 configuration = newConfiguration;
                 clock.Reset();
                 time = timeAtStart = 0;
-                nextStep.Clear();
+                stepsDone.Clear();
                 State = MAPortState.Configured;
             }
         }
@@ -331,21 +331,23 @@ namespace ASAM.XIL.Implementation.Simulation
 
             double target = timeAtStart + clock.Elapsed.TotalSeconds;
             List<SimTask> periodic = Model.Tasks.Where(task => task.Period > 0).ToList();
-            foreach (SimTask task in periodic.Where(task => !nextStep.ContainsKey(task)))
+            foreach (SimTask task in periodic.Where(task => !stepsDone.ContainsKey(task)))
             {
-                nextStep[task] = time + task.Period;
+                stepsDone[task] = 0;
             }
 
+            // Step k of a task runs at k times its period, counted from the configuration.
             for (int steps = 0; steps < MaxStepsPerAdvance && periodic.Count > 0; steps++)
             {
-                SimTask task = periodic.OrderBy(item => nextStep[item]).First();
-                if (nextStep[task] > target)
+                SimTask task = periodic.OrderBy(item => (stepsDone[item] + 1) * item.Period).First();
+                double stepTime = (stepsDone[task] + 1) * task.Period;
+                if (stepTime > target)
                 {
                     break;
                 }
 
-                time = nextStep[task];
-                nextStep[task] = time + task.Period;
+                time = stepTime;
+                stepsDone[task]++;
                 Model.Step(task);
                 foreach (SimCapture capture in Captures.Where(item => item.Task == task).ToList())
                 {
