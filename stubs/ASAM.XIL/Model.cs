@@ -129,23 +129,25 @@ namespace ASAM.XIL.Implementation.Simulation
             }
         }
 
-        public IBaseValue Read(SimVariable variable, string name = null)
+        public IBaseValue Read(SimVariable variable)
         {
-            switch (variable.Value)
+            // By the declared type: the runtime lets a long[] pass for a ulong[] and back.
+            object value = variable.Value;
+            switch (variable.DataType)
             {
-                case double d: return new ScalarValue<double>(DataType.eFLOAT, d);
-                case long l: return new ScalarValue<long>(DataType.eINT, l);
-                case ulong u: return new ScalarValue<ulong>(DataType.eUINT, u);
-                case bool b: return new ScalarValue<bool>(DataType.eBOOLEAN, b);
-                case string s: return new ScalarValue<string>(DataType.eSTRING, s);
-                case double[] d: return new VectorValue<double>(DataType.eFLOAT_VECTOR, d);
-                case long[] l: return new VectorValue<long>(DataType.eINT_VECTOR, l);
-                case ulong[] u: return new VectorValue<ulong>(DataType.eUINT_VECTOR, u);
-                case bool[] b: return new VectorValue<bool>(DataType.eBOOLEAN_VECTOR, b);
-                case double[][] d: return new MatrixValue<double>(DataType.eFLOAT_MATRIX, d);
-                case long[][] l: return new MatrixValue<long>(DataType.eINT_MATRIX, l);
-                case ulong[][] u: return new MatrixValue<ulong>(DataType.eUINT_MATRIX, u);
-                case bool[][] b: return new MatrixValue<bool>(DataType.eBOOLEAN_MATRIX, b);
+                case DataType.eFLOAT: return new ScalarValue<double>(DataType.eFLOAT, (double)value);
+                case DataType.eINT: return new ScalarValue<long>(DataType.eINT, (long)value);
+                case DataType.eUINT: return new ScalarValue<ulong>(DataType.eUINT, (ulong)value);
+                case DataType.eBOOLEAN: return new ScalarValue<bool>(DataType.eBOOLEAN, (bool)value);
+                case DataType.eSTRING: return new ScalarValue<string>(DataType.eSTRING, (string)value);
+                case DataType.eFLOAT_VECTOR: return new VectorValue<double>(DataType.eFLOAT_VECTOR, (double[])value);
+                case DataType.eINT_VECTOR: return new VectorValue<long>(DataType.eINT_VECTOR, (long[])value);
+                case DataType.eUINT_VECTOR: return new VectorValue<ulong>(DataType.eUINT_VECTOR, (ulong[])value);
+                case DataType.eBOOLEAN_VECTOR: return new VectorValue<bool>(DataType.eBOOLEAN_VECTOR, (bool[])value);
+                case DataType.eFLOAT_MATRIX: return new MatrixValue<double>(DataType.eFLOAT_MATRIX, (double[][])value);
+                case DataType.eINT_MATRIX: return new MatrixValue<long>(DataType.eINT_MATRIX, (long[][])value);
+                case DataType.eUINT_MATRIX: return new MatrixValue<ulong>(DataType.eUINT_MATRIX, (ulong[][])value);
+                case DataType.eBOOLEAN_MATRIX: return new MatrixValue<bool>(DataType.eBOOLEAN_MATRIX, (bool[][])value);
                 default: throw new NotSupportedException();
             }
         }
