@@ -87,7 +87,8 @@ public class ParallelHelper
 
     /// <summary>
     /// Runs the call as the API information configures it; a call it does not name runs on the
-    /// access thread when the implementation wants its calls synchronized.
+    /// access thread when the implementation wants its calls synchronized. While the settings
+    /// turn synchronization off, every call runs on the calling thread.
     /// </summary>
     public void Execute(Action action, APICall apiCall)
     {
@@ -96,6 +97,11 @@ public class ParallelHelper
         if (configuration == null || !configuration.TryGetValue(apiCall, out synchronizationType))
         {
             synchronizationType = apiInfo != null && apiInfo.SynchronizeCalls ? SynchronizationType.Thread : SynchronizationType.None;
+        }
+
+        if (apiInfo?.Settings != null && !apiInfo.Settings.EnableSynchronization)
+        {
+            synchronizationType = SynchronizationType.None;
         }
 
         Execute(action, synchronizationType);
