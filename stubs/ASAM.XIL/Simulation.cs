@@ -536,7 +536,7 @@ namespace ASAM.XIL.Implementation.Simulation
             {
                 if (stopWatcher is IDurationWatcher duration)
                 {
-                    double elapsed = DurationUnit == DurationUnit.eCYCLE_NUMBER ? steps : time - captureStartTime + Task.Period / 2;
+                    double elapsed = DurationUnit == DurationUnit.eCYCLE_NUMBER ? steps : steps * Task.Period + Task.Period / 2;
                     if (elapsed >= duration.Duration)
                     {
                         stopAt = time;

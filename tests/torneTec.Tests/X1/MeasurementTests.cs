@@ -90,6 +90,32 @@ namespace torneTec.Tests.X1
         }
 
         [Fact]
+        public void ConditionStartTrigger_StartsTheCaptureWhenTheModelFulfillsIt()
+        {
+            using (var bench = new SimulatedBench("6.3"))
+            using (var access = bench.CreateConfiguredAccess())
+            {
+                var measurement = access.Measurement;
+                var start = new ConditionTriggerInfo("v > 0.29", false, 0, 0, new Dictionary<string, string> { { "v", "Model Root/Speed" } });
+                var trigger = new TriggeredTaskInfo(false, start, new DurationTriggerInfo(0.1, 0), DurationUnit.Second, AutoRepeadBehavior.MeasurementBased);
+                measurement.CreateTaskInfo(0, "Conditional", 1, trigger);
+                measurement.CreateSignalInfo("Conditional", "speed", SimulatedBench.Variable(access, "Model Root/Speed"));
+                measurement.InitialMeasurement("Conditional");
+                access.StartSimulation();
+                measurement.StartMeasurement("Conditional");
+
+                var rows = Collect(access, "Conditional", int.MaxValue, out bool finished);
+
+                Assert.True(finished);
+                // The speed passes 0.29 at 0.15 s, and the capture then runs for 0.1 s, ten steps.
+                Assert.Equal(10, rows.Count);
+                Assert.Equal(0.3, rows[0].Item2, 6);
+                Assert.Equal(0.48, rows[9].Item2, 6);
+                Assert.InRange(rows[0].Item1, 149999, 150001);
+            }
+        }
+
+        [Fact]
         public void CreateTaskInfo_ForAnUnknownTask_AndDataOfAnUnknownCapture_AreRefused()
         {
             using (var bench = new SimulatedBench("6.2"))
