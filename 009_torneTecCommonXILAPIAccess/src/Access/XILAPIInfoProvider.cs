@@ -13,6 +13,9 @@ using torneTec.Common.XILAPIServices;
 
 namespace torneTec.Common.XILAPIAccess.Access
 {
+    using Exception = System.Exception;
+    using AssemblyLoader = torneTec.Common.XILAPIAccess.Helper.AssemblyLoader;
+
     /// <summary>
     /// Lazily created single instance holding the port implementations found in manifest files.
     /// </summary>
