@@ -7,4 +7,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("torneTec.Tests")]
 [assembly: InternalsVisibleTo("RFAMCConfigurator")]
 [assembly: InternalsVisibleTo("HelpSearchHost")]
+[assembly: InternalsVisibleTo("A2lAddressReplacer")]
 [assembly: InternalsVisibleTo("RepairPlugins")]

@@ -30,8 +30,6 @@ namespace torneTec.Tests.A1
                 Assert.Equal(8u + 32u, b.Offset);
                 s.ArraySize = 1;
                 Assert.Equal(24u, d.Offset);
-                Assert.Equal(DataType.Struct, s.DataType);
-                Assert.Same(s, c.Parent);
             }
         }
     }

@@ -13,7 +13,7 @@ namespace torneTec.Tests.B1
             Assert.Contains(HardwareFunctionType.Unspecified, HardwareFunctionType.Values);
             Assert.Contains(HardwareFunctionalitiesType.AnalogIn, HardwareFunctionalitiesType.Values);
             Assert.Contains((int)(Linkspeed.Value.FullDuplex | Linkspeed.Value.Base100), Linkspeed.Values);
-            Assert.Contains(MeasurementPoint.Values.Last(), MeasurementPoint.Values);
+            Assert.Contains(MeasurementPoint.Ecu, MeasurementPoint.Values);
             var ordered = PotentialRole.GetOrdered().ToArray();
             Assert.Equal(ordered.OrderBy(x => x), ordered);
             Assert.True(PotentialRole.IsSignal(PotentialRole.Signal));
