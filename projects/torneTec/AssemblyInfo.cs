@@ -9,3 +9,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("HelpSearchHost")]
 [assembly: InternalsVisibleTo("A2lAddressReplacer")]
 [assembly: InternalsVisibleTo("RepairPlugins")]
+[assembly: InternalsVisibleTo("ProtectionOnlyUtility")]
