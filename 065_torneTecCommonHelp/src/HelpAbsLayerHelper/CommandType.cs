@@ -9,6 +9,9 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper
         Open,
         Search,
         Close,
-        OpenMedia
+        OpenMedia,
+        Saved,
+        SearchTopic = Search,
+        Media = OpenMedia
     }
 }

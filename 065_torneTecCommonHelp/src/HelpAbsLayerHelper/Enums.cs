@@ -10,7 +10,13 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper
     {
       ChmViewer,
       HtmlViewer,
-      OnlineViewer
+      OnlineViewer,
+      CHM = ChmViewer,
+      HxS = ChmViewer,
+      HTML = HtmlViewer,
+      HtmlHelp = HtmlViewer,
+      COBRILI = HtmlViewer,
+      ONLINE = OnlineViewer
     }
 
     public enum HelpDeskLoationRetrieverKind
@@ -28,6 +34,7 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper
       Viewer,
       HelpInstaller,
       HelpInstallerHandler,
+      Viewers = Viewer,
     }
   }
 }

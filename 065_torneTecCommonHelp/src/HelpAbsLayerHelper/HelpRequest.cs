@@ -114,7 +114,13 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper
       /// Closing help window request command name.
       /// </summary>
       [XmlEnum("CLOSE")]
-      Close
+      Close,
+
+      ProcessUrl = Open,
+
+      DisplayHelpTopic = Open,
+
+      CloseDocument = Close
     }
   }
 }

@@ -56,6 +56,22 @@ namespace torneTec.Common.Help.HelpInstaller
         }
 
         /// <summary>
+        /// Logs the message as information.
+        /// </summary>
+        public void Log(string message)
+        {
+            this.Log(message, MessageType.Info);
+        }
+
+        /// <summary>
+        /// Logs the exception as an error.
+        /// </summary>
+        public void Log(Exception exception)
+        {
+            this.Log(exception, MessageType.Error);
+        }
+
+        /// <summary>
         /// Logs a message.
         /// </summary>
         public void Log(string message, MessageType severity)

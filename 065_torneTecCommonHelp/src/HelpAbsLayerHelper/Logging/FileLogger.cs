@@ -39,6 +39,15 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Logging
     }
 
     /// <summary>
+    /// Initializes a new instance of the <see cref="FileLogger"/> class that names its own log
+    /// file from the environment variable.
+    /// </summary>
+    public FileLogger(string logEnvironmentVariable, bool usePathToLogfile)
+      : this(logEnvironmentVariable, usePathToLogfile, null)
+    {
+    }
+
+    /// <summary>
     /// Gets the log environment variable.
     /// </summary>
     private string LogEnvironmentVariable { get; }
@@ -78,6 +87,22 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Logging
       // logging is disabled.
       this.Log(exception.ToString(), severity);
       this.WriteExceptionToEventLog(exception);
+    }
+
+    /// <summary>
+    /// Logs the specified message as information.
+    /// </summary>
+    public void Log(string message)
+    {
+      this.Log(message, MessageType.Info);
+    }
+
+    /// <summary>
+    /// Logs the specified exception as an error.
+    /// </summary>
+    public void Log(Exception exception)
+    {
+      this.Log(exception, MessageType.Error);
     }
 
     /// <summary>
@@ -154,8 +179,9 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Logging
 
         // The variable holds a full file path, not a directory. In path mode it still must be set,
         // and its directory is created.
+        // Mono has no machine-level variables; there the process environment stands in for them.
         string logEnvironmentVariableValue = Environment.GetEnvironmentVariable(this.LogEnvironmentVariable,
-          EnvironmentVariableTarget.Machine);
+          EnvironmentVariableTarget.Machine) ?? Environment.GetEnvironmentVariable(this.LogEnvironmentVariable);
 
         if (string.IsNullOrEmpty(logEnvironmentVariableValue))
         {

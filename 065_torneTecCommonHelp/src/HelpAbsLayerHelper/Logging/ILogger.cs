@@ -13,5 +13,9 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Logging
         void Log(Exception message, MessageType severity);
         
         void Log(string message, MessageType severity);
+
+        void Log(string message);
+
+        void Log(Exception message);
     }
 }

@@ -7,6 +7,11 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Logging
         /// </summary>
         Info = 1,
         Warning = 2,
-        Error = 3
+        Error = 3,
+        Warn = Warning,
+        Trace = 4,
+        Debug = 5,
+        Fatal = 6,
+        OptionalInformation = 7
     }
 }

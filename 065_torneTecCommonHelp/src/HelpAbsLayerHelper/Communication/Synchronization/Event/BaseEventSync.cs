@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Threading;
 
 namespace torneTec.Common.Help.HelpAbsLayerHelper.Communication.Synchronization.Event
@@ -49,7 +50,12 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Communication.Synchronization.
         public EventWaitHandle CreateEvent(bool initialState, EventResetMode eventResetMode)
         {
             // does not verify if event already exists
-            return new EventWaitHandle(initialState, eventResetMode, EventIdentifier, out _);
+            var eventWaitHandle = new EventWaitHandle(initialState, eventResetMode, EventIdentifier, out _);
+            if (initialState && IsEventLocalToProcess)
+            {
+                File.WriteAllText(EventFilePath, Process.GetCurrentProcess().Id.ToString());
+            }
+            return eventWaitHandle;
         }
 
         /// <summary>
@@ -65,7 +71,7 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Communication.Synchronization.
             // which is what callers receive.
             EventWaitHandle.TryOpenExisting(EventIdentifier, out eventWaitHandle);
 
-            return eventWaitHandle;
+            return eventWaitHandle ?? OpenEventOfOtherProcess();
         }
 
         /// <summary>
@@ -90,7 +96,8 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Communication.Synchronization.
                 // The loop has no sleep, so it retries as fast as it can until the event appears
                 // or the time runs out. For example, with a timeout of 500 it gives up after about
                 // half a second.
-                if (EventWaitHandle.TryOpenExisting(EventIdentifier, out eventWaitHandle))
+                if (EventWaitHandle.TryOpenExisting(EventIdentifier, out eventWaitHandle)
+                    || (eventWaitHandle = OpenEventOfOtherProcess()) != null)
                 {
                     stopwatchEventWaitHandleLookup.Stop();
                     return eventWaitHandle;
@@ -101,5 +108,37 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Communication.Synchronization.
         }
 
         #endregion Public
+
+        #region Private
+
+        /// <summary>
+        /// Named events are process-local under Mono. There a set event is also written as a file
+        /// holding the id of the process that set it, and counts as existing while that process
+        /// runs.
+        /// </summary>
+        private static bool IsEventLocalToProcess => Environment.OSVersion.Platform == PlatformID.Unix;
+
+        private string EventFilePath => Path.Combine(Path.GetTempPath(), "torneTecHelp" + EventIdentifier + ".event");
+
+        private EventWaitHandle OpenEventOfOtherProcess()
+        {
+            try
+            {
+                if (IsEventLocalToProcess && File.Exists(EventFilePath))
+                {
+                    using (var process = Process.GetProcessById(int.Parse(File.ReadAllText(EventFilePath))))
+                    {
+                        return process.HasExited ? null : new EventWaitHandle(true, EventResetMode.ManualReset);
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                // An unreadable file or a process that has ended: the event does not exist.
+            }
+            return null;
+        }
+
+        #endregion Private
     }
 }
