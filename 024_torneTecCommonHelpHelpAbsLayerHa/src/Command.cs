@@ -1,7 +1,7 @@
 using System;
 using torneTec.Common.Help.HelpAbsLayerHandler.Interfaces;
 using torneTec.Common.Help.HelpAbsLayerHelper;
-using torneTec.Common.Help.HelpAbsLayerHelper.Enums;
+using static torneTec.Common.Help.HelpAbsLayerHelper.Enums;
 
 namespace torneTec.Common.Help.HelpAbsLayerHandler
 {

@@ -3,7 +3,7 @@ namespace torneTec.Common.Help.HelpAbsLayerHandler
     using System.IO;
 
     using torneTec.Common.Help.HelpAbsLayerHandler.Interfaces;
-    using torneTec.Common.Help.HelpAbsLayerHelper.Enums;
+    using static torneTec.Common.Help.HelpAbsLayerHelper.Enums;
     using torneTec.Common.Help.HelpAbsLayerHelper.Logging;
 
     /// <summary>

@@ -130,7 +130,7 @@ namespace torneTec.Common.Help.HelpAbsLayerHandler
                     if (File.Exists(pathToProductsMappingFile) && this.HelpMappings.ContainsKey(pathToProductsMappingFile))
                     {
                         var productsOwnHelpMapping = this.HelpMappings.FirstOrDefault(m => m.Key.Equals(pathToProductsMappingFile));
-                        Dictionary<string, HelpDeskMapping> mappings = new Dictionary<string, HelpDeskMapping> { productsOwnHelpMapping };
+                        Dictionary<string, HelpDeskMapping> mappings = new Dictionary<string, HelpDeskMapping> { { productsOwnHelpMapping.Key, productsOwnHelpMapping.Value } };
                         return mappings;
                     }
                 }

@@ -6,7 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Web;
 using torneTec.Common.Help.HelpAbsLayerHelper;
-using torneTec.Common.Help.HelpAbsLayerHelper.Enums;
+using static torneTec.Common.Help.HelpAbsLayerHelper.Enums;
 using torneTec.Common.Help.HelpAbsLayerHelper.Logging;
 
 namespace torneTec.Common.Help.HelpAbsLayerHandler

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Xml.Serialization;
 using torneTec.Common.Help.HelpAbsLayerHelper;
-using torneTec.Common.Help.HelpAbsLayerHelper.Enums;
+using static torneTec.Common.Help.HelpAbsLayerHelper.Enums;
 using torneTec.Common.Help.HelpAbsLayerHelper.Logging;
 using torneTec.Common.Help.HelpAbsLayerViewers.HelpTypes.Chm;
 using torneTec.Common.Help.HelpAbsLayerViewers.HelpTypes.Html;

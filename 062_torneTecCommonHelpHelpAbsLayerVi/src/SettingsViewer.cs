@@ -1,4 +1,4 @@
-using torneTec.Common.Help.HelpAbsLayerHelper.Enums;
+using static torneTec.Common.Help.HelpAbsLayerHelper.Enums;
 
 namespace torneTec.Common.Help.HelpAbsLayerViewers
 {

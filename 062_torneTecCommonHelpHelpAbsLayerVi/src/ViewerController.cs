@@ -7,7 +7,7 @@ using torneTec.Common.Help.HelpAbsLayerHelper;
 using torneTec.Common.Help.HelpAbsLayerHelper.Communication;
 using torneTec.Common.Help.HelpAbsLayerHelper.Communication.Synchronization;
 using torneTec.Common.Help.HelpAbsLayerHelper.Controlling;
-using torneTec.Common.Help.HelpAbsLayerHelper.Enums;
+using static torneTec.Common.Help.HelpAbsLayerHelper.Enums;
 using torneTec.Common.Help.HelpAbsLayerHelper.Interfaces;
 using torneTec.Common.Help.HelpAbsLayerHelper.Logging;
 using torneTec.Common.Help.HelpAbsLayerViewers.Communication;

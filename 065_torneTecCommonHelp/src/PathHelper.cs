@@ -36,7 +36,7 @@ namespace torneTec.Common.Help
                     .ToList();
 
                 logger.Log("PathHelper.GetHelpLocationFromInstallationManagerByProduct(): Listing Installations with sub-products and excluding HelpDesks:", MessageType.Info);
-                allInstallationsWithSubProducts.ForEach(h => logger.Log($"PathHelper.GetHelpLocationFromInstallationManagerByProduct():  ActiveState: '{h.IsActive}' Name: '{h.DisplayName}' Version: '{h.Version}'", MessageType.Info));
+                allInstallationsWithSubProducts.ForEach(h => logger.Log($"PathHelper.GetHelpLocationFromInstallationManagerByProduct():  ActiveState: '{h.IsActive}' Name: '{h.DisplayName}' Version: '{h.MajorVersion}.{h.MinorVersion}.{h.MaintenanceVersion}'", MessageType.Info));
 
                 var allHelpDesks = sessionManager.InstallationSets
                     .Where(i => i.Type == InstallationSetKind.HelpDesk)
@@ -44,7 +44,7 @@ namespace torneTec.Common.Help
                     .ToList();
 
                 logger.Log("PathHelper.GetHelpLocationFromInstallationManagerByProduct(): Listing installed HelpDesks:", MessageType.Info);
-                allHelpDesks.ForEach(h => logger.Log("PathHelper.GetHelpLocationFromInstallationManagerByProduct():  Name: '" + h.DisplayName + "' Version: '" + h.Version + "'", MessageType.Info));
+                allHelpDesks.ForEach(h => logger.Log("PathHelper.GetHelpLocationFromInstallationManagerByProduct():  Name: '" + h.DisplayName + "' Version: '" + h.MajorVersion + "." + h.MinorVersion + "." + h.MaintenanceVersion + "'", MessageType.Info));
 
                 foreach (var installation in allInstallationsWithSubProducts)
                 {

@@ -2,7 +2,7 @@ namespace torneTec.Common.Help.HelpAbsLayerReceiver
 {
     using Common.Help.HelpAbsLayerHelper;
     using Common.Help.HelpAbsLayerHelper.Communication.Port;
-    using Common.Help.HelpAbsLayerHelper.Enums;
+    using static Common.Help.HelpAbsLayerHelper.Enums;
     using Common.Help.HelpAbsLayerHelper.Interfaces;
     using Common.Help.HelpAbsLayerHelper.Logging;
     using Common.Help.HelpAbsLayerReceiver.Interfaces;

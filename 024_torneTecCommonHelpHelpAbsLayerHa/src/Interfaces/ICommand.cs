@@ -1,7 +1,7 @@
 namespace torneTec.Common.Help.HelpAbsLayerHandler.Interfaces
 {
     using torneTec.Common.Help.HelpAbsLayerHelper;
-    using torneTec.Common.Help.HelpAbsLayerHelper.Enums;
+    using static torneTec.Common.Help.HelpAbsLayerHelper.Enums;
 
     /// <summary>
     /// Carries one help request as parsed from a request address, plus the results and error flags

@@ -93,7 +93,7 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper
         // which the steps below rely on.
         List<IInstallationSet> helpInstallationSets = this.SessionManager.InstallationSets
                                                       .Where(h => h.Type == InstallationSetKind.Help)
-                                                      .OrderBy(h => h.Version)
+                                                      .OrderBy(h => new Version(h.MajorVersion, h.MinorVersion, h.MaintenanceVersion))
                                                       .ToList<IInstallationSet>();
 
         this.HelpInstallationPaths = new List<string>();
