@@ -279,7 +279,7 @@ namespace torneTec.Common.Help.HelpAbsLayerViewers.HelpTypes.Html
 
             try
             {
-                cobriliInstance = (Cobrili.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("4AB9E79B-36BD-41F5-8E80-440735BA8AEF")));
+                cobriliInstance = new Cobrili.Application();
 
                 //// Return values (for both methods): 
                 //// -1: relational error e.g. help file not registered for engine or a problem in the master database
