@@ -6,6 +6,7 @@ namespace torneTec.Common.Help.HelpAbsLayerHandler
     using torneTec.Common.Help.HelpAbsLayerHandler.Interfaces;
     using torneTec.Common.Help.HelpAbsLayerHelper;
     using torneTec.Common.Help.HelpAbsLayerHelper.Communication.Interfaces;
+    using torneTec.Common.Help.HelpAbsLayerHelper.Communication.Synchronization;
     using torneTec.Common.Help.HelpAbsLayerHelper.Interfaces;
     using torneTec.Common.Help.HelpAbsLayerHelper.Logging;
 
@@ -38,6 +39,8 @@ namespace torneTec.Common.Help.HelpAbsLayerHandler
                 this.Port = this.PortProvider.GetAvailablePort();
 
                 this.HelpViewerProcess = new HelpViewerProcess(this.Logger, this.PathManager, this.Port);
+                // The ready signal is shared by all viewers; cleared here, it waits for this one.
+                new SignalWriter(this.Logger, "{D9F22649-31AF-4F8A-ACBF-65C98146B2B7}").Reset();
                 this.HelpViewerProcess.Start();
                 this.HelpRequestSender = new HelpRequestSender(this.Logger) { Port = this.Port };
                 this.HelpRequestXmlSerializer = new HelpRequestXmlSerializer(this.Logger);

@@ -73,6 +73,7 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Communication
 		public const string EnvVarLoggingReceiver = "DS_HAL_TRACELOGFILEPATH_RECEIVER";
 		public const string EnvVarLoggingHandler = "DS_HAL_TRACELOGFILEPATH_HANDLER";
 		public const string EnvVarLoggingViewer = "DS_HAL_TRACELOGFILEPATH_VIEWERS";
+		public const string EnvVarLoggingSender = "DS_HAL_TRACELOGFILEPATH_SENDER";
 		public const string EnvVarProcessAttachSender = "DS_HAL_ENABLE_PROCCESS_ATTACH_SENDER";
 		public const string EnvVarProcessAttachReceiver = "DS_HAL_ENABLE_PROCCESS_ATTACH_RECEIVER";
 		public const string EnvVarProcessAttachHandler = "DS_HAL_ENABLE_PROCCESS_ATTACH_HANDLER";

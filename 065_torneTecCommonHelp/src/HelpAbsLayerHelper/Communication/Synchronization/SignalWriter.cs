@@ -27,5 +27,21 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Communication.Synchronization
 				Logger.Log(exception, MessageType.Error);
 			}
 		}
+
+		/// <summary>
+		/// Clears the signal, so readers wait for the next Write.
+		/// </summary>
+		public void Reset()
+		{
+			try
+			{
+				EventSync = new EventSync(EventIdentifier);
+				EventSync.ResetEvent();
+			}
+			catch (Exception exception)
+			{
+				Logger.Log(exception, MessageType.Error);
+			}
+		}
 	}
 }

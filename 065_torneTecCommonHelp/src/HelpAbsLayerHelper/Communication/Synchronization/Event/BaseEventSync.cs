@@ -107,6 +107,21 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Communication.Synchronization.
             return eventWaitHandle;
         }
 
+        /// <summary>
+        /// Sets an existing event with the specified name to non-signaled.
+        /// </summary>
+        public void ResetEvent()
+        {
+            if (EventWaitHandle.TryOpenExisting(EventIdentifier, out EventWaitHandle eventWaitHandle))
+            {
+                eventWaitHandle.Reset();
+            }
+            if (IsEventLocalToProcess)
+            {
+                File.Delete(EventFilePath);
+            }
+        }
+
         #endregion Public
 
         #region Private
