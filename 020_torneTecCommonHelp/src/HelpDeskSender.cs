@@ -91,17 +91,26 @@ namespace torneTec.Common.Help
         {
             var query = new List<string>
             {
-                ParameterNames.Caller + "=" + Uri.EscapeDataString(this.ProductName),
+                ParameterNames.Caller + "=" + Escape(this.ProductName),
                 ParameterNames.ProductVersionMajor + "=" + this.MajorVersion,
                 ParameterNames.ProductVersionMinor + "=" + this.MinorVersion,
             };
 
             for (int i = 0; i + 1 < parameters.Length; i += 2)
             {
-                query.Add(parameters[i] + "=" + Uri.EscapeDataString(parameters[i + 1] ?? string.Empty));
+                query.Add(parameters[i] + "=" + Escape(parameters[i + 1] ?? string.Empty));
             }
 
             return ParameterNames.UriScheme + "://" + Uri.EscapeDataString(this.UserName) + "@" + this.MachineName + "/" + command + "?" + string.Join("&", query);
+        }
+
+        /// <summary>
+        /// The Handler unescapes the whole address before it splits the query, and each value once
+        /// more, so values are escaped twice: "a&amp;b" travels as "a%2526b".
+        /// </summary>
+        private static string Escape(string value)
+        {
+            return Uri.EscapeDataString(Uri.EscapeDataString(value));
         }
 
         private void Send(string command, params string[] parameters)

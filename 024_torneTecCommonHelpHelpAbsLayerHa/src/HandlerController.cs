@@ -15,7 +15,7 @@ namespace torneTec.Common.Help.HelpAbsLayerHandler
     /// <summary>
     /// Background controller of the Handler: publishes its port for the Receiver, listens for help
     /// request addresses, resolves each through the help mappings and hands it to a viewer. Ends
-    /// after the idle time without requests.
+    /// after the idle time without requests, and at once without a help installation or mapping.
     /// </summary>
     public class HandlerController : IController, IReceivable
     {
@@ -66,6 +66,16 @@ namespace torneTec.Common.Help.HelpAbsLayerHandler
 
                 this.PathManager = new PathManager(this.Logger);
                 this.PathManager.Initialize();
+                if (!this.PathManager.Initialized)
+                {
+                    this.Exit(ExitCodes.ErrorHelpDeskLocationNotFound);
+                }
+
+                if (this.PathManager.HelpMappingPaths.Count == 0)
+                {
+                    this.Exit(ExitCodes.ErrorMappingFileNotFound);
+                }
+
                 this.HelpMappingReader = new HelpMappingReader(this.Logger, this.PathManager);
                 this.HelpMappingReader.Read();
                 this.HelpMappingResolver = new HelpMappingResolver(this.Logger, this.HelpMappingReader);
