@@ -1,0 +1,5 @@
+namespace torneTec.SetupGen.Helpers.Arp
+{
+    public class ArpEntry { }
+    public class ArpMainEntry { }
+}
