@@ -8,3 +8,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("RFAMCConfigurator")]
 [assembly: InternalsVisibleTo("HelpSearchHost")]
 [assembly: InternalsVisibleTo("RepairPlugins")]
+[assembly: InternalsVisibleTo("Bootstrapper")]
