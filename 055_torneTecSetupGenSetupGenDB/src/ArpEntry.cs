@@ -510,6 +510,8 @@ namespace torneTec.SetupGen.SetupGenDB
             // must therefore lie within the Int32 range, for example "2048" reads back as 2048L,
             // or Convert throws.
             EstimatedSize = Convert.ToInt32(reader.ReadElementString("EstimatedSize"));
+            HelpLink = reader.ReadElementString("HelpLink");
+            HelpTelephone = reader.ReadElementString("HelpTelephone");
             IconFileComponent = reader.ReadElementString("IconFileComponent");
             IconFileName = reader.ReadElementString("IconFileName");
             // A flag is set only when the text equals bool.TrueString exactly, which is "True" as
@@ -547,6 +549,8 @@ namespace torneTec.SetupGen.SetupGenDB
             // uses the current culture. Writing and reading therefore have to run under compatible
             // cultures.
             writer.WriteElementString("EstimatedSize", EstimatedSize.ToString());
+            writer.WriteElementString("HelpLink", HelpLink);
+            writer.WriteElementString("HelpTelephone", HelpTelephone);
             writer.WriteElementString("IconFileComponent", IconFileComponent);
             writer.WriteElementString("IconFileName", IconFileName);
             writer.WriteElementString("NoModify", NoModify.ToString());

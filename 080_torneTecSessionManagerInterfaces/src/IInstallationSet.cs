@@ -11,6 +11,9 @@ namespace torneTec.SessionManagerInterfaces
     {
         Guid Guid { get; }
 
+        /// <summary>The set's GUID as text, as the master setup's adapter reads it.</summary>
+        string GUID { get; }
+
         InstallationSetKind Type { get; }
 
         string DisplayName { get; }

@@ -37,6 +37,8 @@ namespace torneTec.SessionManager
 
         public Guid Guid { get; }
 
+        public string GUID => this.Guid.ToString();
+
         public InstallationSetKind Type { get; }
 
         public string DisplayName { get; }

@@ -71,7 +71,7 @@ namespace torneTec.SetupGen.MasterSetup.Base.CmdLine
       try
       {
           // Options already holds the constructor defaults, so options not given keep them.
-          if (!Parser.Default.ParseArguments(cleanedArgs, Options))
+          if (Parser.Default.ParseArguments(() => Options, cleanedArgs).Tag != ParserResultType.Parsed)
           {
               Logger.Instance.LogErrorMessage("Commandline error!");
               DsErrorState.IncrementErrorCount( );

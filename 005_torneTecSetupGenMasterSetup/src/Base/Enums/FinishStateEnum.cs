@@ -24,5 +24,9 @@ namespace torneTec.SetupGen.MasterSetup.Base.Enums
     /// the state contains the failure
     /// </summary>
     Failure,
+    // the same states under the names that the dialogs use
+    FINISHED_OK = Success,
+    FINISHED_WITH_WARNINGS = Error,
+    FINISHED_WITH_EXCEPTION = Failure,
   }
 }

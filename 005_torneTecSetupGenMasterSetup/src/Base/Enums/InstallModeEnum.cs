@@ -40,6 +40,17 @@ namespace torneTec.SetupGen.MasterSetup.Base.Enums
     /// <summary>
     /// defines a support status
     /// </summary>
-    Support
+    Support,
+    // the same modes under the names that the dialogs use
+    New = Install,
+    Update = Modify,
+    Remove = Uninstall,
+    Configure = Configurate,
+    /// <summary>
+    /// modes of the dialogs that the engine does not set
+    /// </summary>
+    FileLister,
+    Upgrade,
+    details
   };
 }

@@ -37,6 +37,41 @@ namespace torneTec.SetupGen.MasterSetup.Base.Enums
     /// <summary>
     /// defines a restart
     /// </summary>
-    Restart
+    Restart,
+    // the same states under the names that the dialogs use
+    Default = Install,
+    New = Install,
+    INSTALL = Install,
+    CHANGE = Modify,
+    Modification = Modify,
+    UPDATE = Modify,
+    REPAIR = Repair,
+    Repairing = Repair,
+    REMOVE = Uninstall,
+    UnInstall = Uninstall,
+    Uninstallation = Uninstall,
+    CanceledUser = CancelledUser,
+    CanceledError = CancelledError,
+    Unknown = Undefined,
+    None = Undefined,
+    /// <summary>
+    /// states of the dialogs that the engine does not set
+    /// </summary>
+    Cancelled,
+    FirstStart,
+    Backup,
+    Restore,
+    GoodInstall,
+    BrokenSetup,
+    NewRepair,
+    NewUpdate,
+    FileLister,
+    AdditionalInstall,
+    AdditionalUpdate,
+    AdditionalUninstall,
+    ExclusiveUninstall,
+    UpdateProductSets,
+    RepairService,
+    Upgrade
   }
 }

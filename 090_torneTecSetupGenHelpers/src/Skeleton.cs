@@ -1,5 +1,0 @@
-namespace torneTec.SetupGen.Helpers.Arp
-{
-    public class ArpEntry { }
-    public class ArpMainEntry { }
-}
