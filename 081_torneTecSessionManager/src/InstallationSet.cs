@@ -35,6 +35,8 @@ namespace torneTec.SessionManager
 
         public string GUID { get; }
 
+        public string GUID => this.Guid.ToString();
+
         public InstallationSetKind Type { get; }
 
         public string DisplayName { get; }
