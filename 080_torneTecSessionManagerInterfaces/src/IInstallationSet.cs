@@ -13,9 +13,6 @@ namespace torneTec.SessionManagerInterfaces
         /// </summary>
         string GUID { get; }
 
-        /// <summary>The set's GUID as text, as the master setup's adapter reads it.</summary>
-        string GUID { get; }
-
         InstallationSetKind Type { get; }
 
         string DisplayName { get; }

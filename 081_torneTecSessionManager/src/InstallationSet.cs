@@ -35,8 +35,6 @@ namespace torneTec.SessionManager
 
         public string GUID { get; }
 
-        public string GUID => this.Guid.ToString();
-
         public InstallationSetKind Type { get; }
 
         public string DisplayName { get; }

@@ -1,6 +1,7 @@
 using System;
 using CommandLine;
 using torneTec.SetupGen.Helpers;
+using Console = System.Console;
 
 namespace torneTec.SetupGen.Bootstrapper.CommandLineOptions
 {
@@ -349,7 +350,9 @@ namespace torneTec.SetupGen.Bootstrapper.CommandLineOptions
             {
                 // A false result here means CommandLineParser rejected the arguments. Exceptions
                 // thrown by the property setters are handled in the catch block below.
-                if (!Parser.Default.ParseArguments(args, ClOptions))
+                var parserResult = Parser.Default.ParseArguments<CmdLineOptions>(args);
+                parserResult.WithParsed(options => ClOptions = options);
+                if (parserResult.Tag != ParserResultType.Parsed)
                 {
                     Tornetec.SetupGen.Logging.Logger.Instance.LogErrorMessage("Command line error!");
                     Bootstrapper.ErrorStates.ErrorState.PreMsiErrorLevel_3 = -100;
