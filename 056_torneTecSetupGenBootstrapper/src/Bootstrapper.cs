@@ -1370,7 +1370,7 @@ namespace torneTec.SetupGen.Bootstrapper
             var windowsPrincipal = new WindowsPrincipal(WindowsIdentity.GetCurrent());
             var administratorsSid = new SecurityIdentifier(WellKnownSidType.BuiltinAdministratorsSid, null);
             var operatorsSid = new SecurityIdentifier(WellKnownSidType.BuiltinSystemOperatorsSid, null);
-            if (!windowsPrincipal.IsInRole(administratorsSid) && !windowsPrincipal.IsInRole(operatorsSid))
+            if (!windowsPrincipal.IsInRole(WindowsBuiltInRole.Administrator) && !windowsPrincipal.IsInRole(WindowsBuiltInRole.SystemOperator))
             {
                 Logging.Logger.Instance.LogErrorMessage(@"Missing administrator privileges!");
                 return false;
