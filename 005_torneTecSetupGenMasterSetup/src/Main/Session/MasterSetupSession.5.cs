@@ -25,7 +25,6 @@ using torneTec.SetupGen.MasterSetup.Helper.CmdLine;
 using torneTec.SetupGen.MasterSetup.Helper.Errors;
 using torneTec.SetupGen.MasterSetup.Main.Execute;
 using torneTec.SetupGen.MasterSetup.Main.Navigation;
-using torneTec.SetupGen.MasterSetup.Main.Properties;
 
 #endregion
 

@@ -1,0 +1,2 @@
+namespace torneTec.SetupGen.MasterSetup.Core.Internationalization { }
+namespace torneTec.SetupGen.MasterSetup.Core.Custom { }
