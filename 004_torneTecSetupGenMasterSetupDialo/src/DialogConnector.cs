@@ -517,13 +517,13 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
             var handler = InstallationFinished;
 
             // test if in test case, but ensure that UI is not accessed from outside the UI and cause crash
-            if (Application.Current == null || Application.Current.Dispatcher.Thread.Equals(Thread.CurrentThread))
+            if (DsUiDispatcher.NoApplicationOrOnItsThread)
             {
                 handler?.Invoke(this, new ValueEventArgs(installationState));
             }
             else
             {
-                Application.Current.Dispatcher.Invoke(
+                DsUiDispatcher.Invoke(
                     () =>
                     {
                         handler?.Invoke(
@@ -546,13 +546,13 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
             var handler = InstallationStepDescriptionChanged;
 
             // test if in test case, but ensure that UI is not accessed from outside the UI and cause crash
-            if (Application.Current == null || Application.Current.Dispatcher.Thread.Equals(Thread.CurrentThread))
+            if (DsUiDispatcher.NoApplicationOrOnItsThread)
             {
                 handler?.Invoke(this, new ValueEventArgs(installationStepDescription));
             }
             else
             {
-                Application.Current.Dispatcher.Invoke(() => handler?.Invoke(
+                DsUiDispatcher.Invoke(() => handler?.Invoke(
                                                       this,
                                                       new ValueEventArgs(installationStepDescription)));
             }
@@ -571,13 +571,13 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
             var handler = InstallationWaitForShutdown;
 
             // test if in test case, but ensure that UI is not accessed from outside the UI and cause crash
-            if (Application.Current == null || Application.Current.Dispatcher.Thread.Equals(Thread.CurrentThread))
+            if (DsUiDispatcher.NoApplicationOrOnItsThread)
             {
                 handler?.Invoke(this, EventArgs.Empty);
             }
             else
             {
-                Application.Current.Dispatcher.Invoke(() => handler?.Invoke(this, EventArgs.Empty));
+                DsUiDispatcher.Invoke(() => handler?.Invoke(this, EventArgs.Empty));
             }
         }
 
@@ -594,15 +594,15 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
             var handler = ContentChanged;
 
             // test if in test case, but ensure that UI is not accessed from outside the UI and cause crash
-            if (Application.Current != null)
+            if (DsUiDispatcher.HasApplication)
             {
-                if (Application.Current.Dispatcher.Thread.Equals(Thread.CurrentThread))
+                if (DsUiDispatcher.NoApplicationOrOnItsThread)
                 {
                     handler?.Invoke(this, EventArgs.Empty);
                 }
                 else
                 {
-                    Application.Current.Dispatcher.Invoke(() => handler?.Invoke(this, EventArgs.Empty));
+                    DsUiDispatcher.Invoke(() => handler?.Invoke(this, EventArgs.Empty));
                 }
             }
         }
@@ -620,13 +620,13 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
             var handler = SessionLoaded;
 
             // test if in test case, but ensure that UI is not accessed from outside the UI and cause crash
-            if (Application.Current == null || Application.Current.Dispatcher.Thread.Equals(Thread.CurrentThread))
+            if (DsUiDispatcher.NoApplicationOrOnItsThread)
             {
                 handler?.Invoke(this, EventArgs.Empty);
             }
             else
             {
-                Application.Current.Dispatcher.Invoke(() => handler?.Invoke(this, EventArgs.Empty));
+                DsUiDispatcher.Invoke(() => handler?.Invoke(this, EventArgs.Empty));
             }
         }
 
@@ -644,13 +644,13 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
 
             // test if in test case, but ensure that UI is not accessed from outside the UI and cause crash
             StartUpCancled = true;
-            if (Application.Current == null || Application.Current.Dispatcher.Thread.Equals(Thread.CurrentThread))
+            if (DsUiDispatcher.NoApplicationOrOnItsThread)
             {
                 handler?.Invoke(this, EventArgs.Empty);
             }
             else
             {
-                Application.Current.Dispatcher.Invoke(() => handler?.Invoke(this, EventArgs.Empty));
+                DsUiDispatcher.Invoke(() => handler?.Invoke(this, EventArgs.Empty));
             }
         }
 
@@ -667,13 +667,13 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
             var handler = CommandLineParsedSuccess;
 
             // test if in test case, but ensure that UI is not accessed from outside the UI and cause crash
-            if (Application.Current == null || Application.Current.Dispatcher.Thread.Equals(Thread.CurrentThread))
+            if (DsUiDispatcher.NoApplicationOrOnItsThread)
             {
                 handler?.Invoke(this, EventArgs.Empty);
             }
             else
             {
-                Application.Current.Dispatcher.Invoke(() => handler?.Invoke(this, EventArgs.Empty));
+                DsUiDispatcher.Invoke(() => handler?.Invoke(this, EventArgs.Empty));
             }
         }
 
@@ -690,13 +690,13 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
             var handler = DisableAbort;
 
             // test if in test case, but ensure that UI is not accessed from outside the UI and cause crash
-            if (Application.Current == null || Application.Current.Dispatcher.Thread.Equals(Thread.CurrentThread))
+            if (DsUiDispatcher.NoApplicationOrOnItsThread)
             {
                 handler?.Invoke(this, new ValueEventArgs(disable));
             }
             else
             {
-                Application.Current.Dispatcher.Invoke(() => handler?.Invoke(this, new ValueEventArgs(disable)));
+                DsUiDispatcher.Invoke(() => handler?.Invoke(this, new ValueEventArgs(disable)));
             }
         }
 
@@ -710,13 +710,13 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
             var handler = UserWantsReboot;
 
             // test if in test case, but ensure that UI is not accessed from outside the UI and cause crash
-            if (Application.Current == null || Application.Current.Dispatcher.Thread.Equals(Thread.CurrentThread))
+            if (DsUiDispatcher.NoApplicationOrOnItsThread)
             {
                 handler?.Invoke(this, EventArgs.Empty);
             }
             else
             {
-                Application.Current.Dispatcher.Invoke(() => handler?.Invoke(this, EventArgs.Empty));
+                DsUiDispatcher.Invoke(() => handler?.Invoke(this, EventArgs.Empty));
             }
 
             // Set after the handlers have run, so handlers still see the previous value.
@@ -2134,28 +2134,25 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
                     {
                         Logger.Instance.LogErrorException(e);
                         DsErrorState.IncrementErrorCount();
-                        MessageBoxResult result = MessageBoxResult.Cancel;
+                        var result = (int)MessageBoxResult.Cancel;
                         // A failure on any set counts as an error. Interactive runs show a
                         // message; unattended runs go straight to shutdown with exit code 2. The
                         // loop still goes on to the next set, and the method still returns true.
                         if (!MsCmdLineStates.Unattended)
                         {
-                            if (Application.Current != null)
+                            if (DsUiDispatcher.HasApplication)
                             {
-                                result = Application.Current.Dispatcher
+                                result = (int)DsUiDispatcher
                                 .Invoke(() => DsModernDialog.ShowMessage(Resources.DialogConnector_SaveDataToCore_Failed_to_start_installations__See_log_files_for_details_, DsBasicInformation.CurrentLogPath, Resources.Title_Setup, MessageBoxButton.OK));
                             }
                         }
                         else
                         {
-                            result = MessageBoxResult.OK;
+                            result = (int)MessageBoxResult.OK;
                         }
-                        if (result == MessageBoxResult.OK)
+                        if (result == (int)MessageBoxResult.OK)
                         {
-                            if (Application.Current != null)
-                            {
-                                Application.Current.Shutdown(2);
-                            }
+                            DsUiDispatcher.Shutdown(2);
                         }
                     }
                 }
@@ -2841,10 +2838,7 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
             {
                 Logger.Instance.LogTraceMessage(
                             "User canceled DVD root dialog or check was aborted by a preceding error. Aborting torneTec Setup.");
-                if (Application.Current != null)
-                {
-                    Application.Current.Shutdown(0);
-                }
+                DsUiDispatcher.Shutdown(0);
 
                 return false;
             }
@@ -2863,10 +2857,7 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
             {
                 Logger.Instance.LogTraceMessage(
                         "User canceled check running programs dialog. Aborting torneTec Setup.");
-                if (Application.Current != null)
-                {
-                    Application.Current.Shutdown(0);
-                }
+                DsUiDispatcher.Shutdown(0);
 
                 return false;
             }

@@ -39,6 +39,25 @@ namespace torneTec.SetupGen.MasterSetup.Helper.Dialog
             System.Windows.Application.Current.Dispatcher.Invoke(action);
         }
 
+        /// <summary>
+        /// The result comes back boxed, so that the caller names no WPF type.
+        /// </summary>
+        public static object Invoke(Func<object> function)
+        {
+            return System.Windows.Application.Current.Dispatcher.Invoke(function);
+        }
+
+        /// <summary>
+        /// Ends the application with the exit code, when there is one.
+        /// </summary>
+        public static void Shutdown(int exitCode = 0)
+        {
+            if (HasApplication)
+            {
+                Invoke(() => System.Windows.Application.Current.Shutdown(exitCode));
+            }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool ApplicationRuns() => System.Windows.Application.Current != null;
 

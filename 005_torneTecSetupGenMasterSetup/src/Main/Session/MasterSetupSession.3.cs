@@ -117,9 +117,9 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
                     string msg = string.Format("Found {0} setups in DVDInfo.xml.\nSetup of type <UpdateSetup> is only allowed for DL Packages with 1 single BootStrapper Setup!",
                         InstallSession.DsReleaseDvd.DsReleaseDvDConfig.MsiSetups.Count);
                     Logger.Instance.LogErrorMessage(msg);
-                    if (Application.Current != null)
+                    if (DsUiDispatcher.HasApplication)
                     {
-                        Application.Current.Dispatcher.Invoke(() =>
+                        DsUiDispatcher.Invoke(() =>
                             DsModernDialog.ShowMessage(msg, Properties.Resources.torneTec_Setup, System.Windows.MessageBoxButton.OK, false));
                     }
                     return false;

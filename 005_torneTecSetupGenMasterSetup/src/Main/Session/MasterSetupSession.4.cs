@@ -316,9 +316,9 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
         // The dialog is shown only interactively, without shutdown after setup, and when a WPF
         // application exists; it is marshalled to the dispatcher because this may run on a worker
         // thread.
-        if (!MsCmdLineStates.Unattended && !InstallSession.DsMasterSetupInput.DsUserInputGlobal.ShutDownAfterSetupFinished && Application.Current != null)
+        if (!MsCmdLineStates.Unattended && !InstallSession.DsMasterSetupInput.DsUserInputGlobal.ShutDownAfterSetupFinished && DsUiDispatcher.HasApplication)
         {
-          Application.Current.Dispatcher.Invoke(() => DsModernDialog.ShowMessageScrollable(foldersText.ToString(), Resources.torneTec_Setup, MessageBoxButton.OK));
+          DsUiDispatcher.Invoke(() => DsModernDialog.ShowMessageScrollable(foldersText.ToString(), Resources.torneTec_Setup, MessageBoxButton.OK));
         }
       }
 

@@ -178,9 +178,9 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
                     {
                         string msg = string.Format(Base.Properties.Resources.MasterSetupSession_ReadMasterSetupUnattendedIniFile_IngoreSelection, InstallSession.DsReleaseDvd.DsReleaseDvDConfig.ItemNamePlural.ToLower(), cfgFile, InstallSession.DsReleaseDvd.DsReleaseDvDConfig.ItemNameSingular.ToLower());
                         Logger.Instance.LogWarningMessage(msg);
-                        if (Application.Current != null)
+                        if (DsUiDispatcher.HasApplication)
                         {
-                            Application.Current.Dispatcher.Invoke(delegate ()
+                            DsUiDispatcher.Invoke(delegate ()
                             {
                                 return DsModernDialog.ShowMessage(msg, InstallSession.InstallSessionFinalLogDir, Base.Properties.Resources.torneTec_Setup, MessageBoxButton.OK);
                             });
@@ -296,9 +296,9 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
                     if (!MsCmdLineStates.Unattended)
                     {
                         Logger.Instance.LogWarningMessage(strMsg);
-                        if (Application.Current != null)
+                        if (DsUiDispatcher.HasApplication)
                         {
-                            Application.Current.Dispatcher.Invoke(delegate ()
+                            DsUiDispatcher.Invoke(delegate ()
                             {
                                 return DsModernDialog.ShowMessage(sb2.ToString(), InstallSession.InstallSessionFinalLogDir, Base.Properties.Resources.torneTec_Setup, MessageBoxButton.OK);
                             });
@@ -333,9 +333,9 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
                     if (!MsCmdLineStates.Unattended)
                     {
                         Logger.Instance.LogWarningMessage(strMsg);
-                        if (Application.Current != null)
+                        if (DsUiDispatcher.HasApplication)
                         {
-                            Application.Current.Dispatcher.Invoke(delegate ()
+                            DsUiDispatcher.Invoke(delegate ()
                             {
                                 return DsModernDialog.ShowMessage(sb2.ToString(), InstallSession.InstallSessionFinalLogDir, Base.Properties.Resources.torneTec_Setup, MessageBoxButton.OK);
                             });
@@ -367,9 +367,9 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
 
                         // This dialog call does not pass the log directory, unlike the other
                         // dialogs.
-                        if (Application.Current != null)
+                        if (DsUiDispatcher.HasApplication)
                         {
-                            Application.Current.Dispatcher.Invoke(delegate ()
+                            DsUiDispatcher.Invoke(delegate ()
                             {
                                 return DsModernDialog.ShowMessage(msg, Base.Properties.Resources.torneTec_Setup, MessageBoxButton.OK, false);
                             });
@@ -391,9 +391,9 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
                     string msg = string.Format(Base.Properties.Resources.Error_reading_configuration_file___0____Applying_default_values, cfgFile);
                     Logger.Instance.LogWarningMessage(msg);
                     Logger.Instance.LogWarningMessage("Reason: " + ex.Message);
-                    if (Application.Current != null)
+                    if (DsUiDispatcher.HasApplication)
                     {
-                        Application.Current.Dispatcher.Invoke(delegate ()
+                        DsUiDispatcher.Invoke(delegate ()
                         {
                             return DsModernDialog.ShowMessage(msg, Base.Properties.Resources.torneTec_Setup, MessageBoxButton.OK, false);
                         });

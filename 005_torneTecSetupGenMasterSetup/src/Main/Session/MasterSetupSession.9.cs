@@ -222,20 +222,20 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
           InstallationManager.CreateInstallationManagerRunOnceKey();
         }
 
-        MessageBoxResult messageBoxResult = MessageBoxResult.Cancel;
+        var messageBoxResult = (int)MessageBoxResult.Cancel;
         if (MsCmdLineStates.Unattended)
         {
           // Do this action without asking when starting with /unattended
-          messageBoxResult = MessageBoxResult.OK;
+          messageBoxResult = (int)MessageBoxResult.OK;
         }
         else
         {
-          if (Application.Current != null)
+          if (DsUiDispatcher.HasApplication)
           {
             // The dialog is the shutdown counter shown with the value 59. OK comes from the user
             // or from the timer running out. Without a WPF application the result stays Cancel, so
             // shutdown is skipped.
-            messageBoxResult = Application.Current.Dispatcher.Invoke(() => DsModernDialog.ShowMessage(59, Message.MasterSetupSession_PerformPostInstallCommands_Shutdown_counter));
+            messageBoxResult = (int)DsUiDispatcher.Invoke(() => DsModernDialog.ShowMessage(59, Message.MasterSetupSession_PerformPostInstallCommands_Shutdown_counter));
           }
         }
 
@@ -246,18 +246,18 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
           CanUninstallMasterSetupAtFinish = true;
         }
 
-        if (MessageBoxResult.OK == messageBoxResult)
+        if ((int)MessageBoxResult.OK == messageBoxResult)
         {
           InstallSession.DsMasterSetupInput.DsUserInputGlobal.ShutDownAfterSetupFinished = true;
           Logger.Instance.LogTraceMessage("User confirmed shutdown or timer timeout reached.");
           Logger.Instance.LogTraceMessage("Prepare Shutting down...");
           CanShutDownMachineAtFinish = true;
 
-          if (Application.Current != null)
+          if (DsUiDispatcher.HasApplication)
           {
             // Shutdown must run on the dispatcher thread, because this method may be called from a
             // worker thread.
-            Application.Current.Dispatcher.Invoke(Application.Current.Shutdown);
+            DsUiDispatcher.Shutdown();
           }
         }
         else
@@ -299,13 +299,13 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
           if (!MsCmdLineStates.Unattended)
           {
             Logger.Instance.LogTraceMessage("Ask user for reboot.");
-            MessageBoxResult messageBoxResult = MessageBoxResult.Cancel;
-            if (Application.Current != null)
+            var messageBoxResult = (int)MessageBoxResult.Cancel;
+            if (DsUiDispatcher.HasApplication)
             {
-              messageBoxResult = Application.Current.Dispatcher.Invoke(() => DsModernDialog.ShowMessage(rebootMsg, Message.torneTec_Setup, MessageBoxButton.OKCancel, false));
+              messageBoxResult = (int)DsUiDispatcher.Invoke(() => DsModernDialog.ShowMessage(rebootMsg, Message.torneTec_Setup, MessageBoxButton.OKCancel, false));
             }
 
-            if (messageBoxResult == MessageBoxResult.OK)
+            if (messageBoxResult == (int)MessageBoxResult.OK)
             {
               Logger.Instance.LogTraceMessage("User confirmed reboot.");
               Logger.Instance.LogTraceMessage("preparing for reboot when installation dialog was closed.");
@@ -513,9 +513,9 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
         errorMessage.AppendLine(Message.Msg_See_log_file_for_details_);
         Logger.Instance.LogErrorMessage(errorMessage.ToString());
         // show dialog.
-        if (!MsCmdLineStates.Unattended && Application.Current != null)
+        if (!MsCmdLineStates.Unattended && DsUiDispatcher.HasApplication)
         {
-          Application.Current.Dispatcher.Invoke(() => DsModernDialog.ShowMessage(errorMessage.ToString(), DsBasicInformation.CurrentLogPath, Message.torneTec_Setup, MessageBoxButton.OK));
+          DsUiDispatcher.Invoke(() => DsModernDialog.ShowMessage(errorMessage.ToString(), DsBasicInformation.CurrentLogPath, Message.torneTec_Setup, MessageBoxButton.OK));
         }
 
         Error.IncrementErrorCount();
@@ -539,9 +539,9 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
           errorMessage.AppendLine("torneTec Setup aborts!");
           Logger.Instance.LogErrorMessage(errorMessage.ToString());
           // show dialog.
-          if (!MsCmdLineStates.Unattended && Application.Current != null)
+          if (!MsCmdLineStates.Unattended && DsUiDispatcher.HasApplication)
           {
-            Application.Current.Dispatcher.Invoke(() => DsModernDialog.ShowMessage(errorMessage.ToString(), Message.torneTec_Setup, MessageBoxButton.OK, false));
+            DsUiDispatcher.Invoke(() => DsModernDialog.ShowMessage(errorMessage.ToString(), Message.torneTec_Setup, MessageBoxButton.OK, false));
           }
         }
         // The error count is raised twice on this path, once inside the block and once here.
