@@ -271,7 +271,7 @@ namespace torneTec.SetupGen.Bootstrapper
                         if (CmdLineOptions.ClOptions.Verbose)
                         {
                             Logging.Logger.Instance.LogTraceMessage(@"Connecting to parent console...");
-                            Helpers.Console.ConnectToParentConsole();
+                            Helpers.ParentConsole.ConnectToParentConsole();
                         }
 
                         // __COMPAT_LAYER is set by Windows when the program runs in compatibility

@@ -1,8 +1,9 @@
-// Stand-in for the Windows Installer (msi.dll), which does not exist here. An MSI package is an
-// XML file whose elements are the rows of its tables (element name = table, attributes =
-// columns), e.g. <Property Property="ProductCode" Value="{...}"/>. The installed products are
-// kept in one XML file (TORNETEC_MSI_PRODUCTS, else WindowsInstaller/Products.xml under the
-// common application data folder); changes inside a transaction are written at its commit.
+// Stand-in for the Windows Installer (msi.dll / its COM object library), which Linux lacks: the
+// installed products are kept in an XML file, <Products><Product Code="{...}" VersionString="1.2.3"/>,
+// at the path of the environment variable WINDOWSINSTALLER_DATABASE, else
+// <common application data>/WindowsInstaller/Products.xml; changes inside a transaction are
+// written at its commit. An MSI package is an XML file whose elements are the rows of its tables
+// (element name = table, attributes = columns), e.g. <Property Property="ProductCode" Value="{...}"/>.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,7 +47,7 @@ namespace WindowsInstaller
     /// <summary>
     /// The installer: packages, installed products, transactions and the log.
     /// </summary>
-    public static class Installer
+    public class Installer
     {
         public const uint Success = 0;
         public const uint UnknownProduct = 1605;
@@ -72,9 +73,34 @@ namespace WindowsInstaller
 
         public static string Version => "5.0.0";
 
-        public static string ProductsFile =>
-            Environment.GetEnvironmentVariable("TORNETEC_MSI_PRODUCTS")
-            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "torneTec", "WindowsInstaller", "Products.xml");
+        public static string DatabaseFile
+        {
+            get
+            {
+                string file = Environment.GetEnvironmentVariable("WINDOWSINSTALLER_DATABASE");
+                return string.IsNullOrEmpty(file) ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "WindowsInstaller", "Products.xml") : file;
+            }
+        }
+
+        /// <summary>
+        /// The product codes of the installed products.
+        /// </summary>
+        public IEnumerable<string> Products => LoadProducts().Root.Elements("Product").Select(p => (string)p.Attribute("Code")).ToList();
+
+        /// <summary>
+        /// An attribute of an installed product, such as VersionString; empty when the product
+        /// has none. An unknown product is refused, as the Windows Installer does.
+        /// </summary>
+        public string ProductInfo(string product, string attribute)
+        {
+            XElement element = Find(LoadProducts(), product);
+            if (element == null)
+            {
+                throw new ArgumentException("Unknown product: " + product, nameof(product));
+            }
+
+            return (string)element.Attribute(attribute) ?? string.Empty;
+        }
 
         public static Database OpenDatabase(string packagePath)
         {
@@ -177,7 +203,7 @@ namespace WindowsInstaller
                 products.Root.Add(new XElement("Product",
                     new XAttribute("Code", code),
                     new XAttribute("Name", database.GetProperty("ProductName") ?? string.Empty),
-                    new XAttribute("Version", database.GetProperty("ProductVersion") ?? string.Empty),
+                    new XAttribute("VersionString", database.GetProperty("ProductVersion") ?? string.Empty),
                     new XAttribute("Package", Path.GetFullPath(packagePath)),
                     new XAttribute("Features", string.Join(",", features.OrderBy(f => f))),
                     new XAttribute("CommandLine", commandLine ?? string.Empty)));
@@ -240,7 +266,7 @@ namespace WindowsInstaller
                 return UnknownProduct;
             }
 
-            string attribute = "LocalPackage" == property ? "Package" : "VersionString" == property ? "Version" : "ProductName" == property ? "Name" : property;
+            string attribute = "LocalPackage" == property ? "Package" :  "ProductName" == property ? "Name" : property;
             value = (string)product.Attribute(attribute) ?? string.Empty;
             return Success;
         }
@@ -280,13 +306,13 @@ namespace WindowsInstaller
 
         private static XDocument LoadProducts()
         {
-            return File.Exists(ProductsFile) ? XDocument.Load(ProductsFile) : new XDocument(new XElement("Products"));
+            return File.Exists(DatabaseFile) ? XDocument.Load(DatabaseFile) : new XDocument(new XElement("Products"));
         }
 
         private static void SaveProducts(XDocument products)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(ProductsFile)));
-            products.Save(ProductsFile);
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(DatabaseFile)));
+            products.Save(DatabaseFile);
         }
 
         private static void Log(string line)

@@ -1,7 +1,6 @@
 using System;
 using CommandLine;
 using torneTec.SetupGen.Helpers;
-using Console = System.Console;
 
 namespace torneTec.SetupGen.Bootstrapper.CommandLineOptions
 {

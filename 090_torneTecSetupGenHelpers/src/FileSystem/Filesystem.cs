@@ -1,10 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
+using Microsoft.Win32;
 
 namespace torneTec.SetupGen.Helpers
 {
     /// <summary>
-    /// File system helpers of the setups.
+    /// File and folder operations of the setups.
     /// </summary>
     public static class Filesystem
     {
@@ -29,14 +31,83 @@ namespace torneTec.SetupGen.Helpers
         /// <summary>
         /// Deletes the folder and all below it, clearing read-only marks first.
         /// </summary>
+        public static void DeleteFilesByExtensionName(string folder, string pattern)
+        {
+            if (!Directory.Exists(folder))
+            {
+                return;
+            }
+
+            foreach (string file in Directory.GetFiles(folder, pattern))
+            {
+                File.SetAttributes(file, FileAttributes.Normal);
+                File.Delete(file);
+            }
+        }
+
         public static void DeleteDirectoryRecursive(DirectoryInfo directory)
         {
-            foreach (FileInfo file in directory.GetFiles("*", SearchOption.AllDirectories))
+            if (!directory.Exists)
             {
-                file.IsReadOnly = false;
+                return;
+            }
+
+            foreach (var file in directory.GetFiles("*", SearchOption.AllDirectories))
+            {
+                file.Attributes = FileAttributes.Normal;
             }
 
             directory.Delete(true);
+        }
+
+        public static void DirectoryCopy(string sourceDir, string targetDir, bool copySubDirs)
+        {
+            var source = new DirectoryInfo(sourceDir);
+            if (!source.Exists)
+            {
+                throw new DirectoryNotFoundException("Source folder not found: " + sourceDir);
+            }
+
+            Directory.CreateDirectory(targetDir);
+            foreach (var file in source.GetFiles())
+            {
+                file.CopyTo(Path.Combine(targetDir, file.Name), true);
+            }
+
+            if (copySubDirs)
+            {
+                foreach (var dir in source.GetDirectories())
+                {
+                    DirectoryCopy(dir.FullName, Path.Combine(targetDir, dir.Name), true);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Has Windows delete the folder (with its files, with recursive its sub-folders too) at
+        /// the next start: the paths go to PendingFileRenameOperations, each with an empty target.
+        /// </summary>
+        public static void DeleteDirectoryRecursiveAfterReboot(DirectoryInfo directory, bool recursive)
+        {
+            if (!directory.Exists)
+            {
+                return;
+            }
+
+            var paths = directory.GetFiles("*", recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly).Select(f => f.FullName)
+                .Concat(directory.GetDirectories("*", recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly).Select(d => d.FullName).OrderByDescending(d => d.Length))
+                .Concat(new[] { directory.FullName });
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SYSTEM\CurrentControlSet\Control\Session Manager"))
+            {
+                var operations = (key.GetValue("PendingFileRenameOperations") as string[] ?? new string[0]).ToList();
+                foreach (string path in paths)
+                {
+                    operations.Add(@"\??\" + path);
+                    operations.Add(string.Empty);
+                }
+
+                key.SetValue("PendingFileRenameOperations", operations.ToArray(), RegistryValueKind.MultiString);
+            }
         }
 
         /// <summary>
@@ -62,54 +133,6 @@ namespace torneTec.SetupGen.Helpers
                     return file;
                 }
             }
-        }
-    }
-
-    /// <summary>
-    /// Information on the operating system.
-    /// </summary>
-    public static class OsInfo
-    {
-        public static string GetOSString()
-        {
-            return Environment.OSVersion.VersionString + (Environment.Is64BitOperatingSystem ? " 64-bit" : " 32-bit");
-        }
-    }
-
-    /// <summary>
-    /// The console of the process that started the setup. A process started from a console
-    /// shares it here already, so only the output is flushed.
-    /// </summary>
-    public static class Console
-    {
-        public static void ConnectToParentConsole()
-        {
-            System.Console.Out.Flush();
-        }
-    }
-
-    /// <summary>
-    /// A shortcut to a program. Without the Windows shell it is saved as a desktop entry.
-    /// </summary>
-    public class ShellLink
-    {
-        public enum LinkDisplayMode
-        {
-            edmNormal = 1,
-            edmMaximized = 3,
-            efMinimized = 7
-        }
-
-        public string Target { get; set; }
-
-        public string Description { get; set; }
-
-        public LinkDisplayMode DisplayMode { get; set; }
-
-        public void Save(string linkFile)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(linkFile)));
-            File.WriteAllText(linkFile, "[Desktop Entry]\nType=Application\nName=" + Description + "\nExec=" + Target + "\n");
         }
     }
 }

@@ -1,6 +1,4 @@
 using System;
-using System.Globalization;
-using System.Linq;
 using WindowsInstaller;
 
 namespace torneTec.SetupGen.Helpers
@@ -24,45 +22,6 @@ namespace torneTec.SetupGen.Helpers
         {
             return Installer.SourceListSetInfo(productCode, property, value);
         }
-    }
-
-    /// <summary>
-    /// A version "major.minor.build[.revision]"; missing parts count as 0.
-    /// </summary>
-    public class MsiVersion : IComparable<MsiVersion>
-    {
-        private readonly int[] parts;
-
-        public MsiVersion(string version)
-        {
-            parts = (version ?? string.Empty).Split('.').Select(p => int.Parse(p.Trim(), CultureInfo.InvariantCulture))
-                                             .Concat(new int[4]).Take(4).ToArray();
-        }
-
-        public int MajorVersion => parts[0];
-
-        public int MinorVersion => parts[1];
-
-        public int BuildVersion => parts[2];
-
-        public int CompareTo(MsiVersion other)
-        {
-            for (int i = 0; i < parts.Length; i++)
-            {
-                if (parts[i] != other.parts[i])
-                {
-                    return parts[i].CompareTo(other.parts[i]);
-                }
-            }
-
-            return 0;
-        }
-
-        public static bool operator >(MsiVersion a, MsiVersion b) => a.CompareTo(b) > 0;
-
-        public static bool operator <(MsiVersion a, MsiVersion b) => a.CompareTo(b) < 0;
-
-        public override string ToString() => string.Join(".", parts.Take(3)) + (0 != parts[3] ? "." + parts[3] : string.Empty);
     }
 
     /// <summary>

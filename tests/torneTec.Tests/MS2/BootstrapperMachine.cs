@@ -92,7 +92,7 @@ namespace torneTec.Tests.MS2
                 RedirectStandardError = true,
             };
             start.EnvironmentVariables["TMPDIR"] = Path.Combine(this.Root, "tmp");
-            start.EnvironmentVariables["TORNETEC_MSI_PRODUCTS"] = this.ProductsFile;
+            start.EnvironmentVariables["WINDOWSINSTALLER_DATABASE"] = this.ProductsFile;
             start.EnvironmentVariables[InstallationSetServer.CommonApplicationDataVariable] = this.CommonAppData;
             using (Process process = Process.Start(start))
             {

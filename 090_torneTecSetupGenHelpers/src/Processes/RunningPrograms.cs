@@ -8,41 +8,6 @@ using Tornetec.SetupGen.Logging;
 namespace torneTec.SetupGen.Helpers.Processes
 {
     /// <summary>
-    /// The process that started this one.
-    /// </summary>
-    public static class DsParentProcess
-    {
-        /// <summary>
-        /// The parent process, or null when it has ended or can't be found.
-        /// </summary>
-        public static Process CurrentParentProcess
-        {
-            get
-            {
-                try
-                {
-                    // /proc/<pid>/stat: "pid (name) state ppid ..."; the name may hold blanks.
-                    string stat = File.ReadAllText("/proc/" + Process.GetCurrentProcess().Id + "/stat");
-                    string[] fields = stat.Substring(stat.LastIndexOf(')') + 2).Split(' ');
-                    return Process.GetProcessById(int.Parse(fields[1]));
-                }
-                catch (Exception)
-                {
-                    return null;
-                }
-            }
-        }
-
-        public static void LogParentProcessInfos()
-        {
-            Process parent = CurrentParentProcess;
-            Logger.Instance.LogInfoMessage(null == parent
-                ? "Parent process: none"
-                : "Parent process: " + parent.ProcessName + " (" + parent.Id + ")");
-        }
-    }
-
-    /// <summary>
     /// The programs of a programs.txt list that are running. A line is "program.exe;type", the
     /// type GUI (the user has to close it) or GUIless (it may be ended).
     /// </summary>
