@@ -83,12 +83,6 @@ namespace torneTec.SetupGen.Bootstrapper.DataStores
             defaultNames.Remove(name);
         }
 
-        internal void Clear()
-        {
-            properties.Clear();
-            defaultNames.Clear();
-        }
-
         private bool IsBootstrapperProperty(string name)
         {
             return name.StartsWith("_Bs", StringComparison.OrdinalIgnoreCase) || defaultNames.Contains(name);

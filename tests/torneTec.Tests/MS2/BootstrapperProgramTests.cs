@@ -184,7 +184,7 @@ namespace torneTec.Tests.MS2
         }
 
         [Fact]
-        public void Install_FailingVitalAction_SkipsTheInstall()
+        public void Install_FailingVitalActionOrPackage_InstallsNothing()
         {
             using (var machine = new BootstrapperMachine("<CT_BS_Actions Name=\"Check\" ExecutePoint=\"PreMsi\" Condition=\"[&amp;" + BootstrapperMachine.Core + "]==1\" Command=\"/bin/false\" Vital=\"1\" />"))
             {
@@ -193,6 +193,19 @@ namespace torneTec.Tests.MS2
                 Assert.Contains("Action \"Check\" failed: Exit code 1.", run.Log);
                 AssertResult(-1000, run);
                 Assert.Null(machine.InstalledFeatures());
+                Assert.Null(machine.OpenArpEntry());
+            }
+
+            using (var machine = new BootstrapperMachine())
+            {
+                // A package that the Windows Installer refuses (no product code): rolled back, no ARP entry.
+                string msi = Path.Combine(machine.Media, "Product.msi");
+                File.WriteAllText(msi, File.ReadAllText(msi).Replace("<Property Property=\"ProductCode\"", "<Property Property=\"NoProductCode\""));
+
+                var run = machine.Run("--install", "--test", "--msisearchpath", machine.Media, "--load", machine.WriteLoadFile(string.Empty, BootstrapperMachine.Core));
+
+                Assert.Contains("returned error code: 1620", run.Log);
+                AssertResult(100, run);
                 Assert.Null(machine.OpenArpEntry());
             }
         }
