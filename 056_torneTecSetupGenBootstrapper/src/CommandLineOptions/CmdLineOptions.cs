@@ -347,8 +347,8 @@ namespace torneTec.SetupGen.Bootstrapper.CommandLineOptions
 
             try
             {
-                // A false result here means CommandLineParser rejected the arguments. Exceptions
-                // thrown by the property setters are handled in the catch block below.
+                // A result other than Parsed means CommandLineParser rejected the arguments; it
+                // reports exceptions thrown by the property setters as errors too.
                 var parserResult = Parser.Default.ParseArguments<CmdLineOptions>(args);
                 parserResult.WithParsed(options => ClOptions = options);
                 if (parserResult.Tag != ParserResultType.Parsed)
