@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using torneTec.SetupGen.Bootstrapper.DataStores.Exceptions;
 using torneTec.SetupGen.Bootstrapper.DataStores.Interfaces;
 using torneTec.SetupGen.Bootstrapper.ErrorStates;
@@ -44,51 +45,28 @@ namespace torneTec.SetupGen.Bootstrapper.DataStores
         }
 
         /// <summary>
-        /// Reads the --load file: "NAME=VALUE" lines set properties; the lines under a
-        /// "[Features]" line name the features to install (feature ID or GUID), and only those.
-        /// False when the file can't be read or names an unknown feature.
+        /// Reads the --load file that the master setup writes: &lt;BootStrapperConfig&gt; with
+        /// &lt;Property Name= Value=/&gt; elements, which set properties, and &lt;Feature Path=
+        /// Selected=/&gt; elements; when there are features, only the selected ones are installed
+        /// (the last part of the path names the feature by its ID or GUID). False when the file
+        /// can't be read or selects an unknown feature.
         /// </summary>
         public bool LoadBootStrapperInput(string fileName)
         {
-            var featureNames = new List<string>();
-            bool hasFeatures = false;
             try
             {
-                bool inFeatures = false;
-                foreach (string rawLine in File.ReadAllLines(fileName))
+                XElement root = XElement.Load(fileName);
+                foreach (XElement property in root.Elements("Property"))
                 {
-                    string line = rawLine.Trim();
-                    if ((0 == line.Length) || line.StartsWith(";") || line.StartsWith("#"))
-                    {
-                        continue;
-                    }
-
-                    if (line.StartsWith("[") && line.EndsWith("]"))
-                    {
-                        inFeatures = line.Equals("[Features]", StringComparison.OrdinalIgnoreCase);
-                        hasFeatures |= inFeatures;
-                        continue;
-                    }
-
-                    if (inFeatures)
-                    {
-                        featureNames.Add(line);
-                        continue;
-                    }
-
-                    int pos = line.IndexOf('=');
-                    if (pos < 1)
-                    {
-                        Logger.Instance.LogErrorMessage("Invalid line in configuration file: <{0}>", line);
-                        return false;
-                    }
-
-                    Globals.Properties.AddProperty(line.Substring(0, pos).Trim(), line.Substring(pos + 1).Trim());
+                    Globals.Properties.AddProperty((string)property.Attribute("Name"), (string)property.Attribute("Value") ?? string.Empty);
                 }
 
-                if (hasFeatures)
+                if (root.Elements("Feature").Any())
                 {
-                    Globals.Features.SelectFeatures(featureNames);
+                    Globals.Features.SelectFeatures(root.Elements("Feature")
+                        .Where(f => (bool?)f.Attribute("Selected") ?? false)
+                        .Select(f => ((string)f.Attribute("Path")).Split('\\').Last())
+                        .ToList());
                 }
             }
             catch (Exception ex)

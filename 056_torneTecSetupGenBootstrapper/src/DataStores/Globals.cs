@@ -58,15 +58,21 @@ namespace torneTec.SetupGen.Bootstrapper.DataStores
         }
 
         /// <summary>
-        /// Reads the MSI files in the search path (the first in install sequence gives the setup
-        /// information, bootstrapper properties and actions) and selects all their features.
-        /// Nothing is read when the globals are initialized already.
+        /// Reads the MSI files in the search path, by default the bootstrapper's own folder (the
+        /// first in install sequence gives the setup information, bootstrapper properties and
+        /// actions) and selects all their features. Nothing is read when the globals are
+        /// initialized already.
         /// </summary>
         public static void InitFromMsiFiles(string msiSearchPath)
         {
             if (GlobalsInitialized)
             {
                 return;
+            }
+
+            if (string.IsNullOrEmpty(msiSearchPath))
+            {
+                msiSearchPath = AppDomain.CurrentDomain.BaseDirectory;
             }
 
             InstallerFileStore store = new InstallerFileStore(msiSearchPath, "*.msi");

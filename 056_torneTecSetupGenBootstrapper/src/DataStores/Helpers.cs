@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 using Microsoft.Win32;
@@ -128,8 +129,9 @@ namespace torneTec.SetupGen.Bootstrapper.DataStores
         }
 
         /// <summary>
-        /// The attribute of the root element of the XML file, else of the first element that has
-        /// it; an empty string when the file or the attribute is missing.
+        /// The value of the attribute of the root element of the XML file, else of the first
+        /// element that has it, else of the first element of that name (the master setup writes
+        /// SetupInfo.xml with elements); an empty string when the file or the value is missing.
         /// </summary>
         public static string GetAttributeInfoFromXML(string fileName, string attributeName)
         {
@@ -138,16 +140,10 @@ namespace torneTec.SetupGen.Bootstrapper.DataStores
                 return string.Empty;
             }
 
-            foreach (XElement element in XDocument.Load(fileName).Root.DescendantsAndSelf())
-            {
-                XAttribute attribute = element.Attribute(attributeName);
-                if (null != attribute)
-                {
-                    return attribute.Value;
-                }
-            }
-
-            return string.Empty;
+            XElement root = XDocument.Load(fileName).Root;
+            XAttribute attribute = root.DescendantsAndSelf().Select(e => e.Attribute(attributeName)).FirstOrDefault(a => null != a);
+            XElement element = root.Descendants(attributeName).FirstOrDefault();
+            return null != attribute ? attribute.Value : (null != element ? element.Value : string.Empty);
         }
 
         /// <summary>

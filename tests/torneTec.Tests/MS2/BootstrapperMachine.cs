@@ -68,16 +68,21 @@ namespace torneTec.Tests.MS2
 
         internal RegistryKey OpenArpEntry() => Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\" + this.MainProductCode);
 
-        /// <summary>Writes a --load file: properties, then the features to install.</summary>
+        /// <summary>Writes a --load file as the master setup does: properties, then the features, the given ones selected.</summary>
         internal string WriteLoadFile(string properties, params string[] features)
         {
-            string path = Path.Combine(this.Root, Guid.NewGuid().ToString("N") + ".ini");
-            File.WriteAllText(path, properties + "\n[Features]\n" + string.Join("\n", features) + "\n");
+            string path = Path.Combine(this.Root, Guid.NewGuid().ToString("N") + ".xml");
+            new XElement("BootStrapperConfig",
+                properties.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(p => new XElement("Property", new XAttribute("Name", p.Split('=')[0]), new XAttribute("Value", p.Split('=')[1]))),
+                new[] { Core, Docs }.Select(f => new XElement("Feature", new XAttribute("Path", @"Main\" + f), new XAttribute("Selected", features.Contains(f)))))
+                .Save(path);
             return path;
         }
 
         /// <summary>Starts Bootstrapper.exe as a user would; the exit code and the log of the run.</summary>
-        internal (int ExitCode, string Log) Run(params string[] args)
+        internal (int ExitCode, string Log) Run(params string[] args) => this.RunExe(BootstrapperExe, args);
+
+        internal (int ExitCode, string Log) RunExe(string bootstrapperExe, params string[] args)
         {
             string logDir = Path.Combine(this.Root, "tmp", "torneTecInstaller");
             if (Directory.Exists(logDir))
@@ -85,7 +90,7 @@ namespace torneTec.Tests.MS2
                 Directory.Delete(logDir, true);
             }
 
-            var start = new ProcessStartInfo("mono", "\"" + BootstrapperExe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
+            var start = new ProcessStartInfo("mono", "\"" + bootstrapperExe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
