@@ -271,7 +271,7 @@ namespace torneTec.SetupGen.Bootstrapper
                         if (CmdLineOptions.ClOptions.Verbose)
                         {
                             Logging.Logger.Instance.LogTraceMessage(@"Connecting to parent console...");
-                            Helpers.Console.ConnectToParentConsole();
+                            Helpers.ParentConsole.ConnectToParentConsole();
                         }
 
                         // __COMPAT_LAYER is set by Windows when the program runs in compatibility
@@ -1370,7 +1370,7 @@ namespace torneTec.SetupGen.Bootstrapper
             var windowsPrincipal = new WindowsPrincipal(WindowsIdentity.GetCurrent());
             var administratorsSid = new SecurityIdentifier(WellKnownSidType.BuiltinAdministratorsSid, null);
             var operatorsSid = new SecurityIdentifier(WellKnownSidType.BuiltinSystemOperatorsSid, null);
-            if (!windowsPrincipal.IsInRole(administratorsSid) && !windowsPrincipal.IsInRole(operatorsSid))
+            if (!windowsPrincipal.IsInRole(WindowsBuiltInRole.Administrator) && !windowsPrincipal.IsInRole(WindowsBuiltInRole.SystemOperator))
             {
                 Logging.Logger.Instance.LogErrorMessage(@"Missing administrator privileges!");
                 return false;

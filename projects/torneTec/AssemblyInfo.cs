@@ -10,3 +10,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("A2lAddressReplacer")]
 [assembly: InternalsVisibleTo("RepairPlugins")]
 [assembly: InternalsVisibleTo("ProtectionOnlyUtility")]
+[assembly: InternalsVisibleTo("Bootstrapper")]

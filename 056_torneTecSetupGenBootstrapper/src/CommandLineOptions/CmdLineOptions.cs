@@ -347,9 +347,11 @@ namespace torneTec.SetupGen.Bootstrapper.CommandLineOptions
 
             try
             {
-                // A false result here means CommandLineParser rejected the arguments. Exceptions
-                // thrown by the property setters are handled in the catch block below.
-                if (!Parser.Default.ParseArguments(args, ClOptions))
+                // A result other than Parsed means CommandLineParser rejected the arguments; it
+                // reports exceptions thrown by the property setters as errors too.
+                var parserResult = Parser.Default.ParseArguments<CmdLineOptions>(args);
+                parserResult.WithParsed(options => ClOptions = options);
+                if (parserResult.Tag != ParserResultType.Parsed)
                 {
                     Tornetec.SetupGen.Logging.Logger.Instance.LogErrorMessage("Command line error!");
                     Bootstrapper.ErrorStates.ErrorState.PreMsiErrorLevel_3 = -100;
