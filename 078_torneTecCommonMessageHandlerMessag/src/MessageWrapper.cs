@@ -83,14 +83,15 @@ namespace torneTec.Common.MessageHandler.MessageWrapper
             return Handler.DisplayMessages(Handler.SubmitMessage(message));
         }
 
-        /// <summary>
-        /// Submits the message (into the current context, if any) without showing it.
-        /// </summary>
+        /// <summary>Shows a message that was submitted before.</summary>
         public DialogResultCode Submit(IMessage message)
         {
             return Handler.DisplayMessages(message);
         }
 
+        /// <summary>
+        /// Submits the message (into the current context, if any) without showing it.
+        /// </summary>
         public IMessage SubmitAndForget(BaseMessage message)
         {
             var context = currentContext;
