@@ -44,19 +44,30 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
         public int OsBitSize => Environment.Is64BitOperatingSystem ? 64 : 32;
 
         [LogInfo]
-        public string ProgramFilesFolderPath64 => Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
+        public string ProgramFilesFolderPath64 => Folder(Environment.SpecialFolder.ProgramFiles, "ProgramW6432");
 
         [LogInfo]
-        public string ProgramFilesFolderPathX86 => Environment.GetFolderPath(Environment.Is64BitOperatingSystem ? Environment.SpecialFolder.ProgramFilesX86 : Environment.SpecialFolder.ProgramFiles);
+        public string ProgramFilesFolderPathX86 => Environment.Is64BitOperatingSystem ? Folder(Environment.SpecialFolder.ProgramFilesX86, "ProgramFiles(x86)", "ProgramFiles") : ProgramFilesFolderPath64;
 
         [LogInfo]
-        public string CommonProgramFilesFolderPathX86 => Environment.GetFolderPath(Environment.Is64BitOperatingSystem ? Environment.SpecialFolder.CommonProgramFilesX86 : Environment.SpecialFolder.CommonProgramFiles);
+        public string CommonProgramFilesFolderPathX86 => Environment.Is64BitOperatingSystem ? Folder(Environment.SpecialFolder.CommonProgramFilesX86, "CommonProgramFiles(x86)", "CommonProgramFiles") : Folder(Environment.SpecialFolder.CommonProgramFiles, "CommonProgramFiles");
 
         [LogInfo]
-        public bool SystemPartition8Dot3NamingEnabled => NameCreation.CheckIs8Dot3Enabled(Path.GetPathRoot(Environment.SystemDirectory));
+        public bool SystemPartition8Dot3NamingEnabled => NameCreation.CheckIs8Dot3Enabled(Environment.SystemDirectory);
 
         [LogInfo]
         public bool TargetPartition8Dot3NamingEnabled { get; private set; }
+
+        /// <summary>
+        /// The system folder; where the system names none (as Mono on Linux), the first of the
+        /// Windows environment variables of that folder that is set (the x86 folders as a 32-bit
+        /// process sees them, where the names with "(x86)" can't be set).
+        /// </summary>
+        private static string Folder(Environment.SpecialFolder folder, params string[] variables)
+        {
+            string path = Environment.GetFolderPath(folder);
+            return string.IsNullOrEmpty(path) ? variables.Select(Environment.GetEnvironmentVariable).FirstOrDefault(v => !string.IsNullOrEmpty(v)) ?? string.Empty : path;
+        }
 
         public void UpdateTargetPartition8Dot3NamingEnabled(string path)
         {

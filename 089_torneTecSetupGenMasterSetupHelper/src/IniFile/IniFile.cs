@@ -63,7 +63,7 @@ namespace torneTec.SetupGen.MasterSetup.Helper.IniFile
                     }
                 }
 
-                File.WriteAllLines(file, lines, Encoding.Unicode);
+                File.WriteAllLines(file, lines, Encoding.UTF8);
                 return true;
             }
             catch (Exception)

@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Linq;
+using torneTec.SetupGen.MasterSetup.Base.CmdLine;
+using torneTec.SetupGen.MasterSetup.Core.Entities;
+using torneTec.SetupGen.MasterSetup.DialogConfiguration;
+using torneTec.SetupGen.MasterSetup.DialogConfiguration.Export;
+using torneTec.SetupGen.MasterSetup.Helper.Errors;
+using torneTec.SetupGen.MasterSetup.Helper.LogFiles;
+using torneTec.SetupGen.MasterSetup.Main.Session;
+
+namespace torneTec.Tests.MS1.Host
+{
+    /// <summary>
+    /// Test helper: runs the master setup as the WPF program does (StartUp, MasterSetupMain, the
+    /// loaded event, and in unattended mode the dialog connector's Start) and prints the session's
+    /// events; exit codes as the program's: 0 done, 2 errors counted, 3 session not loaded.
+    /// </summary>
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            DsLogFile.InitLogfile(Path.Combine(DsBasicInformation.CurrentLogPath, "torneTec_MasterSetup.log"));
+            MasterSetupSession session = MasterSetupSession.Instance;
+            IDialogConnector connector = DialogConnector.Obj;
+            session.InstallSessionLoaded += (s, e) => Console.WriteLine("Loaded: " + session.SessionState);
+            connector.InstallationStepDescriptionChanged += (s, e) => Console.WriteLine("Step: " + e.Value);
+            connector.InstallationFinished += (s, e) => Console.WriteLine("Finished: " + e.Value);
+            session.InstallationSequenceErrorBase += (s, e) => Console.WriteLine("Error: " + e.Value);
+
+            MasterSetupSession.AutoResetEvent.Set(); // as the main window does once it is shown
+            if (session.StartUp() < 0 || !session.MasterSetupMain())
+            {
+                Console.WriteLine("Not loaded: " + DsErrorState.Message);
+                return 3;
+            }
+
+            session.TriggerRaiseInstallSessionLoaded();
+            foreach (var set in connector.ProductSets)
+            {
+                Console.WriteLine("Set: " + set.UniqueProductSetName + " " + string.Join(",", set.DsProductSetInstances.Select(i => i.SelectionState)));
+            }
+
+            if (MsCmdLineStates.Unattended)
+            {
+                connector.Start();
+            }
+
+            return DsErrorState.ErrorCount > 0 ? 2 : 0;
+        }
+    }
+}
