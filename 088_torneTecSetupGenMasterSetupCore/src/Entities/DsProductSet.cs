@@ -221,23 +221,26 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
 
         /// <summary>
         /// Takes the selection from the action chosen for the dialog's copy of the instance. A
-        /// recorded choice (configOnly) keeps whether the instance is installed; a repair marks the
-        /// installed and chosen instances for repair (HalfyChecked) and keeps the others.
+        /// recorded choice (configOnly) is Selected or NotSelected; a repair marks the installed
+        /// instances to repair (HalfyChecked) and keeps the other installed ones
+        /// (SelectedForInstallation, InstalledButNotSelected); otherwise an installed instance is
+        /// kept or removed and another one installed or left.
         /// </summary>
         public void SetSelectionState(DsProductSetInstance chosen, bool configOnly, bool modify, bool repair)
         {
             var action = chosen.UiActionState;
             bool wanted = action != InstallationActionStateEnum.Uninstall && action != InstallationActionStateEnum.NoChanges && action != InstallationActionStateEnum.NoAction
                 && action != InstallationActionStateEnum.NotInstallable && action != InstallationActionStateEnum.Unchanged && action != InstallationActionStateEnum.Uninstall_Unavailable_Read_Only;
-            bool installed = IsInstalled;
+            bool installed = !configOnly && IsInstalled;
             if (configOnly)
             {
-                SelectionState = wanted ? (installed ? SelectionStateEnum.SelectedForInstallation : SelectionStateEnum.NotInstalledButSelectedViaUnattended)
-                    : (installed ? SelectionStateEnum.InstalledButNotSelected : SelectionStateEnum.NotInstalledAndNotSelected);
+                SelectionState = wanted ? SelectionStateEnum.Selected : SelectionStateEnum.NotSelected;
             }
             else if (repair)
             {
-                SelectionState = installed ? (wanted && action != InstallationActionStateEnum.Keep ? SelectionStateEnum.HalfyChecked : SelectionStateEnum.InstalledAndSelected) : SelectionStateEnum.NotSelected;
+                SelectionState = !installed ? SelectionStateEnum.NotSelected
+                    : action == InstallationActionStateEnum.Repair || action == InstallationActionStateEnum.Reinstall ? SelectionStateEnum.HalfyChecked
+                    : wanted ? SelectionStateEnum.SelectedForInstallation : SelectionStateEnum.InstalledButNotSelected;
             }
             else
             {

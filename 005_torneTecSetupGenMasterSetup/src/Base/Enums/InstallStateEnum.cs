@@ -40,6 +40,7 @@ namespace torneTec.SetupGen.MasterSetup.Base.Enums
     Restart,
     // the same states under the names that the dialogs use
     Default = Install,
+    None = Install,
     New = Install,
     INSTALL = Install,
     CHANGE = Modify,
@@ -53,7 +54,6 @@ namespace torneTec.SetupGen.MasterSetup.Base.Enums
     CanceledUser = CancelledUser,
     CanceledError = CancelledError,
     Unknown = Undefined,
-    None = Undefined,
     /// <summary>
     /// states of the dialogs that the engine does not set
     /// </summary>
