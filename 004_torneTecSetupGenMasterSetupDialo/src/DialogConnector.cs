@@ -2511,7 +2511,7 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
             var valOut = new List<DiskSpaceItem>();
 
             // install system drive
-            string systemDir = Path.GetPathRoot(Environment.SystemDirectory);
+            string systemDir = Path.GetPathRoot(string.IsNullOrEmpty(Environment.SystemDirectory) ? Path.GetTempPath() : Environment.SystemDirectory); // Mono on Linux names no system folder
 
             // install path drive
             string installPathDir = Path.GetPathRoot(string.IsNullOrEmpty(installPath) ? Obj.GlobalInstallationPath : installPath);

@@ -10,7 +10,8 @@ namespace torneTec.SetupGen.MasterSetup.Helper.FileSystem
     public static class PathTransform
     {
         /// <summary>
-        /// The full path without a trailing separator (a drive root keeps its one).
+        /// The path with its environment variables expanded and without trailing separators (a
+        /// drive root such as C:\ keeps its one).
         /// </summary>
         public static string GetTransformedPath(string path)
         {
@@ -19,9 +20,9 @@ namespace torneTec.SetupGen.MasterSetup.Helper.FileSystem
                 return path;
             }
 
-            string full = System.IO.Path.GetFullPath(path.Trim());
-            string root = System.IO.Path.GetPathRoot(full);
-            return full.Length > root.Length ? full.TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar) : full;
+            string expanded = Environment.ExpandEnvironmentVariables(path.Trim());
+            string trimmed = expanded.TrimEnd('\\', '/');
+            return trimmed.Length == 0 || trimmed.EndsWith(":") ? trimmed + expanded.Substring(trimmed.Length, Math.Min(1, expanded.Length - trimmed.Length)) : trimmed;
         }
 
         /// <summary>
