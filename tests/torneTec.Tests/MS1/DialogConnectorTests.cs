@@ -1,4 +1,5 @@
 using System.Linq;
+using Microsoft.Win32;
 using torneTec.SetupGen.MasterSetup.Base.Enums;
 using torneTec.SetupGen.MasterSetup.Core.Entities;
 using torneTec.SetupGen.MasterSetup.Core.Enums;
@@ -38,12 +39,20 @@ namespace torneTec.Tests.MS1
         }
 
         [Fact]
-        public void Summary_ListsTheSetsToInstallAndTheSpaceTheyNeed()
+        public void Summary_ListsTheSetsToInstallTheirOtherReleasesAndTheSpaceTheyNeed()
         {
+            // The Tool product is installed already, for another release.
+            using (var tool = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\" + ReleaseLayout.ToolMpc.ToString("B").ToUpper()))
+            {
+                tool.SetValue("RefCount#Main", 1, RegistryValueKind.DWord);
+                tool.SetValue("ReferencedReleases", "Release 1");
+            }
+
             using (var fixture = new MasterSetupFixture())
             {
                 var connector = fixture.Connector;
                 connector.ProductSets.Last().DsProductSetInstances[0].UiActionState = InstallationActionStateEnum.Install;
+                Assert.Equal(new[] { "Release 1" }, connector.ReferencedReleases);
 
                 var disk = connector.GetDiskSpace(fixture.Layout.ProgramFiles).Where(d => d.IsRequired).ToList();
                 Assert.Equal("/", disk.Single().Volume);
@@ -51,6 +60,7 @@ namespace torneTec.Tests.MS1
 
                 string summary = connector.Summary;
                 Assert.Contains("Product Sets to install:\n    torneTec Tool\n", summary);
+                Assert.Contains("Product Sets that this release references too:\n    torneTec Tool (Release 1)\n", summary);
                 Assert.DoesNotContain("torneTec Documentation", summary);
                 Assert.Contains("/\t120.0 MB\t(", summary);
             }
