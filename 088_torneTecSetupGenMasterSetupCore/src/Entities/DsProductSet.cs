@@ -95,13 +95,14 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
         /// <summary>
         /// One summary line for each instance with the given action. With references, a line
         /// names the other releases that use the instance's products (and only instances that
-        /// have such releases are listed); otherwise forecastNotInstallable lists the instances
-        /// that can't be installed instead of those in the state.
+        /// have such releases are listed). forecastNotInstallable adds the chosen instances of a
+        /// locked set, which can't be installed.
         /// </summary>
         public string GetSummary(InstallationActionStateEnum state, List<string> referencedReleases, bool withReferences = false, bool forecastNotInstallable = false)
         {
             var sb = new StringBuilder();
-            foreach (var instance in DsProductSetInstances.Where(i => i.UiActionState == state))
+            foreach (var instance in DsProductSetInstances.Where(i => i.UiActionState == state
+                || (forecastNotInstallable && !string.IsNullOrEmpty(UiProdSetLockMessage) && i.UiActionState == InstallationActionStateEnum.Install)))
             {
                 string name = string.IsNullOrEmpty(instance.UiName) ? UiName : instance.UiName;
                 if (!withReferences)

@@ -44,11 +44,6 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
         public string NavigationName { get; set; } = string.Empty;
 
         public string DlgTitle { get; set; } = string.Empty;
-
-        /// <summary>
-        /// The licence text (RTF) below the master setup's folder on the media.
-        /// </summary>
-        public string EulaFile { get; set; } = string.Empty;
     }
 
     /// <summary>
