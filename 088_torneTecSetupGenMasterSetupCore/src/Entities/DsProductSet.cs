@@ -55,6 +55,7 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
         /// <summary>
         /// The features of all instances.
         /// </summary>
+        [System.Xml.Serialization.XmlIgnore]
         public IEnumerable<DsProductFeature> DsProductFeatures => DsProductSetInstances.SelectMany(i => i.DsProductFeatures);
 
         /// <summary>
@@ -94,13 +95,14 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
         /// <summary>
         /// One summary line for each instance with the given action. With references, a line
         /// names the other releases that use the instance's products (and only instances that
-        /// have such releases are listed); otherwise forecastNotInstallable lists the instances
-        /// that can't be installed instead of those in the state.
+        /// have such releases are listed). forecastNotInstallable adds the chosen instances of a
+        /// locked set, which can't be installed.
         /// </summary>
         public string GetSummary(InstallationActionStateEnum state, List<string> referencedReleases, bool withReferences = false, bool forecastNotInstallable = false)
         {
             var sb = new StringBuilder();
-            foreach (var instance in DsProductSetInstances.Where(i => i.UiActionState == state))
+            foreach (var instance in DsProductSetInstances.Where(i => i.UiActionState == state
+                || (forecastNotInstallable && !string.IsNullOrEmpty(UiProdSetLockMessage) && i.UiActionState == InstallationActionStateEnum.Install)))
             {
                 string name = string.IsNullOrEmpty(instance.UiName) ? UiName : instance.UiName;
                 if (!withReferences)
@@ -220,23 +222,26 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
 
         /// <summary>
         /// Takes the selection from the action chosen for the dialog's copy of the instance. A
-        /// recorded choice (configOnly) keeps whether the instance is installed; a repair marks the
-        /// installed and chosen instances for repair (HalfyChecked) and keeps the others.
+        /// recorded choice (configOnly) is Selected or NotSelected; a repair marks the installed
+        /// instances to repair (HalfyChecked) and keeps the other installed ones
+        /// (SelectedForInstallation, InstalledButNotSelected); otherwise an installed instance is
+        /// kept or removed and another one installed or left.
         /// </summary>
         public void SetSelectionState(DsProductSetInstance chosen, bool configOnly, bool modify, bool repair)
         {
             var action = chosen.UiActionState;
             bool wanted = action != InstallationActionStateEnum.Uninstall && action != InstallationActionStateEnum.NoChanges && action != InstallationActionStateEnum.NoAction
                 && action != InstallationActionStateEnum.NotInstallable && action != InstallationActionStateEnum.Unchanged && action != InstallationActionStateEnum.Uninstall_Unavailable_Read_Only;
-            bool installed = IsInstalled;
+            bool installed = !configOnly && IsInstalled;
             if (configOnly)
             {
-                SelectionState = wanted ? (installed ? SelectionStateEnum.SelectedForInstallation : SelectionStateEnum.NotInstalledButSelectedViaUnattended)
-                    : (installed ? SelectionStateEnum.InstalledButNotSelected : SelectionStateEnum.NotInstalledAndNotSelected);
+                SelectionState = wanted ? SelectionStateEnum.Selected : SelectionStateEnum.NotSelected;
             }
             else if (repair)
             {
-                SelectionState = installed ? (wanted && action != InstallationActionStateEnum.Keep ? SelectionStateEnum.HalfyChecked : SelectionStateEnum.InstalledAndSelected) : SelectionStateEnum.NotSelected;
+                SelectionState = !installed ? SelectionStateEnum.NotSelected
+                    : action == InstallationActionStateEnum.Repair || action == InstallationActionStateEnum.Reinstall ? SelectionStateEnum.HalfyChecked
+                    : wanted ? SelectionStateEnum.SelectedForInstallation : SelectionStateEnum.InstalledButNotSelected;
             }
             else
             {
