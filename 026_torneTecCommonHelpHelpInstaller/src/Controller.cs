@@ -35,12 +35,13 @@ namespace torneTec.Common.Help.HelpInstaller
 
         public int Run()
         {
-            Options = new HelpInstallerOptions();
-            var helpText = HelpText.AutoBuild(Options);
+            var parserResult = new Parser(s => s.CaseInsensitiveEnumValues = true).ParseArguments<HelpInstallerOptions>(arguments);
+            Options = (parserResult as Parsed<HelpInstallerOptions>)?.Value ?? new HelpInstallerOptions();
+            var helpText = HelpText.AutoBuild(parserResult, h => h, e => e);
             var argumentObjectCreated = false;
             // On a parse failure no logger is created, so the session start and end lines are
             // never written and the exit code stays 7.
-            if (Parser.Default.ParseArguments(arguments, Options))
+            if (parserResult.Tag == ParserResultType.Parsed)
             {
                 // Quiet runs get no console window, so the later Console.WriteLine calls go
                 // nowhere.
@@ -401,7 +402,10 @@ namespace torneTec.Common.Help.HelpInstaller
         /// Gives the process a console window only when one is wanted, i.e. when not quiet or when
         /// arguments could not be parsed.
         /// </summary>
-        [DllImport("kernel32.dll")]
-        private static extern bool AllocConsole();
+        [DllImport("kernel32.dll", EntryPoint = "AllocConsole")]
+        private static extern bool AllocConsoleNative();
+
+        // On Unix the process already writes to its terminal, so no console is needed there.
+        private static bool AllocConsole() => Environment.OSVersion.Platform == PlatformID.Unix || AllocConsoleNative();
     }
 }

@@ -28,7 +28,10 @@ namespace torneTec.Common.Help.HelpInstallerHandler
         public TrayNotifier TrayNotifier { get; private set; }
 
         [DllImport("kernel32.dll", EntryPoint = "AllocConsole")]
-        private static extern bool AllocConsole();
+        private static extern bool AllocConsoleNative();
+
+        // On Unix the process already writes to its terminal, so no console is needed there.
+        private static bool AllocConsole() => Environment.OSVersion.Platform == PlatformID.Unix || AllocConsoleNative();
 
         public HelpInstallerHandlerOptions HelpInstallerHandlerOptions { get; private set; }
 
@@ -46,11 +49,12 @@ namespace torneTec.Common.Help.HelpInstallerHandler
 
         public int Run()
         {
-            HelpInstallerHandlerOptions = new HelpInstallerHandlerOptions();
-            var helpText = HelpText.AutoBuild(HelpInstallerHandlerOptions);
+            var parserResult = new Parser().ParseArguments<HelpInstallerHandlerOptions>(arguments);
+            HelpInstallerHandlerOptions = (parserResult as Parsed<HelpInstallerHandlerOptions>)?.Value ?? new HelpInstallerHandlerOptions();
+            var helpText = HelpText.AutoBuild(parserResult, h => h, e => e);
             // Console is allocated only when parsing succeeds without quiet, or when parsing
             // fails, so the help text is always visible on bad input.
-            if (Parser.Default.ParseArguments(arguments, HelpInstallerHandlerOptions))
+            if (parserResult.Tag == ParserResultType.Parsed)
             {
                 if (!HelpInstallerHandlerOptions.Quiet)
                 {

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using torneTec.Common.Help.HelpInstallerHandler.Helper.Enums;
+using static torneTec.Common.Help.HelpInstallerHandler.Helper.Enums;
 
 namespace torneTec.Common.Help.HelpInstallerHandler
 {

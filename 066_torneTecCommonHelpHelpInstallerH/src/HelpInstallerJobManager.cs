@@ -9,9 +9,9 @@ using System.Xml.XPath;
 using CommandLine;
 using torneTec.Common.Help.HelpAbsLayerHelper.Logging;
 using torneTec.Common.Help.HelpInstaller;
-using torneTec.Common.Help.HelpInstaller.Arguments;
-using torneTec.Common.Help.HelpInstaller.FileTypeEnum;
-using torneTec.Common.Help.HelpInstallerHandler.Helper.Enums;
+using static torneTec.Common.Help.HelpInstaller.Arguments;
+using static torneTec.Common.Help.HelpInstaller.FileTypeEnum;
+using static torneTec.Common.Help.HelpInstallerHandler.Helper.Enums;
 using torneTec.Common.Help.HelpInstallerHandler.Interfaces;
 using Action = torneTec.Common.Help.HelpInstaller.Arguments.Action;
 
@@ -312,10 +312,10 @@ namespace torneTec.Common.Help.HelpInstallerHandler
 
                 timeoutStopwatch.Restart();
 
-                var helpInstallerOptions = new HelpInstallerOptions();
+                var helpInstallerOptions = (new Parser(s => s.CaseInsensitiveEnumValues = true).ParseArguments<HelpInstallerOptions>(job.Arguments) as Parsed<HelpInstallerOptions>)?.Value;
                 var helpInstallerHandlerOptions = new HelpInstallerHandlerOptions();
 
-                if (!Parser.Default.ParseArguments(job.Arguments, helpInstallerOptions))
+                if (helpInstallerOptions == null)
                 {
                     Logger.Log("Failed to parse job.", MessageType.Warn);
                     // This early return, and the one above, leave the job at the head of the

@@ -2,7 +2,7 @@ namespace torneTec.Common.Help.HelpInstallerHandler
 {
     using System;
 
-    using torneTec.Common.Help.HelpInstaller.Arguments;
+    using static torneTec.Common.Help.HelpInstaller.Arguments;
 
     public class Program
     {

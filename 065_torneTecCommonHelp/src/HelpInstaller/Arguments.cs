@@ -26,6 +26,12 @@ namespace torneTec.Common.Help.HelpInstaller
             /// Action to final delete
             /// </summary>
             FinalDelete,
+            Add,
+            Copy,
+            Delete,
+            Restore,
+            Validate,
+            uninstall = Uninstall
         }
 
         /// <summary>
@@ -44,7 +50,10 @@ namespace torneTec.Common.Help.HelpInstaller
             /// <summary>
             /// Mode async
             /// </summary>
-            Async
+            Async,
+            SingleUsage = Async,
+            NoSingleUsage = Sync,
+            User = Sync
         }
 
         /// <summary>

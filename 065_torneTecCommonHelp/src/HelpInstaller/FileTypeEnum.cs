@@ -29,7 +29,11 @@ namespace torneTec.Common.Help.HelpInstaller
             /// <summary>
             /// CHM
             /// </summary>
-            Chm = 4
+            Chm = 4,
+            PDF = Pdf,
+            CHM = Chm,
+            License = 5,
+            Toolboxes = 6
         }
     }
 }

@@ -3,7 +3,7 @@ namespace torneTec.Common.Help.HelpInstallerHandler.Interfaces
     using CommandLine;
 
     using torneTec.Common.Help.HelpInstaller;
-    using torneTec.Common.Help.HelpInstaller.Arguments;
+    using static torneTec.Common.Help.HelpInstaller.Arguments;
     using torneTec.Common.Help.HelpInstallerHandler.Properties;
 
     using static torneTec.Common.Help.HelpInstaller.FileTypeEnum;
