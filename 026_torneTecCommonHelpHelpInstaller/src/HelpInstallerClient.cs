@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.ServiceModel;
 using System.Threading;
+using torneTec.Common.Help.HelpAbsLayerHelper.Communication.Synchronization.Event;
 using torneTec.Common.Help.HelpAbsLayerHelper.Logging;
 
 namespace torneTec.Common.Help.HelpInstaller
@@ -18,9 +19,8 @@ namespace torneTec.Common.Help.HelpInstaller
         private readonly ILogger logger;
         private readonly HelpInstallerOptions helpInstallerOptions;
         private IOptionsService optionsServer;
-        private readonly EventWaitHandle handlerRunningHandle;
+        private DuplexChannelFactory<IOptionsService> factory;
         private readonly EventWaitHandle handlerStartInProgressHandle;
-        private readonly EventWaitHandle handlerReceiveReadyHandle;
 
         /// <summary>
         /// Wait times in milliseconds used with the named events that the handler and other
@@ -37,6 +37,9 @@ namespace torneTec.Common.Help.HelpInstaller
         {
             try
             {
+                // The channel is created at the first send: Mono connects it at once, so a missing
+                // handler shows up here as an exception.
+                optionsServer = optionsServer ?? factory.CreateChannel();
                 optionsServer.SendOptions(someOptions);
             }
             catch (Exception e)
@@ -62,20 +65,15 @@ namespace torneTec.Common.Help.HelpInstaller
 
             // Named events shared between processes; the start in progress event begins signalled
             // so that, when no one is starting a handler, waits on it return at once.
-            handlerRunningHandle = new EventWaitHandle(false, EventResetMode.ManualReset, "B741D4F2-086D-4472-BC8E-6EF9781F47B3");
             handlerStartInProgressHandle = new EventWaitHandle(true, EventResetMode.ManualReset, "33B72A6A-FC4E-461C-8D9E-BEFB16587953");
-            handlerReceiveReadyHandle = new EventWaitHandle(false, EventResetMode.ManualReset, "F970676E-E778-4AA0-B8CD-DB401EABAD52");
         }
 
         private void InitClient()
         {
-            var address = new EndpointAddress("net.pipe://localhost/torneTec.HelpAbsLayer.HelpInstaller.svc/Communication");
-            var binding = new NetNamedPipeBinding();
+            var address = new EndpointAddress(Resources.CommunicationUri);
+            var binding = Resources.CreateCommunicationBinding();
             binding.OpenTimeout = TimeSpan.FromSeconds(10);
-            var factory = new DuplexChannelFactory<IOptionsService>(this, binding, address);
-            // CreateChannel does not connect yet; a missing handler shows up as an exception when
-            // SendOptions is called.
-            optionsServer = factory.CreateChannel();
+            factory = new DuplexChannelFactory<IOptionsService>(this, binding, address);
         }
 
         public bool StartHelpInstallerHandler()
@@ -172,7 +170,9 @@ namespace torneTec.Common.Help.HelpInstaller
             // Waiting for handler to finish starting
             handlerStartInProgressHandle.WaitOne(HandlerStartInProgressTimeout);
 
-            var res = handlerRunningHandle.WaitOne(HandlerRunningTimeout);
+            // The handler's events are opened, not created here, so that under Mono, where named
+            // events stay inside their process, the handler's marker of them is found.
+            var res = new EventSync(Resources.HelpInstallerHandlerRunningCookie).AccessEvent(HandlerRunningTimeout)?.WaitOne(HandlerRunningTimeout) ?? false;
             if (shouldLog)
             {
                 logger.Log(res.ToString().ToLower(), MessageType.Info);
@@ -202,7 +202,7 @@ namespace torneTec.Common.Help.HelpInstaller
             // Waiting for handler to finish starting
             handlerStartInProgressHandle.WaitOne(HandlerStartInProgressTimeout);
 
-            var res = handlerReceiveReadyHandle.WaitOne(HandlerReceiveReadyTimeout);
+            var res = new EventSync(Resources.HelpInstallerHandlerReceiveReadyCookie).AccessEvent(HandlerReceiveReadyTimeout)?.WaitOne(HandlerReceiveReadyTimeout) ?? false;
             if (shouldLog)
             {
                 logger.Log(res.ToString().ToLower(), MessageType.Info);

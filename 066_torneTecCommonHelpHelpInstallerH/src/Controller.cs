@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using CommandLine;
 using CommandLine.Text;
+using torneTec.Common.Help.HelpAbsLayerHelper.Communication.Synchronization.Event;
 using torneTec.Common.Help.HelpInstaller;
 using torneTec.Common.Help.HelpInstallerHandler.Properties;
 using Application = System.Windows.Forms.Application;
@@ -120,6 +121,7 @@ namespace torneTec.Common.Help.HelpInstallerHandler
 
             // Signal installer creation ready
             handlerStartHandle.Set();
+            new EventSync(Resources.HelpInstallerHandlerRunningCookie).CreateEvent(true, EventResetMode.ManualReset);
 
             // Creation of WCF Service
             Task.Factory.StartNew(InitializeHelpInstallerHandler);
@@ -201,9 +203,13 @@ namespace torneTec.Common.Help.HelpInstallerHandler
             {
                 Logger.Log("Opening single instance mutex...", HelpAbsLayerHelper.Logging.MessageType.Info);
                 Mutex.TryOpenExisting(mutexName, MutexRights.FullControl, out singleInstanceMutex);
+                // Mono keeps named mutexes inside the process; there the marker of a running
+                // instance stands in for its mutex.
+                var instanceMarker = new EventSync(singleInstanceMutexName);
 
-                if (singleInstanceMutex == null)
+                if (singleInstanceMutex == null && instanceMarker.AccessEvent() == null)
                 {
+                    instanceMarker.CreateEvent(true, EventResetMode.ManualReset);
                     Logger.Log("Single instance mutex is null. Creating initial: " + mutexName, HelpAbsLayerHelper.Logging.MessageType.Info);
                     // The mutex is created without initial ownership; the process holds a handle
                     // to it, not ownership, for as long as it runs.

@@ -1,6 +1,7 @@
 using System;
 using System.ServiceModel;
 using System.Threading;
+using torneTec.Common.Help.HelpAbsLayerHelper.Communication.Synchronization.Event;
 using torneTec.Common.Help.HelpAbsLayerHelper.Logging;
 using torneTec.Common.Help.HelpInstaller;
 
@@ -55,8 +56,9 @@ namespace torneTec.Common.Help.HelpInstallerHandler
             try
             {
                 ServiceHost = new ServiceHost(typeof(HelpInstallerHandlerHost));
-                var address = new Uri("net.pipe://localhost/torneTec.HelpAbsLayer.HelpInstaller.svc/Communication");
-                var netNamedPipeBinding = new NetNamedPipeBinding {OpenTimeout = TimeSpan.FromSeconds(10)};
+                var address = new Uri(Resources.CommunicationUri);
+                var netNamedPipeBinding = Resources.CreateCommunicationBinding();
+                netNamedPipeBinding.OpenTimeout = TimeSpan.FromSeconds(10);
                 // Only one process can own this pipe address; a second instance fails here with
                 // AddressAlreadyInUseException and exits with code 7.
                 ServiceHost.AddServiceEndpoint(typeof(IOptionsService), netNamedPipeBinding, address);
@@ -153,11 +155,11 @@ namespace torneTec.Common.Help.HelpInstallerHandler
         {
             if (receiveReady)
             {
-                handlerReceiveReadyHandle.Set();
+                new EventSync(Resources.HelpInstallerHandlerReceiveReadyCookie).CreateEvent(true, EventResetMode.ManualReset).Set();
             }
             else
             {
-                handlerReceiveReadyHandle.Reset();
+                new EventSync(Resources.HelpInstallerHandlerReceiveReadyCookie).ResetEvent();
             }
         }
     }

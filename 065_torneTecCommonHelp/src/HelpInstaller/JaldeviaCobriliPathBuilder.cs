@@ -119,7 +119,9 @@ namespace torneTec.Common.Help.HelpInstaller
             {
                 // Paths are rooted at the parent of the common desktop folder, i.e. the public
                 // user profile folder. If any step fails, the properties stay null.
-                var parentOfUserDesktopFolder = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory)).Parent;
+                // Mono on Linux has no common desktop folder; there the user's desktop folder stands in.
+                var commonDesktopFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory);
+                var parentOfUserDesktopFolder = new DirectoryInfo(commonDesktopFolder.Length > 0 ? commonDesktopFolder : Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory)).Parent;
 
                 if (parentOfUserDesktopFolder == null)
                 {

@@ -1,3 +1,7 @@
+using System;
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+
 namespace torneTec.Common.Help.HelpInstaller
 {
    public class Resources
@@ -7,6 +11,14 @@ namespace torneTec.Common.Help.HelpInstaller
       /// same string.
       /// </summary>
       public const string HelpInstallerCommunicationUri = @"net.pipe://localhost/torneTec.HelpAbsLayer.HelpInstaller.svc/Communication";
+
+      /// <summary>
+      /// Mono's WCF has no duplex session over named pipes; there the installer and its handler
+      /// use the same contract over TCP on this machine.
+      /// </summary>
+      private static bool UseTcp => Environment.OSVersion.Platform == PlatformID.Unix;
+      public static string CommunicationUri => UseTcp ? "net.tcp://127.0.0.1:12010/torneTec.HelpAbsLayer.HelpInstaller.svc/Communication" : HelpInstallerCommunicationUri;
+      public static Binding CreateCommunicationBinding() => UseTcp ? new NetTcpBinding(SecurityMode.None) : (Binding)new NetNamedPipeBinding();
 
       /// <summary>
       /// These cookie values are opaque identifiers; change one only together with every process
