@@ -50,8 +50,9 @@ namespace torneTec.Common.Help.HelpInstaller
             try
             {
                 // Opening HKLM for writing needs administrator rights; without them this throws
-                // and the method returns false.
-                key64 = Registry.LocalMachine.OpenSubKey(RegistryKeyPath, true);
+                // and the method returns false. Windows always has the Run key; Mono's emulated
+                // registry starts empty, so the key is created where it is missing.
+                key64 = Registry.LocalMachine.CreateSubKey(RegistryKeyPath);
             }
             catch (Exception e)
             {

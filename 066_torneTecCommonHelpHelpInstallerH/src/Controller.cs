@@ -147,9 +147,8 @@ namespace torneTec.Common.Help.HelpInstallerHandler
         }
 
         /// <summary>
-        /// Stops accepting jobs, logs the code and ends the process. Environment.Exit is called
-        /// with 0, but the process returns the ExitCode set just before it; the return statement is
-        /// never reached.
+        /// Stops accepting jobs, logs the code and ends the process with it; the return statement
+        /// is never reached.
         /// </summary>
         public int Exit(int exitCode)
         {
@@ -158,7 +157,7 @@ namespace torneTec.Common.Help.HelpInstallerHandler
             Logger?.Log("Return code: " + Environment.ExitCode, HelpAbsLayerHelper.Logging.MessageType.Info);
             Logger?.Log(string.Format("---------- HELPINSTALLERHANDLER SESSION END ({0}) ----------", Process.GetCurrentProcess().Id), HelpAbsLayerHelper.Logging.MessageType.Info);
             Application.Exit();
-            Environment.Exit(0);
+            Environment.Exit(exitCode);
             return Environment.ExitCode;
         }
 

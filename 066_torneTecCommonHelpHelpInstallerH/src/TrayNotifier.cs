@@ -39,9 +39,9 @@ namespace torneTec.Common.Help.HelpInstallerHandler
         public TrayNotifier(Controller controller)
         {
             this.controller = controller;
-            // Named system-wide handle, created in the signaled state. Other processes opening the
-            // same name share it.
-            this.handlerGuiInitialization = new EventWaitHandle(true, EventResetMode.ManualReset, "CF4F1178-6EFA-422D-901F-6145C287D67C");
+            // Named system-wide handle, created unsignalled: Initialize sets it once the tray icon
+            // exists, which the service host waits for before it shows balloons.
+            this.handlerGuiInitialization = new EventWaitHandle(false, EventResetMode.ManualReset, "CF4F1178-6EFA-422D-901F-6145C287D67C");
         }
 
         #endregion Constructor

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using torneTec.Common.Help.HelpAbsLayerHelper.Logging;
+using Microsoft.Win32;
 
 namespace torneTec.Common.Help.HelpInstaller
 {
@@ -41,7 +42,7 @@ namespace torneTec.Common.Help.HelpInstaller
                 {
                     // Writing machine-scope variables needs administrative rights. Without them
                     // the call throws, and the method returns false through the catch.
-                    Environment.SetEnvironmentVariable("DS_HELP_LOG_DIR", string.Empty, EnvironmentVariableTarget.Machine);
+                    SetMachineVariable(string.Empty);
                     this.logger.Log($"Environment variable 'DS_HELP_LOG_DIR' set with value '{string.Empty}'", MessageType.Info);
                     return true;
                 }
@@ -53,7 +54,7 @@ namespace torneTec.Common.Help.HelpInstaller
                     return false;
                 }
 
-                Environment.SetEnvironmentVariable("DS_HELP_LOG_DIR", this.helpInstallerOptions.EnableDefaultLogDir, EnvironmentVariableTarget.Machine);
+                SetMachineVariable(this.helpInstallerOptions.EnableDefaultLogDir);
                 this.logger.Log($"Environment variable 'DS_HELP_LOG_DIR' set with value '{this.helpInstallerOptions.EnableDefaultLogDir}'", MessageType.Info);
 
                 return true;
@@ -74,7 +75,7 @@ namespace torneTec.Common.Help.HelpInstaller
             {
                 // Only the machine-scope variable is checked. A user or process variable of the
                 // same name is ignored.
-                return !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DS_HELP_LOG_DIR", EnvironmentVariableTarget.Machine));
+                return !string.IsNullOrEmpty(GetMachineVariable());
             }
             catch (Exception e)
             {
@@ -84,13 +85,35 @@ namespace torneTec.Common.Help.HelpInstaller
         }
 
         /// <summary>
+        /// Mono keeps no machine-level variables; there the variable is kept in the registry key
+        /// where Windows keeps machine variables.
+        /// </summary>
+        private const string MachineEnvironmentKey = @"SYSTEM\CurrentControlSet\Control\Session Manager\Environment";
+
+        private static bool IsUnix => Environment.OSVersion.Platform == PlatformID.Unix;
+
+        private static string GetMachineVariable() => IsUnix
+            ? Registry.LocalMachine.OpenSubKey(MachineEnvironmentKey)?.GetValue("DS_HELP_LOG_DIR") as string
+            : Environment.GetEnvironmentVariable("DS_HELP_LOG_DIR", EnvironmentVariableTarget.Machine);
+
+        private static void SetMachineVariable(string value)
+        {
+            if (IsUnix)
+            {
+                Registry.LocalMachine.CreateSubKey(MachineEnvironmentKey).SetValue("DS_HELP_LOG_DIR", value);
+                return;
+            }
+            Environment.SetEnvironmentVariable("DS_HELP_LOG_DIR", value, EnvironmentVariableTarget.Machine);
+        }
+
+        /// <summary>
         /// Gets the default log directory.
         /// </summary>
         public string GetDefaultLogDirectory()
         {
             try
             {
-                var installDir = Environment.GetEnvironmentVariable("DS_HELP_LOG_DIR", EnvironmentVariableTarget.Machine);
+                var installDir = GetMachineVariable();
                 // When the variable is unset, this falls back to a fixed folder under common
                 // application data and creates it if needed.
                 if (string.IsNullOrEmpty(installDir))
