@@ -100,6 +100,17 @@ namespace torneTec.Tests.H2
         }
 
         [Fact]
+        public void Handler_EndsAfterTheStandbyTimeOfItsLastJob()
+        {
+            Assert.Equal(0, Client("install", "--mode sync"));
+            Assert.True(HandlerRuns());
+
+            WaitUntilNoHandlerRuns();
+            Assert.False(HandlerRuns());
+            Assert.Contains("HELPINSTALLERHANDLER SESSION END", File.ReadAllText(Path.Combine(folder, "hi_HIH.log")));
+        }
+
+        [Fact]
         public void Autostart_ResumesTheJobsLeftInTheJobFile_AndEndsWhenTheyAreDone()
         {
             var jobFile = Path.Combine(new DefaultLogDirectoryManager(null, null).GetDefaultLogDirectory(), "HelpInstallerJobs.xml");
