@@ -7,3 +7,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("torneTec.Tests")]
 [assembly: InternalsVisibleTo("RFAMCConfigurator")]
 [assembly: InternalsVisibleTo("HelpSearchHost")]
+[assembly: InternalsVisibleTo("RepairPlugins")]
