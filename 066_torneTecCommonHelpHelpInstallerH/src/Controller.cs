@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using CommandLine;
 using CommandLine.Text;
+using torneTec.Common.Help.HelpAbsLayerHelper.Communication.Synchronization.Event;
 using torneTec.Common.Help.HelpInstaller;
 using torneTec.Common.Help.HelpInstallerHandler.Properties;
 using Application = System.Windows.Forms.Application;
@@ -28,7 +29,10 @@ namespace torneTec.Common.Help.HelpInstallerHandler
         public TrayNotifier TrayNotifier { get; private set; }
 
         [DllImport("kernel32.dll", EntryPoint = "AllocConsole")]
-        private static extern bool AllocConsole();
+        private static extern bool AllocConsoleNative();
+
+        // On Unix the process already writes to its terminal, so no console is needed there.
+        private static bool AllocConsole() => Environment.OSVersion.Platform == PlatformID.Unix || AllocConsoleNative();
 
         public HelpInstallerHandlerOptions HelpInstallerHandlerOptions { get; private set; }
 
@@ -46,11 +50,12 @@ namespace torneTec.Common.Help.HelpInstallerHandler
 
         public int Run()
         {
-            HelpInstallerHandlerOptions = new HelpInstallerHandlerOptions();
-            var helpText = HelpText.AutoBuild(HelpInstallerHandlerOptions);
+            var parserResult = new Parser().ParseArguments<HelpInstallerHandlerOptions>(arguments);
+            HelpInstallerHandlerOptions = (parserResult as Parsed<HelpInstallerHandlerOptions>)?.Value ?? new HelpInstallerHandlerOptions();
+            var helpText = HelpText.AutoBuild(parserResult, h => h, e => e);
             // Console is allocated only when parsing succeeds without quiet, or when parsing
             // fails, so the help text is always visible on bad input.
-            if (Parser.Default.ParseArguments(arguments, HelpInstallerHandlerOptions))
+            if (parserResult.Tag == ParserResultType.Parsed)
             {
                 if (!HelpInstallerHandlerOptions.Quiet)
                 {
@@ -116,6 +121,7 @@ namespace torneTec.Common.Help.HelpInstallerHandler
 
             // Signal installer creation ready
             handlerStartHandle.Set();
+            new EventSync(Resources.HelpInstallerHandlerRunningCookie).CreateEvent(true, EventResetMode.ManualReset);
 
             // Creation of WCF Service
             Task.Factory.StartNew(InitializeHelpInstallerHandler);
@@ -141,9 +147,8 @@ namespace torneTec.Common.Help.HelpInstallerHandler
         }
 
         /// <summary>
-        /// Stops accepting jobs, logs the code and ends the process. Environment.Exit is called
-        /// with 0, but the process returns the ExitCode set just before it; the return statement is
-        /// never reached.
+        /// Stops accepting jobs, logs the code and ends the process with it; the return statement
+        /// is never reached.
         /// </summary>
         public int Exit(int exitCode)
         {
@@ -152,7 +157,7 @@ namespace torneTec.Common.Help.HelpInstallerHandler
             Logger?.Log("Return code: " + Environment.ExitCode, HelpAbsLayerHelper.Logging.MessageType.Info);
             Logger?.Log(string.Format("---------- HELPINSTALLERHANDLER SESSION END ({0}) ----------", Process.GetCurrentProcess().Id), HelpAbsLayerHelper.Logging.MessageType.Info);
             Application.Exit();
-            Environment.Exit(0);
+            Environment.Exit(exitCode);
             return Environment.ExitCode;
         }
 
@@ -197,9 +202,13 @@ namespace torneTec.Common.Help.HelpInstallerHandler
             {
                 Logger.Log("Opening single instance mutex...", HelpAbsLayerHelper.Logging.MessageType.Info);
                 Mutex.TryOpenExisting(mutexName, MutexRights.FullControl, out singleInstanceMutex);
+                // Mono keeps named mutexes inside the process; there the marker of a running
+                // instance stands in for its mutex.
+                var instanceMarker = new EventSync(singleInstanceMutexName);
 
-                if (singleInstanceMutex == null)
+                if (singleInstanceMutex == null && instanceMarker.AccessEvent() == null)
                 {
+                    instanceMarker.CreateEvent(true, EventResetMode.ManualReset);
                     Logger.Log("Single instance mutex is null. Creating initial: " + mutexName, HelpAbsLayerHelper.Logging.MessageType.Info);
                     // The mutex is created without initial ownership; the process holds a handle
                     // to it, not ownership, for as long as it runs.
