@@ -179,7 +179,8 @@ namespace torneTec.Common.Help.HelpAbsLayerViewers
 
             this.Logger.Log("hide");
 
-            this.SplashScreen.Hide();
+            // Called from the listener's thread: the form is hidden on the thread that owns it.
+            this.SplashScreen.BeginInvoke((Action)this.SplashScreen.Hide);
         }
 
         /// <summary>
