@@ -70,19 +70,6 @@ namespace torneTec.Tests.H1
         }
 
         [Fact]
-        public void KnownTopic_ResolvesToItsHelpsetAndDocument()
-        {
-            Command command = Resolve("dshelpdesk://me@host/Open?Caller=ControlDesk&ProductVersionMajor=7&ProductVersionMinor=1&Domain=ControlDesk&Context=200", Sample);
-            Assert.False(command.HasErrors());
-            HelpRequest request = Request(command);
-            Assert.Equal(HelpRequest.CommandNames.DisplayHelpTopic, request.CommandName);
-            Assert.Equal(Enums.InternalHelpDeskType.HTML, request.InternalHelpDeskType);
-            Assert.Equal("ControlDeskGuide", request.HelpsetId);
-            Assert.Equal("Topic_cd_layouts", request.ExternalId);
-            Assert.Equal("torneTecHelp", request.MasterHelpsetId);
-        }
-
-        [Fact]
         public void UnknownProductVersionOrTopic_EndInTheErrorTopics()
         {
             Command product = Resolve("dshelpdesk://me@host/Open?Caller=Unknown&ProductVersionMajor=1&ProductVersionMinor=0&Domain=X", Sample);

@@ -24,6 +24,11 @@ namespace torneTec.Tests.H1
 
                 Assert.True(layout.WaitForLog("handler", "HelpDocId: fm_update.htm"));
                 Assert.True(layout.WaitForLog("viewers", "Opening: '" + layout.HelpSet + "/FirmwareManager.chm'. With path, topic ID, nav=true."));
+
+                // The same viewer takes the next request and opens a second help window.
+                using (Process search = layout.Start("HelpAbsLayerReceiver.exe", "dshelpdesk://me@localhost/Search?Caller=FirmwareManager&ProductVersionMajor=3&ProductVersionMinor=2&Domain=FirmwareManager&SearchText=flash"))
+                    Assert.True(search.WaitForExit(60000));
+                Assert.True(layout.WaitForLog("viewers", "Added opened CHM", 2));
             }
         }
 

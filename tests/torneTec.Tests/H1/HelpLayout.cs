@@ -71,9 +71,9 @@ namespace torneTec.Tests.H1
         }
 
         /// <summary>
-        /// Waits up to 60 s for a log of the program whose lines contain the text.
+        /// Waits up to 60 s for a log of the program whose lines contain the text, as often as given.
         /// </summary>
-        public bool WaitForLog(string program, string text)
+        public bool WaitForLog(string program, string text, int times = 1)
         {
             for (int i = 0; i < 600; i++)
             {
@@ -81,7 +81,7 @@ namespace torneTec.Tests.H1
                 {
                     using (var reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
                     {
-                        if (reader.ReadToEnd().Contains(text))
+                        if (reader.ReadToEnd().Split(new[] { text }, StringSplitOptions.None).Length > times)
                             return true;
                     }
                 }

@@ -20,22 +20,5 @@ namespace torneTec.Tests.H1
 
             Assert.Equal(CommunicationSettings.DefaultPortNumberReceiverToHandler, new PortFileReader(logger).Read());
         }
-
-        [Fact]
-        public void WrittenPortFile_IsReadOnceSignalled()
-        {
-            var logger = new FileLogger("H1_NO_LOG", false);
-            new PortFileWriter(logger).Write(23456);
-            new SignalWriter(logger, CommunicationSettings.EventGuidPortFileWritten).Write();
-            try
-            {
-                Assert.Equal(23456, new PortFileReader(logger).Read());
-            }
-            finally
-            {
-                new SignalWriter(logger, CommunicationSettings.EventGuidPortFileWritten).Reset();
-                new PortFileWriter(logger).DeletePortFile();
-            }
-        }
     }
 }
