@@ -39,7 +39,7 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
         /// <summary>
         /// The bootstrapper program in the setup's folder.
         /// </summary>
-        public string BootStrapper { get; set; } = "torneTec.Bootstrapper.exe";
+        public string BootStrapper { get; set; } = "Bootstrapper.exe";
 
         public string MsiFileName { get; set; } = string.Empty;
 

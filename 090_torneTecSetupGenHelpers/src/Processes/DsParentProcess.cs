@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Tornetec.SetupGen.Logging;
 
 namespace torneTec.SetupGen.Helpers.Processes
@@ -12,7 +14,8 @@ namespace torneTec.SetupGen.Helpers.Processes
     {
         /// <summary>
         /// The parent process, or null when it is gone or can't be found. The parent's id is the
-        /// fourth field of /proc/&lt;pid&gt;/stat.
+        /// fourth field of /proc/&lt;pid&gt;/stat. Mono names a managed program's process after
+        /// the runtime (mono-sgen); the parent is named after its program, as Windows names it.
         /// </summary>
         public static Process CurrentParentProcess
         {
@@ -22,7 +25,14 @@ namespace torneTec.SetupGen.Helpers.Processes
                 {
                     string stat = File.ReadAllText("/proc/" + Process.GetCurrentProcess().Id + "/stat");
                     string[] fields = stat.Substring(stat.LastIndexOf(')') + 2).Split(' ');
-                    return Process.GetProcessById(int.Parse(fields[1]));
+                    Process parent = Process.GetProcessById(int.Parse(fields[1]));
+                    string program = File.ReadAllText("/proc/" + parent.Id + "/cmdline").Split('\0').Skip(1).FirstOrDefault(a => a.EndsWith(".exe", StringComparison.OrdinalIgnoreCase));
+                    if (parent.ProcessName.StartsWith("mono") && program != null)
+                    {
+                        typeof(Process).GetField("process_name", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(parent, Path.GetFileNameWithoutExtension(program));
+                    }
+
+                    return parent;
                 }
                 catch (Exception)
                 {

@@ -3,6 +3,7 @@ using Microsoft.Win32;
 using torneTec.SetupGen.MasterSetup.Base.Enums;
 using torneTec.SetupGen.MasterSetup.Core.Entities;
 using torneTec.SetupGen.MasterSetup.Core.Enums;
+using torneTec.Tests.MS2;
 using Xunit;
 
 namespace torneTec.Tests.MS1
@@ -44,7 +45,7 @@ namespace torneTec.Tests.MS1
             // The Tool product is installed already, for another release.
             using (var tool = Registry.LocalMachine.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\" + ReleaseLayout.ToolMpc.ToString("B").ToUpper()))
             {
-                tool.SetValue("RefCount#Main", 1, RegistryValueKind.DWord);
+                tool.SetValue("RefCount#" + BootstrapperMachine.Core, 1, RegistryValueKind.DWord);
                 tool.SetValue("ReferencedReleases", "Release 1");
             }
 

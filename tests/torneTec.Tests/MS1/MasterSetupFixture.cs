@@ -20,9 +20,9 @@ namespace torneTec.Tests.MS1
         private readonly string originalProgramFiles = Environment.GetEnvironmentVariable("ProgramW6432");
         private readonly string originalCommonFiles = Environment.GetEnvironmentVariable("CommonProgramFiles");
 
-        internal MasterSetupFixture(int toolExitCode = 0)
+        internal MasterSetupFixture()
         {
-            Layout = new ReleaseLayout(new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Name, true, toolExitCode);
+            Layout = new ReleaseLayout(new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Name);
             Environment.SetEnvironmentVariable("ProgramW6432", Layout.ProgramFiles);
             Environment.SetEnvironmentVariable("CommonProgramFiles", Layout.CommonFilesX86);
             DsBasicInformation.InitialDvdRoot = Layout.DvdRoot;

@@ -1,31 +1,33 @@
-using System.Collections.Generic;
-using System.Linq;
+using System;
 using Microsoft.Win32;
 using torneTec.SetupGen.MasterSetup.Base.Enums;
-using torneTec.SetupGen.MasterSetup.Core.Enums;
+using torneTec.Tests.MS2;
 using Xunit;
 
 namespace torneTec.Tests.MS1
 {
     /// <summary>
-    /// 005: DoInstall runs the bootstrappers of the selected product sets and reports the steps
-    /// and the end; the release's Add/Remove-Programs entry; AbortInstall.
+    /// 005: DoInstall runs the bootstrapper (056) of each product of the selected product sets
+    /// and reports the steps and the end; the release's Add/Remove-Programs entry; AbortInstall.
+    /// The master setup runs from the medium, started through Setup, as the bootstrappers refuse
+    /// any other parent.
     /// </summary>
     [Collection("MasterSetup")]
     public class MasterSetupInstallTests
     {
-        private static (bool Result, List<string> Steps, List<object> Ended, List<object> Errors) Install(MasterSetupFixture fixture)
+        /// <summary>The master setup of the medium installs the Tool set, which needs a feature of the Docs product.</summary>
+        private static (int ExitCode, string Output) InstallTool(ReleaseLayout layout)
         {
-            var steps = new List<string>();
-            var ended = new List<object>();
-            var errors = new List<object>();
-            fixture.Session.InstallStepChangedBase += (s, e) => steps.Add((string)e.Value);
-            fixture.Session.InstallSequenceEndedBase += (s, e) => ended.Add(e.Value);
-            fixture.Session.InstallationSequenceErrorBase += (s, e) => errors.Add(e.Value);
-            var tool = fixture.Set("Tool").DsProductSetInstances[0];
-            tool.SelectionState = SelectionStateEnum.Selected;
-            tool.PropagateSelectionStateToProductFeatures();
-            return (fixture.Session.DoInstall(InstallStateEnum.Install), steps, ended, errors);
+            layout.AddMasterSetup();
+            Environment.SetEnvironmentVariable("MS1_INSTALL_SET", "Tool");
+            try
+            {
+                return layout.RunSetup();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MS1_INSTALL_SET", null);
+            }
         }
 
         [Fact]
@@ -33,16 +35,13 @@ namespace torneTec.Tests.MS1
         {
             using (var fixture = new MasterSetupFixture())
             {
-                var run = Install(fixture);
+                var (exitCode, output) = InstallTool(fixture.Layout);
 
-                Assert.True(run.Result);
-                string toolRun = Assert.Single(fixture.Layout.BootstrapperRuns("Tool"));
-                Assert.StartsWith("--install --searchpath", toolRun);
-                Assert.Contains("_config.xml", toolRun);
-                Assert.Single(fixture.Layout.BootstrapperRuns("Docs")); // the Tool set needs a Docs feature
-                Assert.Contains(run.Steps, s => s.StartsWith("Installing torneTec Tool"));
-                Assert.Equal(new object[] { FinishStateEnum.Success }, run.Ended);
-                Assert.Empty(run.Errors);
+                Assert.Equal(0, exitCode);
+                Assert.Contains("Step: Installing torneTec Tool", output);
+                Assert.Contains("Finished: Success", output);
+                Assert.Equal(BootstrapperMachine.Core, fixture.Layout.InstalledFeatures("torneTec Tool"));
+                Assert.Equal(BootstrapperMachine.Docs, fixture.Layout.InstalledFeatures("torneTec Docs"));
 
                 string key = @"Software\Microsoft\Windows\CurrentVersion\Uninstall\" + fixture.Layout.DvdId;
                 using (RegistryKey arp = Registry.LocalMachine.OpenSubKey(key))
@@ -63,14 +62,15 @@ namespace torneTec.Tests.MS1
         [Fact]
         public void DoInstall_ReportsABootstrapperThatFails()
         {
-            using (var fixture = new MasterSetupFixture(toolExitCode: 3))
+            using (var layout = new ReleaseLayout(toolRefused: true))
             {
-                var run = Install(fixture);
+                var (exitCode, output) = InstallTool(layout);
 
-                Assert.False(run.Result);
-                Assert.Equal(new object[] { "3" }, run.Errors);
-                Assert.Equal(new object[] { FinishStateEnum.Error, FinishStateEnum.Failure }, run.Ended);
-                Assert.Single(fixture.Layout.BootstrapperRuns("Docs"));
+                Assert.Equal(2, exitCode);
+                Assert.Contains("Error: 100", output); // the Windows Installer refused the Tool package
+                Assert.Contains("Finished: Failure", output);
+                Assert.Null(layout.InstalledFeatures("torneTec Tool"));
+                Assert.Equal(BootstrapperMachine.Docs, layout.InstalledFeatures("torneTec Docs"));
             }
         }
     }

@@ -4,21 +4,23 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Microsoft.Win32;
+using torneTec.Tests.MS2;
 
 namespace torneTec.Tests.MS1
 {
     /// <summary>
     /// A release medium in a temp folder: MasterSetup\ with DVDInfo.xml, the EULA and readme, the
-    /// list of conflicting programs, and one folder per product setup (SetupInfo.xml and a
-    /// bootstrapper script that records its arguments and exits with a given code). Beside it the
-    /// program folders of the machine. Registry keys that the release leaves are removed at the end.
+    /// list of conflicting programs, and one folder per product setup (SetupInfo.xml, the
+    /// bootstrapper 056 and its sample package with the setup's codes). Beside it the program
+    /// folders and the Windows Installer products of the machine. Registry keys and folders that
+    /// the release leaves are removed at the end.
     /// </summary>
     internal sealed class ReleaseLayout : IDisposable
     {
         internal static readonly Guid ToolMpc = new Guid("{5A1B2C30-0000-4000-8000-0000000000A0}");
         internal static readonly Guid DocsMpc = new Guid("{5A1B2C31-0000-4000-8000-0000000000B0}");
 
-        internal ReleaseLayout(string masterSetupFolder = "MasterSetup", bool withSetups = true, int toolExitCode = 0)
+        internal ReleaseLayout(string masterSetupFolder = "MasterSetup", bool withSetups = true, bool toolRefused = false)
         {
             Root = Path.Combine(Path.GetTempPath(), "MS1-" + Guid.NewGuid().ToString("N"));
             DvdId = "MS1TEST-" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -35,7 +37,7 @@ namespace torneTec.Tests.MS1
             var setups = new XElement("MsiSetups");
             if (withSetups)
             {
-                setups.Add(Setup("Tool", ToolMpc, "torneTec Tool", toolExitCode), Setup("Docs", DocsMpc, "torneTec Docs", 0));
+                setups.Add(Setup("Tool", ToolMpc, "torneTec Tool", toolRefused), Setup("Docs", DocsMpc, "torneTec Docs", false));
             }
 
             new XElement("DVDInfo",
@@ -48,8 +50,8 @@ namespace torneTec.Tests.MS1
                 new XElement("UnSupportedTargetDirWords", "Windows;Temp"),
                 setups,
                 new XElement("DsSelection", new XElement("DsProductSetDefinitions",
-                    Set("Tool", "torneTec Tool", 120, new[] { "Docs" }, new[] { "ToolLicense" }, (ToolMpc, "Main"), (DocsMpc, "Main\\ToolDocs")),
-                    Set("Docs", "torneTec Documentation", 30, new string[0], new string[0], (DocsMpc, "Main")))),
+                    Set("Tool", "torneTec Tool", 120, new[] { "Docs" }, new[] { "ToolLicense" }, (ToolMpc, BootstrapperMachine.Core), (DocsMpc, BootstrapperMachine.Docs)),
+                    Set("Docs", "torneTec Documentation", 30, new string[0], new string[0], (DocsMpc, BootstrapperMachine.Core)))),
                 new XElement("DsEulaConfigurations", new XElement("DsEulaConfiguration",
                     new XElement("UniqueEulaName", "ToolLicense"), new XElement("NavigationName", "Tool License"), new XElement("DlgTitle", "ToolLicense"))))
                 .Save(Path.Combine(MasterSetupDir, "DVDInfo.xml"));
@@ -67,12 +69,10 @@ namespace torneTec.Tests.MS1
 
         internal string CommonFilesX86 => Path.Combine(Root, "CommonFilesX86");
 
-        /// <summary>The arguments of the product's bootstrapper runs, one run a line.</summary>
-        internal string[] BootstrapperRuns(string product)
-        {
-            string file = Path.Combine(DvdRoot, product, "runs.txt");
-            return File.Exists(file) ? File.ReadAllLines(file) : new string[0];
-        }
+        internal string ProductsFile => Path.Combine(Root, "Products.xml");
+
+        /// <summary>The installed features of the product of that name, or null.</summary>
+        internal string InstalledFeatures(string name) => File.Exists(ProductsFile) ? (string)XElement.Load(ProductsFile).Elements("Product").FirstOrDefault(p => (string)p.Attribute("Name") == name)?.Attribute("Features") : null;
 
         /// <summary>
         /// Copies the master setup (the engine's assemblies and the host as torneTec.MasterSetup.exe)
@@ -106,6 +106,7 @@ namespace torneTec.Tests.MS1
             start.EnvironmentVariables["ProgramW6432"] = ProgramFiles;
             start.EnvironmentVariables["ProgramFiles"] = Path.Combine(Root, "ProgramFilesX86");
             start.EnvironmentVariables["CommonProgramFiles"] = CommonFilesX86;
+            start.EnvironmentVariables["WINDOWSINSTALLER_DATABASE"] = ProductsFile;
             using (Process process = Process.Start(start))
             {
                 string output = process.StandardOutput.ReadToEnd();
@@ -121,13 +122,26 @@ namespace torneTec.Tests.MS1
                 Registry.LocalMachine.DeleteSubKeyTree(@"Software\Microsoft\Windows\CurrentVersion\Uninstall\" + key, false);
             }
 
+            // What the bootstrappers keep of the products.
+            string common = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "torneTec");
+            foreach (Guid mpc in new[] { ToolMpc, DocsMpc })
+            {
+                foreach (string dir in new[] { Path.Combine(common, "Setup", mpc.ToString("B").ToUpper()), Path.Combine(common, mpc.ToString().ToUpper()) })
+                {
+                    if (Directory.Exists(dir))
+                    {
+                        Directory.Delete(dir, true);
+                    }
+                }
+            }
+
             if (Directory.Exists(Root))
             {
                 Directory.Delete(Root, true);
             }
         }
 
-        private XElement Setup(string folder, Guid mpc, string name, int exitCode)
+        private XElement Setup(string folder, Guid mpc, string name, bool refused)
         {
             string dir = Path.Combine(DvdRoot, folder);
             Directory.CreateDirectory(dir);
@@ -136,11 +150,18 @@ namespace torneTec.Tests.MS1
                 new XElement("DisplayName", name),
                 new XElement("DisplayVersion", "2.1.0"),
                 new XElement("DefaultTargetDir", folder),
-                new XElement("BootStrapper", "torneTec.Bootstrapper.exe"))
+                new XElement("CreationTimestamp", "2026-12-01 10:00:00"))
                 .Save(Path.Combine(dir, "SetupInfo.xml"));
-            string script = Path.Combine(dir, "torneTec.Bootstrapper.exe");
-            File.WriteAllText(script, "#!/bin/sh\necho \"$@\" >> \"" + Path.Combine(dir, "runs.txt") + "\"\nexit " + exitCode + "\n");
-            Process.Start("chmod", "+x \"" + script + "\"").WaitForExit();
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            foreach (string file in new[] { "Bootstrapper.exe", "torneTec.dll", "WindowsInstaller.dll", "CommandLine.dll" })
+            {
+                File.Copy(Path.Combine(bin, file), Path.Combine(dir, file));
+            }
+
+            // A package that the Windows Installer refuses has no product code.
+            File.WriteAllText(Path.Combine(dir, folder + ".msi"), File.ReadAllText(Path.Combine(bin, "../../../../../projects/Bootstrapper/sample/SampleProduct.msi"))
+                .Replace("Sample Product", name).Replace("{7E2B4C60-1D3F-4A5B-8C9D-0E1F2A3B4C50}", mpc.ToString("B").ToUpper())
+                .Replace("{5A3C1E20-6B7D-4E2F-9A10-3C5D7E9F1B21}", refused ? string.Empty : Guid.NewGuid().ToString("B").ToUpper()));
             return new XElement("DsMsiSetup", new XElement("DvdFolder", folder), new XElement("MainProductCode", mpc));
         }
 
