@@ -53,20 +53,13 @@ namespace torneTec.Tests.MS1
         }
 
         [Fact]
-        public void IsInActiveInstallationSet_LoadsByAssemblyNameInAChildDomain()
+        public void SetCompatibilityFlags_MarksTheProductsOfInactiveSetsThroughTheAdapterAssembly()
         {
-            Guid product = Guid.NewGuid();
-            WriteSet(product, false);
-            AppDomain domain = AppDomain.CreateDomain("MS1", null, AppDomain.CurrentDomain.SetupInformation);
-            try
+            WriteSet(ReleaseLayout.ToolMpc, false);
+            using (var fixture = new MasterSetupFixture()) // 005 loads 028 by assembly name in a child domain
             {
-                var connector = (torneTec.SetupGen.MasterSetup.Helper.Interfaces.IInstallationSetConnector)domain.CreateInstanceAndUnwrap(
-                    "torneTec.SetupGen.MasterSetup.SessionManagerAdapter", "torneTec.SetupGen.MasterSetup.SessionManagerAdapter.InstallationSetConnector");
-                Assert.True(connector.IsInActiveInstallationSet(product));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
+                Assert.True(fixture.Session.InstallSession.DsReleaseDvd.DsProductSetupsOnDvd[ReleaseLayout.ToolMpc].IsInactiveInstallation);
+                Assert.False(fixture.Session.InstallSession.DsReleaseDvd.DsProductSetupsOnDvd[ReleaseLayout.DocsMpc].IsInactiveInstallation);
             }
         }
     }

@@ -80,9 +80,7 @@ namespace torneTec.Tests.MS2
         }
 
         /// <summary>Starts Bootstrapper.exe as a user would; the exit code and the log of the run.</summary>
-        internal (int ExitCode, string Log) Run(params string[] args) => this.RunExe(BootstrapperExe, args);
-
-        internal (int ExitCode, string Log) RunExe(string bootstrapperExe, params string[] args)
+        internal (int ExitCode, string Log) Run(params string[] args)
         {
             string logDir = Path.Combine(this.Root, "tmp", "torneTecInstaller");
             if (Directory.Exists(logDir))
@@ -90,7 +88,7 @@ namespace torneTec.Tests.MS2
                 Directory.Delete(logDir, true);
             }
 
-            var start = new ProcessStartInfo("mono", "\"" + bootstrapperExe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
+            var start = new ProcessStartInfo("mono", "\"" + BootstrapperExe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,

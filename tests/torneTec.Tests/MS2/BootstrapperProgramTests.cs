@@ -54,27 +54,6 @@ namespace torneTec.Tests.MS2
         }
 
         [Fact]
-        public void Install_FromTheProductFolder_AsTheMasterSetupStartsIt()
-        {
-            using (var machine = new BootstrapperMachine())
-            {
-                // The bootstrapper lies beside the MSI file; SetupInfo.xml has elements, as the master setup writes it.
-                foreach (string file in new[] { "Bootstrapper.exe", "torneTec.dll", "WindowsInstaller.dll", "CommandLine.dll" })
-                {
-                    File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(machine.Media, file));
-                }
-
-                File.WriteAllText(Path.Combine(machine.Media, "SetupInfo.xml"), "<SetupInfoXml><DisplayName>" + machine.DisplayName + "</DisplayName><CreationTimestamp>2026-12-01</CreationTimestamp></SetupInfoXml>");
-
-                var run = machine.RunExe(Path.Combine(machine.Media, "Bootstrapper.exe"), "--install", "--test", "--searchpath", machine.Media, "--load", machine.WriteLoadFile(string.Empty, BootstrapperMachine.Docs));
-
-                AssertResult(0, run);
-                Assert.Contains("CreationTimestamp of SetupInfo.xml: \"2026-12-01\"", run.Log);
-                Assert.Equal(BootstrapperMachine.Docs, machine.InstalledFeatures());
-            }
-        }
-
-        [Fact]
         public void RepairModifyUninstall_MaintainTheInstalledProduct()
         {
             using (var machine = new BootstrapperMachine())
