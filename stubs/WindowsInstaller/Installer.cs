@@ -82,26 +82,6 @@ namespace WindowsInstaller
             }
         }
 
-        /// <summary>
-        /// The product codes of the installed products.
-        /// </summary>
-        public IEnumerable<string> Products => LoadProducts().Root.Elements("Product").Select(p => (string)p.Attribute("Code")).ToList();
-
-        /// <summary>
-        /// An attribute of an installed product, such as VersionString; empty when the product
-        /// has none. An unknown product is refused, as the Windows Installer does.
-        /// </summary>
-        public string ProductInfo(string product, string attribute)
-        {
-            XElement element = Find(LoadProducts(), product);
-            if (element == null)
-            {
-                throw new ArgumentException("Unknown product: " + product, nameof(product));
-            }
-
-            return (string)element.Attribute(attribute) ?? string.Empty;
-        }
-
         public static Database OpenDatabase(string packagePath)
         {
             return new Database(XElement.Load(packagePath));

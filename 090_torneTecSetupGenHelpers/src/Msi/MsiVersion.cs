@@ -62,8 +62,8 @@ namespace torneTec.SetupGen.Helpers
                 return string.Empty;
             }
 
-            var installer = new WindowsInstaller.Installer();
-            return installer.Products.Contains(msiProductCode, StringComparer.OrdinalIgnoreCase) ? installer.ProductInfo(msiProductCode, "VersionString") : string.Empty;
+            string version;
+            return WindowsInstaller.Installer.GetProductInfo(msiProductCode, "VersionString", out version) == WindowsInstaller.Installer.Success ? version : string.Empty;
         }
     }
 }
