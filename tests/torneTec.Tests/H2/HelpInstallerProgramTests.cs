@@ -46,8 +46,9 @@ namespace torneTec.Tests.H2
             }
         }
 
-        private int Client(string action, string more = "") =>
-            Run("HelpInstaller.exe", $"--action {action} --helpsetpath \"{helpSet}\" --timeout 2 --logfile \"{Path.Combine(folder, "hi.log")}\" {more}");
+        // The Cobrili log goes to the test folder, not to the viewer's log folder under the home folder.
+        private int Client(string action, string more = "", int standbySeconds = 2) =>
+            Run("HelpInstaller.exe", $"--action {action} --helpsetpath \"{helpSet}\" --timeout {standbySeconds} --logfile \"{Path.Combine(folder, "hi.log")}\" --cobrililogfile \"{Path.Combine(folder, "cobrili.log")}\" {more}");
 
         private static bool HandlerRuns() => new EventSync(Resources.HelpInstallerHandlerRunningCookie).AccessEvent() != null;
 
@@ -116,9 +117,10 @@ namespace torneTec.Tests.H2
             var jobFile = Path.Combine(new DefaultLogDirectoryManager(null, null).GetDefaultLogDirectory(), "HelpInstallerJobs.xml");
             File.WriteAllText(jobFile,
                 "<HelpInstallerJobs><Job State=\"Initial\" Added=\"2026-01-01 10:00:00\" Guid=\"j1\" File=\"" + helpSet + "\" " +
-                "Arguments=\"--action;Install;--helpsetpath;" + helpSet + ";--jobid;j1;--filetype;Helpset;\" /></HelpInstallerJobs>");
+                "Arguments=\"--action;Install;--helpsetpath;" + helpSet + ";--jobid;j1;--filetype;Helpset;--cobrililogfile;" + Path.Combine(folder, "cobrili.log") + ";\" /></HelpInstallerJobs>");
 
-            Assert.Equal(0, Run("HelpInstallerHandler.exe", "--autostart --quiet"));
+            // With a log file named, the handler writes no HIH_A_<guid>.log into the machine's log folder.
+            Assert.Equal(0, Run("HelpInstallerHandler.exe", $"--autostart --quiet --logfile \"{Path.Combine(folder, "autostart.log")}\""));
 
             Assert.True(File.Exists(Record(".helpset")));
             Assert.False(File.Exists(jobFile));
@@ -127,7 +129,9 @@ namespace torneTec.Tests.H2
         [Fact]
         public void SecondHandlerInstance_EndsWithSeven()
         {
-            Assert.Equal(0, Client("install", "--mode async"));
+            // A standby long enough that the first handler still runs when the second one starts,
+            // however slowly this machine starts it.
+            Assert.Equal(0, Client("install", "--mode async", 20));
 
             Assert.Equal(7, Run("HelpInstallerHandler.exe", $"--logfile \"{Path.Combine(folder, "second.log")}\""));
             Assert.Contains("Another HelpInstallerHandler is running", File.ReadAllText(Path.Combine(folder, "second.log")));
