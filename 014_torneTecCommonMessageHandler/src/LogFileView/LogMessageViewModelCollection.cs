@@ -280,26 +280,7 @@ namespace torneTec.Common.MessageHandler.LogFileView
 
         internal LogMessageViewModel SearchNextMessage(LogMessageViewModel selected, SearchPattern pattern, bool searchBackwards, out string hint)
         {
-            hint = null;
-            int count = Count;
-            int start = selected == null ? (searchBackwards ? count : -1) : IndexOf(selected);
-            for (int step = 1; step <= count; step++)
-            {
-                int index = searchBackwards ? start - step : start + step;
-                bool wrapped = index < 0 || index >= count;
-                index = (index % count + count) % count;
-                var message = this[index];
-                if (IsMatch(message, pattern))
-                {
-                    if (wrapped)
-                    {
-                        hint = searchBackwards ? Properties.Resources.SearchContinuedAtEnd : Properties.Resources.SearchContinuedAtStart;
-                    }
-                    return message;
-                }
-            }
-            hint = Properties.Resources.SearchTextNotFound;
-            return null;
+            return SearchPattern.FindNext(this, selected, m => IsMatch(m, pattern), searchBackwards, out hint);
         }
 
         private static bool IsMatch(LogMessageViewModel message, SearchPattern pattern)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 
 namespace torneTec.Common.MessageHandler.Utilities
@@ -56,6 +57,35 @@ namespace torneTec.Common.MessageHandler.Utilities
             }
             string text = Convert.ToString(value, CultureInfo.CurrentCulture);
             return text.IndexOf(Text, MatchCase ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase) >= 0;
+        }
+
+        /// <summary>
+        /// The next (or previous) item after the selected one that matches; the search wraps around once,
+        /// and the hint tells that it did, or that nothing matched.
+        /// </summary>
+        internal static T FindNext<T>(IList<T> items, T selected, Func<T, bool> isMatch, bool searchBackwards, out string hint)
+            where T : class
+        {
+            hint = null;
+            int count = items.Count;
+            int start = selected == null ? (searchBackwards ? count : -1) : items.IndexOf(selected);
+            for (int step = 1; step <= count; step++)
+            {
+                int index = searchBackwards ? start - step : start + step;
+                bool wrapped = index < 0 || index >= count;
+                index = (index % count + count) % count;
+                var item = items[index];
+                if (isMatch(item))
+                {
+                    if (wrapped)
+                    {
+                        hint = searchBackwards ? Properties.Resources.SearchContinuedAtEnd : Properties.Resources.SearchContinuedAtStart;
+                    }
+                    return item;
+                }
+            }
+            hint = Properties.Resources.SearchTextNotFound;
+            return null;
         }
     }
 
