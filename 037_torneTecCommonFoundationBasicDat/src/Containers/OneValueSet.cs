@@ -16,8 +16,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
         private readonly object m_Lock = new object();
         private bool m_HasValue;
         private T m_Value;
-        private int m_TransactionDepth;
-        private bool m_ChangedInTransaction;
+        private readonly ChangeDeferral m_Deferral = new ChangeDeferral();
         private Misc.EventWrapper<IReadSet<T>, ReadSetChangedEventArgs<T>> m_Changed;
 
         public OneValueSet()
@@ -90,40 +89,23 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
 
         public void BeginTransaction(bool readOnly = false)
         {
-            lock (m_Lock)
-            {
-                m_TransactionDepth++;
-            }
+            m_Deferral.Begin();
         }
 
         public void EndTransaction()
         {
-            lock (m_Lock)
+            if (m_Deferral.End())
             {
-                if (m_TransactionDepth == 0)
-                {
-                    throw new InvalidOperationException("EndTransaction without BeginTransaction.");
-                }
-                if (--m_TransactionDepth > 0 || !m_ChangedInTransaction)
-                {
-                    return;
-                }
-                m_ChangedInTransaction = false;
+                m_Changed.RaiseEvent(this, null);
             }
-            m_Changed.RaiseEvent(this, null);
         }
 
         private void RaiseChanged()
         {
-            lock (m_Lock)
+            if (m_Deferral.Changed())
             {
-                if (m_TransactionDepth > 0)
-                {
-                    m_ChangedInTransaction = true;
-                    return;
-                }
+                m_Changed.RaiseEvent(this, null);
             }
-            m_Changed.RaiseEvent(this, null);
         }
 
         public IEnumerator<T> GetEnumerator()

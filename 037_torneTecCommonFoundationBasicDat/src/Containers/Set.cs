@@ -15,8 +15,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
     {
         private HashSet<T> m_Items;
         private EventWrapper<IReadSet<T>, ReadSetChangedEventArgs<T>> m_Changed;
-        private int m_TransactionDepth;
-        private bool m_ChangedInTransaction;
+        private readonly ChangeDeferral m_Deferral = new ChangeDeferral();
 
         public Set()
             : this((IEqualityComparer<T>)null)
@@ -146,41 +145,24 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
 
         public void BeginTransaction(bool readOnly = false)
         {
-            lock (m_Items)
-            {
-                m_TransactionDepth++;
-            }
+            m_Deferral.Begin();
         }
 
         public void EndTransaction()
         {
-            lock (m_Items)
+            if (m_Deferral.End())
             {
-                if (m_TransactionDepth == 0)
-                {
-                    throw new InvalidOperationException("EndTransaction without BeginTransaction.");
-                }
-                if (--m_TransactionDepth > 0 || !m_ChangedInTransaction)
-                {
-                    return;
-                }
-                m_ChangedInTransaction = false;
+                m_Changed.RaiseEvent(this, null);
             }
-            m_Changed.RaiseEvent(this, null);
         }
 
         /// <summary>Raises Changed now, or at the end of the transaction that is open.</summary>
         protected void RaiseChanged()
         {
-            lock (m_Items)
+            if (m_Deferral.Changed())
             {
-                if (m_TransactionDepth > 0)
-                {
-                    m_ChangedInTransaction = true;
-                    return;
-                }
+                m_Changed.RaiseEvent(this, null);
             }
-            m_Changed.RaiseEvent(this, null);
         }
 
         public void Dispose()
