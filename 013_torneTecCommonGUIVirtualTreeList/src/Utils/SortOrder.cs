@@ -1,0 +1,9 @@
+namespace torneTec.Common.GUI.VirtualTreeListControlInterfaces.Utils
+{
+    public enum SortOrder
+    {
+        None,
+        Ascending,
+        Descending
+    }
+}
