@@ -3038,7 +3038,7 @@ namespace torneTec.Common.GUI.VirtualTreeListControl
                                     {
                                         try
                                         {
-                                            panel.BringIndexIntoViewPublic(index);
+                                            panel.BringIntoView(index);
                                             item = ItemContainerGenerator.ContainerFromIndex(internalIndex) as
                                                 TehListItem;
                                         }
@@ -3050,7 +3050,7 @@ namespace torneTec.Common.GUI.VirtualTreeListControl
                             }
                             else
                             {
-                                panel.BringIndexIntoViewPublic(index);
+                                panel.BringIntoView(index);
                             }
                         }
                     }

@@ -7,7 +7,7 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI.DragAndDrop
     /// <summary>
     /// An object that encapsulates the IDragInfo for the DataFormat.WPF drag and drop format.
     /// </summary>
-    public class DragInfoObject
+    public class DragInfoObject : IDragInfo
     {
         /// <summary>
         /// Gets or sets possible drag drop effects
