@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 [assembly: AssemblyTitle("torneTec")]
 [assembly: AssemblyVersion("1.0.0.0")]
 [assembly: AssemblyFileVersion("1.0.0.0")]
-[assembly: System.Windows.ThemeInfo(System.Windows.ResourceDictionaryLocation.None, System.Windows.ResourceDictionaryLocation.SourceAssembly)]
 [assembly: InternalsVisibleTo("torneTec.Tests")]
 [assembly: InternalsVisibleTo("RFAMCConfigurator")]
 [assembly: InternalsVisibleTo("HelpSearchHost")]

@@ -13,16 +13,25 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.Data
     /// <summary>
     /// The rows of a <see cref="Tree{T}"/> as a read-only list, the tree list's ItemsSource. A row
     /// is made only when the list view asks for its index, and kept until the rows change. Rows
-    /// that the tree inserts or removes are reported one by one with their positions.
+    /// that the tree inserts or removes are reported one by one with their positions; while they
+    /// are reported, the list shows the rows as they are after each report (the rows not yet
+    /// reported as inserted are left out, those not yet reported as removed are kept), as a list
+    /// view that follows the reports expects.
     /// </summary>
     public class VirtualizingCollection<T> : IList, IEnumerable<INodeInfoEx<T>>, INotifyCollectionChanged, INotifyPropertyChanged
     {
         private readonly Tree<T> tree;
         private readonly Dictionary<int, NodeInfo<T>> cache = new Dictionary<int, NodeInfo<T>>();
+        private int pendingFirst = int.MaxValue;
+        private int insertedHidden;
+        private int removedShown;
+        private IList<INodeInfoEx<T>> removedRows;
+        private int reportedCount;
 
         public VirtualizingCollection(Tree<T> tree)
         {
             this.tree = tree;
+            reportedCount = tree.Count;
             tree.RowsInserted += TreeOnRowsInserted;
             tree.RowsRemoved += TreeOnRowsRemoved;
             tree.RowsReset += TreeOnRowsReset;
@@ -47,7 +56,7 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.Data
 
         public event EventHandler AfterCollectionChange;
 
-        public int Count => tree.Count;
+        public int Count => tree.Count - insertedHidden + removedShown;
 
         public bool IsReadOnly => true;
 
@@ -61,18 +70,31 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.Data
         {
             get
             {
-                if (!cache.TryGetValue(index, out var row))
+                if (index >= pendingFirst)
                 {
-                    row = (NodeInfo<T>)tree.SelectForwardSingleRow(index);
-                    if (row == null)
+                    if (index < pendingFirst + removedShown)
                     {
-                        throw new ArgumentOutOfRangeException(nameof(index));
+                        return removedRows[removedRows.Count - removedShown + index - pendingFirst];
                     }
-                    row.PropertyChanged += RowOnPropertyChanged;
-                    cache[index] = row;
+                    index += insertedHidden - removedShown;
                 }
-                return row;
+                return TreeRow(index);
             }
+        }
+
+        private INodeInfoEx<T> TreeRow(int index)
+        {
+            if (!cache.TryGetValue(index, out var row))
+            {
+                row = (NodeInfo<T>)tree.SelectForwardSingleRow(index);
+                if (row == null)
+                {
+                    throw new ArgumentOutOfRangeException(nameof(index));
+                }
+                row.PropertyChanged += RowOnPropertyChanged;
+                cache[index] = row;
+            }
+            return row;
         }
 
         object IList.this[int index]
@@ -128,6 +150,7 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.Data
                 tree.Clear();
             }
             ClearCache();
+            reportedCount = tree.Count;
             if (raiseReset)
             {
                 CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
@@ -155,7 +178,24 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.Data
 
         public int IndexOf(object value)
         {
-            return value is INodeInfoEx<T> node ? node.GetUpdatedIndex() : -1;
+            if (!(value is INodeInfoEx<T> node))
+            {
+                return -1;
+            }
+            for (int i = 0; i < removedShown; i++)
+            {
+                if (node.Equals(removedRows[removedRows.Count - removedShown + i]))
+                {
+                    return pendingFirst + i;
+                }
+            }
+            int index = node.IsReachable ? node.GetUpdatedIndex() : -1;
+            if (index < pendingFirst)
+            {
+                return index;
+            }
+            index -= insertedHidden;
+            return index < pendingFirst ? -1 : index + removedShown;
         }
 
         public bool Contains(object value)
@@ -198,9 +238,20 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.Data
         {
             PrepareCollectionChange?.Invoke(false);
             ClearCache();
-            for (int i = first; i < first + count; i++)
+            try
             {
-                CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, this[i], i));
+                for (int i = first; i < first + count; i++)
+                {
+                    pendingFirst = i + 1;
+                    insertedHidden = first + count - i - 1;
+                    CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, this[i], i));
+                }
+            }
+            finally
+            {
+                pendingFirst = int.MaxValue;
+                insertedHidden = 0;
+                reportedCount += count;
             }
             AfterCollectionChange?.Invoke(this, EventArgs.Empty);
         }
@@ -209,9 +260,25 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.Data
         {
             PrepareCollectionChange?.Invoke(false);
             ClearCache();
-            foreach (var row in rows)
+            try
             {
-                CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, row, first));
+                removedRows = rows;
+                pendingFirst = first;
+                // Rows that the same change inserted are left out until they are reported.
+                insertedHidden = tree.Count - (reportedCount - rows.Count);
+                for (int i = 0; i < rows.Count; i++)
+                {
+                    removedShown = rows.Count - i - 1;
+                    CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, rows[i], first));
+                }
+            }
+            finally
+            {
+                pendingFirst = int.MaxValue;
+                removedShown = 0;
+                removedRows = null;
+                insertedHidden = 0;
+                reportedCount -= rows.Count;
             }
             AfterCollectionChange?.Invoke(this, EventArgs.Empty);
         }
@@ -220,6 +287,7 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.Data
         {
             PrepareCollectionChange?.Invoke(true);
             ClearCache();
+            reportedCount = tree.Count;
             CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             AfterCollectionChange?.Invoke(this, EventArgs.Empty);
         }

@@ -24,13 +24,44 @@ namespace torneTec.Tests.G4
         {
             tree = new Tree<Item>(forest);
             collection = new VirtualizingCollection<Item>(tree);
-            collection.CollectionChanged += (s, e) => events.Add(e.Action == NotifyCollectionChangedAction.Reset
-                ? "Reset"
-                : $"{e.Action} {((e.NewItems ?? e.OldItems)[0] as INodeInfoEx<Item>).Tag.Name} {e.NewStartingIndex}{e.OldStartingIndex}");
+            collection.CollectionChanged += (s, e) =>
+            {
+                events.Add(e.Action == NotifyCollectionChangedAction.Reset
+                    ? "Reset"
+                    : $"{e.Action} {((e.NewItems ?? e.OldItems)[0] as INodeInfoEx<Item>).Tag.Name} {e.NewStartingIndex}{e.OldStartingIndex}");
+                Follow(e);
+            };
+            shadow.AddRange(collection.Select(r => r.Tag.Name));
             collection.PrepareCollectionChange += clearData => events.Add("Prepare " + clearData);
             collection.AfterCollectionChange += (s, e) => events.Add("After");
             collection.SortingChanged += (s, e) => events.Add("Sorting");
             collection.PropertyChanged += (s, e) => events.Add($"{((INodeInfoEx<Item>)s).Tag.Name}.{e.PropertyName}");
+        }
+
+        private readonly List<string> shadow = new List<string>();
+
+        /// <summary>
+        /// Follows each report as a list view does, and finds the list as the report says.
+        /// </summary>
+        private void Follow(NotifyCollectionChangedEventArgs e)
+        {
+            switch (e.Action)
+            {
+                case NotifyCollectionChangedAction.Add:
+                    shadow.Insert(e.NewStartingIndex, ((INodeInfoEx<Item>)e.NewItems[0]).Tag.Name);
+                    Assert.Equal(e.NewStartingIndex, collection.IndexOf(e.NewItems[0]));
+                    break;
+                case NotifyCollectionChangedAction.Remove:
+                    Assert.Equal(shadow[e.OldStartingIndex], ((INodeInfoEx<Item>)e.OldItems[0]).Tag.Name);
+                    shadow.RemoveAt(e.OldStartingIndex);
+                    Assert.Equal(-1, collection.IndexOf(e.OldItems[0]));
+                    break;
+                default:
+                    shadow.Clear();
+                    shadow.AddRange(collection.Select(r => r.Tag.Name));
+                    break;
+            }
+            Assert.Equal(shadow, collection.Select(r => r.Tag.Name));
         }
 
         private string Rows() => string.Join(" ", collection.Select(r => r.Tag.Name));
@@ -58,9 +89,9 @@ namespace torneTec.Tests.G4
             Assert.Equal(new[] { "Prepare False", "Remove A1 -11", "Remove A2 -11", "Remove A2a -11", "After" }, Take());
             Assert.Equal(4, collection.Count);
 
-            // A row seen by the list view forwards its changes, and check states that spread.
+            // A row forwards its changes; a check state that spreads refreshes all rows made.
             collection[1].IsChecked = true;
-            Assert.Equal(new[] { "B.IsChecked", "B.IsChecked" }, Take());
+            Assert.Equal(new[] { "A.IsChecked", "B.IsChecked", "B.IsChecked", "C.IsChecked", "L.IsChecked" }, Take().OrderBy(x => x));
 
             collection.FindForward(i => true).First().ExpandPath();
             Assert.Empty(Take());
