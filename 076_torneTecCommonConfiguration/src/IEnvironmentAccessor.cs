@@ -3,6 +3,7 @@ namespace torneTec.Common.Configuration
     /// <summary>
     /// Paths and identity of the running product installation.
     /// </summary>
+    [System.Runtime.InteropServices.Guid("AC2367B0-F539-430D-B628-D71853D899BB")]
     public interface IEnvironmentAccessor
     {
         /// <summary>

@@ -5,6 +5,7 @@ namespace torneTec.Common.Configuration
     /// <summary>
     /// Reads the user settings; every method returns its default when the value is absent or unreadable.
     /// </summary>
+    [System.Runtime.InteropServices.Guid("BBDAF0F6-241D-40A3-B15C-7A7BE1D10A2D")]
     public interface IReadSettings
     {
         Int32 ReadInt32(string section, string name, Int32 defaultValue = 0);

@@ -5,6 +5,7 @@ namespace torneTec.Common.Configuration
     /// <summary>
     /// Writes the user settings.
     /// </summary>
+    [System.Runtime.InteropServices.Guid("39EA2469-7405-4BA3-B35E-AC203E74E5FB")]
     public interface IWriteSettings
     {
         void WriteInt32(string section, string name, Int32 value);
