@@ -80,8 +80,8 @@ namespace ASAM.XIL.Implementation.Simulation
                 {
                     Name = (string)element.Attribute("Name"),
                     DataType = TypeOf(type, kind),
-                    XSize = kind == 2 ? rows : Math.Max(size, 1),
-                    YSize = kind == 2 ? columns : 1,
+                    XSize = kind == 2 ? columns : Math.Max(size, 1),
+                    YSize = kind == 2 ? rows : 1,
                     Writeable = (string)element.Attribute("ReadOnly") != "true",
                     Slope = Number((string)element.Attribute("Slope") ?? "0"),
                     AvailableTasks = task != null ? new List<string> { task } : model.Tasks.Select(item => item.Name).ToList()
@@ -99,7 +99,9 @@ namespace ASAM.XIL.Implementation.Simulation
                 }
                 else
                 {
-                    variable.Value = Enumerable.Range(0, (int)rows).Select(r => ToArray(type, values.Skip(r * (int)columns).Take((int)columns).ToArray())).ToArray();
+                    Array matrix = Array.CreateInstance(ToArray(type, new object[0]).GetType(), (int)rows);
+                    Enumerable.Range(0, (int)rows).Select(r => ToArray(type, values.Skip(r * (int)columns).Take((int)columns).ToArray())).ToArray().CopyTo(matrix, 0);
+                    variable.Value = matrix;
                 }
 
                 model.Variables.Add(variable.Name, variable);
@@ -187,9 +189,11 @@ namespace ASAM.XIL.Implementation.Simulation
 
         private static T[] Sized<T>(SimVariable variable, T[] value)
         {
-            if ((ulong)value.Length != variable.XSize)
+            // A matrix is stored as its YSize rows (049 reads the port's YSize as the row count).
+            ulong size = value is Array[] ? variable.YSize : variable.XSize;
+            if ((ulong)value.Length != size)
             {
-                throw new ArgumentException(string.Format("The variable {0} has {1} elements, not {2}.", variable.Name, variable.XSize, value.Length));
+                throw new ArgumentException(string.Format("The variable {0} has {1} elements, not {2}.", variable.Name, size, value.Length));
             }
 
             return value;
