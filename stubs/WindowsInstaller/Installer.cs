@@ -3,7 +3,9 @@
 // at the path of the environment variable WINDOWSINSTALLER_DATABASE, else
 // <common application data>/WindowsInstaller/Products.xml; changes inside a transaction are
 // written at its commit. An MSI package is an XML file whose elements are the rows of its tables
-// (element name = table, attributes = columns), e.g. <Property Property="ProductCode" Value="{...}"/>.
+// (element name = table, attributes = columns), e.g. <Property Property="ProductCode" Value="{...}"/>;
+// an embedded transform is a _Storages row whose child elements are the rows that it sets, e.g.
+// <_Storages Name="instance4"><Property Property="ProductCode" Value="{...}"/></_Storages>.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,6 +44,29 @@ namespace WindowsInstaller
         {
             return Table("Property").Where(r => r["Property"] == name).Select(r => r["Value"]).FirstOrDefault();
         }
+
+        /// <summary>
+        /// The package with its embedded transform applied, or null when it has none of that name:
+        /// each row of the transform replaces the row of its table with the same key (first column).
+        /// </summary>
+        public Database Transform(string name)
+        {
+            XElement storage = root.Elements("_Storages").FirstOrDefault(s => (string)s.Attribute("Name") == name);
+            if (null == storage)
+            {
+                return null;
+            }
+
+            var transformed = new XElement(root);
+            foreach (XElement row in storage.Elements())
+            {
+                XAttribute key = row.Attributes().First();
+                transformed.Elements(row.Name).Where(r => (string)r.Attribute(key.Name) == key.Value).Remove();
+                transformed.Add(new XElement(row));
+            }
+
+            return new Database(transformed);
+        }
     }
 
     /// <summary>
@@ -55,6 +80,7 @@ namespace WindowsInstaller
         public const uint AlreadyRunning = 1618;
         public const uint PackageOpenFailed = 1619;
         public const uint PackageInvalid = 1620;
+        public const uint TransformFailed = 1624;
         public const uint RebootRequired = 3010;
 
         private static readonly Dictionary<uint, string> Messages = new Dictionary<uint, string>
@@ -65,6 +91,7 @@ namespace WindowsInstaller
             { AlreadyRunning, "Another installation is already in progress." },
             { PackageOpenFailed, "This installation package could not be opened." },
             { PackageInvalid, "This installation package is not a valid Windows Installer package." },
+            { TransformFailed, "Error applying transforms. Verify that the specified transform paths are valid." },
             { RebootRequired, "A restart is required to complete the install." },
         };
 
@@ -141,7 +168,9 @@ namespace WindowsInstaller
         /// <summary>
         /// Installs the package with the features of ADDLOCAL (all of its features on a first
         /// install without ADDLOCAL) and removes those of REMOVE; a product left without features
-        /// is removed. 3010 when the package schedules a restart.
+        /// is removed. 3010 when the package schedules a restart. TRANSFORMS=":name" applies the
+        /// package's embedded transform (an instance transform gives the instance's product code);
+        /// MSIINSTANCEGUID names the installed instance that is maintained.
         /// </summary>
         public static uint InstallProduct(string packagePath, string commandLine)
         {
@@ -159,13 +188,23 @@ namespace WindowsInstaller
                 return PackageInvalid;
             }
 
-            string code = database.GetProperty("ProductCode");
+            Dictionary<string, string> properties = ParseCommandLine(commandLine);
+            string transform = Get(properties, "TRANSFORMS");
+            if (null != transform && transform.StartsWith(":"))
+            {
+                database = database.Transform(transform.Substring(1));
+                if (null == database)
+                {
+                    return TransformFailed;
+                }
+            }
+
+            string code = Get(properties, "MSIINSTANCEGUID") ?? database.GetProperty("ProductCode");
             if (string.IsNullOrEmpty(code))
             {
                 return PackageInvalid;
             }
 
-            Dictionary<string, string> properties = ParseCommandLine(commandLine);
             XDocument products = pending ?? LoadProducts();
             XElement product = Find(products, code);
             var features = new HashSet<string>(null == product ? new string[0] : Split(product.Attribute("Features").Value), StringComparer.OrdinalIgnoreCase);
