@@ -1,6 +1,5 @@
 using torneTec.Common.Configuration;
 using torneTec.Common.ServiceProvider;
-using torneTec.Tests.M1;
 using Xunit;
 
 namespace torneTec.Tests.R1
@@ -11,26 +10,24 @@ namespace torneTec.Tests.R1
         [Fact]
         public void SettingsServices_RegisteredAsWorkspaceDoes_EachGotBack()
         {
-            using (var environment = new TestEnvironment())
+            var environment = new EnvironmentAccessor();
+            var readSettings = new ReadSettings(environment);
+            var writeSettings = new WriteSettings(environment);
+            var serviceProvider = new ServiceProvider();
+            serviceProvider.RegisterService(environment, typeof(IEnvironmentAccessor).GUID);
+            serviceProvider.RegisterService(readSettings, typeof(IReadSettings).GUID);
+            serviceProvider.RegisterService(writeSettings, typeof(IWriteSettings).GUID);
+            try
             {
-                var readSettings = new ReadSettings(environment);
-                var writeSettings = new WriteSettings(environment);
-                var serviceProvider = new ServiceProvider();
-                serviceProvider.RegisterService(environment, typeof(IEnvironmentAccessor).GUID);
-                serviceProvider.RegisterService(readSettings, typeof(IReadSettings).GUID);
-                serviceProvider.RegisterService(writeSettings, typeof(IWriteSettings).GUID);
-                try
-                {
-                    Assert.Same(environment, serviceProvider.GetService(typeof(IEnvironmentAccessor).GUID));
-                    Assert.Same(readSettings, serviceProvider.GetService(typeof(IReadSettings).GUID));
-                    Assert.Same(writeSettings, serviceProvider.GetService(typeof(IWriteSettings).GUID));
-                }
-                finally
-                {
-                    serviceProvider.UnregisterService(typeof(IEnvironmentAccessor).GUID);
-                    serviceProvider.UnregisterService(typeof(IReadSettings).GUID);
-                    serviceProvider.UnregisterService(typeof(IWriteSettings).GUID);
-                }
+                Assert.Same(environment, serviceProvider.GetService(typeof(IEnvironmentAccessor).GUID));
+                Assert.Same(readSettings, serviceProvider.GetService(typeof(IReadSettings).GUID));
+                Assert.Same(writeSettings, serviceProvider.GetService(typeof(IWriteSettings).GUID));
+            }
+            finally
+            {
+                serviceProvider.UnregisterService(typeof(IEnvironmentAccessor).GUID);
+                serviceProvider.UnregisterService(typeof(IReadSettings).GUID);
+                serviceProvider.UnregisterService(typeof(IWriteSettings).GUID);
             }
         }
     }
