@@ -5,6 +5,7 @@ using Xunit;
 
 namespace torneTec.Tests.M1
 {
+    [Collection("MessageHandler")]
     public class ConfigurationSettingsTests
     {
         [Fact]

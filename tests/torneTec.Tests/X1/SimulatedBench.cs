@@ -54,7 +54,7 @@ namespace torneTec.Tests.X1
                 // The handler lives per process, as in the product; another test that resets the
                 // factory makes the next bench create a new one. Messages of every handler made
                 // here are collected, because long-lived objects keep the handler of their time.
-                if (handler == null || MessageHandlerFactoryAdapter.FactoryImplementation == null)
+                if (handler == null || !FactorySet())
                 {
                     MessageHandlerFactoryAdapter.FactoryImplementation = null;
                     handler = new MessageHandlerAdvancedFactory().CreateMessageHandlerAdvanced(6, 1847, "X1Tests");
@@ -147,6 +147,19 @@ namespace torneTec.Tests.X1
             }
             catch (IOException)
             {
+            }
+        }
+
+        // The adapter's getter throws while no factory is set (another test's environment reset it).
+        private static bool FactorySet()
+        {
+            try
+            {
+                return MessageHandlerFactoryAdapter.FactoryImplementation != null;
+            }
+            catch (InvalidOperationException)
+            {
+                return false;
             }
         }
     }
