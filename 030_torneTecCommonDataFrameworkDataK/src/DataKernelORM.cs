@@ -424,7 +424,7 @@ namespace torneTec.Common.DataFramework.DataKernelORM
             database.ExecuteWrites();
 
             // Upper limit on the number of entries kept in the LRU cache.
-            const uint MaximumCacheCount = 500000;
+            const int MaximumCacheCount = 500000;
             ICache cache = new CacheLRU(dataKernel, MaximumCacheCount);
             DataKernelORM dataKernelComplement = new DataKernelORM(dataKernel, database, cache, entityIdFactory);
             dataKernelComplement.databaseFilePath = databaseFilePath;

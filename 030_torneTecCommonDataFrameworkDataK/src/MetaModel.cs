@@ -157,12 +157,12 @@ namespace torneTec.Common.DataFramework.DataKernelORM
 				var lRet = new List<EntityBase>();
 				if (rel.Source != null && rel.Source is EntityTypeSet)
 				{
-					lRet.Add(rel.Source);
+					lRet.Add((EntityBase)rel.Source);
 				}
 
 				if (rel.Target != null && rel.Target is EntityTypeSet)
 				{
-					lRet.Add(rel.Target);
+					lRet.Add((EntityBase)rel.Target);
 				}
 
 				return lRet;

@@ -3,6 +3,7 @@ using torneTec.Common.DataFramework.DataKernelORM.Entities;
 using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Helpers.Aspect;
 using System;
+using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 
 namespace torneTec.Common.DataFramework.DataKernelORM
 {

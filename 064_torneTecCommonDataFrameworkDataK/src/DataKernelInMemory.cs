@@ -258,7 +258,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory
 
 		public IObjectBase GetAssociatedEntityType(IObjectBase entity)
 		{
-			return ((Entities.EntityBase)entity).EntityType;
+			return (entity as Entities.EntityBase)?.EntityType;
 		}
 
 		/// <summary>

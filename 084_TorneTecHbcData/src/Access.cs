@@ -57,6 +57,12 @@ namespace TorneTec.Hbc.Data
     public abstract class AspectBase
     {
         public Access Access { get; internal set; }
+
+        /// <summary>Hands the aspect the Access it serves where it is not set as one of its aspects.</summary>
+        public void SetApplication(Access access)
+        {
+            Access = access;
+        }
     }
 
     /// <summary>The data of a kernel: accessors, relation accessors and generators by name.</summary>
@@ -129,5 +135,17 @@ namespace TorneTec.Hbc.Data
         public abstract bool ConvertFrom(ref IObjectBase converted, Access fromApp, IObjectBase fromObj);
 
         public abstract bool ConvertFromOutside(ref IObjectBase converted, object fromObj);
+
+        /// <summary>Converts an object of this kernel into one of another; none by default.</summary>
+        public virtual bool ConvertTo(Access toApp, ref IObjectBase converted, IObjectBase fromObj)
+        {
+            return false;
+        }
+
+        /// <summary>Converts an object of this kernel into an outside one; none by default.</summary>
+        public virtual bool ConvertToOutside(IObjectBase fromObj, ref object converted)
+        {
+            return false;
+        }
     }
 }

@@ -14,6 +14,12 @@ namespace torneTec.Common.DataFramework.DataKernelBase
         ToMany = Many
     }
 
+    /// <summary>One entity on the source side related to many: the multiplicity of a to-many relation.</summary>
+    public enum Multiplicities
+    {
+        EntityOne = Multiplicity.Many
+    }
+
     /// <summary>Settings shared by the kernels and their configuration reader.</summary>
     public static class Configuration
     {
@@ -38,7 +44,15 @@ namespace torneTec.Common.DataFramework.DataKernelBase.RelationAccessors
         public enum Value
         {
             Ordered,
-            Unordered
+            Unordered,
+            /// <summary>The main and the inverse direction of a meta relation, both unordered.</summary>
+            Direct,
+            Inverse
+        }
+
+        public static bool IsOrdered(Value value)
+        {
+            return value == Value.Ordered;
         }
 
         /// <summary>"ordered"/"true" and "unordered"/"false", in any case; anything else throws FormatException.</summary>

@@ -310,7 +310,7 @@ namespace torneTec.Common.DataFramework.DataKernelBase
 
         public override IObjectBase GetAssociatedEntityType(IObjectBase entity)
         {
-            return entity is IDispatchable ? complement.GetAssociatedEntityType(entity) : null;
+            return entity == null ? null : complement.GetAssociatedEntityType(entity);
         }
 
         #endregion

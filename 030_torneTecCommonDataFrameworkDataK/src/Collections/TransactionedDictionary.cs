@@ -281,6 +281,7 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Collections
 		/// </summary>
 		private void AddChange(ISerializableUndoRedoAction serializableUndoRedoAction)
 		{
+			this.entity.WriteValues();
 			var actionBasedChangeRecord = accessor.WritePhaseChangeRecord;
 			if (actionBasedChangeRecord == null)
 			{

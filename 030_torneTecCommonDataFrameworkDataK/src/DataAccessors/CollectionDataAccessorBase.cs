@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using TorneTec.Hbc.Data.Helpers.DataAccessor;
-using TorneTec.Hbc.Data.Helpers.DataMapper;
 using TorneTec.Hbc.Data.Helpers.Function;
 using torneTec.Common.DataFramework.DataKernelBase.UndoRedo;
 using torneTec.Common.DataFramework.DataKernelORM.Database;
@@ -62,7 +61,7 @@ namespace torneTec.Common.DataFramework.DataKernelORM.DataAccessors
 
         public override void TriggerChangedEvent(IFunction<IObjectBase, bool> changedFunction)
         {
-            Properties.SimplePropertyChangedEventArgs<IObjectBase, T> e = new Properties.SimplePropertyChangedEventArgs<IObjectBase, T>();
+            Properties::SimplePropertyChangedEventArgs<IObjectBase, T> e = new Properties::SimplePropertyChangedEventArgs<IObjectBase, T>();
             e.SetChanged(changedFunction);
             e.SetMetaDataChanged(ChangedFunctions.NothingChanged);
             RaiseEvent(e);

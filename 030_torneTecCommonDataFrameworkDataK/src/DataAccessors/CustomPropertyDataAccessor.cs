@@ -11,7 +11,6 @@ using torneTec.Common.Foundation.BasicDataStructures.Property;
 using torneTec.Common.Foundation.FundamentalTypes;
 using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Helpers.DataAccessor;
-using TorneTec.Hbc.Data.Helpers.DataMapper;
 using TorneTec.Hbc.Data.Helpers.Function;
 using TorneTec.Hbc.Data.Helpers.Misc;
 using Properties = torneTec.Common.DataFramework.DataKernelBase.Properties;
@@ -64,7 +63,7 @@ namespace torneTec.Common.DataFramework.DataKernelORM.DataAccessors
       EntityId entityId;
       if (!Cache.TryGetEntityId(t, out entityId))
         throw new AccessException(
-          string.Format(Properties.Exception.InvalidEntity, t == null ? "null" : t.ToString()));
+          string.Format(Properties::Exception.InvalidEntity, t == null ? "null" : t.ToString()));
 
       T result;
       values.TryGetValue(entityId, out result);
@@ -77,10 +76,10 @@ namespace torneTec.Common.DataFramework.DataKernelORM.DataAccessors
 
       EntityBase entity;
       if (!Cache.TryGetEntity(t, out entity))
-        throw new AccessException(string.Format(Properties.Exception.InvalidEntity, t.ToString()));
+        throw new AccessException(string.Format(Properties::Exception.InvalidEntity, t.ToString()));
       // Rejects entities owned by another kernel instance, so values never mix across kernels.
       if (!ReferenceEquals(entity.EntityType.Kernel, kernel))
-        throw new AccessException(string.Format(Properties.Exception.WrongKernelInstance,
+        throw new AccessException(string.Format(Properties::Exception.WrongKernelInstance,
                                                 t.ToString()));
 
       // The change must be recorded before InternalSetValue, because RecordChangeOperation reads
@@ -94,7 +93,7 @@ namespace torneTec.Common.DataFramework.DataKernelORM.DataAccessors
       entity.EntityType.AddCustomProperty(customProperty);
       customProperty.AddRelevantEntityType(entity.EntityType);
 
-      return Misc.Result.Success;
+      return Result.Success;
     }
 
     public override IFunction<IObjectBase, Bool3> SettableFunction

@@ -7,6 +7,7 @@ using torneTec.Common.DataFramework.DataKernelBase;
 using torneTec.Common.DataFramework.DataKernelORM.Entities;
 using torneTec.Common.Foundation.FundamentalTypes;
 using TorneTec.Hbc.Data.Helpers.Misc;
+using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.BasicDataStructures.Misc;
 
 namespace torneTec.Common.DataFramework.DataKernelORM.DataAccessors;

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using torneTec.Common.Foundation.BasicDataStructures.Function;
-using torneTec.Common.Foundation.BasicDataStructures.ObjectTypes;
 
 using TorneTec.Hbc.Data.Helpers.DataAccessor;
-using TorneTec.Hbc.Data.Helpers.DataMapper;
 using TorneTec.Hbc.Data.Helpers.Misc;
 using torneTec.Common.DataFramework.DataKernelORM.Database;
 using torneTec.Common.DataFramework.DataKernelBase.DataAccessors;

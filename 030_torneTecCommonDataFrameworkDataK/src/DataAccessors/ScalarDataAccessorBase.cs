@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using TorneTec.Hbc.Data.Helpers.DataMapper;
 using torneTec.Common.DataFramework.DataKernelBase;
 using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Helpers.Misc;
@@ -9,7 +8,6 @@ using torneTec.Common.DataFramework.DataKernelBase.UndoRedo;
 using TorneTec.Hbc.Data.Helpers.DataAccessor;
 using TorneTec.Hbc.Data.Helpers.Function;
 using Properties = torneTec.Common.Foundation.BasicDataStructures.Property;
-using torneTec.Common.Foundation.BasicDataStructures.DataAccessors;
 using torneTec.Common.DataFramework.DataKernelBase.DataAccessors;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.DataFramework.DataKernelBase.Transactions;
@@ -65,7 +63,7 @@ namespace torneTec.Common.DataFramework.DataKernelORM.DataAccessors
 
         public override void TriggerChangedEvent(IFunction<IObjectBase, bool> changedFunction)
         {
-            Properties.SimplePropertyChangedEventArgs<IObjectBase, T> e = new Properties.SimplePropertyChangedEventArgs<IObjectBase, T>();
+            Properties::SimplePropertyChangedEventArgs<IObjectBase, T> e = new Properties::SimplePropertyChangedEventArgs<IObjectBase, T>();
             e.SetChanged(changedFunction);
             e.SetMetaDataChanged(ChangedFunctions.NothingChanged);
             RaiseEvent(e);

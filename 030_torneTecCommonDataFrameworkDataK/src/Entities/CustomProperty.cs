@@ -5,7 +5,6 @@ using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Helpers.Function;
 using torneTec.Common.DataFramework.DataKernelBase;
 using torneTec.Common.DataFramework.DataKernelORM.DataAccessors;
-using torneTec.Common.DataFramework.DataKernelORM.ExtendedInformation;
 using torneTec.Common.Foundation.FundamentalTypes;
 using torneTec.Common.Foundation.BasicDataStructures.Misc;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;

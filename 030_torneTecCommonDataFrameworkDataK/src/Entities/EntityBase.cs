@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Helpers.Misc;
-using TorneTec.Hbc.Data.Management;
 using torneTec.Common.Foundation.FundamentalTypes;
 using torneTec.Common.DataFramework.DataKernelBase;
 using torneTec.Common.DataFramework.DataKernelORM.Database;
@@ -38,10 +37,20 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Entities
         /// The entity is registered in its type's entity set here, so it is not tracked until this
         /// runs.
         /// </summary>
-        internal virtual void Initialize(EntityType entityType, EntityBase template)
+        internal virtual void Initialize(EntityType entityType, EntityBase template = null)
         {
             this.entityType = entityType;
             entityType.EntitySet.Add(this, template);
+            if (template != null)
+            {
+                WriteValues();
+            }
+        }
+
+        /// <summary>Queues the write of all property values of the entity (see Write).</summary>
+        protected internal void WriteValues()
+        {
+            this.Database.WriteProperty(this.entityType, null, null, this);
         }
 
         internal void InitializeUnchecked(EntityType entityType)

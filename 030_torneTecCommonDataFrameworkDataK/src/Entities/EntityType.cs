@@ -9,7 +9,6 @@ using torneTec.Common.DataFramework.DataKernelORM.RelationAccessors;
 using torneTec.Common.Foundation.FundamentalTypes;
 using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Helpers.Misc;
-using TorneTec.Hbc.Data.Management;
 
 namespace torneTec.Common.DataFramework.DataKernelORM.Entities
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Helpers.Generator;
-using TorneTec.Hbc.Data.Helpers.Information;
 using torneTec.Common.DataFramework.DataKernelBase;
 using torneTec.Common.DataFramework.DataKernelBase.Generators;
 using torneTec.Common.DataFramework.DataKernelORM.Database;
@@ -107,7 +106,7 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Generators
                     // before ids are drawn and the type is registered.
                     var properties = GetProperties(args, cur);
 
-                    var entityType = new EntityType(kernel, kernel.Complement.GetEntityId(), kernel.Complement.GetTypeId(), typeName, version);
+                    var entityType = new EntityType(kernel, kernel.Complement.GetEntityId(), kernel.Complement.GetTypeId(), typeName, version, false);
                     if (part != null)
                     {
                         entityType.ModelPart = part;

@@ -2,9 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Helpers.Generator;
-using TorneTec.Hbc.Data.Helpers.Information;
 using torneTec.Common.DataFramework.DataKernelBase;
-using torneTec.Common.DataFramework.DataKernelBase.Accessors;
 using torneTec.Common.DataFramework.DataKernelBase.Generators;
 using torneTec.Common.DataFramework.DataKernelBase.RelationAccessors;
 using torneTec.Common.DataFramework.DataKernelORM.Database;
@@ -86,7 +84,7 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Generators
                     }
 
                     Multiplicity mult = MultiplicityString.GetMultiplicity(multiplicityString);
-                    var relation = new Relation(kernel.Complement.GetEntityId(), relationName, mult, version, defaultImpl: defaultRelationImplementation);
+                    var relation = new Relation(kernel.Complement.GetEntityId(), relationName, mult, version, false, defaultRelationImplementation);
                     if (part != null)
                     {
                         relation.ModelPart = part;

@@ -1,4 +1,3 @@
-using torneTec.Common.DataFramework.DataKernelBase.Accessors;
 using torneTec.Common.DataFramework.DataKernelBase.RelationAccessors;
 using torneTec.Common.DataFramework.DataKernelORM.Entities;
 

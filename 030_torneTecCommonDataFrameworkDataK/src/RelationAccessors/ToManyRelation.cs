@@ -7,8 +7,8 @@ namespace torneTec.Common.DataFramework.DataKernelORM.RelationAccessors
     using DataKernelBase.RelationAccessors;
     using DataKernelBase.Transactions;
     using DataKernelBase.UndoRedo;
-    using DataKernelORM.Database;
-    using DataKernelORM.Entities;
+    using torneTec.Common.DataFramework.DataKernelORM.Database;
+    using torneTec.Common.DataFramework.DataKernelORM.Entities;
     using TorneTec.Hbc.Data;
     using TorneTec.Hbc.Data.Helpers.Function;
     using TorneTec.Hbc.Data.Helpers.Misc;

@@ -180,7 +180,13 @@ namespace torneTec.Common.DataFramework.DataKernelBase.UndoRedo
     {
         public static IEntitySetChangeRecord Create(bool undoRedo, IEntitySet entitySet)
         {
-            return new Record(entitySet);
+            return new Record(entitySet, entity => entity);
+        }
+
+        /// <summary>As Create; the record names each entity by what recordedAs gives for it (a kernel's id).</summary>
+        public static IEntitySetChangeRecord Create(bool undoRedo, IEntitySet entitySet, Func<IObjectBase, IObjectBase> recordedAs)
+        {
+            return new Record(entitySet, recordedAs);
         }
 
         private class Record : ChangeRecordBase, IEntitySetChangeRecord
@@ -188,22 +194,25 @@ namespace torneTec.Common.DataFramework.DataKernelBase.UndoRedo
             private readonly IEntitySet entitySet;
             private readonly List<Pair<IObjectBase, bool>> operations = new List<Pair<IObjectBase, bool>>();
 
-            internal Record(IEntitySet entitySet)
+            private readonly Func<IObjectBase, IObjectBase> recordedAs;
+
+            internal Record(IEntitySet entitySet, Func<IObjectBase, IObjectBase> recordedAs)
                 : base(entitySet.Name)
             {
                 this.entitySet = entitySet;
+                this.recordedAs = recordedAs;
             }
 
             public void EntityCreated(IObjectBase entity, IObjectBase template)
             {
                 operations.Add(new Pair<IObjectBase, bool>(entity, true));
-                Mark(entity);
+                Mark(recordedAs(entity));
             }
 
             public void EntityDeleted(IObjectBase entity)
             {
                 operations.Add(new Pair<IObjectBase, bool>(entity, false));
-                Mark(entity);
+                Mark(recordedAs(entity));
             }
 
             public void Undo()

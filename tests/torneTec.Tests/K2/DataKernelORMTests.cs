@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using torneTec.Common.DataFramework.DataKernelBase;
+using torneTec.Common.Foundation.BasicDataStructureInterfaces;
+using TorneTec.Hbc.Data;
+using Xunit;
+using ORM = torneTec.Common.DataFramework.DataKernelORM.DataKernelORM;
+
+namespace torneTec.Tests.K2
+{
+    /// <summary>Part 030: the SQLite-backed kernel on the Rack metamodel.</summary>
+    public class DataKernelORMTests : IDisposable
+    {
+        internal static string RackModel => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "K2", "Data", "Rack.xml");
+
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "K2_" + Guid.NewGuid().ToString("N"));
+
+        public DataKernelORMTests()
+        {
+            Directory.CreateDirectory(folder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
+        }
+
+        internal static TextReader[] Model()
+        {
+            return new TextReader[] { new StringReader(File.ReadAllText(RackModel)) };
+        }
+
+        internal static T Write<T>(Access access, Func<T> action)
+        {
+            IAccessTransaction t = access.TransactionAspect.StartWriteTransaction(true, false);
+            try
+            {
+                return action();
+            }
+            finally
+            {
+                access.TransactionAspect.EndWriteTransaction(t);
+            }
+        }
+
+        private string NewFile()
+        {
+            string path = Path.Combine(folder, "data.db");
+            File.WriteAllBytes(path, new byte[0]);
+            return path;
+        }
+
+        private static void Close(Access access)
+        {
+            ((IDisposable)((DataKernelTemplate<ORM>)access.DataAspect).Complement).Dispose();
+        }
+
+        [Fact]
+        public void Create_StoresEntitiesValuesAndRelations_ASecondCreateFindsThem()
+        {
+            string path = NewFile();
+            Access access = ORM.Create(path, Model());
+            IObjectBase rack = null, slot1 = null, slot2 = null;
+            Write(access, () =>
+            {
+                rack = access.DataAspect.GetGenerator<IObjectBase>("Rack").Generate();
+                slot1 = access.DataAspect.GetGenerator<IObjectBase>("Slot").Generate();
+                slot2 = access.DataAspect.GetGenerator<IObjectBase>("Slot").Generate();
+                Assert.True(access.DataAspect.GetDataAccessor<string>("Name").SetValue(rack, "R1").Succeeded);
+                Assert.True(access.DataAspect.GetDataAccessor<int>("Number").SetValue(slot2, 7).Succeeded);
+                access.DataAspect.GetDataAccessor<IList<string>>("Labels").GetValue(rack).Add("front");
+                Assert.True(access.DataAspect.GetRelationAccessor("ToSlots").Add(new[] { slot1, slot2 }, rack, null).Succeeded);
+                return 0;
+            });
+            long highest = access.DataAspect.GetDataAccessor<long>("EntityId").GetValue(slot2);
+            Close(access);
+
+            Access again = ORM.Create(path, Model());
+            IObjectBase rack2 = again.DataAspect.GetRelationAccessor("RackEntities").TopNodes.Single();
+            Assert.Equal("R1", again.DataAspect.GetDataAccessor<string>("Name").GetValue(rack2));
+            Assert.Equal(new[] { "front" }, again.DataAspect.GetDataAccessor<IList<string>>("Labels").GetValue(rack2).ToArray());
+            IObjectBase[] slots = again.DataAspect.GetRelationAccessor("ToSlots").Children(rack2).ToArray();
+            Assert.Equal(new[] { 0, 7 }, slots.Select(s => again.DataAspect.GetDataAccessor<int>("Number").GetValue(s)).ToArray());
+            Assert.Equal(new[] { rack2 }, again.DataAspect.GetRelationAccessor("ToRack").Children(slots[1]).ToArray());
+            IObjectBase next = Write(again, () => again.DataAspect.GetGenerator<IObjectBase>("Slot").Generate());
+            Assert.Equal(highest + 1, again.DataAspect.GetDataAccessor<long>("EntityId").GetValue(next));
+            Close(again);
+        }
+    }
+}
