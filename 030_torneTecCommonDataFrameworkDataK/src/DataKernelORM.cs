@@ -417,9 +417,11 @@ namespace torneTec.Common.DataFramework.DataKernelORM
                 databaseFilePath = Path.GetTempFileName();
             }
 
+            // Writes run synchronously: a batch run on another thread could be overtaken by the
+            // next one, or still be running when the connection closes.
             var database = new DatabaseSqlite2(
                 $"Data Source={databaseFilePath}; FailIfMissing=True",
-                false, entityIdFactory);
+                true, entityIdFactory);
             database.CreateEnvironment();
             database.ExecuteWrites();
 

@@ -96,10 +96,10 @@ public {2} {0}
             WritePhaseChangeRecord = DataAccessorChangeRecord.Create<{2}>(Kernel.TransactionManager.IsUndoRedoRequired, Name, this);
             Kernel.TransactionManager.OneShotTransactionLeavesWritingStateNotification += FinalizeTransactionsWritingStatePhase;
         }
-        WritePhaseChangeRecord.ValueChanged(entity, oldValue, v);
+        WritePhaseChangeRecord.ValueChanged(entity.EntityId, oldValue, v);
         if (TransactionChangeRecord != null)
         {
-            TransactionChangeRecord.ValueChanged(entity, oldValue, v);
+            TransactionChangeRecord.ValueChanged(entity.EntityId, oldValue, v);
         }
         entity.{1} = v;
         entity.WriteValues();

@@ -88,5 +88,64 @@ namespace torneTec.Tests.K2
             Assert.Equal(highest + 1, again.DataAspect.GetDataAccessor<long>("EntityId").GetValue(next));
             Close(again);
         }
+            [Fact]
+        public void UndoRollbackChangeEventsAndCustomProperty()
+        {
+            Access access = ORM.Create(Model());
+            IDataAccessor<string> name = access.DataAspect.GetDataAccessor<string>("Name");
+            IObjectBase rack = Write(access, () => access.DataAspect.GetGenerator<IObjectBase>("Rack").Generate());
+            Write(access, () => name.SetValue(rack, "R1"));
+            var changed = new List<IObjectBase>();
+            name.Changed += (sender, e) => changed.AddRange(new[] { rack }.Where(o => e.Changed.Apply(o)));
+
+            Write(access, () => name.SetValue(rack, "R2"));
+            Assert.Equal(new[] { rack }, changed);
+            Assert.True(access.TransactionAspect.Undo().Succeeded);
+            Assert.Equal("R1", name.GetValue(rack));
+            Assert.Equal(2, changed.Count);
+
+            IAccessTransaction t = access.TransactionAspect.StartWriteTransaction(true, false);
+            access.DataAspect.GetGenerator<IObjectBase>("Slot").Generate();
+            name.SetValue(rack, "R3");
+            Assert.True(access.TransactionAspect.RollbackWriteTranaction(t).Succeeded);
+            Assert.Empty(access.DataAspect.GetRelationAccessor("SlotEntities").TopNodes);
+            Assert.Equal("R1", name.GetValue(rack));
+
+            Write(access, () =>
+            {
+                access.DataAspect.GetGenerator<IObjectBase>("CustomProperty").Generate("Colour", typeof(string));
+                return access.DataAspect.GetDataAccessor<string>("Colour").SetValue(rack, "red");
+            });
+            Assert.Equal("red", access.DataAspect.GetDataAccessor<string>("Colour").GetValue(rack));
+            Close(access);
+        }
+
+        [Fact]
+        public void Move_WorksOnTheNewFile_DisposeDeletesAFileInTheTempFolder()
+        {
+            Access access = ORM.Create(Model());
+            IObjectBase rack = Write(access, () => access.DataAspect.GetGenerator<IObjectBase>("Rack").Generate());
+            string moved = Path.Combine(folder, "moved.db");
+            ORM.Move((DataKernelTemplate<ORM>)access.DataAspect, moved);
+            Write(access, () => access.DataAspect.GetDataAccessor<string>("Name").SetValue(rack, "moved"));
+            Close(access);
+            Assert.True(File.Exists(moved));
+            Access again = ORM.Create(moved, Model());
+            IObjectBase found = again.DataAspect.GetRelationAccessor("RackEntities").TopNodes.Single();
+            Assert.Equal("moved", again.DataAspect.GetDataAccessor<string>("Name").GetValue(found));
+
+            string temp = Path.Combine(Path.GetTempPath(), "K2_" + Guid.NewGuid().ToString("N") + ".db");
+            ORM.Move((DataKernelTemplate<ORM>)again.DataAspect, temp);
+            Assert.True(File.Exists(temp));
+            Close(again);
+            Assert.False(File.Exists(temp));
+        }
+
+        [Fact]
+        public void Create_OnAFileThatDoesNotExist_Fails()
+        {
+            Assert.Throws<System.Data.SQLite.SQLiteException>(() => ORM.Create(Path.Combine(folder, "missing.db"), Model()));
+            Assert.False(File.Exists(Path.Combine(folder, "missing.db")));
+        }
     }
 }
