@@ -2,7 +2,6 @@ namespace torneTec.Common.CorePlatformManagement.Operations
 {
     using System;
     using System.Xml;
-    using TorneTec.DataAccessOperations.DataTransformation;
     using torneTec.CommonOperationsImplementations.ApplicationData;
     using torneTec.CommonOperationsImplementations.DataTransformation;
     using torneTec.Common.CorePlatformManagement.Operations.MigrationSteps;

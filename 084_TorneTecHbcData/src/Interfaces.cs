@@ -115,6 +115,16 @@ namespace TorneTec.Hbc.Data
         string Name { get; }
     }
 
+    /// <summary>A manager of the public data model that the topology creates.</summary>
+    public interface IPublicDataModelManager
+    {
+    }
+
+    /// <summary>A factory of view configurations of the public data model.</summary>
+    public interface IPublicDataModelViewConfigurationFactory
+    {
+    }
+
     /// <summary>Thrown by a data kernel on a forbidden or invalid access.</summary>
     [Serializable]
     public class AccessException : Exception
