@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using TorneTec.DataAccessOperations;
 using TorneTec.Hbc.Data;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
-using TorneTec.DataAccessInterface;
 using System.Xml;
 using torneTec.Common.Foundation.BasicDataStructures.SimpleInterpreter;
 

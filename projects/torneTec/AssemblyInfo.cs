@@ -7,6 +7,7 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("torneTec.Tests")]
 [assembly: InternalsVisibleTo("RFAMCConfigurator")]
 [assembly: InternalsVisibleTo("HelpSearchHost")]
+[assembly: InternalsVisibleTo("XmlCommandHost")]
 [assembly: InternalsVisibleTo("A2lAddressReplacer")]
 [assembly: InternalsVisibleTo("RepairPlugins")]
 [assembly: InternalsVisibleTo("ProtectionOnlyUtility")]
