@@ -17,7 +17,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess
             }
         }
 
-        public static Relation Relation
+        public static RoleInterface.Relation Relation
         {
             get
             {
@@ -25,7 +25,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess
             }
         }
 
-        public static DataAccessor DataAccessor
+        public static RoleInterface.DataAccessor DataAccessor
         {
             get
             {
@@ -33,7 +33,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess
             }
         }
 
-        public static Generator Generator
+        public static RoleInterface.Generator Generator
         {
             get
             {

@@ -3,7 +3,6 @@
 namespace torneTec.Common.CorePlatformManagement.DataAccess
 {
     using System.CodeDom.Compiler;
-    using TorneTec.DataAccess.CompilerSupport;
 	using TorneTec.Hbc.Data;
 	
 	/// <summary>

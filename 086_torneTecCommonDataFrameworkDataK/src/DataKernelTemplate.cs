@@ -214,6 +214,7 @@ namespace torneTec.Common.DataFramework.DataKernelBase
                 case "InstanceOfEntityType":
                     return Typed<T>(name, complement.GetInstanceOfEntityTypeAccessor(dispatch));
                 case "IsInEntityTypeSet":
+                case "IsOfRole":
                     return Typed<T>(name, complement.GetIsInEntityTypeSetAccessor(dispatch));
             }
 

@@ -1,4 +1,3 @@
-using torneTec.Common.CorePlatformManagement.DataAccess.RoleInterface;
 using TorneTec.Hbc.Data;
 using System;
 using System.Collections;
@@ -7,6 +6,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 {
+    using torneTec.Common.CorePlatformManagement.DataAccess.RoleInterface;
 	#region DataAccessorExtensions
 
 	/// <summary>
@@ -23,7 +23,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PackageName adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PackageName<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PackageName<T>(access);
+			return DataAccess.DataAccessor.PackageName<T>(access);
 		}
 
 		/// <summary>
@@ -34,7 +34,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PackageSerialNumber adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PackageSerialNumber<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PackageSerialNumber<T>(access);
+			return DataAccess.DataAccessor.PackageSerialNumber<T>(access);
 		}
 
 		/// <summary>
@@ -45,7 +45,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ContextName adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ContextName<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ContextName<T>(access);
+			return DataAccess.DataAccessor.ContextName<T>(access);
 		}
 
 		/// <summary>
@@ -56,7 +56,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MemberOfRack adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MemberOfRack<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MemberOfRack<T>(access);
+			return DataAccess.DataAccessor.MemberOfRack<T>(access);
 		}
 
 		/// <summary>
@@ -67,7 +67,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for BackplaneProductVersion adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> BackplaneProductVersion<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.BackplaneProductVersion<T>(access);
+			return DataAccess.DataAccessor.BackplaneProductVersion<T>(access);
 		}
 
 		/// <summary>
@@ -78,7 +78,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for BackplaneFpgaVersion adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> BackplaneFpgaVersion<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.BackplaneFpgaVersion<T>(access);
+			return DataAccess.DataAccessor.BackplaneFpgaVersion<T>(access);
 		}
 
 		/// <summary>
@@ -89,7 +89,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for BackplaneSerialNumber adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> BackplaneSerialNumber<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.BackplaneSerialNumber<T>(access);
+			return DataAccess.DataAccessor.BackplaneSerialNumber<T>(access);
 		}
 
 		/// <summary>
@@ -100,7 +100,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for CompliantFirmware adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> CompliantFirmware<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.CompliantFirmware<T>(access);
+			return DataAccess.DataAccessor.CompliantFirmware<T>(access);
 		}
 
 		/// <summary>
@@ -111,7 +111,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for NumberOfProvidedConnectors adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> NumberOfProvidedConnectors<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.NumberOfProvidedConnectors<T>(access);
+			return DataAccess.DataAccessor.NumberOfProvidedConnectors<T>(access);
 		}
 
 		/// <summary>
@@ -122,7 +122,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for InternalWiring adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> InternalWiring<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.InternalWiring<T>(access);
+			return DataAccess.DataAccessor.InternalWiring<T>(access);
 		}
 
 		/// <summary>
@@ -133,7 +133,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MacAddress adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MacAddress<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MacAddress<T>(access);
+			return DataAccess.DataAccessor.MacAddress<T>(access);
 		}
 
 		/// <summary>
@@ -144,7 +144,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SubnetMask adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SubnetMask<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SubnetMask<T>(access);
+			return DataAccess.DataAccessor.SubnetMask<T>(access);
 		}
 
 		/// <summary>
@@ -155,7 +155,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for IPAddress adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> IPAddress<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.IPAddress<T>(access);
+			return DataAccess.DataAccessor.IPAddress<T>(access);
 		}
 
 		/// <summary>
@@ -166,7 +166,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for IPMode adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> IPMode<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.IPMode<T>(access);
+			return DataAccess.DataAccessor.IPMode<T>(access);
 		}
 
 		/// <summary>
@@ -177,7 +177,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for IsConnected adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> IsConnected<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.IsConnected<T>(access);
+			return DataAccess.DataAccessor.IsConnected<T>(access);
 		}
 
 		/// <summary>
@@ -188,7 +188,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for IsFlashMemorySupported adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> IsFlashMemorySupported<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.IsFlashMemorySupported<T>(access);
+			return DataAccess.DataAccessor.IsFlashMemorySupported<T>(access);
 		}
 
 		/// <summary>
@@ -199,7 +199,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ApplicationCores adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ApplicationCores<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ApplicationCores<T>(access);
+			return DataAccess.DataAccessor.ApplicationCores<T>(access);
 		}
 
 		/// <summary>
@@ -210,7 +210,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ActiveFirmware adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ActiveFirmware<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ActiveFirmware<T>(access);
+			return DataAccess.DataAccessor.ActiveFirmware<T>(access);
 		}
 
 		/// <summary>
@@ -221,7 +221,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Model adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Model<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Model<T>(access);
+			return DataAccess.DataAccessor.Model<T>(access);
 		}
 
 		/// <summary>
@@ -232,7 +232,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for EthernetInterface adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> EthernetInterface<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.EthernetInterface<T>(access);
+			return DataAccess.DataAccessor.EthernetInterface<T>(access);
 		}
 
 		/// <summary>
@@ -243,7 +243,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SwitchConfig adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SwitchConfig<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SwitchConfig<T>(access);
+			return DataAccess.DataAccessor.SwitchConfig<T>(access);
 		}
 
 		/// <summary>
@@ -254,7 +254,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for HarddriveMemorySize adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> HarddriveMemorySize<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.HarddriveMemorySize<T>(access);
+			return DataAccess.DataAccessor.HarddriveMemorySize<T>(access);
 		}
 
 		/// <summary>
@@ -265,7 +265,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Type adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Type<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Type<T>(access);
+			return DataAccess.DataAccessor.Type<T>(access);
 		}
 
 		/// <summary>
@@ -276,7 +276,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TargetSlot adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TargetSlot<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TargetSlot<T>(access);
+			return DataAccess.DataAccessor.TargetSlot<T>(access);
 		}
 
 		/// <summary>
@@ -287,7 +287,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TargetDSNumber adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TargetDSNumber<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TargetDSNumber<T>(access);
+			return DataAccess.DataAccessor.TargetDSNumber<T>(access);
 		}
 
 		/// <summary>
@@ -298,7 +298,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TargetSerialNumber adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TargetSerialNumber<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TargetSerialNumber<T>(access);
+			return DataAccess.DataAccessor.TargetSerialNumber<T>(access);
 		}
 
 		/// <summary>
@@ -309,7 +309,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Index adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Index<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Index<T>(access);
+			return DataAccess.DataAccessor.Index<T>(access);
 		}
 
 		/// <summary>
@@ -320,7 +320,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for VendorPartNumber adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> VendorPartNumber<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.VendorPartNumber<T>(access);
+			return DataAccess.DataAccessor.VendorPartNumber<T>(access);
 		}
 
 		/// <summary>
@@ -331,7 +331,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PortCount adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PortCount<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PortCount<T>(access);
+			return DataAccess.DataAccessor.PortCount<T>(access);
 		}
 
 		/// <summary>
@@ -342,7 +342,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ApuVersion adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ApuVersion<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ApuVersion<T>(access);
+			return DataAccess.DataAccessor.ApuVersion<T>(access);
 		}
 
 		/// <summary>
@@ -353,7 +353,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ApuResolution adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ApuResolution<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ApuResolution<T>(access);
+			return DataAccess.DataAccessor.ApuResolution<T>(access);
 		}
 
 		/// <summary>
@@ -364,7 +364,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ApuSpeed adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ApuSpeed<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ApuSpeed<T>(access);
+			return DataAccess.DataAccessor.ApuSpeed<T>(access);
 		}
 
 		/// <summary>
@@ -375,7 +375,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for HardwareFunctionalityType adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> HardwareFunctionalityType<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.HardwareFunctionalityType<T>(access);
+			return DataAccess.DataAccessor.HardwareFunctionalityType<T>(access);
 		}
 
 		/// <summary>
@@ -386,7 +386,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SegmentId adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SegmentId<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SegmentId<T>(access);
+			return DataAccess.DataAccessor.SegmentId<T>(access);
 		}
 
 		/// <summary>
@@ -397,7 +397,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ElectricalInterfaceType adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ElectricalInterfaceType<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ElectricalInterfaceType<T>(access);
+			return DataAccess.DataAccessor.ElectricalInterfaceType<T>(access);
 		}
 
 		/// <summary>
@@ -408,7 +408,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for BoardType adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> BoardType<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.BoardType<T>(access);
+			return DataAccess.DataAccessor.BoardType<T>(access);
 		}
 
 		/// <summary>
@@ -419,7 +419,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Configuration adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Configuration<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Configuration<T>(access);
+			return DataAccess.DataAccessor.Configuration<T>(access);
 		}
 
 		/// <summary>
@@ -430,7 +430,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for NumberOfOptoAdapters adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> NumberOfOptoAdapters<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.NumberOfOptoAdapters<T>(access);
+			return DataAccess.DataAccessor.NumberOfOptoAdapters<T>(access);
 		}
 
 		/// <summary>
@@ -441,7 +441,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for NumberOfExtensionOptoAdapters adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> NumberOfExtensionOptoAdapters<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.NumberOfExtensionOptoAdapters<T>(access);
+			return DataAccess.DataAccessor.NumberOfExtensionOptoAdapters<T>(access);
 		}
 
 		/// <summary>
@@ -452,7 +452,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ConsistencyCheckDisabled adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ConsistencyCheckDisabled<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ConsistencyCheckDisabled<T>(access);
+			return DataAccess.DataAccessor.ConsistencyCheckDisabled<T>(access);
 		}
 
 		/// <summary>
@@ -463,7 +463,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for FirmwareSize adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> FirmwareSize<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.FirmwareSize<T>(access);
+			return DataAccess.DataAccessor.FirmwareSize<T>(access);
 		}
 
 		/// <summary>
@@ -474,7 +474,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for FpgaSize adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> FpgaSize<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.FpgaSize<T>(access);
+			return DataAccess.DataAccessor.FpgaSize<T>(access);
 		}
 
 		/// <summary>
@@ -485,7 +485,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ActiveFpga adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ActiveFpga<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ActiveFpga<T>(access);
+			return DataAccess.DataAccessor.ActiveFpga<T>(access);
 		}
 
 		/// <summary>
@@ -496,7 +496,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Panel adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Panel<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Panel<T>(access);
+			return DataAccess.DataAccessor.Panel<T>(access);
 		}
 
 		/// <summary>
@@ -507,7 +507,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MpConnections adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MpConnections<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MpConnections<T>(access);
+			return DataAccess.DataAccessor.MpConnections<T>(access);
 		}
 
 		/// <summary>
@@ -518,7 +518,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for NumberOfDioCl1Channels adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> NumberOfDioCl1Channels<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.NumberOfDioCl1Channels<T>(access);
+			return DataAccess.DataAccessor.NumberOfDioCl1Channels<T>(access);
 		}
 
 		/// <summary>
@@ -529,7 +529,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for NumberOfDioCl2Channels adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> NumberOfDioCl2Channels<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.NumberOfDioCl2Channels<T>(access);
+			return DataAccess.DataAccessor.NumberOfDioCl2Channels<T>(access);
 		}
 
 		/// <summary>
@@ -540,7 +540,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for NumberOfAdcCl1Channels adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> NumberOfAdcCl1Channels<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.NumberOfAdcCl1Channels<T>(access);
+			return DataAccess.DataAccessor.NumberOfAdcCl1Channels<T>(access);
 		}
 
 		/// <summary>
@@ -551,7 +551,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for NumberOfAdcCl2Channels adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> NumberOfAdcCl2Channels<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.NumberOfAdcCl2Channels<T>(access);
+			return DataAccess.DataAccessor.NumberOfAdcCl2Channels<T>(access);
 		}
 
 		/// <summary>
@@ -562,7 +562,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for NumberOfDacCl1Channels adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> NumberOfDacCl1Channels<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.NumberOfDacCl1Channels<T>(access);
+			return DataAccess.DataAccessor.NumberOfDacCl1Channels<T>(access);
 		}
 
 		/// <summary>
@@ -573,7 +573,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for NumberOfUartChannels adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> NumberOfUartChannels<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.NumberOfUartChannels<T>(access);
+			return DataAccess.DataAccessor.NumberOfUartChannels<T>(access);
 		}
 
 		/// <summary>
@@ -584,7 +584,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for NumberOfResolverChannels adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> NumberOfResolverChannels<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.NumberOfResolverChannels<T>(access);
+			return DataAccess.DataAccessor.NumberOfResolverChannels<T>(access);
 		}
 
 		/// <summary>
@@ -595,7 +595,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for AdjustmentDate adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> AdjustmentDate<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.AdjustmentDate<T>(access);
+			return DataAccess.DataAccessor.AdjustmentDate<T>(access);
 		}
 
 		/// <summary>
@@ -606,7 +606,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for FpgaName adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> FpgaName<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.FpgaName<T>(access);
+			return DataAccess.DataAccessor.FpgaName<T>(access);
 		}
 
 		/// <summary>
@@ -617,7 +617,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for FpgaDevice adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> FpgaDevice<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.FpgaDevice<T>(access);
+			return DataAccess.DataAccessor.FpgaDevice<T>(access);
 		}
 
 		/// <summary>
@@ -628,7 +628,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for FpgaLogicCells adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> FpgaLogicCells<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.FpgaLogicCells<T>(access);
+			return DataAccess.DataAccessor.FpgaLogicCells<T>(access);
 		}
 
 		/// <summary>
@@ -639,7 +639,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for FpgaBlockRam adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> FpgaBlockRam<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.FpgaBlockRam<T>(access);
+			return DataAccess.DataAccessor.FpgaBlockRam<T>(access);
 		}
 
 		/// <summary>
@@ -650,7 +650,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for FpgaDspSlices adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> FpgaDspSlices<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.FpgaDspSlices<T>(access);
+			return DataAccess.DataAccessor.FpgaDspSlices<T>(access);
 		}
 
 		/// <summary>
@@ -661,7 +661,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for NumberOfCanChannels adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> NumberOfCanChannels<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.NumberOfCanChannels<T>(access);
+			return DataAccess.DataAccessor.NumberOfCanChannels<T>(access);
 		}
 
 		/// <summary>
@@ -672,7 +672,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SystemType adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SystemType<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SystemType<T>(access);
+			return DataAccess.DataAccessor.SystemType<T>(access);
 		}
 
 		/// <summary>
@@ -683,7 +683,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for FiuChannelType adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> FiuChannelType<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.FiuChannelType<T>(access);
+			return DataAccess.DataAccessor.FiuChannelType<T>(access);
 		}
 
 		/// <summary>
@@ -694,7 +694,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MaxCount adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MaxCount<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MaxCount<T>(access);
+			return DataAccess.DataAccessor.MaxCount<T>(access);
 		}
 
 		/// <summary>
@@ -705,7 +705,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Functionality adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Functionality<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Functionality<T>(access);
+			return DataAccess.DataAccessor.Functionality<T>(access);
 		}
 
 		/// <summary>
@@ -716,7 +716,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for VoltageRange adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> VoltageRange<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.VoltageRange<T>(access);
+			return DataAccess.DataAccessor.VoltageRange<T>(access);
 		}
 
 		/// <summary>
@@ -727,7 +727,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for CurrentRange adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> CurrentRange<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.CurrentRange<T>(access);
+			return DataAccess.DataAccessor.CurrentRange<T>(access);
 		}
 
 		/// <summary>
@@ -738,7 +738,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PSVoltageRange adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PSVoltageRange<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PSVoltageRange<T>(access);
+			return DataAccess.DataAccessor.PSVoltageRange<T>(access);
 		}
 
 		/// <summary>
@@ -749,7 +749,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PSCurrentRange adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PSCurrentRange<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PSCurrentRange<T>(access);
+			return DataAccess.DataAccessor.PSCurrentRange<T>(access);
 		}
 
 		/// <summary>
@@ -760,7 +760,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PSModelType adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PSModelType<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PSModelType<T>(access);
+			return DataAccess.DataAccessor.PSModelType<T>(access);
 		}
 
 		/// <summary>
@@ -771,7 +771,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for InternalLoadDescription adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> InternalLoadDescription<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.InternalLoadDescription<T>(access);
+			return DataAccess.DataAccessor.InternalLoadDescription<T>(access);
 		}
 
 		/// <summary>
@@ -782,7 +782,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for FruAvailable adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> FruAvailable<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.FruAvailable<T>(access);
+			return DataAccess.DataAccessor.FruAvailable<T>(access);
 		}
 
 		/// <summary>
@@ -793,7 +793,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for GetConnectorNameFunctor adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> GetConnectorNameFunctor<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.GetConnectorNameFunctor<T>(access);
+			return DataAccess.DataAccessor.GetConnectorNameFunctor<T>(access);
 		}
 
 		/// <summary>
@@ -804,7 +804,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PotentialRoles adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PotentialRoles<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PotentialRoles<T>(access);
+			return DataAccess.DataAccessor.PotentialRoles<T>(access);
 		}
 
 		/// <summary>
@@ -815,7 +815,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SignalPins adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SignalPins<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SignalPins<T>(access);
+			return DataAccess.DataAccessor.SignalPins<T>(access);
 		}
 
 		/// <summary>
@@ -826,7 +826,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for IsShared adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> IsShared<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.IsShared<T>(access);
+			return DataAccess.DataAccessor.IsShared<T>(access);
 		}
 
 		/// <summary>
@@ -837,7 +837,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for IOResourceId adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> IOResourceId<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.IOResourceId<T>(access);
+			return DataAccess.DataAccessor.IOResourceId<T>(access);
 		}
 
 		/// <summary>
@@ -848,7 +848,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SampleRate adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SampleRate<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SampleRate<T>(access);
+			return DataAccess.DataAccessor.SampleRate<T>(access);
 		}
 
 		/// <summary>
@@ -859,7 +859,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for GalvanicIsolation adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> GalvanicIsolation<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.GalvanicIsolation<T>(access);
+			return DataAccess.DataAccessor.GalvanicIsolation<T>(access);
 		}
 
 		/// <summary>
@@ -870,7 +870,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MaximumUpdateRate adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MaximumUpdateRate<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MaximumUpdateRate<T>(access);
+			return DataAccess.DataAccessor.MaximumUpdateRate<T>(access);
 		}
 
 		/// <summary>
@@ -881,7 +881,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SettlingTime adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SettlingTime<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SettlingTime<T>(access);
+			return DataAccess.DataAccessor.SettlingTime<T>(access);
 		}
 
 		/// <summary>
@@ -892,7 +892,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MinimumTimeVector adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MinimumTimeVector<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MinimumTimeVector<T>(access);
+			return DataAccess.DataAccessor.MinimumTimeVector<T>(access);
 		}
 
 		/// <summary>
@@ -903,7 +903,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TimeMemorySize adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TimeMemorySize<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TimeMemorySize<T>(access);
+			return DataAccess.DataAccessor.TimeMemorySize<T>(access);
 		}
 
 		/// <summary>
@@ -914,7 +914,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ProtectionVoltage adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ProtectionVoltage<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ProtectionVoltage<T>(access);
+			return DataAccess.DataAccessor.ProtectionVoltage<T>(access);
 		}
 
 		/// <summary>
@@ -925,7 +925,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for CamPulseCount adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> CamPulseCount<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.CamPulseCount<T>(access);
+			return DataAccess.DataAccessor.CamPulseCount<T>(access);
 		}
 
 		/// <summary>
@@ -936,7 +936,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for CamTolerance adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> CamTolerance<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.CamTolerance<T>(access);
+			return DataAccess.DataAccessor.CamTolerance<T>(access);
 		}
 
 		/// <summary>
@@ -947,7 +947,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PhaseShiftMeas adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PhaseShiftMeas<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PhaseShiftMeas<T>(access);
+			return DataAccess.DataAccessor.PhaseShiftMeas<T>(access);
 		}
 
 		/// <summary>
@@ -958,7 +958,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SlewRateLimit adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SlewRateLimit<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SlewRateLimit<T>(access);
+			return DataAccess.DataAccessor.SlewRateLimit<T>(access);
 		}
 
 		/// <summary>
@@ -969,7 +969,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for CamErrorThreshold adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> CamErrorThreshold<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.CamErrorThreshold<T>(access);
+			return DataAccess.DataAccessor.CamErrorThreshold<T>(access);
 		}
 
 		/// <summary>
@@ -980,7 +980,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MaxPhaseShiftForSync adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MaxPhaseShiftForSync<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MaxPhaseShiftForSync<T>(access);
+			return DataAccess.DataAccessor.MaxPhaseShiftForSync<T>(access);
 		}
 
 		/// <summary>
@@ -991,7 +991,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MinPhaseShiftForSync adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MinPhaseShiftForSync<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MinPhaseShiftForSync<T>(access);
+			return DataAccess.DataAccessor.MinPhaseShiftForSync<T>(access);
 		}
 
 		/// <summary>
@@ -1002,7 +1002,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PhaseOffset adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PhaseOffset<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PhaseOffset<T>(access);
+			return DataAccess.DataAccessor.PhaseOffset<T>(access);
 		}
 
 		/// <summary>
@@ -1013,7 +1013,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultPhaseOffset adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultPhaseOffset<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultPhaseOffset<T>(access);
+			return DataAccess.DataAccessor.DefaultPhaseOffset<T>(access);
 		}
 
 		/// <summary>
@@ -1024,7 +1024,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PhaseShift adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PhaseShift<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PhaseShift<T>(access);
+			return DataAccess.DataAccessor.PhaseShift<T>(access);
 		}
 
 		/// <summary>
@@ -1035,7 +1035,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultPhaseShift adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultPhaseShift<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultPhaseShift<T>(access);
+			return DataAccess.DataAccessor.DefaultPhaseShift<T>(access);
 		}
 
 		/// <summary>
@@ -1046,7 +1046,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TimeDelay adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TimeDelay<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TimeDelay<T>(access);
+			return DataAccess.DataAccessor.TimeDelay<T>(access);
 		}
 
 		/// <summary>
@@ -1057,7 +1057,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultTimeDelay adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultTimeDelay<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultTimeDelay<T>(access);
+			return DataAccess.DataAccessor.DefaultTimeDelay<T>(access);
 		}
 
 		/// <summary>
@@ -1068,7 +1068,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TimeForward adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TimeForward<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TimeForward<T>(access);
+			return DataAccess.DataAccessor.TimeForward<T>(access);
 		}
 
 		/// <summary>
@@ -1079,7 +1079,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultTimeForward adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultTimeForward<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultTimeForward<T>(access);
+			return DataAccess.DataAccessor.DefaultTimeForward<T>(access);
 		}
 
 		/// <summary>
@@ -1090,7 +1090,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TimeReverse adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TimeReverse<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TimeReverse<T>(access);
+			return DataAccess.DataAccessor.TimeReverse<T>(access);
 		}
 
 		/// <summary>
@@ -1101,7 +1101,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultTimeReverse adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultTimeReverse<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultTimeReverse<T>(access);
+			return DataAccess.DataAccessor.DefaultTimeReverse<T>(access);
 		}
 
 		/// <summary>
@@ -1112,7 +1112,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TimeInactive adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TimeInactive<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TimeInactive<T>(access);
+			return DataAccess.DataAccessor.TimeInactive<T>(access);
 		}
 
 		/// <summary>
@@ -1123,7 +1123,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultTimeInactive adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultTimeInactive<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultTimeInactive<T>(access);
+			return DataAccess.DataAccessor.DefaultTimeInactive<T>(access);
 		}
 
 		/// <summary>
@@ -1134,7 +1134,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for WavetableLength adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> WavetableLength<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.WavetableLength<T>(access);
+			return DataAccess.DataAccessor.WavetableLength<T>(access);
 		}
 
 		/// <summary>
@@ -1145,7 +1145,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for WavetableCountMax adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> WavetableCountMax<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.WavetableCountMax<T>(access);
+			return DataAccess.DataAccessor.WavetableCountMax<T>(access);
 		}
 
 		/// <summary>
@@ -1156,7 +1156,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for WavetableFileExtension adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> WavetableFileExtension<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.WavetableFileExtension<T>(access);
+			return DataAccess.DataAccessor.WavetableFileExtension<T>(access);
 		}
 
 		/// <summary>
@@ -1167,7 +1167,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ConnectedSetupInstancesMax adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ConnectedSetupInstancesMax<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ConnectedSetupInstancesMax<T>(access);
+			return DataAccess.DataAccessor.ConnectedSetupInstancesMax<T>(access);
 		}
 
 		/// <summary>
@@ -1178,7 +1178,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ConnectedCamInInstancesMax adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ConnectedCamInInstancesMax<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ConnectedCamInInstancesMax<T>(access);
+			return DataAccess.DataAccessor.ConnectedCamInInstancesMax<T>(access);
 		}
 
 		/// <summary>
@@ -1189,7 +1189,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SpeedResult adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SpeedResult<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SpeedResult<T>(access);
+			return DataAccess.DataAccessor.SpeedResult<T>(access);
 		}
 
 		/// <summary>
@@ -1200,7 +1200,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PulseDurationFwd adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PulseDurationFwd<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PulseDurationFwd<T>(access);
+			return DataAccess.DataAccessor.PulseDurationFwd<T>(access);
 		}
 
 		/// <summary>
@@ -1211,7 +1211,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PulseDurationRev adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PulseDurationRev<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PulseDurationRev<T>(access);
+			return DataAccess.DataAccessor.PulseDurationRev<T>(access);
 		}
 
 		/// <summary>
@@ -1222,7 +1222,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PulseDuration adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PulseDuration<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PulseDuration<T>(access);
+			return DataAccess.DataAccessor.PulseDuration<T>(access);
 		}
 
 		/// <summary>
@@ -1233,7 +1233,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PeriodAngle adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PeriodAngle<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PeriodAngle<T>(access);
+			return DataAccess.DataAccessor.PeriodAngle<T>(access);
 		}
 
 		/// <summary>
@@ -1244,7 +1244,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for HighSideVoltageReference adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> HighSideVoltageReference<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.HighSideVoltageReference<T>(access);
+			return DataAccess.DataAccessor.HighSideVoltageReference<T>(access);
 		}
 
 		/// <summary>
@@ -1255,7 +1255,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for LowSideVolltageReference adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> LowSideVolltageReference<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.LowSideVolltageReference<T>(access);
+			return DataAccess.DataAccessor.LowSideVolltageReference<T>(access);
 		}
 
 		/// <summary>
@@ -1266,7 +1266,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MaximumOutputFrequency adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MaximumOutputFrequency<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MaximumOutputFrequency<T>(access);
+			return DataAccess.DataAccessor.MaximumOutputFrequency<T>(access);
 		}
 
 		/// <summary>
@@ -1277,7 +1277,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SignalOutputDelay adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SignalOutputDelay<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SignalOutputDelay<T>(access);
+			return DataAccess.DataAccessor.SignalOutputDelay<T>(access);
 		}
 
 		/// <summary>
@@ -1288,7 +1288,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for EnhancementModes adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> EnhancementModes<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.EnhancementModes<T>(access);
+			return DataAccess.DataAccessor.EnhancementModes<T>(access);
 		}
 
 		/// <summary>
@@ -1299,7 +1299,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for FailureClasses adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> FailureClasses<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.FailureClasses<T>(access);
+			return DataAccess.DataAccessor.FailureClasses<T>(access);
 		}
 
 		/// <summary>
@@ -1310,7 +1310,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for HysteresisCurrent adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> HysteresisCurrent<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.HysteresisCurrent<T>(access);
+			return DataAccess.DataAccessor.HysteresisCurrent<T>(access);
 		}
 
 		/// <summary>
@@ -1321,7 +1321,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultHysteresisCurrent adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultHysteresisCurrent<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultHysteresisCurrent<T>(access);
+			return DataAccess.DataAccessor.DefaultHysteresisCurrent<T>(access);
 		}
 
 		/// <summary>
@@ -1332,7 +1332,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for HysteresisVoltage adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> HysteresisVoltage<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.HysteresisVoltage<T>(access);
+			return DataAccess.DataAccessor.HysteresisVoltage<T>(access);
 		}
 
 		/// <summary>
@@ -1343,7 +1343,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultHysteresisVoltage adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultHysteresisVoltage<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultHysteresisVoltage<T>(access);
+			return DataAccess.DataAccessor.DefaultHysteresisVoltage<T>(access);
 		}
 
 		/// <summary>
@@ -1354,7 +1354,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PulseCount adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PulseCount<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PulseCount<T>(access);
+			return DataAccess.DataAccessor.PulseCount<T>(access);
 		}
 
 		/// <summary>
@@ -1365,7 +1365,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultPulseCount adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultPulseCount<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultPulseCount<T>(access);
+			return DataAccess.DataAccessor.DefaultPulseCount<T>(access);
 		}
 
 		/// <summary>
@@ -1376,7 +1376,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for WindowCount adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> WindowCount<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.WindowCount<T>(access);
+			return DataAccess.DataAccessor.WindowCount<T>(access);
 		}
 
 		/// <summary>
@@ -1387,7 +1387,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for WindowRange adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> WindowRange<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.WindowRange<T>(access);
+			return DataAccess.DataAccessor.WindowRange<T>(access);
 		}
 
 		/// <summary>
@@ -1398,7 +1398,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PeakADuration adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PeakADuration<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PeakADuration<T>(access);
+			return DataAccess.DataAccessor.PeakADuration<T>(access);
 		}
 
 		/// <summary>
@@ -1409,7 +1409,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PeakBDuration adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PeakBDuration<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PeakBDuration<T>(access);
+			return DataAccess.DataAccessor.PeakBDuration<T>(access);
 		}
 
 		/// <summary>
@@ -1420,7 +1420,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for InputGainMax adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> InputGainMax<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.InputGainMax<T>(access);
+			return DataAccess.DataAccessor.InputGainMax<T>(access);
 		}
 
 		/// <summary>
@@ -1431,7 +1431,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for FilterFilesMax adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> FilterFilesMax<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.FilterFilesMax<T>(access);
+			return DataAccess.DataAccessor.FilterFilesMax<T>(access);
 		}
 
 		/// <summary>
@@ -1442,7 +1442,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Frequency adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Frequency<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Frequency<T>(access);
+			return DataAccess.DataAccessor.Frequency<T>(access);
 		}
 
 		/// <summary>
@@ -1453,7 +1453,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultFrequency adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultFrequency<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultFrequency<T>(access);
+			return DataAccess.DataAccessor.DefaultFrequency<T>(access);
 		}
 
 		/// <summary>
@@ -1464,7 +1464,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SignalNumber adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SignalNumber<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SignalNumber<T>(access);
+			return DataAccess.DataAccessor.SignalNumber<T>(access);
 		}
 
 		/// <summary>
@@ -1475,7 +1475,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DampingFactor adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DampingFactor<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DampingFactor<T>(access);
+			return DataAccess.DataAccessor.DampingFactor<T>(access);
 		}
 
 		/// <summary>
@@ -1486,7 +1486,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultDampingFactor adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultDampingFactor<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultDampingFactor<T>(access);
+			return DataAccess.DataAccessor.DefaultDampingFactor<T>(access);
 		}
 
 		/// <summary>
@@ -1497,7 +1497,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for StartAngle adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> StartAngle<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.StartAngle<T>(access);
+			return DataAccess.DataAccessor.StartAngle<T>(access);
 		}
 
 		/// <summary>
@@ -1508,7 +1508,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MeasurementPoint adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MeasurementPoint<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MeasurementPoint<T>(access);
+			return DataAccess.DataAccessor.MeasurementPoint<T>(access);
 		}
 
 		/// <summary>
@@ -1519,7 +1519,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Range adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Range<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Range<T>(access);
+			return DataAccess.DataAccessor.Range<T>(access);
 		}
 
 		/// <summary>
@@ -1530,7 +1530,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for AdcResolution adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> AdcResolution<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.AdcResolution<T>(access);
+			return DataAccess.DataAccessor.AdcResolution<T>(access);
 		}
 
 		/// <summary>
@@ -1541,7 +1541,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for AdcResolution24 adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> AdcResolution24<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.AdcResolution24<T>(access);
+			return DataAccess.DataAccessor.AdcResolution24<T>(access);
 		}
 
 		/// <summary>
@@ -1552,7 +1552,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PulseDelay adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PulseDelay<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PulseDelay<T>(access);
+			return DataAccess.DataAccessor.PulseDelay<T>(access);
 		}
 
 		/// <summary>
@@ -1563,7 +1563,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultPulseDelay adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultPulseDelay<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultPulseDelay<T>(access);
+			return DataAccess.DataAccessor.DefaultPulseDelay<T>(access);
 		}
 
 		/// <summary>
@@ -1574,7 +1574,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultPulseLength adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultPulseLength<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultPulseLength<T>(access);
+			return DataAccess.DataAccessor.DefaultPulseLength<T>(access);
 		}
 
 		/// <summary>
@@ -1585,7 +1585,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for HighTicksSync adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> HighTicksSync<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.HighTicksSync<T>(access);
+			return DataAccess.DataAccessor.HighTicksSync<T>(access);
 		}
 
 		/// <summary>
@@ -1596,7 +1596,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultHighTicksSync adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultHighTicksSync<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultHighTicksSync<T>(access);
+			return DataAccess.DataAccessor.DefaultHighTicksSync<T>(access);
 		}
 
 		/// <summary>
@@ -1607,7 +1607,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for HighTicksZeroNibble adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> HighTicksZeroNibble<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.HighTicksZeroNibble<T>(access);
+			return DataAccess.DataAccessor.HighTicksZeroNibble<T>(access);
 		}
 
 		/// <summary>
@@ -1618,7 +1618,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultHighTicksZeroNibble adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultHighTicksZeroNibble<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultHighTicksZeroNibble<T>(access);
+			return DataAccess.DataAccessor.DefaultHighTicksZeroNibble<T>(access);
 		}
 
 		/// <summary>
@@ -1629,7 +1629,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for LowTicks adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> LowTicks<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.LowTicks<T>(access);
+			return DataAccess.DataAccessor.LowTicks<T>(access);
 		}
 
 		/// <summary>
@@ -1640,7 +1640,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultLowTicks adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultLowTicks<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultLowTicks<T>(access);
+			return DataAccess.DataAccessor.DefaultLowTicks<T>(access);
 		}
 
 		/// <summary>
@@ -1651,7 +1651,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Nibble adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Nibble<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Nibble<T>(access);
+			return DataAccess.DataAccessor.Nibble<T>(access);
 		}
 
 		/// <summary>
@@ -1662,7 +1662,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultNibble adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultNibble<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultNibble<T>(access);
+			return DataAccess.DataAccessor.DefaultNibble<T>(access);
 		}
 
 		/// <summary>
@@ -1673,7 +1673,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for NibblesPerMessage adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> NibblesPerMessage<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.NibblesPerMessage<T>(access);
+			return DataAccess.DataAccessor.NibblesPerMessage<T>(access);
 		}
 
 		/// <summary>
@@ -1684,7 +1684,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultNibblesPerMessage adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultNibblesPerMessage<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultNibblesPerMessage<T>(access);
+			return DataAccess.DataAccessor.DefaultNibblesPerMessage<T>(access);
 		}
 
 		/// <summary>
@@ -1695,7 +1695,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TickPeriod adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TickPeriod<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TickPeriod<T>(access);
+			return DataAccess.DataAccessor.TickPeriod<T>(access);
 		}
 
 		/// <summary>
@@ -1706,7 +1706,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultTickPeriod adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultTickPeriod<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultTickPeriod<T>(access);
+			return DataAccess.DataAccessor.DefaultTickPeriod<T>(access);
 		}
 
 		/// <summary>
@@ -1717,7 +1717,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TickPeriodNominal adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TickPeriodNominal<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TickPeriodNominal<T>(access);
+			return DataAccess.DataAccessor.TickPeriodNominal<T>(access);
 		}
 
 		/// <summary>
@@ -1728,7 +1728,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TickPeriodTolerance adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TickPeriodTolerance<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TickPeriodTolerance<T>(access);
+			return DataAccess.DataAccessor.TickPeriodTolerance<T>(access);
 		}
 
 		/// <summary>
@@ -1739,7 +1739,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultTickPeriodTolerance adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultTickPeriodTolerance<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultTickPeriodTolerance<T>(access);
+			return DataAccess.DataAccessor.DefaultTickPeriodTolerance<T>(access);
 		}
 
 		/// <summary>
@@ -1750,7 +1750,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PauseValue adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PauseValue<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PauseValue<T>(access);
+			return DataAccess.DataAccessor.PauseValue<T>(access);
 		}
 
 		/// <summary>
@@ -1761,7 +1761,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MaximumMessageCount adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MaximumMessageCount<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MaximumMessageCount<T>(access);
+			return DataAccess.DataAccessor.MaximumMessageCount<T>(access);
 		}
 
 		/// <summary>
@@ -1772,7 +1772,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TimeoutMax adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TimeoutMax<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TimeoutMax<T>(access);
+			return DataAccess.DataAccessor.TimeoutMax<T>(access);
 		}
 
 		/// <summary>
@@ -1783,7 +1783,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Threshold adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Threshold<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Threshold<T>(access);
+			return DataAccess.DataAccessor.Threshold<T>(access);
 		}
 
 		/// <summary>
@@ -1794,7 +1794,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SignalVoltage adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SignalVoltage<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SignalVoltage<T>(access);
+			return DataAccess.DataAccessor.SignalVoltage<T>(access);
 		}
 
 		/// <summary>
@@ -1805,7 +1805,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MaximumInputFrequency adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MaximumInputFrequency<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MaximumInputFrequency<T>(access);
+			return DataAccess.DataAccessor.MaximumInputFrequency<T>(access);
 		}
 
 		/// <summary>
@@ -1816,7 +1816,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SignalInputDelay adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SignalInputDelay<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SignalInputDelay<T>(access);
+			return DataAccess.DataAccessor.SignalInputDelay<T>(access);
 		}
 
 		/// <summary>
@@ -1827,7 +1827,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for IC adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> IC<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.IC<T>(access);
+			return DataAccess.DataAccessor.IC<T>(access);
 		}
 
 		/// <summary>
@@ -1838,7 +1838,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TypeInfo adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TypeInfo<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TypeInfo<T>(access);
+			return DataAccess.DataAccessor.TypeInfo<T>(access);
 		}
 
 		/// <summary>
@@ -1849,7 +1849,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MaximumBaudrate adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MaximumBaudrate<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MaximumBaudrate<T>(access);
+			return DataAccess.DataAccessor.MaximumBaudrate<T>(access);
 		}
 
 		/// <summary>
@@ -1860,7 +1860,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MaximumBaudrateDataphase adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MaximumBaudrateDataphase<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MaximumBaudrateDataphase<T>(access);
+			return DataAccess.DataAccessor.MaximumBaudrateDataphase<T>(access);
 		}
 
 		/// <summary>
@@ -1871,7 +1871,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for IsIsoSupported adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> IsIsoSupported<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.IsIsoSupported<T>(access);
+			return DataAccess.DataAccessor.IsIsoSupported<T>(access);
 		}
 
 		/// <summary>
@@ -1882,7 +1882,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for IsNonIsoSupported adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> IsNonIsoSupported<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.IsNonIsoSupported<T>(access);
+			return DataAccess.DataAccessor.IsNonIsoSupported<T>(access);
 		}
 
 		/// <summary>
@@ -1893,7 +1893,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for HasWakeUpSleepSupport adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> HasWakeUpSleepSupport<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.HasWakeUpSleepSupport<T>(access);
+			return DataAccess.DataAccessor.HasWakeUpSleepSupport<T>(access);
 		}
 
 		/// <summary>
@@ -1904,7 +1904,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for HasPartialNetworkingSupport adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> HasPartialNetworkingSupport<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.HasPartialNetworkingSupport<T>(access);
+			return DataAccess.DataAccessor.HasPartialNetworkingSupport<T>(access);
 		}
 
 		/// <summary>
@@ -1915,7 +1915,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for HasBusErrorSupport adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> HasBusErrorSupport<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.HasBusErrorSupport<T>(access);
+			return DataAccess.DataAccessor.HasBusErrorSupport<T>(access);
 		}
 
 		/// <summary>
@@ -1926,7 +1926,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for HasFeedTroughOption adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> HasFeedTroughOption<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.HasFeedTroughOption<T>(access);
+			return DataAccess.DataAccessor.HasFeedTroughOption<T>(access);
 		}
 
 		/// <summary>
@@ -1937,7 +1937,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TimeStampMax adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TimeStampMax<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TimeStampMax<T>(access);
+			return DataAccess.DataAccessor.TimeStampMax<T>(access);
 		}
 
 		/// <summary>
@@ -1948,7 +1948,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for UserSpeed adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> UserSpeed<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.UserSpeed<T>(access);
+			return DataAccess.DataAccessor.UserSpeed<T>(access);
 		}
 
 		/// <summary>
@@ -1959,7 +1959,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for UserPulseWidth adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> UserPulseWidth<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.UserPulseWidth<T>(access);
+			return DataAccess.DataAccessor.UserPulseWidth<T>(access);
 		}
 
 		/// <summary>
@@ -1970,7 +1970,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Bandwidth adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Bandwidth<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Bandwidth<T>(access);
+			return DataAccess.DataAccessor.Bandwidth<T>(access);
 		}
 
 		/// <summary>
@@ -1981,7 +1981,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Order adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Order<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Order<T>(access);
+			return DataAccess.DataAccessor.Order<T>(access);
 		}
 
 		/// <summary>
@@ -1992,7 +1992,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for FilterType adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> FilterType<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.FilterType<T>(access);
+			return DataAccess.DataAccessor.FilterType<T>(access);
 		}
 
 		/// <summary>
@@ -2003,7 +2003,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for CoeffEntriesType adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> CoeffEntriesType<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.CoeffEntriesType<T>(access);
+			return DataAccess.DataAccessor.CoeffEntriesType<T>(access);
 		}
 
 		/// <summary>
@@ -2014,7 +2014,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DigitalPulseFilter adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DigitalPulseFilter<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DigitalPulseFilter<T>(access);
+			return DataAccess.DataAccessor.DigitalPulseFilter<T>(access);
 		}
 
 		/// <summary>
@@ -2025,7 +2025,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MinimumSampleTime adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MinimumSampleTime<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MinimumSampleTime<T>(access);
+			return DataAccess.DataAccessor.MinimumSampleTime<T>(access);
 		}
 
 		/// <summary>
@@ -2036,7 +2036,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ChipType adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ChipType<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ChipType<T>(access);
+			return DataAccess.DataAccessor.ChipType<T>(access);
 		}
 
 		/// <summary>
@@ -2047,7 +2047,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for LogicCells adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> LogicCells<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.LogicCells<T>(access);
+			return DataAccess.DataAccessor.LogicCells<T>(access);
 		}
 
 		/// <summary>
@@ -2058,7 +2058,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SystemLogicCells adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SystemLogicCells<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SystemLogicCells<T>(access);
+			return DataAccess.DataAccessor.SystemLogicCells<T>(access);
 		}
 
 		/// <summary>
@@ -2069,7 +2069,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for BlockRam adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> BlockRam<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.BlockRam<T>(access);
+			return DataAccess.DataAccessor.BlockRam<T>(access);
 		}
 
 		/// <summary>
@@ -2080,7 +2080,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for UltraRam adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> UltraRam<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.UltraRam<T>(access);
+			return DataAccess.DataAccessor.UltraRam<T>(access);
 		}
 
 		/// <summary>
@@ -2091,7 +2091,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ExternalRam adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ExternalRam<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ExternalRam<T>(access);
+			return DataAccess.DataAccessor.ExternalRam<T>(access);
 		}
 
 		/// <summary>
@@ -2102,7 +2102,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DspSlices adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DspSlices<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DspSlices<T>(access);
+			return DataAccess.DataAccessor.DspSlices<T>(access);
 		}
 
 		/// <summary>
@@ -2113,7 +2113,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for FpgaUserVersion adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> FpgaUserVersion<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.FpgaUserVersion<T>(access);
+			return DataAccess.DataAccessor.FpgaUserVersion<T>(access);
 		}
 
 		/// <summary>
@@ -2124,7 +2124,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ModuleCount adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ModuleCount<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ModuleCount<T>(access);
+			return DataAccess.DataAccessor.ModuleCount<T>(access);
 		}
 
 		/// <summary>
@@ -2135,7 +2135,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MaximumEventCount adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MaximumEventCount<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MaximumEventCount<T>(access);
+			return DataAccess.DataAccessor.MaximumEventCount<T>(access);
 		}
 
 		/// <summary>
@@ -2146,7 +2146,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SingleApplicationProcessRequired adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SingleApplicationProcessRequired<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SingleApplicationProcessRequired<T>(access);
+			return DataAccess.DataAccessor.SingleApplicationProcessRequired<T>(access);
 		}
 
 		/// <summary>
@@ -2157,7 +2157,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SequenceTriggerModes adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SequenceTriggerModes<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SequenceTriggerModes<T>(access);
+			return DataAccess.DataAccessor.SequenceTriggerModes<T>(access);
 		}
 
 		/// <summary>
@@ -2168,7 +2168,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SampleTriggerModes adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SampleTriggerModes<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SampleTriggerModes<T>(access);
+			return DataAccess.DataAccessor.SampleTriggerModes<T>(access);
 		}
 
 		/// <summary>
@@ -2179,7 +2179,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for CaptureMask adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> CaptureMask<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.CaptureMask<T>(access);
+			return DataAccess.DataAccessor.CaptureMask<T>(access);
 		}
 
 		/// <summary>
@@ -2190,7 +2190,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TimeSource adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TimeSource<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TimeSource<T>(access);
+			return DataAccess.DataAccessor.TimeSource<T>(access);
 		}
 
 		/// <summary>
@@ -2201,7 +2201,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SamplePeriod adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SamplePeriod<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SamplePeriod<T>(access);
+			return DataAccess.DataAccessor.SamplePeriod<T>(access);
 		}
 
 		/// <summary>
@@ -2212,7 +2212,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Timeout adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Timeout<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Timeout<T>(access);
+			return DataAccess.DataAccessor.Timeout<T>(access);
 		}
 
 		/// <summary>
@@ -2223,7 +2223,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TriggerShift adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TriggerShift<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TriggerShift<T>(access);
+			return DataAccess.DataAccessor.TriggerShift<T>(access);
 		}
 
 		/// <summary>
@@ -2234,7 +2234,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SequenceDuration adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SequenceDuration<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SequenceDuration<T>(access);
+			return DataAccess.DataAccessor.SequenceDuration<T>(access);
 		}
 
 		/// <summary>
@@ -2245,7 +2245,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MaximumSequenceCount adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MaximumSequenceCount<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MaximumSequenceCount<T>(access);
+			return DataAccess.DataAccessor.MaximumSequenceCount<T>(access);
 		}
 
 		/// <summary>
@@ -2256,7 +2256,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MaximumSequenceLength adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MaximumSequenceLength<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MaximumSequenceLength<T>(access);
+			return DataAccess.DataAccessor.MaximumSequenceLength<T>(access);
 		}
 
 		/// <summary>
@@ -2267,7 +2267,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TriggerAnglePositionLength adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TriggerAnglePositionLength<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TriggerAnglePositionLength<T>(access);
+			return DataAccess.DataAccessor.TriggerAnglePositionLength<T>(access);
 		}
 
 		/// <summary>
@@ -2278,7 +2278,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SupportedInterfaces adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SupportedInterfaces<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SupportedInterfaces<T>(access);
+			return DataAccess.DataAccessor.SupportedInterfaces<T>(access);
 		}
 
 		/// <summary>
@@ -2289,7 +2289,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SignalTermination adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SignalTermination<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SignalTermination<T>(access);
+			return DataAccess.DataAccessor.SignalTermination<T>(access);
 		}
 
 		/// <summary>
@@ -2300,7 +2300,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SupportedOptions adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SupportedOptions<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SupportedOptions<T>(access);
+			return DataAccess.DataAccessor.SupportedOptions<T>(access);
 		}
 
 		/// <summary>
@@ -2311,7 +2311,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PowerWakeupVersion adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PowerWakeupVersion<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PowerWakeupVersion<T>(access);
+			return DataAccess.DataAccessor.PowerWakeupVersion<T>(access);
 		}
 
 		/// <summary>
@@ -2322,7 +2322,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for HasPowerWakeupSupport adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> HasPowerWakeupSupport<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.HasPowerWakeupSupport<T>(access);
+			return DataAccess.DataAccessor.HasPowerWakeupSupport<T>(access);
 		}
 
 		/// <summary>
@@ -2333,7 +2333,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TerminationVersion adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TerminationVersion<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TerminationVersion<T>(access);
+			return DataAccess.DataAccessor.TerminationVersion<T>(access);
 		}
 
 		/// <summary>
@@ -2344,7 +2344,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SelectableTermination adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SelectableTermination<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SelectableTermination<T>(access);
+			return DataAccess.DataAccessor.SelectableTermination<T>(access);
 		}
 
 		/// <summary>
@@ -2355,7 +2355,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TerminationValue adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TerminationValue<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TerminationValue<T>(access);
+			return DataAccess.DataAccessor.TerminationValue<T>(access);
 		}
 
 		/// <summary>
@@ -2366,7 +2366,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SelectableTerminationAB adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SelectableTerminationAB<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SelectableTerminationAB<T>(access);
+			return DataAccess.DataAccessor.SelectableTerminationAB<T>(access);
 		}
 
 		/// <summary>
@@ -2377,7 +2377,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ParallelTermAB adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ParallelTermAB<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ParallelTermAB<T>(access);
+			return DataAccess.DataAccessor.ParallelTermAB<T>(access);
 		}
 
 		/// <summary>
@@ -2388,7 +2388,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SelectableTerminationCD adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SelectableTerminationCD<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SelectableTerminationCD<T>(access);
+			return DataAccess.DataAccessor.SelectableTerminationCD<T>(access);
 		}
 
 		/// <summary>
@@ -2399,7 +2399,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ParallelTermCD adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ParallelTermCD<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ParallelTermCD<T>(access);
+			return DataAccess.DataAccessor.ParallelTermCD<T>(access);
 		}
 
 		/// <summary>
@@ -2410,7 +2410,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TermOvercurrent adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TermOvercurrent<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TermOvercurrent<T>(access);
+			return DataAccess.DataAccessor.TermOvercurrent<T>(access);
 		}
 
 		/// <summary>
@@ -2421,7 +2421,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for HardwareFunctionType adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> HardwareFunctionType<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.HardwareFunctionType<T>(access);
+			return DataAccess.DataAccessor.HardwareFunctionType<T>(access);
 		}
 
 		/// <summary>
@@ -2432,7 +2432,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Medium adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Medium<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Medium<T>(access);
+			return DataAccess.DataAccessor.Medium<T>(access);
 		}
 
 		/// <summary>
@@ -2443,7 +2443,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TriggerTypes adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TriggerTypes<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TriggerTypes<T>(access);
+			return DataAccess.DataAccessor.TriggerTypes<T>(access);
 		}
 
 		/// <summary>
@@ -2454,7 +2454,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for EventDownsampling adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> EventDownsampling<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.EventDownsampling<T>(access);
+			return DataAccess.DataAccessor.EventDownsampling<T>(access);
 		}
 
 		/// <summary>
@@ -2465,7 +2465,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultEventDownsampling adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultEventDownsampling<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultEventDownsampling<T>(access);
+			return DataAccess.DataAccessor.DefaultEventDownsampling<T>(access);
 		}
 
 		/// <summary>
@@ -2476,7 +2476,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for EventDelay adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> EventDelay<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.EventDelay<T>(access);
+			return DataAccess.DataAccessor.EventDelay<T>(access);
 		}
 
 		/// <summary>
@@ -2487,7 +2487,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultEventDelay adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultEventDelay<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultEventDelay<T>(access);
+			return DataAccess.DataAccessor.DefaultEventDelay<T>(access);
 		}
 
 		/// <summary>
@@ -2498,7 +2498,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Deadband adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Deadband<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Deadband<T>(access);
+			return DataAccess.DataAccessor.Deadband<T>(access);
 		}
 
 		/// <summary>
@@ -2509,7 +2509,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultDeadband adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultDeadband<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultDeadband<T>(access);
+			return DataAccess.DataAccessor.DefaultDeadband<T>(access);
 		}
 
 		/// <summary>
@@ -2520,7 +2520,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SlaveApuCount adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SlaveApuCount<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SlaveApuCount<T>(access);
+			return DataAccess.DataAccessor.SlaveApuCount<T>(access);
 		}
 
 		/// <summary>
@@ -2531,7 +2531,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SlaveApuResolution adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SlaveApuResolution<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SlaveApuResolution<T>(access);
+			return DataAccess.DataAccessor.SlaveApuResolution<T>(access);
 		}
 
 		/// <summary>
@@ -2542,7 +2542,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SlaveApuVersion adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SlaveApuVersion<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SlaveApuVersion<T>(access);
+			return DataAccess.DataAccessor.SlaveApuVersion<T>(access);
 		}
 
 		/// <summary>
@@ -2553,7 +2553,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SlaveApuSpeed adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SlaveApuSpeed<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SlaveApuSpeed<T>(access);
+			return DataAccess.DataAccessor.SlaveApuSpeed<T>(access);
 		}
 
 		/// <summary>
@@ -2564,7 +2564,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DefaultTimeout adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DefaultTimeout<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DefaultTimeout<T>(access);
+			return DataAccess.DataAccessor.DefaultTimeout<T>(access);
 		}
 
 		/// <summary>
@@ -2575,7 +2575,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ClockFrequency adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ClockFrequency<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ClockFrequency<T>(access);
+			return DataAccess.DataAccessor.ClockFrequency<T>(access);
 		}
 
 		/// <summary>
@@ -2586,7 +2586,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ClockFrequencyDefault adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ClockFrequencyDefault<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ClockFrequencyDefault<T>(access);
+			return DataAccess.DataAccessor.ClockFrequencyDefault<T>(access);
 		}
 
 		/// <summary>
@@ -2597,7 +2597,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for BitCountMax adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> BitCountMax<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.BitCountMax<T>(access);
+			return DataAccess.DataAccessor.BitCountMax<T>(access);
 		}
 
 		/// <summary>
@@ -2608,7 +2608,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ChipSelectChannelsMax adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ChipSelectChannelsMax<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ChipSelectChannelsMax<T>(access);
+			return DataAccess.DataAccessor.ChipSelectChannelsMax<T>(access);
 		}
 
 		/// <summary>
@@ -2619,7 +2619,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SpiCycles adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SpiCycles<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SpiCycles<T>(access);
+			return DataAccess.DataAccessor.SpiCycles<T>(access);
 		}
 
 		/// <summary>
@@ -2630,7 +2630,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for WordCount adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> WordCount<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.WordCount<T>(access);
+			return DataAccess.DataAccessor.WordCount<T>(access);
 		}
 
 		/// <summary>
@@ -2641,7 +2641,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for BitCountPerWord adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> BitCountPerWord<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.BitCountPerWord<T>(access);
+			return DataAccess.DataAccessor.BitCountPerWord<T>(access);
 		}
 
 		/// <summary>
@@ -2652,7 +2652,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for BaudRate adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> BaudRate<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.BaudRate<T>(access);
+			return DataAccess.DataAccessor.BaudRate<T>(access);
 		}
 
 		/// <summary>
@@ -2663,7 +2663,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TimeAfterTransfer adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TimeAfterTransfer<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TimeAfterTransfer<T>(access);
+			return DataAccess.DataAccessor.TimeAfterTransfer<T>(access);
 		}
 
 		/// <summary>
@@ -2674,7 +2674,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TimeBeforeTransfer adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TimeBeforeTransfer<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TimeBeforeTransfer<T>(access);
+			return DataAccess.DataAccessor.TimeBeforeTransfer<T>(access);
 		}
 
 		/// <summary>
@@ -2685,7 +2685,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TimeChipSelectInactive adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TimeChipSelectInactive<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TimeChipSelectInactive<T>(access);
+			return DataAccess.DataAccessor.TimeChipSelectInactive<T>(access);
 		}
 
 		/// <summary>
@@ -2696,7 +2696,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TimeBetweenWords adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TimeBetweenWords<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TimeBetweenWords<T>(access);
+			return DataAccess.DataAccessor.TimeBetweenWords<T>(access);
 		}
 
 		/// <summary>
@@ -2707,7 +2707,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ClockFrequency2 adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ClockFrequency2<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ClockFrequency2<T>(access);
+			return DataAccess.DataAccessor.ClockFrequency2<T>(access);
 		}
 
 		/// <summary>
@@ -2718,7 +2718,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ClockFrequency2Default adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ClockFrequency2Default<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ClockFrequency2Default<T>(access);
+			return DataAccess.DataAccessor.ClockFrequency2Default<T>(access);
 		}
 
 		/// <summary>
@@ -2729,7 +2729,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ClockPause adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ClockPause<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ClockPause<T>(access);
+			return DataAccess.DataAccessor.ClockPause<T>(access);
 		}
 
 		/// <summary>
@@ -2740,7 +2740,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ClockPauseDefault adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ClockPauseDefault<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ClockPauseDefault<T>(access);
+			return DataAccess.DataAccessor.ClockPauseDefault<T>(access);
 		}
 
 		/// <summary>
@@ -2751,7 +2751,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for VoltageLower adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> VoltageLower<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.VoltageLower<T>(access);
+			return DataAccess.DataAccessor.VoltageLower<T>(access);
 		}
 
 		/// <summary>
@@ -2762,7 +2762,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for VoltageUpper adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> VoltageUpper<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.VoltageUpper<T>(access);
+			return DataAccess.DataAccessor.VoltageUpper<T>(access);
 		}
 
 		/// <summary>
@@ -2773,7 +2773,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PolarityConfigurable adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PolarityConfigurable<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PolarityConfigurable<T>(access);
+			return DataAccess.DataAccessor.PolarityConfigurable<T>(access);
 		}
 
 		/// <summary>
@@ -2784,7 +2784,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ConnectionType adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ConnectionType<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ConnectionType<T>(access);
+			return DataAccess.DataAccessor.ConnectionType<T>(access);
 		}
 
 		/// <summary>
@@ -2795,7 +2795,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Features adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Features<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Features<T>(access);
+			return DataAccess.DataAccessor.Features<T>(access);
 		}
 
 		/// <summary>
@@ -2806,7 +2806,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for IOModuleSlot adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> IOModuleSlot<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.IOModuleSlot<T>(access);
+			return DataAccess.DataAccessor.IOModuleSlot<T>(access);
 		}
 
 		/// <summary>
@@ -2817,7 +2817,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for IOModulePort adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> IOModulePort<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.IOModulePort<T>(access);
+			return DataAccess.DataAccessor.IOModulePort<T>(access);
 		}
 
 		/// <summary>
@@ -2828,7 +2828,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for PowerEnabled adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> PowerEnabled<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.PowerEnabled<T>(access);
+			return DataAccess.DataAccessor.PowerEnabled<T>(access);
 		}
 
 		/// <summary>
@@ -2839,7 +2839,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Duplex adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Duplex<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Duplex<T>(access);
+			return DataAccess.DataAccessor.Duplex<T>(access);
 		}
 
 		/// <summary>
@@ -2850,7 +2850,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MasterSlaveMode adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MasterSlaveMode<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MasterSlaveMode<T>(access);
+			return DataAccess.DataAccessor.MasterSlaveMode<T>(access);
 		}
 
 		/// <summary>
@@ -2861,7 +2861,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Autonegotiation adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Autonegotiation<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Autonegotiation<T>(access);
+			return DataAccess.DataAccessor.Autonegotiation<T>(access);
 		}
 
 		/// <summary>
@@ -2872,7 +2872,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Linkspeed adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Linkspeed<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Linkspeed<T>(access);
+			return DataAccess.DataAccessor.Linkspeed<T>(access);
 		}
 
 		/// <summary>
@@ -2883,7 +2883,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DatasetCountMax adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DatasetCountMax<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DatasetCountMax<T>(access);
+			return DataAccess.DataAccessor.DatasetCountMax<T>(access);
 		}
 
 		/// <summary>
@@ -2894,7 +2894,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DatasetLengthMax adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DatasetLengthMax<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DatasetLengthMax<T>(access);
+			return DataAccess.DataAccessor.DatasetLengthMax<T>(access);
 		}
 
 		/// <summary>
@@ -2905,7 +2905,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for DatasetNameSizeMax adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> DatasetNameSizeMax<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.DatasetNameSizeMax<T>(access);
+			return DataAccess.DataAccessor.DatasetNameSizeMax<T>(access);
 		}
 
 		/// <summary>
@@ -2916,7 +2916,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SystemRebootDelay adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SystemRebootDelay<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SystemRebootDelay<T>(access);
+			return DataAccess.DataAccessor.SystemRebootDelay<T>(access);
 		}
 
 		/// <summary>
@@ -2927,7 +2927,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SystemRebootLimit adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SystemRebootLimit<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SystemRebootLimit<T>(access);
+			return DataAccess.DataAccessor.SystemRebootLimit<T>(access);
 		}
 
 		/// <summary>
@@ -2938,7 +2938,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ChallengePeriod adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ChallengePeriod<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ChallengePeriod<T>(access);
+			return DataAccess.DataAccessor.ChallengePeriod<T>(access);
 		}
 
 		/// <summary>
@@ -2949,7 +2949,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ChallengePeriodDefault adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ChallengePeriodDefault<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ChallengePeriodDefault<T>(access);
+			return DataAccess.DataAccessor.ChallengePeriodDefault<T>(access);
 		}
 
 		/// <summary>
@@ -2960,7 +2960,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TimeoutLimit adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TimeoutLimit<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TimeoutLimit<T>(access);
+			return DataAccess.DataAccessor.TimeoutLimit<T>(access);
 		}
 
 		/// <summary>
@@ -2971,7 +2971,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for TimeoutLimitDefault adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> TimeoutLimitDefault<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.TimeoutLimitDefault<T>(access);
+			return DataAccess.DataAccessor.TimeoutLimitDefault<T>(access);
 		}
 
 		/// <summary>
@@ -2982,7 +2982,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for FailureCountLimit adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> FailureCountLimit<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.FailureCountLimit<T>(access);
+			return DataAccess.DataAccessor.FailureCountLimit<T>(access);
 		}
 
 		/// <summary>
@@ -2993,7 +2993,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for FailureCountLimitDefault adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> FailureCountLimitDefault<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.FailureCountLimitDefault<T>(access);
+			return DataAccess.DataAccessor.FailureCountLimitDefault<T>(access);
 		}
 
 		/// <summary>
@@ -3004,7 +3004,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ChallengeResponsePairsCount adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ChallengeResponsePairsCount<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ChallengeResponsePairsCount<T>(access);
+			return DataAccess.DataAccessor.ChallengeResponsePairsCount<T>(access);
 		}
 
 		/// <summary>
@@ -3015,7 +3015,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for ChallengeResponsePairsCountDefault adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> ChallengeResponsePairsCountDefault<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.ChallengeResponsePairsCountDefault<T>(access);
+			return DataAccess.DataAccessor.ChallengeResponsePairsCountDefault<T>(access);
 		}
 
 		/// <summary>
@@ -3026,7 +3026,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Count adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Count<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Count<T>(access);
+			return DataAccess.DataAccessor.Count<T>(access);
 		}
 
 		/// <summary>
@@ -3037,7 +3037,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for HwCompatibilityId adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> HwCompatibilityId<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.HwCompatibilityId<T>(access);
+			return DataAccess.DataAccessor.HwCompatibilityId<T>(access);
 		}
 
 		/// <summary>
@@ -3048,7 +3048,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for SwCompatibilityId adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> SwCompatibilityId<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.SwCompatibilityId<T>(access);
+			return DataAccess.DataAccessor.SwCompatibilityId<T>(access);
 		}
 
 		/// <summary>
@@ -3059,7 +3059,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Active adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Active<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Active<T>(access);
+			return DataAccess.DataAccessor.Active<T>(access);
 		}
 
 		/// <summary>
@@ -3070,7 +3070,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Valid adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Valid<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Valid<T>(access);
+			return DataAccess.DataAccessor.Valid<T>(access);
 		}
 
 		/// <summary>
@@ -3081,7 +3081,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Timestamp adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Timestamp<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Timestamp<T>(access);
+			return DataAccess.DataAccessor.Timestamp<T>(access);
 		}
 
 		/// <summary>
@@ -3092,7 +3092,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for UpdateCounter adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> UpdateCounter<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.UpdateCounter<T>(access);
+			return DataAccess.DataAccessor.UpdateCounter<T>(access);
 		}
 
 		/// <summary>
@@ -3103,7 +3103,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for VersionHistory adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> VersionHistory<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.VersionHistory<T>(access);
+			return DataAccess.DataAccessor.VersionHistory<T>(access);
 		}
 
 		/// <summary>
@@ -3114,7 +3114,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Address adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Address<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Address<T>(access);
+			return DataAccess.DataAccessor.Address<T>(access);
 		}
 
 		/// <summary>
@@ -3125,7 +3125,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Location adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Location<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Location<T>(access);
+			return DataAccess.DataAccessor.Location<T>(access);
 		}
 
 		/// <summary>
@@ -3136,7 +3136,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Architecture adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Architecture<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Architecture<T>(access);
+			return DataAccess.DataAccessor.Architecture<T>(access);
 		}
 
 		/// <summary>
@@ -3147,7 +3147,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for IsApplicable adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> IsApplicable<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.IsApplicable<T>(access);
+			return DataAccess.DataAccessor.IsApplicable<T>(access);
 		}
 
 		/// <summary>
@@ -3158,7 +3158,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for MemberCount adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> MemberCount<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.MemberCount<T>(access);
+			return DataAccess.DataAccessor.MemberCount<T>(access);
 		}
 
 		/// <summary>
@@ -3169,7 +3169,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 		/// <returns>Value of type "T" for Participants adapter or exception if retrieval failed.</returns>
 		public static IDataAccessor<T> Participants<T>(this DataAccessor dummy, Access access) 
 		{
-			return DataAccessor.Participants<T>(access);
+			return DataAccess.DataAccessor.Participants<T>(access);
 		}
 
 		/// <summary>

@@ -1,9 +1,9 @@
 using TorneTec.Hbc.Data;
-using torneTec.Common.CorePlatformManagement.DataAccess.RoleInterface;
 using torneTec.Common.CorePlatformManagement.DataAccess.SpecialGenerator;
 
 namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 {
+    using torneTec.Common.CorePlatformManagement.DataAccess.RoleInterface;
     /// <summary>
     /// Extension methods for the API generated specifically for the CorePlatformManagement.
     /// </summary>
@@ -22,7 +22,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Importer_IOBoard(this Generator dummy,
-                           Access access) => Generator.Importer_IOBoard(access);
+                           Access access) => DataAccess.Generator.Importer_IOBoard(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Importer_Router.
@@ -32,7 +32,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Importer_Router(this Generator dummy,
-                          Access access) => Generator.Importer_Router(access);
+                          Access access) => DataAccess.Generator.Importer_Router(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Importer_NetworkCard.
@@ -42,7 +42,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Importer_NetworkCard(this Generator dummy,
-                               Access access) => Generator.Importer_NetworkCard(access);
+                               Access access) => DataAccess.Generator.Importer_NetworkCard(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Importer_RealtimePc.
@@ -52,7 +52,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Importer_RealtimePc(this Generator dummy,
-                              Access access) => Generator.Importer_RealtimePc(access);
+                              Access access) => DataAccess.Generator.Importer_RealtimePc(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Importer_ProcessorBoard.
@@ -62,7 +62,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Importer_ProcessorBoard(this Generator dummy,
-                                  Access access) => Generator.Importer_ProcessorBoard(access);
+                                  Access access) => DataAccess.Generator.Importer_ProcessorBoard(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Importer_Unit.
@@ -72,7 +72,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Importer_Unit(this Generator dummy,
-                        Access access) => Generator.Importer_Unit(access);
+                        Access access) => DataAccess.Generator.Importer_Unit(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Importer_IOModule.
@@ -82,7 +82,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Importer_IOModule(this Generator dummy,
-                            Access access) => Generator.Importer_IOModule(access);
+                            Access access) => DataAccess.Generator.Importer_IOModule(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Importer_Potential.
@@ -92,7 +92,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Importer_Potential(this Generator dummy,
-                             Access access) => Generator.Importer_Potential(access);
+                             Access access) => DataAccess.Generator.Importer_Potential(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Importer_IOChannelSet.
@@ -102,7 +102,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Importer_IOChannelSet(this Generator dummy,
-                                Access access) => Generator.Importer_IOChannelSet(access);
+                                Access access) => DataAccess.Generator.Importer_IOChannelSet(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Importer_IOChannel.
@@ -112,7 +112,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Importer_IOChannel(this Generator dummy,
-                             Access access) => Generator.Importer_IOChannel(access);
+                             Access access) => DataAccess.Generator.Importer_IOChannel(access);
 
         #endregion
 
@@ -126,7 +126,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           HardwareTopology(this Generator dummy,
-                           Access access) => Generator.HardwareTopology(access);
+                           Access access) => DataAccess.Generator.HardwareTopology(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Rack.
@@ -136,7 +136,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Rack(this Generator dummy,
-               Access access) => Generator.Rack(access);
+               Access access) => DataAccess.Generator.Rack(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Box.
@@ -146,7 +146,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Box(this Generator dummy,
-              Access access) => Generator.Box(access);
+              Access access) => DataAccess.Generator.Box(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Unit.
@@ -156,7 +156,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Unit(this Generator dummy,
-               Access access) => Generator.Unit(access);
+               Access access) => DataAccess.Generator.Unit(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type IOUnit.
@@ -166,7 +166,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           IOUnit(this Generator dummy,
-                 Access access) => Generator.IOUnit(access);
+                 Access access) => DataAccess.Generator.IOUnit(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type IOUnitSimple.
@@ -176,7 +176,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           IOUnitSimple(this Generator dummy,
-                       Access access) => Generator.IOUnitSimple(access);
+                       Access access) => DataAccess.Generator.IOUnitSimple(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type IOUnitVariant.
@@ -186,7 +186,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           IOUnitVariant(this Generator dummy,
-                        Access access) => Generator.IOUnitVariant(access);
+                        Access access) => DataAccess.Generator.IOUnitVariant(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Slot.
@@ -196,7 +196,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Slot(this Generator dummy,
-               Access access) => Generator.Slot(access);
+               Access access) => DataAccess.Generator.Slot(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type NetworkPort.
@@ -206,7 +206,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           NetworkPort(this Generator dummy,
-                      Access access) => Generator.NetworkPort(access);
+                      Access access) => DataAccess.Generator.NetworkPort(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type SlotPin.
@@ -216,7 +216,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           SlotPin(this Generator dummy,
-                  Access access) => Generator.SlotPin(access);
+                  Access access) => DataAccess.Generator.SlotPin(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Connector.
@@ -226,7 +226,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Connector(this Generator dummy,
-                    Access access) => Generator.Connector(access);
+                    Access access) => DataAccess.Generator.Connector(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type ConnectorPin.
@@ -236,7 +236,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           ConnectorPin(this Generator dummy,
-                       Access access) => Generator.ConnectorPin(access);
+                       Access access) => DataAccess.Generator.ConnectorPin(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Rtpc.
@@ -246,7 +246,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Rtpc(this Generator dummy,
-               Access access) => Generator.Rtpc(access);
+               Access access) => DataAccess.Generator.Rtpc(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type ProcessorBoardVariant.
@@ -256,7 +256,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           ProcessorBoardVariant(this Generator dummy,
-                                Access access) => Generator.ProcessorBoardVariant(access);
+                                Access access) => DataAccess.Generator.ProcessorBoardVariant(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type EmbeddedPc.
@@ -266,7 +266,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           EmbeddedPc(this Generator dummy,
-                     Access access) => Generator.EmbeddedPc(access);
+                     Access access) => DataAccess.Generator.EmbeddedPc(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type EthernetAdapterSet.
@@ -276,7 +276,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           EthernetAdapterSet(this Generator dummy,
-                             Access access) => Generator.EthernetAdapterSet(access);
+                             Access access) => DataAccess.Generator.EthernetAdapterSet(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type EthernetAdapter.
@@ -286,7 +286,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static EthernetAdapter
           EthernetAdapter(this Generator dummy,
-                          Access access) => Generator.EthernetAdapter(access);
+                          Access access) => DataAccess.Generator.EthernetAdapter(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type BoardIOModule.
@@ -296,7 +296,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static BoardIOModule
           BoardIOModule(this Generator dummy,
-                        Access access) => Generator.BoardIOModule(access);
+                        Access access) => DataAccess.Generator.BoardIOModule(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type EthernetSwitchSet.
@@ -306,7 +306,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           EthernetSwitchSet(this Generator dummy,
-                            Access access) => Generator.EthernetSwitchSet(access);
+                            Access access) => DataAccess.Generator.EthernetSwitchSet(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type EthernetSwitch.
@@ -316,7 +316,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static EthernetSwitch
           EthernetSwitch(this Generator dummy,
-                         Access access) => Generator.EthernetSwitch(access);
+                         Access access) => DataAccess.Generator.EthernetSwitch(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Harddrive.
@@ -326,7 +326,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Harddrive(this Generator dummy,
-                    Access access) => Generator.Harddrive(access);
+                    Access access) => DataAccess.Generator.Harddrive(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type ThirdPartySolution.
@@ -336,7 +336,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           ThirdPartySolution(this Generator dummy,
-                             Access access) => Generator.ThirdPartySolution(access);
+                             Access access) => DataAccess.Generator.ThirdPartySolution(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type InterBoardConnection.
@@ -346,7 +346,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           InterBoardConnection(this Generator dummy,
-                               Access access) => Generator.InterBoardConnection(access);
+                               Access access) => DataAccess.Generator.InterBoardConnection(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type MultiGigabitOptoTransceiver.
@@ -356,7 +356,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           MultiGigabitOptoTransceiver(this Generator dummy,
-                                      Access access) => Generator.MultiGigabitOptoTransceiver(access);
+                                      Access access) => DataAccess.Generator.MultiGigabitOptoTransceiver(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Netc.
@@ -366,7 +366,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static Netc
           Netc(this Generator dummy,
-               Access access) => Generator.Netc(access);
+               Access access) => DataAccess.Generator.Netc(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type AngleUnit.
@@ -376,7 +376,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           AngleUnit(this Generator dummy,
-                    Access access) => Generator.AngleUnit(access);
+                    Access access) => DataAccess.Generator.AngleUnit(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type AngleUnitSet.
@@ -386,7 +386,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           AngleUnitSet(this Generator dummy,
-                       Access access) => Generator.AngleUnitSet(access);
+                       Access access) => DataAccess.Generator.AngleUnitSet(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type IocnetRouter.
@@ -396,7 +396,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           IocnetRouter(this Generator dummy,
-                       Access access) => Generator.IocnetRouter(access);
+                       Access access) => DataAccess.Generator.IocnetRouter(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type IocnetExtensionBoard.
@@ -406,7 +406,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           IocnetExtensionBoard(this Generator dummy,
-                               Access access) => Generator.IocnetExtensionBoard(access);
+                               Access access) => DataAccess.Generator.IocnetExtensionBoard(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type FailureSegmentSwitchUnit.
@@ -416,7 +416,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           FailureSegmentSwitchUnit(this Generator dummy,
-                                   Access access) => Generator.FailureSegmentSwitchUnit(access);
+                                   Access access) => DataAccess.Generator.FailureSegmentSwitchUnit(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type ConnectorProviderIOModule.
@@ -426,7 +426,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           ConnectorProviderIOModule(this Generator dummy,
-                                    Access access) => Generator.ConnectorProviderIOModule(access);
+                                    Access access) => DataAccess.Generator.ConnectorProviderIOModule(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type BackplaneIOBoard.
@@ -436,7 +436,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           BackplaneIOBoard(this Generator dummy,
-                           Access access) => Generator.BackplaneIOBoard(access);
+                           Access access) => DataAccess.Generator.BackplaneIOBoard(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type BackplaneConnectorProviderIOBoard.
@@ -446,7 +446,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           BackplaneConnectorProviderIOBoard(this Generator dummy,
-                                            Access access) => Generator.BackplaneConnectorProviderIOBoard(access);
+                                            Access access) => DataAccess.Generator.BackplaneConnectorProviderIOBoard(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type LinkIOBoard.
@@ -456,7 +456,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           LinkIOBoard(this Generator dummy,
-                      Access access) => Generator.LinkIOBoard(access);
+                      Access access) => DataAccess.Generator.LinkIOBoard(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type LinkIOModuleProviderIOBoard.
@@ -466,7 +466,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           LinkIOModuleProviderIOBoard(this Generator dummy,
-                                      Access access) => Generator.LinkIOModuleProviderIOBoard(access);
+                                      Access access) => DataAccess.Generator.LinkIOModuleProviderIOBoard(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type BackplaneIOModuleProviderIOBoard.
@@ -476,7 +476,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           BackplaneIOModuleProviderIOBoard(this Generator dummy,
-                                           Access access) => Generator.BackplaneIOModuleProviderIOBoard(access);
+                                           Access access) => DataAccess.Generator.BackplaneIOModuleProviderIOBoard(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type PluginIOBoard.
@@ -486,7 +486,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           PluginIOBoard(this Generator dummy,
-                        Access access) => Generator.PluginIOBoard(access);
+                        Access access) => DataAccess.Generator.PluginIOBoard(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type SlotIOBoard.
@@ -496,7 +496,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           SlotIOBoard(this Generator dummy,
-                      Access access) => Generator.SlotIOBoard(access);
+                      Access access) => DataAccess.Generator.SlotIOBoard(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type SlotIOAdaptor.
@@ -506,7 +506,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           SlotIOAdaptor(this Generator dummy,
-                        Access access) => Generator.SlotIOAdaptor(access);
+                        Access access) => DataAccess.Generator.SlotIOAdaptor(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type DeviceStub.
@@ -516,7 +516,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           DeviceStub(this Generator dummy,
-                     Access access) => Generator.DeviceStub(access);
+                     Access access) => DataAccess.Generator.DeviceStub(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type ProcessorBoard.
@@ -526,7 +526,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           ProcessorBoard(this Generator dummy,
-                         Access access) => Generator.ProcessorBoard(access);
+                         Access access) => DataAccess.Generator.ProcessorBoard(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type EmbeddedIOBoard.
@@ -536,7 +536,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           EmbeddedIOBoard(this Generator dummy,
-                          Access access) => Generator.EmbeddedIOBoard(access);
+                          Access access) => DataAccess.Generator.EmbeddedIOBoard(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type EmbeddedIOModule.
@@ -546,7 +546,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           EmbeddedIOModule(this Generator dummy,
-                           Access access) => Generator.EmbeddedIOModule(access);
+                           Access access) => DataAccess.Generator.EmbeddedIOModule(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type PiggybackIOModule.
@@ -556,7 +556,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           PiggybackIOModule(this Generator dummy,
-                            Access access) => Generator.PiggybackIOModule(access);
+                            Access access) => DataAccess.Generator.PiggybackIOModule(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type PhsIoRouter.
@@ -566,7 +566,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           PhsIoRouter(this Generator dummy,
-                      Access access) => Generator.PhsIoRouter(access);
+                      Access access) => DataAccess.Generator.PhsIoRouter(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type PhsIoBoard.
@@ -576,7 +576,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           PhsIoBoard(this Generator dummy,
-                     Access access) => Generator.PhsIoBoard(access);
+                     Access access) => DataAccess.Generator.PhsIoBoard(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type ExtensionBoard.
@@ -586,7 +586,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           ExtensionBoard(this Generator dummy,
-                         Access access) => Generator.ExtensionBoard(access);
+                         Access access) => DataAccess.Generator.ExtensionBoard(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type ExtensionBoardIoModule.
@@ -596,7 +596,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           ExtensionBoardIoModule(this Generator dummy,
-                                 Access access) => Generator.ExtensionBoardIoModule(access);
+                                 Access access) => DataAccess.Generator.ExtensionBoardIoModule(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type IOChannelSet.
@@ -606,7 +606,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           IOChannelSet(this Generator dummy,
-                       Access access) => Generator.IOChannelSet(access);
+                       Access access) => DataAccess.Generator.IOChannelSet(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type IOModuleChannelSet.
@@ -616,7 +616,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           IOModuleChannelSet(this Generator dummy,
-                             Access access) => Generator.IOModuleChannelSet(access);
+                             Access access) => DataAccess.Generator.IOModuleChannelSet(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type IOChannel.
@@ -626,7 +626,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           IOChannel(this Generator dummy,
-                    Access access) => Generator.IOChannel(access);
+                    Access access) => DataAccess.Generator.IOChannel(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type BusIOChannel.
@@ -636,7 +636,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           BusIOChannel(this Generator dummy,
-                       Access access) => Generator.BusIOChannel(access);
+                       Access access) => DataAccess.Generator.BusIOChannel(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type IOModuleChannel.
@@ -646,7 +646,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           IOModuleChannel(this Generator dummy,
-                          Access access) => Generator.IOModuleChannel(access);
+                          Access access) => DataAccess.Generator.IOModuleChannel(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Potential.
@@ -656,7 +656,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Potential(this Generator dummy,
-                    Access access) => Generator.Potential(access);
+                    Access access) => DataAccess.Generator.Potential(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Potential2.
@@ -666,7 +666,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Potential2(this Generator dummy,
-                     Access access) => Generator.Potential2(access);
+                     Access access) => DataAccess.Generator.Potential2(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type AnalogIn.
@@ -676,7 +676,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static AnalogIn
           AnalogIn(this Generator dummy,
-                   Access access) => Generator.AnalogIn(access);
+                   Access access) => DataAccess.Generator.AnalogIn(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type AnalogInOut.
@@ -686,7 +686,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static AnalogInOut
           AnalogInOut(this Generator dummy,
-                      Access access) => Generator.AnalogInOut(access);
+                      Access access) => DataAccess.Generator.AnalogInOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type AnalogOut.
@@ -696,7 +696,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static AnalogOut
           AnalogOut(this Generator dummy,
-                    Access access) => Generator.AnalogOut(access);
+                    Access access) => DataAccess.Generator.AnalogOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type AnalogWaveformOut.
@@ -706,7 +706,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static AnalogWaveformOut
           AnalogWaveformOut(this Generator dummy,
-                            Access access) => Generator.AnalogWaveformOut(access);
+                            Access access) => DataAccess.Generator.AnalogWaveformOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type BatterySimulation.
@@ -716,7 +716,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static BatterySimulation
           BatterySimulation(this Generator dummy,
-                            Access access) => Generator.BatterySimulation(access);
+                            Access access) => DataAccess.Generator.BatterySimulation(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type BoardProtection.
@@ -726,7 +726,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static BoardProtection
           BoardProtection(this Generator dummy,
-                          Access access) => Generator.BoardProtection(access);
+                          Access access) => DataAccess.Generator.BoardProtection(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type CamIn.
@@ -736,7 +736,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static CamIn
           CamIn(this Generator dummy,
-                Access access) => Generator.CamIn(access);
+                Access access) => DataAccess.Generator.CamIn(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type CrankCam.
@@ -746,7 +746,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static CrankCam
           CrankCam(this Generator dummy,
-                   Access access) => Generator.CrankCam(access);
+                   Access access) => DataAccess.Generator.CrankCam(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type CrankIn.
@@ -756,7 +756,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static CrankIn
           CrankIn(this Generator dummy,
-                  Access access) => Generator.CrankIn(access);
+                  Access access) => DataAccess.Generator.CrankIn(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type EngineAngularPulseOut.
@@ -766,7 +766,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static EngineAngularPulseOut
           EngineAngularPulseOut(this Generator dummy,
-                                Access access) => Generator.EngineAngularPulseOut(access);
+                                Access access) => DataAccess.Generator.EngineAngularPulseOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type DigitalOut.
@@ -776,7 +776,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static DigitalOut
           DigitalOut(this Generator dummy,
-                     Access access) => Generator.DigitalOut(access);
+                     Access access) => DataAccess.Generator.DigitalOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type DigitalWaveformOut.
@@ -786,7 +786,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static DigitalWaveformOut
           DigitalWaveformOut(this Generator dummy,
-                             Access access) => Generator.DigitalWaveformOut(access);
+                             Access access) => DataAccess.Generator.DigitalWaveformOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type DigitalWordIn.
@@ -796,7 +796,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static DigitalWordIn
           DigitalWordIn(this Generator dummy,
-                        Access access) => Generator.DigitalWordIn(access);
+                        Access access) => DataAccess.Generator.DigitalWordIn(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type DigitalWordOut.
@@ -806,7 +806,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static DigitalWordOut
           DigitalWordOut(this Generator dummy,
-                         Access access) => Generator.DigitalWordOut(access);
+                         Access access) => DataAccess.Generator.DigitalWordOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type DigitalPulseIn.
@@ -816,7 +816,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static DigitalPulseIn
           DigitalPulseIn(this Generator dummy,
-                         Access access) => Generator.DigitalPulseIn(access);
+                         Access access) => DataAccess.Generator.DigitalPulseIn(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type ElectricalRanges.
@@ -826,7 +826,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static ElectricalRanges
           ElectricalRanges(this Generator dummy,
-                           Access access) => Generator.ElectricalRanges(access);
+                           Access access) => DataAccess.Generator.ElectricalRanges(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type EncoderOut.
@@ -836,7 +836,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static EncoderOut
           EncoderOut(this Generator dummy,
-                     Access access) => Generator.EncoderOut(access);
+                     Access access) => DataAccess.Generator.EncoderOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Fru.
@@ -846,7 +846,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static Fru
           Fru(this Generator dummy,
-              Access access) => Generator.Fru(access);
+              Access access) => DataAccess.Generator.Fru(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type InjectionIgnitionIn.
@@ -856,7 +856,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static InjectionIgnitionIn
           InjectionIgnitionIn(this Generator dummy,
-                              Access access) => Generator.InjectionIgnitionIn(access);
+                              Access access) => DataAccess.Generator.InjectionIgnitionIn(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type IgnitionOut.
@@ -866,7 +866,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static IgnitionOut
           IgnitionOut(this Generator dummy,
-                      Access access) => Generator.IgnitionOut(access);
+                      Access access) => DataAccess.Generator.IgnitionOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type InjectionOut.
@@ -876,7 +876,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static InjectionOut
           InjectionOut(this Generator dummy,
-                       Access access) => Generator.InjectionOut(access);
+                       Access access) => DataAccess.Generator.InjectionOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type KnockIn.
@@ -886,7 +886,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static KnockIn
           KnockIn(this Generator dummy,
-                  Access access) => Generator.KnockIn(access);
+                  Access access) => DataAccess.Generator.KnockIn(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type KnockSignalOut.
@@ -896,7 +896,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static KnockSignalOut
           KnockSignalOut(this Generator dummy,
-                         Access access) => Generator.KnockSignalOut(access);
+                         Access access) => DataAccess.Generator.KnockSignalOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type MeasurementPoint.
@@ -906,7 +906,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static MeasurementPoint
           MeasurementPoint(this Generator dummy,
-                           Access access) => Generator.MeasurementPoint(access);
+                           Access access) => DataAccess.Generator.MeasurementPoint(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Noise.
@@ -916,7 +916,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static Noise
           Noise(this Generator dummy,
-                Access access) => Generator.Noise(access);
+                Access access) => DataAccess.Generator.Noise(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Potentiometer.
@@ -926,7 +926,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static Potentiometer
           Potentiometer(this Generator dummy,
-                        Access access) => Generator.Potentiometer(access);
+                        Access access) => DataAccess.Generator.Potentiometer(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type PowerControl.
@@ -936,7 +936,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static PowerControl
           PowerControl(this Generator dummy,
-                       Access access) => Generator.PowerControl(access);
+                       Access access) => DataAccess.Generator.PowerControl(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type PowerSwitchAnalogIn.
@@ -946,7 +946,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static PowerSwitchAnalogIn
           PowerSwitchAnalogIn(this Generator dummy,
-                              Access access) => Generator.PowerSwitchAnalogIn(access);
+                              Access access) => DataAccess.Generator.PowerSwitchAnalogIn(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type CustomPowerControl.
@@ -956,7 +956,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static CustomPowerControl
           CustomPowerControl(this Generator dummy,
-                             Access access) => Generator.CustomPowerControl(access);
+                             Access access) => DataAccess.Generator.CustomPowerControl(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type PulseIn.
@@ -966,7 +966,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static PulseIn
           PulseIn(this Generator dummy,
-                  Access access) => Generator.PulseIn(access);
+                  Access access) => DataAccess.Generator.PulseIn(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type PulseOut.
@@ -976,7 +976,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static PulseOut
           PulseOut(this Generator dummy,
-                   Access access) => Generator.PulseOut(access);
+                   Access access) => DataAccess.Generator.PulseOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Rsim.
@@ -986,7 +986,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static Rsim
           Rsim(this Generator dummy,
-               Access access) => Generator.Rsim(access);
+               Access access) => DataAccess.Generator.Rsim(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type SentIn.
@@ -996,7 +996,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static SentIn
           SentIn(this Generator dummy,
-                 Access access) => Generator.SentIn(access);
+                 Access access) => DataAccess.Generator.SentIn(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type SentOut.
@@ -1006,7 +1006,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static SentOut
           SentOut(this Generator dummy,
-                  Access access) => Generator.SentOut(access);
+                  Access access) => DataAccess.Generator.SentOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Threshold.
@@ -1016,7 +1016,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static Threshold
           Threshold(this Generator dummy,
-                    Access access) => Generator.Threshold(access);
+                    Access access) => DataAccess.Generator.Threshold(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Transceiver.
@@ -1026,7 +1026,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static Transceiver
           Transceiver(this Generator dummy,
-                      Access access) => Generator.Transceiver(access);
+                      Access access) => DataAccess.Generator.Transceiver(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type TransceiverPiggyback.
@@ -1036,7 +1036,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TransceiverPiggyback
           TransceiverPiggyback(this Generator dummy,
-                               Access access) => Generator.TransceiverPiggyback(access);
+                               Access access) => DataAccess.Generator.TransceiverPiggyback(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type TriggerInput.
@@ -1046,7 +1046,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TriggerInput
           TriggerInput(this Generator dummy,
-                       Access access) => Generator.TriggerInput(access);
+                       Access access) => DataAccess.Generator.TriggerInput(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type TimeUnit.
@@ -1056,7 +1056,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TimeUnit
           TimeUnit(this Generator dummy,
-                   Access access) => Generator.TimeUnit(access);
+                   Access access) => DataAccess.Generator.TimeUnit(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type WavetableOut.
@@ -1066,7 +1066,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static WavetableOut
           WavetableOut(this Generator dummy,
-                       Access access) => Generator.WavetableOut(access);
+                       Access access) => DataAccess.Generator.WavetableOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type WheelspeedOut.
@@ -1076,7 +1076,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static WheelspeedOut
           WheelspeedOut(this Generator dummy,
-                        Access access) => Generator.WheelspeedOut(access);
+                        Access access) => DataAccess.Generator.WheelspeedOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type SupportedFunctionality.
@@ -1086,7 +1086,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static SupportedFunctionality
           SupportedFunctionality(this Generator dummy,
-                                 Access access) => Generator.SupportedFunctionality(access);
+                                 Access access) => DataAccess.Generator.SupportedFunctionality(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type HardwareLoad.
@@ -1096,7 +1096,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static HardwareLoad
           HardwareLoad(this Generator dummy,
-                       Access access) => Generator.HardwareLoad(access);
+                       Access access) => DataAccess.Generator.HardwareLoad(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type HardwareFuse.
@@ -1106,7 +1106,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static HardwareFuse
           HardwareFuse(this Generator dummy,
-                       Access access) => Generator.HardwareFuse(access);
+                       Access access) => DataAccess.Generator.HardwareFuse(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type HardwareAnalogFilter.
@@ -1116,7 +1116,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static HardwareAnalogFilter
           HardwareAnalogFilter(this Generator dummy,
-                               Access access) => Generator.HardwareAnalogFilter(access);
+                               Access access) => DataAccess.Generator.HardwareAnalogFilter(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type HardwareDigitalFilter.
@@ -1126,7 +1126,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static HardwareDigitalFilter
           HardwareDigitalFilter(this Generator dummy,
-                                Access access) => Generator.HardwareDigitalFilter(access);
+                                Access access) => DataAccess.Generator.HardwareDigitalFilter(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type HardwarePwmIn.
@@ -1136,7 +1136,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static HardwarePwmIn
           HardwarePwmIn(this Generator dummy,
-                        Access access) => Generator.HardwarePwmIn(access);
+                        Access access) => DataAccess.Generator.HardwarePwmIn(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type HardwarePwmOut.
@@ -1146,7 +1146,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static HardwarePwmOut
           HardwarePwmOut(this Generator dummy,
-                         Access access) => Generator.HardwarePwmOut(access);
+                         Access access) => DataAccess.Generator.HardwarePwmOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type HardwarePwmSynchAnalogIn.
@@ -1156,7 +1156,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static HardwarePwmSynchAnalogIn
           HardwarePwmSynchAnalogIn(this Generator dummy,
-                                   Access access) => Generator.HardwarePwmSynchAnalogIn(access);
+                                   Access access) => DataAccess.Generator.HardwarePwmSynchAnalogIn(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type HardwareDigitalPulseFilter.
@@ -1166,7 +1166,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static HardwareDigitalPulseFilter
           HardwareDigitalPulseFilter(this Generator dummy,
-                                     Access access) => Generator.HardwareDigitalPulseFilter(access);
+                                     Access access) => DataAccess.Generator.HardwareDigitalPulseFilter(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type SignalCapture.
@@ -1176,7 +1176,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static SignalCapture
           SignalCapture(this Generator dummy,
-                        Access access) => Generator.SignalCapture(access);
+                        Access access) => DataAccess.Generator.SignalCapture(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type UserFpga.
@@ -1186,7 +1186,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static UserFpga
           UserFpga(this Generator dummy,
-                   Access access) => Generator.UserFpga(access);
+                   Access access) => DataAccess.Generator.UserFpga(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type MultiGigabitTransceiver.
@@ -1196,7 +1196,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static MultiGigabitTransceiver
           MultiGigabitTransceiver(this Generator dummy,
-                                  Access access) => Generator.MultiGigabitTransceiver(access);
+                                  Access access) => DataAccess.Generator.MultiGigabitTransceiver(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type EventGeneration.
@@ -1206,7 +1206,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static EventGeneration
           EventGeneration(this Generator dummy,
-                          Access access) => Generator.EventGeneration(access);
+                          Access access) => DataAccess.Generator.EventGeneration(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type BoardRequirement.
@@ -1216,7 +1216,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static BoardRequirement
           BoardRequirement(this Generator dummy,
-                           Access access) => Generator.BoardRequirement(access);
+                           Access access) => DataAccess.Generator.BoardRequirement(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type AnalogBurstIn.
@@ -1226,7 +1226,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static AnalogBurstIn
           AnalogBurstIn(this Generator dummy,
-                        Access access) => Generator.AnalogBurstIn(access);
+                        Access access) => DataAccess.Generator.AnalogBurstIn(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type ElectricalInterfaceType.
@@ -1236,7 +1236,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static ElectricalInterfaceType
           ElectricalInterfaceType(this Generator dummy,
-                                  Access access) => Generator.ElectricalInterfaceType(access);
+                                  Access access) => DataAccess.Generator.ElectricalInterfaceType(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type FeatureSet.
@@ -1246,7 +1246,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static FeatureSet
           FeatureSet(this Generator dummy,
-                     Access access) => Generator.FeatureSet(access);
+                     Access access) => DataAccess.Generator.FeatureSet(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type PowerWakeup.
@@ -1256,7 +1256,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static PowerWakeup
           PowerWakeup(this Generator dummy,
-                      Access access) => Generator.PowerWakeup(access);
+                      Access access) => DataAccess.Generator.PowerWakeup(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Termination.
@@ -1266,7 +1266,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static Termination
           Termination(this Generator dummy,
-                      Access access) => Generator.Termination(access);
+                      Access access) => DataAccess.Generator.Termination(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type ParallelTermination.
@@ -1276,7 +1276,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static ParallelTermination
           ParallelTermination(this Generator dummy,
-                              Access access) => Generator.ParallelTermination(access);
+                              Access access) => DataAccess.Generator.ParallelTermination(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type TriggerSource.
@@ -1286,7 +1286,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TriggerSource
           TriggerSource(this Generator dummy,
-                        Access access) => Generator.TriggerSource(access);
+                        Access access) => DataAccess.Generator.TriggerSource(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type TriggerSink.
@@ -1296,7 +1296,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TriggerSink
           TriggerSink(this Generator dummy,
-                      Access access) => Generator.TriggerSink(access);
+                      Access access) => DataAccess.Generator.TriggerSink(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type BlockCommutatedPwmOut.
@@ -1306,7 +1306,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static BlockCommutatedPwmOut
           BlockCommutatedPwmOut(this Generator dummy,
-                                Access access) => Generator.BlockCommutatedPwmOut(access);
+                                Access access) => DataAccess.Generator.BlockCommutatedPwmOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type McPwmOut.
@@ -1316,7 +1316,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static McPwmOut
           McPwmOut(this Generator dummy,
-                   Access access) => Generator.McPwmOut(access);
+                   Access access) => DataAccess.Generator.McPwmOut(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type SlaveApu.
@@ -1326,7 +1326,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static SlaveApu
           SlaveApu(this Generator dummy,
-                   Access access) => Generator.SlaveApu(access);
+                   Access access) => DataAccess.Generator.SlaveApu(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type EncoderIn.
@@ -1336,7 +1336,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static EncoderIn
           EncoderIn(this Generator dummy,
-                    Access access) => Generator.EncoderIn(access);
+                    Access access) => DataAccess.Generator.EncoderIn(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type HallEncoderIn.
@@ -1346,7 +1346,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static HallEncoderIn
           HallEncoderIn(this Generator dummy,
-                        Access access) => Generator.HallEncoderIn(access);
+                        Access access) => DataAccess.Generator.HallEncoderIn(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type EndatMaster.
@@ -1356,7 +1356,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static EndatMaster
           EndatMaster(this Generator dummy,
-                      Access access) => Generator.EndatMaster(access);
+                      Access access) => DataAccess.Generator.EndatMaster(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type SpiMaster.
@@ -1366,7 +1366,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static SpiMaster
           SpiMaster(this Generator dummy,
-                    Access access) => Generator.SpiMaster(access);
+                    Access access) => DataAccess.Generator.SpiMaster(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type SsiMaster.
@@ -1376,7 +1376,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static SsiMaster
           SsiMaster(this Generator dummy,
-                    Access access) => Generator.SsiMaster(access);
+                    Access access) => DataAccess.Generator.SsiMaster(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Polarity.
@@ -1386,7 +1386,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static Polarity
           Polarity(this Generator dummy,
-                   Access access) => Generator.Polarity(access);
+                   Access access) => DataAccess.Generator.Polarity(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type ResolverIn.
@@ -1396,7 +1396,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static ResolverIn
           ResolverIn(this Generator dummy,
-                     Access access) => Generator.ResolverIn(access);
+                     Access access) => DataAccess.Generator.ResolverIn(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type SwitchPort.
@@ -1406,7 +1406,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static SwitchPort
           SwitchPort(this Generator dummy,
-                     Access access) => Generator.SwitchPort(access);
+                     Access access) => DataAccess.Generator.SwitchPort(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type Phy.
@@ -1416,7 +1416,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static Phy
           Phy(this Generator dummy,
-              Access access) => Generator.Phy(access);
+              Access access) => DataAccess.Generator.Phy(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type NvData.
@@ -1426,7 +1426,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static NvData
           NvData(this Generator dummy,
-                 Access access) => Generator.NvData(access);
+                 Access access) => DataAccess.Generator.NvData(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type FusaSetup.
@@ -1436,7 +1436,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static FusaSetup
           FusaSetup(this Generator dummy,
-                    Access access) => Generator.FusaSetup(access);
+                    Access access) => DataAccess.Generator.FusaSetup(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type FusaCrmSetup.
@@ -1446,7 +1446,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static FusaCrmSetup
           FusaCrmSetup(this Generator dummy,
-                       Access access) => Generator.FusaCrmSetup(access);
+                       Access access) => DataAccess.Generator.FusaCrmSetup(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type IOResource.
@@ -1456,7 +1456,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static IOResource
           IOResource(this Generator dummy,
-                     Access access) => Generator.IOResource(access);
+                     Access access) => DataAccess.Generator.IOResource(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type UpdateElement.
@@ -1466,7 +1466,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static UpdateElement
           UpdateElement(this Generator dummy,
-                        Access access) => Generator.UpdateElement(access);
+                        Access access) => DataAccess.Generator.UpdateElement(access);
 
         #endregion
 
@@ -1480,7 +1480,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           Platform(this Generator dummy,
-                   Access access) => Generator.Platform(access);
+                   Access access) => DataAccess.Generator.Platform(access);
 
         #endregion RtPlatformModel
 
@@ -1494,7 +1494,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           RealTimeApplicationInstance(this Generator dummy,
-                                      Access access) => Generator.RealTimeApplicationInstance(access);
+                                      Access access) => DataAccess.Generator.RealTimeApplicationInstance(access);
 
         /// <summary>
         /// Gets a generator and extension methods for the object type RealTimeApplicationPartInstance.
@@ -1504,7 +1504,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
         /// <returns> The generator. </returns>
         public static TorneTec.Hbc.Data.IGenerator<IObjectBase>
           RealTimeApplicationPartInstance(this Generator dummy,
-                                          Access access) => Generator.RealTimeApplicationPartInstance(access);
+                                          Access access) => DataAccess.Generator.RealTimeApplicationPartInstance(access);
 
         #endregion RtSystemModel
 

@@ -3,8 +3,7 @@ using System.CodeDom.Compiler;
 
 namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 {
-    [GeneratedCode("AccessInterfaceCodeGenerator", "18.2.1")]
-	public static class PropertyAndAssociationExtensions
+	public static partial class PropertyAndAssociationExtensions
 	{
 		public static IRelationAccessor ToHardwareTopology(this RoleInterface.ToHardwareTopologyInverseTargetRole dummy, Access access)
 		{

@@ -7,7 +7,6 @@ using torneTec.Common.CorePlatformManagement.DataAccess.RoleInterface;
 namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 {
     /// <summary/>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("AccessInterfaceCodeGenerator", "18.2.1")]
     public static partial class PropertyAndAssociationExtensions
     {
         /// <summary/>

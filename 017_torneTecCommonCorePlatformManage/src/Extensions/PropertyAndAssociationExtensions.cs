@@ -1,7 +1,6 @@
 namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
 {
 	using System.CodeDom.Compiler;
-	using torneTec.DataAccessInterface;
 	using torneTec.Common.CorePlatformManagement.DataAccess.RoleInterface;
 
   [GeneratedCode("AccessInterfaceCodeGenerator", "18.2.1")]

@@ -27,7 +27,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToRack(this Relation dummy, Access access)
     {
-      return Relation.ToRack(access);
+      return DataAccess.Relation.ToRack(access);
     }
 
     /// <summary>
@@ -36,7 +36,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToUnit(this Relation dummy, Access access)
     {
-      return Relation.ToUnit(access);
+      return DataAccess.Relation.ToUnit(access);
     }
 
     /// <summary>
@@ -45,7 +45,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToUplink(this Relation dummy, Access access)
     {
-      return Relation.ToUplink(access);
+      return DataAccess.Relation.ToUplink(access);
     }
 
     /// <summary>
@@ -54,7 +54,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToProcessingUnit(this Relation dummy, Access access)
     {
-      return Relation.ToProcessingUnit(access);
+      return DataAccess.Relation.ToProcessingUnit(access);
     }
 
     /// <summary>
@@ -63,7 +63,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToDownlinkProvider(this Relation dummy, Access access)
     {
-      return Relation.ToDownlinkProvider(access);
+      return DataAccess.Relation.ToDownlinkProvider(access);
     }
 
     /// <summary>
@@ -72,7 +72,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToDownlinkProvider(this Relation dummy, Access access, int hardwareFunctionalityType)
     {
-      return Relation.ToDownlinkProvider(access, hardwareFunctionalityType);
+      return DataAccess.Relation.ToDownlinkProvider(access, hardwareFunctionalityType);
     }
 
     /// <summary>
@@ -81,7 +81,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToDownlinkProvider(this Relation dummy, Access access, int hardwareFunctionalityType, int electricalInterfaceType)
     {
-      return Relation.ToDownlinkProvider(access, hardwareFunctionalityType, electricalInterfaceType);
+      return DataAccess.Relation.ToDownlinkProvider(access, hardwareFunctionalityType, electricalInterfaceType);
     }
 
     /// <summary>
@@ -90,7 +90,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToDownlinkProviderInverse(this Relation dummy, Access access)
     {
-      return Relation.ToDownlinkProviderInverse(access);
+      return DataAccess.Relation.ToDownlinkProviderInverse(access);
     }
 
     /// <summary>
@@ -99,7 +99,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToDownlinkProviderInverse(this Relation dummy, Access access, int hardwareFunctionalityType)
     {
-      return Relation.ToDownlinkProviderInverse(access, hardwareFunctionalityType);
+      return DataAccess.Relation.ToDownlinkProviderInverse(access, hardwareFunctionalityType);
     }
 
     /// <summary>
@@ -108,7 +108,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToDownlinkProviderInverse(this Relation dummy, Access access, int hardwareFunctionalityType, int electricalInterfaceType)
     {
-      return Relation.ToDownlinkProviderInverse(access, hardwareFunctionalityType, electricalInterfaceType);
+      return DataAccess.Relation.ToDownlinkProviderInverse(access, hardwareFunctionalityType, electricalInterfaceType);
     }
 
     /// <summary>
@@ -117,7 +117,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToDownlinkProviderPorts(this Relation dummy, Access access)
     {
-      return Relation.ToDownlinkProviderPorts(access);
+      return DataAccess.Relation.ToDownlinkProviderPorts(access);
     }
 
     /// <summary>
@@ -126,7 +126,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToDownlinkProviderPortsInverse(this Relation dummy, Access access)
     {
-      return Relation.ToDownlinkProviderPortsInverse(access);
+      return DataAccess.Relation.ToDownlinkProviderPortsInverse(access);
     }
 
     /// <summary>
@@ -135,7 +135,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToBoardIOModule(this Relation dummy, Access access)
     {
-      return Relation.ToBoardIOModule(access);
+      return DataAccess.Relation.ToBoardIOModule(access);
     }
 
     /// <summary>
@@ -144,7 +144,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToBoardIOModule(this Relation dummy, Access access, int slot)
     {
-      return Relation.ToBoardIOModule(access, slot);
+      return DataAccess.Relation.ToBoardIOModule(access, slot);
     }
 
     /// <summary>
@@ -153,7 +153,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToBoardIOModuleInverse(this Relation dummy, Access access)
     {
-      return Relation.ToBoardIOModuleInverse(access);
+      return DataAccess.Relation.ToBoardIOModuleInverse(access);
     }
 
     /// <summary>
@@ -162,7 +162,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToBoardIOModuleInverse(this Relation dummy, Access access, int slot)
     {
-      return Relation.ToBoardIOModuleInverse(access, slot);
+      return DataAccess.Relation.ToBoardIOModuleInverse(access, slot);
     }
 
     /// <summary>
@@ -171,7 +171,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToSubsidiary(this Relation dummy, Access access)
     {
-      return Relation.ToSubsidiary(access);
+      return DataAccess.Relation.ToSubsidiary(access);
     }
 
     /// <summary>
@@ -180,7 +180,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToSubsidiaryInverse(this Relation dummy, Access access)
     {
-      return Relation.ToSubsidiaryInverse(access);
+      return DataAccess.Relation.ToSubsidiaryInverse(access);
     }
 
     /// <summary>
@@ -189,7 +189,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToAttachedBoards(this Relation dummy, Access access)
     {
-      return Relation.ToAttachedBoards(access);
+      return DataAccess.Relation.ToAttachedBoards(access);
     }
 
     /// <summary>
@@ -198,7 +198,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToAttachedBoardsInverse(this Relation dummy, Access access)
     {
-      return Relation.ToAttachedBoardsInverse(access);
+      return DataAccess.Relation.ToAttachedBoardsInverse(access);
     }
 
     /// <summary>
@@ -207,7 +207,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToAttachedSlots(this Relation dummy, Access access)
     {
-      return Relation.ToAttachedSlots(access);
+      return DataAccess.Relation.ToAttachedSlots(access);
     }
 
     /// <summary>
@@ -216,7 +216,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToAttachedSlotsInverse(this Relation dummy, Access access)
     {
-      return Relation.ToAttachedSlotsInverse(access);
+      return DataAccess.Relation.ToAttachedSlotsInverse(access);
     }
 
     /// <summary>
@@ -225,7 +225,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToProvidedSlots(this Relation dummy, Access access)
     {
-      return Relation.ToProvidedSlots(access);
+      return DataAccess.Relation.ToProvidedSlots(access);
     }
 
     /// <summary>
@@ -234,7 +234,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToProvidedSlotsInverse(this Relation dummy, Access access)
     {
-      return Relation.ToProvidedSlotsInverse(access);
+      return DataAccess.Relation.ToProvidedSlotsInverse(access);
     }
 
     /// <summary>
@@ -243,7 +243,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToProvidedHardwarePorts(this Relation dummy, Access access)
     {
-      return Relation.ToProvidedHardwarePorts(access);
+      return DataAccess.Relation.ToProvidedHardwarePorts(access);
     }
 
     /// <summary>
@@ -252,7 +252,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToProvidedHardwarePortsInverse(this Relation dummy, Access access)
     {
-      return Relation.ToProvidedHardwarePortsInverse(access);
+      return DataAccess.Relation.ToProvidedHardwarePortsInverse(access);
     }
 
     /// <summary>
@@ -261,7 +261,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToInsertedCard(this Relation dummy, Access access)
     {
-      return Relation.ToInsertedCard(access);
+      return DataAccess.Relation.ToInsertedCard(access);
     }
 
     /// <summary>
@@ -270,7 +270,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToInsertedCardInverse(this Relation dummy, Access access)
     {
-      return Relation.ToInsertedCardInverse(access);
+      return DataAccess.Relation.ToInsertedCardInverse(access);
     }
 
     /// <summary>
@@ -279,7 +279,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToSlots(this Relation dummy, Access access)
     {
-      return Relation.ToSlots(access);
+      return DataAccess.Relation.ToSlots(access);
     }
 
     /// <summary>
@@ -288,7 +288,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToReferencedConnectors(this Relation dummy, Access access)
     {
-      return Relation.ToReferencedConnectors(access);
+      return DataAccess.Relation.ToReferencedConnectors(access);
     }
 
     /// <summary>
@@ -297,7 +297,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToReferencedConnectorsInverse(this Relation dummy, Access access)
     {
-      return Relation.ToReferencedConnectorsInverse(access);
+      return DataAccess.Relation.ToReferencedConnectorsInverse(access);
     }
 
     /// <summary>
@@ -306,7 +306,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToInsertedDevice(this Relation dummy, Access access)
     {
-      return Relation.ToInsertedDevice(access);
+      return DataAccess.Relation.ToInsertedDevice(access);
     }
 
     /// <summary>
@@ -315,7 +315,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToInsertedDeviceInverse(this Relation dummy, Access access)
     {
-      return Relation.ToInsertedDeviceInverse(access);
+      return DataAccess.Relation.ToInsertedDeviceInverse(access);
     }
 
     /// <summary>
@@ -324,7 +324,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToConnectors(this Relation dummy, Access access)
     {
-      return Relation.ToConnectors(access);
+      return DataAccess.Relation.ToConnectors(access);
     }
 
     /// <summary>
@@ -333,7 +333,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToConnectors(this Relation dummy, Access access, bool showObsolete)
     {
-      return Relation.ToConnectors(access, showObsolete);
+      return DataAccess.Relation.ToConnectors(access, showObsolete);
     }
 
     /// <summary>
@@ -342,7 +342,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToConnectorsInverse(this Relation dummy, Access access)
     {
-      return Relation.ToConnectorsInverse(access);
+      return DataAccess.Relation.ToConnectorsInverse(access);
     }
 
     /// <summary>
@@ -351,7 +351,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToConnectorsInverse(this Relation dummy, Access access, bool showObsolete)
     {
-      return Relation.ToConnectorsInverse(access, showObsolete);
+      return DataAccess.Relation.ToConnectorsInverse(access, showObsolete);
     }
 
     /// <summary>
@@ -360,7 +360,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToContainedPins(this Relation dummy, Access access)
     {
-      return Relation.ToContainedPins(access);
+      return DataAccess.Relation.ToContainedPins(access);
     }
 
     /// <summary>
@@ -369,7 +369,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToContainedPinsInverse(this Relation dummy, Access access)
     {
-      return Relation.ToContainedPinsInverse(access);
+      return DataAccess.Relation.ToContainedPinsInverse(access);
     }
 
     /// <summary>
@@ -378,7 +378,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToConnectedBoard(this Relation dummy, Access access)
     {
-      return Relation.ToConnectedBoard(access);
+      return DataAccess.Relation.ToConnectedBoard(access);
     }
 
     /// <summary>
@@ -387,7 +387,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor UnconnectedElements(this Relation dummy, Access access)
     {
-      return Relation.UnconnectedElements(access);
+      return DataAccess.Relation.UnconnectedElements(access);
     }
 
     /// <summary>
@@ -396,7 +396,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor HardwareSystems(this Relation dummy, Access access)
     {
-      return Relation.HardwareSystems(access);
+      return DataAccess.Relation.HardwareSystems(access);
     }
 
     /// <summary>
@@ -405,7 +405,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor HardwareSystems2(this Relation dummy, Access access)
     {
-      return Relation.HardwareSystems2(access);
+      return DataAccess.Relation.HardwareSystems2(access);
     }
 
     /// <summary>
@@ -414,7 +414,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ResolvedHardwareSystems(this Relation dummy, Access access)
     {
-      return Relation.ResolvedHardwareSystems(access);
+      return DataAccess.Relation.ResolvedHardwareSystems(access);
     }
 
     /// <summary>
@@ -423,7 +423,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ProcessingUnits(this Relation dummy, Access access)
     {
-      return Relation.ProcessingUnits(access);
+      return DataAccess.Relation.ProcessingUnits(access);
     }
 
     /// <summary>
@@ -432,7 +432,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor Units(this Relation dummy, Access access)
     {
-      return Relation.Units(access);
+      return DataAccess.Relation.Units(access);
     }
 
     /// <summary>
@@ -441,7 +441,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor IOBoards(this Relation dummy, Access access)
     {
-      return Relation.IOBoards(access);
+      return DataAccess.Relation.IOBoards(access);
     }
 
     /// <summary>
@@ -450,7 +450,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor IOChannelSets(this Relation dummy, Access access)
     {
-      return Relation.IOChannelSets(access);
+      return DataAccess.Relation.IOChannelSets(access);
     }
 
     /// <summary>
@@ -459,7 +459,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToConnectedNodes(this Relation dummy, Access access)
     {
-      return Relation.ToConnectedNodes(access);
+      return DataAccess.Relation.ToConnectedNodes(access);
     }
 
     /// <summary>
@@ -468,7 +468,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToConnectedNodesInverse(this Relation dummy, Access access)
     {
-      return Relation.ToConnectedNodesInverse(access);
+      return DataAccess.Relation.ToConnectedNodesInverse(access);
     }
 
     /// <summary>
@@ -477,7 +477,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToConnectedNodes2(this Relation dummy, Access access)
     {
-      return Relation.ToConnectedNodes2(access);
+      return DataAccess.Relation.ToConnectedNodes2(access);
     }
 
     /// <summary>
@@ -486,7 +486,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToEthernetAdapter(this Relation dummy, Access access)
     {
-      return Relation.ToEthernetAdapter(access);
+      return DataAccess.Relation.ToEthernetAdapter(access);
     }
 
     /// <summary>
@@ -495,7 +495,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToEthernetSwitch(this Relation dummy, Access access)
     {
-      return Relation.ToEthernetSwitch(access);
+      return DataAccess.Relation.ToEthernetSwitch(access);
     }
 
     /// <summary>
@@ -504,7 +504,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToIOChannelSets(this Relation dummy, Access access)
     {
-      return Relation.ToIOChannelSets(access);
+      return DataAccess.Relation.ToIOChannelSets(access);
     }
 
     /// <summary>
@@ -513,7 +513,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToIOChannelSets(this Relation dummy, Access access, bool showObsolete)
     {
-      return Relation.ToIOChannelSets(access, showObsolete);
+      return DataAccess.Relation.ToIOChannelSets(access, showObsolete);
     }
 
     /// <summary>
@@ -522,7 +522,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToIOChannelSetsInverse(this Relation dummy, Access access)
     {
-      return Relation.ToIOChannelSetsInverse(access);
+      return DataAccess.Relation.ToIOChannelSetsInverse(access);
     }
 
     /// <summary>
@@ -531,7 +531,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToIOChannelSetsInverse(this Relation dummy, Access access, bool showObsolete)
     {
-      return Relation.ToIOChannelSetsInverse(access, showObsolete);
+      return DataAccess.Relation.ToIOChannelSetsInverse(access, showObsolete);
     }
 
     /// <summary>
@@ -540,7 +540,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToProvidedIOChannelSets(this Relation dummy, Access access)
     {
-      return Relation.ToProvidedIOChannelSets(access);
+      return DataAccess.Relation.ToProvidedIOChannelSets(access);
     }
 
     /// <summary>
@@ -549,7 +549,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToIOChannelSetProviders(this Relation dummy, Access access)
     {
-      return Relation.ToIOChannelSetProviders(access);
+      return DataAccess.Relation.ToIOChannelSetProviders(access);
     }
 
     /// <summary>
@@ -558,7 +558,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToReferencedIOChannelSet(this Relation dummy, Access access)
     {
-      return Relation.ToReferencedIOChannelSet(access);
+      return DataAccess.Relation.ToReferencedIOChannelSet(access);
     }
 
     /// <summary>
@@ -567,7 +567,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToReferencedIOChannelSetInverse(this Relation dummy, Access access)
     {
-      return Relation.ToReferencedIOChannelSetInverse(access);
+      return DataAccess.Relation.ToReferencedIOChannelSetInverse(access);
     }
 
     /// <summary>
@@ -576,7 +576,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToReferencedIOChannels(this Relation dummy, Access access)
     {
-      return Relation.ToReferencedIOChannels(access);
+      return DataAccess.Relation.ToReferencedIOChannels(access);
     }
 
     /// <summary>
@@ -585,7 +585,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToIOChannels(this Relation dummy, Access access)
     {
-      return Relation.ToIOChannels(access);
+      return DataAccess.Relation.ToIOChannels(access);
     }
 
     /// <summary>
@@ -594,7 +594,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToIOChannels(this Relation dummy, Access access, bool showObsolete)
     {
-      return Relation.ToIOChannels(access, showObsolete);
+      return DataAccess.Relation.ToIOChannels(access, showObsolete);
     }
 
     /// <summary>
@@ -603,7 +603,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToIOChannelsInverse(this Relation dummy, Access access)
     {
-      return Relation.ToIOChannelsInverse(access);
+      return DataAccess.Relation.ToIOChannelsInverse(access);
     }
 
     /// <summary>
@@ -612,7 +612,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToIOChannelsInverse(this Relation dummy, Access access, bool showObsolete)
     {
-      return Relation.ToIOChannelsInverse(access, showObsolete);
+      return DataAccess.Relation.ToIOChannelsInverse(access, showObsolete);
     }
 
     /// <summary>
@@ -621,7 +621,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToAttachedPotentials(this Relation dummy, Access access)
     {
-      return Relation.ToAttachedPotentials(access);
+      return DataAccess.Relation.ToAttachedPotentials(access);
     }
 
     /// <summary>
@@ -630,7 +630,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToAttachedPotentialsInverse(this Relation dummy, Access access)
     {
-      return Relation.ToAttachedPotentialsInverse(access);
+      return DataAccess.Relation.ToAttachedPotentialsInverse(access);
     }
 
     /// <summary>
@@ -639,7 +639,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToReferencedPotentials(this Relation dummy, Access access)
     {
-      return Relation.ToReferencedPotentials(access);
+      return DataAccess.Relation.ToReferencedPotentials(access);
     }
 
     /// <summary>
@@ -648,7 +648,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToReferencedPotentials(this Relation dummy, Access access, int potentialRole)
     {
-      return Relation.ToReferencedPotentials(access, potentialRole);
+      return DataAccess.Relation.ToReferencedPotentials(access, potentialRole);
     }
 
     /// <summary>
@@ -657,7 +657,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToReferencedPotentialsInverse(this Relation dummy, Access access)
     {
-      return Relation.ToReferencedPotentialsInverse(access);
+      return DataAccess.Relation.ToReferencedPotentialsInverse(access);
     }
 
     /// <summary>
@@ -666,7 +666,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToReferencedPotentialsInverse(this Relation dummy, Access access, int potentialRole)
     {
-      return Relation.ToReferencedPotentialsInverse(access, potentialRole);
+      return DataAccess.Relation.ToReferencedPotentialsInverse(access, potentialRole);
     }
 
     /// <summary>
@@ -675,7 +675,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToReferencedPins(this Relation dummy, Access access)
     {
-      return Relation.ToReferencedPins(access);
+      return DataAccess.Relation.ToReferencedPins(access);
     }
 
     /// <summary>
@@ -684,7 +684,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToReferencedPinsInverse(this Relation dummy, Access access)
     {
-      return Relation.ToReferencedPinsInverse(access);
+      return DataAccess.Relation.ToReferencedPinsInverse(access);
     }
 
     /// <summary>
@@ -693,7 +693,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToHardwareFunctionalities(this Relation dummy, Access access)
     {
-      return Relation.ToHardwareFunctionalities(access);
+      return DataAccess.Relation.ToHardwareFunctionalities(access);
     }
 
     /// <summary>
@@ -702,7 +702,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToHardwareFunctionalities(this Relation dummy, Access access, int hardwareFunctionalityType)
     {
-      return Relation.ToHardwareFunctionalities(access, hardwareFunctionalityType);
+      return DataAccess.Relation.ToHardwareFunctionalities(access, hardwareFunctionalityType);
     }
 
     /// <summary>
@@ -711,7 +711,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToHardwareFunctionalities(this Relation dummy, Access access, int hardwareFunctionalityType, int electricalInterfaceType)
     {
-      return Relation.ToHardwareFunctionalities(access, hardwareFunctionalityType, electricalInterfaceType);
+      return DataAccess.Relation.ToHardwareFunctionalities(access, hardwareFunctionalityType, electricalInterfaceType);
     }
 
     /// <summary>
@@ -720,7 +720,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToHardwareFunctionalitiesInverse(this Relation dummy, Access access)
     {
-      return Relation.ToHardwareFunctionalitiesInverse(access);
+      return DataAccess.Relation.ToHardwareFunctionalitiesInverse(access);
     }
 
     /// <summary>
@@ -729,7 +729,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToHardwareFunctionalitiesInverse(this Relation dummy, Access access, int hardwareFunctionalityType)
     {
-      return Relation.ToHardwareFunctionalitiesInverse(access, hardwareFunctionalityType);
+      return DataAccess.Relation.ToHardwareFunctionalitiesInverse(access, hardwareFunctionalityType);
     }
 
     /// <summary>
@@ -738,7 +738,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToHardwareFunctionalitiesInverse(this Relation dummy, Access access, int hardwareFunctionalityType, int electricalInterfaceType)
     {
-      return Relation.ToHardwareFunctionalitiesInverse(access, hardwareFunctionalityType, electricalInterfaceType);
+      return DataAccess.Relation.ToHardwareFunctionalitiesInverse(access, hardwareFunctionalityType, electricalInterfaceType);
     }
 
     /// <summary>
@@ -747,7 +747,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToTransceiver(this Relation dummy, Access access)
     {
-      return Relation.ToTransceiver(access);
+      return DataAccess.Relation.ToTransceiver(access);
     }
 
     /// <summary>
@@ -756,7 +756,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToTransceiver(this Relation dummy, Access access, string name)
     {
-      return Relation.ToTransceiver(access, name);
+      return DataAccess.Relation.ToTransceiver(access, name);
     }
 
     /// <summary>
@@ -765,7 +765,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToUpdateElements(this Relation dummy, Access access)
     {
-      return Relation.ToUpdateElements(access);
+      return DataAccess.Relation.ToUpdateElements(access);
     }
 
     /// <summary>
@@ -774,7 +774,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToUpdateElements(this Relation dummy, Access access, string UpdateElementType)
     {
-      return Relation.ToUpdateElements(access, UpdateElementType);
+      return DataAccess.Relation.ToUpdateElements(access, UpdateElementType);
     }
 
     /// <summary>
@@ -783,7 +783,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToUpdateElementsInverse(this Relation dummy, Access access)
     {
-      return Relation.ToUpdateElementsInverse(access);
+      return DataAccess.Relation.ToUpdateElementsInverse(access);
     }
 
     /// <summary>
@@ -792,7 +792,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToUpdateElementsInverse(this Relation dummy, Access access, string UpdateElementType)
     {
-      return Relation.ToUpdateElementsInverse(access, UpdateElementType);
+      return DataAccess.Relation.ToUpdateElementsInverse(access, UpdateElementType);
     }
 
     /// <summary>
@@ -801,7 +801,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor Platforms(this Relation dummy, Access access)
     {
-      return Relation.Platforms(access);
+      return DataAccess.Relation.Platforms(access);
     }
 
     /// <summary>
@@ -810,7 +810,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToHardwareTopology(this Relation dummy, Access access)
     {
-      return Relation.ToHardwareTopology(access);
+      return DataAccess.Relation.ToHardwareTopology(access);
     }
 
     /// <summary>
@@ -819,7 +819,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToHardwareTopologyInverse(this Relation dummy, Access access)
     {
-      return Relation.ToHardwareTopologyInverse(access);
+      return DataAccess.Relation.ToHardwareTopologyInverse(access);
     }
 
     /// <summary>
@@ -828,7 +828,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToProcessingUnits(this Relation dummy, Access access)
     {
-      return Relation.ToProcessingUnits(access);
+      return DataAccess.Relation.ToProcessingUnits(access);
     }
 
     /// <summary>
@@ -837,7 +837,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToProcessingUnits(this Relation dummy, Access access, bool Unprovided)
     {
-      return Relation.ToProcessingUnits(access, Unprovided);
+      return DataAccess.Relation.ToProcessingUnits(access, Unprovided);
     }
 
     /// <summary>
@@ -846,7 +846,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToProcessingUnitsInverse(this Relation dummy, Access access)
     {
-      return Relation.ToProcessingUnitsInverse(access);
+      return DataAccess.Relation.ToProcessingUnitsInverse(access);
     }
 
     /// <summary>
@@ -855,7 +855,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToProcessingUnitsInverse(this Relation dummy, Access access, bool Unprovided)
     {
-      return Relation.ToProcessingUnitsInverse(access, Unprovided);
+      return DataAccess.Relation.ToProcessingUnitsInverse(access, Unprovided);
     }
 
     /// <summary>
@@ -864,7 +864,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToConnectedProcessingUnits(this Relation dummy, Access access)
     {
-      return Relation.ToConnectedProcessingUnits(access);
+      return DataAccess.Relation.ToConnectedProcessingUnits(access);
     }
 
     /// <summary>
@@ -873,7 +873,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToConnectedProcessingUnitsInverse(this Relation dummy, Access access)
     {
-      return Relation.ToConnectedProcessingUnitsInverse(access);
+      return DataAccess.Relation.ToConnectedProcessingUnitsInverse(access);
     }
 
     /// <summary>
@@ -882,7 +882,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToRealTimeApplicationPartInstances(this Relation dummy, Access access)
     {
-      return Relation.ToRealTimeApplicationPartInstances(access);
+      return DataAccess.Relation.ToRealTimeApplicationPartInstances(access);
     }
 
     /// <summary>
@@ -891,7 +891,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToRealTimeApplicationInstances(this Relation dummy, Access access)
     {
-      return Relation.ToRealTimeApplicationInstances(access);
+      return DataAccess.Relation.ToRealTimeApplicationInstances(access);
     }
 
     /// <summary>
@@ -900,7 +900,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor RealTimeApplicationInstances(this Relation dummy, Access access)
     {
-      return Relation.RealTimeApplicationInstances(access);
+      return DataAccess.Relation.RealTimeApplicationInstances(access);
     }
 
     /// <summary>
@@ -909,7 +909,7 @@ namespace torneTec.Common.CorePlatformManagement.DataAccess.Extensions
     /// </summary>
     public static IRelationAccessor ToAssociatedRealTimeApplicationParts(this Relation dummy, Access access)
     {
-      return Relation.ToAssociatedRealTimeApplicationParts(access);
+      return DataAccess.Relation.ToAssociatedRealTimeApplicationParts(access);
     }
   }
 }
