@@ -7,7 +7,8 @@ using ORM = torneTec.Common.DataFramework.DataKernelORM.DataKernelORM;
 
 namespace torneTec.Tests.K2
 {
-    /// <summary>Part 017: the typed access on a kernel whose names are 017's.</summary>
+    /// <summary>Part 017: the typed access on a kernel whose names are 017's. Its kernels share the entity classes of one process, so the K2 tests run one at a time.</summary>
+    [Collection("K2 kernels")]
     public class DataAccessTests
     {
         [Fact]
@@ -30,6 +31,7 @@ namespace torneTec.Tests.K2
             Assert.Equal(new[] { slot }, access.DataAspect.GetRelationAccessor("ToSlots").Children(rack).ToArray());
             Assert.True(ClientAccess.Role.Rack().IsOfRole(access).GetValue(rack));
             Assert.False(DataAccessor.IsOfRole(access, "Rack").GetValue(slot));
+            DataKernelORMTests.Close(access);
         }
 
         [Fact]
@@ -39,6 +41,7 @@ namespace torneTec.Tests.K2
             Assert.Throws<AccessException>(() => DataAccessor.PackageName<string>(access));
             Assert.Throws<AccessException>(() => Generator.Box(access));
             Assert.Throws<AccessException>(() => DataAccessor.Name<int>(access));
+            DataKernelORMTests.Close(access);
         }
     }
 }

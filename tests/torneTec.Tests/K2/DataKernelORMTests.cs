@@ -10,7 +10,8 @@ using ORM = torneTec.Common.DataFramework.DataKernelORM.DataKernelORM;
 
 namespace torneTec.Tests.K2
 {
-    /// <summary>Part 030: the SQLite-backed kernel on the Rack metamodel.</summary>
+    /// <summary>Part 030: the SQLite-backed kernel on the Rack metamodel. Its kernels share the entity classes of one process, so the K2 tests run one at a time.</summary>
+    [Collection("K2 kernels")]
     public class DataKernelORMTests : IDisposable
     {
         internal static string RackModel => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "K2", "Data", "Rack.xml");
@@ -52,7 +53,7 @@ namespace torneTec.Tests.K2
             return path;
         }
 
-        private static void Close(Access access)
+        internal static void Close(Access access)
         {
             ((IDisposable)((DataKernelTemplate<ORM>)access.DataAspect).Complement).Dispose();
         }

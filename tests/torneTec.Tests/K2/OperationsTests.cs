@@ -9,7 +9,8 @@ using ORM = torneTec.Common.DataFramework.DataKernelORM.DataKernelORM;
 
 namespace torneTec.Tests.K2
 {
-    /// <summary>Part 018: the set-once facades and the migration of data sets.</summary>
+    /// <summary>Part 018: the set-once facades and the migration of data sets. Its kernels share the entity classes of one process, so the K2 tests run one at a time.</summary>
+    [Collection("K2 kernels")]
     public class OperationsTests
     {
         /// <summary>A data set with one mark for each migration step (the version goes in {0}).</summary>
@@ -108,6 +109,7 @@ namespace torneTec.Tests.K2
             AccessPlatformSynchronisation.Setter.CreateAccessInstanceFunctor = () => ORM.Create(DataKernelORMTests.Model());
             Access access = AccessPlatformSynchronisation.CreateAccessInstance();
             Assert.NotNull(access.DataAspect.GetGenerator<IObjectBase>("Rack"));
+            DataKernelORMTests.Close(access);
             Assert.Equal(alreadySet, Assert.Throws<InvalidOperationException>(() => AccessPlatformSynchronisation.Setter.CreateAccessInstanceFunctor = () => null).Message);
 
             Platform.Setter.ConvertIBinFileFunctor = file => new MemoryStream(new byte[] { (byte)file.Length });

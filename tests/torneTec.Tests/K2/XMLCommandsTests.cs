@@ -11,7 +11,8 @@ using ORM = torneTec.Common.DataFramework.DataKernelORM.DataKernelORM;
 
 namespace torneTec.Tests.K2
 {
-    /// <summary>Part 031: the copy command of the interpreter, and the copy it hands out.</summary>
+    /// <summary>Part 031: the copy command of the interpreter, and the copy it hands out. Its kernels share the entity classes of one process, so the K2 tests run one at a time.</summary>
+    [Collection("K2 kernels")]
     public class XMLCommandsTests
     {
         private static CopyFunctor GetCopyFunctor()
@@ -59,6 +60,7 @@ namespace torneTec.Tests.K2
                 Assert.Equal(other, slots[1]);
             }
             Assert.Equal(new[] { slot, other }, toSlots.Children(rack).ToArray());
+            DataKernelORMTests.Close(access);
         }
 
         [Fact]
@@ -75,6 +77,8 @@ namespace torneTec.Tests.K2
             Assert.False(result.Succeeded);
             Assert.Contains("no entity of this data kernel", result.MessageInformation.Second);
             Assert.Single(access.DataAspect.GetRelationAccessor("RackEntities").TopNodes);
+            DataKernelORMTests.Close(access);
+            DataKernelORMTests.Close(other);
         }
     }
 }
