@@ -89,7 +89,8 @@ namespace torneTec.Tests.K2
             Assert.Equal(highest + 1, again.DataAspect.GetDataAccessor<long>("EntityId").GetValue(next));
             Close(again);
         }
-            [Fact]
+
+        [Fact]
         public void UndoRollbackChangeEventsAndCustomProperty()
         {
             Access access = ORM.Create(Model());
