@@ -417,14 +417,16 @@ namespace torneTec.Common.DataFramework.DataKernelORM
                 databaseFilePath = Path.GetTempFileName();
             }
 
+            // Writes run synchronously: a batch run on another thread could be overtaken by the
+            // next one, or still be running when the connection closes.
             var database = new DatabaseSqlite2(
                 $"Data Source={databaseFilePath}; FailIfMissing=True",
-                false, entityIdFactory);
+                true, entityIdFactory);
             database.CreateEnvironment();
             database.ExecuteWrites();
 
             // Upper limit on the number of entries kept in the LRU cache.
-            const uint MaximumCacheCount = 500000;
+            const int MaximumCacheCount = 500000;
             ICache cache = new CacheLRU(dataKernel, MaximumCacheCount);
             DataKernelORM dataKernelComplement = new DataKernelORM(dataKernel, database, cache, entityIdFactory);
             dataKernelComplement.databaseFilePath = databaseFilePath;

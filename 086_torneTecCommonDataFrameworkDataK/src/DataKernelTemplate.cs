@@ -214,6 +214,7 @@ namespace torneTec.Common.DataFramework.DataKernelBase
                 case "InstanceOfEntityType":
                     return Typed<T>(name, complement.GetInstanceOfEntityTypeAccessor(dispatch));
                 case "IsInEntityTypeSet":
+                case "IsOfRole":
                     return Typed<T>(name, complement.GetIsInEntityTypeSetAccessor(dispatch));
             }
 
@@ -310,7 +311,7 @@ namespace torneTec.Common.DataFramework.DataKernelBase
 
         public override IObjectBase GetAssociatedEntityType(IObjectBase entity)
         {
-            return entity is IDispatchable ? complement.GetAssociatedEntityType(entity) : null;
+            return entity == null ? null : complement.GetAssociatedEntityType(entity);
         }
 
         #endregion
