@@ -7,6 +7,7 @@ namespace torneTec.InstallationSetArchive
   using System.Threading.Tasks;
 
   using torneTec.ArchiveLogSchema;
+  using Archive = torneTec.ArchiveLogSchema.Archive;
   using torneTec.InstallationSetArchive.Advanced;
   using torneTec.InstallationSetArchive.Exceptions;
   using torneTec.InstallationSetArchive.Properties;

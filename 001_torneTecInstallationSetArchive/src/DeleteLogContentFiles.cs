@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 
 using torneTec.ArchiveLogSchema;
+using File = System.IO.File;
 
 namespace torneTec.InstallationSetArchive
 {

@@ -16,7 +16,24 @@ namespace torneTec.InstallationSetArchive
 
     [DllImport("KERNEL32.DLL", EntryPoint = "RtlZeroMemory")]
     [DebuggerHidden]
-    private static extern bool ClearMemory(IntPtr destination, int length);
+    private static extern bool ZeroMemory(IntPtr destination, int length);
+
+    /// <summary>
+    /// Clears the memory through kernel32; where it does not load (Mono on Linux), in managed code.
+    /// </summary>
+    [DebuggerHidden]
+    private static bool ClearMemory(IntPtr destination, int length)
+    {
+      try
+      {
+        return ZeroMemory(destination, length);
+      }
+      catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
+      {
+        Marshal.Copy(new byte[length], 0, destination, length);
+        return true;
+      }
+    }
 
     [DebuggerHidden]
     internal static IFileHandleManager FactorHandle()

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Globalization;
 using System.Collections.Generic;
 using torneTec.ArchiveLogSchema;
+using File = System.IO.File;
 
 
 namespace torneTec.InstallationSetArchive
