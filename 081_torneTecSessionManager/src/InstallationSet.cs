@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
+using torneTec.InstallationSetArchive;
+using torneTec.InstallationSetArchive.Advanced;
+using torneTec.SessionManager.Logging;
 using torneTec.SessionManagerInterfaces;
 using torneTec.SessionManagerInterfaces.Enums;
 
@@ -67,6 +71,59 @@ namespace torneTec.SessionManager
         public string GetVersion()
         {
             return this.Version;
+        }
+
+        /// <summary>
+        /// Gets a value indicating whether no other extraction of this set runs at the moment.
+        /// </summary>
+        public bool DecryptionApiAllowsDecryption => Initializer.FactorInstallationSetArchives(this, LogItemServer.Instance).IsExtractionAllowed;
+
+        /// <summary>
+        /// Gets the encrypted archives of all products, their states read from the archives and their logs.
+        /// </summary>
+        public List<EncryptedArchive> GetEncryptedArchives()
+        {
+            var archives = this.Products.SelectMany(product => product.EncryptedArchives).Cast<EncryptedArchive>().ToList();
+            var setArchives = Initializer.FactorInstallationSetArchives(this, LogItemServer.Instance);
+            archives.ForEach(archive => archive.Refresh(setArchives, true));
+            return archives;
+        }
+
+        /// <summary>
+        /// Gets the name of the log that the extraction host writes (in the session manager's log folder).
+        /// </summary>
+        public string DetermineDecryptionLogFileName()
+        {
+            return "SessionManager_Decryption_" + DateTime.Now.ToString("yyyyMMdd_HHmmss", CultureInfo.InvariantCulture) + ".log";
+        }
+
+        /// <summary>
+        /// Extracts the encrypted archives of the set (all, or the installed ones only); without
+        /// <paramref name="force"/> those extracted in their product's version stay. The progress
+        /// goes from 0 to 100; the summary and the details are the texts of the results.
+        /// </summary>
+        public bool PerformArchiveDecryption(bool force, Action<double> progress, out string summary, out string details, bool installedOnly)
+        {
+            try
+            {
+                var setArchives = Initializer.FactorInstallationSetArchives(this, LogItemServer.Instance);
+                setArchives.ExtractionProgressChanged += (sender, e) => progress?.Invoke(100.0 * e.ExtractionArchivesSubsetStep / e.ExtractionArchivesSubsetTotal);
+                setArchives.DetailedExtractionProgressChanged += (sender, e) => progress?.Invoke(100.0 * (e.ExtractionArchivesSubsetStep + (double)e.CurrentArchiveFilesStep / Math.Max(1, e.CurrentArchiveFilesAmount)) / e.ExtractionArchivesSubsetTotal);
+                var results = setArchives.PerformExtractions(installedOnly ? FilterCollection.CreateInstalledFilter() : null, force);
+                summary = results.GlobalDisplayMessage;
+                details = string.Join(Environment.NewLine, results.Where(result => result.Value.Result != ExtractionResultState.NotSelected)
+                    .Select(result => result.Key.ArchiveFullFilePath + ": " + result.Value.DisplayMessage)
+                    .Concat(results.GlobalExtractedFiles));
+                SessionManagerLogging.WriteInfoLogEntry(this.GetType(), $"Result '{results.GlobalResult}': {summary}", nameof(this.PerformArchiveDecryption));
+                return results.GlobalResult == ExtractionResultState.Success || results.GlobalResult == ExtractionResultState.CompleteExtracted || results.GlobalResult == ExtractionResultState.ForcedUpToDate;
+            }
+            catch (Exception exception)
+            {
+                SessionManagerLogging.WriteExceptionLogEntry(this.GetType(), true, exception, nameof(this.PerformArchiveDecryption));
+                summary = exception.Message;
+                details = exception.ToString();
+                return false;
+            }
         }
 
         internal static string Attribute(XElement element, string name)

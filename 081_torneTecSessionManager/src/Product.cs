@@ -26,7 +26,7 @@ namespace torneTec.SessionManager
             this.MajorVersion = version.Major;
             this.MinorVersion = version.Minor;
             this.MaintenanceVersion = Math.Max(version.Build, 0);
-            this.EncryptedArchives = element.Elements("EncryptedArchive").Select(archive => (IEncryptedArchive)new EncryptedArchive(archive)).ToList();
+            this.EncryptedArchives = element.Elements("EncryptedArchive").Select(archive => (IEncryptedArchive)new EncryptedArchive(this, archive)).ToList();
             this.Hidden = InstallationSet.Flag(element, "Hidden");
             this.ProductExtensions = element.Elements("Extension").Select(extension => (IProductExtension)new ProductExtension(extension)).ToList();
         }

@@ -1,5 +1,6 @@
 using System;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
 using System.Threading;
 
 using torneTec.InstallationManager.ServiceHost;
@@ -59,18 +60,20 @@ namespace InstallationManager.ServiceHost
                         // Reading ApplicationSettings here runs its static constructor for the
                         // first time. Its log entries therefore come after the custom log file
                         // name has been set.
-                        SessionManagerLogging.WriteInfoLogEntry(typeof(Program), $"Property ReceiveTimeout will be set to '{ApplicationSettings.ArchiveDecryptionTimeOutMinutes}' minutes and '{ApplicationSettings.ArchiveDecryptionTimeOutSeconds}' seconds.", "Main");
+                        SessionManagerLogging.WriteInfoLogEntry(typeof(Program), $"Property ReceiveTimeout will be set to '{torneTec.InstallationManager.ServiceHost.ApplicationSettings.ArchiveDecryptionTimeOutMinutes}' minutes and '{torneTec.InstallationManager.ServiceHost.ApplicationSettings.ArchiveDecryptionTimeOutSeconds}' seconds.", "Main");
 
                         // Only this exact service name opens a host. With any other name nothing
                         // listens, and the loop below keeps running until ContinueRunning is
                         // cleared.
                         if (serviceName == @"net.pipe://localhost/ArchiveExtractionService/")
                         {
-                            System.ServiceModel.ServiceHost host = new System.ServiceModel.ServiceHost(typeof(ArchiveExtractionService), new Uri(serviceEndpoint));
+                            Uri address = ArchiveExtractionServiceTransport.GetAddress(serviceEndpoint);
+                            System.ServiceModel.ServiceHost host = new System.ServiceModel.ServiceHost(typeof(ArchiveExtractionService), address);
                             // Example: 5 minutes and 30 seconds give TimeSpan(0, 5, 30). The
                             // session may stay idle that long between received messages.
-                            NetNamedPipeBinding binding = new NetNamedPipeBinding() { ReceiveTimeout = new TimeSpan(0, ApplicationSettings.ArchiveDecryptionTimeOutMinutes, ApplicationSettings.ArchiveDecryptionTimeOutSeconds) };
-                            host.AddServiceEndpoint(typeof(IArchiveExtractionService), binding, serviceEndpoint);
+                            Binding binding = ArchiveExtractionServiceTransport.CreateBinding(address);
+                            binding.ReceiveTimeout = new TimeSpan(0, torneTec.InstallationManager.ServiceHost.ApplicationSettings.ArchiveDecryptionTimeOutMinutes, torneTec.InstallationManager.ServiceHost.ApplicationSettings.ArchiveDecryptionTimeOutSeconds);
+                            host.AddServiceEndpoint(typeof(IArchiveExtractionService), binding, address);
                             host.Open();
 
                             // The named event uses the endpoint address, so the caller that passed
@@ -79,6 +82,7 @@ namespace InstallationManager.ServiceHost
                             EventWaitHandle eventWaitHandle = new EventWaitHandle(false, EventResetMode.ManualReset, serviceEndpoint);
                             // set event if service is running
                             eventWaitHandle.Set();
+                            ArchiveExtractionServiceTransport.MarkEventSet(serviceEndpoint);
                         }
                     }
                     else
