@@ -33,8 +33,11 @@ namespace torneTec.Tests.I1
 
             internal (bool Success, string Summary, string Details) Result { get; private set; }
 
+            internal double Progress { get; private set; }
+
             public void OnProgressChanged(double percentageProgress)
             {
+                this.Progress = Math.Max(this.Progress, percentageProgress);
             }
 
             public void OnErrorOccurred(string errorSummary, string errorDetails)
@@ -106,6 +109,7 @@ namespace torneTec.Tests.I1
             Assert.True(exited);
             Assert.True(client.Completed.IsSet);
             Assert.False(client.Result.Success);
+            Assert.Equal(100, client.Progress);
             Assert.Equal("No file(s) could be decrypted with this license. Maybe the license (CmContainer) is unable to handle this license or the license is wrongly configured for this purpose.", client.Result.Summary);
             Assert.Contains(this.layout.ArchivePath("ProdB") + ": No file(s) could be decrypted with this license.", client.Result.Details);
             Assert.Contains(this.layout.ArchivePath("ProdA") + ": Current installation set archive is already extracted.", client.Result.Details);
