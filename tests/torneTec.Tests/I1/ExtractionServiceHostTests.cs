@@ -22,7 +22,11 @@ namespace torneTec.Tests.I1
 
         private readonly string logName = "I1-" + Guid.NewGuid().ToString("N") + ".log";
 
-        public void Dispose() => this.layout.Dispose();
+        public void Dispose()
+        {
+            File.Delete(this.LogPath);
+            this.layout.Dispose();
+        }
 
         private string LogPath => Path.Combine(Path.GetTempPath(), "torneTec", "SessionManager", this.logName);
 
@@ -97,6 +101,8 @@ namespace torneTec.Tests.I1
                     {
                         host.Kill();
                     }
+
+                    File.Delete(ArchiveExtractionServiceTransport.EventFilePath(endpoint));
                 }
             }
         }
@@ -142,12 +148,14 @@ namespace torneTec.Tests.I1
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "InstallationManager.ServiceHost.exe"), Path.Combine(directory, "InstallationManager.ServiceHost.exe"));
             File.WriteAllText(Path.Combine(directory, "InstallationManager.ServiceHost.exe.config"), "<configuration><appSettings><add key=\"ArchiveDecryptionTimeOutMinutes\" value=\"0\" /><add key=\"ArchiveDecryptionTimeOutSeconds\" value=\"45\" /></appSettings></configuration>");
 
-            var (host, _) = this.StartHost(directory);
+            var (host, endpoint) = this.StartHost(directory);
             using (host)
             {
                 host.Kill();
                 host.WaitForExit();
             }
+
+            File.Delete(ArchiveExtractionServiceTransport.EventFilePath(endpoint));
 
             Assert.Contains("Property ReceiveTimeout will be set to '0' minutes and '45' seconds.", File.ReadAllText(this.LogPath));
         }
