@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
 using torneTec.Common.PropertyGrid;
@@ -190,7 +190,23 @@ namespace torneTec.PlatformManagement.Automation
         /// GNSS (Global Navigation Satellite System) Platform
         /// </summary>
         [LocalizableEnumDescription("IDS_ENUM_PLATFORM_TYPE_GNSS", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
-        GNSS = 34
+        GNSS = 34,
+
+        /// <summary>
+        /// Names that the platform and firmware parts use for the types above.
+        /// </summary>
+        DS1401 = MABX,
+        ScaleXIO = SCALEXIO,
+        Veos = VEOS,
+        Simulation = VEOS,
+
+        /// <summary>
+        /// Types that the platform and firmware parts name beside the ones above.
+        /// </summary>
+        TestSimulator = 35,
+        MABX_III = 36,
+        MicroLabBox = 37,
+        XILSimulator = 38
 
 
 

@@ -1,0 +1,11 @@
+namespace torneTec.PlatformManagement.Foundation.Utils
+{
+    /// <summary>
+    /// The sections and keys of the user settings that platform management reads and writes.
+    /// </summary>
+    public static class PlatformManagementSettings
+    {
+        /// <summary>The section of the user-defined platform configuration.</summary>
+        public const string SectionPlatformConfiguration = "PlatformConfiguration";
+    }
+}
