@@ -1,0 +1,17 @@
+using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
+using torneTec.PlatformManagement.Automation;
+
+namespace torneTec.InterfaceDefinitions.PlatformManagement.Internal
+{
+    /// <summary>
+    /// Creates the platforms, for their seekers.
+    /// </summary>
+    public interface IPlatformObjectAccessInternal
+    {
+        /// <summary>
+        /// Creates the platform of the type under the name, sets it up with the configuration of
+        /// its type and keeps it; null where it can't be created.
+        /// </summary>
+        IPlatformObject CreateNamedPlatform(PlatformType platformType, IPlatformCreationInfo creationInfo, string name);
+    }
+}

@@ -1,0 +1,142 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using torneTec.PlatformManagement.Automation;
+
+namespace torneTec.InterfaceDefinitions.PlatformManagement
+{
+    /// <summary>
+    /// An object that the platform management creates by its class name and then sets up with the
+    /// feature manager and the configuration of its platform type.
+    /// </summary>
+    public interface IObjectBase
+    {
+        /// <summary>
+        /// Sets the object up; false where it can't be used.
+        /// </summary>
+        bool Create(object featureManager, object configuration);
+    }
+
+    /// <summary>
+    /// An object of the platform tree: a platform or one of its parts.
+    /// </summary>
+    public interface IPlatformObjectBase : IObjectBase, IDisposable
+    {
+        /// <summary>The unique name of the object.</summary>
+        string PoName { get; }
+
+        string PoDisplayName { get; }
+    }
+
+    /// <summary>
+    /// A platform that the platform management keeps.
+    /// </summary>
+    public interface IPlatformObject : IPlatformObjectBase
+    {
+        PlatformType ProvidedPlatformType { get; }
+    }
+
+    /// <summary>
+    /// A registered platform, as the platform management hands it to its users.
+    /// </summary>
+    public interface ICommonPlatform : IPlatformObject
+    {
+    }
+
+    /// <summary>
+    /// The information items that a platform may give.
+    /// </summary>
+    public enum PlatformInformation
+    {
+        Name,
+        PlatformName,
+        PlatformType,
+        PhysicalPlatformType,
+        SerialNumber,
+        BoardName,
+        ConnectionType,
+        InterfaceConnectionType,
+        ClibConnectionType,
+        IPAddressOrHostname,
+        NetClient,
+        Port,
+        State,
+        Plugin_State,
+        IsPluggedIn,
+        InFunctionalMode,
+        ParentPlatformGuidString,
+        PhsBusAddress,
+        PiPlatformApplicationState,
+        PiDs1006NodeNumber,
+        PiDs1006RemoteHostAccessPortIndex,
+        PiDs1006RemoteHostRhPort,
+        DS1006_DSFPGA_Code_Active
+    }
+
+    public interface IPlatformInformation
+    {
+        bool HasPlatformInformation(PlatformInformation poInformation);
+
+        object GetPlatformInformation(PlatformInformation poInformation);
+    }
+
+    /// <summary>
+    /// How a real-time application is loaded.
+    /// </summary>
+    [Flags]
+    public enum LoadOption
+    {
+        None = 0,
+        DownloadIfChanged = 1,
+        LoadToFlash = 2,
+        LoadAndStart = 4
+    }
+
+    public interface IRealTimeApplication
+    {
+        string FullPath { get; }
+    }
+
+    public interface IControllableRealTimeApplication : IRealTimeApplication
+    {
+        bool Start();
+
+        bool Stop();
+    }
+
+    public interface IRealTimeApplications : IEnumerable
+    {
+    }
+
+    /// <summary>
+    /// Steers a download (the questions it asks, its progress).
+    /// </summary>
+    public interface IDownloadSteerer
+    {
+    }
+
+    /// <summary>
+    /// A platform that loads real-time applications.
+    /// </summary>
+    public interface IRTApplicationSupportingPlatform : ICommonPlatform
+    {
+        IRealTimeApplications RTApplications { get; }
+
+        IRealTimeApplication LoadRTApplication(string applicationFullPath, LoadOption options);
+    }
+
+    /// <summary>
+    /// A platform whose applications can't be started and stopped.
+    /// </summary>
+    public interface INonControllableRTApplicationSupportingPlatform
+    {
+    }
+
+    public interface ISteeredDownloadSupportingPlatform
+    {
+        /// <summary>
+        /// Loads the application under the steerer; 0 on success.
+        /// </summary>
+        int LoadRealTimeApplication(string applicationFullPath, IDownloadSteerer downloadSteerer, out IRealTimeApplication application);
+    }
+}
