@@ -1,0 +1,34 @@
+using System.Runtime.InteropServices;
+using torneTec.InterfaceDefinitions.PlatformManagement;
+using torneTec.PlatformManagement.Automation;
+using torneTec.PlatformManagement.Foundation;
+
+namespace torneTec.PlatformManagement.PlatformObjects.RegisterInfo
+{
+    /// <summary>
+    /// The base of the register infos that automation clients fill in to register a platform of
+    /// their type; the platform management creates them by their class name.
+    /// </summary>
+    [ComVisible(true)]
+    [ClassInterface(ClassInterfaceType.None)]
+    public abstract class RegisterInfoBase : PlatformRegisterInfo, IObjectBase
+    {
+        protected string m_ProcessorName;
+
+        public abstract PlatformType Type { get; }
+
+        public override string PlatformType
+        {
+            get { return Type.ToString(); }
+            set { }
+        }
+
+        public IFeatureManager FeatureManager { get; private set; }
+
+        public virtual bool Create(object featureManager, object configuration)
+        {
+            FeatureManager = featureManager as IFeatureManager;
+            return true;
+        }
+    }
+}
