@@ -3,6 +3,7 @@ namespace torneTec.Common.Configuration
     /// <summary>
     /// Paths and identity of the running product installation.
     /// </summary>
+    [System.Runtime.InteropServices.Guid("c8e2b4d6-5f1a-4b3c-9d7e-1a6f3e8b2c95")]
     public interface IEnvironmentAccessor
     {
         /// <summary>

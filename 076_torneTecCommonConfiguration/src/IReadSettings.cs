@@ -5,6 +5,7 @@ namespace torneTec.Common.Configuration
     /// <summary>
     /// Reads the user settings; every method returns its default when the value is absent or unreadable.
     /// </summary>
+    [System.Runtime.InteropServices.Guid("6f1d2a4e-3b7c-4c1e-9a55-2d8e1f0b7a31")]
     public interface IReadSettings
     {
         Int32 ReadInt32(string section, string name, Int32 defaultValue = 0);

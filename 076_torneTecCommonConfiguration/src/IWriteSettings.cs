@@ -5,6 +5,7 @@ namespace torneTec.Common.Configuration
     /// <summary>
     /// Writes the user settings.
     /// </summary>
+    [System.Runtime.InteropServices.Guid("a3c5e7b9-1d2f-4e6a-8b0c-4f9e2d1c6b53")]
     public interface IWriteSettings
     {
         void WriteInt32(string section, string name, Int32 value);

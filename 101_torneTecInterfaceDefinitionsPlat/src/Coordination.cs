@@ -67,16 +67,19 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     }
 
     /// <summary>
-    /// The commands that the platform management offers its host.
+    /// The commands of the platform management's menu items in its host.
     /// </summary>
     public enum CommandId
     {
-        RegisterPlatform = 1,
-        RefreshPlatforms,
-        ClearSystem,
-        CreateSupportInfoFile,
-        ManageRecentHardware,
-        ShowPlatformManagementSettings
+        RegisterPlatformMenuItem = 1,
+        RefreshInterfaceConnectionsMenuItem,
+        RefreshPlatformConfigurationMenuItem,
+        ManageRecentPlatformConfigurationMenuItem,
+        CreateServiceInfoMenuItem,
+        ClearSystemMenuItem,
+        UpdateModeMenuItem,
+        RepairModeMenuItem,
+        BrowseMenuItem
     }
 
     public interface ICommandManager

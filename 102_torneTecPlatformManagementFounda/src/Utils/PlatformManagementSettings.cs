@@ -7,5 +7,10 @@ namespace torneTec.PlatformManagement.Foundation.Utils
     {
         /// <summary>The section of the user-defined platform configuration.</summary>
         public const string SectionPlatformConfiguration = "PlatformConfiguration";
+
+        /// <summary>The section of the recent hardware (key <see cref="KeyRecentHardware"/>).</summary>
+        public const string SectionRecentHardware = "RecentHardware";
+
+        public const string KeyRecentHardware = "Platforms";
     }
 }

@@ -20,13 +20,11 @@ namespace torneTec.Tests.P1
             Form form = null;
             var ui = new Thread(() =>
             {
-                form = new Form { ShowInTaskbar = false, WindowState = FormWindowState.Minimized };
-                form.Load += (s, e) =>
-                {
-                    invoker = new STAInvoker();
-                    creatorThread = Thread.CurrentThread.ManagedThreadId;
-                    ready.Set();
-                };
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                invoker = new STAInvoker();
+                creatorThread = Thread.CurrentThread.ManagedThreadId;
+                form = new Form { ShowInTaskbar = false };
+                form.Load += (s, e) => ready.Set();
                 Application.Run(form);
             });
             ui.SetApartmentState(ApartmentState.STA);
