@@ -6,22 +6,17 @@ using torneTec.PlatformManagement.Automation;
 namespace torneTec.InterfaceDefinitions.PlatformManagement
 {
     /// <summary>
-    /// An object that the platform management creates by its class name and then sets up with the
-    /// feature manager and the configuration of its platform type.
-    /// </summary>
-    public interface IObjectBase
-    {
-        /// <summary>
-        /// Sets the object up; false where it can't be used.
-        /// </summary>
-        bool Create(object featureManager, object configuration);
-    }
-
-    /// <summary>
     /// An object of the platform tree: a platform or one of its parts.
     /// </summary>
-    public interface IPlatformObjectBase : IObjectBase, IDisposable
+    public interface IPlatformObjectBase : IDisposable
     {
+        /// <summary>
+        /// Sets the platform up, after the platform management created it by its class name,
+        /// with the feature manager and the settings of its platform type; false where it can't
+        /// be used.
+        /// </summary>
+        bool Create(object featureManager, object configuration);
+
         /// <summary>The unique name of the object.</summary>
         string PoName { get; }
 

@@ -125,7 +125,7 @@ namespace torneTec.PlatformManagement
                 throw new COMException("The platform type " + PlatformType + " can't be registered here.", E_INVALIDARG);
             }
             var registerInfo = Activator.CreateInstance(registerInfoClass);
-            (registerInfo as IObjectBase)?.Create(coordinator.FeatureManager, new Dictionary<string, string>(configuration.Settings));
+            (registerInfo as torneTec.PlatformManagement.PlatformObjects.RegisterInfo.RegisterInfoBase)?.Create(coordinator.FeatureManager, new Dictionary<string, string>(configuration.Settings));
             return registerInfo;
         }
 

@@ -11,7 +11,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.RegisterInfo
     /// </summary>
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
-    public abstract class RegisterInfoBase : PlatformRegisterInfo, IObjectBase
+    public abstract class RegisterInfoBase : PlatformRegisterInfo
     {
         protected string m_ProcessorName;
 
@@ -25,6 +25,9 @@ namespace torneTec.PlatformManagement.PlatformObjects.RegisterInfo
 
         public IFeatureManager FeatureManager { get; private set; }
 
+        /// <summary>
+        /// Sets the register info up with the feature manager and the settings of its platform type.
+        /// </summary>
         public virtual bool Create(object featureManager, object configuration)
         {
             FeatureManager = featureManager as IFeatureManager;
