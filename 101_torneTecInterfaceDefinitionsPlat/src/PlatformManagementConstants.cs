@@ -1,10 +1,14 @@
 namespace torneTec.InterfaceDefinitions.PlatformManagement
 {
     /// <summary>
-    /// The names of the features that the platform management's feature manager gives.
+    /// The module number of the platform management's messages and the names of the features that
+    /// its feature manager gives.
     /// </summary>
     public static class PlatformManagementConstants
     {
+        /// <summary>The main module number of the platform management's messages.</summary>
+        public const int s_PlatformManagement = 6;
+
         public const string UpdateFirmwareProvider2 = "UpdateFirmwareProvider2";
 
         public const string ProcessorNameEditingProvider = "ProcessorNameEditingProvider";

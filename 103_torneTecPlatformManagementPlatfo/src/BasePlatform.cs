@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using torneTec.Common.MessageHandler;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.Automation;
@@ -36,6 +37,19 @@ namespace torneTec.PlatformManagement.PlatformObjects
         public PlatformType ProvidedPlatformType => PlatformTypeInternal;
 
         public IFeatureManager FeatureManager { get; private set; }
+
+        /// <summary>The platform that owns this object: the platform itself, null once it is disposed.</summary>
+        public IPlatformObject OwnerPlatform => Disposed ? null : this;
+
+        public string PlatformName => PoName;
+
+        /// <summary>
+        /// The platform's message wrapper, under the platform management's module number, the
+        /// platform's sub module number and its name; created at the first use.
+        /// </summary>
+        public torneTec.Common.MessageHandler.MessageWrapper.MessageWrapper MessageWrapper => TLSMessageWrapper ?? (TLSMessageWrapper = new TLSMessageWrapper(PlatformManagementConstants.s_PlatformManagement, GetSubModuleNumber(), PoName));
+
+        protected TLSMessageWrapper TLSMessageWrapper { get; set; }
 
         protected IPlatformCreationInfo PlatformCreationInfo { get; }
 
@@ -74,6 +88,9 @@ namespace torneTec.PlatformManagement.PlatformObjects
         public bool HasPlatformInformation(PlatformInformation poInformation) => HasPlatformInformationInternal(poInformation);
 
         public object GetPlatformInformation(PlatformInformation poInformation) => GetPlatformInformationInternal(poInformation);
+
+        /// <summary>The sub module number of the platform's messages.</summary>
+        protected virtual int GetSubModuleNumber() => 0;
 
         protected virtual bool HasPlatformInformationInternal(PlatformInformation poInformation)
         {
@@ -128,6 +145,15 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         protected BasePlatformNG(IPlatformCreationInfo creationInfo, string platformName) : base(creationInfo, platformName)
         {
+        }
+
+        /// <summary>
+        /// The message, as a message of the module (the platform) of the name.
+        /// </summary>
+        public static BaseMessage NewMessageWithModuleName(BaseMessage message, string moduleName)
+        {
+            message.ModuleName = moduleName;
+            return message;
         }
     }
 
