@@ -56,6 +56,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces
     /// </summary>
     public interface IHardwareTree
     {
+        /// <summary>The platform whose tree it is.</summary>
+        IPlatformObject OwnerPlatform { get; }
+
         IHardwareNode Root { get; }
 
         /// <summary>The nodes of the tree that match.</summary>
