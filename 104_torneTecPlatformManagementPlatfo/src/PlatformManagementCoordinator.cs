@@ -142,7 +142,7 @@ namespace torneTec.PlatformManagement
                 Trace.TraceError("Platform management: unknown platform type '{0}'.", registrationInfo?.PlatformType);
                 return null;
             }
-            var registered = RegisteredPlatforms.FirstOrDefault(p => string.Equals(p.PoName, registrationInfo.Name, StringComparison.OrdinalIgnoreCase));
+            var registered = RegisteredPlatforms.FirstOrDefault(p => p.ProvidedPlatformType == type && string.Equals(p.PoName, registrationInfo.Name, StringComparison.OrdinalIgnoreCase));
             if (registered != null)
             {
                 return registered as ICommonPlatform;
