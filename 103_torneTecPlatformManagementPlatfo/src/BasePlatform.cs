@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using torneTec.Common.MessageHandler;
 using torneTec.InterfaceDefinitions.PlatformManagement;
+using torneTec.InterfaceDefinitions.PlatformManagement.Internal;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.Automation;
+using torneTec.PlatformManagement.Foundation.PlatformNodes;
 using torneTec.PlatformManagement.Foundation.Utils;
+using torneTec.PlatformManagement.PlatformObjects.HardwareNodes;
 
 namespace torneTec.PlatformManagement.PlatformObjects
 {
@@ -135,16 +139,84 @@ namespace torneTec.PlatformManagement.PlatformObjects
     }
 
     /// <summary>
-    /// The base of the platforms of the current generation.
+    /// The base of the platforms of the current generation: it keeps the platform's hardware tree
+    /// (built on first use by the builder of <see cref="NewHardwareNodesBuilder"/>) and, from it,
+    /// the platform's navigator tree (by the builder of <see cref="NewPlatformNodesBuilder"/>).
     /// </summary>
-    public abstract class BasePlatformNG : BasePlatform
+    public abstract class BasePlatformNG : BasePlatform, IHardwareTree, IPlatformNodes
     {
+        private PlatformXmlParser xmlParser;
+
+        private PlatformTree<IHardwareNode> platformTree;
+
         protected BasePlatformNG()
         {
         }
 
         protected BasePlatformNG(IPlatformCreationInfo creationInfo, string platformName) : base(creationInfo, platformName)
         {
+        }
+
+        /// <summary>The platform's node types: &lt;PlatformNodes&gt;&lt;Node Type DisplayText&gt;&lt;Property .../&gt;.</summary>
+        public virtual string PlatformNodes => "<PlatformNodes />";
+
+        public virtual ChildNodesSort<IPlatformNode> ChildNodesSorter => null;
+
+        public IHardwareNode Root
+        {
+            get
+            {
+                InitHardwareTree(false);
+                return HardwareTreeInternal?.Root;
+            }
+        }
+
+        public IPlatformTree PlatformTree
+        {
+            get
+            {
+                if (platformTree == null)
+                {
+                    CreatePlatformTree();
+                }
+                return platformTree;
+            }
+        }
+
+        protected HardwareNodesBuilder HardwareNodesBuilderInternal { get; set; }
+
+        protected HardwareTree HardwareTreeInternal { get; set; }
+
+        protected PlatformXmlParser XmlParserInternal => xmlParser ?? (xmlParser = new PlatformXmlParser(PlatformNodes));
+
+        protected UniqueStringGenerator StringGeneratorInternal { get; } = new UniqueStringGenerator();
+
+        public IEnumerable<IHardwareNode> FindNodes(Func<IHardwareNode, bool> predicate)
+        {
+            InitHardwareTree(false);
+            return HardwareTreeInternal?.FindNodes(predicate) ?? new IHardwareNode[0];
+        }
+
+        /// <summary>
+        /// Adds the nodes below the start node (itself included) that match to the list.
+        /// </summary>
+        public void FindNodes(IHardwareNode startNode, Predicate<IHardwareNode> match, ref List<IHardwareNode> list)
+        {
+            if (match(startNode))
+            {
+                list.Add(startNode);
+            }
+            foreach (var child in startNode.Children)
+            {
+                FindNodes(child, match, ref list);
+            }
+        }
+
+        public bool RefreshPlatformTree()
+        {
+            ClearPlatformTree();
+            CreatePlatformTree();
+            return true;
         }
 
         /// <summary>
@@ -155,6 +227,65 @@ namespace torneTec.PlatformManagement.PlatformObjects
             message.ModuleName = moduleName;
             return message;
         }
+
+        /// <summary>
+        /// Builds the hardware tree once, by the platform's builder.
+        /// </summary>
+        protected virtual void InitHardwareTree(bool connected)
+        {
+            if (HardwareNodesBuilderInternal == null)
+            {
+                HardwareNodesBuilderInternal = NewHardwareNodesBuilder(StringGeneratorInternal.Generate, HandleModification);
+            }
+            if (HardwareTreeInternal == null)
+            {
+                HardwareTreeInternal = new HardwareTree(this) { Root = HardwareNodesBuilderInternal.CreateHardwareNodes() };
+            }
+        }
+
+        protected virtual HardwareNodesBuilder NewHardwareNodesBuilder(Func<string, string> uniqueStringGetter, Func<HardareNodeModifyReason, IHardwareNode, object, bool> modifyHandler)
+        {
+            return new HardwareNodesBuilder(this, XmlParserInternal, uniqueStringGetter, modifyHandler, null);
+        }
+
+        protected virtual PlatformNodesBuilder NewPlatformNodesBuilder()
+        {
+            return new PlatformNodesBuilder(this, FeatureManager, XmlParserInternal, PlatformNodes);
+        }
+
+        /// <summary>
+        /// Whether the hardware tree may change so; every change is allowed here.
+        /// </summary>
+        protected virtual bool HandleModification(HardareNodeModifyReason reason, IHardwareNode node, object value)
+        {
+            return true;
+        }
+
+        protected void CreatePlatformTree()
+        {
+            platformTree = NewPlatformNodesBuilder().CreatePlatformTree(Root);
+        }
+
+        protected void ClearPlatformTree()
+        {
+            platformTree = null;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            HardwareNodesBuilderInternal?.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+
+    /// <summary>
+    /// Gives names that are unique in the process: the prefix and a number.
+    /// </summary>
+    public class UniqueStringGenerator
+    {
+        private int last;
+
+        public string Generate(string prefix) => prefix + "_" + Interlocked.Increment(ref last);
     }
 
     /// <summary>

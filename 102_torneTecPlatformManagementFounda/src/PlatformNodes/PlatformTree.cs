@@ -22,8 +22,14 @@ namespace torneTec.PlatformManagement.Foundation.PlatformNodes
 
         public T Owner { get; }
 
-        /// <summary>The platform's name (its owner's, where the owner is a platform).</summary>
-        public string PlatformName => (Owner as IPlatformObject)?.PoName;
+        private string platformName;
+
+        /// <summary>The platform's name: the one set, else its owner's, where the owner is a platform.</summary>
+        public string PlatformName
+        {
+            get { return platformName ?? (Owner as IPlatformObject)?.PoName; }
+            set { platformName = value; }
+        }
 
         public object SystemRoot { get; set; }
 

@@ -6,10 +6,13 @@ using System.Xml;
 using torneTec.Common.Configuration;
 using torneTec.Common.ServiceProvider;
 using torneTec.InterfaceDefinitions.PlatformManagement;
+using torneTec.InterfaceDefinitions.PlatformManagement.Internal;
+using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement;
 using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformManagement.Configuration;
 using torneTec.PlatformManagement.Foundation;
+using torneTec.PlatformManagement.Foundation.PlatformNodes;
 using torneTec.PlatformManagement.Foundation.Utils;
 using torneTec.Tests.M1;
 using Xunit;
@@ -144,6 +147,26 @@ namespace torneTec.Tests.P1
                 ((IPlatformManagementAccess)coordinator).RefreshPlatforms();
                 var platform = Assert.Single(coordinator.RegisteredPlatforms);
                 Assert.Equal("Bench", platform.PoName);
+            }
+        }
+
+        [Fact]
+        public void ARegisteredPlatformHasItsHardwareTreeAndNavigatorTree()
+        {
+            using (var coordinator = Started())
+            {
+                var platform = ((IPlatformManagementAccess)coordinator).RegisterPlatform(Info("Rig"));
+                var board = Assert.Single(((IHardwareTree)platform).FindNodes(n => n.HardwareType == "ProcessorBoard"));
+                Assert.Equal("Interface", board.Parent.HardwareType);
+                Assert.Equal("Rig", board.GetProperty("Name").Value);
+                Assert.Equal("SimBoard", board.GetProperty("BoardName").Value);
+                board.SetProperty("Name", "Main");
+                Assert.Equal("Main", board.Name);
+
+                var top = Assert.Single(((PlatformTree<IHardwareNode>)((IPlatformNodes)platform).PlatformTree).Nodes);
+                Assert.Equal("Network", top.DisplayText);
+                Assert.Equal("Rig", top.PlatformName);
+                Assert.Equal("Main", Assert.Single(top.Children).DisplayText);
             }
         }
 

@@ -38,6 +38,9 @@ namespace torneTec.Tests.P1
 
         protected override PlatformType PlatformTypeInternal => PlatformType.VEOS;
 
+        public override string PlatformNodes =>
+            "<PlatformNodes><Node Type=\"Interface\" DisplayText=\"Network\" /><Node Type=\"ProcessorBoard\"><Property Name=\"BoardName\" Value=\"SimBoard\" /></Node></PlatformNodes>";
+
         public override bool Create(object featureManager, object configuration)
         {
             return base.Create(featureManager, configuration) && (string)PlatformCreationInfo.CreationInfo["IPAddress"] != "fail";

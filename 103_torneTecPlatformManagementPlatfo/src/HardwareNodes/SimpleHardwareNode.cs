@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using torneTec.InterfaceDefinitions.PlatformManagement;
+using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
+
+namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
+{
+    /// <summary>
+    /// A named value of a hardware node.
+    /// </summary>
+    public class HardwareProperty : IHardwareProperty
+    {
+        public HardwareProperty(string name, object value)
+        {
+            Name = name;
+            Value = value;
+        }
+
+        public string Name { get; }
+
+        public object Value { get; }
+    }
+
+    /// <summary>
+    /// The properties of hardware nodes that changed.
+    /// </summary>
+    public class PropertiesUpdatedEventArgs : EventArgs
+    {
+        public PropertiesUpdatedEventArgs(IHardwareNode node, IEnumerable<string> propertyNames)
+        {
+            Node = node;
+            PropertyNames = propertyNames;
+        }
+
+        public IHardwareNode Node { get; }
+
+        public IEnumerable<string> PropertyNames { get; }
+    }
+
+    /// <summary>
+    /// A node of a platform's hardware tree: its properties come from a getter function, a value
+    /// that was set takes their place; a change is offered to the platform's modify handler first.
+    /// </summary>
+    public class SimpleHardwareNode : IHardwareNode
+    {
+        private readonly List<SimpleHardwareNode> children = new List<SimpleHardwareNode>();
+
+        private readonly Dictionary<string, object> setValues = new Dictionary<string, object>();
+
+        private readonly Func<HardareNodeModifyReason, IHardwareNode, object, bool> modifyHandler;
+
+        private readonly Func<string, object> propertyGetter;
+
+        public SimpleHardwareNode(int id, IHardwareTree hardwareTree, Func<HardareNodeModifyReason, IHardwareNode, object, bool> modifyHandler, Func<string, object> propertyGetter)
+        {
+            Id = id;
+            HardwareTree = hardwareTree;
+            this.modifyHandler = modifyHandler;
+            this.propertyGetter = propertyGetter;
+        }
+
+        public int Id { get; }
+
+        public string HardwareType { get; set; }
+
+        /// <summary>The node's name: its set "Name" value, else its getter's, else its type.</summary>
+        public string Name
+        {
+            get { return GetProperty("Name")?.Value as string ?? HardwareType; }
+            set { setValues["Name"] = value; }
+        }
+
+        /// <summary>The board's type number, where the node is a board.</summary>
+        public string DSNumber { get; set; }
+
+        public IHardwareNode Parent => ParentNode;
+
+        public SimpleHardwareNode ParentNode { get; private set; }
+
+        public IEnumerable<IHardwareNode> Children => children.ToList();
+
+        public IHardwareTree HardwareTree { get; }
+
+        public event EventHandler<PropertiesUpdatedEventArgs> PropertiesUpdated;
+
+        public IHardwareProperty GetProperty(string name)
+        {
+            if (setValues.TryGetValue(name, out object value))
+            {
+                return new HardwareProperty(name, value);
+            }
+            value = propertyGetter?.Invoke(name);
+            return value == null ? null : new HardwareProperty(name, value);
+        }
+
+        /// <summary>
+        /// Sets the value where the modify handler (if any) agrees.
+        /// </summary>
+        public void SetProperty(string name, object value)
+        {
+            if (modifyHandler == null || modifyHandler(HardareNodeModifyReason.PropertyChanged, this, new KeyValuePair<string, object>(name, value)))
+            {
+                setValues[name] = value;
+                PropertiesUpdated?.Invoke(this, new PropertiesUpdatedEventArgs(this, new[] { name }));
+            }
+        }
+
+        public void Add(SimpleHardwareNode child)
+        {
+            child.ParentNode = this;
+            children.Add(child);
+            modifyHandler?.Invoke(HardareNodeModifyReason.NodeAdded, child, this);
+        }
+
+        public void Remove(SimpleHardwareNode child)
+        {
+            if (children.Remove(child))
+            {
+                child.ParentNode = null;
+                modifyHandler?.Invoke(HardareNodeModifyReason.NodeRemoved, child, this);
+            }
+        }
+
+        public void RemoveAll()
+        {
+            foreach (var child in children.ToList())
+            {
+                Remove(child);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A hardware node that stands for an object of the platform (the platform, a processing
+    /// unit, ...).
+    /// </summary>
+    public class AdvancedHardwareNode<T> : SimpleHardwareNode
+    {
+        public AdvancedHardwareNode(int id, IHardwareTree hardwareTree, Func<HardareNodeModifyReason, IHardwareNode, object, bool> modifyHandler, Func<string, object> propertyGetter, T owner)
+            : base(id, hardwareTree, modifyHandler, propertyGetter)
+        {
+            Owner = owner;
+        }
+
+        public T Owner { get; }
+    }
+
+    public static class AdvancedHardwareNodeFactory<T>
+    {
+        /// <summary>
+        /// A node over the owner object, its changes reported to the handler of updated properties.
+        /// </summary>
+        public static AdvancedHardwareNode<T> GetNew(int id, IHardwareTree hardwareTree, Func<HardareNodeModifyReason, IHardwareNode, object, bool> modifyHandler, Func<string, object> propertyGetter, EventHandler<PropertiesUpdatedEventArgs> propertiesUpdatedHandler, T owner)
+        {
+            var node = new AdvancedHardwareNode<T>(id, hardwareTree, modifyHandler, propertyGetter, owner);
+            if (propertiesUpdatedHandler != null)
+            {
+                node.PropertiesUpdated += propertiesUpdatedHandler;
+            }
+            return node;
+        }
+    }
+
+    /// <summary>
+    /// A platform's hardware tree.
+    /// </summary>
+    public class HardwareTree : IHardwareTree
+    {
+        public HardwareTree(IPlatformObject ownerPlatform)
+        {
+            OwnerPlatform = ownerPlatform;
+        }
+
+        public IPlatformObject OwnerPlatform { get; }
+
+        public IHardwareNode Root { get; set; }
+
+        public IEnumerable<IHardwareNode> FindNodes(Func<IHardwareNode, bool> predicate)
+        {
+            var found = new List<IHardwareNode>();
+            if (Root != null)
+            {
+                Collect(Root, predicate, found);
+            }
+            return found;
+        }
+
+        private static void Collect(IHardwareNode node, Func<IHardwareNode, bool> predicate, List<IHardwareNode> found)
+        {
+            if (predicate(node))
+            {
+                found.Add(node);
+            }
+            foreach (var child in node.Children)
+            {
+                Collect(child, predicate, found);
+            }
+        }
+    }
+}
