@@ -55,6 +55,22 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         protected TLSMessageWrapper TLSMessageWrapper { get; set; }
 
+        /// <summary>The message wrapper where one is there or a message handler can be had, else null.</summary>
+        protected torneTec.Common.MessageHandler.MessageWrapper.MessageWrapper MessageWrapperIfAny
+        {
+            get
+            {
+                try
+                {
+                    return MessageWrapper;
+                }
+                catch (InvalidOperationException)
+                {
+                    return null;
+                }
+            }
+        }
+
         protected IPlatformCreationInfo PlatformCreationInfo { get; }
 
         /// <summary>The settings of the platform type in the product's platform configuration.</summary>
@@ -143,7 +159,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
     /// (built on first use by the builder of <see cref="NewHardwareNodesBuilder"/>) and, from it,
     /// the platform's navigator tree (by the builder of <see cref="NewPlatformNodesBuilder"/>).
     /// </summary>
-    public abstract class BasePlatformNG : BasePlatform, IHardwareTree, IPlatformNodes
+    public abstract class BasePlatformNG : BasePlatform, IHardwareTree, IPlatformNodes, IRTApplicationSupportingPlatform
     {
         private PlatformXmlParser xmlParser;
 
@@ -212,6 +228,25 @@ namespace torneTec.PlatformManagement.PlatformObjects
             }
         }
 
+        /// <summary>The real-time applications on the platform; none here.</summary>
+        public virtual IRealTimeApplications RTApplications => new RealTimeApplications();
+
+        public IRealTimeApplication LoadRTApplication(string applicationFullPath, LoadOption options)
+        {
+            return LoadRTApplication(applicationFullPath, options, false);
+        }
+
+        public virtual bool GetMenuItemEnabled(object source, int commandId) => false;
+
+        public virtual bool GetMenuItemVisible(object source, int commandId) => false;
+
+        public virtual string GetMenuItemText(object source, int commandId) => null;
+
+        /// <summary>Runs the command of the platform's menu; its result.</summary>
+        public virtual object InvokeMenuCommand(object source, int commandId) => null;
+
+        public virtual object InvokeMenuCommand(object source, int commandId, object parameter) => InvokeMenuCommand(source, commandId);
+
         public bool RefreshPlatformTree()
         {
             ClearPlatformTree();
@@ -226,6 +261,45 @@ namespace torneTec.PlatformManagement.PlatformObjects
         {
             message.ModuleName = moduleName;
             return message;
+        }
+
+        /// <summary>The extension of the platform's application files (without the dot).</summary>
+        protected virtual string RTApplicationExtension => string.Empty;
+
+        /// <summary>The filter of the file dialog that selects an application.</summary>
+        protected virtual string RTApplicationFileFilter => string.Empty;
+
+        protected virtual string InteractiveSelectApplicationHeader => string.Empty;
+
+        /// <summary>The board properties that the platform shows.</summary>
+        protected virtual IEnumerable<string> BoardProperties => new string[0];
+
+        /// <summary>
+        /// Loads the application within a download transaction on the platform (silent: no message
+        /// where another transaction runs); null where it is not loaded.
+        /// </summary>
+        protected virtual IRealTimeApplication LoadRTApplication(string applicationFullPath, LoadOption options, bool silent)
+        {
+            using (var helper = new TransactionHelperAdvanced(FeatureManager as ITransactionState, TransactionType.DownloadApplication, MessageWrapperIfAny, silent))
+            {
+                return LoadRtApplicationInternal(applicationFullPath, options, helper.RequestTransaction, helper.StartTransaction, helper.FinishTransaction, helper.CancelTransaction);
+            }
+        }
+
+        /// <summary>
+        /// Loads the application, asking for, starting, finishing or cancelling the transaction
+        /// through the functions; a platform that loads applications overrides it.
+        /// </summary>
+        protected virtual IRealTimeApplication LoadRtApplicationInternal(string applicationFullPath, LoadOption options, Func<IEnumerable<string>, bool> requestTransactionFunctor, Func<IEnumerable<string>, object, bool> startTransactionFunctor, Action<IEnumerable<string>, object> finishTransactionFunctor, Action<IEnumerable<string>, object> cancelTransactionFunctor)
+        {
+            throw new NotImplementedException("The platform " + PoName + " loads no applications.");
+        }
+
+        /// <summary>The application path that the user selects; null where none.</summary>
+        protected virtual string GetRTApplicationPathInterActive() => null;
+
+        protected virtual void DisconnectFromHardware()
+        {
         }
 
         /// <summary>
@@ -276,6 +350,13 @@ namespace torneTec.PlatformManagement.PlatformObjects
             HardwareNodesBuilderInternal?.Dispose();
             base.Dispose(disposing);
         }
+    }
+
+    /// <summary>
+    /// The real-time applications of a platform.
+    /// </summary>
+    public class RealTimeApplications : List<IRealTimeApplication>, IRealTimeApplications
+    {
     }
 
     /// <summary>

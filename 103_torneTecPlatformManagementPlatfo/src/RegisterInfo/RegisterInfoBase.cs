@@ -25,6 +25,28 @@ namespace torneTec.PlatformManagement.PlatformObjects.RegisterInfo
 
         public IFeatureManager FeatureManager { get; private set; }
 
+        public override InterfaceConnectionType ConnectionType
+        {
+            get { return ConnectionTypeInternal; }
+            set { ConnectionTypeInternal = value; }
+        }
+
+        /// <summary>The connection of the platform; a register info of a fixed connection overrides it.</summary>
+        public virtual InterfaceConnectionType ConnectionTypeInternal { get; set; }
+
+        /// <summary>The network client (host name or IP address) of the platform.</summary>
+        public virtual string NetClient
+        {
+            get { return NetClientInternal; }
+            set { NetClientInternal = value; }
+        }
+
+        public virtual string NetClientInternal
+        {
+            get { return IPAddress; }
+            set { IPAddress = value; }
+        }
+
         /// <summary>
         /// Sets the register info up with the feature manager and the settings of its platform type.
         /// </summary>

@@ -171,6 +171,26 @@ namespace torneTec.Tests.P1
         }
 
         [Fact]
+        public void LoadingAnApplicationRunsADownloadTransactionUnlessAnotherRunsOnThePlatform()
+        {
+            using (var coordinator = Started())
+            {
+                var platform = (IRTApplicationSupportingPlatform)((IPlatformManagementAccess)coordinator).RegisterPlatform(Info("Rig"));
+                var seen = new System.Collections.Generic.List<string>();
+                ((ITransactionStateEvents)coordinator.FeatureManager).TransactionStateChanged += (s, e) => seen.Add(e.Transaction + ">" + e.NewValue);
+
+                Assert.Equal("/apps/model.osa", platform.LoadRTApplication("/apps/model.osa", LoadOption.DownloadIfChanged).FullPath);
+                Assert.Equal(new[] { "DownloadApplication>Doing", "DownloadApplication>Completed" }, seen);
+
+                using (var update = new TransactionHelper((ITransactionState)coordinator.FeatureManager, TransactionType.FirmwareUpdate))
+                {
+                    update.StartTransaction(new[] { "Rig" });
+                    Assert.Null(platform.LoadRTApplication("/apps/model.osa", LoadOption.DownloadIfChanged));
+                }
+            }
+        }
+
+        [Fact]
         public void FeaturesStartupEventTransactionsAndCommands()
         {
             using (var coordinator = Started())

@@ -45,6 +45,30 @@ namespace torneTec.Tests.P1
         {
             return base.Create(featureManager, configuration) && (string)PlatformCreationInfo.CreationInfo["IPAddress"] != "fail";
         }
+
+        /// <summary>
+        /// "Loads" the application within the transaction that the base's functions drive.
+        /// </summary>
+        protected override IRealTimeApplication LoadRtApplicationInternal(string applicationFullPath, LoadOption options, System.Func<IEnumerable<string>, bool> requestTransactionFunctor, System.Func<IEnumerable<string>, object, bool> startTransactionFunctor, System.Action<IEnumerable<string>, object> finishTransactionFunctor, System.Action<IEnumerable<string>, object> cancelTransactionFunctor)
+        {
+            var platforms = new[] { PoName };
+            if (!requestTransactionFunctor(platforms) || !startTransactionFunctor(platforms, applicationFullPath))
+            {
+                return null;
+            }
+            finishTransactionFunctor(platforms, applicationFullPath);
+            return new TestApplication(applicationFullPath);
+        }
+    }
+
+    public class TestApplication : IRealTimeApplication
+    {
+        public TestApplication(string fullPath)
+        {
+            FullPath = fullPath;
+        }
+
+        public string FullPath { get; }
     }
 
     public class TestPlatformAutomation : BasePlatformNGAutomation
