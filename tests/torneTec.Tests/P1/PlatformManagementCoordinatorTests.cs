@@ -248,7 +248,7 @@ namespace torneTec.Tests.P1
                 info.IPAddress = "10.0.0.9";
                 var facade = Assert.IsType<TestPlatformAutomation>(automation.RegisterPlatform(info));
                 Assert.Same(facade, added);
-                Assert.Equal("Rig", facade.Platform.PoName);
+                Assert.Equal("Rig", facade.UniqueName);
                 Assert.Equal(1, automation.Platforms.Count);
                 Assert.Same(facade, automation.Platforms.Item("Rig"));
                 Assert.Equal("Rig", automation.Platforms.UniqueNames.Item(0));
@@ -258,6 +258,11 @@ namespace torneTec.Tests.P1
                 var failing = (TestRegisterInfo)automation.CreatePlatformRegistrationInfo(PlatformType.VEOS);
                 failing.IPAddress = "fail";
                 Assert.Throws<COMException>(() => automation.RegisterPlatform(failing));
+
+                // Cleared platforms leave the collection; their facades are no longer accessible.
+                automation.ClearSystem(false);
+                Assert.Equal(0, automation.Platforms.Count);
+                Assert.False(facade.IsAssignable);
             }
             finally
             {
