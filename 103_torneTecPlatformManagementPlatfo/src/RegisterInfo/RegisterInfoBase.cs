@@ -1,0 +1,59 @@
+using System.Runtime.InteropServices;
+using torneTec.InterfaceDefinitions.PlatformManagement;
+using torneTec.PlatformManagement.Automation;
+using torneTec.PlatformManagement.Foundation;
+
+namespace torneTec.PlatformManagement.PlatformObjects.RegisterInfo
+{
+    /// <summary>
+    /// The base of the register infos that automation clients fill in to register a platform of
+    /// their type; the platform management creates them by their class name.
+    /// </summary>
+    [ComVisible(true)]
+    [ClassInterface(ClassInterfaceType.None)]
+    public abstract class RegisterInfoBase : PlatformRegisterInfo
+    {
+        protected string m_ProcessorName;
+
+        public abstract PlatformType Type { get; }
+
+        public override string PlatformType
+        {
+            get { return Type.ToString(); }
+            set { }
+        }
+
+        public IFeatureManager FeatureManager { get; private set; }
+
+        public override InterfaceConnectionType ConnectionType
+        {
+            get { return ConnectionTypeInternal; }
+            set { ConnectionTypeInternal = value; }
+        }
+
+        /// <summary>The connection of the platform; a register info of a fixed connection overrides it.</summary>
+        public virtual InterfaceConnectionType ConnectionTypeInternal { get; set; }
+
+        /// <summary>The network client (host name or IP address) of the platform.</summary>
+        public virtual string NetClient
+        {
+            get { return NetClientInternal; }
+            set { NetClientInternal = value; }
+        }
+
+        public virtual string NetClientInternal
+        {
+            get { return IPAddress; }
+            set { IPAddress = value; }
+        }
+
+        /// <summary>
+        /// Sets the register info up with the feature manager and the settings of its platform type.
+        /// </summary>
+        public virtual bool Create(object featureManager, object configuration)
+        {
+            FeatureManager = featureManager as IFeatureManager;
+            return true;
+        }
+    }
+}
