@@ -1,6 +1,6 @@
 using System;
+using System.Collections.Concurrent;
 using System.Threading;
-using System.Windows.Forms;
 using torneTec.Common.Automation;
 using Xunit;
 
@@ -11,21 +11,39 @@ namespace torneTec.Tests.P1
     /// </summary>
     public class STAInvokerTests
     {
+        // Mono's WindowsFormsSynchronizationContext marshals to the thread that first used the class in
+        // the process, not to its own; this context pumps the calls on the thread that runs it.
+        private sealed class PumpContext : SynchronizationContext
+        {
+            public readonly BlockingCollection<Action> Calls = new BlockingCollection<Action>();
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                using (var done = new ManualResetEventSlim())
+                {
+                    Calls.Add(() => { d(state); done.Set(); });
+                    done.Wait();
+                }
+            }
+        }
+
         [Fact]
         public void CallFromAnotherThreadRunsOnTheCreatorsThreadAndCarriesItsException()
         {
             STAInvoker invoker = null;
             int creatorThread = 0;
+            var context = new PumpContext();
             var ready = new ManualResetEventSlim();
-            Form form = null;
             var ui = new Thread(() =>
             {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                SynchronizationContext.SetSynchronizationContext(context);
                 invoker = new STAInvoker();
                 creatorThread = Thread.CurrentThread.ManagedThreadId;
-                form = new Form { ShowInTaskbar = false };
-                form.Load += (s, e) => ready.Set();
-                Application.Run(form);
+                ready.Set();
+                foreach (var call in context.Calls.GetConsumingEnumerable())
+                {
+                    call();
+                }
             });
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
@@ -43,7 +61,7 @@ namespace torneTec.Tests.P1
             }
             finally
             {
-                form.BeginInvoke(new Action(form.Close));
+                context.Calls.CompleteAdding();
                 ui.Join(30000);
             }
         }
