@@ -21,6 +21,8 @@ namespace torneTec.Visualization.Layouter
         private const Int32 EM_GETEVENTMASK = (WM_USER + 59);
         private const Int32 EM_SETEVENTMASK = (WM_USER + 69);
         private bool IsClosing;
+        // user32 does not load under Mono: the redraw and event mask messages are skipped there.
+        private static readonly bool NativeMessages = Type.GetType("Mono.Runtime") == null;
 
         [DllImport("user32", CharSet = CharSet.Auto)]
         static extern IntPtr SendMessage(IntPtr hWnd, Int32 msg, Int32 wParam, IntPtr lParam);
@@ -91,8 +93,11 @@ namespace torneTec.Visualization.Layouter
             {
                 // Redraw is off while resizing. The finally block restores the saved event mask
                 // and turns redraw back on, even if resizing throws.
-                SendMessage(this.Handle, WM_SETREDRAW, 0, IntPtr.Zero);
-                savedEventMask = SendMessage(this.Handle, EM_GETEVENTMASK, 0, IntPtr.Zero);
+                if (NativeMessages)
+                {
+                    SendMessage(this.Handle, WM_SETREDRAW, 0, IntPtr.Zero);
+                    savedEventMask = SendMessage(this.Handle, EM_GETEVENTMASK, 0, IntPtr.Zero);
+                }
 
                 // Content width plus 1 plus the font size in points, truncated: 80 pixels of text
                 // at 9 pt gives 90.
@@ -113,8 +118,11 @@ namespace torneTec.Visualization.Layouter
             }
             finally
             {
-                SendMessage(this.Handle, EM_SETEVENTMASK, 0, savedEventMask);
-                SendMessage(this.Handle, WM_SETREDRAW, 1, IntPtr.Zero);
+                if (NativeMessages)
+                {
+                    SendMessage(this.Handle, EM_SETEVENTMASK, 0, savedEventMask);
+                    SendMessage(this.Handle, WM_SETREDRAW, 1, IntPtr.Zero);
+                }
             }
             base.OnContentsResized(e);
         }

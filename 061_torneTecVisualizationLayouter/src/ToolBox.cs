@@ -12,6 +12,7 @@ namespace torneTec.Visualization.Layouter
         #region definitions
         
         private ToolBoxNode m_InsertElement = null;
+        internal ToolBoxNode InsertElement { get { return m_InsertElement; } }
 
         protected delegate void NodeEventHandler(object sender, ToolBoxNode tbn);
         protected ToolBox.NodeEventHandler BeforeShowContextMenu;
@@ -346,6 +347,7 @@ namespace torneTec.Visualization.Layouter
             DragHelper.ImageList_DragLeave(this.Handle);
             DragHelper.ShowDragImage = false;
             m_InsertElement = null;
+            InsertLine = null;
             HotTrackElement = null;
             KillScrollingTimer();
             KillHoverTimer();
@@ -369,6 +371,7 @@ namespace torneTec.Visualization.Layouter
                 Point p = this.PointToClient(m_CurrentMousePos);
                 p.Y -= this.AutoScrollPosition.Y;
                 this.m_InsertElement = this.GetInsertElement(p);
+                this.InsertLine = (m_InsertElement == null) ? null : new InsertLine(this) { Position = new Rectangle(GetInsertMarkerRectangle(m_InsertElement).Location + new Size(this.AutoScrollPosition), GetInsertMarkerRectangle(m_InsertElement).Size) };
                 if (VerticalScroll.Visible)
                 {
                     // Converts back to client coordinates. Within one row height of the bottom
@@ -1057,6 +1060,7 @@ namespace torneTec.Visualization.Layouter
             this.Dragging = false;
             m_DragStartedHere = false;
             m_InsertElement = null;
+            InsertLine = null;
         }
 
         protected virtual bool StartDrag()
