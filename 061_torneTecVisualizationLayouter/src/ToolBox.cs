@@ -203,9 +203,12 @@ namespace torneTec.Visualization.Layouter
             }
             else if (m_ScrollDirection == 1)
             {
-                VerticalScroll.Value += ItemHeight;
+                // Scrolls down one row per tick and stops at the last page.
+                VerticalScroll.Value = Math.Min(VerticalScroll.Value + ItemHeight, VerticalScroll.Maximum - VerticalScroll.LargeChange + 1);
             }
             this.PerformLayout();
+            // The insert line stays where it is on the screen, so the whole box is repainted.
+            this.Invalidate();
         }
 
         internal void KillScrollingTimer()
