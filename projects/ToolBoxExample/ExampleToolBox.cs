@@ -39,10 +39,10 @@ namespace torneTec.Visualization.Layouter.Example
             ResizeContent(true);
         }
 
-        public List<ToolBoxNode> DraggedNodes
-        {
-            get { return DragItems; }
-        }
+        /// <summary>
+        /// The format of the dragged nodes, as the box looks for it.
+        /// </summary>
+        public static readonly string NodeFormat = typeof(ToolBoxNode).ToString();
 
         private static string Names(IEnumerable<IToolBoxNode> nodes)
         {
@@ -107,17 +107,17 @@ namespace torneTec.Visualization.Layouter.Example
             bool started = base.StartDrag();
             if (started)
             {
-                // The box and the drop target take the nodes from DragItems; another program gets
-                // their names as text.
-                DoDragDrop(string.Join(Environment.NewLine, DragItems.Select(n => n.Text)), DragDropEffects.Move | DragDropEffects.Copy);
+                DataObject data = new DataObject(NodeFormat, DragItems.ToArray());
+                data.SetText(string.Join(Environment.NewLine, DragItems.Select(n => n.Text)));
+                DoDragDrop(data, DragDropEffects.Move | DragDropEffects.Copy);
                 EndDrag();
             }
             return started;
         }
 
-        public void DroppedOutside()
+        public void DroppedOutside(IEnumerable<ToolBoxNode> nodes)
         {
-            Console.WriteLine("dropped outside: " + Names(DragItems));
+            Console.WriteLine("dropped outside: " + Names(nodes));
         }
 
         protected override void OnDragDrop(DragEventArgs e)

@@ -63,8 +63,8 @@ namespace torneTec.Visualization.Layouter.Example
             target.BorderStyle = BorderStyle.FixedSingle;
             target.Dock = DockStyle.Fill;
             target.AllowDrop = true;
-            target.DragEnter += (s, e) => e.Effect = (Box.DraggedNodes.Count > 0) ? DragDropEffects.Move : DragDropEffects.None;
-            target.DragDrop += (s, e) => Box.DroppedOutside();
+            target.DragEnter += (s, e) => e.Effect = e.Data.GetDataPresent(ExampleToolBox.NodeFormat) ? DragDropEffects.Move : DragDropEffects.None;
+            target.DragDrop += (s, e) => Box.DroppedOutside((ToolBoxNode[])e.Data.GetData(ExampleToolBox.NodeFormat));
 
             // A text dragged from here is dropped into the box as a new item.
             TextBox source = new TextBox();

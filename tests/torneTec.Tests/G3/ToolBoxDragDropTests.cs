@@ -105,8 +105,9 @@ namespace torneTec.Tests.G3
             {
                 form.Show();
                 Label target = form.Controls.OfType<Label>().Single();
-                form.Box.DraggedNodes.Add((ToolBoxNode)((ToolBoxNode)form.Box.RootNode.Nodes[0]).Nodes[1]);
-                DragEventArgs e = new DragEventArgs(new DataObject(), 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
+                ToolBoxNode two = (ToolBoxNode)((ToolBoxNode)form.Box.RootNode.Nodes[0]).Nodes[1];
+                DataObject data = new DataObject(ExampleToolBox.NodeFormat, new[] { two });
+                DragEventArgs e = new DragEventArgs(data, 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
                 Raise(target, "OnDragEnter", e);
                 Assert.Equal(DragDropEffects.Move, e.Effect);
                 Raise(target, "OnDragDrop", e);
