@@ -12,6 +12,7 @@ namespace torneTec.Visualization.Layouter
         #region definitions
         
         private ToolBoxNode m_InsertElement = null;
+        internal ToolBoxNode InsertElement { get { return m_InsertElement; } }
 
         protected delegate void NodeEventHandler(object sender, ToolBoxNode tbn);
         protected ToolBox.NodeEventHandler BeforeShowContextMenu;
@@ -202,9 +203,12 @@ namespace torneTec.Visualization.Layouter
             }
             else if (m_ScrollDirection == 1)
             {
-                VerticalScroll.Value += ItemHeight;
+                // Scrolls down one row per tick and stops at the last page.
+                VerticalScroll.Value = Math.Min(VerticalScroll.Value + ItemHeight, VerticalScroll.Maximum - VerticalScroll.LargeChange + 1);
             }
             this.PerformLayout();
+            // The insert line stays where it is on the screen, so the whole box is repainted.
+            this.Invalidate();
         }
 
         internal void KillScrollingTimer()
@@ -346,6 +350,7 @@ namespace torneTec.Visualization.Layouter
             DragHelper.ImageList_DragLeave(this.Handle);
             DragHelper.ShowDragImage = false;
             m_InsertElement = null;
+            InsertLine = null;
             HotTrackElement = null;
             KillScrollingTimer();
             KillHoverTimer();
@@ -369,6 +374,7 @@ namespace torneTec.Visualization.Layouter
                 Point p = this.PointToClient(m_CurrentMousePos);
                 p.Y -= this.AutoScrollPosition.Y;
                 this.m_InsertElement = this.GetInsertElement(p);
+                this.InsertLine = (m_InsertElement == null) ? null : new InsertLine(this) { Position = new Rectangle(GetInsertMarkerRectangle(m_InsertElement).Location + new Size(this.AutoScrollPosition), GetInsertMarkerRectangle(m_InsertElement).Size) };
                 if (VerticalScroll.Visible)
                 {
                     // Converts back to client coordinates. Within one row height of the bottom
@@ -1057,6 +1063,7 @@ namespace torneTec.Visualization.Layouter
             this.Dragging = false;
             m_DragStartedHere = false;
             m_InsertElement = null;
+            InsertLine = null;
         }
 
         protected virtual bool StartDrag()
