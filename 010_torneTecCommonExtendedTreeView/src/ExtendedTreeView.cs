@@ -13,7 +13,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using torneTec.Common.TreeView;
-using torneTec.Common.TreeView.HacksForDevExpress;
+using static torneTec.Common.TreeView.HacksForDevExpress;
 
 namespace torneTec.Common.ExtendedTreeView
 {

@@ -7,7 +7,6 @@ using torneTec.Common.Foundation.BasicDataStructures.Misc;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.Displayers;
 using DevExpress.XtraEditors.Mask;
 using DevExpress.XtraEditors.Registrator;
 using DevExpress.XtraEditors.Repository;
@@ -18,10 +17,7 @@ using DevExpress.XtraEditors.Drawing;
 using DevExpress.Accessibility;
 using torneTec.Common.Foundation.GUIDataStructures;
 using DevExpress.XtraRichEdit;
-using DevExpress.XtraPrinting.BarCode;
 using DevExpress.XtraRichEdit.API.Native;
-using DevExpress.XtraEditors.DXErrorProvider;
-using DevExpress.XtraPrinting.Native;
 using torneTec.Common.Foundation.GUIInterfaces;
 
 namespace torneTec.Common.TreeView {

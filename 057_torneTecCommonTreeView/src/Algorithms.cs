@@ -10,9 +10,7 @@ using torneTec.Common.Foundation.BasicDataStructures.Enumerable;
 using torneTec.Common.Foundation.BasicDataStructures.Forest;
 using torneTec.Common.Foundation.BasicDataStructures.ReadSet;
 using torneTec.Common.Foundation.BasicDataStructures.SeqForest;
-using torneTec.Common.Foundation.BasicDataStructures.Visitor;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
-using torneTec.Common.Foundation.BasicDataStructureInterfaces.SpecialSetInterfaces;
 using torneTec.Common.Foundation.GUIInterfaces;
 using torneTec.Common.Foundation.GUIDataStructures;
 

@@ -9,7 +9,6 @@ namespace torneTec.Common.TreeView {
   using System.Drawing;
   using DevExpress.XtraRichEdit;
   using DevExpress.LookAndFeel;
-  using Foundation.GUIDataStructures.ControlFactories;
 
   public static class ControlFactoryInitialization {
     /// <summary>

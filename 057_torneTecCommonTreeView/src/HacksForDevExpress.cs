@@ -8,7 +8,6 @@ using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraRichEdit;
-using DevExpress.Data.Mask;
 using DevExpress.XtraEditors.Mask;
 using System.Windows.Forms;
 using DevExpress.XtraTreeList.Columns;

@@ -124,7 +124,7 @@ namespace torneTec.Common.TreeView {
                 originalForest = value;
                 // The old filter is removed from the tree view before the new forest is set, so it
                 // is never applied to rows of the new forest.
-                AssociatedTreeView?.SetFilterProperty(null);
+                AssociatedTreeView?.SetFilterProperty((IProperty<IEnumerable<T>, bool>)null);
                 SetTreeViewSeqForest();
                 UpdateFilteredForest();
             }
@@ -418,7 +418,7 @@ namespace torneTec.Common.TreeView {
                 IForest<IColumn<T>> cols = tlst.CurrentColumns;
                 if (!isConnected) {
                     isConnected = true;
-                    cols.Changed += delegate (IForest<IColumn<T>> forest, ForestChangedEventArgs<IColumn<T>> eFC) {
+                    cols.Changed += delegate (object forest, ForestChangedEventArgs<IColumn<T>> eFC) {
                         prop.RaiseEvent(null);
                     };
                 }

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.ViewInfo;
-using DevExpress.Data.Mask;
 using DevExpress.XtraEditors.Registrator;
 using DevExpress.XtraEditors.Drawing;
 using DevExpress.Accessibility;

@@ -5,11 +5,9 @@ using System.Text;
 using System.Windows.Forms;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.Repository;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.BasicDataStructures.Misc;
 using torneTec.Common.Foundation.GUIInterfaces;
-using Disposable = torneTec.Common.Foundation.BasicDataStructures.Misc.Disposable;
 
 namespace torneTec.Common.TreeView
 {

@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 
 using DevExpress.Utils;
-using DevExpress.Utils.Win;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraPrinting;

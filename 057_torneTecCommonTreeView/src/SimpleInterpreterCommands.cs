@@ -1,10 +1,6 @@
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.GUIDataStructures.GUISimpleInterpreter;
 using torneTec.Common.Foundation.GUIInterfaces;
-using torneTec.Common.Foundation.GUIInterfaces.Misc;
-using torneTec.Common.Foundation.GUIInterfaces.Print;
-using torneTec.Common.Foundation.GUIInterfaces.Selections;
-using torneTec.Common.Foundation.GUIInterfaces.Visuals;
 using torneTec.Common.Foundation.BasicDataStructures.Enumerable;
 using torneTec.Common.Foundation.BasicDataStructures.SimpleInterpreter;
 using torneTec.Common.Foundation.GUIDataStructures.Menus;
@@ -322,7 +318,7 @@ namespace torneTec.Common.TreeView
             // The filter object is looked up by name in the control's additional data; the name
             // defaults to "IndependentColumnFilters" and can be changed by attribute so one
             // TreeView can carry several filter sets.
-            IndependentColumnFilterBase<T> iCF = AdditionalControlData.GetAdditionalData(tV, sI.GetStringAttribute(node, "IndependentColumnFiltersName", "IndependentColumnFilters")) as IndependentColumnFilterBase<T>;
+            IndependentColumnFilterBase1<T> iCF = AdditionalControlData.GetAdditionalData(tV, sI.GetStringAttribute(node, "IndependentColumnFiltersName", "IndependentColumnFilters")) as IndependentColumnFilterBase1<T>;
             // A TreeView without a registered filter object of the matching type gets no filter
             // menu items and the command yields null.
             if (iCF == null)

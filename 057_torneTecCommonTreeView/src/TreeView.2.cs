@@ -6,10 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
-using DevExpress.XtraTreeList.Menu;
 using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.NodesSettings;
-using DevExpress.XtraTreeList.Events;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.BasicDataStructures;
 using torneTec.Common.Foundation.BasicDataStructures.Enumerable;
@@ -113,7 +110,7 @@ namespace torneTec.Common.TreeView
 
             object currentValue = cHS.HierarchyValue(relevantNodes);
 
-            IEqualityComparer eC = vType.EqualityComparer;
+            IEqualityComparer eC = (IEqualityComparer)vType.EqualityComparer;
 
             // Unlike Fill Down, the target nodes are captured when the menu is built, not when an
             // entry is clicked.

@@ -12,12 +12,9 @@ using torneTec.Common.Foundation.FundamentalTypes;
 using torneTec.Common.Foundation.GUIInterfaces;
 using torneTec.Common.Foundation.BasicDataStructures.Containers;
 
-using DevExpress;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.Nodes.Operations;
-using DevExpress.XtraTreeList.Menu;
 
 
 using torneTec.Common.Foundation.BasicDataStructures.Enumerable;
@@ -27,22 +24,15 @@ using torneTec.Common.Foundation.GraphAlgorithms;
 
 using DevExpress.Utils.Menu;
 using torneTec.Common.Foundation.GUIDataStructures.Menus;
-using DevExpress.Data;
-using DevExpress.XtraTreeList.StateImage;
 #endregion
 #region Additional Usings
-using torneTec.Common.Foundation.BasicDataStructures.Iterators;
 using System.Xml;
-using torneTec.Common.Foundation.GraphAlgorithms.EdgeBasedAlgorithms;
 
 using DevExpress.Utils;
 
-using torneTec.Common.Foundation.BasicDataStructures.Exceptions;
-
-using DevExpress.XtraTreeList.StyleFormatConditions;
 
 
-using torneTec.Common.Foundation.GraphAlgorithms.NodeBasedAlgorithms;
+
 
 
 using System.IO;

@@ -13,12 +13,10 @@ using torneTec.Common.Foundation.FundamentalTypes;
 using torneTec.Common.Foundation.GUIDataStructures.Menus;
 using torneTec.Common.Foundation.GUIDataStructures.Misc;
 using torneTec.Common.Foundation.GUIInterfaces;
-using DevExpress.Data;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.Nodes.Operations;
 using DXElements = DevExpress.XtraTreeList;
 using DevExpress.XtraEditors;
 

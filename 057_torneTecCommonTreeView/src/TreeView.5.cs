@@ -10,38 +10,29 @@ using System.Windows.Forms;
 
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.BasicDataStructures.SeqForest;
-using torneTec.Common.Foundation.BasicDataStructures.LevelledForest;
 using torneTec.Common.Foundation.BasicDataStructures.Forest;
 using torneTec.Common.Foundation.BasicDataStructures.Property;
 using torneTec.Common.Foundation.BasicDataStructures.Misc;
 using torneTec.Common.Foundation.FundamentalTypes;
 using torneTec.Common.Foundation.BasicDataStructures.Function;
-using torneTec.Common.Foundation.BasicDataStructures.Functor;
 using torneTec.Common.Foundation.GUIInterfaces;
-using torneTec.Common.Foundation.GUIInterfaces.Column;
 using torneTec.Common.Foundation.GUIDataStructures.Column;
 using torneTec.Common.Foundation.GUIDataStructures.Images;
 using torneTec.Common.Foundation.BasicDataStructures.Containers;
 using torneTec.Common.Foundation.GraphAlgorithms;
-using torneTec.Common.Foundation.BasicDataStructures.Sorter;
 using torneTec.Common.Foundation.BasicDataStructures;
 
-using DevExpress.Skins;
 using DevExpress.LookAndFeel;
-using DevExpress.LookAndFeel.DesignService;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.Nodes.Operations;
 using DevExpress.XtraTreeList.ViewInfo;
 using DevExpress.XtraTreeList.Columns;
-using DevExpress.XtraTreeList.Printing;
 
 namespace torneTec.Common.TreeView
 {
     using torneTec.Common.Foundation.FundamentalTypes;
     using torneTec.Common.Foundation.BasicDataStructures.SeqForest;
     using torneTec.Common.Foundation.GUIInterfaces;
-    using torneTec.Common.Foundation.GUIInterfaces.Column;
 
     /// <summary>
     /// Generic implementation of the tree view using DevExpress
@@ -411,14 +402,14 @@ namespace torneTec.Common.TreeView
         /// <summary>
         /// Collects the changes of the columns to send them to the underlying control.
         /// </summary>
-        void ReportColumnsChanged(IForest<IColumn<T>> sender, ForestChangedEventArgs<IColumn<T>> eA)
+        void ReportColumnsChanged(object sender, ForestChangedEventArgs<IColumn<T>> eA)
         {
             // Read into a local so a concurrent Columns set cannot null it between the check and
             // the call.
             var localFunctor = m_ColumnsChangedReportFunctor;
 
             if (localFunctor != null)
-                localFunctor.Apply(sender, eA);
+                localFunctor.Apply((IForest<IColumn<T>>)sender, eA);
         }
 
         /// <summary>

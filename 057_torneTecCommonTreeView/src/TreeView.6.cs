@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
-using DevExpress.Data;
 using DevExpress.Utils;
 using System.Drawing;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.StyleFormatConditions;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using torneTec.Common.Foundation.BasicDataStructures;
@@ -14,10 +12,8 @@ using torneTec.Common.Foundation.BasicDataStructures.Property;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.FundamentalTypes;
 using torneTec.Common.Foundation.GUIInterfaces;
-using torneTec.Common.Foundation.Operation;
 using torneTec.Common.Foundation.GUIDataStructures;
 using System.Collections;
-using ResId = torneTec.Common.Foundation.GUIInterfaces.ResId;
 using torneTec.Common.Foundation.BasicDataStructures.Enumerable;
 using torneTec.Common.Foundation.BasicDataStructures.Misc;
 
@@ -869,7 +865,7 @@ namespace torneTec.Common.TreeView
             {
                 // The control argument is always this view, not the focused child control, and a
                 // null handler clears the help functor.
-                h = (ViewControllerEventArgs eA) => { return (handler)(this, eA); };
+                h = (ViewControllerEventArgs eA) => { return handler(this, eA); };
             }
             HelpFunctor = h;
         }

@@ -13,13 +13,8 @@ using DevExpress.XtraTreeList;
 using DevExpress.XtraRichEdit;
 using DevExpress.XtraRichEdit.API.Native;
 using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.Nodes.Operations;
-using DevExpress.XtraTreeList.Nodes.Iterators;
 using DevExpress.XtraTreeList.ViewInfo;
-using DevExpress.XtraTreeList.StyleFormatConditions;
-using DevExpress.XtraTreeList.Printing;
 using DevExpress.XtraTreeList.Columns;
-using DevExpress.XtraTreeList.Registrator;
 
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
@@ -27,25 +22,22 @@ using DevExpress.XtraEditors.Repository;
 
 using torneTec.Common.Foundation.FundamentalTypes;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
+using torneTec.Common.Foundation.BasicDataStructures.MessageHandling;
 using torneTec.Common.Foundation.BasicDataStructures;
 using torneTec.Common.Foundation.BasicDataStructures.Misc;
 using torneTec.Common.Foundation.BasicDataStructures.Containers;
-using torneTec.Common.Foundation.BasicDataStructures.DataFormatting;
 using torneTec.Common.Foundation.BasicDataStructures.Enumerable;
 using torneTec.Common.Foundation.GUIInterfaces;
 using torneTec.Common.Foundation.GUIDataStructures;
 using torneTec.Common.Foundation.GraphAlgorithms;
-using torneTec.Common.Foundation.GraphAlgorithms.GraphInterfaces;
 
 using XtraTreeView = DevExpress.XtraTreeList.TreeList;
 using XtraTreeListNode = DevExpress.XtraTreeList.Nodes.TreeListNode;
 using XtraTreeListNodes = DevExpress.XtraTreeList.Nodes.TreeListNodes;
 using XtraTreeViewNodes = DevExpress.XtraTreeList.Nodes.TreeListNodes;
 using XtraTreeViewColumn = DevExpress.XtraTreeList.Columns.TreeListColumn;
-using XtraTreeViewColumnCollection = DevExpress.XtraTreeList.Columns.TreeListColumns;
 
 using XtraListViewColumn = DevExpress.XtraTreeList.Columns.TreeListColumn;
-using XtraListViewColumnCollection = DevExpress.XtraTreeList.Columns.TreeListColumns;
 
 namespace torneTec.Common.TreeView
 {

@@ -10,7 +10,6 @@ using System.Linq;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.BasicDataStructures.Containers;
 using torneTec.Common.Foundation.BasicDataStructures.Enumerable;
-using torneTec.Common.Foundation.BasicDataStructures.Steerer;
 using torneTec.Common.Foundation.BasicDataStructures;
 using torneTec.Common.Foundation.FundamentalTypes;
 using torneTec.Common.Foundation.GUIDataStructures.ViewController;
@@ -19,13 +18,11 @@ using torneTec.Common.Foundation.GUIInterfaces;
 
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.Menu;
 using DevExpress.XtraTreeList.ViewInfo;
 
 using DXMouseEventArgs = DevExpress.Utils.DXMouseEventArgs;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraEditors;
-using DevExpress.Utils.Drawing;
 using DevExpress.XtraEditors.Controls;
 using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.XtraEditors.Repository;

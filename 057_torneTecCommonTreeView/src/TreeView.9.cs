@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using DevExpress.Utils;
 using DevExpress.Utils.Menu;
-using DevExpress.Utils.Win;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraPrinting;
@@ -42,11 +41,6 @@ namespace torneTec.Common.TreeView
 
         internal partial class TreeNode : TreeListNode
         {
-            struct CacheValue
-            {
-                public int CacheCounter;
-                public object Value;
-            }
 
             /// <summary>
             /// Cell values are computed per column from the node's item sequence; a column object

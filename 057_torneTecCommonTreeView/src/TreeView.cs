@@ -15,21 +15,16 @@ using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.BasicDataStructures;
-using torneTec.Common.Foundation.BasicDataStructures.BaseFunctionality;
 using torneTec.Common.Foundation.BasicDataStructures.Containers;
 using torneTec.Common.Foundation.BasicDataStructures.Forest;
-using torneTec.Common.Foundation.BasicDataStructures.Functions;
 using torneTec.Common.Foundation.BasicDataStructures.SeqForest;
 using torneTec.Common.Foundation.BasicDataStructures.SimpleInterpreter;
 using torneTec.Common.Foundation.BasicDataStructures.Transaction;
-using torneTec.Common.Foundation.BasicDataStructures.Xml;
-using torneTec.Common.Foundation.Exceptions;
 using torneTec.Common.Foundation.FundamentalTypes;
 using torneTec.Common.Foundation.GraphAlgorithms;
 using torneTec.Common.Foundation.GUIDataStructures;
 using torneTec.Common.Foundation.GUIDataStructures.Images;
 using torneTec.Common.Foundation.GUIDataStructures.Menus;
-using torneTec.Common.Foundation.GUIDataStructures.Types;
 using torneTec.Common.Foundation.GUIInterfaces;
 
 namespace torneTec.Common.TreeView
@@ -497,13 +492,13 @@ namespace torneTec.Common.TreeView
                         IEnumerable<object> testValues, bool isExcludeNode = false, T excludeNode = default(T))
     {
       if (column == null || !column.ColumnIsEditable)
-        return from v in testValues select Tuple.Create(v, Bool3.False);
+        return from v in testValues select System.Tuple.Create(v, Bool3.False);
       if (false.Equals(column.AdditionalInformation("AllowFill")))
-        return from v in testValues select Tuple.Create(v, Bool3.False);
+        return from v in testValues select System.Tuple.Create(v, Bool3.False);
       if (nodes == null)
         nodes = SelectionReadSet;
       if (nodes == null)
-        return from v in testValues select Tuple.Create(v, Bool3.False);
+        return from v in testValues select System.Tuple.Create(v, Bool3.False);
       // This filter uses object.Equals, not the comparer passed to the constructor, so it must be
       // kept consistent with the same exclusion in SetColumnValues.
       if (isExcludeNode)
@@ -513,7 +508,7 @@ namespace torneTec.Common.TreeView
       // one yields Unknown, so the result is False only when there are no target nodes at all.
       // Example: ratings 0, 0, 2 give Unknown, Unknown, True.
       return from v in testValues
-             select Tuple.Create(v, (from realNode in nodes
+             select System.Tuple.Create(v, (from realNode in nodes
                                      select realNode)
                                      .Aggregate(Bool3.False,
                                                 (res, realNode) => (res.IsTrue || column.RateSetValue(realNode, v) > 0) ? Bool3.True : Bool3.Unknown));

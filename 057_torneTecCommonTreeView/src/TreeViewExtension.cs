@@ -10,7 +10,6 @@ using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraTreeList;
 using DevExpress.XtraTreeList.Columns;
-using DevExpress.XtraTreeList.Menu;
 using DevExpress.XtraTreeList.Nodes;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.BasicDataStructures;
@@ -20,7 +19,6 @@ using torneTec.Common.Foundation.FundamentalTypes;
 using torneTec.Common.Foundation.GUIDataStructures;
 using torneTec.Common.Foundation.GUIDataStructures.Column;
 using torneTec.Common.Foundation.GUIInterfaces;
-using ColumnBehaviourAsGUIInterface = torneTec.Common.Foundation.GUIInterfaces.ColumnBehaviourAsGUIInterface;
 using Point = System.Drawing.Point;
 
 namespace torneTec.Common.TreeView
@@ -483,7 +481,7 @@ namespace torneTec.Common.TreeView
               
                 // This placeholder strip exists only to raise Opening. That handler always cancels
                 // it, so the native strip never shows.
-                treeList.ContextMenuStrip = Menus.MenuHelper.CreateContextMenuStrip(true);
+                treeList.ContextMenuStrip = Foundation.GUIDataStructures.Menus.MenuHelper.CreateContextMenuStrip(true);
                 treeList.ContextMenuStrip.Opening += treeView.ContextMenuOpeningEventHandler;
             }
 

@@ -51,6 +51,40 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
 
         IEnumerable<IType> SuperTypes { get; }
 
+        /// <summary>Writes a value for a reader in the static and dynamic environment.</summary>
+        string ValueToString(object v, string staticEnv, string dynEnv);
+
+        /// <summary>Whether a is smaller than b (values of a range type).</summary>
+        bool IsSmaller(object a, object b);
+
+        /// <summary>The default value of a kind (such as "Standard"); false when there is none.</summary>
+        bool TryGetDefaultValue(string kind, out object v);
+
+        /// <summary>The regular expression the string form of a value matches in an environment (such as "Edit"); null: any.</summary>
+        System.Text.RegularExpressions.Regex GetStringRepresentationRegex(string kind, string env);
+
+        /// <summary>Whether the values can be enumerated and are between min and max in number.</summary>
+        bool HasInRangeNumberOfValues(int min, int max);
+
+        /// <summary>Whether strings can be read as values.</summary>
+        Bool3 SupportsStringToValue();
+
+        /// <summary>Registers a functor that is called when the type is disposed.</summary>
+        void RegisterDisposer(VoidFunctor disposer);
+
+        /// <summary>A set of a set type holding the elements; false when it can't be made.</summary>
+        bool SetTypeCreate(ref object set, IEnumerable<object> elements);
+
+        IEnumerable<object> SetTypeElements(object set);
+
+        bool SetTypeElementIsInSet(object set, object element);
+
+        /// <summary>The set with the elements added (the set itself is not changed).</summary>
+        object SetTypeAddElements(object set, IEnumerable<object> elements);
+
+        /// <summary>The set without the elements (the set itself is not changed).</summary>
+        object SetTypeRemoveElements(object set, IEnumerable<object> elements);
+
         event VoidFunctor<object, ITypeChangedEventArgs> Changed;
     }
 

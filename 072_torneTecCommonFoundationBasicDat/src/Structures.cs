@@ -84,6 +84,9 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
     {
         IEnumerable<T> Children(IEnumerable<T> path);
 
+        /// <summary>Whether the path has no children.</summary>
+        bool IsLeaf(IEnumerable<T> path);
+
         event VoidFunctor<ISeqForest<T>, SeqForestChangedEventArgs<T>> Changed;
     }
 
@@ -109,6 +112,9 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
         int Count { get; }
 
         bool IsIn(T t);
+
+        /// <summary>The members, as a plain enumeration.</summary>
+        IEnumerable<T> Set { get; }
 
         event VoidFunctor<IReadSet<T>, ReadSetChangedEventArgs<T>> Changed;
     }

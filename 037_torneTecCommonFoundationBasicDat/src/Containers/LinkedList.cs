@@ -18,10 +18,21 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
         public T Payload { get; }
 
         public LinkedList<T> Tail { get; }
+
+        public IEnumerable<T> GetEnumerable()
+        {
+            return LinkedListHelper.GetEnumerable(this);
+        }
     }
 
     public static class LinkedListHelper
     {
+        /// <summary>The list with payload in front (list null: the empty list).</summary>
+        public static LinkedList<T> Prepend<T>(LinkedList<T> list, T payload)
+        {
+            return new LinkedList<T>(payload, list);
+        }
+
         public static IEnumerable<T> GetEnumerable<T>(LinkedList<T> list)
         {
             for (var l = list; l != null; l = l.Tail)

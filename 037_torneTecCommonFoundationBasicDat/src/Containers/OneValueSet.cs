@@ -12,6 +12,8 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
     /// </summary>
     public class OneValueSet<T> : IChangeSet<T>
     {
+        IEnumerable<T> IReadSet<T>.Set => this;
+
         private readonly IEqualityComparer<T> m_Comparer;
         private readonly object m_Lock = new object();
         private bool m_HasValue;

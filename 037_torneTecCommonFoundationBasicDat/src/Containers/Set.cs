@@ -13,6 +13,8 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
     /// </summary>
     public class Set<T> : IChangeSet<T>, ICollection<T>, IFunction<T, bool>, IDisposable
     {
+        IEnumerable<T> IReadSet<T>.Set => this;
+
         private HashSet<T> m_Items;
         private EventWrapper<IReadSet<T>, ReadSetChangedEventArgs<T>> m_Changed;
         private readonly ChangeDeferral m_Deferral = new ChangeDeferral();

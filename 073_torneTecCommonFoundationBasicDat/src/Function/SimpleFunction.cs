@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
+using torneTec.Common.Foundation.BasicDataStructures.Misc;
 using torneTec.Common.Foundation.FundamentalTypes;
 
 namespace torneTec.Common.Foundation.BasicDataStructures.Function
@@ -9,7 +10,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Function
     /// Base of the functions: Apply is to be written. PreSet and PostSet are unknown (null) unless
     /// overridden; the backward walk runs over PreSet.
     /// </summary>
-    public abstract class FunctionBase<T, R> : IFunction<T, R>
+    public abstract class FunctionBase<T, R> : DisposableBase, IFunction<T, R>
     {
         public abstract R Apply(T t);
 
@@ -56,7 +57,10 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Function
             return m_Functor(t);
         }
 
-        public override IEnumerable<T> PreSet => m_PreSet;
+        /// <summary>Gives the pre-set when it is asked for (before the pre-set given to the constructor).</summary>
+        public Functor<IEnumerable<T>> PreSetFunctor { get; set; }
+
+        public override IEnumerable<T> PreSet => PreSetFunctor != null ? PreSetFunctor() : m_PreSet;
     }
 }
 
@@ -83,6 +87,27 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Function
         {
             // Every argument maps to the value, and the arguments can't be enumerated.
             return Equals(m_Value, r) ? null : new T[0];
+        }
+    }
+}
+
+namespace torneTec.Common.Foundation.BasicDataStructures.Function
+{
+    /// <summary>The composition a => f(g(a)).</summary>
+    public class ConcatFunctors<A, B, C> : FunctionBase<A, C>
+    {
+        private readonly Functor<B, C> m_F;
+        private readonly Functor<A, B> m_G;
+
+        public ConcatFunctors(Functor<B, C> f, Functor<A, B> g)
+        {
+            m_F = f;
+            m_G = g;
+        }
+
+        public override C Apply(A a)
+        {
+            return m_F(m_G(a));
         }
     }
 }

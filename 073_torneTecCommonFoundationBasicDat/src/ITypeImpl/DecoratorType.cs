@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
+using torneTec.Common.Foundation.FundamentalTypes;
 
 namespace torneTec.Common.Foundation.BasicDataStructures.ITypeImpl
 {
@@ -57,6 +58,32 @@ namespace torneTec.Common.Foundation.BasicDataStructures.ITypeImpl
 
         public virtual IEqualityComparer<object> EqualityComparer => Decorated.EqualityComparer;
 
+        public virtual string ValueToString(object v, string staticEnv, string dynEnv) => ValueToString(v);
+
+        public virtual bool TryGetDefaultValue(string kind, out object v) => Decorated.TryGetDefaultValue(kind, out v);
+
+        public virtual System.Text.RegularExpressions.Regex GetStringRepresentationRegex(string kind, string env) => Decorated.GetStringRepresentationRegex(kind, env);
+
+        public virtual bool HasInRangeNumberOfValues(int min, int max)
+        {
+            int n = NumberOfValues;
+            return n >= min && n <= max;
+        }
+
+        public virtual Bool3 SupportsStringToValue() => Decorated.SupportsStringToValue();
+
+        public virtual void RegisterDisposer(VoidFunctor disposer) => Decorated.RegisterDisposer(disposer);
+
+        public virtual bool SetTypeCreate(ref object set, IEnumerable<object> elements) => Decorated.SetTypeCreate(ref set, elements);
+
+        public virtual IEnumerable<object> SetTypeElements(object set) => Decorated.SetTypeElements(set);
+
+        public virtual bool SetTypeElementIsInSet(object set, object element) => Decorated.SetTypeElementIsInSet(set, element);
+
+        public virtual object SetTypeAddElements(object set, IEnumerable<object> elements) => Decorated.SetTypeAddElements(set, elements);
+
+        public virtual object SetTypeRemoveElements(object set, IEnumerable<object> elements) => Decorated.SetTypeRemoveElements(set, elements);
+
         public virtual bool IsRangeType => Decorated.IsRangeType;
 
         public virtual object RangeTypeLowerBound => Decorated.RangeTypeLowerBound;
@@ -86,7 +113,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.ITypeImpl
         /// <summary>
         /// Compares two values: by IComparable where they are, else by their place in Values.
         /// </summary>
-        protected bool IsSmaller(object a, object b)
+        public virtual bool IsSmaller(object a, object b)
         {
             if (a == null || b == null) return false;
             var cA = a as IComparable;

@@ -177,6 +177,76 @@ namespace torneTec.Common.Foundation.BasicDataStructures.ITypeImpl
 
         public virtual IEqualityComparer<object> EqualityComparer => m_EqualityComparer;
 
+        public virtual string ValueToString(object v, string staticEnv, string dynEnv) => ValueToString(v);
+
+        /// <summary>Compares comparable values (b converted to the type of a first).</summary>
+        public virtual bool IsSmaller(object a, object b)
+        {
+            var c = a as IComparable;
+            if (c == null || b == null)
+            {
+                throw new ArgumentException("The values can't be compared: " + a + ", " + b);
+            }
+            if (b.GetType() != a.GetType())
+            {
+                b = Convert.ChangeType(b, a.GetType(), System.Globalization.CultureInfo.InvariantCulture);
+            }
+            return c.CompareTo(b) < 0;
+        }
+
+        /// <summary>Default values by kind; a value type without one gives its zero value when that is a value.</summary>
+        public Functor<string, object> DefaultValueFunctor { get; set; }
+
+        public virtual bool TryGetDefaultValue(string kind, out object v)
+        {
+            v = DefaultValueFunctor != null ? DefaultValueFunctor(kind) : (m_Type != null && m_Type.IsValueType ? Activator.CreateInstance(m_Type) : null);
+            return v != null && IsValue(v);
+        }
+
+        /// <summary>The pattern the string form of a value matches; null: any.</summary>
+        public System.Text.RegularExpressions.Regex StringRepresentationRegex { get; set; }
+
+        public virtual System.Text.RegularExpressions.Regex GetStringRepresentationRegex(string kind, string env) => StringRepresentationRegex;
+
+        public virtual bool HasInRangeNumberOfValues(int min, int max)
+        {
+            int n = NumberOfValues;
+            return n >= min && n <= max;
+        }
+
+        public virtual Bool3 SupportsStringToValue()
+        {
+            return new Bool3(StringToValueFunctor != null || (m_Type != null && (m_Type == typeof(string) || m_Type.IsPrimitive || m_Type.IsEnum || m_Type == typeof(decimal))));
+        }
+
+        private readonly List<VoidFunctor> m_Disposers = new List<VoidFunctor>();
+
+        public virtual void RegisterDisposer(VoidFunctor disposer)
+        {
+            m_Disposers.Add(disposer);
+        }
+
+        /// <summary>Calls the registered disposers once.</summary>
+        public void Dispose()
+        {
+            var d = m_Disposers.ToArray();
+            m_Disposers.Clear();
+            foreach (var f in d)
+            {
+                f();
+            }
+        }
+
+        public virtual bool SetTypeCreate(ref object set, IEnumerable<object> elements) => false;
+
+        public virtual IEnumerable<object> SetTypeElements(object set) { throw new NotSupportedException(this + " is no set type"); }
+
+        public virtual bool SetTypeElementIsInSet(object set, object element) { throw new NotSupportedException(this + " is no set type"); }
+
+        public virtual object SetTypeAddElements(object set, IEnumerable<object> elements) { throw new NotSupportedException(this + " is no set type"); }
+
+        public virtual object SetTypeRemoveElements(object set, IEnumerable<object> elements) { throw new NotSupportedException(this + " is no set type"); }
+
         public virtual bool IsRangeType => false;
 
         public virtual object RangeTypeLowerBound => null;

@@ -86,6 +86,11 @@ namespace torneTec.Common.Foundation.BasicDataStructures.SeqForest
 
         public abstract IEnumerable<T> Children(IEnumerable<T> path);
 
+        public virtual bool IsLeaf(IEnumerable<T> path)
+        {
+            return !Children(path).Any();
+        }
+
         public event VoidFunctor<ISeqForest<T>, SeqForestChangedEventArgs<T>> Changed
         {
             add { ChangedWrapper.Event += value; }

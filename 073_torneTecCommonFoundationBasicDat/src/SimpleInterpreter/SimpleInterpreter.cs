@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using System.Xml;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
@@ -109,6 +110,25 @@ namespace torneTec.Common.Foundation.BasicDataStructures.SimpleInterpreter
             if (v == null || v is string) return new[] { v };
             return v as IEnumerable ?? new[] { v };
         }
+
+        /// <summary>The elements of an interpreted value as T; null stays null.</summary>
+        public IEnumerable<T> ConvertToIEnumerable<T>(XmlNode node, object v)
+        {
+            if (v == null) return null;
+            if (v is IEnumerable<T> e) return e;
+            if (v is T t) return new[] { t };
+            return ConvertToIEnumerable(v).Cast<T>();
+        }
+
+        /// <summary>An interpreted value as a functor giving R: a functor as it is, else a constant.</summary>
+        public Functor<R> ConvertToFunctor<R>(XmlNode node, object v)
+        {
+            if (v == null) return null;
+            if (v is Functor<R> f) return f;
+            if (v is Func<R> g) return () => g();
+            if (v is R r) return () => r;
+            throw new InvalidCastException("Not a functor of " + typeof(R).Name + ": " + v + " (" + node?.OuterXml + ")");
+        }
     }
 
     /// <summary>
@@ -156,6 +176,14 @@ namespace torneTec.Common.Foundation.BasicDataStructures.SimpleInterpreter
         public void AddArgument<T>(string name, string documentation)
         {
             Arguments.Add(Tuple.Create(name, typeof(T), documentation));
+        }
+
+        /// <summary>The child elements (by role) the command reads.</summary>
+        public IList<Tuple<string, Type, string>> Roles { get; } = new List<Tuple<string, Type, string>>();
+
+        public void AddRole<T>(string role, string documentation)
+        {
+            Roles.Add(Tuple.Create(role, typeof(T), documentation));
         }
 
         public void SetFullCommandFunctor(Functor<SimpleInterpreter, XmlNode, object> f)

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
+{
+    /// <summary>
+    /// Localizes texts by their default text, the static environment (where the text is used) and
+    /// the dynamic environment. Translations are registered per default text and environment; a
+    /// text with none keeps its default. Arguments after the environments are appended.
+    /// </summary>
+    public static class Localization
+    {
+        static readonly Dictionary<string, string> translations = new Dictionary<string, string>();
+
+        public static void AddTranslation(string defaultText, string staticEnv, string translation)
+        {
+            lock (translations)
+            {
+                translations[staticEnv + "\n" + defaultText] = translation;
+            }
+        }
+
+        public static object Localize(string defaultText, string staticEnv, string dynEnv, string kind)
+        {
+            lock (translations)
+            {
+                string t;
+                return translations.TryGetValue(staticEnv + "\n" + defaultText, out t) ? t : defaultText;
+            }
+        }
+
+        public static string LocalizeDefault(this string defaultText, string staticEnv, string dynEnv = null, params object[] args)
+        {
+            string t = (string)Localize(defaultText, staticEnv, dynEnv, "Text");
+            return args == null || args.Length == 0 ? t : t + string.Concat(args.Select(a => a?.ToString()));
+        }
+    }
+}
