@@ -39,6 +39,8 @@ namespace DevExpress.XtraTreeList
     ToolTipController toolTipController;
     Form customizationForm;
     object editorValueOnOpen;
+    // While above zero, expanding and collapsing raise no AfterExpand/AfterCollapse (057 raises it by reflection).
+    int lockExpandCollapse;
 
     public TreeList()
     {
@@ -201,6 +203,7 @@ namespace DevExpress.XtraTreeList
     {
       filterValid = false;
       Relayout();
+      if (lockExpandCollapse > 0) return;
       if (n.Expanded) AfterExpand?.Invoke(this, new NodeEventArgs(n));
       else AfterCollapse?.Invoke(this, new NodeEventArgs(n));
     }
@@ -567,7 +570,7 @@ namespace DevExpress.XtraTreeList
             if (a.Handled) continue;
             using (var b = new SolidBrush(ap.BackColor)) g.FillRectangle(b, textRect);
             if (ri is RepositoryItemCheckEdit)
-              ControlPaint.DrawCheckBox(g, new Rectangle(textRect.Left + 3, textRect.Top + (rowHeight - 13) / 2, 13, 13), (vi.EditValue is bool bv && bv ? ButtonState.Checked : ButtonState.Normal) | (ri.ReadOnly || !ri.Enabled ? ButtonState.Inactive : ButtonState.Flat));
+              ControlPaint.DrawCheckBox(g, new Rectangle(textRect.Left + 3, textRect.Top + (rowHeight - 13) / 2, 13, 13), (CheckedValue(vi.EditValue) ? ButtonState.Checked : ButtonState.Normal) | (ri.ReadOnly || !ri.Enabled ? ButtonState.Inactive : ButtonState.Flat));
             else if (vi.EditValue is Image img)
               g.DrawImage(img, new Rectangle(textRect.Left + 2, textRect.Top + 1, Math.Min(img.Width, rowHeight - 2), Math.Min(img.Height, rowHeight - 2)));
             int right = textRect.Right;
@@ -577,7 +580,8 @@ namespace DevExpress.XtraTreeList
               g.DrawImage(vi.ErrorIcon, vi.ErrorIconBounds);
               right = vi.ErrorIconBounds.Left;
             }
-            TextRenderer.DrawText(g, a.CellText, ap.Font ?? Font, new Rectangle(textRect.Left + 2, textRect.Top, Math.Max(0, right - textRect.Left - 2), textRect.Height), ap.ForeColor,
+            if (!(ri is RepositoryItemCheckEdit))
+              TextRenderer.DrawText(g, a.CellText, ap.Font ?? Font, new Rectangle(textRect.Left + 2, textRect.Top, Math.Max(0, right - textRect.Left - 2), textRect.Height), ap.ForeColor,
               TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine | TextFormatFlags.NoPrefix);
             if (foc && cb.Key == FocusedColumn && ActiveEditor == null) ControlPaint.DrawFocusRectangle(g, textRect);
             if (OptionsView.ShowVertLines) g.DrawLine(gridPen, cr.Right - 1, cr.Top, cr.Right - 1, cr.Bottom - 1);
@@ -585,6 +589,13 @@ namespace DevExpress.XtraTreeList
           if (OptionsView.ShowHorzLines) g.DrawLine(gridPen, area.Left, row.Bounds.Bottom - 1, bounds.Count > 0 ? bounds.Max(b => b.Value.Right) : area.Right, row.Bounds.Bottom - 1);
         }
       }
+    }
+    /// <summary>A check box's value: a bool, or the value a typed value (with a Value property) wraps.</summary>
+    static bool CheckedValue(object v)
+    {
+      if (v is bool b) return b;
+      var p = v?.GetType().GetProperty("Value");
+      return p != null && p.GetValue(v) is bool w && w;
     }
     static bool SafeHasChildren(TreeListNode n) { try { return n.HasChildren; } catch { return false; } }
 

@@ -6,7 +6,8 @@ using torneTec.Common.Foundation.FundamentalTypes;
 namespace torneTec.Common.Foundation.BasicDataStructures.Containers
 {
     /// <summary>
-    /// A dictionary whose missing keys get the value of a default function; with
+    /// A dictionary whose missing keys get the value of a default function (without one,
+    /// default(V), or KeyNotFoundException when made to throw); with
     /// CacheCaculatedValue that value is stored under the key.
     /// </summary>
     public class ExtendedDictionary<K, V> : Dictionary<K, V>, IFunction<K, V>
@@ -31,7 +32,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
             m_ThrowOnMissingKey = throwOnMissingKey;
         }
 
-        private bool m_ThrowOnMissingKey = true;
+        private bool m_ThrowOnMissingKey;
 
         public bool CacheCaculatedValue { get; set; }
 
