@@ -72,6 +72,14 @@ namespace torneTec.Common.TreeViewExample
         void CreateTypes()
         {
             ITypeHelper.Initialize();
+            // The views report through the message handling; the host installs one that prints the notable messages.
+            var handling = new torneTec.Common.Foundation.BasicDataStructures.MessageHandling.SimpleNamespacedMessageHandling();
+            handling.SetInfoFunctor((ns, label, args) =>
+            {
+                if (!label.StartsWith("Editor") || Environment.GetEnvironmentVariable("TREEVIEWEXAMPLE_TRACE") != null)
+                    Console.WriteLine("Info: " + ns + "." + label + "(" + string.Join(", ", args.Select(a => a.First + "=" + a.Second)) + ")");
+            });
+            handling.InitializeMessageHandlingFactory();
             var stringType = ITypeServicePoint.TypeForType(typeof(string));
             types["Name"] = stringType;
             types["Count"] = ITypeHelper.CreateRestrictedRangeType(ITypeServicePoint.intType, 0, true, 1000, true);
@@ -153,6 +161,7 @@ namespace torneTec.Common.TreeViewExample
             tree.SetTypeIconSimple(n => Icon(n.Kind));
             tree.SetStateIconSimple(n => n.Values.TryGetValue("Active", out object a) && a is bool b ? StateIcon(b) : null);
             tree.SetInitiallyExpanded(n => n.Parent == null);
+            tree.ShowExplanationForNoElements(() => "The tree is empty.", () => "No node passes the column filters.");
             tree.SelectionChangeSet = selection;
             tree.SelectionReadSet = selection;
             selection.Changed += (s, e) => { Console.WriteLine("Selection: " + string.Join(", ", selection.Select(n => n.Path).OrderBy(x => x))); ShowComment(); };
@@ -346,6 +355,8 @@ namespace torneTec.Common.TreeViewExample
             }
             catch (Exception e)
             {
+                while (e is System.Reflection.TargetInvocationException && e.InnerException != null)
+                    e = e.InnerException;
                 Console.Error.WriteLine("Error: " + e.Message);
                 ExitCode = 1;
             }
@@ -451,6 +462,17 @@ namespace torneTec.Common.TreeViewExample
                 foreach (var item in cc.Properties.Items)
                     item.CheckState = wanted.Contains(item.ToString()) ? CheckState.Checked : CheckState.Unchecked;
                 cc.ClosePopup(DevExpress.XtraEditors.Controls.PopupCloseMode.CloseUpKey);
+            }
+            else if (ed is ComboBoxEdit combo && !(combo.Properties.TextEditStyle == DevExpress.XtraEditors.Controls.TextEditStyles.Standard))
+            {
+                combo.ShowPopup();
+                Pump(100);
+                var item = combo.Properties.Items.Cast<object>().FirstOrDefault(x => x.ToString() == text);
+                if (item != null)
+                    combo.SelectedItem = item;
+                combo.ClosePopup();
+                if (item == null)
+                    Console.WriteLine("Not in the list: " + text);
             }
             else
                 ed.Text = text;
@@ -634,6 +656,9 @@ namespace torneTec.Common.TreeViewExample
         /// <summary>The visible rows as printed; a selected row is marked '*', the focused one '>'.</summary>
         void PrintRows()
         {
+            var overlay = All<Label>(tree).FirstOrDefault(l => l.AccessibleName == "NoDisplayedObjects");
+            if (overlay != null && overlay.Visible)
+                Console.WriteLine("Overlay: " + overlay.Text);
             var rows = All(TL.Nodes).Where(n => TL.GetVisibleIndexByNode(n) >= 0).OrderBy(n => TL.GetVisibleIndexByNode(n)).ToList();
             var lines = TL.GetPrintLines().ToList();
             Console.WriteLine("  " + lines[0]);

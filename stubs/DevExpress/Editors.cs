@@ -672,7 +672,8 @@ namespace DevExpress.XtraEditors
     protected override object ValueFromInner()
     {
       decimal d;
-      return decimal.TryParse(spin.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture, out d) ? (object)d : spin.Text;
+      // A number beyond MinValue/MaxValue becomes the nearer bound, as the spin box allows no other.
+      return decimal.TryParse(spin.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture, out d) ? (object)Math.Max(spin.Minimum, Math.Min(spin.Maximum, d)) : spin.Text;
     }
   }
 

@@ -41,6 +41,8 @@ namespace DevExpress.XtraTreeList
     object editorValueOnOpen;
     // While above zero, expanding and collapsing raise no AfterExpand/AfterCollapse (057 raises it by reflection).
     int lockExpandCollapse;
+    // The visible index of the focused row, -1 for none (057 reads and sets it by reflection).
+    int focusedRowIndex = -1;
 
     public TreeList()
     {
@@ -230,7 +232,7 @@ namespace DevExpress.XtraTreeList
         if (ActiveEditor != null && !CloseEditorInternal()) return;
         var old = focusedNode;
         focusedNode = value;
-        if (value != null) MakeNodeVisible(value);
+        focusedRowIndex = value == null ? -1 : MakeNodeVisible(value);
         FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(old, value));
         Invalidate();
       }
@@ -417,6 +419,7 @@ namespace DevExpress.XtraTreeList
         ri.rows.Add(r);
       }
       viewInfo.RowsInfo = ri;
+      if (focusedNode != null) focusedRowIndex = rows.IndexOf(focusedNode);
       viewInfo.IsValid = true;
       PlaceEditor();
     }

@@ -404,6 +404,8 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Misc
         this.maxIncluded = maxIncluded;
       }
 
+      public override bool IsRangeType => true;
+
       public override object RangeTypeLowerBound
       {
         get
