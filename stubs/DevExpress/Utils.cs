@@ -215,15 +215,23 @@ namespace DevExpress.XtraPrinting
 {
   public interface IPrintable { void PrintTo(System.Drawing.Printing.PrintPageEventArgs e, ref int row); }
 
-  /// <summary>Builds a print document of a printable control and shows it in a PrintPreviewDialog.</summary>
+  /// <summary>
+  /// Builds a print document of a printable control and shows its pages in a preview window.
+  /// The pages are drawn into images here (Mono's PrintPreviewDialog needs an installed printer);
+  /// Document prints them on a real printer.
+  /// </summary>
   public class ComponentPrinterDynamic : IDisposable
   {
     readonly IPrintable component;
     System.Drawing.Printing.PrintDocument document;
+    readonly List<Bitmap> pages = new List<Bitmap>();
 
     public ComponentPrinterDynamic(IComponent component) { this.component = component as IPrintable; }
 
     public System.Drawing.Printing.PrintDocument Document { get { return document; } }
+
+    /// <summary>The pages of the last CreateDocument (A4 at 100 dpi, 1 inch margins).</summary>
+    public IList<Bitmap> Pages { get { return pages; } }
 
     public void CreateDocument()
     {
@@ -231,23 +239,42 @@ namespace DevExpress.XtraPrinting
       int row = 0;
       document.BeginPrint += (s, e) => row = 0;
       document.PrintPage += (s, e) => { if (component != null) component.PrintTo(e, ref row); };
+      pages.Clear();
+      int r = 0;
+      bool more = component != null;
+      while (more && pages.Count < 100)
+      {
+        var b = new Bitmap(827, 1169);
+        using (var g = Graphics.FromImage(b))
+        {
+          g.Clear(Color.White);
+          var e = new System.Drawing.Printing.PrintPageEventArgs(g, new Rectangle(100, 100, 627, 969), new Rectangle(0, 0, 827, 1169), null);
+          component.PrintTo(e, ref r);
+          more = e.HasMorePages;
+        }
+        pages.Add(b);
+      }
     }
 
     public void ShowPreview()
     {
-      if (document == null) CreateDocument();
       ShowPreview(null);
     }
 
-    /// <summary>Shows the preview window (not modal, so a script goes on).</summary>
+    /// <summary>Shows the pages in a preview window (not modal, so a script goes on).</summary>
     public void ShowPreview(DevExpress.LookAndFeel.UserLookAndFeel lookAndFeel)
     {
       if (document == null) CreateDocument();
-      Preview = new PrintPreviewDialog { Document = document };
-      Preview.Show();
+      var f = new Form { Text = "Print Preview (" + pages.Count + (pages.Count == 1 ? " page)" : " pages)"), Size = new Size(520, 700), StartPosition = FormStartPosition.CenterScreen };
+      var panel = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true, FlowDirection = FlowDirection.TopDown, WrapContents = false, BackColor = Color.Gray };
+      foreach (var p in pages)
+        panel.Controls.Add(new PictureBox { Image = p, SizeMode = PictureBoxSizeMode.Zoom, Size = new Size(460, 652), Margin = new Padding(10), BorderStyle = BorderStyle.FixedSingle });
+      f.Controls.Add(panel);
+      Preview = f;
+      f.Show();
     }
 
-    public PrintPreviewDialog Preview { get; private set; }
+    public Form Preview { get; private set; }
 
     public void Dispose() { document?.Dispose(); }
   }
