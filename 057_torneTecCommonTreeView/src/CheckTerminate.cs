@@ -33,7 +33,16 @@ namespace torneTec.Common.TreeView
         /// <returns>True if the key is currently pressed.</returns>
         public static bool IsKeyPressed(Keys key)
         {
-            short state = GetAsyncKeyState((int)key);
+            short state;
+            try
+            {
+                state = GetAsyncKeyState((int)key);
+            }
+            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
+            {
+                // Without user32 (Mono) the answer is the key state the message loop saw.
+                return KeyStateFilter.IsDown(key);
+            }
             // BitConverter follows machine byte order, so on little-endian Windows bytes[1] is the
             // high byte of the key state.
             byte[] bytes = BitConverter.GetBytes(state);
@@ -68,4 +77,35 @@ namespace torneTec.Common.TreeView
             }
         }//End of member function Check
     }///End of class CheckTerminate
+
+    /// <summary>Keeps the keys that the message loop saw go down and not yet up.</summary>
+    sealed class KeyStateFilter : IMessageFilter
+    {
+        static readonly System.Collections.Generic.HashSet<Keys> down = new System.Collections.Generic.HashSet<Keys>();
+        static bool installed;
+
+        public static bool IsDown(Keys key)
+        {
+            if (!installed)
+            {
+                installed = true;
+                Application.AddMessageFilter(new KeyStateFilter());
+            }
+            lock (down)
+                return down.Contains(key);
+        }
+
+        public bool PreFilterMessage(ref Message m)
+        {
+            if (m.Msg == 0x0100 || m.Msg == 0x0101)
+            {
+                var key = (Keys)((int)(long)m.WParam & 0xFFFF);
+                lock (down)
+                {
+                    if (m.Msg == 0x0100) down.Add(key); else down.Remove(key);
+                }
+            }
+            return false;
+        }
+    }
 }///End of namespace torneTec.Common.TreeView

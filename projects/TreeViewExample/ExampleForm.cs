@@ -181,7 +181,7 @@ namespace torneTec.Common.TreeViewExample
             dropOn.SetDropOnFunctor((target, data) =>
                 Console.WriteLine("Dropped on " + target.Path + ": " + string.Join(", ", ((System.Collections.IEnumerable)data).Cast<object>().Select(o => (o as Node)?.Path ?? o?.ToString()))));
             tree.ViewControllerDragDrop = dragDrop;
-            tree.HelpFunctor = eA => { Console.WriteLine("Help requested for " + (TL.FocusedNode == null ? "the tree" : ((IBasicTreeInfo)tree).ToString())); return true; };
+            tree.HelpFunctor = eA => { Console.WriteLine("Help requested for " + (TL.FocusedNode == null ? "the tree" : tree.RepresentedValue(TL.FocusedNode).Path)); return true; };
 
             interpreter = new SimpleInterpreter();
             commands = new SimpleInterpreterCommands<Node>(interpreter);
@@ -346,6 +346,8 @@ namespace torneTec.Common.TreeViewExample
                         case "--key": i++; Key(v); break;
                         case "--setting": i++; { var kv = v.Split('='); settings.SetterFunction.Apply(new Pair<string, object>(kv[0], kv[1] == "true" || kv[1] == "false" ? (object)(kv[1] == "true") : int.Parse(kv[1]))); } break;
                         case "--print-rows": PrintRows(); break;
+                        case "--strip": i++; All<CheckBox>(extended).First(c => c.Name == v).Checked ^= true; break;
+                        case "--settings-menu": i++; SettingsMenuClick(v); break;
                         case "--wait": i++; Pump((int)(double.Parse(v, System.Globalization.CultureInfo.InvariantCulture) * 1000)); break;
                         case "--keep-open": keepOpen = true; break;
                         default: throw new ArgumentException("Unknown option: " + a);
@@ -654,6 +656,13 @@ namespace torneTec.Common.TreeViewExample
         }
 
         /// <summary>The visible rows as printed; a selected row is marked '*', the focused one '>'.</summary>
+        /// <summary>Clicks an entry of the Settings menu of the settings strip.</summary>
+        void SettingsMenuClick(string text)
+        {
+            var strip = All<MenuStrip>(extended).First();
+            ClickItem(strip, "Settings/" + text);
+        }
+
         void PrintRows()
         {
             var overlay = All<Label>(tree).FirstOrDefault(l => l.AccessibleName == "NoDisplayedObjects");
