@@ -346,6 +346,9 @@ namespace torneTec.Common.TreeViewExample
                         case "--key": i++; Key(v); break;
                         case "--setting": i++; { var kv = v.Split('='); settings.SetterFunction.Apply(new Pair<string, object>(kv[0], kv[1] == "true" || kv[1] == "false" ? (object)(kv[1] == "true") : int.Parse(kv[1]))); } break;
                         case "--print-rows": PrintRows(); break;
+                        case "--print-columns": foreach (var c in TL.VisibleColumns.OrderBy(c => c.Fixed == DevExpress.XtraTreeList.Columns.FixedStyle.Left ? 0 : c.Fixed == DevExpress.XtraTreeList.Columns.FixedStyle.None ? 1 : 2).ThenBy(c => c.VisibleIndex)) Console.WriteLine("Column: " + c.Caption + " width=" + c.Width + " fixed=" + c.Fixed); break;
+                        case "--print-windows": foreach (Form f in Application.OpenForms) if (f != this) Console.WriteLine("Window: " + f.Text); break;
+                        case "--print-comment": Console.WriteLine("Comment: " + richComment.Text.Replace("\n", " ")); break;
                         case "--strip": i++; All<CheckBox>(extended).First(c => c.Name == v).Checked ^= true; break;
                         case "--settings-menu": i++; SettingsMenuClick(v); break;
                         case "--wait": i++; Pump((int)(double.Parse(v, System.Globalization.CultureInfo.InvariantCulture) * 1000)); break;
