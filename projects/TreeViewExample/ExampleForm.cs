@@ -278,15 +278,29 @@ namespace torneTec.Common.TreeViewExample
             return menu;
         }
 
-        /// <summary>Writes the visible columns of each row, one line a row, indented by the level.</summary>
+        /// <summary>Writes the visible columns of each row, one line a row, after its level; the file is closed when the export ends, also after a failure.</summary>
         Pair<VoidFunctor<int, Node, bool>, VoidFunctor> CsvWriter()
         {
-            var w = new StreamWriter(exportCsv, false, Encoding.UTF8);
+            // Unbuffered: a line that can't be written fails at once, and closing has nothing left to write.
+            var fs = new FileStream(exportCsv, FileMode.Create, FileAccess.Write, FileShare.Read, 1);
+            Action<string> writeLine = t => { var b = Encoding.UTF8.GetBytes(t + Environment.NewLine); fs.Write(b, 0, b.Length); };
             var cols = tree.GetVisibleColumns().ToList();
-            w.WriteLine("Level;" + string.Join(";", cols.Select(c => c.Caption)));
+            bool first = true;
             VoidFunctor<int, Node, bool> row = (level, n, repeated) =>
-                w.WriteLine(level + ";" + string.Join(";", cols.Select(c => Algorithms.GetExportValue(n, c))));
-            return new Pair<VoidFunctor<int, Node, bool>, VoidFunctor>(row, () => w.Close());
+            {
+                if (first)
+                {
+                    first = false;
+                    writeLine("Level;" + string.Join(";", cols.Select(c => c.Caption)));
+                }
+                writeLine(level + ";" + string.Join(";", cols.Select(c => Algorithms.GetExportValue(n, c))));
+            };
+            VoidFunctor close = () =>
+            {
+                fs.Dispose();
+                Console.WriteLine("Export file closed: " + exportCsv);
+            };
+            return new Pair<VoidFunctor<int, Node, bool>, VoidFunctor>(row, close);
         }
         #endregion
 

@@ -151,6 +151,12 @@ namespace torneTec.Tests.G1
                 Assert.Equal("Level;Name;Count;Weight;Active;Color;Tags;Comment;Id", lines[0]);
                 Assert.Equal("2;Conveyor;12;2;True;Green;south, west;Belt;6", lines[6]);
                 Assert.Contains("Window: Print Preview (1 page)", r.output);
+
+                // A writer that throws: the failure is reported and the file still closed.
+                var full = Run(tree, "--export-csv", "/dev/full", "--menu", "Plant@Name:Export to CSV");
+                Assert.Equal(0, full.exitCode);
+                Assert.Contains("Info: CommonTreeView.AddExportToCSVMenuItem1(Exception=System.IO.IOException", full.output);
+                Assert.Contains("Export file closed: /dev/full", full.output);
             }
             finally
             {
