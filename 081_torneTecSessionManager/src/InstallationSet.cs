@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using torneTec.InstallationSetArchive;
@@ -14,9 +16,13 @@ namespace torneTec.SessionManager
     /// <summary>
     /// An installation set as recorded in the installation sets file:
     /// <c>&lt;InstallationSet Guid= Type= DisplayName= RootDirectory= Release= Version="major.minor.maintenance" IsActive= IsPreRelease= PlatformType=&gt;</c>
-    /// with <c>Product</c> and <c>AppExtension</c> elements.
+    /// with <c>Product</c> and <c>AppExtension</c> elements; <c>DependsOnMatlab=</c> and
+    /// <c>SupportsPreferredMatlab=</c> mark the sets that work with MATLAB. Activating a set writes
+    /// its state into the file; the other sets of its type are deactivated there. Its factory
+    /// settings are the files under <c>&lt;root&gt;/InstallationSet/FactorySettings</c>, which a
+    /// restore copies over the root.
     /// </summary>
-    public class InstallationSet : IInstallationSet
+    public class InstallationSet : IInstallationSet, INotifyPropertyChanged
     {
         internal InstallationSet(XElement element)
         {
@@ -27,6 +33,8 @@ namespace torneTec.SessionManager
             this.Release = Attribute(element, "Release") ?? string.Empty;
             this.IsActive = Flag(element, "IsActive");
             this.IsPreRelease = Flag(element, "IsPreRelease");
+            this.dependsOnMatlab = Flag(element, "DependsOnMatlab");
+            this.supportsPreferredMatlab = Flag(element, "SupportsPreferredMatlab");
             this.PlatformType = Attribute(element, "PlatformType") == null ? PlatformType.X64 : (PlatformType)Enum.Parse(typeof(PlatformType), Attribute(element, "PlatformType"), true);
             this.Version = Attribute(element, "Version") ?? string.Empty;
             System.Version version = ParseVersion(this.Version);
@@ -36,6 +44,12 @@ namespace torneTec.SessionManager
             this.Products = element.Elements("Product").Select(product => (IProduct)new Product(this, product)).ToList();
             this.AppExtensions = element.Elements("AppExtension").Select(extension => (IAppExtension)new AppExtension(extension)).ToList();
         }
+
+        private readonly bool dependsOnMatlab;
+
+        private readonly bool supportsPreferredMatlab;
+
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public string GUID { get; }
 
@@ -47,7 +61,7 @@ namespace torneTec.SessionManager
 
         public string Release { get; }
 
-        public bool IsActive { get; }
+        public bool IsActive { get; private set; }
 
         public bool IsPreRelease { get; }
 
@@ -122,6 +136,148 @@ namespace torneTec.SessionManager
                 SessionManagerLogging.WriteExceptionLogEntry(this.GetType(), true, exception, nameof(this.PerformArchiveDecryption));
                 summary = exception.Message;
                 details = exception.ToString();
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Gets the server that read the set; its sets are those of one type that an activation deactivates.
+        /// </summary>
+        internal InstallationSetServer Server { get; set; }
+
+        public string FactorySettingsDirectory => Path.Combine(this.RootDirectory, "InstallationSet", "FactorySettings");
+
+        public bool AllowsActivation => !this.IsActive;
+
+        public bool AllowsDeactivation => this.IsActive;
+
+        public bool CanRestoreToFactorySettings => Directory.Exists(this.FactorySettingsDirectory);
+
+        public bool DependsOnMatlab()
+        {
+            return this.dependsOnMatlab;
+        }
+
+        public bool SupportsPreferredMatlab()
+        {
+            return this.supportsPreferredMatlab;
+        }
+
+        /// <summary>
+        /// Gets whether the installation sets file may be written; with <paramref name="logMissingRights"/> a refusal is logged.
+        /// </summary>
+        public bool HasWriteAccessForActivation(bool logMissingRights)
+        {
+            return HasWriteAccess(InstallationSetServer.InstallationSetsFilePath, logMissingRights);
+        }
+
+        /// <summary>
+        /// Gets whether the files of the set may be written; with <paramref name="logMissingRights"/> a refusal is logged.
+        /// </summary>
+        public bool HasWriteAccessForRestore(bool logMissingRights)
+        {
+            return HasWriteAccess(this.RootDirectory, logMissingRights);
+        }
+
+        /// <summary>
+        /// Makes ready the extraction of the set's archives: their states are read.
+        /// </summary>
+        public void InitializeDecryptionApi()
+        {
+            SessionManagerLogging.WriteInfoLogEntry(this.GetType(), $"Decryption API of '{this.RootDirectory}': extraction allowed: {this.DecryptionApiAllowsDecryption}.", nameof(this.InitializeDecryptionApi));
+        }
+
+        /// <summary>
+        /// Makes this set the active one of its type.
+        /// </summary>
+        public void Activate()
+        {
+            if (!this.AllowsActivation)
+            {
+                throw new InvalidOperationException($"The installation set '{this.RootDirectory}' is already active.");
+            }
+
+            this.WriteActivation(true);
+        }
+
+        public void Deactivate()
+        {
+            if (!this.AllowsDeactivation)
+            {
+                throw new InvalidOperationException($"The installation set '{this.RootDirectory}' is not active.");
+            }
+
+            this.WriteActivation(false);
+        }
+
+        /// <summary>
+        /// Copies the factory settings over the set's files.
+        /// </summary>
+        public void RestoreToFactorySettings()
+        {
+            if (!this.CanRestoreToFactorySettings)
+            {
+                throw new InvalidOperationException($"The installation set '{this.RootDirectory}' has no factory settings.");
+            }
+
+            foreach (string file in Directory.GetFiles(this.FactorySettingsDirectory, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(this.RootDirectory, file.Substring(this.FactorySettingsDirectory.Length).TrimStart(Path.DirectorySeparatorChar));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target, true);
+            }
+
+            SessionManagerLogging.WriteInfoLogEntry(this.GetType(), $"Factory settings of '{this.RootDirectory}' restored.", nameof(this.RestoreToFactorySettings));
+        }
+
+        /// <summary>
+        /// Writes the state into the installation sets file (an activation deactivates the other
+        /// sets of the type), then takes it over and raises IsActive for each set that changed.
+        /// </summary>
+        private void WriteActivation(bool active)
+        {
+            string path = InstallationSetServer.InstallationSetsFilePath;
+            XElement root = XElement.Load(path);
+            XElement own = root.Elements("InstallationSet").FirstOrDefault(element => InstallationSetServer.SamePath(Attribute(element, "RootDirectory"), this.RootDirectory))
+                ?? throw new InvalidOperationException($"The installation set '{this.RootDirectory}' is not in '{path}'.");
+            var changed = new List<InstallationSet> { this };
+            if (active)
+            {
+                foreach (XElement other in root.Elements("InstallationSet").Where(element => element != own && Flag(element, "IsActive")
+                    && string.Equals(Attribute(element, "Type"), this.Type.ToString(), StringComparison.OrdinalIgnoreCase)))
+                {
+                    other.SetAttributeValue("IsActive", "false");
+                    changed.AddRange((this.Server?.InstallationSets ?? Enumerable.Empty<InstallationSet>()).Where(set => InstallationSetServer.SamePath(set.RootDirectory, Attribute(other, "RootDirectory"))));
+                }
+            }
+
+            own.SetAttributeValue("IsActive", active ? "true" : "false");
+            root.Save(path);
+            SessionManagerLogging.WriteInfoLogEntry(this.GetType(), $"'{this.RootDirectory}' is {(active ? "active" : "inactive")}.", nameof(this.WriteActivation));
+            foreach (InstallationSet set in changed)
+            {
+                set.IsActive = set == this && active;
+                set.PropertyChanged?.Invoke(set, new PropertyChangedEventArgs(nameof(this.IsActive)));
+            }
+        }
+
+        private static bool HasWriteAccess(string path, bool logMissingRights)
+        {
+            string directory = Directory.Exists(path) ? path : Path.GetDirectoryName(path);
+            try
+            {
+                string probe = Path.Combine(directory, "~" + Guid.NewGuid().ToString("N") + ".tmp");
+                File.WriteAllText(probe, string.Empty);
+                File.Delete(probe);
+                return !File.Exists(path) || (File.GetAttributes(path) & FileAttributes.ReadOnly) == 0;
+            }
+            catch (Exception exception)
+            {
+                if (logMissingRights)
+                {
+                    SessionManagerLogging.WriteExceptionLogEntry(typeof(InstallationSet), true, exception, nameof(HasWriteAccess));
+                }
+
                 return false;
             }
         }

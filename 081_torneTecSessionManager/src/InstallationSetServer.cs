@@ -72,7 +72,7 @@ namespace torneTec.SessionManager
             try
             {
                 this.installationSets = File.Exists(path)
-                    ? XElement.Load(path).Elements("InstallationSet").Select(element => new InstallationSet(element)).ToList()
+                    ? XElement.Load(path).Elements("InstallationSet").Select(element => new InstallationSet(element) { Server = this }).ToList()
                     : new List<InstallationSet>();
                 this.initialized = true;
                 SessionManagerLogging.WriteInfoLogEntry(this.GetType(), this.installationSets.Count + " installation sets found.", nameof(this.Initialize));
@@ -91,8 +91,12 @@ namespace torneTec.SessionManager
         /// </summary>
         public InstallationSet GetInstallationSet(string rootDirectory)
         {
-            string wanted = NormalizePath(rootDirectory);
-            return this.installationSets.FirstOrDefault(set => string.Equals(NormalizePath(set.RootDirectory), wanted, StringComparison.OrdinalIgnoreCase));
+            return this.installationSets.FirstOrDefault(set => SamePath(set.RootDirectory, rootDirectory));
+        }
+
+        internal static bool SamePath(string first, string second)
+        {
+            return string.Equals(NormalizePath(first), NormalizePath(second), StringComparison.OrdinalIgnoreCase);
         }
 
         private static string NormalizePath(string path)

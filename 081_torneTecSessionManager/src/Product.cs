@@ -49,7 +49,9 @@ namespace torneTec.SessionManager
 
         public int MaintenanceVersion { get; }
 
-        public IEnumerable<IEncryptedArchive> EncryptedArchives { get; }
+        public List<IEncryptedArchive> EncryptedArchives { get; }
+
+        IEnumerable<IEncryptedArchive> IProduct.EncryptedArchives => this.EncryptedArchives;
 
         public bool Hidden { get; }
 

@@ -13,3 +13,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("ProtectionOnlyUtility")]
 [assembly: InternalsVisibleTo("Bootstrapper")]
 [assembly: InternalsVisibleTo("InstallationManager.ServiceHost")]
+[assembly: InternalsVisibleTo("InstallationManager.Shell")]

@@ -9,7 +9,7 @@ namespace torneTec.InstallationManager
         /// <summary>
         /// The work, progress and completion handlers use BackgroundWorker's delegate types.
         /// </summary>
-        void StartOperation(string statusBarInfo, bool showProgressBar, bool highlightStatusBar, DoWorkEventHandler doWorkEventHandler, ProgressChangedEventHandler progressChangedEventHandler, RunWorkerCompletedEventHandler runWorkerCompletedEventHandler, object argument);
+        void StartOperation(string statusBarInfo, bool showProgressBar, bool highlightStatusBar, DoWorkEventHandler doWorkEventHandler, ProgressChangedEventHandler progressChangedEventHandler, RunWorkerCompletedEventHandler runWorkerCompletedEventHandler, object argument = null);
 
         #endregion
     }

@@ -26,7 +26,7 @@ namespace torneTec.InstallationManager.Views
             }
             catch (Exception ex)
             {
-                Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<IErrorDialog>().ShowError(ex);
+                CommonServiceLocator.ServiceLocator.Current.GetInstance<IErrorDialog>().ShowError(ex);
             }
         }
     }

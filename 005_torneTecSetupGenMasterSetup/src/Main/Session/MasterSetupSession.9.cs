@@ -26,6 +26,7 @@ using Path = System.IO.Path;
 
 namespace torneTec.SetupGen.MasterSetup.Main.Session
 {
+  using InstallationManager = torneTec.SetupGen.MasterSetup.Helper.InstallationManager.InstallationManager;
   /// <summary>
   /// This Class Holds the Master Setup Session
   /// used to read, write CmdLine Parameters

@@ -10,7 +10,23 @@ namespace torneTec.InstallationManager.Views
 
         public ConfigureBooleanPropertiesDialog()
         {
-            this.InitializeComponent();
+            try
+            {
+                this.InitializeComponent();
+
+                var mainWindow = Application.Current.MainWindow;
+
+                // Owner keeps the dialog above the main window. The check avoids making a window
+                // its own owner, which WPF rejects.
+                if (mainWindow != null && mainWindow != this)
+                {
+                    Owner = Application.Current.MainWindow;
+                }
+            }
+            catch (Exception ex)
+            {
+                CommonServiceLocator.ServiceLocator.Current.GetInstance<IErrorDialog>().ShowError(ex);
+            }
         }
 
         #endregion

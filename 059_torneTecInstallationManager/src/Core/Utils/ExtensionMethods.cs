@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using torneTec.SessionManagerInterfaces.Enums;
 
 namespace torneTec.InstallationManager.Core.Utils
@@ -7,6 +9,17 @@ namespace torneTec.InstallationManager.Core.Utils
     /// </summary>
     internal static class ExtensionMethods
     {
+        /// <summary>
+        /// Adds the items in their order.
+        /// </summary>
+        internal static void AddRange<T>(this ObservableCollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (T item in items)
+            {
+                collection.Add(item);
+            }
+        }
+
         /// <summary>
         /// Gets a readable representation of an installation set kind value, i.e., its category.
         /// </summary>

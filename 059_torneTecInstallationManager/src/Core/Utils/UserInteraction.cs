@@ -5,7 +5,7 @@ using System.Windows;
 using torneTec.InstallationManager.Interfaces;
 using torneTec.SessionManager;
 
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace torneTec.InstallationManager.Core.Utils
 {

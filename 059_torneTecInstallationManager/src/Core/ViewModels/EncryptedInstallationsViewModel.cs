@@ -16,7 +16,7 @@ using torneTec.InstallationManager.Core.Properties;
 using torneTec.InstallationManager.Core.Utils;
 using torneTec.InstallationManager.Views;
 using torneTec.InstallationManager.Interfaces;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace torneTec.InstallationManager.Core.ViewModels
 {

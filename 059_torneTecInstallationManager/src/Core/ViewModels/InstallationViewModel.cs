@@ -12,13 +12,14 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Threading;
+using torneTec.Common.Matlab;
 using torneTec.InstallationManager.Core.Utils;
 using torneTec.SessionManager;
 using torneTec.SessionManager.Services;
 using torneTec.SessionManager.ServiceProxies;
 using torneTec.SessionManagerInterfaces.Enums;
 using torneTec.SessionManagerInterfaces.ServiceContracts;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Prism.Commands;
 using Timer = System.Timers.Timer;
 

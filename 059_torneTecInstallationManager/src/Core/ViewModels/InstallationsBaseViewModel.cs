@@ -6,7 +6,7 @@ using Prism.Events;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace torneTec.InstallationManager.Core.ViewModels
 {

@@ -11,7 +11,7 @@ using torneTec.InstallationManager.Core.Utils;
 using torneTec.InstallationManager.Interfaces;
 using torneTec.SessionManager;
 using torneTec.SessionManager.Services;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Prism.Commands;
 
 namespace torneTec.InstallationManager.Core.ViewModels

@@ -11,7 +11,7 @@ using torneTec.InstallationManager.Types;
 using torneTec.SessionManager;
 using torneTec.SessionManager.Services;
 using torneTec.SessionManagerInterfaces.Enums;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Prism.Commands;
 
 namespace torneTec.InstallationManager.Core.ViewModels

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using torneTec.InstallationManager.Core.Utils;
 
 using torneTec.SessionManager;
 using torneTec.SessionManagerInterfaces.Enums;

@@ -21,7 +21,7 @@ namespace torneTec.InstallationManager.Core.Views
 
             // Each release is listed once. For example, installations with releases B, A, B give
             // B, A.
-            foreach (var installationViewModel in installations.Installations)
+            foreach (InstallationViewModel installationViewModel in installations.Installations)
             {
                 if (!this.availableReleases.Contains(installationViewModel.Release))
                 {

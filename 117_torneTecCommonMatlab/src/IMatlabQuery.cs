@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Win32;
+
+namespace torneTec.Common.Matlab
+{
+    /// <summary>
+    /// Finds MATLAB installations and compares MATLAB versions.
+    /// </summary>
+    public interface IMatlabQuery
+    {
+        /// <summary>Gets the root folders of the MATLAB installations registered on this machine.</summary>
+        List<string> GetLocalMatlabInstallations(MatlabPlatformFilter filter);
+
+        bool IsValidVersion(string version);
+
+        bool IsSourceVersionGreaterDestinationVersion(string sourceVersion, string destinationVersion);
+
+        bool AreVersionsEqual(string sourceVersion, string destinationVersion);
+    }
+
+    /// <summary>
+    /// The local installations are those that MATLAB registers under
+    /// <c>HKLM\SOFTWARE\MathWorks\MATLAB\&lt;version&gt;</c> (value <c>MATLABROOT</c>).
+    /// </summary>
+    internal class MatlabQuery : IMatlabQuery
+    {
+        internal const string RegistryKey = @"SOFTWARE\MathWorks\MATLAB";
+
+        public List<string> GetLocalMatlabInstallations(MatlabPlatformFilter filter)
+        {
+            var roots = new List<string>();
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(RegistryKey))
+            {
+                foreach (string version in key?.GetSubKeyNames() ?? new string[0])
+                {
+                    using (RegistryKey versionKey = key.OpenSubKey(version))
+                    {
+                        if (versionKey?.GetValue("MATLABROOT") is string root && !roots.Contains(root))
+                        {
+                            roots.Add(root);
+                        }
+                    }
+                }
+            }
+
+            return roots.Where(root => Matches(InstallService.Create(root, true), filter)).ToList();
+        }
+
+        public bool IsValidVersion(string version) => IsValidVersionText(version);
+
+        public bool IsSourceVersionGreaterDestinationVersion(string sourceVersion, string destinationVersion) => Parse(sourceVersion) > Parse(destinationVersion);
+
+        public bool AreVersionsEqual(string sourceVersion, string destinationVersion) => Parse(sourceVersion) == Parse(destinationVersion);
+
+        internal static bool IsValidVersionText(string version) => Version.TryParse(version, out _);
+
+        internal static Version Parse(string version) => Version.Parse(version);
+
+        internal static bool Matches(IInstallService installation, MatlabPlatformFilter filter)
+        {
+            switch (filter)
+            {
+                case MatlabPlatformFilter.Any:
+                    return true;
+                case MatlabPlatformFilter.Matching64BitApps:
+                    return installation != null && installation.VerifyMatlabInstallation() && installation.IsNative64Bit;
+                default:
+                    return installation != null && installation.VerifyMatlabInstallation() && installation.IsNative64Bit
+                        && Parse(installation.MatlabVersionShort) >= Parse(MatlabIntegrationManager.MinimalMatlabVersion);
+            }
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Windows;
+
+namespace torneTec.InstallationManager.Shell
+{
+    /// <summary>
+    /// The installation manager's start: the bootstrapper builds the shell and its modules.
+    /// </summary>
+    public partial class App : Application
+    {
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            new Bootstrapper().Run(this);
+        }
+    }
+}
