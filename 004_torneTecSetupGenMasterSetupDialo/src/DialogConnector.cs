@@ -2752,8 +2752,9 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
                     return false;
                 }
 
-                // not wpf dependent ui-String validation is done from here
-                foreach (var field in typeof(IDialogConnector).GetProperties())
+                // not wpf dependent ui-String validation is done from here: only the string
+                // properties are read (the page sequence's type needs WPF)
+                foreach (var field in typeof(IDialogConnector).GetProperties().Where(p => p.PropertyType == typeof(string)))
                 {
                     var fieldValue = field.GetValue(this) as string;
                     if (fieldValue != null)

@@ -212,10 +212,10 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration.DataTypeAttributes
 
 
             // Path has to be valid
-            var blInvalidChars = Path.GetInvalidFileNameChars().Any(curChr => path.IndexOf(curChr) > 0 && curChr != '\\' && curChr != ':');
+            var blInvalidChars = Path.GetInvalidFileNameChars().Any(curChr => path.IndexOf(curChr) > 0 && curChr != '\\' && curChr != ':' && curChr != Path.DirectorySeparatorChar);
 
             // IndexOf greater than zero ignores an invalid character at position 0, and the
-            // backslash and colon are excluded because a full path needs them.
+            // backslash, colon and this system's separator are excluded because a full path needs them.
             if (blInvalidChars)
             {
                 ErrorMessageResourceType = typeof(Resources);
@@ -314,10 +314,10 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration.DataTypeAttributes
                 try
                 {
                     var matchTimeout = TimeSpan.FromMilliseconds(100);
-                    // Requires a drive letter followed by segments that each start and end with a
-                    // letter, digit, or one of _ ~ - ( ); spaces and dots only inside a segment.
-                    // E.g. "C:\My App" passes, "C:\App." fails.
-                    const string regScrBaseDir = @"^[a-zA-Z]:(\\([a-zA-Z0-9_~\-\(\)]|[a-zA-Z0-9_~\-\(\)][a-zA-Z0-9_ .~\-\(\)]*[a-zA-Z0-9_~\-\(\)])*)+$";
+                    // Requires a drive letter (none on a system rooted at '/') followed by segments
+                    // that each start and end with a letter, digit, or one of _ ~ - ( ); spaces and
+                    // dots only inside a segment. E.g. "C:\My App" passes, "C:\App." fails.
+                    const string regScrBaseDir = @"^([a-zA-Z]:|(?=/))([\\/]([a-zA-Z0-9_~\-\(\)]|[a-zA-Z0-9_~\-\(\)][a-zA-Z0-9_ .~\-\(\)]*[a-zA-Z0-9_~\-\(\)])*)+$";
                     // The 100 ms timeout bounds matching on long input; a timeout is reported as
                     // invalid characters.
                     var regScrBaseDirectory = new Regex(regScrBaseDir, RegexOptions.Compiled, matchTimeout);
@@ -344,7 +344,7 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration.DataTypeAttributes
                 }
 
                 // Check for Unsupported Words from DvdInfo.cfg - Config File
-                if (path.Split('\\').ToList().Any(strPathpart =>
+                if (path.Split('\\', Path.DirectorySeparatorChar).ToList().Any(strPathpart =>
                 {
                     // Case-sensitive, whole-segment match against the configured words: "Temp"
                     // does not match "temp" or "MyTemp".

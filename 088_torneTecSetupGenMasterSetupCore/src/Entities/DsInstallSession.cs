@@ -77,12 +77,16 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
     {
         /// <summary>
         /// Reads the release of the media root <see cref="DsBasicInformation.InitialDvdRoot"/>;
-        /// the master setup runs from its folder there.
+        /// the master setup runs from its folder there. Without a media root (a session read back
+        /// from its file, before the root is known) nothing is read.
         /// </summary>
         public DsInstallSession()
         {
             MasterSetupDvdFolderName = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Name;
-            DsReleaseDvd = new DsReleaseDvd(MasterSetupDvdFolderName);
+            if (DsBasicInformation.InitialDvdRoot != string.Empty)
+            {
+                DsReleaseDvd = new DsReleaseDvd(MasterSetupDvdFolderName);
+            }
         }
 
         public DsReleaseDvd DsReleaseDvd { get; set; } = new DsReleaseDvd();

@@ -55,7 +55,7 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
         /// <summary>
         /// The features of all instances.
         /// </summary>
-        [System.Xml.Serialization.XmlIgnore]
+        [System.Xml.Serialization.XmlIgnore, System.Runtime.Serialization.IgnoreDataMember]
         public IEnumerable<DsProductFeature> DsProductFeatures => DsProductSetInstances.SelectMany(i => i.DsProductFeatures);
 
         /// <summary>

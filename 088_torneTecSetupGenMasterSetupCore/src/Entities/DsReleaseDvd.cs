@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
+using torneTec.SetupGen.MasterSetup.Core.EntityAttributes;
 using torneTec.SetupGen.MasterSetup.Core.Exceptions;
 using Tornetec.SetupGen.Logging;
 
@@ -84,35 +85,46 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
             }
         }
 
+        [LogInfo]
         public string DvdId { get; set; } = string.Empty;
 
+        [LogInfo]
         public string DVDUIName { get; set; } = string.Empty;
 
+        [LogInfo]
         public string DVDVersion { get; set; } = string.Empty;
 
+        [LogInfo]
         public string DvdReleaseName { get; set; } = string.Empty;
 
+        [LogInfo]
         public string DvdReleaseUrl { get; set; } = string.Empty;
 
+        [LogInfo]
         public bool IsPreRelease { get; set; }
 
         /// <summary>
         /// An update setup of a single product.
         /// </summary>
+        [LogInfo]
         public bool UpdateSetup { get; set; }
 
+        [LogInfo]
         public string DefaultTargetSubFolder { get; set; } = string.Empty;
 
         /// <summary>
         /// Disk space that the system drive needs besides the products, in MB.
         /// </summary>
+        [LogInfo]
         public string GlobalDiskCostSystemMb { get; set; } = string.Empty;
 
+        [LogInfo]
         public string MaxPathLength { get; set; } = string.Empty;
 
         /// <summary>
         /// Words that a target folder may not hold, separated by ';'.
         /// </summary>
+        [LogInfo]
         public string UnSupportedTargetDirWords { get; set; } = string.Empty;
 
         public string ItemNameSingular { get; set; } = "Product Set";

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Text;
 using torneTec.SetupGen.MasterSetup.Base.Enums;
 using Xunit;
 
@@ -37,14 +36,13 @@ namespace torneTec.Tests.MS1
             using (var layout = new ReleaseLayout())
             {
                 layout.AddMasterSetup();
-                string ini = Path.Combine(layout.Root, "setup.ini");
-                File.WriteAllText(ini, "[general]\nDVDId=" + layout.DvdId + "\nTargetDirectory=C:\\torneTec\nRunInstallationManager=FALSE\nShutDownAfterSetupFinished=FALSE\n[productset_selection]\nTool=TRUE\nDocs=FALSE\n", new UTF8Encoding(true));
+                string ini = layout.WriteIni("C:\\torneTec", tool: true);
 
                 var (exitCode, output) = layout.RunSetup("--install", "--load", ini);
 
                 Assert.Contains("Set: Tool Selected", output);
                 Assert.Contains("Set: Docs NotSelected", output);
-                // The target folder must be a Windows drive path, which this machine has not.
+                // A Windows drive path is no rooted path of this machine.
                 Assert.Contains("Finished: Failure", output);
                 Assert.Equal(2, exitCode);
             }

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Xml.Linq;
 using Microsoft.Win32;
 using torneTec.Tests.MS2;
@@ -93,9 +94,20 @@ namespace torneTec.Tests.MS1
         }
 
         /// <summary>Starts the master setup of the medium through Setup; returns its exit code and output.</summary>
-        internal (int ExitCode, string Output) RunSetup(params string[] args)
+        internal (int ExitCode, string Output) RunSetup(params string[] args) => Run(Path.Combine(MasterSetupDir, "torneTec.MasterSetup.exe"), args);
+
+        /// <summary>Writes an unattended configuration of this release (choices of the sets Tool and Docs) and returns its path.</summary>
+        internal string WriteIni(string targetDirectory, bool tool, bool docs = false)
         {
-            string command = "mono \"" + Path.Combine(MasterSetupDir, "torneTec.MasterSetup.exe") + "\" " + string.Join(" ", args) + "; exit $?";
+            string ini = Path.Combine(Root, "setup.ini");
+            File.WriteAllText(ini, "[general]\nDVDId=" + DvdId + "\nTargetDirectory=" + targetDirectory + "\nRunInstallationManager=FALSE\nShutDownAfterSetupFinished=FALSE\n[productset_selection]\nTool=" + tool.ToString().ToUpper() + "\nDocs=" + docs.ToString().ToUpper() + "\n", new UTF8Encoding(true));
+            return ini;
+        }
+
+        /// <summary>Starts that copy of the master setup through Setup; returns its exit code and output.</summary>
+        internal (int ExitCode, string Output) Run(string masterSetupExe, params string[] args)
+        {
+            string command = "mono \"" + masterSetupExe + "\" " + string.Join(" ", args) + "; exit $?";
             var start = new ProcessStartInfo(Path.Combine(DvdRoot, "Setup"), "-c '" + command + "'")
             {
                 UseShellExecute = false,

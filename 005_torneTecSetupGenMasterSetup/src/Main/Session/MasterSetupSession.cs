@@ -340,7 +340,7 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
             // <CommonProgramFiles(x86)>\torneTec\Setup and has an InstallSessionData.xml beside
             // it. This local path is used even in test mode, where InstallSessionDataFile points
             // to the temp folder instead.
-            if (currentDirectoryInfo.FullName.StartsWith(Path.Combine(DsTargetSystemInformations.Instance.CommonProgramFilesFolderPathX86, @"torneTec\Setup"), StringComparison.OrdinalIgnoreCase) &&
+            if (currentDirectoryInfo.FullName.StartsWith(Path.Combine(DsTargetSystemInformations.Instance.CommonProgramFilesFolderPathX86, "torneTec", "Setup"), StringComparison.OrdinalIgnoreCase) &&
                 File.Exists(localInstallSessionData))
             {
                 // If torneTec.MasterSetup.exe is in <CommonProgramFiles(x86)>\torneTec\Setup\<DVD Id>\ and local session data file <torneTec.MasterSetup.exe-Folder>\InstallSessionData.xml exists

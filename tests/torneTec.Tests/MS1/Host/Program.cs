@@ -4,7 +4,6 @@ using System.Linq;
 using torneTec.SetupGen.MasterSetup.Base.CmdLine;
 using torneTec.SetupGen.MasterSetup.Base.Enums;
 using torneTec.SetupGen.MasterSetup.Core.Entities;
-using torneTec.SetupGen.MasterSetup.Core.Enums;
 using torneTec.SetupGen.MasterSetup.DialogConfiguration;
 using torneTec.SetupGen.MasterSetup.DialogConfiguration.Export;
 using torneTec.SetupGen.MasterSetup.Helper.Errors;
@@ -14,10 +13,10 @@ using torneTec.SetupGen.MasterSetup.Main.Session;
 namespace torneTec.Tests.MS1.Host
 {
     /// <summary>
-    /// Test helper: runs the master setup as the WPF program does (StartUp, MasterSetupMain, the
-    /// loaded event, and in unattended mode the dialog connector's Start, or DoInstall of one set)
-    /// and prints the session's
-    /// events; exit codes as the program's: 0 done, 2 errors counted, 3 session not loaded.
+    /// Test helper: the Linux stand-in for the start of the WPF program 053 (App.OnStartup, which
+    /// can't run on Mono): StartUp, MasterSetupMain, the loaded event, and in unattended mode the
+    /// dialog connector's Start; prints the session's events; exit codes as the program's: 0 done,
+    /// 2 errors counted, 3 session not loaded.
     /// </summary>
     internal static class Program
     {
@@ -47,17 +46,6 @@ namespace torneTec.Tests.MS1.Host
             if (MsCmdLineStates.Unattended)
             {
                 connector.Start();
-            }
-
-            // DoInstall of the set named in MS1_INSTALL_SET, in this process, whose bootstrappers
-            // accept it as their parent: the path checks before it want a Windows drive.
-            string installSet = Environment.GetEnvironmentVariable("MS1_INSTALL_SET");
-            if (!string.IsNullOrEmpty(installSet))
-            {
-                var instance = session.InstallSession.DsReleaseDvd.DsReleaseDvDConfig.DsSelection.DsProductSetDefinitions.Find(s => s.UniqueProductSetName == installSet).DsProductSetInstances[0];
-                instance.SelectionState = SelectionStateEnum.Selected;
-                instance.PropagateSelectionStateToProductFeatures();
-                session.DoInstall(InstallStateEnum.Install);
             }
 
             return DsErrorState.ErrorCount > 0 ? 2 : 0;
