@@ -78,7 +78,7 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
     /// <summary>
     /// A page of the wizard in the navigation list.
     /// </summary>
-    public class DialogNavigationElement
+    public class DialogNavigationElement : FirstFloor.ModernUI.Presentation.Link
     {
         public DialogNavigationElement(List<DialogNavigationElement> navigation)
         {
@@ -92,12 +92,12 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
 
         public Visibility Checked { get; set; }
 
-        public string Name { get; set; }
+        public string Name { get => DisplayName; set => DisplayName = value; }
 
         /// <summary>
         /// The page's content; after '#' a fragment that tells pages of one content apart.
         /// </summary>
-        public string Path { get; set; }
+        public string Path { get => Source?.OriginalString; set => Source = new Uri(value, UriKind.Relative); }
     }
 
     /// <summary>
