@@ -1530,6 +1530,7 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
                         RunMode == InstallStateEnum.Repair,
                         !string.IsNullOrEmpty(MsCmdLineStates.LoadFileName),
                         aborted);
+                    add.DsProductSetInstances.ForEach(i => i.Inaktiv = i.DsProductFeatures.Any(f => MssInstallSession.DsReleaseDvd.DsProductSetupsOnDvd.TryGetValue(f.MainProductCode, out var product) && product.IsInactiveInstallation));
                     _productSets.Add(add);
                 }
 

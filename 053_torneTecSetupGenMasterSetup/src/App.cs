@@ -49,6 +49,9 @@ namespace torneTec.SetupGen.MasterSetup
 
         internal static System.Windows.Forms.NotifyIcon NotifyIcon { get; set; }
 
+        /// <summary>The program's texts (WPF's Application.Resources is not used).</summary>
+        private new class Resources : Properties.Resources { }
+
         /// <summary>
         /// True when the parent process name contains "torneTec.MasterSetup". Such a child may run
         /// next to its parent and keeps its tray icon hidden.

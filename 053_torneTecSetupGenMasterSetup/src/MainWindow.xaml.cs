@@ -44,6 +44,9 @@ namespace torneTec.SetupGen.MasterSetup
 
         public static Button CloseButton { get; private set; }
         public static Grid SearchBox { get; private set; }
+
+        /// <summary>The program's texts (WPF's FrameworkElement.Resources is not used).</summary>
+        private new class Resources : Properties.Resources { }
         #endregion
 
         #region Statics

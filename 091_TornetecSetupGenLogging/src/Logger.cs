@@ -9,7 +9,7 @@ namespace Tornetec.SetupGen.Logging
     /// Setup logger shared by the master setup and the bootstrapper. Lines go to the trace
     /// listeners and, once <see cref="LogFile"/> is set, to that file.
     /// </summary>
-    public class Logger
+    public class Logger : Interfaces.ILogger
     {
         private static readonly Logger instance = new Logger();
         private readonly object fileLock = new object();
@@ -71,5 +71,22 @@ namespace Tornetec.SetupGen.Logging
                 }
             }
         }
+    }
+}
+
+namespace Tornetec.SetupGen.Logging.Interfaces
+{
+    /// <summary>
+    /// The messages of the setup log.
+    /// </summary>
+    public interface ILogger
+    {
+        void LogTraceMessage(string message, params object[] args);
+
+        void LogInfoMessage(string message, params object[] args);
+
+        void LogWarningMessage(string message, params object[] args);
+
+        void LogErrorMessage(string message, params object[] args);
     }
 }

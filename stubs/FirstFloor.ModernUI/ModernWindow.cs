@@ -148,6 +148,15 @@ namespace FirstFloor.ModernUI.Windows.Controls
 
         private void Navigate(Uri oldSource, Uri newSource)
         {
+            if (!IsLoaded)
+            {
+                // As a frame in a window's template, it navigates once it is shown.
+                RoutedEventHandler loaded = null;
+                loaded = (s, e) => { Loaded -= loaded; Navigate(null, Source); };
+                Loaded += loaded;
+                return;
+            }
+
             var old = Content as IContent;
             if (old != null)
             {

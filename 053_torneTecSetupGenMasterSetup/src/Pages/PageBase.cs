@@ -77,7 +77,7 @@ namespace torneTec.SetupGen.MasterSetup.Pages
             }
         }
 
-        public static void GotoNextUri(bool pathChanged)
+        public static void GotoNextUri(bool pathChanged = false)
         {
             // A changed path jumps to the second link after rebuilding; otherwise the wizard moves
             // one link forward.

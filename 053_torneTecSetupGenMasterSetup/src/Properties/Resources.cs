@@ -1,8 +1,12 @@
 // The program's texts (053 has no resx for them): each text is written from its name and use.
 namespace torneTec.SetupGen.MasterSetup.Properties
 {
-    public static class Resources
+    public class Resources
     {
+        protected Resources()
+        {
+        }
+
         public static string A_torneTec_deinstallation_is_running => "A torneTec deinstallation is running";
 
         public static string A_torneTec_installation_is_running => "A torneTec installation is running";

@@ -74,9 +74,18 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
                 copy.DsProductSetInstances.Where(i => i.IsInstalled).ToList().ForEach(i => i.UiActionState = InstallationActionStateEnum.Keep);
             }
 
-            copy.DsProductSetInstances.ForEach(i => i.UiActionDefaultState = i.UiActionState);
+            copy.DsProductSetInstances.ForEach(i => { i.UiActionDefaultState = i.UiActionState; i.Parent = copy; });
             return copy;
         }
+
+        /// <summary>
+        /// A set found by a search is one hit: its place among the set's hits and their count.
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore, System.Runtime.Serialization.IgnoreDataMember]
+        public int UiSearchIndex => 1;
+
+        [System.Xml.Serialization.XmlIgnore, System.Runtime.Serialization.IgnoreDataMember]
+        public int UiSearchCount => 1;
 
         public int CompareTo(DsProductSet other)
         {
@@ -149,6 +158,24 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
         public DsProductSetCollection(IEnumerable<DsProductSet> productSets) : base(productSets)
         {
         }
+
+        /// <summary>
+        /// The position of the current set when the sets are stepped through (as the search
+        /// results are), from 0; the steps wrap around.
+        /// </summary>
+        public int Index { get; private set; }
+
+        public DsProductSet GetFirst() => Step(-Index);
+
+        public DsProductSet GetNext() => Step(1);
+
+        public DsProductSet GetPrevious() => Step(-1);
+
+        private DsProductSet Step(int by)
+        {
+            Index = ((Index + by) % Count + Count) % Count;
+            return this[Index];
+        }
     }
 
     /// <summary>
@@ -162,6 +189,18 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
         public string InstanceId { get; set; } = "0";
 
         public string UiName { get; set; } = string.Empty;
+
+        /// <summary>
+        /// The set in the dialogs that holds this instance.
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore, System.Runtime.Serialization.IgnoreDataMember]
+        public DsProductSet Parent { get; set; }
+
+        /// <summary>
+        /// A product of the instance is installed in an inactive installation set.
+        /// </summary>
+        [System.Xml.Serialization.XmlIgnore, System.Runtime.Serialization.IgnoreDataMember]
+        public bool Inaktiv { get; set; }
 
         /// <summary>
         /// Names the instance in the dialogs: the set's unique name, '#' and the instance id.

@@ -45,6 +45,11 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
         public string NavigationName { get; set; } = string.Empty;
 
         public string DlgTitle { get; set; } = string.Empty;
+
+        /// <summary>
+        /// The licence's RTF file in the master setup's Resources folder.
+        /// </summary>
+        public string LoadFileName { get; set; } = string.Empty;
     }
 
     /// <summary>

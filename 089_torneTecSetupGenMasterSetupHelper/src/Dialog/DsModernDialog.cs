@@ -8,8 +8,92 @@ namespace torneTec.SetupGen.MasterSetup.Helper.Dialog
     /// The message dialogs of the setup. The static members that carry no WPF type
     /// (<see cref="ErrorMessage"/>, <see cref="SelectedPath"/>) can be used where no window runs.
     /// </summary>
-    public class DsModernDialog
+    public class DsModernDialog : FirstFloor.ModernUI.Windows.Controls.ModernDialog
     {
+        /// <summary>
+        /// The open dialog with content; null when none is open.
+        /// </summary>
+        public static DsModernDialog Dialog { get; private set; }
+
+        /// <summary>
+        /// The button that closed the last dialog with content (Cancel when it was closed otherwise).
+        /// </summary>
+        public static MessageBoxResult ExecuteResult { get; set; }
+
+        /// <summary>
+        /// Dialogs are shown; until the main window shows (not in unattended runs) they are not.
+        /// </summary>
+        public static bool Visible { get; set; }
+
+        public static System.Windows.Forms.MessageBoxDefaultButton DefaultButton { get; set; }
+
+        /// <summary>
+        /// The message beside the buttons of the open dialog, hidden until set: why OK was refused.
+        /// </summary>
+        public static System.Windows.Controls.Label BtnMessage { get; private set; } = new System.Windows.Controls.Label();
+
+        /// <summary>
+        /// The open dialog with that title, or null.
+        /// </summary>
+        public static DsModernDialog SearchDialog(string title) => Dialog != null && Dialog.Title == title ? Dialog : null;
+
+        /// <summary>
+        /// A dialog with that content and buttons; with onOk, OK (or Yes) closes it only when onOk
+        /// returns true. Returns the button that closed it (<see cref="ExecuteResult"/>).
+        /// </summary>
+        public static MessageBoxResult ShowMessage(UIElement content, string title, MessageBoxButton button, Func<bool> onOk = null)
+        {
+            var dialog = new DsModernDialog { Title = title, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner };
+            var buttons = new System.Windows.Controls.StackPanel { Orientation = System.Windows.Controls.Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right };
+            var results = button == MessageBoxButton.OK ? new[] { MessageBoxResult.OK } : button == MessageBoxButton.OKCancel ? new[] { MessageBoxResult.OK, MessageBoxResult.Cancel }
+                : button == MessageBoxButton.YesNo ? new[] { MessageBoxResult.Yes, MessageBoxResult.No } : new[] { MessageBoxResult.Yes, MessageBoxResult.No, MessageBoxResult.Cancel };
+            for (int i = 0; i < results.Length; i++)
+            {
+                var result = results[i];
+                var b = new System.Windows.Controls.Button { Content = result.ToString(), MinWidth = 80, Margin = new Thickness(4), IsDefault = i == (int)DefaultButton / 0x100 };
+                b.Click += (s, e) =>
+                {
+                    if ((result == MessageBoxResult.OK || result == MessageBoxResult.Yes) && onOk != null && !onOk())
+                    {
+                        return;
+                    }
+
+                    ExecuteResult = result;
+                    dialog.Close();
+                };
+                buttons.Children.Add(b);
+            }
+
+            BtnMessage = new System.Windows.Controls.Label { Visibility = Visibility.Collapsed };
+            buttons.Children.Insert(0, BtnMessage);
+            var panel = new System.Windows.Controls.DockPanel { Margin = new Thickness(12) };
+            System.Windows.Controls.DockPanel.SetDock(buttons, System.Windows.Controls.Dock.Bottom);
+            panel.Children.Add(buttons);
+            panel.Children.Add(content);
+            dialog.Content = panel;
+            ExecuteResult = MessageBoxResult.Cancel;
+            Dialog = dialog;
+            try
+            {
+                dialog.ShowDialog();
+            }
+            finally
+            {
+                Dialog = null;
+            }
+
+            return ExecuteResult;
+        }
+
+        /// <summary>
+        /// Shows the text of the file.
+        /// </summary>
+        public static MessageBoxResult ShowMessage(FileInfo file, string title, MessageBoxButton button, bool scrollable)
+        {
+            var text = new System.Windows.Controls.TextBlock { Text = File.ReadAllText(file.FullName), TextWrapping = TextWrapping.Wrap, MaxWidth = 600 };
+            return ShowMessage(scrollable ? new System.Windows.Controls.ScrollViewer { Content = text, MaxHeight = 400 } : (UIElement)text, title, button);
+        }
+
         /// <summary>
         /// The text shown when the folder that the user picked is refused.
         /// </summary>

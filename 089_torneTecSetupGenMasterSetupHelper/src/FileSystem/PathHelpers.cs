@@ -107,6 +107,48 @@ namespace torneTec.SetupGen.MasterSetup.Helper.FileSystem
             return !string.IsNullOrEmpty(path) && File.Exists(path);
         }
     }
+
+    /// <summary>
+    /// Finds installations of the product family in a folder.
+    /// </summary>
+    public static class OtherInstallations
+    {
+        /// <summary>
+        /// True when the folder or one above it is the install location of an installed
+        /// torneTec product (an Add/Remove-Programs entry of publisher torneTec).
+        /// </summary>
+        public static bool FindDSInstallationInPath(string path)
+        {
+            if (string.IsNullOrEmpty(path))
+            {
+                return false;
+            }
+
+            string full = System.IO.Path.GetFullPath(path).TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
+            using (RegistryKey uninstall = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Uninstall", false))
+            {
+                if (uninstall == null)
+                {
+                    return false;
+                }
+
+                foreach (string name in uninstall.GetSubKeyNames())
+                {
+                    using (RegistryKey entry = uninstall.OpenSubKey(name, false))
+                    {
+                        string location = entry?.GetValue("InstallLocation") as string;
+                        if (string.Equals(entry?.GetValue("Publisher") as string, "torneTec", StringComparison.OrdinalIgnoreCase) && !string.IsNullOrEmpty(location)
+                            && full.StartsWith(System.IO.Path.GetFullPath(location).TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+                        {
+                            return true;
+                        }
+                    }
+                }
+            }
+
+            return false;
+        }
+    }
 }
 
 namespace torneTec.SetupGen.MasterSetup.Helper.Path

@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Input;
+using torneTec.SetupGen.MasterSetup.Commands;
+using torneTec.SetupGen.MasterSetup.Core.Entities;
+using torneTec.SetupGen.MasterSetup.DialogConfiguration;
+
+namespace torneTec.SetupGen.MasterSetup.ViewModels
+{
+    /// <summary>
+    /// Summary step: saving (as RTF) the summary that the page writes into its rich
+    /// text box.
+    /// </summary>
+    public class SummaryViewModel : BaseViewModel, INotifyPropertyChanged
+    {
+        public SummaryViewModel()
+        {
+            __SaveToRtfCommand = new SaveToRtfCommand("torneTec_Summary.rtf");
+            __SaveTooltip = Properties.Resources.Click_to_save_the_informations;
+        }
+
+        public ICommand __SaveToRtfCommand { get; private set; }
+
+        public string __SaveTooltip { get; private set; }
+    }
+}
