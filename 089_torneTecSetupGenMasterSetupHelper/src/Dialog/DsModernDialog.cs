@@ -8,8 +8,15 @@ namespace torneTec.SetupGen.MasterSetup.Helper.Dialog
     /// The message dialogs of the setup. The static members that carry no WPF type
     /// (<see cref="ErrorMessage"/>, <see cref="SelectedPath"/>) can be used where no window runs.
     /// </summary>
-    public class DsModernDialog : FirstFloor.ModernUI.Windows.Controls.ModernDialog
+    public class DsModernDialog
     {
+        /// <summary>
+        /// The dialog's window (a ModernUI dialog), kept untyped so that the class loads without WPF.
+        /// </summary>
+        private object window;
+
+        private string title;
+
         /// <summary>
         /// The open dialog with content; null when none is open.
         /// </summary>
@@ -18,7 +25,12 @@ namespace torneTec.SetupGen.MasterSetup.Helper.Dialog
         /// <summary>
         /// The button that closed the last dialog with content (Cancel when it was closed otherwise).
         /// </summary>
-        public static MessageBoxResult ExecuteResult { get; set; }
+        public static MessageBoxResult ExecuteResult { get => (MessageBoxResult)executeResult; set => executeResult = (int)value; }
+
+        // The WPF-typed statics are kept as plain values, so that the class loads without WPF.
+        private static int executeResult;
+
+        private static object btnMessage;
 
         /// <summary>
         /// Dialogs are shown; until the main window shows (not in unattended runs) they are not.
@@ -30,12 +42,18 @@ namespace torneTec.SetupGen.MasterSetup.Helper.Dialog
         /// <summary>
         /// The message beside the buttons of the open dialog, hidden until set: why OK was refused.
         /// </summary>
-        public static System.Windows.Controls.Label BtnMessage { get; private set; } = new System.Windows.Controls.Label();
+        public static System.Windows.Controls.Label BtnMessage => (System.Windows.Controls.Label)btnMessage;
 
         /// <summary>
         /// The open dialog with that title, or null.
         /// </summary>
-        public static DsModernDialog SearchDialog(string title) => Dialog != null && Dialog.Title == title ? Dialog : null;
+        public static DsModernDialog SearchDialog(string title) => Dialog != null && Dialog.title == title ? Dialog : null;
+
+        public void Close() => ((Window)window).Close();
+
+        public void BringIntoView() => ((Window)window).BringIntoView();
+
+        public bool Focus() => ((Window)window).Focus();
 
         /// <summary>
         /// A dialog with that content and buttons; with onOk, OK (or Yes) closes it only when onOk
@@ -43,7 +61,7 @@ namespace torneTec.SetupGen.MasterSetup.Helper.Dialog
         /// </summary>
         public static MessageBoxResult ShowMessage(UIElement content, string title, MessageBoxButton button, Func<bool> onOk = null)
         {
-            var dialog = new DsModernDialog { Title = title, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner };
+            var window = new FirstFloor.ModernUI.Windows.Controls.ModernDialog { Title = title, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner };
             var buttons = new System.Windows.Controls.StackPanel { Orientation = System.Windows.Controls.Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right };
             var results = button == MessageBoxButton.OK ? new[] { MessageBoxResult.OK } : button == MessageBoxButton.OKCancel ? new[] { MessageBoxResult.OK, MessageBoxResult.Cancel }
                 : button == MessageBoxButton.YesNo ? new[] { MessageBoxResult.Yes, MessageBoxResult.No } : new[] { MessageBoxResult.Yes, MessageBoxResult.No, MessageBoxResult.Cancel };
@@ -59,23 +77,23 @@ namespace torneTec.SetupGen.MasterSetup.Helper.Dialog
                     }
 
                     ExecuteResult = result;
-                    dialog.Close();
+                    window.Close();
                 };
                 buttons.Children.Add(b);
             }
 
-            BtnMessage = new System.Windows.Controls.Label { Visibility = Visibility.Collapsed };
+            btnMessage = new System.Windows.Controls.Label { Visibility = Visibility.Collapsed };
             buttons.Children.Insert(0, BtnMessage);
             var panel = new System.Windows.Controls.DockPanel { Margin = new Thickness(12) };
             System.Windows.Controls.DockPanel.SetDock(buttons, System.Windows.Controls.Dock.Bottom);
             panel.Children.Add(buttons);
             panel.Children.Add(content);
-            dialog.Content = panel;
+            window.Content = panel;
             ExecuteResult = MessageBoxResult.Cancel;
-            Dialog = dialog;
+            Dialog = new DsModernDialog { window = window, title = title };
             try
             {
-                dialog.ShowDialog();
+                window.ShowDialog();
             }
             finally
             {

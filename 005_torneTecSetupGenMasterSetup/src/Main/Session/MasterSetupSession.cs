@@ -445,7 +445,7 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
                     }
                     else
                     {
-                        ModernDialog.ShowMessage(Resources.Wrong_DVD_Root_path_in_Commandline, Resources.torneTec_Setup, MessageBoxButton.OK);
+                        DsUiDispatcher.Invoke(() => ModernDialog.ShowMessage(Resources.Wrong_DVD_Root_path_in_Commandline, Resources.torneTec_Setup, MessageBoxButton.OK));
                         retvalue = true;
                     }
                 }

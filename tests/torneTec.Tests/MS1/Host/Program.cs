@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using torneTec.SetupGen.MasterSetup.Base.CmdLine;
 using torneTec.SetupGen.MasterSetup.Base.Enums;
 using torneTec.SetupGen.MasterSetup.Core.Entities;
@@ -22,6 +24,7 @@ namespace torneTec.Tests.MS1.Host
     {
         private static int Main(string[] args)
         {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US", false);
             DsLogFile.InitLogfile(Path.Combine(DsBasicInformation.CurrentLogPath, "torneTec_MasterSetup.log"));
             MasterSetupSession session = MasterSetupSession.Instance;
             IDialogConnector connector = DialogConnector.Obj;
@@ -47,6 +50,15 @@ namespace torneTec.Tests.MS1.Host
             {
                 connector.Start();
             }
+
+            // As App.OnExit: the master setup removes itself when the session allows it.
+            if (session.IsInitialized && session.CanUninstallMasterSetupAtFinish)
+            {
+                session.RemoveReleaseArp();
+                session.UninstallMasterSetup();
+            }
+
+            DsLogFile.AddLogfiles();
 
             return DsErrorState.ErrorCount > 0 ? 2 : 0;
         }
