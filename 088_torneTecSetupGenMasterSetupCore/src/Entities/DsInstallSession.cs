@@ -102,7 +102,7 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
         /// <summary>
         /// Where the master setup of the release is installed.
         /// </summary>
-        public string MasterSetupTargetDir => Path.Combine(DsTargetSystemInformations.Instance.CommonProgramFilesFolderPathX86, @"torneTec\Setup", DsReleaseDvd.DsReleaseDvDConfig.DvdId);
+        public string MasterSetupTargetDir => Path.Combine(DsTargetSystemInformations.Instance.CommonProgramFilesFolderPathX86, "torneTec", "Setup", DsReleaseDvd.DsReleaseDvDConfig.DvdId);
 
         public string ExecutionTime { get; set; } = DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss");
 

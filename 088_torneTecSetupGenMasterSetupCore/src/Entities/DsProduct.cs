@@ -160,7 +160,7 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
         public void GenerateBootStrapperArgumentLineUninstall(string uninstallString, string logFolder)
         {
             string[] parts = (uninstallString ?? string.Empty).Trim().Split(' ');
-            ProductDvdBootStrapperArgs = "--uninstall " + parts[parts.Length - 1] + CommonArguments(logFolder);
+            ProductDvdBootStrapperArgs = "--uninstall " + parts[parts.Length - 1] + CommonArguments(logFolder, false);
         }
 
         /// <summary>
@@ -171,10 +171,13 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
             return Path.Combine(Path.GetTempPath(), "torneTecInstaller", instanceGuid.ToString("B").ToUpper());
         }
 
-        private string CommonArguments(string logFolder)
+        /// <summary>
+        /// The bootstrapper takes its configuration (--load) only to install or modify.
+        /// </summary>
+        private string CommonArguments(string logFolder, bool withConfiguration = true)
         {
             string args = " --searchpath \"" + DvdProductPath + "\"";
-            if (!string.IsNullOrEmpty(BsConfigFile))
+            if (withConfiguration && !string.IsNullOrEmpty(BsConfigFile))
             {
                 args += " --load \"" + BsConfigFile + "\"";
             }

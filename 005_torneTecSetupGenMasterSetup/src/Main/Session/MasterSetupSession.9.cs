@@ -397,13 +397,13 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
       // remove possible trails
       runningDir = runningDir.TrimEnd(new char[]
       {
-        '\\'
+        '\\', Path.DirectorySeparatorChar
       });
 
       // remove possible trails
       string installationDir = InstallSession.MasterSetupTargetDir.TrimEnd(new char[]
       {
-        '\\'
+        '\\', Path.DirectorySeparatorChar
       });
 
       // did we call same folder as we installed?

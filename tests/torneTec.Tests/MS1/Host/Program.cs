@@ -51,11 +51,19 @@ namespace torneTec.Tests.MS1.Host
                 connector.Start();
             }
 
-            // As App.OnExit: the master setup removes itself when the session allows it.
+            // As App.OnExit: the master setup removes itself when the session allows it; the batch
+            // file that deletes its folder needs the Windows shell, which isn't here.
             if (session.IsInitialized && session.CanUninstallMasterSetupAtFinish)
             {
                 session.RemoveReleaseArp();
-                session.UninstallMasterSetup();
+                try
+                {
+                    session.UninstallMasterSetup();
+                }
+                catch (System.ComponentModel.Win32Exception e)
+                {
+                    Console.WriteLine("Master setup folder not removed: " + e.Message);
+                }
             }
 
             DsLogFile.AddLogfiles();
