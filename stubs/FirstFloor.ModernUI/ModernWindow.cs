@@ -120,9 +120,39 @@ namespace FirstFloor.ModernUI.Windows.Controls
         public DpiInformation DpiInformation { get; } = new DpiInformation(96, 96);
     }
 
-    /// <summary>A window that shows its content source in a <see cref="ModernFrame"/> of its content.</summary>
+    /// <summary>
+    /// A window that shows its content source in a <see cref="ModernFrame"/> of its content. Its
+    /// template: the grid "LayoutRoot" with the caption buttons Minimize, Restore and Maximize (in
+    /// a grid) and Close, and the content.
+    /// </summary>
     public class ModernWindow : DpiAwareWindow
     {
+        private const string TemplateXaml = @"<ControlTemplate xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation' xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'>
+  <Border Background='{TemplateBinding Background}'>
+    <Grid x:Name='LayoutRoot'>
+      <Grid.RowDefinitions><RowDefinition Height='Auto' /><RowDefinition Height='*' /></Grid.RowDefinitions>
+      <StackPanel Orientation='Horizontal' HorizontalAlignment='Right'>
+        <Button x:Name='Minimize' Content='_' Command='{x:Static SystemCommands.MinimizeWindowCommand}' />
+        <Grid>
+          <Button x:Name='Restore' Content='[ ]' Command='{x:Static SystemCommands.RestoreWindowCommand}' />
+          <Button x:Name='Maximize' Content='[]' Command='{x:Static SystemCommands.MaximizeWindowCommand}' Opacity='0' />
+        </Grid>
+        <Button x:Name='Close' Content='X' Command='{x:Static SystemCommands.CloseWindowCommand}' />
+      </StackPanel>
+      <ContentPresenter Grid.Row='1' />
+    </Grid>
+  </Border>
+</ControlTemplate>";
+
+        public ModernWindow()
+        {
+            Template = (ControlTemplate)XamlReader.Parse(TemplateXaml);
+            CommandBindings.Add(new System.Windows.Input.CommandBinding(SystemCommands.MinimizeWindowCommand, (s, e) => SystemCommands.MinimizeWindow(this)));
+            CommandBindings.Add(new System.Windows.Input.CommandBinding(SystemCommands.MaximizeWindowCommand, (s, e) => SystemCommands.MaximizeWindow(this)));
+            CommandBindings.Add(new System.Windows.Input.CommandBinding(SystemCommands.RestoreWindowCommand, (s, e) => SystemCommands.RestoreWindow(this)));
+            CommandBindings.Add(new System.Windows.Input.CommandBinding(SystemCommands.CloseWindowCommand, (s, e) => SystemCommands.CloseWindow(this)));
+        }
+
         public static readonly DependencyProperty ContentSourceProperty = DependencyProperty.Register(nameof(ContentSource), typeof(Uri), typeof(ModernWindow));
 
         public Uri ContentSource
@@ -134,7 +164,8 @@ namespace FirstFloor.ModernUI.Windows.Controls
 
     /// <summary>
     /// Loads the XAML component that its source names ('\' read as '/'; the part after '#' is the
-    /// fragment) and raises the IContent events of the old and the new content.
+    /// fragment; a page that can't be loaded shows the error) and raises the IContent events of
+    /// the old and the new content.
     /// </summary>
     public class ModernFrame : ContentControl
     {
@@ -170,7 +201,17 @@ namespace FirstFloor.ModernUI.Windows.Controls
             }
 
             string[] parts = (newSource?.OriginalString ?? string.Empty).Replace('\\', '/').Split(new[] { '#' }, 2);
-            object content = newSource == null ? null : Application.LoadComponent(new Uri(parts[0], UriKind.Relative));
+            object content;
+            try
+            {
+                content = newSource == null ? null : Application.LoadComponent(new Uri(parts[0], UriKind.Relative));
+            }
+            catch (Exception e) when (e is System.IO.IOException || e is XamlParseException)
+            {
+                // A page that can't be loaded shows why, as ModernUI's frame does.
+                content = new TextBlock { Text = e.Message, TextWrapping = TextWrapping.Wrap };
+            }
+
             var args = new NavigationEventArgs { Source = newSource, Content = content };
             old?.OnNavigatedFrom(args);
             Content = content;
