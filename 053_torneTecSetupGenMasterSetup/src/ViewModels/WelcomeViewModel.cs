@@ -1,10 +1,5 @@
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
-using System.Windows.Input;
-using torneTec.SetupGen.MasterSetup.Commands;
-using torneTec.SetupGen.MasterSetup.Core.Entities;
-using torneTec.SetupGen.MasterSetup.DialogConfiguration;
 
 namespace torneTec.SetupGen.MasterSetup.ViewModels
 {
