@@ -1530,6 +1530,7 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
                         RunMode == InstallStateEnum.Repair,
                         !string.IsNullOrEmpty(MsCmdLineStates.LoadFileName),
                         aborted);
+                    add.DsProductSetInstances.ForEach(i => i.Inaktiv = i.DsProductFeatures.Any(f => MssInstallSession.DsReleaseDvd.DsProductSetupsOnDvd.TryGetValue(f.MainProductCode, out var product) && product.IsInactiveInstallation));
                     _productSets.Add(add);
                 }
 
@@ -2752,8 +2753,9 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
                     return false;
                 }
 
-                // not wpf dependent ui-String validation is done from here
-                foreach (var field in typeof(IDialogConnector).GetProperties())
+                // not wpf dependent ui-String validation is done from here: only the string
+                // properties are read (the page sequence's type needs WPF)
+                foreach (var field in typeof(IDialogConnector).GetProperties().Where(p => p.PropertyType == typeof(string)))
                 {
                     var fieldValue = field.GetValue(this) as string;
                     if (fieldValue != null)

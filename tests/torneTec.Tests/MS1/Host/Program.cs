@@ -1,10 +1,11 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using torneTec.SetupGen.MasterSetup.Base.CmdLine;
 using torneTec.SetupGen.MasterSetup.Base.Enums;
 using torneTec.SetupGen.MasterSetup.Core.Entities;
-using torneTec.SetupGen.MasterSetup.Core.Enums;
 using torneTec.SetupGen.MasterSetup.DialogConfiguration;
 using torneTec.SetupGen.MasterSetup.DialogConfiguration.Export;
 using torneTec.SetupGen.MasterSetup.Helper.Errors;
@@ -14,15 +15,16 @@ using torneTec.SetupGen.MasterSetup.Main.Session;
 namespace torneTec.Tests.MS1.Host
 {
     /// <summary>
-    /// Test helper: runs the master setup as the WPF program does (StartUp, MasterSetupMain, the
-    /// loaded event, and in unattended mode the dialog connector's Start, or DoInstall of one set)
-    /// and prints the session's
-    /// events; exit codes as the program's: 0 done, 2 errors counted, 3 session not loaded.
+    /// Test helper: the Linux stand-in for the start of the WPF program 053 (App.OnStartup, which
+    /// can't run on Mono): StartUp, MasterSetupMain, the loaded event, and in unattended mode the
+    /// dialog connector's Start; prints the session's events; exit codes as the program's: 0 done,
+    /// 2 errors counted, 3 session not loaded.
     /// </summary>
     internal static class Program
     {
         private static int Main(string[] args)
         {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US", false);
             DsLogFile.InitLogfile(Path.Combine(DsBasicInformation.CurrentLogPath, "torneTec_MasterSetup.log"));
             MasterSetupSession session = MasterSetupSession.Instance;
             IDialogConnector connector = DialogConnector.Obj;
@@ -49,16 +51,22 @@ namespace torneTec.Tests.MS1.Host
                 connector.Start();
             }
 
-            // DoInstall of the set named in MS1_INSTALL_SET, in this process, whose bootstrappers
-            // accept it as their parent: the path checks before it want a Windows drive.
-            string installSet = Environment.GetEnvironmentVariable("MS1_INSTALL_SET");
-            if (!string.IsNullOrEmpty(installSet))
+            // As App.OnExit: the master setup removes itself when the session allows it; the batch
+            // file that deletes its folder needs the Windows shell, which isn't here.
+            if (session.IsInitialized && session.CanUninstallMasterSetupAtFinish)
             {
-                var instance = session.InstallSession.DsReleaseDvd.DsReleaseDvDConfig.DsSelection.DsProductSetDefinitions.Find(s => s.UniqueProductSetName == installSet).DsProductSetInstances[0];
-                instance.SelectionState = SelectionStateEnum.Selected;
-                instance.PropagateSelectionStateToProductFeatures();
-                session.DoInstall(InstallStateEnum.Install);
+                session.RemoveReleaseArp();
+                try
+                {
+                    session.UninstallMasterSetup();
+                }
+                catch (System.ComponentModel.Win32Exception e)
+                {
+                    Console.WriteLine("Master setup folder not removed: " + e.Message);
+                }
             }
+
+            DsLogFile.AddLogfiles();
 
             return DsErrorState.ErrorCount > 0 ? 2 : 0;
         }
