@@ -13,6 +13,7 @@ using torneTec.Common.ClibAccessWrapper;
 
 namespace torneTec.PlatformManagement.MessageHandling
 {
+  [MessageAdaptorDecoratorAttribute(MessagePlatformInfo.ClibPlatformInfo)]
   public class ClibMessageAdaptor : MessageAdaptorBase, IObjectFactory, IClibMessageAdaptor
 	{
 		private IClibAccessWrapperFactory _clibAccessFactory;
