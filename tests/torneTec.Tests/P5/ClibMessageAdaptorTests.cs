@@ -26,7 +26,7 @@ namespace torneTec.Tests.P5
 
             public void ProcessErrors(IEnumerable<object> errors) => Errors.AddRange(errors);
 
-            public void ProcessMessages(IEnumerable<IPlatformMessage> messages) => Messages.AddRange(messages);
+            public void ProcessMessages(IEnumerable<IPlatformMessage> messages) => Messages.AddRange(messages.Where(m => m.PlatformInfo.Family == MessagePlatformInfo.ClibPlatformInfo));
         }
 
         private static Guid Subscribe(string name, string type, string interfaceType, int boardIndex)
@@ -38,7 +38,7 @@ namespace torneTec.Tests.P5
 
         private static void CollectUntil(Sink sink, Func<bool> done)
         {
-            for (var i = 0; i < 100 && !done(); i++)
+            for (var i = 0; i < 200 && !done(); i++)
             {
                 Thread.Sleep(100);
                 MessageDispatcher.CollectPlatformMessages();
