@@ -35,7 +35,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                     // The delegate points back at this same explicit getter. On the apartment
                     // thread InvokeRequired is false, so the re-entered call takes the else branch
                     // instead of marshalling again.
-                    STACallWrapper<IPmDS1006BoardDetails> callFunction = new STACallWrapper<IPmDS1006BoardDetails>(((IPmRegisteredDS1006Platform)this).get_BoardDetails);
+                    STACallWrapper<IPmDS1006BoardDetails> callFunction = new STACallWrapper<IPmDS1006BoardDetails>(() => ((IPmRegisteredDS1006Platform)this).BoardDetails);
                     return m_STAInvoker.Call<IPmDS1006BoardDetails>(callFunction);
                 }
                 else
@@ -59,7 +59,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STACallWrapper<ConnectionState> callFunction = new STACallWrapper<ConnectionState>(((IPmRegisteredDS1006Platform)this).get_ConnectionState);
+                    STACallWrapper<ConnectionState> callFunction = new STACallWrapper<ConnectionState>(() => ((IPmRegisteredDS1006Platform)this).ConnectionState);
                     return m_STAInvoker.Call<ConnectionState>(callFunction);
                 }
                 else
@@ -78,7 +78,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STACallWrapper<InterfaceConnectionType> callFunction = new STACallWrapper<InterfaceConnectionType>(((IPmRegisteredDS1006Platform)this).get_ConnectionType);
+                    STACallWrapper<InterfaceConnectionType> callFunction = new STACallWrapper<InterfaceConnectionType>(() => ((IPmRegisteredDS1006Platform)this).ConnectionType);
                     return m_STAInvoker.Call<InterfaceConnectionType>(callFunction);
                 }
                 else
@@ -97,7 +97,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STACallWrapper<IPmDS1006MemoryInfo> callFunction = new STACallWrapper<IPmDS1006MemoryInfo>(((IPmRegisteredDS1006Platform)this).get_MemoryInfo);
+                    STACallWrapper<IPmDS1006MemoryInfo> callFunction = new STACallWrapper<IPmDS1006MemoryInfo>(() => ((IPmRegisteredDS1006Platform)this).MemoryInfo);
                     return m_STAInvoker.Call<IPmDS1006MemoryInfo>(callFunction);
                 }
                 else
@@ -118,7 +118,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STACallWrapper<string> callFunction = new STACallWrapper<string>(((IPmRegisteredDS1006Platform)this).get_NetClient);
+                    STACallWrapper<string> callFunction = new STACallWrapper<string>(() => ((IPmRegisteredDS1006Platform)this).NetClient);
                     return m_STAInvoker.Call<string>(callFunction);
                 }
                 else
@@ -137,7 +137,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STACallWrapper<IPmProperties> callFunction = new STACallWrapper<IPmProperties>(((IPmRegisteredDS1006Platform)this).get_Properties);
+                    STACallWrapper<IPmProperties> callFunction = new STACallWrapper<IPmProperties>(() => ((IPmRegisteredDS1006Platform)this).Properties);
                     return m_STAInvoker.Call<IPmProperties>(callFunction);
                 }
                 else
@@ -158,7 +158,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STACallWrapper<string> callFunction = new STACallWrapper<string>(((IPmRegisteredDS1006Platform)this).get_DisplayName);
+                    STACallWrapper<string> callFunction = new STACallWrapper<string>(() => ((IPmRegisteredDS1006Platform)this).DisplayName);
                     return m_STAInvoker.Call<string>(callFunction);
                 }
                 else
@@ -177,7 +177,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STACallWrapper<IPmInventoryInformation> callFunction = new STACallWrapper<IPmInventoryInformation>(((IPmRegisteredDS1006Platform)this).get_InventoryInformation);
+                    STACallWrapper<IPmInventoryInformation> callFunction = new STACallWrapper<IPmInventoryInformation>(() => ((IPmRegisteredDS1006Platform)this).InventoryInformation);
                     return m_STAInvoker.Call<IPmInventoryInformation>(callFunction);
                 }
                 else
@@ -198,7 +198,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STACallWrapper<IPmIOPlatforms> callFunction = new STACallWrapper<IPmIOPlatforms>(((IPmRegisteredDS1006Platform)this).get_IOPlatforms);
+                    STACallWrapper<IPmIOPlatforms> callFunction = new STACallWrapper<IPmIOPlatforms>(() => ((IPmRegisteredDS1006Platform)this).IOPlatforms);
                     return m_STAInvoker.Call<IPmIOPlatforms>(callFunction);
                 }
                 else
@@ -217,7 +217,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STACallWrapper<bool> callFunction = new STACallWrapper<bool>(((IPmRegisteredDS1006Platform)this).get_IsAssignable);
+                    STACallWrapper<bool> callFunction = new STACallWrapper<bool>(() => ((IPmRegisteredDS1006Platform)this).IsAssignable);
                     return m_STAInvoker.Call<bool>(callFunction);
                 }
                 else
@@ -236,7 +236,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STACallWrapper<PlatformType> callFunction = new STACallWrapper<PlatformType>(((IPmRegisteredDS1006Platform)this).get_Type);
+                    STACallWrapper<PlatformType> callFunction = new STACallWrapper<PlatformType>(() => ((IPmRegisteredDS1006Platform)this).Type);
                     return m_STAInvoker.Call<PlatformType>(callFunction);
                 }
                 else
@@ -255,7 +255,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STACallWrapper<string> callFunction = new STACallWrapper<string>(((IPmRegisteredDS1006Platform)this).get_UniqueName);
+                    STACallWrapper<string> callFunction = new STACallWrapper<string>(() => ((IPmRegisteredDS1006Platform)this).UniqueName);
                     return m_STAInvoker.Call<string>(callFunction);
                 }
                 else
@@ -274,7 +274,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STACallWrapper<IPmRealTimeApplication> callFunction = new STACallWrapper<IPmRealTimeApplication>(((IPmRegisteredDS1006Platform)this).get_RealTimeApplication);
+                    STACallWrapper<IPmRealTimeApplication> callFunction = new STACallWrapper<IPmRealTimeApplication>(() => ((IPmRegisteredDS1006Platform)this).RealTimeApplication);
                     return m_STAInvoker.Call<IPmRealTimeApplication>(callFunction);
                 }
                 else
