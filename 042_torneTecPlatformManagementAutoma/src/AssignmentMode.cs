@@ -24,5 +24,14 @@ namespace torneTec.PlatformManagement.Automation
         [torneTec.Common.PropertyGrid.LocalizableEnumDescription("IDS_ENUM_ASSIGNMENT_MODE_IDENTICAL",
             "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", Constants.AssemblyName)]
         UseIdenticalPlatform = 2,
+
+        /// <summary>Find or register the platform that the assignment's properties name.</summary>
+        Automatic = 3,
+
+        /// <summary>The platform is chosen beforehand.</summary>
+        Preselected = 4,
+
+        /// <summary>Take the first assignable platform.</summary>
+        Explicit = 5,
     }
 }

@@ -27,6 +27,11 @@ namespace torneTec.PlatformManagement.Automation
         /// </summary>
         [LocalizableEnumDescription("IDS_ENUM_XILAPIMAPort_STATE_STOP_SIMULATION", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
         SimulationStopped = 2,
+
+        /// <summary>
+        /// Configured: the simulation in the hardware board is stopped
+        /// </summary>
+        Configured = SimulationStopped,
         
 #pragma warning restore 1591 // missing XML comment
     }

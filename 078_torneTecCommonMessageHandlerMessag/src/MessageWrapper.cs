@@ -32,7 +32,7 @@ namespace torneTec.Common.MessageHandler.MessageWrapper
     /// Submits the messages of a module through a message handler of its own. The contexts are kept
     /// per thread, so messages of other threads do not fall into them.
     /// </summary>
-    public class MessageWrapper : IDisposable
+    public class MessageWrapper : MessageWrapperBase, IDisposable
     {
         [ThreadStatic]
         private static Context currentContext;
@@ -92,7 +92,7 @@ namespace torneTec.Common.MessageHandler.MessageWrapper
         /// <summary>
         /// Submits the message (into the current context, if any) without showing it.
         /// </summary>
-        public IMessage SubmitAndForget(BaseMessage message)
+        public override IMessage SubmitAndForget(BaseMessage message)
         {
             var context = currentContext;
             return context != null ? context.SubmitChild(message) : Handler.SubmitMessage(message);
@@ -116,7 +116,7 @@ namespace torneTec.Common.MessageHandler.MessageWrapper
             return SubmitAndForget(message).ComMessage;
         }
 
-        public IContext CreateContext(BaseMessage message)
+        public override IContext CreateContext(BaseMessage message)
         {
             return new Context(this, message, false, false, null);
         }

@@ -65,7 +65,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         PiDs1006NodeNumber,
         PiDs1006RemoteHostAccessPortIndex,
         PiDs1006RemoteHostRhPort,
-        DS1006_DSFPGA_Code_Active
+        DS1006_DSFPGA_Code_Active,
+        Description, Plugged, ConnectionState, ImageIndex, EnableFForSimulate, PlatformTypeDescription, SuppressPluggedMessages
     }
 
     public interface IPlatformInformation

@@ -47,6 +47,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         /// where asked.
         /// </summary>
         IEnumerable<IPlatformRegisterInfo> GetItems(IEnumerable<PlatformType> platformTypes, bool includeChildren = true);
+
+        /// <summary>Stores the changed register infos.</summary>
+        void UpdateItems(IEnumerable<IPlatformRegisterInfo> registerInfos);
     }
 
     /// <summary>

@@ -36,7 +36,12 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         public string PoName { get; protected set; }
 
-        public string PoDisplayName => DisplayNameInternal;
+        public virtual string PoDisplayName { get => DisplayNameInternal; set => DisplayNameInternal = value; }
+
+        /// <summary>The extension (an experiment's adapter) that is assigned to the platform.</summary>
+        public IPlatformObject AssociatedExtension { get; set; }
+
+        public PlatformType PlatformType => ProvidedPlatformType;
 
         public PlatformType ProvidedPlatformType => PlatformTypeInternal;
 
@@ -83,6 +88,13 @@ namespace torneTec.PlatformManagement.PlatformObjects
         }
 
         protected abstract PlatformType PlatformTypeInternal { get; }
+
+        protected virtual IPlatformRegisterInfo PlatformRegisterInfoInternal { get; set; }
+
+        /// <summary>Checks the platform's state; the platform management calls it now and then.</summary>
+        public virtual void Verify(IDictionary<string, object> verifyInfo)
+        {
+        }
 
         public virtual bool Create(object featureManager, object configuration)
         {
@@ -177,6 +189,8 @@ namespace torneTec.PlatformManagement.PlatformObjects
         public virtual string PlatformNodes => "<PlatformNodes />";
 
         public virtual ChildNodesSort<IPlatformNode> ChildNodesSorter => null;
+
+        public event EventHandler<RTPEventArgs> RealTimeApplicationLoaded, RealTimeApplicationUnloaded, RealTimeApplicationStarted, RealTimeApplicationStopped;
 
         public IHardwareNode Root
         {
@@ -335,6 +349,14 @@ namespace torneTec.PlatformManagement.PlatformObjects
             return true;
         }
 
+        protected virtual void OnRealTimeApplicationLoaded(RTPEventArgs e) => RealTimeApplicationLoaded?.Invoke(this, e);
+
+        protected virtual void OnRealTimeApplicationUnloaded(RTPEventArgs e) => RealTimeApplicationUnloaded?.Invoke(this, e);
+
+        protected virtual void OnRealTimeApplicationStarted(RTPEventArgs e) => RealTimeApplicationStarted?.Invoke(this, e);
+
+        protected virtual void OnRealTimeApplicationStopped(RTPEventArgs e) => RealTimeApplicationStopped?.Invoke(this, e);
+
         protected void CreatePlatformTree()
         {
             platformTree = NewPlatformNodesBuilder().CreatePlatformTree(Root);
@@ -381,5 +403,8 @@ namespace torneTec.PlatformManagement.PlatformObjects
         protected APIBasedPlatformNG(IPlatformCreationInfo creationInfo, string platformName) : base(creationInfo, platformName)
         {
         }
+
+        /// <summary>Loads the API's configuration file and configures the platform with it; false where it can't.</summary>
+        public virtual bool LoadAndConfigure(string configurationFile) => false;
     }
 }

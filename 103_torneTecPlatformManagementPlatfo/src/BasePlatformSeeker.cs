@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using torneTec.InterfaceDefinitions.PlatformManagement;
+using torneTec.InterfaceDefinitions.PlatformManagement.Assignment;
 using torneTec.InterfaceDefinitions.PlatformManagement.Internal;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.Automation;
@@ -13,7 +14,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
     /// The base of the seekers: a seeker registers the platforms of its type from their register
     /// infos, through the platform object manager that creates and keeps them.
     /// </summary>
-    public abstract class BasePlatformSeeker : IPlatformSeeker
+    public abstract class BasePlatformSeeker : IPlatformSeeker, IPlatformAssignmentSeeker
     {
         protected BasePlatformSeeker(PlatformType platformType, string typeDescription, IPlatformObjectManager pom, string name)
         {
@@ -39,6 +40,11 @@ namespace torneTec.PlatformManagement.PlatformObjects
         public IFeatureManager FeatureManager { get; set; }
 
         public abstract int DriverType { get; }
+
+        /// <summary>The message wrapper of the seeker's messages.</summary>
+        protected torneTec.Common.MessageHandler.MessageWrapper.MessageWrapper MessageWrapper => messageWrapper ?? (messageWrapper = new Foundation.Utils.TLSMessageWrapper(PlatformManagementConstants.s_PlatformManagement, 0, Name));
+
+        private torneTec.Common.MessageHandler.MessageWrapper.MessageWrapper messageWrapper;
 
         public abstract bool IsRegisterable { get; }
 
@@ -127,6 +133,17 @@ namespace torneTec.PlatformManagement.PlatformObjects
             }
             return true;
         }
+
+        IPlatformObject IPlatformAssignmentSeeker.ApplyPlatformAssignment(IAssignmentInfo oldAssignmentInfo, IPlatformObject platform) => ApplyPlatformAssignment(oldAssignmentInfo, platform);
+
+        /// <summary>Assigns the extension (an <see cref="IPlatformAssignment2"/>) a platform of the seeker's type; none here.</summary>
+        protected virtual IPlatformObject ApplyPlatformAssignment(IAssignmentInfo oldAssignmentInfo, IPlatformObject platform) => null;
+
+        /// <summary>The comparer of the register infos that an assignment of the mode takes as one platform.</summary>
+        protected virtual IEqualityComparer<IPlatformRegisterInfo> CreateRegisterInfoComparer(AssignmentMode mode) => EqualityComparer<IPlatformRegisterInfo>.Default;
+
+        /// <summary>The register info of a platform that the assignment asks for.</summary>
+        protected virtual IPlatformRegisterInfo CreateRegisterInfoForAssignment(IAssignmentInfo assignment) => null;
 
         protected void FirePlatformRegistered(IEnumerable<IPlatformObject> platforms)
         {

@@ -110,6 +110,8 @@ namespace torneTec.PlatformManagement.Coordinator
         /// <summary>
         /// The default name of the type in the global configuration, else the type's name.
         /// </summary>
+        public void UpdateItems(IEnumerable<IPlatformRegisterInfo> registerInfos) => AddRegisterInfo(registerInfos);
+
         public string GetDefaultName(PlatformType platformType)
         {
             if (globalConfiguration != null)

@@ -1,6 +1,7 @@
 using torneTec.Common;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.Assignment;
+using PlatformInterfaces = torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformManagement.Foundation;
 using torneTec.PlatformManagement.PlatformObjects;

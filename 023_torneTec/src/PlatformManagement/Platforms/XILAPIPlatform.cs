@@ -383,7 +383,7 @@ namespace torneTec.PlatformManagement.Platforms
     /// </summary>
     public void Configure()
     {
-      using (new torneTec.PlatformManagement.Platforms.VerifyLockHandler(this.varifyLocked))
+      using (new VerifyLockHandler(this.varifyLocked))
       {
         bool configurationSuccessfull = false;
 
@@ -458,7 +458,7 @@ namespace torneTec.PlatformManagement.Platforms
       bool configurationSuccessfull = false;
       // The success flag is set inside the main action, so it stays false if the transaction was
       // refused or threw.
-      using (new torneTec.PlatformManagement.Platforms.VerifyLockHandler(this.varifyLocked))
+      using (new VerifyLockHandler(this.varifyLocked))
       {
         APIState stateBefore = this.xilapiAccess.State;
         try

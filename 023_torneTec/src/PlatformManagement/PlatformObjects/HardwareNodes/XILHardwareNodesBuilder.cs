@@ -1,4 +1,5 @@
 using torneTec.Common.XILAPIInterfaces.Interfaces.Model;
+using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.Assignment;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.PlatformObjects.Utils;

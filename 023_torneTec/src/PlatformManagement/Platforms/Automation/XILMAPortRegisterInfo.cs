@@ -103,7 +103,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         public override PlatformType Type
         {
             // Fixed for this class, regardless of which implementation is selected.
-            get { return PlatformType.XILAPIMAPort; }
+            get { return torneTec.PlatformManagement.Automation.PlatformType.XILAPIMAPort; }
         }
 
         #region IPmXILApiMAPortRegisterInfo members

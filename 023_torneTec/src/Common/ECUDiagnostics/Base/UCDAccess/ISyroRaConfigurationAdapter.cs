@@ -21,7 +21,7 @@ namespace torneTec.Common.ECUDiagnostics.Base.UCDAccess
     [Guid("C9EFEBF7-C16D-4A60-AA6F-0079FC381E49")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComVisible(true)]
-    public interface ISyroRaConfigurationAdapter
+    public interface ICmnDSConfigurationAdapter
     {
         #region Common methods
         /// <summary>

@@ -3,13 +3,13 @@ using System.Runtime.InteropServices;
 namespace torneTec.Common.ECUDiagnostics.Base.UCDAccess
 {
     /// <summary>
-    /// Extends the <see cref="ISyroRaConfigurationAdapter"/> with methods for comomn configuration.
+    /// Extends the <see cref="ICmnDSConfigurationAdapter"/> with methods for comomn configuration.
     /// That means this configurator can not only be used for XIL API based modules.
     /// </summary>   
     [Guid("590DEA7A-51ED-4196-BD02-3408861867DF")]
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [ComVisible(true)]
-    public interface ISyroRaConfigurationConfigurator : ISyroRaConfigurationAdapter
+    public interface ICmnDSConfigurationConfigurator : ICmnDSConfigurationAdapter
     {
         #region Methods
         /// <summary>
