@@ -43,6 +43,8 @@ namespace torneTec.PlatformManagement.Coordinator
                     }
                     break;
                 case CommandId.RefreshInterfaceConnectionsMenuItem:
+                    coordinator.RefreshInterfaceConnections();
+                    break;
                 case CommandId.RefreshPlatformConfigurationMenuItem:
                     coordinator.RefreshPlatforms();
                     break;

@@ -21,7 +21,7 @@ namespace torneTec.PlatformManagement
     /// them, and keeps them and the recent hardware. The host calls SetProductContext, then
     /// StartUp (or the GUI steps Connect ... StartupCompleted), and ShutDown at the end.
     /// </summary>
-    public class PlatformManagementCoordinator : IPlatformManagementCoordinator, IPlatformManagementAccess, IComponentStateEvents, IDisposable
+    public class PlatformManagementCoordinator : IPlatformManagementCoordinator, IPlatformManagementAccess, IComponentStateEvents, IRefreshInterfaceConnectionProvider, IDisposable
     {
         private readonly List<IPlatformSeeker> seekers = new List<IPlatformSeeker>();
 
@@ -36,6 +36,8 @@ namespace torneTec.PlatformManagement
         private CommandManager commandManager;
 
         public event EventHandler<ComponentStateEventArgs> OnStartupCompleted;
+
+        public event EventHandler<RefreshInterfaceConnectionEventArgs> InterfaceConnectionsRefreshed;
 
         /// <summary>The product whose platform configuration is used; null before SetProductContext.</summary>
         public string ProductContext { get; private set; }
@@ -89,6 +91,7 @@ namespace torneTec.PlatformManagement
                 return;
             }
             featureManager = new FeatureManager(this, new STAInvoker());
+            featureManager.AddFeature("RefreshInterfaceConnectionProvider", this);
             platformObjectManager = new PlatformObjectManager(featureManager, configurations, globalConfiguration);
             commandManager = new CommandManager(this);
             foreach (var configuration in configurations)
@@ -162,6 +165,19 @@ namespace torneTec.PlatformManagement
             {
                 seeker.SeekRecentPlatforms();
             }
+        }
+
+        /// <summary>Registers the active platforms again and tells the platforms that the interface connections were refreshed.</summary>
+        public void RefreshInterfaceConnections()
+        {
+            RefreshPlatforms();
+            InterfaceConnectionsRefreshed?.Invoke(this, new RefreshInterfaceConnectionEventArgs());
+        }
+
+        /// <summary>Assigns the extension a platform of the type through the type's seeker; null where none is assigned.</summary>
+        public IPlatformObject AssignPlatform(PlatformType platformType, IPlatformObject extension)
+        {
+            return (seekers.FirstOrDefault(s => s.ProvidedPlatformType == platformType) as torneTec.InterfaceDefinitions.PlatformManagement.Assignment.IPlatformAssignmentSeeker)?.ApplyPlatformAssignment(null, extension);
         }
 
         public void ClearSystem()

@@ -137,7 +137,7 @@ namespace torneTec.PlatformManagement
         public override void RefreshInterfaceConnections(bool ForceDriverReset)
         {
             InterfaceConnectionRefreshing?.Invoke();
-            RefreshPlatforms();
+            RefreshPlatforms(coordinator.RefreshInterfaceConnections);
             InterfaceConnectionRefreshed?.Invoke();
         }
 
@@ -179,10 +179,10 @@ namespace torneTec.PlatformManagement
             return torneTec.PlatformManagement.Configuration.ConfigurationFileHelper.GetConfigurationHelper(productContext).GetLocalConfiguration();
         }
 
-        private void RefreshPlatforms()
+        private void RefreshPlatforms(Action refresh = null)
         {
             var before = new HashSet<string>(coordinator.RegisteredPlatforms.Select(p => p.PoName), StringComparer.OrdinalIgnoreCase);
-            coordinator.RefreshPlatforms();
+            (refresh ?? coordinator.RefreshPlatforms)();
             foreach (var platform in coordinator.RegisteredPlatforms.Where(p => !before.Contains(p.PoName)))
             {
                 PlatformAdded?.Invoke(Facade(platform));

@@ -150,6 +150,7 @@ namespace torneTec.PlatformManagement.Platforms
     /// <param name="creationInfos">Creation infos.</param>
     /// <param name="platformName">Platform name.</param>
     public XILAPIPlatform(IPlatformCreationInfo creationInfos, string platformName)
+      : base(creationInfos, platformName)
     {
       this.displayName = platformName;
       // The name is read lazily so messages use the platform object name once it is set, with the
