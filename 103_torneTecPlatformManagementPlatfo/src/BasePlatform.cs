@@ -196,7 +196,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
         {
             get
             {
-                InitHardwareTree(false);
+                if (HardwareTreeInternal == null) InitHardwareTree(false);
                 return HardwareTreeInternal?.Root;
             }
         }
@@ -223,7 +223,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         public IEnumerable<IHardwareNode> FindNodes(Func<IHardwareNode, bool> predicate)
         {
-            InitHardwareTree(false);
+            if (HardwareTreeInternal == null) InitHardwareTree(false);
             return HardwareTreeInternal?.FindNodes(predicate) ?? new IHardwareNode[0];
         }
 
@@ -317,7 +317,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
         }
 
         /// <summary>
-        /// Builds the hardware tree once, by the platform's builder.
+        /// Builds the hardware tree by the platform's builder, or refreshes the nodes below its root once it is built.
         /// </summary>
         protected virtual void InitHardwareTree(bool connected)
         {
@@ -328,6 +328,10 @@ namespace torneTec.PlatformManagement.PlatformObjects
             if (HardwareTreeInternal == null)
             {
                 HardwareTreeInternal = new HardwareTree(this) { Root = HardwareNodesBuilderInternal.CreateHardwareNodes() };
+            }
+            else
+            {
+                HardwareNodesBuilderInternal.RefreshHardwareNodes(HardwareTreeInternal.Root);
             }
         }
 
