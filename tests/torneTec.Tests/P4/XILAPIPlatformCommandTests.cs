@@ -124,18 +124,20 @@ namespace torneTec.Tests.P4
         {
             using (var host = new MAPortHost("5.3"))
             {
-                host.Start();
-                var coordinator = (PlatformManagementCoordinator)typeof(PlatformManagementRoot)
-                    .GetField("coordinator", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(host.Root);
-                var automatic = new Experiment(AssignmentMode.Automatic, host.Bench.ProductVersion);
-                var first = coordinator.AssignPlatform(PlatformType.XILAPIMAPort, automatic);
-                Assert.Same(first, automatic.Assigned);
-                Assert.Equal(host.Bench.ProductVersion, ((XILAPIPlatform)first).XILAPIAccess.ApiInfo.MAPortIdentifier.ProductVersion);
-                Assert.Same(first, coordinator.AssignPlatform(PlatformType.XILAPIMAPort, new Experiment(AssignmentMode.Automatic, host.Bench.ProductVersion)));
-                Assert.Single(coordinator.RegisteredPlatforms);
+                using (var coordinator = new PlatformManagementCoordinator())
+                {
+                    Assert.True(coordinator.SetProductContext("XILAPI"));
+                    coordinator.StartUp();
+                    var automatic = new Experiment(AssignmentMode.Automatic, host.Bench.ProductVersion);
+                    var first = coordinator.AssignPlatform(PlatformType.XILAPIMAPort, automatic);
+                    Assert.Same(first, automatic.Assigned);
+                    Assert.Equal(host.Bench.ProductVersion, ((XILAPIPlatform)first).XILAPIAccess.ApiInfo.MAPortIdentifier.ProductVersion);
+                    Assert.Same(first, coordinator.AssignPlatform(PlatformType.XILAPIMAPort, new Experiment(AssignmentMode.Automatic, host.Bench.ProductVersion)));
+                    Assert.Single(coordinator.RegisteredPlatforms);
 
-                Assert.Same(first, coordinator.AssignPlatform(PlatformType.XILAPIMAPort, new Experiment(AssignmentMode.Explicit, host.Bench.ProductVersion)));
-                Assert.Throws<NotSupportedException>(() => coordinator.AssignPlatform(PlatformType.XILAPIMAPort, new Experiment(AssignmentMode.Preselected, host.Bench.ProductVersion)));
+                    Assert.Same(first, coordinator.AssignPlatform(PlatformType.XILAPIMAPort, new Experiment(AssignmentMode.Explicit, host.Bench.ProductVersion)));
+                    Assert.Throws<NotSupportedException>(() => coordinator.AssignPlatform(PlatformType.XILAPIMAPort, new Experiment(AssignmentMode.Preselected, host.Bench.ProductVersion)));
+                }
             }
         }
 
