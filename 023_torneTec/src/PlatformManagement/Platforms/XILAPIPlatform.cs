@@ -150,6 +150,7 @@ namespace torneTec.PlatformManagement.Platforms
     /// <param name="creationInfos">Creation infos.</param>
     /// <param name="platformName">Platform name.</param>
     public XILAPIPlatform(IPlatformCreationInfo creationInfos, string platformName)
+      : base(creationInfos, platformName)
     {
       this.displayName = platformName;
       // The name is read lazily so messages use the platform object name once it is set, with the
@@ -383,7 +384,7 @@ namespace torneTec.PlatformManagement.Platforms
     /// </summary>
     public void Configure()
     {
-      using (new torneTec.PlatformManagement.Platforms.VerifyLockHandler(this.varifyLocked))
+      using (new VerifyLockHandler(this.varifyLocked))
       {
         bool configurationSuccessfull = false;
 
@@ -458,7 +459,7 @@ namespace torneTec.PlatformManagement.Platforms
       bool configurationSuccessfull = false;
       // The success flag is set inside the main action, so it stays false if the transaction was
       // refused or threw.
-      using (new torneTec.PlatformManagement.Platforms.VerifyLockHandler(this.varifyLocked))
+      using (new VerifyLockHandler(this.varifyLocked))
       {
         APIState stateBefore = this.xilapiAccess.State;
         try
