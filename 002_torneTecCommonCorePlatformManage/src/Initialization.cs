@@ -7,9 +7,9 @@ using TorneTec.Hbc.Data;
 using TorneTec.Hbc.Data.Helpers.Misc;
 using torneTec.Common.CorePlatformManagement.InventoryReader;
 using torneTec.Common.CorePlatformManagement.Operations;
-using torneTec.Common.CorePlatformManagement.Operations.Platform;
-using torneTec.Common.CorePlatformManagement.Operations.RealTimeApplication;
-using torneTec.Common.CorePlatformManagement.Operations.AccessPlatformSynchronisation;
+using static torneTec.Common.CorePlatformManagement.Operations.Platform;
+using static torneTec.Common.CorePlatformManagement.Operations.RealTimeApplication;
+using static torneTec.Common.CorePlatformManagement.Operations.AccessPlatformSynchronisation;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.FundamentalTypes;
 using torneTec.Common.CorePlatformManagement.CommonTypes;
@@ -20,6 +20,7 @@ using ChannelId = torneTec.Common.CorePlatformManagement.CommonTypes.ChannelId;
 using Environment = torneTec.Common.CorePlatformManagement.HWTopology.Helpers.Environment;
 using HWTopology = torneTec.Common.CorePlatformManagement.HWTopology;
 using IType = torneTec.Common.Foundation.BasicDataStructureInterfaces.IType;
+using ITypeImpl = torneTec.Common.Foundation.BasicDataStructures.ITypeImpl;
 using TypeInitialization = TorneTec.Hbc.Data.Helpers.Initialization.TypeInitialization;
 
 
