@@ -306,7 +306,7 @@ namespace torneTec.Common.CorePlatformManagement.ConnectionHandling
 
         internal IObjectBase LastModifiedProcessingUnit { get; set; }
 
-        /// <summary>Runs the change in a write transaction of the model, or in the one that runs.</summary>
+        /// <summary>Runs the change in a write transaction of the model (rolled back where the change throws), or in the one that runs.</summary>
         internal T Write<T>(Func<T> change)
         {
             if (Access.MetaInfoAspect.IsInWriteTransaction)
@@ -314,14 +314,18 @@ namespace torneTec.Common.CorePlatformManagement.ConnectionHandling
                 return change();
             }
             var transaction = Access.TransactionAspect.StartWriteTransaction(true, false);
+            T result;
             try
             {
-                return change();
+                result = change();
             }
-            finally
+            catch
             {
-                Access.TransactionAspect.EndWriteTransaction(transaction);
+                Access.TransactionAspect.RollbackWriteTranaction(transaction);
+                throw;
             }
+            Access.TransactionAspect.EndWriteTransaction(transaction);
+            return result;
         }
 
         public void Dispose()

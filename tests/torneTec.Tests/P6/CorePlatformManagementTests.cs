@@ -111,10 +111,10 @@ namespace torneTec.Tests.P6
             var slot = access.DataAspect.GetRelationAccessor("ToSlots").Children(rack).Single();
             Assert.Equal(3, access.DataAspect.GetDataAccessor<int>("Number").GetValue(slot));
 
-            // Not a hardware configuration; one that names what the model doesn't hold.
+            // Not a hardware configuration; one that names what the model doesn't hold is not taken in part.
             Assert.False(AccessPlatformSynchronisation.InitializeHardwareConfiguration(handle, synchronizer, new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<Rack/>"))).Succeeded);
             Assert.False(AccessPlatformSynchronisation.InitializeHardwareConfiguration(handle, synchronizer,
-                new MemoryStream(System.Text.Encoding.UTF8.GetBytes(@"<HardwareConfiguration><Entity type=""Crate"" /></HardwareConfiguration>"))).Succeeded);
+                new MemoryStream(System.Text.Encoding.UTF8.GetBytes(@"<HardwareConfiguration><Entity type=""Rack"" /><Entity type=""Crate"" /></HardwareConfiguration>"))).Succeeded);
             Assert.Single(access.DataAspect.GetRelationAccessor("ToRacks").Children(platform));
         }
     }
