@@ -116,6 +116,19 @@ namespace torneTec.Tests.P6
             Assert.False(AccessPlatformSynchronisation.InitializeHardwareConfiguration(handle, synchronizer,
                 new MemoryStream(System.Text.Encoding.UTF8.GetBytes(@"<HardwareConfiguration><Entity type=""Rack"" /><Entity type=""Crate"" /></HardwareConfiguration>"))).Succeeded);
             Assert.Single(access.DataAspect.GetRelationAccessor("ToRacks").Children(platform));
+
+            // A binary inventory (the compressed exchange format) is adopted; a data set is imported through 018's Topology.
+            string ibin = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".ibin");
+            using (var file = new System.IO.Compression.GZipStream(File.Create(ibin), System.IO.Compression.CompressionMode.Compress))
+            {
+                var inventory = System.Text.Encoding.UTF8.GetBytes(@"<Entity type=""ProcessingUnit""><Property name=""SerialNumber"">DS1</Property></Entity>");
+                file.Write(inventory, 0, inventory.Length);
+            }
+            Assert.True(AccessPlatformSynchronisation.AdoptInventory(access, new[] { Platform.ConvertIBinFile(ibin) }).Succeeded);
+            Assert.True(Topology.Import(access, new MemoryStream(System.Text.Encoding.UTF8.GetBytes(@"<DataSet><Entity type=""EthernetSwitch""><Property name=""Name"">sw9</Property></Entity></DataSet>"))).Succeeded);
+            Assert.Equal(3, access.DataAspect.GetRelationAccessor("ProcessingUnitEntities").TopNodes.Count());
+            Assert.Contains("sw9", access.DataAspect.GetRelationAccessor("EthernetSwitchEntities").TopNodes.Select(e => access.DataAspect.GetDataAccessor<string>("Name").GetValue(e)));
+            Assert.False(Topology.Import(access, new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<DataSet/>"))).Succeeded);
         }
     }
 }
