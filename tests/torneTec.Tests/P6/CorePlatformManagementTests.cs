@@ -129,6 +129,7 @@ namespace torneTec.Tests.P6
             Assert.Equal(3, access.DataAspect.GetRelationAccessor("ProcessingUnitEntities").TopNodes.Count());
             Assert.Contains("sw9", access.DataAspect.GetRelationAccessor("EthernetSwitchEntities").TopNodes.Select(e => access.DataAspect.GetDataAccessor<string>("Name").GetValue(e)));
             Assert.False(Topology.Import(access, new MemoryStream(System.Text.Encoding.UTF8.GetBytes("<DataSet/>"))).Succeeded);
+            K2.DataKernelORMTests.Close(access);
         }
     }
 }
