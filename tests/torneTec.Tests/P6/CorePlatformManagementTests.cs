@@ -15,7 +15,7 @@ namespace torneTec.Tests.P6
     /// 002 and the CorePlatformManagement back end: BasicInitialization1 fills 018's facades, which then reach
     /// the units of the simulated-hardware file. The facades are process-wide, so each job runs in a domain of its own.
     /// </summary>
-    [Collection("Simulated hardware")]
+    [Collection("K2 kernels")]
     public class CorePlatformManagementTests
     {
         private static void InDomain(CrossAppDomainDelegate job)

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace torneTec.Tests.P6
 {
-    /// <summary>A simulated-hardware file with a SCALEXIO cluster of two units and a DS1403, and applications for them, in a folder of its own.</summary>
+    /// <summary>A simulated-hardware file with a SCALEXIO cluster of two units and a DS1403, and applications for them, in a folder of its own. The tests that use it run in the collection of the kernels' tests: the file is named by a variable of the process, and the back end's data model is a 030 kernel.</summary>
     internal static class SmartHardware
     {
         internal static string Create()
@@ -25,10 +25,5 @@ namespace torneTec.Tests.P6
             Environment.SetEnvironmentVariable("TORNETEC_SIMULATED_HARDWARE", Path.Combine(folder, "hw.xml"));
             return folder;
         }
-    }
-
-    [CollectionDefinition("Simulated hardware", DisableParallelization = true)]
-    public class SimulatedHardwareCollection
-    {
     }
 }
