@@ -22,7 +22,7 @@ namespace torneTec.PlatformManagement.MessageHandling
         public void Initialize(int ipAddress)
         {
             var address = new IPAddress((uint)ipAddress);
-            var unit = SmartDevices.FindUnit(SmartDevices.Read(), address);
+            var unit = SmartDevices.FindUnit(SimulatedHardware.Read(), address);
             if (unit == null)
             {
                 throw new SubscribedFailedException("No device answers at " + address + ".");
@@ -51,7 +51,7 @@ namespace torneTec.PlatformManagement.MessageHandling
                 DisplayMode = MessageDisplayMode.ShowAndStore,
                 MessageText = m.Key.Value,
             }, m.Value)).ToList();
-            var present = SmartDevices.Units(SmartDevices.Read()).Select(u => (string)u.Attribute("Serial")).ToList();
+            var present = SmartDevices.Units(SimulatedHardware.Read()).Select(u => (string)u.Attribute("Serial")).ToList();
             foreach (var gone in open.Where(w => !w.m_Unplugged && !present.Contains(w.Serial)))
             {
                 gone.m_Unplugged = true;

@@ -1,7 +1,7 @@
 // Stand-in: the smart devices (SCALEXIO, DS1007, DS1202 MicroLabBox, DS1403 MicroAutoBox III units on
 // Ethernet) that the CorePlatformManagement back end and 012's SmartDeviceHandleWrapper talk to. There is
 // no device and no network here: the units are Board entries of the simulated-hardware file (the file and
-// lock of stubs/SimulatedHardware), whose loaded applications and their states are kept between runs.
+// lock of stubs/SimulatedHardware, read and written through it), whose loaded applications and their states are kept between runs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,35 +21,6 @@ namespace torneTec.Simulation
     public static class SmartDevices
     {
         public static readonly string[] Types = { "SCALEXIO", "DS1007", "DS1202", "DS1403" };
-
-        public static string FilePath
-        {
-            get
-            {
-                var path = Environment.GetEnvironmentVariable("TORNETEC_SIMULATED_HARDWARE");
-                return string.IsNullOrEmpty(path)
-                    ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "torneTec", "SimulatedHardware.xml")
-                    : path;
-            }
-        }
-
-        public static XDocument Read()
-        {
-            using (TakeLock())
-            {
-                return Load();
-            }
-        }
-
-        public static void Update(Action<XDocument> change)
-        {
-            using (TakeLock())
-            {
-                var document = Load();
-                change(document);
-                document.Save(FilePath);
-            }
-        }
 
         /// <summary>The smart units of the file, of one type where it is given.</summary>
         public static IEnumerable<XElement> Units(XDocument document, string type = null)
@@ -119,7 +90,7 @@ namespace torneTec.Simulation
         {
             var taken = new List<KeyValuePair<XElement, string>>();
             var now = DateTime.UtcNow;
-            Update(document =>
+            SimulatedHardware.Update(document =>
             {
                 foreach (var unit in Units(document).Where(u => serials.Contains((string)u.Attribute("Serial"))))
                 {
@@ -136,28 +107,6 @@ namespace torneTec.Simulation
                 }
             });
             return taken;
-        }
-
-        private static XDocument Load()
-        {
-            return File.Exists(FilePath) ? XDocument.Load(FilePath) : new XDocument(new XElement("SimulatedHardware"));
-        }
-
-        private static IDisposable TakeLock()
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
-            var lockPath = FilePath + ".lock";
-            for (var waited = 0; ; waited += 50)
-            {
-                try
-                {
-                    return new FileStream(lockPath, FileMode.CreateNew, FileAccess.Write, FileShare.None, 1, FileOptions.DeleteOnClose);
-                }
-                catch (IOException) when (waited < 10000)
-                {
-                    Thread.Sleep(50);
-                }
-            }
         }
     }
 }

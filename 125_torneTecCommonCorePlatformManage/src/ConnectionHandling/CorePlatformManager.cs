@@ -59,7 +59,7 @@ namespace torneTec.Common.CorePlatformManagement.ConnectionHandling
         /// <summary>A handle for the units that match the filter (IP address, host name = IP, MAC address, serial number).</summary>
         public static IDisposable CreatePlatformHandle(IEnumerable<Pair<string, SearchPattern>> filter, ProductFamily type)
         {
-            var units = SmartDevices.Units(SmartDevices.Read()).ToList();
+            var units = SmartDevices.Units(SimulatedHardware.Read()).ToList();
             var addresses = filter.SelectMany(f => units.Where(u => f.Second.HasFlag(SearchPattern.MacAddress) ? (string)u.Attribute("MacAddress") == f.First
                 : f.Second == SearchPattern.IpAddress || f.Second.HasFlag(SearchPattern.HostName) ? (string)u.Attribute("Address") == f.First
                 : (string)u.Attribute("Serial") == f.First)).Select(u => IPAddress.Parse((string)u.Attribute("Address")));
@@ -74,7 +74,7 @@ namespace torneTec.Common.CorePlatformManagement.ConnectionHandling
         public static IResult ScanForPlatform(IDisposable platform, bool complete)
         {
             var handle = Handle(platform);
-            var document = SmartDevices.Read();
+            var document = SimulatedHardware.Read();
             var unit = handle.Addresses.Select(a => SmartDevices.FindUnit(document, a)).FirstOrDefault(u => u != null && Supported(u, handle.Family));
             if (unit == null)
             {
@@ -100,7 +100,7 @@ namespace torneTec.Common.CorePlatformManagement.ConnectionHandling
         {
             var handles = new List<IDisposable>();
             var seen = new HashSet<string>();
-            foreach (var unit in SmartDevices.Units(SmartDevices.Read()).Where(u => Supported(u, type)))
+            foreach (var unit in SmartDevices.Units(SimulatedHardware.Read()).Where(u => Supported(u, type)))
             {
                 if (seen.Add((string)unit.Attribute("Serial")))
                 {
@@ -124,7 +124,7 @@ namespace torneTec.Common.CorePlatformManagement.ConnectionHandling
         /// <summary>Per processing unit its information: Type, Name, IPAddress, SerialNumber, FirmwareVersion, MacAddress, Cluster.</summary>
         public static Pair<IResult, IEnumerable<IFunction<string, object>>> GetPlatformInformation(IDisposable platform)
         {
-            var units = Handle(platform).Units(SmartDevices.Read());
+            var units = Handle(platform).Units(SimulatedHardware.Read());
             if (units.Count == 0)
             {
                 return FTuple.Get<IResult, IEnumerable<IFunction<string, object>>>(Fail("The platform is not accessible."), new IFunction<string, object>[0]);
@@ -138,7 +138,7 @@ namespace torneTec.Common.CorePlatformManagement.ConnectionHandling
         /// <summary>The inventory of each processing unit, in the exchange format that InventoryReader adopts.</summary>
         public static Pair<IResult, IEnumerable<Stream>> ReadInventory(IDisposable platform)
         {
-            var units = Handle(platform).Units(SmartDevices.Read());
+            var units = Handle(platform).Units(SimulatedHardware.Read());
             if (units.Count == 0)
             {
                 return FTuple.Get<IResult, IEnumerable<Stream>>(Fail("The platform is not accessible."), new Stream[0]);
@@ -177,7 +177,7 @@ namespace torneTec.Common.CorePlatformManagement.ConnectionHandling
             {
                 return existing;
             }
-            var units = handle.Units(SmartDevices.Read());
+            var units = handle.Units(SimulatedHardware.Read());
             var entity = sync.Write(() =>
             {
                 var p = sync.Access.DataAspect.GetGenerator<IObjectBase>("Platform").Generate();

@@ -24,7 +24,7 @@ namespace torneTec.Common.CorePlatformManagement.ConnectionHandling
         {
             var handle = CorePlatformManager.Handle(platform);
             IResult result = null;
-            SmartDevices.Update(document =>
+            SimulatedHardware.Update(document =>
             {
                 var units = handle.Units(document);
                 result = units.Count == 0 ? CorePlatformManager.Fail("The platform is not accessible.") : change(units);
@@ -32,7 +32,7 @@ namespace torneTec.Common.CorePlatformManagement.ConnectionHandling
             return result;
         }
 
-        private static IList<XElement> Units(IDisposable platform) => CorePlatformManager.Handle(platform).Units(SmartDevices.Read());
+        private static IList<XElement> Units(IDisposable platform) => CorePlatformManager.Handle(platform).Units(SimulatedHardware.Read());
 
         private static ulong Id(XElement application) => (ulong?)application?.Attribute("Id") ?? 0;
 

@@ -16,6 +16,7 @@ namespace torneTec.Tests.P5
     /// 012's Clib adaptor, as a platform subscribes its board with the dispatcher: it polls the
     /// message modules of the simulated boards and hands new messages on, once each.
     /// </summary>
+    [Collection("K2 kernels")]
     public class ClibMessageAdaptorTests
     {
         private class Sink : IPlatformMessageSink

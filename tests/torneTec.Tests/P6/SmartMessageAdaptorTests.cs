@@ -30,7 +30,7 @@ namespace torneTec.Tests.P6
         public void ApplicationMessagesAndTheUnpluggedUnitReachTheSink()
         {
             string folder = SmartHardware.Create();
-            SmartDevices.Update(d =>
+            SimulatedHardware.Update(d =>
             {
                 var unit = SmartDevices.Units(d).First();
                 Assert.Null(SmartDevices.Load(unit, System.IO.Path.Combine(folder, "sx1.rta"), false));
@@ -49,7 +49,7 @@ namespace torneTec.Tests.P6
                 Assert.Equal(MessageErrorClass.Error, message.ErrorClass);
                 Assert.Equal("sx", message.PlatformInfo.PlatformName);
 
-                SmartDevices.Update(d => d.Root.Elements("Board").First().Remove());
+                SimulatedHardware.Update(d => d.Root.Elements("Board").First().Remove());
                 MessageDispatcher.CollectPlatformMessages();
                 Assert.Contains("unplugged", sink.Messages.Last().MessageText);
                 Assert.Equal(MessageDispatcherReturnCode.OK, MessageDispatcher.UnsubscribePlatform(id).ReturnCode);
