@@ -32,5 +32,11 @@ namespace torneTec.SessionManager.Licensing
         internal DateTime ExpirationDateTime => this.wrappedItem.ExpirationTime.GetDateTime().ToLocalTime();
 
         internal bool IsExpired => this.wrappedItem.Status == CodeMeter.CmLtHistory.HistoryStatus.CmLtHistoryExpired;
+
+        /// <summary>The licence is still out on loan.</summary>
+        internal bool IsBorrowed => this.wrappedItem.Status == CodeMeter.CmLtHistory.HistoryStatus.CmLtHistoryActive;
+
+        /// <summary>The licence came back before it expired.</summary>
+        internal bool IsReturned => !this.IsBorrowed && !this.IsExpired;
     }
 }

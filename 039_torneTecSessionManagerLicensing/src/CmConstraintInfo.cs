@@ -18,5 +18,16 @@ namespace torneTec.SessionManager.Licensing
 
         internal List<JsonGetConstraintInformation.JsonConstraint> Constraints =>
             this.wrappedItem?.Constraints ?? new List<JsonGetConstraintInformation.JsonConstraint>();
+
+        /// <summary>
+        /// The licence may only be activated on a container that holds a given WibuKey ID: the
+        /// constraint of that type names the ID.
+        /// </summary>
+        internal bool HasWibuKeyIdRequiredConstraint => this.RequiredWibuKeyIdConstraint != null;
+
+        internal string RequiredWibuKeyId => this.RequiredWibuKeyIdConstraint?.Name ?? string.Empty;
+
+        private JsonGetConstraintInformation.JsonConstraint RequiredWibuKeyIdConstraint =>
+            this.Constraints.Find(constraint => constraint.ContraintType == "WibuKeyIdRequired");
     }
 }

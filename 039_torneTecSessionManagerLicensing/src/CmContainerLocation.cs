@@ -7,5 +7,11 @@ namespace torneTec.SessionManager.Licensing
     {
         Local = 0,
         LAN = 1,
+        Lan = LAN,
+        Network = LAN,
+        LocalSubnet = LAN,
+
+        /// <summary>Local and LAN.</summary>
+        All = 2,
     }
 }

@@ -105,7 +105,7 @@ namespace torneTec.SessionManager.Licensing {
       return value.ToString(CultureInfo.InvariantCulture) + "-" + serial.ToString(CultureInfo.InvariantCulture);
     }
 
-    internal static bool AppliesToActivation(this CmTicket value, bool checkConfirmationState) {
+    internal static bool AppliesToActivation(this CmTicket value, bool checkConfirmationState = true) {
       return AppliesToActivation(value.WrappedItem.Result, checkConfirmationState);
     }
 
@@ -127,11 +127,11 @@ namespace torneTec.SessionManager.Licensing {
     /// A blocked ticket never applies to reactivation, deactivation or update. The reply-level
     /// checks also refuse temporarily blocked tickets.
     /// </summary>
-    internal static bool AppliesToReactivation(this CmTicket value, bool checkConfirmationState) {
+    internal static bool AppliesToReactivation(this CmTicket value, bool checkConfirmationState = true) {
       return !value.IsBlocked && AppliesToReactivation(value.WrappedItem.Result, checkConfirmationState);
     }
 
-    internal static bool AppliesToDeactivation(this CmTicket value, bool checkConfirmationState) {
+    internal static bool AppliesToDeactivation(this CmTicket value, bool checkConfirmationState = true) {
       return !value.IsBlocked && AppliesToDeactivation(value.WrappedItem.Result, checkConfirmationState);
     }
 
@@ -151,7 +151,7 @@ namespace torneTec.SessionManager.Licensing {
       return false;
     }
 
-    internal static bool AppliesToUpdate(this CmTicket value, bool checkConfirmationState) {
+    internal static bool AppliesToUpdate(this CmTicket value, bool checkConfirmationState = true) {
       return !value.IsBlocked && AppliesToUpdate(value.WrappedItem.Result, checkConfirmationState);
     }
 

@@ -30,6 +30,45 @@ namespace torneTec.SessionManager
         /// <summary>Zero keeps the JSON serializer's own limit.</summary>
         internal static int MaxJsonLength { get; } = Read("MaxJsonLength", 0);
 
+        /// <summary>The most licences that one licence administration step handles.</summary>
+        internal static int LicenseAdministrationMaxCount { get; } = Read("LicenseAdministrationMaxCount", 50);
+
+        /// <summary>Offers LAN containers and the extended container creation to an administrator.</summary>
+        internal static bool IsLicAdminModeEnabled { get; } = Read("IsLicAdminModeEnabled", false);
+
+        internal static bool IsExtendedCmContainerCreationAllowed { get; } = Read("IsExtendedCmContainerCreationAllowed", false);
+
+        /// <summary>Offers the borrow and return scenarios.</summary>
+        internal static bool SupportBorrowing { get; } = Read("SupportBorrowing", true);
+
+        /// <summary>Above a set size of licences, the user is told how long a step may take (minutes per set).</summary>
+        internal static int EstimatedActivationDurationSetSize { get; } = Read("EstimatedActivationDurationSetSize", 10);
+
+        internal static int EstimatedActivationDurationMinutesPerSet { get; } = Read("EstimatedActivationDurationMinutesPerSet", 2);
+
+        internal static int EstimatedDeactivationDurationSetSize { get; } = Read("EstimatedDeactivationDurationSetSize", 10);
+
+        internal static int EstimatedDeactivationDurationMinutesPerSet { get; } = Read("EstimatedDeactivationDurationMinutesPerSet", 2);
+
+        internal static int EstimatedUpdateDurationSetSize { get; } = Read("EstimatedUpdateDurationSetSize", 10);
+
+        internal static int EstimatedUpdateDurationMinutesPerSet { get; } = Read("EstimatedUpdateDurationMinutesPerSet", 2);
+
+        /// <summary>Licences of these product codes are listed only when set.</summary>
+        internal static bool ShowProductCodeWibuKeyId { get; } = Read("ShowProductCodeWibuKeyId", false);
+
+        internal static bool ShowProductCodeProtectionOnly { get; } = Read("ShowProductCodeProtectionOnly", false);
+
+        internal static bool ShowProductCodeTornetecContainer { get; } = Read("ShowProductCodeTornetecContainer", false);
+
+        /// <summary>Offers to write the tickets of a report as XML files, and to read one back.</summary>
+        internal static bool SerializeTickets { get; } = Read("SerializeTickets", false);
+
+        internal static bool DeserializeTickets { get; } = Read("DeserializeTickets", false);
+
+        /// <summary>How often a WibuKey ID migration is tried again.</summary>
+        internal static int WibuKeyIdMigrationMaxCount { get; } = Read("WibuKeyIdMigrationMaxCount", 10);
+
         private static T Read<T>(string key, T defaultValue)
         {
             T value = defaultValue;

@@ -29,6 +29,8 @@ namespace Prism.Regions
 
         IViewsCollection ActiveViews { get; }
 
+        IRegionNavigationService NavigationService { get; }
+
         void Add(object view);
 
         void Activate(object view);
@@ -48,6 +50,8 @@ namespace Prism.Regions
         IRegionCollection Regions { get; }
 
         IRegionManager RegisterViewWithRegion(string regionName, Type viewType);
+
+        void RequestNavigate(string regionName, string source, Action<NavigationResult> navigationCallback, NavigationParameters navigationParameters);
     }
 
     internal class ViewsCollection : IViewsCollection
@@ -81,6 +85,7 @@ namespace Prism.Regions
         {
             this.Name = name;
             this.host = host;
+            this.NavigationService = new RegionNavigationService(this);
             this.Views = new ViewsCollection(() => this.views.ToList());
             this.ActiveViews = new ViewsCollection(() => this.host is System.Windows.Controls.Primitives.Selector selector
                 ? (selector.SelectedItem == null ? new object[0] : new[] { selector.SelectedItem })
@@ -92,6 +97,8 @@ namespace Prism.Regions
         public IViewsCollection Views { get; }
 
         public IViewsCollection ActiveViews { get; }
+
+        public IRegionNavigationService NavigationService { get; }
 
         public void Add(object view)
         {
@@ -197,6 +204,19 @@ namespace Prism.Regions
             }
 
             return this;
+        }
+
+        public void RequestNavigate(string regionName, string source, Action<NavigationResult> navigationCallback, NavigationParameters navigationParameters)
+        {
+            if (this.Regions.ContainsRegionWithName(regionName))
+            {
+                this.Regions[regionName].NavigationService.RequestNavigate(new Uri(source, UriKind.RelativeOrAbsolute), navigationCallback, navigationParameters);
+            }
+            else
+            {
+                var context = new NavigationContext(null, new Uri(source, UriKind.RelativeOrAbsolute), navigationParameters);
+                navigationCallback?.Invoke(new NavigationResult(context, new KeyNotFoundException($"The region manager does not contain the region '{regionName}'.")));
+            }
         }
 
         internal void FillRegion(IRegion region)

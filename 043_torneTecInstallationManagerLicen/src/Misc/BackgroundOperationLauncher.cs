@@ -1,5 +1,5 @@
 using torneTec.SessionManager;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace torneTec.InstallationManager.Licensing.Misc
 {

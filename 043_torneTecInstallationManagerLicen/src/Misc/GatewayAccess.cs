@@ -1359,7 +1359,7 @@ namespace torneTec.InstallationManager.Licensing.Misc
                                 // Failing to read the deactivation flag is logged as info only.
                                 // The WibuBox is then left active.
                                 bool canBeDeactivated = false;
-                                callResult = wibuBox.UpdateCanBeDeactivated(ref canBeDeactivated);
+                                callResult = wibuBox.UpdateCanBeDeactivated(out canBeDeactivated);
                                 if (callResult.Type != CallResultType.Ok)
                                 {
                                     SessionManagerLogging.WriteInfoLogEntry(typeof(GatewayAccess),

@@ -6,7 +6,7 @@ using torneTec.SessionManager;
 using torneTec.SessionManager.Licensing;
 using torneTec.SessionManager.Licensing.Gateway;
 using torneTec.SessionManager.Licensing.Report;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Microsoft.Win32;
 using LicensingResources = torneTec.InstallationManager.Licensing.Properties.Resources;
 

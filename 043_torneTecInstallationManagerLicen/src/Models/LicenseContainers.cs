@@ -1,3 +1,4 @@
+﻿using static torneTec.InstallationManager.Core.Utils.ExtensionMethods;
 using torneTec.InstallationManager.Licensing.Misc;
 
 using System;
@@ -807,7 +808,18 @@ namespace torneTec.InstallationManager.Licensing.Models
                         ExecuteCollectLanContainers(false, collectTicketsForLicenseEntries);
                     }
                     break;
+                case CmContainerLocation.All:
+                    RefreshAll(collectTicketsForLicenseEntries);
+                    break;
             }
+        }
+
+        /// <summary>
+        /// Refreshes the local and LAN CmContainers, without their tickets.
+        /// </summary>
+        internal void Refresh()
+        {
+            RefreshAll();
         }
 
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 
+using torneTec.SessionManager;
 using torneTec.SessionManager.Licensing;
 
 namespace torneTec.InstallationManager.Licensing.Models

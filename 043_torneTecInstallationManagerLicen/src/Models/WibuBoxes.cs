@@ -1,3 +1,4 @@
+using static torneTec.InstallationManager.Core.Utils.ExtensionMethods;
 using torneTec.SessionManager;
 using torneTec.SessionManager.Licensing;
 using System;

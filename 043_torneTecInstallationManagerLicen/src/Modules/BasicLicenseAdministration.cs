@@ -1,4 +1,4 @@
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Prism.Modularity;
 using Prism.Mef.Modularity;
 using Prism.Regions;

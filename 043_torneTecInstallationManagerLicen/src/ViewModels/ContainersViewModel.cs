@@ -1,5 +1,6 @@
 namespace torneTec.InstallationManager.Licensing.ViewModels
 {
+    using static torneTec.InstallationManager.Core.Utils.ExtensionMethods;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -340,6 +341,8 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         /// Gets the command to change sorting
         /// </summary>
         public ICommand SortingCommand { get; }
+
+        public string Sorting => this.currentSorting;
 
         /// <summary>
         /// Loads the stored grouping and sorting settings (not failing if they are not usable)

@@ -1,5 +1,6 @@
 namespace torneTec.InstallationManager.Licensing.ViewModels
 {
+    using static torneTec.InstallationManager.Core.Utils.ExtensionMethods;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

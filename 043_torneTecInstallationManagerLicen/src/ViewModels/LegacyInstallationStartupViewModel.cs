@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Prism.Regions;
 using torneTec.InstallationManager.Licensing.Misc;
-using torneTec.InstallationManager.Licensing.Misc.Licensing;
 using torneTec.InstallationManager.Licensing.Properties;
 using torneTec.SessionManager;
 

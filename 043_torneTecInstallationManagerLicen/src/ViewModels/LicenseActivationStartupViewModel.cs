@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using torneTec.InstallationManager.Licensing.Misc;
 using torneTec.InstallationManager.Licensing.Properties;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Prism.Commands;
 using Prism.Mef;
 using Prism.Regions;

@@ -1,5 +1,6 @@
 namespace torneTec.InstallationManager.Licensing.ViewModels
 {
+    using static torneTec.InstallationManager.Core.Utils.ExtensionMethods;
     using System;
     using System.Runtime.CompilerServices;
     using System.IO;
@@ -57,9 +58,8 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
 
         public LicenseActivationViewModel(LicenseAdministrationScenarioStartupViewModel parentViewModel) : base(parentViewModel)
         {
-            // The returned task is not awaited. Server dialog initialisation runs in the
-            // background while construction continues.
-            var dummy = ChooseServerDialog.InitializeAsync();
+            // Server dialog initialisation runs in the background while construction continues.
+            ChooseServerDialog.InitializeAsync();
 
             AddTicketCommand = new DelegateCommand(AddTickets);
             CreateCmActContainerCommand = new DelegateCommand(TriggerCreateCmActContainer);
@@ -599,7 +599,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         {
             get
             {
-                return SessionManager.Licensing.ApplicationSettings.IsLicAdminModeEnabled;
+                return SessionManager.ApplicationSettings.IsLicAdminModeEnabled;
             }
         }
         #endregion
@@ -932,7 +932,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
 
                     // The extra type-choice dialog only appears when both admin settings are on.
                     // Cancelling it aborts creation, otherwise the regular container type is used.
-                    if (SessionManager.Licensing.ApplicationSettings.IsLicAdminModeEnabled && SessionManager.Licensing.ApplicationSettings.IsExtendedCmContainerCreationAllowed)
+                    if (SessionManager.ApplicationSettings.IsLicAdminModeEnabled && SessionManager.ApplicationSettings.IsExtendedCmContainerCreationAllowed)
                     {
                         dialogSuccessful = false;
                         ChooseContainerTypeDialog chooseContainerTypeDialog = new ChooseContainerTypeDialog
@@ -989,11 +989,11 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
                         // SelectCreatedContainer.
                         if (LicenseContainerAccess == LicenseContainerAccess.Lan)
                         {
-                            LicenseContainers.Instance.Refresh(CmContainerLocation.Network, rescan: false);
+                            LicenseContainers.Instance.Refresh(CmContainerLocation.Network, false);
                         }
                         else
                         {
-                            LicenseContainers.Instance.Refresh(CmContainerLocation.Local, rescan: false);
+                            LicenseContainers.Instance.Refresh(CmContainerLocation.Local, false);
                         }
                     }
                 }
@@ -1248,11 +1248,11 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
 
             if (LicenseContainerAccess == LicenseContainerAccess.Local)
             {
-                LicenseContainers.Instance.Refresh(SessionManager.Licensing.CmContainerLocation.Local, rescan: false);
+                LicenseContainers.Instance.Refresh(SessionManager.Licensing.CmContainerLocation.Local, false);
             }
             else if (LicenseContainerAccess == LicenseContainerAccess.Lan)
             {
-                LicenseContainers.Instance.Refresh(SessionManager.Licensing.CmContainerLocation.Network, rescan: false);
+                LicenseContainers.Instance.Refresh(SessionManager.Licensing.CmContainerLocation.Network, false);
             }
 
             ChooseServerDialog.Reset();
@@ -1562,9 +1562,9 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
 
                         // The upper bound comes from application settings, so a single run never
                         // sends more checked tickets than LicenseAdministrationMaxCount.
-                        if (TicketsForActivation.Count > SessionManager.Licensing.ApplicationSettings.LicenseAdministrationMaxCount)
+                        if (TicketsForActivation.Count > SessionManager.ApplicationSettings.LicenseAdministrationMaxCount)
                         {
-                            UserInteraction.ShowMessageBox(string.Format("The number of tickets which can be activated in one step is limited to {0}.", SessionManager.Licensing.ApplicationSettings.LicenseAdministrationMaxCount), "Can Not Activate All Tickets", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                            UserInteraction.ShowMessageBox(string.Format("The number of tickets which can be activated in one step is limited to {0}.", SessionManager.ApplicationSettings.LicenseAdministrationMaxCount), "Can Not Activate All Tickets", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                             continuationCallback(false);
                             return;
                         }
@@ -1678,9 +1678,9 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
                                     // Example: 25 tickets with a set size of 10 and 3 minutes per
                                     // set gives (25 / 10) * 3 = 6 minutes. Integer division drops
                                     // the partial set.
-                                    if (TicketsForActivation.Count > SessionManager.Licensing.ApplicationSettings.EstimatedActivationDurationSetSize)
+                                    if (TicketsForActivation.Count > SessionManager.ApplicationSettings.EstimatedActivationDurationSetSize)
                                     {
-                                        int estimatedDurationMinutes = (TicketsForActivation.Count / SessionManager.Licensing.ApplicationSettings.EstimatedActivationDurationSetSize) * SessionManager.Licensing.ApplicationSettings.EstimatedActivationDurationMinutesPerSet;
+                                        int estimatedDurationMinutes = (TicketsForActivation.Count / SessionManager.ApplicationSettings.EstimatedActivationDurationSetSize) * SessionManager.ApplicationSettings.EstimatedActivationDurationMinutesPerSet;
                                         req2 = string.Format("This may take longer than {0} minutes.", estimatedDurationMinutes);
                                     }
 
@@ -1773,9 +1773,9 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
                                     req1 = string.Format("Do you really want to activate {0} license(s) on the CmContainer '{1}' using the specified context file? ", TicketsForActivation.Count, contextSerial);
                                     req2 = "This may take some minutes.";
 
-                                    if (TicketsForActivation.Count > SessionManager.Licensing.ApplicationSettings.EstimatedActivationDurationSetSize)
+                                    if (TicketsForActivation.Count > SessionManager.ApplicationSettings.EstimatedActivationDurationSetSize)
                                     {
-                                        int estimatedDurationMinutes = (TicketsForActivation.Count / SessionManager.Licensing.ApplicationSettings.EstimatedActivationDurationSetSize) * SessionManager.Licensing.ApplicationSettings.EstimatedActivationDurationMinutesPerSet;
+                                        int estimatedDurationMinutes = (TicketsForActivation.Count / SessionManager.ApplicationSettings.EstimatedActivationDurationSetSize) * SessionManager.ApplicationSettings.EstimatedActivationDurationMinutesPerSet;
                                         req2 = string.Format("This may take longer than {0} minutes.", estimatedDurationMinutes);
                                     }
 

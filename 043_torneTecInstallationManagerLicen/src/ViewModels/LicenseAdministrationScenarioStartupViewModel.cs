@@ -1,7 +1,7 @@
 using torneTec.InstallationManager.Licensing.Misc;
 using torneTec.InstallationManager.Licensing.Properties;
 using torneTec.InstallationManager.Types;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Mef;

@@ -131,7 +131,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
             {
                 try
                 {
-                    var manager = Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance<IRegionManager>();
+                    var manager = CommonServiceLocator.ServiceLocator.Current.GetInstance<IRegionManager>();
                     // The region name must match the one NavigateTo uses in the startup view
                     // model.
                     return manager.Regions["InstallationManager.MainView.TabControl.LicenseAdministration.WizardPane"].NavigationService.Journal.CurrentEntry;

@@ -55,7 +55,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
                                            };
                 // The borrowing scenarios are created only when the application settings support
                 // borrowing.
-                if (SessionManager.Licensing.ApplicationSettings.SupportBorrowing)
+                if (SessionManager.ApplicationSettings.SupportBorrowing)
                 {
                     this.innerCollection.Add(new LicenseBorrowingStartupViewModel());
                     this.innerCollection.Add(new ReturnBorrowedStartupViewModel());

@@ -1,3 +1,4 @@
+using static torneTec.InstallationManager.Core.Utils.ExtensionMethods;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,4 +1,5 @@
 namespace torneTec.InstallationManager.Licensing.ViewModels {
+    using static torneTec.InstallationManager.Core.Utils.ExtensionMethods;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
@@ -86,7 +87,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels {
 
                 this.Finished = true;
 
-                LicenseContainers.Instance.Refresh(CmContainerLocation.All, triggerEventNotification: false);
+                LicenseContainers.Instance.Refresh(CmContainerLocation.All, false);
 
                 // notify completion of license deactivation
                 this.OnPropertyChanged(string.Empty);
@@ -100,7 +101,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels {
         private bool CheckRefreshContainers() {
             bool result = false;
             if (!LicenseContainers.Instance.LocalContainersTicketsCollected) {
-                LicenseContainers.Instance.Refresh(CmContainerLocation.All, triggerEventNotification: true);
+                LicenseContainers.Instance.Refresh(CmContainerLocation.All, true);
                 result = true;
             }
 
@@ -295,7 +296,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels {
                 // The list is emptied at once; the refreshed content arrives through the container
                 // change notification.
                 this.InnerTicketsCollection.Clear();
-                LicenseContainers.Instance.Refresh(CmContainerLocation.All, triggerEventNotification: true);
+                LicenseContainers.Instance.Refresh(CmContainerLocation.All, true);
             } catch (Exception e) {
                 SessionManagerLogging.WriteExceptionLogEntry(this.GetType(), true, e, nameof(this.Rescan));
             }

@@ -1,3 +1,4 @@
+using static torneTec.InstallationManager.Core.Utils.ExtensionMethods;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -613,13 +614,13 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
 
                         // The number of tickets in one deactivation run is capped by the
                         // application setting.
-                        if (checkedTickets.Count > SessionManager.Licensing.ApplicationSettings.LicenseAdministrationMaxCount)
+                        if (checkedTickets.Count > SessionManager.ApplicationSettings.LicenseAdministrationMaxCount)
                         {
                             UserInteraction.ShowMessageBox(
                                 string.Format(
                                     Resources
                                         .LicenseDeactivationImplicitFileBasedStrategy_ConfirmNavigationRequest_The_number_of_licenses_which_can_be_deactivated_in_one_step_is_limited_to__0__,
-                                    SessionManager.Licensing.ApplicationSettings.LicenseAdministrationMaxCount),
+                                    SessionManager.ApplicationSettings.LicenseAdministrationMaxCount),
                                 Resources
                                     .LicenseDeactivationImplicitFileBasedStrategy_ConfirmNavigationRequest_Can_Not_Deactivate_All_Licenses,
                                 MessageBoxButton.OK, MessageBoxImage.Asterisk);
@@ -632,7 +633,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
                             checkedTickets.Count);
                         var additionalMsg = Resources
                             .LicenseDeactivationImplicitFileBasedStrategy_ConfirmNavigationRequest_This_may_take_some_minutes_;
-                        if (checkedTickets.Count > SessionManager.Licensing.ApplicationSettings.EstimatedUpdateDurationSetSize)
+                        if (checkedTickets.Count > SessionManager.ApplicationSettings.EstimatedUpdateDurationSetSize)
                         {
                             // Integer division, so the estimate is rounded down in whole sets:
                             // with 45 tickets, a set size of 20 and 3 minutes per set this gives
@@ -641,8 +642,8 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
                             // and the guard above compares against a different setting than the
                             // divisor here.
                             var estimatedMinutes = InnerTicketsCollection.Count /
-                                                   SessionManager.Licensing.ApplicationSettings.EstimatedDeactivationDurationSetSize *
-                                                   SessionManager.Licensing.ApplicationSettings.EstimatedDeactivationDurationMinutesPerSet;
+                                                   SessionManager.ApplicationSettings.EstimatedDeactivationDurationSetSize *
+                                                   SessionManager.ApplicationSettings.EstimatedDeactivationDurationMinutesPerSet;
                             additionalMsg = string.Format(
                                 Resources
                                     .LicenseDeactivationImplicitFileBasedStrategy_ConfirmNavigationRequest_This_may_take_longer_than__0__minutes_,

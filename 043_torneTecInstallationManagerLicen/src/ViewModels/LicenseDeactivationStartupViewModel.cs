@@ -2,9 +2,8 @@ using System;
 using System.ComponentModel;
 using torneTec.InstallationManager.Licensing.Misc;
 using torneTec.InstallationManager.Licensing.Properties;
-using torneTec.LicenseAdministration;
 using torneTec.SessionManager;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Prism.Commands;
 using Prism.Mef;
 using Prism.Regions;
@@ -77,7 +76,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         {
             get
             {
-                return torneTec.SessionManager.Licensing.ApplicationSettings.IsLicAdminModeEnabled;
+                return torneTec.SessionManager.ApplicationSettings.IsLicAdminModeEnabled;
             }
         }
 

@@ -15,7 +15,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels {
     using torneTec.SessionManager;
     using torneTec.SessionManager.Licensing;
 
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
 
     using Prism.Commands;
     using Prism.Events;

@@ -2,11 +2,8 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
 {
     using torneTec.InstallationManager.Licensing.Models;
     using torneTec.InstallationManager.Licensing.Misc;
-    using torneTec.InstallationManager.Licensing.Models.TicketVisisbilty;
     using torneTec.InstallationManager.Views;
     using torneTec.SessionManager;
-    using torneTec.InstallationManager.Types.Infrastructure;
-    using torneTec.LicenseAdministration;
     using Prism.Commands;
     using Prism.Regions;
     using System;

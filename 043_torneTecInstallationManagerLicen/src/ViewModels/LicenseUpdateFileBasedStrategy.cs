@@ -1,3 +1,4 @@
+using static torneTec.InstallationManager.Core.Utils.ExtensionMethods;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -5,6 +6,7 @@ using System.IO;
 using System.Windows;
 using System.Windows.Input;
 using torneTec.InstallationManager.Licensing.Misc;
+using torneTec.SessionManager;
 using torneTec.SessionManager.Licensing;
 using Prism.Commands;
 using Prism.Regions;

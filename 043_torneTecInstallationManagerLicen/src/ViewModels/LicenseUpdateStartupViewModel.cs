@@ -1,8 +1,7 @@
 using System.ComponentModel;
 using torneTec.InstallationManager.Licensing.Misc;
 using torneTec.InstallationManager.Licensing.Properties;
-using torneTec.LicenseAdministration;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Prism.Commands;
 using Prism.Mef;
 using Prism.Regions;
@@ -76,7 +75,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         {
             get
             {
-                return torneTec.SessionManager.Licensing.ApplicationSettings.IsLicAdminModeEnabled;
+                return torneTec.SessionManager.ApplicationSettings.IsLicAdminModeEnabled;
             }
         }
 

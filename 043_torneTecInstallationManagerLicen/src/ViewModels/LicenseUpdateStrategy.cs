@@ -9,21 +9,15 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using torneTec.DseConnector;
-using torneTec.InstallationManager.Extensions;
 using torneTec.InstallationManager.Licensing.Misc;
-using torneTec.InstallationManager.Licensing.Misc.Navigation;
 using torneTec.InstallationManager.Licensing.Properties;
 using torneTec.InstallationManager.ViewModels;
-using torneTec.LicenseAdministration.Legacy.ViewModels;
-using torneTec.LicenseAdministration.Legacy.ViewModels.KeyValueViewModel;
 using torneTec.SessionManager;
 using torneTec.SessionManager.Licensing;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Regions;
-using SessionManager;
 
 namespace torneTec.InstallationManager.Licensing.ViewModels
 {

@@ -1,6 +1,5 @@
 namespace torneTec.InstallationManager.Licensing.ViewModels
 {
-    using torneTec.InstallationManager.Licensing.Models.TicketVisisbilty;
     using torneTec.SessionManager;
     using K = torneTec.InstallationManager.Licensing.Properties.Settings;
     using SM = torneTec.SessionManager;

@@ -2,7 +2,6 @@ using Prism.Regions;
 using System;
 using System.Collections.Generic;
 using torneTec.InstallationManager.Licensing.Misc;
-using torneTec.InstallationManager.Licensing.Services;
 using torneTec.InstallationManager.Licensing.Properties;
 using torneTec.InstallationManager.Licensing.Views;
 using torneTec.InstallationManager;

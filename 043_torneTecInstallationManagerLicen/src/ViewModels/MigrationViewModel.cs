@@ -1,4 +1,5 @@
-using Microsoft.Practices.ServiceLocation;
+using static torneTec.InstallationManager.Core.Utils.ExtensionMethods;
+using CommonServiceLocator;
 using Prism;
 using Prism.Commands;
 using Prism.Regions;
@@ -13,11 +14,9 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Input;
-using torneTec.InstallationManager.Licensing.Contracts.Navigation;
 using torneTec.InstallationManager.Licensing.Misc;
 using torneTec.InstallationManager.Licensing.Models;
 using torneTec.InstallationManager.Licensing.Properties;
-using torneTec.InstallationManager.Licensing.Types;
 using torneTec.SessionManager;
 using torneTec.SessionManager.Licensing;
 

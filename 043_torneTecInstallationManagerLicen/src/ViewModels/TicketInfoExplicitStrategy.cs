@@ -1,3 +1,4 @@
+using static torneTec.InstallationManager.Core.Utils.ExtensionMethods;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +11,6 @@ using torneTec.SessionManager;
 using torneTec.SessionManager.Licensing;
 using torneTec.SessionManager.Licensing.Gateway;
 using Microsoft.Win32;
-using torneTec.InstallationManager.Licensing.Misc.Licensing;
 using Prism.Commands;
 
 namespace torneTec.InstallationManager.Licensing.ViewModels

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Prism.Regions;
 using torneTec.InstallationManager.Licensing.Misc;
 using torneTec.InstallationManager.Licensing.Properties;
+using torneTec.SessionManager;
 using torneTec.SessionManager.Licensing;
 
 namespace torneTec.InstallationManager.Licensing.ViewModels

@@ -5,7 +5,6 @@ using System.Windows.Input;
 using torneTec.InstallationManager.Licensing.Misc;
 using torneTec.InstallationManager.Licensing.Properties;
 using torneTec.InstallationManager.Views;
-using torneTec.LicenseAdministration.Private;
 using torneTec.SessionManager;
 using Prism.Regions;
 

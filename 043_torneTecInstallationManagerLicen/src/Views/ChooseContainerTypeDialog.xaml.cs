@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using torneTec.InstallationManager.Licensing.Pages;
 
 namespace torneTec.InstallationManager.Licensing.Views
 {

@@ -1,5 +1,4 @@
 using torneTec.InstallationManager.Licensing.Properties;
-using torneTec.InstallationManager.Licensing.UserControls;
 using torneTec.InstallationManager.Licensing.ViewModels;
 using torneTec.InstallationManager.Types;
 using torneTec.SessionManager;
@@ -81,7 +80,7 @@ namespace torneTec.InstallationManager.Licensing.Views
 			{
 				// Failures are logged and swallowed, so a sync error leaves the arrows out of date
 				// but never breaks the view.
-				SessionManagerLogging.WriteExceptionLogEntry(GetType(), exception: exception, additionalMessage: nameof(UpdateSortDirection));
+				SessionManagerLogging.WriteExceptionLogEntry(GetType(), true, exception, nameof(UpdateSortDirection));
 			}
 		}
 		public ContainersView()

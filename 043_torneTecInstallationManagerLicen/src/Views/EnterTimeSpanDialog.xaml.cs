@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using torneTec.InstallationManager.Licensing.Pages;
 using torneTec.InstallationManager.Licensing.Properties;
 
 namespace torneTec.InstallationManager.Licensing.Views

@@ -1,6 +1,4 @@
 using System.ComponentModel.Composition;
-using torneTec.InstallationManager.Licensing.Converters;
-using torneTec.InstallationManager.Licensing.Pages;
 using torneTec.InstallationManager.Licensing.ViewModels;
 
 namespace torneTec.InstallationManager.Licensing.Views

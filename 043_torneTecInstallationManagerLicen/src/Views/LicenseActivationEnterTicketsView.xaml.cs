@@ -1,4 +1,3 @@
-using torneTec.InstallationManager.Licensing.UserControls;
 using Prism.Regions;
 using System.ComponentModel.Composition;
 

@@ -1,6 +1,5 @@
 using torneTec.InstallationManager.Licensing.Misc;
 using torneTec.InstallationManager.Licensing.Properties;
-using torneTec.InstallationManager.Licensing.UserControls;
 using torneTec.InstallationManager.Licensing.ViewModels;
 using torneTec.SessionManager;
 using Prism.Regions;
@@ -52,8 +51,8 @@ namespace torneTec.InstallationManager.Licensing.Views
 				if (showMessage)
 				{
 					UserInteraction.ShowMessageBox(
-						Resources.LicenseActivationFinishView_Message_LicenseUpdateAvailable, 
-						Resources.LicenseActivationFinishView_DialogCaption_LicenseUpdateAvailable, 
+						Properties.Resources.LicenseActivationFinishView_Message_LicenseUpdateAvailable, 
+						Properties.Resources.LicenseActivationFinishView_DialogCaption_LicenseUpdateAvailable, 
 						MessageBoxButton.OK, 
 						MessageBoxImage.Exclamation);
 				}
@@ -62,7 +61,7 @@ namespace torneTec.InstallationManager.Licensing.Views
 			{
 				// Errors are logged only, so navigation completes even if the check or the message
 				// box fails.
-				SessionManagerLogging.WriteExceptionLogEntry(GetType(), exception: exception, additionalMessage: nameof(OnNavigatedTo));
+				SessionManagerLogging.WriteExceptionLogEntry(GetType(), true, exception, nameof(OnNavigatedTo));
 			}
 		}
 	}

@@ -1,5 +1,4 @@
 using torneTec.InstallationManager.Licensing.Properties;
-using torneTec.InstallationManager.Licensing.UserControls;
 using Prism.Regions;
 using System.ComponentModel.Composition;
 

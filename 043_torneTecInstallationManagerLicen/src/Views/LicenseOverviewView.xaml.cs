@@ -1,9 +1,7 @@
 using torneTec.InstallationManager.Licensing.Misc;
 using torneTec.InstallationManager.Licensing.Properties;
-using torneTec.InstallationManager.Licensing.UserControls;
 using torneTec.InstallationManager.Licensing.ViewModels;
 using torneTec.InstallationManager.Types;
-using torneTec.LicenseAdministration.ApplicationLayer;
 using torneTec.SessionManager;
 using Prism.Regions;
 using System;
@@ -84,7 +82,7 @@ namespace torneTec.InstallationManager.Licensing.Views
 			{
 				// Failures are logged and swallowed, so a sync error leaves the arrows out of date
 				// but never breaks the view.
-				SessionManagerLogging.WriteExceptionLogEntry(GetType(), exception: exception, additionalMessage: nameof(UpdateSortDirection));
+				SessionManagerLogging.WriteExceptionLogEntry(GetType(), true, exception, nameof(UpdateSortDirection));
 			}
 		}
 		public LicenseOverviewView()

@@ -1,6 +1,5 @@
 using Prism.Regions;
 using torneTec.InstallationManager.Licensing.Properties;
-using torneTec.InstallationManager.Licensing.UserControls;
 using torneTec.InstallationManager.Licensing.ViewModels;
 using torneTec.SessionManager;
 using System.ComponentModel.Composition;

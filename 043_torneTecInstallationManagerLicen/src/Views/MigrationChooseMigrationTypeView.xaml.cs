@@ -2,7 +2,6 @@ using System.ComponentModel.Composition;
 using torneTec.InstallationManager.Licensing.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
-using torneTec.InstallationManager.Licensing.Services;
 
 namespace torneTec.InstallationManager.Licensing.Views
 {

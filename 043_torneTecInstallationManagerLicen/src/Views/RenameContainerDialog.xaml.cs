@@ -4,10 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.ComponentModel;
 using torneTec.InstallationManager.Licensing.ViewModels;
-using SessionManager.Infrastructure.Interfaces;
-using SessionManager.Infrastructure.Utilities;
-using torneTec.InstallationManager.Licensing.Interfaces;
-using torneTec.InstallationManager.Utilities;
 
 namespace torneTec.InstallationManager.Licensing.Views
 {

@@ -1,6 +1,5 @@
 using System.ComponentModel.Composition;
 using System.Windows.Controls;
-using torneTec.InstallationManager.Licensing.Pages;
 using torneTec.InstallationManager.Licensing.ViewModels;
 
 namespace torneTec.InstallationManager.Licensing.Views

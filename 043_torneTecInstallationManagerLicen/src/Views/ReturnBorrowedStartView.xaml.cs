@@ -1,5 +1,4 @@
 using System.ComponentModel.Composition;
-using torneTec.InstallationManager.Licensing.Pages;
 using torneTec.InstallationManager.Licensing.ViewModels;
 
 namespace torneTec.InstallationManager.Licensing.Views
