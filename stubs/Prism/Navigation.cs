@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows;
 using CommonServiceLocator;
 
 namespace Prism.Regions
@@ -150,9 +149,12 @@ namespace Prism.Regions
             if (view != null)
             {
                 yield return view;
-                if (view is FrameworkElement element && element.DataContext != null)
+
+                // A view's view model: its DataContext, read after the view itself has taken part.
+                object dataContext = view.GetType().GetProperty("DataContext")?.GetValue(view);
+                if (dataContext != null)
                 {
-                    yield return element.DataContext;
+                    yield return dataContext;
                 }
             }
         }
