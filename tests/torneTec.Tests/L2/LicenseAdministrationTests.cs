@@ -76,6 +76,42 @@ namespace torneTec.Tests.L2
         }
 
         [Fact]
+        public void ImplicitFileScenarios_UpdateAndDeactivationOfEachContainerAreRefused()
+        {
+            var contexts = new List<Tuple<string, string, List<CmTicket>>> { Tuple.Create("3-1234567", "context of 3-1234567", new List<CmTicket> { Ticket() }) };
+            using (var gateway = new RefusingGateway())
+            {
+                JsonCall.UrlBase = gateway.Url;
+                var update = (object[])this.RunToCompletion(done => GatewayAccess.UpdateLicenses(contexts, null, done));
+                var deactivation = (object[])this.RunToCompletion(done => GatewayAccess.DeactivateLicenses(contexts, null, done));
+
+                foreach (var result in new[] { update, deactivation })
+                {
+                    var perContainer = (List<Tuple<string, string, CallResult>>)result[1];
+                    Assert.Equal("3-1234567", perContainer.Single().Item1);
+                    Assert.NotEqual(CallResultType.Ok, perContainer.Single().Item3.Type);
+                }
+            }
+        }
+
+        [Fact]
+        public void ConfirmationAndLegacyFiles_TheGatewayRefuses_NoLicenceContentComesBack()
+        {
+            var container = new CmContainer(new CmContainerInfo(new CodeMeter.CmBoxInfo { BoxMask = 3, SerialNumber = 1234567 }, CmContainerType.Act, CmContainerLocation.Local));
+            using (var gateway = new RefusingGateway())
+            {
+                JsonCall.UrlBase = gateway.Url;
+                var receipts = (object[])this.RunToCompletion(done => GatewayAccess.SendReceipts(new List<Tuple<CmContainer, List<CmTicket>>> { Tuple.Create(container, new List<CmTicket> { Ticket() }) }, null, done));
+                var legacy = (object[])this.RunToCompletion(done => GatewayAccess.GenerateLegacyInstallationFiles(new List<uint> { 1001 }, "2026-A", null, done));
+
+                Assert.NotEqual(CallResultType.Ok, ((List<Tuple<string, CallResult>>)receipts[1]).Single().Item2.Type);
+                Assert.NotEqual(CallResultType.Ok, ((CallResult)legacy[3]).Type);
+                Assert.Null(legacy[4]);
+                Assert.Null(legacy[5]);
+            }
+        }
+
+        [Fact]
         public void WizardPane_PageTakesItsViewModel_RefusedOrUnknownPagesKeepTheCurrentOne()
         {
             var scenario = new RefusingScenario();
@@ -103,6 +139,12 @@ namespace torneTec.Tests.L2
 
             Assert.Same(page, pane.ActiveViews.Single());
             Assert.Equal("LicenseDeactivationStartView", pane.NavigationService.Journal.CurrentEntry.Uri.OriginalString);
+        }
+
+        private static CmTicket Ticket()
+        {
+            const string json = "{\"ReturnMessage\":{\"ReturnCode\":0},\"Result\":{\"TicketIdentification\":\"T-4711\",\"TicketLicenseCount\":1,\"TicketLicense\":[{\"TicketLicenseId\":7,\"Name\":\"Calibration\",\"CanBeActivated\":true,\"LicensingSystem\":[],\"Activation\":[],\"AdditionalInformation\":[]}]}}";
+            return new CmTicket(new System.Web.Script.Serialization.JavaScriptSerializer().Deserialize<JsonGetTicketInformation>(json));
         }
 
         private object RunToCompletion(Action<RunWorkerCompletedEventHandler> start)
