@@ -2,7 +2,6 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
 {
     using torneTec.InstallationManager.Licensing.Models;
     using torneTec.InstallationManager.Licensing.Misc;
-    using torneTec.InstallationManager.Licensing.Properties;
     using torneTec.InstallationManager.Views;
     using torneTec.SessionManager;
     using Prism.Commands;
@@ -57,8 +56,6 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         public LicenseContainerInfoSource LicenseContainerInfoSource => this.ParentViewModel.LicenseContainerInfoSource;
 
         public override string DisplayNameFinish => this.CurrentLicenseUpdateStrategy.DisplayNameFinish;
-
-        public string DisplayName => Resources.LicenseUpdateViewModel_DisplayName;
 
         public new bool Failed => !this.CurrentLicenseUpdateStrategy.Succeeded;
 
