@@ -793,7 +793,7 @@ namespace torneTec.InstallationManager.Licensing.Models
         internal void Refresh(CmContainerLocation containerLocation, bool collectTicketsForLicenseEntries = false)
         {
             // Refresh always shows the wait dialog. A call while that location is running is
-            // dropped, not queued, and any other location value does nothing.
+            // dropped, not queued; All refreshes both locations.
             switch (containerLocation)
             {
                 case CmContainerLocation.Local:
