@@ -1,3 +1,4 @@
+﻿using static torneTec.InstallationManager.Core.Utils.ExtensionMethods;
 using torneTec.InstallationManager.Licensing.Misc;
 
 using System;
@@ -792,7 +793,7 @@ namespace torneTec.InstallationManager.Licensing.Models
         internal void Refresh(CmContainerLocation containerLocation, bool collectTicketsForLicenseEntries = false)
         {
             // Refresh always shows the wait dialog. A call while that location is running is
-            // dropped, not queued, and any other location value does nothing.
+            // dropped, not queued; All refreshes both locations.
             switch (containerLocation)
             {
                 case CmContainerLocation.Local:
@@ -807,7 +808,18 @@ namespace torneTec.InstallationManager.Licensing.Models
                         ExecuteCollectLanContainers(false, collectTicketsForLicenseEntries);
                     }
                     break;
+                case CmContainerLocation.All:
+                    RefreshAll(collectTicketsForLicenseEntries);
+                    break;
             }
+        }
+
+        /// <summary>
+        /// Refreshes the local and LAN CmContainers, without their tickets.
+        /// </summary>
+        internal void Refresh()
+        {
+            RefreshAll();
         }
 
 
