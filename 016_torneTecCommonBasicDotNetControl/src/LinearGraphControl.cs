@@ -11,7 +11,6 @@ namespace torneTec.Common.BasicDotNetControls {
 	using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 	using torneTec.Common.Foundation.GUIDataStructures;
 	using torneTec.Common.Foundation.GUIInterfaces;
-	using torneTec.Common.Foundation.NativeFunctionsImporter;
 
 	/// <summary>
 	/// Graph objects class.

@@ -2,7 +2,6 @@ namespace torneTec.Common.BasicDotNetControls {
 	using System;
 	using System.Drawing;
 	using System.Windows.Forms;
-	using torneTec.Common.Foundation.NativeFunctionsImporter;
 
 	/// <summary>
 	/// YAxis class.

@@ -29,6 +29,12 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
             }
         }
 
+        public static object Localize(object input, string staticEnv, string dynEnv, string kind, params object[] args)
+        {
+            string t = (string)Localize(input?.ToString(), staticEnv, dynEnv, kind);
+            return args == null || args.Length == 0 ? t : t.Contains("{0}") ? string.Format(t, args) : t + string.Concat(args.Select(a => a?.ToString()));
+        }
+
         public static string LocalizeDefault(this string defaultText, string staticEnv, string dynEnv = null, params object[] args)
         {
             string t = (string)Localize(defaultText, staticEnv, dynEnv, "Text");
