@@ -33,9 +33,10 @@ namespace torneTec.Common.BasicDotNetControls {
 		/// Constructor.
 		/// </summary>
 		public LinearGraphControl() {
-			this.InitializeComponent();
-
+			// Created first: the layout of InitializeComponent may scale the control (under Mono it
+			// does), and SizeChanged then lays the graph out.
 			this.linearGraphObject = new LinearGraph();
+			this.InitializeComponent();
 
 			// Read after InitializeComponent, so these hold the designer size (271 x 260), which
 			// MinimumControlSize later reports.

@@ -2521,11 +2521,12 @@ namespace torneTec.Common.BasicDotNetControls
                 refreshSelectedItemsListThread.Abort();
             }
 
-            eventReceived.Set();
             // bStop and eventReceived together let the filter loop leave its wait and its outer
-            // while. Join then waits for the abort to complete before the components are disposed.
+            // while; bStop is set first, so that the woken loop does not touch the destroyed
+            // controls. Join then waits for the abort to complete before the components are disposed.
             bStop = true;
             bFilterTextChanged = false;
+            eventReceived.Set();
             if ((null != filterThread) && (filterThread.IsAlive))
             {
                 filterThread.Abort();

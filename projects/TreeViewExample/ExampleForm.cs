@@ -29,7 +29,7 @@ using torneTec.Common.TreeView;
 
 namespace torneTec.Common.TreeViewExample
 {
-    public class ExampleForm : Form
+    public partial class ExampleForm : Form
     {
         const string Env = "TreeViewExample";
         readonly List<Node> roots = new List<Node>();
@@ -53,7 +53,7 @@ namespace torneTec.Common.TreeViewExample
         public ExampleForm()
         {
             Text = "TreeViewExample";
-            ClientSize = new Size(900, 480);
+            ClientSize = new Size(900, 720);
             StartPosition = FormStartPosition.Manual;
             Location = new Point(0, 0);
         }
@@ -166,7 +166,7 @@ namespace torneTec.Common.TreeViewExample
             tree.SelectionReadSet = selection;
             selection.Changed += (s, e) => { Console.WriteLine("Selection: " + string.Join(", ", selection.Select(n => n.Path).OrderBy(x => x))); ShowComment(); };
 
-            var forest = new FunctorBasedForest<Node>(() => roots) { ChildNodesFunctor = n => n.Children };
+            var forest = new FunctorBasedForest<Node>(() => roots.Where(IsKindShown)) { ChildNodesFunctor = n => n.Children.Where(IsKindShown) };
             filters = new IndependentColumnFilters<Node>();
             filters.SetGetColumnFilterPropertyFunctor2(filters.GetFilterByRegularExpressionProperty);
             filters.ApplyToTreeView(tree);
@@ -194,6 +194,7 @@ namespace torneTec.Common.TreeViewExample
             argsF["ReadOnly"] = true;
             richComment = ControlFactoryInitialization.GetRichCommentControlCreator()("RichComment", argsF, split.Panel2);
             richComment.Dock = DockStyle.Fill;
+            BuildBasicControls(split);
             Controls.Add(split);
         }
 
@@ -240,6 +241,7 @@ namespace torneTec.Common.TreeViewExample
             var a = new ExtendedDictionary<string, object>(null, null, false, false);
             a["Text"] = text ?? "";
             AdditionalControlData.CallMethod(richComment, "SetUntypedText", a);
+            ShowNodeInBasicControls(n);
         }
         #endregion
 
@@ -367,7 +369,7 @@ namespace torneTec.Common.TreeViewExample
                         case "--settings-menu": i++; SettingsMenuClick(v); break;
                         case "--wait": i++; Pump((int)(double.Parse(v, System.Globalization.CultureInfo.InvariantCulture) * 1000)); break;
                         case "--keep-open": keepOpen = true; break;
-                        default: throw new ArgumentException("Unknown option: " + a);
+                        default: if (RunBasicControlAction(a, v)) { i += a.StartsWith("--print-") ? 0 : 1; break; } throw new ArgumentException("Unknown option: " + a);
                     }
                 }
                 Pump(300);

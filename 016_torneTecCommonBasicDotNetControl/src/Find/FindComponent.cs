@@ -244,8 +244,9 @@ namespace torneTec.Common.BasicDotNetControls.Find
 					args = RaiseSearch(false);
 				}
 			}
-			m_Dialog.DisplayReplaceResult(count);
+			// The state first: a state change clears the status bar that shows the count.
 			m_Dialog.UpdateSearchState(FindDialogSearchState.SearchStateSearchReady);
+			m_Dialog.DisplayReplaceResult(count);
 		}
 
 		private TextSearchEventArgs RaiseSearch(bool firstSearch)

@@ -825,11 +825,15 @@ namespace torneTec.Common.BasicDotNetControls.TextBox
                     // match. A plain search takes the length of the search text instead.
                     m_selLength = _eargs.RegularExpression ? m_selLength : _eargs.SearchText.Length;
 
-                    // Selection of the hit is left to the Find call; with NoHighlight only the
-                    // caret is moved to the hit.
+                    // The hit is selected here (a regex hit has no Find call, and Mono's Find
+                    // selects nothing); with NoHighlight only the caret is moved to the hit.
                     if ((RichTextBoxFinds.NoHighlight & _eargs.RichTextBoxFindOptions) == RichTextBoxFinds.NoHighlight)
                     {
                         this.Select(index, 0);
+                    }
+                    else
+                    {
+                        this.Select(index, m_selLength);
                     }
 
                     // Any exception from scrolling is ignored so that a failed scroll does not
