@@ -178,6 +178,7 @@ namespace torneTec.Common.TreeViewExample
             if (!it.Enabled)
                 throw new InvalidOperationException("The context menu item " + item + " is disabled");
             menu.Close();
+            text.Focus();
             it.PerformClick();
             Pump(200);
             PrintText();
@@ -258,7 +259,8 @@ namespace torneTec.Common.TreeViewExample
                 Pump(50);
             }
             var tip = (ToolTip)typeof(LinearGraphControl).GetField("tooltip", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(graph);
-            Console.WriteLine("Graph tooltip: " + tip.GetToolTip(graph));
+            var window = (Control)typeof(ToolTip).GetField("tooltip_window", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(tip);
+            Console.WriteLine("Graph tooltip: " + (window?.Text ?? tip.GetToolTip(graph)));
             MouseAt(graph, "OnMouseUp", pts[1], MouseButtons.Left);
             Pump(100);
             PrintGraph();
