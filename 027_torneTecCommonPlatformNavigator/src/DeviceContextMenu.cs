@@ -26,7 +26,7 @@ namespace torneTec.Common.PlatformNavigator
         private String[] m_AvailableNames;
         private DSContextMenu? m_treeConnection;
         private TreeFilter m_TreeFilter;
-        private TreeView treeView1;
+        private System.Windows.Forms.TreeView treeView1;
         private ToolStripMenuItem customizeColumnsToolStripMenuItem;
 
         /// <summary>

@@ -6,7 +6,6 @@ using System.Drawing;
 using torneTec.Common.TreeView;
 using torneTec.Common.Foundation.GUIInterfaces;
 using torneTec.Common.Foundation.GUIDataStructures;
-using torneTec.Common.Foundation.GUIDataStructures.General;
 using torneTec.Common.Foundation.BasicDataStructures.Containers;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.InterfaceDefinitions.PlatformManagement.Internal;

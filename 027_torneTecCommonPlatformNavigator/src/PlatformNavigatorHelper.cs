@@ -14,7 +14,6 @@ using torneTec.Common.PlatformNavigator.Properties;
 using torneTec.Common.TreeView;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.Internal;
-using torneTec.PlatformManagement.Foundation.Internal.Data;
 using Image = System.Drawing.Image;
 
 namespace torneTec.Common.PlatformNavigator {

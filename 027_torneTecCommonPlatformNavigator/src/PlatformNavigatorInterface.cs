@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.Internal;
-using DSFunctor = torneTec.Common.Foundation.BasicDataStructureInterfaces.Functor<string, torneTec.InterfaceDefinitions.PlatformManagement.IPlatformObject>;
+using PlatformObjectFunctor = torneTec.Common.Foundation.BasicDataStructureInterfaces.Functor<string, torneTec.InterfaceDefinitions.PlatformManagement.IPlatformObject>;
 
 // Generating of a predefined ComVisible interface
 [assembly: System.Runtime.InteropServices.ComVisible(true)]
@@ -168,7 +168,7 @@ namespace torneTec.Common.PlatformNavigator
 		/// <summary>
         /// Get the Functor to obtain the root platform objects.
         /// </summary>
-        DSFunctor PlatformObjectGetter { get; set; }
+        PlatformObjectFunctor PlatformObjectGetter { get; set; }
     }
     /// <summary>
     /// Provides a selection changed event.

@@ -45,6 +45,9 @@ namespace torneTec.Common.Foundation.GUIInterfaces
         /// <summary>Whether the drop lands on a value: the value, and whether left of it and above it (Unknown: on it).</summary>
         bool HasDropOn(ref T value, ref Bool3 hasLeft, ref Bool3 hasUp);
 
+        /// <summary>Whether the drop lands on a value, and the value.</summary>
+        bool HasDropOn(ref T value);
+
         /// <summary>An additional value of the drop by name, if it is there and of type R.</summary>
         bool HasAdditionalValue<R>(string name, ref R value);
     }

@@ -117,6 +117,12 @@ namespace torneTec.Common.Foundation.GUIDataStructures.Misc
             return additional.TryGetValue(name, out v) ? v : null;
         }
 
+        public bool HasDropOn(ref T value)
+        {
+            Bool3 hasLeft = Bool3.Unknown, hasUp = Bool3.Unknown;
+            return HasDropOn(ref value, ref hasLeft, ref hasUp);
+        }
+
         public bool HasDropOn(ref T value, ref Bool3 hasLeft, ref Bool3 hasUp)
         {
             if (!HasDropOnValue)
@@ -185,6 +191,23 @@ namespace torneTec.Common.Foundation.GUIDataStructures.Misc
             };
             form.FormClosed += (s, e) => dS.UnregisterForApplicabilityChanged(body, applicable);
             return form;
+        }
+    }
+}
+
+namespace torneTec.Common.Foundation.GUIDataStructures.Misc
+{
+    /// <summary>The ITypes of the GUI values.</summary>
+    public static class ITypes
+    {
+        /// <summary>Registers the image type where the standard types have not.</summary>
+        public static void Register()
+        {
+            if (ITypeServicePoint.imageType == null)
+            {
+                ITypeServicePoint.imageType = new torneTec.Common.Foundation.BasicDataStructures.ITypeImpl.SimpleType(typeof(System.Drawing.Image));
+                ITypeServicePoint.SetTypeForName("image", ITypeServicePoint.imageType);
+            }
         }
     }
 }

@@ -42,7 +42,10 @@ namespace torneTec.Common.Foundation.GUIDataStructures
             System.Diagnostics.Trace.TraceError(what + " " + string.Join(", ", args ?? new object[0]));
         }
     }
+}
 
+namespace torneTec.Common.Foundation.GUIDataStructures.ViewController
+{
     /// <summary>View controller event arguments set by the view.</summary>
     public class SimpleViewControllerEventArgs : ViewControllerEventArgs
     {
@@ -62,10 +65,19 @@ namespace torneTec.Common.Foundation.GUIDataStructures
             return info?.Query(name);
         }
     }
-}
 
-namespace torneTec.Common.Foundation.GUIDataStructures.ViewController
-{
+    /// <summary>Key handling through functors; an unset functor does nothing.</summary>
+    public class SimpleViewControllerKey : IViewControllerKey
+    {
+        public VoidFunctor<object, ViewControllerEventArgs> KeyDownFunctor { get; set; }
+        public VoidFunctor<object, ViewControllerEventArgs> KeyUpFunctor { get; set; }
+        public VoidFunctor<object, ViewControllerEventArgs> KeyPressFunctor { get; set; }
+
+        public void KeyDown(object sender, ViewControllerEventArgs eA) { KeyDownFunctor?.Invoke(sender, eA); }
+        public void KeyUp(object sender, ViewControllerEventArgs eA) { KeyUpFunctor?.Invoke(sender, eA); }
+        public void KeyPress(object sender, ViewControllerEventArgs eA) { KeyPressFunctor?.Invoke(sender, eA); }
+    }
+
     /// <summary>Drag and drop through functors; an unset functor does nothing.</summary>
     public class SimpleViewControllerDragDrop : IViewControllerDragDrop
     {

@@ -53,6 +53,12 @@ namespace torneTec.Common.Foundation.BasicDataStructures.ITypeImpl
             remove { ChangedWrapper.Event -= value; }
         }
 
+        /// <summary>Tells the listeners of Changed that the values or conversions changed.</summary>
+        public void RaiseEvent(ITypeChangedEventArgs eA)
+        {
+            ChangedWrapper.RaiseEvent(this, eA);
+        }
+
         public void SetEqualityComparer(IEqualityComparer<object> eC)
         {
             m_EqualityComparer = eC ?? EqualityComparer<object>.Default;

@@ -44,7 +44,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.Internal
 
         string DisplayText { get; }
 
-        bool IsExpanded { get; }
+        /// <summary>Expanded or not; null where the node has no own state.</summary>
+        bool? IsExpanded { get; }
 
         /// <summary>The object the node shows (a hardware node, a platform, ...).</summary>
         object Source { get; }

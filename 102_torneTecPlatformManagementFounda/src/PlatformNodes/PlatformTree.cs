@@ -101,7 +101,7 @@ namespace torneTec.PlatformManagement.Foundation.PlatformNodes
 
         public string DisplayText => displayText == null ? Type : displayText(Source, this);
 
-        public bool IsExpanded => isExpanded != null && isExpanded(Source, this);
+        public bool? IsExpanded => isExpanded?.Invoke(Source, this);
 
         public object PropertyObject => propertyObject?.Invoke(Source, this);
 
