@@ -185,7 +185,9 @@ namespace torneTec.Common.PlatformNavigator
                     m_FilterLable.TextAlign = ContentAlignment.BottomLeft;
                     // The label is parented through the native handle rather than a Controls
                     // collection, so it sits in the host window given to the constructor.
-                    NativeMethods.SetParent(m_FilterLable.Handle, this.m_ParentHandle);
+                    try { NativeMethods.SetParent(m_FilterLable.Handle, this.m_ParentHandle); }
+                    // Without user32 (Mono) the label goes into the WinForms control that owns the handle.
+                    catch (TypeLoadException) { Control.FromHandle(m_ParentHandle)?.Controls.Add(m_FilterLable); }
                     m_FilterLable.Visible = true;
                     m_FilterLable.Name = "dsFilterLable";
                     m_FilterLable.AccessibleName = m_FilterLable.Name;
@@ -503,7 +505,8 @@ namespace torneTec.Common.PlatformNavigator
                 }
                 // The menu window is brought to the foreground first so it takes focus and closes
                 // properly after a drag from another window.
-                UnsafeNativeMethods.SetForegroundWindow(new HandleRef(currentDropContextMenu, currentDropContextMenu.Handle));
+                try { UnsafeNativeMethods.SetForegroundWindow(new HandleRef(currentDropContextMenu, currentDropContextMenu.Handle)); }
+                catch (TypeLoadException) { }
                 currentDropContextMenu.Show(point);
                 currentDropContextMenu.Focus();
             }

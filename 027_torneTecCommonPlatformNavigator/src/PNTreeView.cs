@@ -94,7 +94,6 @@ namespace torneTec.Common.PlatformNavigator
             m_Forest.TopNodes = m_Platforms.Count == 0
                 ? m_EmptyTree.Tree.Nodes.Cast<object>().ToList()
                 : m_Platforms.SelectMany(p => TopNodes(p)).ToList();
-            m_ShownForest.TopNodes = null;
             m_TreeView.RefreshCompletely();
         }
 

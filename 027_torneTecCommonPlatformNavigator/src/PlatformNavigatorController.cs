@@ -275,7 +275,9 @@ namespace torneTec.Common.PlatformNavigator
         {
             // Reparents the user control's window under the native host window before the tree
             // view is created inside it.
-            NativeMethods.SetParent(m_UserControl!.Handle, ctrlParent);
+            try { NativeMethods.SetParent(m_UserControl!.Handle, ctrlParent); }
+            // Without user32 (Mono) the control goes into the WinForms control that owns the handle.
+            catch (TypeLoadException) { Control.FromHandle(ctrlParent)?.Controls.Add(m_UserControl); }
             m_PNTreeList!.Create(m_UserControl, this, ctrlParent);
             // Each call to Create adds one more subscription, and every subscription forwards each
             // selection change once.
@@ -403,6 +405,7 @@ namespace torneTec.Common.PlatformNavigator
             {
                 if (m_IsDisposed != true)
                 {
+                    m_PNTreeList!.Refresh();
                 }
             }
             else
