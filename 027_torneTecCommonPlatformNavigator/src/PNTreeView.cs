@@ -31,6 +31,7 @@ namespace torneTec.Common.PlatformNavigator
         private readonly DSEmptyTree m_EmptyTree = new DSEmptyTree();
         private readonly List<IPlatformNodes> m_Platforms = new List<IPlatformNodes>();
         private readonly Set<object> m_Selection = new Set<object>();
+        private readonly Dictionary<IPlatformNode, Set<object>> m_Sets = new Dictionary<IPlatformNode, Set<object>>();
         private TreeView<object> m_TreeView;
         private DSContextMenu m_Menu;
         private NavigatorForest m_Forest;
@@ -64,7 +65,8 @@ namespace torneTec.Common.PlatformNavigator
             m_Menu = new DSContextMenu(m_TreeView, controller, parentHandle);
             m_Menu.ShowAllEntries = true;
             m_Forest = new NavigatorForest(name => m_Controller.PlatformObjectGetter?.Invoke(name));
-            m_ShownForest = new FunctorBasedForest<object>(() => m_Forest.TopNodes.Where(Passes)) { ChildNodesFunctor = n => m_Forest.Children(n).Where(Passes) };
+            // The tree shows each node as a set of the nodes merged into it (DSFunctor, DSContextMenu and the drop read it so).
+            m_ShownForest = new FunctorBasedForest<object>(() => m_Forest.TopNodes.Where(Passes).Select(Wrap)) { ChildNodesFunctor = s => Nodes(s).SelectMany(m_Forest.Children).Where(Passes).Select(Wrap) };
             m_TreeView.TypeIcon = m_Functor.PropertyTypeIcon();
             m_TreeView.StateIcon = m_Functor.PropertyStateIcon();
             m_TreeView.InitiallyExpanded = m_Functor.Expanded;
@@ -97,6 +99,22 @@ namespace torneTec.Common.PlatformNavigator
             m_TreeView.RefreshCompletely();
         }
 
+        private object Wrap(object node)
+        {
+            IPlatformNode n = (IPlatformNode)node;
+            if (!m_Sets.TryGetValue(n, out Set<object> set))
+            {
+                m_Sets[n] = set = new Set<object>();
+                set.Add(n);
+            }
+            return set;
+        }
+
+        private static IEnumerable<IPlatformNode> Nodes(object shown)
+        {
+            return shown is IPlatformNode n ? new[] { n } : ((IEnumerable<object>)shown).OfType<IPlatformNode>();
+        }
+
         private static IEnumerable<object> TopNodes(IPlatformNodes platform)
         {
             // A platform's tree is enumerated through its top nodes (PlatformTree<T>.Nodes).
@@ -117,8 +135,8 @@ namespace torneTec.Common.PlatformNavigator
                 return false;
             }
             IHardwareNode hw = node.Source as IHardwareNode;
-            if (hw != null && Enum.GetValues(typeof(ActiveFilter)).Cast<ActiveFilter>().Where(f => f != ActiveFilter.NoFilter && filter.HasFlag(f))
-                .All(f => hw.GetProperty(f.ToString().Substring(2))?.Value is bool b && b))
+            string[] states = { "Online", "Connected", "Measurement", "InExperiment" };
+            if (hw != null && Enumerable.Range(0, states.Length).All(i => (filter & (ActiveFilter)(1 << i)) == 0 || hw.GetProperty(states[i])?.Value is bool b && b))
             {
                 return true;
             }
@@ -146,6 +164,7 @@ namespace torneTec.Common.PlatformNavigator
                 }
             }
             m_Selection.Clear();
+            m_Sets.Clear();
             SetForest();
         }
 
@@ -155,6 +174,7 @@ namespace torneTec.Common.PlatformNavigator
             m_Platforms.Clear();
             m_Platforms.AddRange(shown);
             m_Selection.Clear();
+            m_Sets.Clear();
             SetForest();
         }
 
@@ -175,14 +195,15 @@ namespace torneTec.Common.PlatformNavigator
 
         public IPlatformNode SelectedNode
         {
-            get { return m_Selection.OfType<IPlatformNode>().FirstOrDefault(); }
+            get { return m_Selection.SelectMany(Nodes).FirstOrDefault(); }
         }
 
         public void SelectNode(IPlatformNode node)
         {
-            m_TreeView.SetFocusedNodeByValue(node);
+            object shown = Wrap(node);
+            m_TreeView.SetFocusedNodeByValue(shown);
             m_Selection.Clear();
-            m_Selection.Add(node);
+            m_Selection.Add(shown);
         }
 
         private void OnSelectionChanged()
@@ -233,7 +254,7 @@ namespace torneTec.Common.PlatformNavigator
         private static IProperty<object, object> PropertyActivation()
         {
             SimpleProperty<object, object> p = SimpleProperty<object, object>.CreateWithDictionary();
-            p.SetGetterFunction(new Functor<object, object>(o => ((o as IPlatformNode)?.Source as IHardwareNode)?.GetProperty("Activated")?.Value));
+            p.SetGetterFunction(new Functor<object, object>(o => (Nodes(o).FirstOrDefault()?.Source as IHardwareNode)?.GetProperty("Activated")?.Value));
             p.SetAdditionalInformation("Caption", Resources.IDS_COLACTIVATE);
             p.SetAdditionalInformation("AllowMove", false);
             return p;

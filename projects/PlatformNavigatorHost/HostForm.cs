@@ -87,9 +87,15 @@ namespace torneTec.Common.PlatformNavigatorHost
             }
         }
 
+        /// <summary>The platform node that a row shows (a set of merged nodes).</summary>
+        static IPlatformNode Node(object shown)
+        {
+            return (shown as IEnumerable<object>)?.FirstOrDefault() as IPlatformNode;
+        }
+
         IPlatformNode Find(string name)
         {
-            return AllNodes(TL.Nodes).Select(n => Tree.RepresentedValue(n) as IPlatformNode).FirstOrDefault(n => n != null && n.DisplayText == name);
+            return AllNodes(TL.Nodes).Select(n => Node(Tree.RepresentedValue(n))).FirstOrDefault(n => n != null && n.DisplayText == name);
         }
 
         HostPlatform Platform(string name)
@@ -152,9 +158,11 @@ namespace torneTec.Common.PlatformNavigatorHost
             string[] args = w.Length > 2 ? w[2].Split(' ') : new string[0];
             bool right = args.FirstOrDefault() == "right";
             string[] files = right ? args.Skip(1).ToArray() : args;
-            var tln = AllNodes(TL.Nodes).FirstOrDefault(n => (Tree.RepresentedValue(n) as IPlatformNode)?.DisplayText == w[1]);
+            var tln = AllNodes(TL.Nodes).FirstOrDefault(n => (Node(Tree.RepresentedValue(n)))?.DisplayText == w[1]);
             Point screen = tln == null ? TL.PointToScreen(new Point(5, TL.Height - 5))
-                : TL.PointToScreen(new Point(TL.ViewInfo.RowsInfo[tln].Bounds.Left + 40, TL.ViewInfo.RowsInfo[tln].Bounds.Top + TL.ViewInfo.RowsInfo[tln].Bounds.Height / 2));
+                : TL.PointToScreen(new Point(TL.ViewInfo.RowsInfo[tln].Bounds.Left + 120, TL.ViewInfo.RowsInfo[tln].Bounds.Top + TL.ViewInfo.RowsInfo[tln].Bounds.Height / 2));
+            // The tree finds the drop target under the mouse, as in a real drag.
+            Cursor.Position = screen;
             var data = new DataObject(DataFormats.FileDrop, files);
             var e = new DragEventArgs(data, right ? 2 : 1, screen.X, screen.Y, DragDropEffects.Copy, DragDropEffects.None);
             var eA = new SimpleViewControllerEventArgs();

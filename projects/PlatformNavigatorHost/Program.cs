@@ -100,7 +100,7 @@ namespace torneTec.Common.PlatformNavigatorHost
             }
             var menu = e.SelectNodes("Menu").Cast<XmlElement>().Select(m => MenuItem(m, e.GetAttribute("Name"))).ToList();
             var dropMenu = e.SelectNodes("DropMenu").Cast<XmlElement>().Select(m => MenuItem(m, e.GetAttribute("Name"))).ToList();
-            node.SetDisplayText((o, n) => Attr(e, "Name", n.Type));
+            node.SetDisplayText((o, n) => hw?.Name ?? Attr(e, "Name", n.Type));
             node.SetIcons((o, n, purpose) => Icon(e, purpose));
             node.SetIsExpanded((o, n) => Attr(e, "Expanded", "true") == "true");
             node.SetContextMenu((o, n) => menu.Count == 0 ? null : new FunctorBasedForest<IPlatformMenuItem>(() => menu) { ChildNodesFunctor = i => ((HostMenuItem)i).Items });
