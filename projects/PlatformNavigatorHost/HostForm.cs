@@ -146,6 +146,9 @@ namespace torneTec.Common.PlatformNavigatorHost
                 case "drop": Drop(w); break;
                 case "rows": PrintRows(); break;
                 case "menu": PrintMenu(Tree.ViewController.ContextMenu(Tree, new SimpleViewControllerEventArgs())); break;
+                case "click": Click(Tree.ViewController.ContextMenu(Tree, new SimpleViewControllerEventArgs()), rest); break;
+                case "filter": Filter(rest); break;
+                case "key": Key((Keys)Enum.Parse(typeof(Keys), rest)); break;
                 case "dispose": Navigator.Dispose(); break;
                 default: Console.WriteLine("Unknown command: " + w[0]); break;
             }
@@ -185,6 +188,53 @@ namespace torneTec.Common.PlatformNavigatorHost
             Console.WriteLine("  " + lines[0]);
             for (int i = 1; i < lines.Count; i++)
                 Console.WriteLine((rows[i - 1].Selected ? "*" : " ") + lines[i]);
+        }
+
+        /// <summary>Presses and releases the key in the tree list, as the keyboard does.</summary>
+        void Key(Keys key)
+        {
+            TL.Focus();
+            foreach (string name in new[] { "OnKeyDown", "OnKeyUp" })
+                typeof(Control).GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(TL, new object[] { new KeyEventArgs(key) });
+            // F1 reaches a control as a help request.
+            if (key == Keys.F1)
+                typeof(Control).GetMethod("OnHelpRequested", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(TL, new object[] { new HelpEventArgs(Cursor.Position) });
+        }
+
+        /// <summary>Runs the menu item of the path (ITEM/SUBITEM) of the selection's context menu.</summary>
+        static void Click(ToolStrip menu, string path)
+        {
+            ToolStripItemCollection items = menu.Items;
+            ToolStripMenuItem item = null;
+            foreach (string part in path.Split('/'))
+            {
+                item = items.OfType<ToolStripMenuItem>().First(i => i.Text == part);
+                items = item.DropDownItems;
+            }
+            item.PerformClick();
+            // A top item of a context menu runs through the menu's ItemClicked, which a click raises.
+            if (item.OwnerItem == null)
+                typeof(ToolStrip).GetMethod("OnItemClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(menu, new object[] { new ToolStripItemClickedEventArgs(item) });
+        }
+
+        /// <summary>filter NAME,NAME: the filter dialog from the context menu, the named boxes checked (only), OK.</summary>
+        void Filter(string names)
+        {
+            var wanted = (names ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.OfType<TreeFilter>().FirstOrDefault(f => f.Visible);
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                foreach (var box in All<CheckBox>(dialog))
+                    box.Checked = wanted.Contains(box.Text);
+                All<Button>(dialog).First(b => b.Text == "OK").PerformClick();
+            };
+            timer.Start();
+            Click(Tree.ViewController.ContextMenu(Tree, new SimpleViewControllerEventArgs()), "Filter....");
+            timer.Dispose();
         }
 
         static void PrintMenu(ToolStrip menu)
