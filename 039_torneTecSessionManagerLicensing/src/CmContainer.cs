@@ -262,7 +262,7 @@ namespace torneTec.SessionManager.Licensing
                     // containers and have to tell them apart by sender.
                     if (ContainerRefreshed != null)
                     {
-                        ContainerRefreshed(this, EventArgs.Empty);
+                        ContainerRefreshed(this, System.EventArgs.Empty);
                     }
                 }
                 SessionManagerLogging.WriteInfoLogEntry($"Method tornetec.SessionManager.Licensing.CmContainer.Refresh: End. (SerialNumber={SerialNumber}).");

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using torneTec.SessionManager;
+using torneTec.SessionManager.EventArgs;
 using torneTec.SessionManagerInterfaces;
 
 namespace torneTec.Common.Matlab
@@ -170,7 +171,7 @@ namespace torneTec.Common.Matlab
                 this.Save();
             }
 
-            this.OnPropertyChanged("Integration");
+            this.OnPropertyChanged(new MatlabIntegrationChangedEventArgs("Integration", matlabRootPath) { IntegrationAdded = true });
         }
 
         /// <summary>
@@ -179,13 +180,14 @@ namespace torneTec.Common.Matlab
         public void ClearIntegratedAndSave(string installationSetRoot, string matlabRootPath, bool clearPreferred)
         {
             var integration = this.Find(installationSetRoot, matlabRootPath);
-            if (integration != null && (clearPreferred || !integration.Preferred))
+            bool removed = integration != null && (clearPreferred || !integration.Preferred);
+            if (removed)
             {
                 this.integrations.Remove(integration);
                 this.Save();
             }
 
-            this.OnPropertyChanged("Integration");
+            this.OnPropertyChanged(new MatlabIntegrationChangedEventArgs("Integration", matlabRootPath) { IntegrationRemoved = removed, PreferredRemoved = removed && integration.Preferred });
         }
 
         public bool IsPreferredMatlabInstallation(string installationSetRoot, string matlabRootPath)
@@ -207,7 +209,7 @@ namespace torneTec.Common.Matlab
 
             preferred.Preferred = true;
             this.Save();
-            this.OnPropertyChanged("Integration");
+            this.OnPropertyChanged(new MatlabIntegrationChangedEventArgs("Integration", matlabRootPath) { IntegrationAdded = true, PreferredAdded = true, PreferredRemoved = true });
         }
 
         /// <summary>
@@ -243,7 +245,12 @@ namespace torneTec.Common.Matlab
 
         protected virtual void OnPropertyChanged(string propertyName)
         {
-            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            this.OnPropertyChanged(new MatlabIntegrationChangedEventArgs(propertyName, null));
+        }
+
+        protected virtual void OnPropertyChanged(MatlabIntegrationChangedEventArgs args)
+        {
+            this.PropertyChanged?.Invoke(this, args);
         }
 
         private static bool SamePath(string first, string second)
