@@ -39,5 +39,10 @@ namespace torneTec.SessionManagerInterfaces
         IEnumerable<IProduct> Products { get; }
 
         IEnumerable<IAppExtension> AppExtensions { get; }
+
+        /// <summary>
+        /// Gets the paths of the set's licence files.
+        /// </summary>
+        IEnumerable<string> LicenseFilePaths { get; }
     }
 }

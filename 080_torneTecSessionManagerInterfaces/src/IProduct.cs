@@ -32,6 +32,11 @@ namespace torneTec.SessionManagerInterfaces
         /// </summary>
         bool Hidden { get; }
 
+        /// <summary>
+        /// Gets a value indicating whether the product works with MATLAB.
+        /// </summary>
+        bool DependsOnMatlab { get; }
+
         IEnumerable<IEncryptedArchive> EncryptedArchives { get; }
 
         IEnumerable<IProductExtension> ProductExtensions { get; }

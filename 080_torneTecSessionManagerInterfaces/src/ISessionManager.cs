@@ -26,5 +26,15 @@ namespace torneTec.SessionManagerInterfaces
         /// Reads the installation sets of this machine; a second call rereads them only when forced.
         /// </summary>
         bool Initialize(bool force);
+
+        /// <summary>
+        /// Gets the dongles found by the last <see cref="RefreshDongleInformation"/>.
+        /// </summary>
+        IEnumerable<IDongle> Dongles { get; }
+
+        /// <summary>
+        /// Looks for the dongles connected to this machine.
+        /// </summary>
+        void RefreshDongleInformation();
     }
 }

@@ -43,6 +43,52 @@ namespace torneTec.SessionManager
             this.MaintenanceVersion = Math.Max(version.Build, 0);
             this.Products = element.Elements("Product").Select(product => (IProduct)new Product(this, product)).ToList();
             this.AppExtensions = element.Elements("AppExtension").Select(extension => (IAppExtension)new AppExtension(extension)).ToList();
+            this.LicenseFilePaths = element.Elements("LicenseFile").Select(file => Path.Combine(this.RootDirectory, Attribute(file, "Path"))).ToList();
+            this.SupportsActivation = Attribute(element, "SupportsActivation") == null || Flag(element, "SupportsActivation");
+            this.CanRemove = Flag(element, "Removable");
+        }
+
+        /// <summary>
+        /// Gets the licence files of the set (its <c>LicenseFile</c> elements, paths relative to the root).
+        /// </summary>
+        public IEnumerable<string> LicenseFilePaths { get; }
+
+        /// <summary>
+        /// Gets a value indicating whether sets of this kind are activated and deactivated (attribute, default true).
+        /// </summary>
+        public bool SupportsActivation { get; }
+
+        public bool SupportsRestoreToFactorySettings => this.CanRestoreToFactorySettings;
+
+        /// <summary>
+        /// Gets a value indicating whether only an administrator can activate the set (the current user can't write what it changes).
+        /// </summary>
+        public bool ActivationRequiresAdmin => !this.HasWriteAccessForActivation(false);
+
+        public bool RestoreRequiresAdmin => !this.HasWriteAccessForRestore(false);
+
+        /// <summary>
+        /// Gets a value indicating whether the set may be removed from the installation sets file (attribute Removable).
+        /// </summary>
+        public bool CanRemove { get; }
+
+        /// <summary>
+        /// Removes the set from the installation sets file; its files stay.
+        /// </summary>
+        public void Remove()
+        {
+            if (!this.CanRemove)
+            {
+                throw new InvalidOperationException($"The installation set '{this.RootDirectory}' cannot be removed.");
+            }
+
+            string path = InstallationSetServer.InstallationSetsFilePath;
+            XElement root = XElement.Load(path);
+            XElement own = root.Elements("InstallationSet").FirstOrDefault(element => InstallationSetServer.SamePath(Attribute(element, "RootDirectory"), this.RootDirectory))
+                ?? throw new InvalidOperationException($"The installation set '{this.RootDirectory}' is not in '{path}'.");
+            own.Remove();
+            root.Save(path);
+            SessionManagerLogging.WriteInfoLogEntry(this.GetType(), $"'{this.RootDirectory}' removed from '{path}'.", nameof(this.Remove));
         }
 
         private readonly bool dependsOnMatlab;

@@ -25,6 +25,8 @@ namespace torneTec.SessionManager
 
         private bool initialized;
 
+        private List<Dongle> dongles = new List<Dongle>();
+
         /// <summary>
         /// Gets the common application data folder of this machine (or of the setting).
         /// </summary>
@@ -92,6 +94,29 @@ namespace torneTec.SessionManager
         public InstallationSet GetInstallationSet(string rootDirectory)
         {
             return this.installationSets.FirstOrDefault(set => SamePath(set.RootDirectory, rootDirectory));
+        }
+
+        /// <summary>
+        /// Gets the CodeMeter dongles found by the last <see cref="RefreshDongleInformation"/>.
+        /// </summary>
+        public IEnumerable<Dongle> Dongles => this.dongles;
+
+        IEnumerable<IDongle> ISessionManager.Dongles => this.dongles;
+
+        /// <summary>
+        /// Looks for the CodeMeter dongles connected to this machine.
+        /// </summary>
+        public void RefreshDongleInformation()
+        {
+            this.dongles = Licensing.CmContainer.GetLocalDongles().Select(container => new Dongle(container.BoxMask, container.SerialNumber)).ToList();
+        }
+
+        /// <summary>
+        /// Rereads the licence information of the dongles, which is read with them.
+        /// </summary>
+        public void RefreshLicenseInformation()
+        {
+            this.RefreshDongleInformation();
         }
 
         internal static bool SamePath(string first, string second)

@@ -28,6 +28,7 @@ namespace torneTec.SessionManager
             this.MaintenanceVersion = Math.Max(version.Build, 0);
             this.EncryptedArchives = element.Elements("EncryptedArchive").Select(archive => (IEncryptedArchive)new EncryptedArchive(this, archive)).ToList();
             this.Hidden = InstallationSet.Flag(element, "Hidden");
+            this.DependsOnMatlab = InstallationSet.Flag(element, "DependsOnMatlab");
             this.ProductExtensions = element.Elements("Extension").Select(extension => (IProductExtension)new ProductExtension(extension)).ToList();
         }
 
@@ -54,6 +55,8 @@ namespace torneTec.SessionManager
         IEnumerable<IEncryptedArchive> IProduct.EncryptedArchives => this.EncryptedArchives;
 
         public bool Hidden { get; }
+
+        public bool DependsOnMatlab { get; }
 
         public IEnumerable<IProductExtension> ProductExtensions { get; }
 

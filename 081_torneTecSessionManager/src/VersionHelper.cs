@@ -12,5 +12,13 @@ namespace torneTec.SessionManager
         {
             return new Version(installationSet.MajorVersion, installationSet.MinorVersion, installationSet.MaintenanceVersion);
         }
+
+        /// <summary>
+        /// Gets a recorded version such as "3.4.5"; 0.0 where it is none.
+        /// </summary>
+        public static Version CreateVersion(string version)
+        {
+            return InstallationSet.ParseVersion(version);
+        }
     }
 }

@@ -18,6 +18,12 @@ namespace torneTec.Common.Matlab
         bool IsSourceVersionGreaterDestinationVersion(string sourceVersion, string destinationVersion);
 
         bool AreVersionsEqual(string sourceVersion, string destinationVersion);
+
+        /// <summary>
+        /// The MATLAB installation that a classic installation names in its <c>Matlab/MatlabRoot.txt</c>; false where
+        /// it names none or no valid one.
+        /// </summary>
+        bool GetMatlabInstallationForClassicTornetecInstallation(string classicRootDirectory, out string matlabRootDirectory);
     }
 
     /// <summary>
@@ -27,6 +33,13 @@ namespace torneTec.Common.Matlab
     internal class MatlabQuery : IMatlabQuery
     {
         internal const string RegistryKey = @"SOFTWARE\MathWorks\MATLAB";
+
+        public bool GetMatlabInstallationForClassicTornetecInstallation(string classicRootDirectory, out string matlabRootDirectory)
+        {
+            string file = System.IO.Path.Combine(classicRootDirectory ?? string.Empty, "Matlab", "MatlabRoot.txt");
+            matlabRootDirectory = System.IO.File.Exists(file) ? System.IO.File.ReadAllText(file).Trim() : null;
+            return matlabRootDirectory != null && InstallService.Create(matlabRootDirectory, true)?.VerifyMatlabInstallation() == true;
+        }
 
         public List<string> GetLocalMatlabInstallations(MatlabPlatformFilter filter)
         {

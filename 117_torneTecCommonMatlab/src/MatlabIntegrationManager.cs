@@ -18,7 +18,7 @@ namespace torneTec.Common.Matlab
     /// <c>&lt;MatlabIntegration&gt;&lt;CustomInstallation Path=/&gt;&lt;Integration InstallationSet= Matlab= Preferred=/&gt;&lt;/MatlabIntegration&gt;</c>.
     /// Changes raise PropertyChanged: "InstallationAdded", "InstallationRemoved", "Integration".
     /// </summary>
-    public class MatlabIntegrationManager : INotifyPropertyChanged
+    public class MatlabIntegrationManager : INotifyPropertyChanged, IMatlabIntegrationInfo
     {
         /// <summary>
         /// The oldest MATLAB version (R2007b) that can be integrated.
@@ -158,6 +158,38 @@ namespace torneTec.Common.Matlab
             this.OnPropertyChanged("Integration");
         }
 
+        /// <summary>
+        /// Gets the integrations of this manager.
+        /// </summary>
+        public IMatlabIntegrationInfo MatlabIntegrationInfo => this;
+
+        /// <summary>
+        /// Gets the MATLAB installations that the set is integrated with.
+        /// </summary>
+        public List<string> GetAssociatedMatlabInstallations(string installationSetRoot)
+        {
+            return this.integrations.Where(integration => SamePath(integration.InstallationSet, installationSetRoot)).Select(integration => integration.Matlab).ToList();
+        }
+
+        /// <summary>
+        /// Gets the installation sets integrated with the MATLAB installation.
+        /// </summary>
+        public List<string> GetAssociatedInstallationsSets(string matlabRootPath)
+        {
+            return this.integrations.Where(integration => SamePath(integration.Matlab, matlabRootPath)).Select(integration => integration.InstallationSet).ToList();
+        }
+
+        /// <summary>
+        /// Rereads the integrations and preferences from the settings file.
+        /// </summary>
+        public void ReInitializePreferredMatlab()
+        {
+            this.integrations.Clear();
+            this.customInstallations.Clear();
+            this.Load();
+            this.OnPropertyChanged(new MatlabIntegrationChangedEventArgs("Integration", null) { PreferredAdded = true, PreferredRemoved = true });
+        }
+
         public bool IsIntegrated(string installationSetRoot, string matlabRootPath)
         {
             return this.Find(installationSetRoot, matlabRootPath) != null;
@@ -232,6 +264,21 @@ namespace torneTec.Common.Matlab
         /// <summary>
         /// MATLAB from 7.5 on is supported, older ones not; Unknown where the folder holds no valid installation.
         /// </summary>
+        public MatlabVersionSupport GetMatlabVersionSupport(InstallationSet installationSet, IInstallService installService)
+        {
+            if (installService == null || !installService.VerifyMatlabInstallation())
+            {
+                return MatlabVersionSupport.Unknown;
+            }
+
+            if (installationSet.IsPreRelease)
+            {
+                return MatlabVersionSupport.PreRelease;
+            }
+
+            return this.GetMatlabVersionSupport(installationSet.RootDirectory, installService.MatlabRootFullPath) == MatlabVersionSupport.Supported ? MatlabVersionSupport.Official : MatlabVersionSupport.NotSupported;
+        }
+
         public MatlabVersionSupport GetMatlabVersionSupport(string installationSetRoot, string matlabRootPath)
         {
             var installation = InstallService.Create(matlabRootPath, true);

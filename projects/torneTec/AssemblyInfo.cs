@@ -14,3 +14,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("Bootstrapper")]
 [assembly: InternalsVisibleTo("InstallationManager.ServiceHost")]
 [assembly: InternalsVisibleTo("InstallationManager.Shell")]
+[assembly: InternalsVisibleTo("InstallationManager")]

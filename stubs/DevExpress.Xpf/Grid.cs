@@ -93,6 +93,12 @@ namespace DevExpress.Xpf.Grid
     public bool AllowEditing { get; set; } = true;
     public bool ShowGroupPanel { get; set; } = true;
 
+    public bool IsEnabled
+    {
+      get { return this.DataControl == null || this.DataControl.IsEnabled; }
+      set { if (this.DataControl != null) { this.DataControl.IsEnabled = value; } }
+    }
+
     public RowData FocusedRowData
     {
       get { return new RowData { Row = this.DataControl?.CurrentItem }; }

@@ -49,7 +49,7 @@ namespace torneTec.SessionManagerGUI.AppExtensionGUI
         {
             get
             {
-                return appExt.Version;
+                return VersionHelper.CreateVersion(appExt.Version);
             }
         }
 

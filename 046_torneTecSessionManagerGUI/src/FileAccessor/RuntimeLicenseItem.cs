@@ -70,6 +70,7 @@ namespace torneTec.SessionManagerGUI.FileAccessor
             Wibu = 1,
             FlexNet = 2,
             Free = 3,
+            Unknown = 4,
         };
 
         public LicenseType Type { get; set; }

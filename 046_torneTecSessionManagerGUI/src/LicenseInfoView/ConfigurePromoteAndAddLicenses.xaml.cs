@@ -11,7 +11,6 @@ using System.Windows.Media;
 using System.Windows.Controls;
 using torneTec.SessionManagerInterfaces;
 using torneTec.SessionManagerGUI.Utils;
-using torneTec.SessionManagerGUI.LicenseSelectionHelper;
 
 namespace torneTec.SessionManagerGUI.LicenseInfoView
 {

@@ -16,27 +16,18 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.TreeList;
-using torneTec.Diagnostics.Tracing;
 using torneTec.SessionManager;
-using torneTec.SessionManagerGUI.Help;
 using torneTec.SessionManagerGUI.LicenseInfoView.LicenseBorrowing;
 using torneTec.SessionManagerGUI.LicenseKeyStore;
-using DevExpress.Data.TreeList;
 using torneTec.SessionManagerGUI.Mail;
 using torneTec.SessionManagerGUI.OS;
 using torneTec.SessionManagerGUI.LicenseBorrowing;
-using torneTec.SessionManagerGUI.SecureStorage;
 using torneTec.SessionManagerGUI.UserMessages;
 using torneTec.SessionManagerGUI.Validator;
 using torneTec.SessionManagerInterfaces;
-using torneTec.SessionManagerGUI.Util;
 using torneTec.SessionManagerGUI.Utils;
-using torneTec.SessionManagerGUI.View;
-using LicBConfigManager.LicBExceptions;
 using Microsoft.Win32;
 using ValidationEventArgs = System.Windows.Controls.Validation;
-using torneTec.SessionManagerGUI.LicenseBorrowing.RequestBuilder;
-using DevExpress.Xpf.Bars;
 
 namespace torneTec.SessionManagerGUI.LicenseInfoView
 {

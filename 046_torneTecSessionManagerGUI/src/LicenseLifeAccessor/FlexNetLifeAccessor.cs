@@ -14,6 +14,10 @@ namespace torneTec.SessionManagerGUI.LicenseLifeAccessor
     /// </summary>
     public class FlexNetLifeAccessor : IDisposable
     {
+        /// <summary>FlexNet's error codes for a licence server that can't be reached and one that is down.</summary>
+        public const int LM_CANNOT_CONNECT_LICENSE_SERVER = -15;
+        public const int LM_SERVER_DOWN = -96;
+
         #region P/invokes
 
         [DllImport("CmnDSNLBackendx86.dll", CharSet = CharSet.Unicode, EntryPoint = "#1")]

@@ -1,7 +1,6 @@
 using System;
 using torneTec.SessionManagerInterfaces;
 using torneTec.SessionManagerInterfaces.Enums;
-using torneTec.SessionManagerInterfaces.Globalization;
 using System.Globalization;
 
 namespace torneTec.SessionManagerGUI.SessionManagerView

@@ -1,6 +1,5 @@
 using System;
 using torneTec.SessionManagerInterfaces;
-using torneTec.SessionManagerInterfaces.Globalization;
 using torneTec.SessionManagerGUI.Utils;
 using System.Collections.ObjectModel;
 using System.Windows;
@@ -56,7 +55,7 @@ namespace torneTec.SessionManagerGUI.SessionManagerView
             foreach (IProduct p in instSet.Products)
             {
                 // Hidden products are left out of the table.
-                if (p.Hidden() == false)
+                if (p.Hidden == false)
                 {
                     table.Add(new ProductViewModel(p));
                 }

@@ -3,7 +3,6 @@ namespace torneTec.SessionManagerGUI.SessionManagerView
     using System.Windows;
     using System.Windows.Controls;
 	using System.ComponentModel;
-    using SessionManagerGUI.ViewModel;
     using torneTec.SessionManagerGUI.InstallationsVM;
 	    
 

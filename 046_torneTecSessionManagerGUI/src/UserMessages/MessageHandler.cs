@@ -39,8 +39,12 @@ namespace torneTec.SessionManagerGUI.UserMessages
     {
     }
 
-    public void WriteExceptionToLog(string message, Exception ex, bool error)
+    public void WriteExceptionToLog(string message, Exception ex, bool error = true, bool bTrace = false)
     {
+      if (bTrace)
+      {
+        Trace.WriteLine(message + " " + ex);
+      }
       if (error)
       {
         torneTec.SessionManagerGUI.Logging.TraceLogger.LogExceptionAsError(message, ex);
@@ -51,8 +55,12 @@ namespace torneTec.SessionManagerGUI.UserMessages
       }
     }
 
-    public void WriteToLog(string message, bool error)
+    public void WriteToLog(string message, bool error = false, bool bTrace = false)
     {
+      if (bTrace)
+      {
+        Trace.WriteLine(message);
+      }
       if (error)
       {
         torneTec.SessionManagerGUI.Logging.TraceLogger.LogError(message);

@@ -7,6 +7,10 @@ namespace torneTec.SessionManagerInterfaces.Enums
     {
         X86,
 
-        X64
+        X64,
+
+        x86 = X86,
+
+        x64 = X64
     }
 }

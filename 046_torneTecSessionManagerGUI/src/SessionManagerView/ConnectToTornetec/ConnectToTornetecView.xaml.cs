@@ -1,0 +1,22 @@
+using System.ComponentModel;
+using System.Windows.Controls;
+
+namespace torneTec.SessionManagerGUI.SessionManagerView.ConnectToTornetec
+{
+    /// <summary>
+    /// The installation set's list of this tab, bound to the installations view model; sorted by DisplayName.
+    /// </summary>
+    public partial class ConnectToTornetecView : UserControl
+    {
+        public ConnectToTornetecView()
+        {
+            InitializeComponent();
+        }
+
+        internal void SetSortDescriptions()
+        {
+            this.listBox.Items.SortDescriptions.Clear();
+            this.listBox.Items.SortDescriptions.Add(new SortDescription("DisplayName", ListSortDirection.Ascending));
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System.Windows;
+
+namespace torneTec.SessionManagerGUI
+{
+  /// <summary>
+  /// The main window: the tabs of the installation manager, opened on ApplicationState.AppStartupView.
+  /// </summary>
+  public partial class MainWindow : Window
+  {
+    public MainWindow()
+    {
+      InitializeComponent();
+      this.DataContext = ApplicationState.Instance.MainWindowViewModel;
+      switch (ApplicationState.Instance.AppStartupView)
+      {
+        case ApplicationState.ManagerViews.MatlabView: this.mainTabControl.SelectedItem = this.matlabTab; break;
+        case ApplicationState.ManagerViews.LicenseView: this.mainTabControl.SelectedItem = this.licenseTab; break;
+        case ApplicationState.ManagerViews.DiagnosticsView:
+        case ApplicationState.ManagerViews.ProgramFaultView: this.mainTabControl.SelectedItem = this.diagnosticsTab; break;
+        case ApplicationState.ManagerViews.HelpView: this.mainTabControl.SelectedItem = this.helpTab; break;
+        case ApplicationState.ManagerViews.AppExtensionView: this.mainTabControl.SelectedItem = this.extensionsTab; break;
+      }
+    }
+  }
+}
