@@ -1,5 +1,7 @@
 using System.Windows;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("torneTec.Tests")]
+
 namespace torneTec.SessionManagerGUI
 {
   /// <summary>

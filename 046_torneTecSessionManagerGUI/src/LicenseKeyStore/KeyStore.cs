@@ -454,6 +454,7 @@ namespace torneTec.SessionManagerGUI.LicenseKeyStore
             }
             catch(Exception e)
             {
+                extractSuccessfull = false;
                 SessionManagerLogging.WriteExceptionLogEntry(this.GetType(), true, e, "ImportReplaceKeyStore");
             }            
             
