@@ -96,14 +96,19 @@ namespace torneTec.Tests.U1
         }
 
         [Fact]
-        public void Borrowing_RefusedWithoutTheFlexNetLibrary()
+        public void Borrowing_RefusedByTheFlexNetStandIn()
         {
+            string serverFile = this.File("server.dat", "SERVER licence-server ANY 27000", "USE_SERVER");
             using (var accessor = new LicBorrowLifeAccessor())
             {
-                Assert.False(accessor.Initialize());
-                Assert.Contains("CmnDSNLBackendx86.dll", accessor.Error);
+                Assert.True(accessor.Initialize());
+                Assert.False(accessor.BorrowLicenseObject("ControlDesk", "7.1", serverFile, "31-dec-2026"));
+                Assert.Contains("License server machine is down", accessor.Error);
+                Assert.True(accessor.IsErrorLicenseServerDown);
+                Assert.Null(accessor.IsAvailable("ControlDesk", "7.1", Path.Combine(this.layout.Root, "missing.dat")));
+                Assert.True(accessor.IsErrorCannotConnectLicenseServer);
                 Assert.Empty(accessor.GetLocalBorrowingState());
-                Assert.Equal(-1, accessor.ReturnBorrowedLicense("ControlDesk", "", "server.dat"));
+                Assert.Equal(-1, accessor.ReturnBorrowedLicense("ControlDesk", "", serverFile));
             }
         }
 
