@@ -7,14 +7,15 @@ using torneTec.SessionManagerInterfaces.Enums;
 namespace torneTec.SessionManager
 {
     /// <summary>
-    /// Questions about the versions and products of installation sets. A product is found by its unique name;
+    /// Questions about the versions and products of installation sets. A product is found by its unique name
+    /// (TargetLink <c>tl_base</c>, its blockset <c>tl_blockset</c>, Model Compare <c>ModelCompare</c>, as 046's classic integrators name them);
     /// a set's own version is its Version.
     /// </summary>
     public static class InstallationSetExtensions
     {
-        public static bool ContainsTargetLink(this IInstallationSet set) => Find(set, "TargetLink") != null;
+        public static bool ContainsTargetLink(this IInstallationSet set) => Find(set, "tl_base") != null;
 
-        public static bool ContainsTargetLinkBS(this IInstallationSet set) => Find(set, "TargetLinkBlockset") != null;
+        public static bool ContainsTargetLinkBS(this IInstallationSet set) => Find(set, "tl_blockset") != null;
 
         public static bool ContainsModelCompare(this IInstallationSet set) => Find(set, "ModelCompare") != null;
 
@@ -22,7 +23,7 @@ namespace torneTec.SessionManager
         public static bool IsMOCLess22(this IInstallationSet set) => ProductLess(set, "ModelCompare", 2, 2);
 
         /// <summary>The set holds TargetLink before 3.3.</summary>
-        public static bool IsTLLess33(this IInstallationSet set) => ProductLess(set, "TargetLink", 3, 3);
+        public static bool IsTLLess33(this IInstallationSet set) => ProductLess(set, "tl_base", 3, 3);
 
         public static bool IsRCPAndHILLess72(this IInstallationSet set) => Less(set.MajorVersion, set.MinorVersion, 7, 2);
 

@@ -113,6 +113,15 @@ namespace torneTec.Tests.U1
         }
 
         [Fact]
+        public void NetworkLicenseServer_WrittenToTheDatFileAndReadBack()
+        {
+            string dat = Path.Combine(this.layout.Root, "network.dat");
+            Assert.True(NetLicenseFileAccessor.Write(dat, "licence-server", "27000"));
+            Assert.True(NetLicenseFileAccessor.Read(dat, out string host, out string hostId, out string port));
+            Assert.Equal(("licence-server", "27000"), (host, port));
+        }
+
+        [Fact]
         public void KeyStoreImport_OfAFileThatIsNoZip_Refused()
         {
             Assert.True(KeyStore.Instance.Initialize());
