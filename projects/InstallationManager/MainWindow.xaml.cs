@@ -10,13 +10,18 @@ namespace torneTec.SessionManagerGUI
     public MainWindow()
     {
       InitializeComponent();
+      this.developTab.Visibility = ApplicationState.Instance.ShowDevelopTab ? Visibility.Visible : Visibility.Collapsed;
+      this.licenseTab.Visibility = ApplicationState.Instance.ShowLicenseTab ? Visibility.Visible : Visibility.Collapsed;
       this.DataContext = ApplicationState.Instance.MainWindowViewModel;
       switch (ApplicationState.Instance.AppStartupView)
       {
         case ApplicationState.ManagerViews.MatlabView: this.mainTabControl.SelectedItem = this.matlabTab; break;
         case ApplicationState.ManagerViews.LicenseView: this.mainTabControl.SelectedItem = this.licenseTab; break;
-        case ApplicationState.ManagerViews.DiagnosticsView:
-        case ApplicationState.ManagerViews.ProgramFaultView: this.mainTabControl.SelectedItem = this.diagnosticsTab; break;
+        case ApplicationState.ManagerViews.DiagnosticsView: this.mainTabControl.SelectedItem = this.diagnosticsTab; break;
+        case ApplicationState.ManagerViews.ProgramFaultView:
+          this.programFaultTab.Visibility = Visibility.Visible;
+          this.mainTabControl.SelectedItem = this.programFaultTab;
+          break;
         case ApplicationState.ManagerViews.HelpView: this.mainTabControl.SelectedItem = this.helpTab; break;
         case ApplicationState.ManagerViews.AppExtensionView: this.mainTabControl.SelectedItem = this.extensionsTab; break;
       }

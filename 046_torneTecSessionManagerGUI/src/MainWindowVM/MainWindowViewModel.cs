@@ -48,13 +48,17 @@ namespace torneTec.SessionManagerGUI.MainWindowVM
         }
 
         /// <summary>
-        /// The argument is unused; only the title is built. AdminModeAvailableMsg is not filled
-        /// here and stays empty unless it is set elsewhere.
+        /// Creates and initializes the tabs' view models on the session manager and builds the title.
+        /// AdminModeAvailableMsg is not filled here and stays empty unless it is set elsewhere.
         /// </summary>
         internal bool Initialize(SessionManager.InstallationSetServer sessionManager)
         {
+            InstallationsVM = new InstallationsViewModel();
+            HelpVM = new HelpViewModel();
+            MatlabInstallationsVM = new MatlabInstallationsVM.MatlabInstallationsViewModel();
+            bool result = InstallationsVM.Initialize(sessionManager) & HelpVM.Initialize() & MatlabInstallationsVM.Initialize(sessionManager);
             WindowTitle = BuildWindowTitle();
-            return true;
+            return result;
         }
 
         #endregion
