@@ -9,6 +9,8 @@ using torneTec.SessionManagerGUI.FileAccessor;
 using torneTec.SessionManagerGUI.LicBServerAccessor;
 using torneTec.SessionManagerGUI.LicenseBorrowing;
 using torneTec.SessionManagerGUI.LicenseKeyStore;
+using torneTec.SessionManagerGUI.SessionManagerView;
+using torneTec.SessionManagerInterfaces.Exceptions;
 using torneTec.Tests.I2;
 using Xunit;
 
@@ -119,6 +121,20 @@ namespace torneTec.Tests.U1
             Assert.True(NetLicenseFileAccessor.Write(dat, "licence-server", "27000"));
             Assert.True(NetLicenseFileAccessor.Read(dat, out string host, out string hostId, out string port));
             Assert.Equal(("licence-server", "27000"), (host, port));
+        }
+
+        [Fact]
+        public void MatlabIntegrationInfo_OfAMatlabFolder_ShowsItsRelease_APathThatIsNoMatlabRefused()
+        {
+            InstallationSetServer server = this.layout.Server();
+            ApplicationState.Instance.SessionManager = server;
+            string matlab = Path.Combine(this.layout.Root, "MATLAB", "R2023a");
+            Directory.CreateDirectory(Path.Combine(matlab, "bin", "glnxa64"));
+            System.IO.File.WriteAllText(Path.Combine(matlab, "VersionInfo.xml"), "<MathWorks_version_info><version>9.14.0.2206163</version><release>R2023a</release></MathWorks_version_info>");
+            var set = new InstallationSetInfo(this.layout.Set(server, "Active"));
+
+            Assert.StartsWith("R2023a", new MatlabIntegrationInfo(matlab, set).Release);
+            Assert.Throws<SessionManagerException>(() => new MatlabIntegrationInfo(Path.Combine(this.layout.Root, "Active"), set));
         }
 
         [Fact]
