@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using torneTec.SessionManager;
+using torneTec.SessionManager.EventArgs;
 using torneTec.SessionManagerInterfaces;
 
 namespace torneTec.Common.Matlab
@@ -17,7 +18,7 @@ namespace torneTec.Common.Matlab
     /// <c>&lt;MatlabIntegration&gt;&lt;CustomInstallation Path=/&gt;&lt;Integration InstallationSet= Matlab= Preferred=/&gt;&lt;/MatlabIntegration&gt;</c>.
     /// Changes raise PropertyChanged: "InstallationAdded", "InstallationRemoved", "Integration".
     /// </summary>
-    public class MatlabIntegrationManager : INotifyPropertyChanged
+    public class MatlabIntegrationManager : INotifyPropertyChanged, IMatlabIntegrationInfo
     {
         /// <summary>
         /// The oldest MATLAB version (R2007b) that can be integrated.
@@ -157,6 +158,38 @@ namespace torneTec.Common.Matlab
             this.OnPropertyChanged("Integration");
         }
 
+        /// <summary>
+        /// Gets the integrations of this manager.
+        /// </summary>
+        public IMatlabIntegrationInfo MatlabIntegrationInfo => this;
+
+        /// <summary>
+        /// Gets the MATLAB installations that the set is integrated with.
+        /// </summary>
+        public List<string> GetAssociatedMatlabInstallations(string installationSetRoot)
+        {
+            return this.integrations.Where(integration => SamePath(integration.InstallationSet, installationSetRoot)).Select(integration => integration.Matlab).ToList();
+        }
+
+        /// <summary>
+        /// Gets the installation sets integrated with the MATLAB installation.
+        /// </summary>
+        public List<string> GetAssociatedInstallationsSets(string matlabRootPath)
+        {
+            return this.integrations.Where(integration => SamePath(integration.Matlab, matlabRootPath)).Select(integration => integration.InstallationSet).ToList();
+        }
+
+        /// <summary>
+        /// Rereads the integrations and preferences from the settings file.
+        /// </summary>
+        public void ReInitializePreferredMatlab()
+        {
+            this.integrations.Clear();
+            this.customInstallations.Clear();
+            this.Load();
+            this.OnPropertyChanged(new MatlabIntegrationChangedEventArgs("Integration", null) { PreferredAdded = true, PreferredRemoved = true });
+        }
+
         public bool IsIntegrated(string installationSetRoot, string matlabRootPath)
         {
             return this.Find(installationSetRoot, matlabRootPath) != null;
@@ -170,7 +203,7 @@ namespace torneTec.Common.Matlab
                 this.Save();
             }
 
-            this.OnPropertyChanged("Integration");
+            this.OnPropertyChanged(new MatlabIntegrationChangedEventArgs("Integration", matlabRootPath) { IntegrationAdded = true });
         }
 
         /// <summary>
@@ -179,13 +212,14 @@ namespace torneTec.Common.Matlab
         public void ClearIntegratedAndSave(string installationSetRoot, string matlabRootPath, bool clearPreferred)
         {
             var integration = this.Find(installationSetRoot, matlabRootPath);
-            if (integration != null && (clearPreferred || !integration.Preferred))
+            bool removed = integration != null && (clearPreferred || !integration.Preferred);
+            if (removed)
             {
                 this.integrations.Remove(integration);
                 this.Save();
             }
 
-            this.OnPropertyChanged("Integration");
+            this.OnPropertyChanged(new MatlabIntegrationChangedEventArgs("Integration", matlabRootPath) { IntegrationRemoved = removed, PreferredRemoved = removed && integration.Preferred });
         }
 
         public bool IsPreferredMatlabInstallation(string installationSetRoot, string matlabRootPath)
@@ -207,7 +241,7 @@ namespace torneTec.Common.Matlab
 
             preferred.Preferred = true;
             this.Save();
-            this.OnPropertyChanged("Integration");
+            this.OnPropertyChanged(new MatlabIntegrationChangedEventArgs("Integration", matlabRootPath) { IntegrationAdded = true, PreferredAdded = true, PreferredRemoved = true });
         }
 
         /// <summary>
@@ -230,6 +264,21 @@ namespace torneTec.Common.Matlab
         /// <summary>
         /// MATLAB from 7.5 on is supported, older ones not; Unknown where the folder holds no valid installation.
         /// </summary>
+        public MatlabVersionSupport GetMatlabVersionSupport(InstallationSet installationSet, IInstallService installService)
+        {
+            if (installService == null || !installService.VerifyMatlabInstallation())
+            {
+                return MatlabVersionSupport.Unknown;
+            }
+
+            if (installationSet.IsPreRelease)
+            {
+                return MatlabVersionSupport.PreRelease;
+            }
+
+            return this.GetMatlabVersionSupport(installationSet.RootDirectory, installService.MatlabRootFullPath) == MatlabVersionSupport.Supported ? MatlabVersionSupport.Official : MatlabVersionSupport.NotSupported;
+        }
+
         public MatlabVersionSupport GetMatlabVersionSupport(string installationSetRoot, string matlabRootPath)
         {
             var installation = InstallService.Create(matlabRootPath, true);
@@ -243,7 +292,12 @@ namespace torneTec.Common.Matlab
 
         protected virtual void OnPropertyChanged(string propertyName)
         {
-            this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            this.OnPropertyChanged(new MatlabIntegrationChangedEventArgs(propertyName, null));
+        }
+
+        protected virtual void OnPropertyChanged(MatlabIntegrationChangedEventArgs args)
+        {
+            this.PropertyChanged?.Invoke(this, args);
         }
 
         private static bool SamePath(string first, string second)

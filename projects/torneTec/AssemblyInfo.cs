@@ -15,3 +15,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("InstallationManager.ServiceHost")]
 [assembly: InternalsVisibleTo("InstallationManager.Shell")]
 [assembly: InternalsVisibleTo("PlatformNavigatorHost")]
+[assembly: InternalsVisibleTo("InstallationManager")]

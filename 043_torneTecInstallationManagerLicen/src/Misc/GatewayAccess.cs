@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Threading;
 using torneTec.InstallationManager.Licensing.ViewModels;
 using System.Linq;
+using Constants = torneTec.SessionManager.Licensing.Constants;
 
 namespace torneTec.InstallationManager.Licensing.Misc
 {

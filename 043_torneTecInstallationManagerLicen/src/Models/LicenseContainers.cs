@@ -10,6 +10,7 @@ using System.Runtime.CompilerServices;
 
 using torneTec.SessionManager;
 using torneTec.SessionManager.Licensing;
+using Constants = torneTec.SessionManager.Licensing.Constants;
 
 namespace torneTec.InstallationManager.Licensing.Models
 {

@@ -4,6 +4,7 @@ using torneTec.SessionManager.Licensing.Gateway;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using Constants = torneTec.SessionManager.Licensing.Constants;
 
 namespace torneTec.InstallationManager.Licensing.Models
 {

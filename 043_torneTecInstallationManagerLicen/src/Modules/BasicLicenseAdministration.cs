@@ -8,6 +8,7 @@ using torneTec.InstallationManager.Licensing.Views;
 
 using torneTec.SessionManager;
 using torneTec.SessionManager.Licensing;
+using Constants = torneTec.SessionManager.Licensing.Constants;
 
 namespace torneTec.InstallationManager.Licensing.Modules
 {

@@ -11,6 +11,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
 
     using torneTec.SessionManager;
     using torneTec.SessionManager.Licensing;
+    using Constants = torneTec.SessionManager.Licensing.Constants;
 
     /// <summary>
     /// Represents a local or a network license containers

@@ -10,6 +10,7 @@ using System.Windows;
 using System.Windows.Input;
 using LP = torneTec.InstallationManager.Licensing.Properties.Resources;
 using SMLP = torneTec.SessionManager.Licensing.Properties.Resources;
+using Constants = torneTec.SessionManager.Licensing.Constants;
 
 namespace torneTec.InstallationManager.Licensing.ViewModels
 {

@@ -11,6 +11,7 @@ using torneTec.SessionManager;
 using torneTec.SessionManager.Licensing;
 using Prism.Commands;
 using Prism.Regions;
+using Constants = torneTec.SessionManager.Licensing.Constants;
 
 namespace torneTec.InstallationManager.Licensing.ViewModels
 {

@@ -11,6 +11,7 @@ using torneTec.SessionManager.Licensing;
 using Prism.Commands;
 using Prism.Regions;
 using UserInteraction = torneTec.InstallationManager.Licensing.Misc.UserInteraction;
+using Constants = torneTec.SessionManager.Licensing.Constants;
 
 namespace torneTec.InstallationManager.Licensing.ViewModels
 {

@@ -19,6 +19,7 @@ using torneTec.InstallationManager.Licensing.Models;
 using torneTec.InstallationManager.Licensing.Properties;
 using torneTec.SessionManager;
 using torneTec.SessionManager.Licensing;
+using Constants = torneTec.SessionManager.Licensing.Constants;
 
 namespace torneTec.InstallationManager.Licensing.ViewModels
 {
