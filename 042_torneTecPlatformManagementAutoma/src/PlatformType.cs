@@ -206,7 +206,9 @@ namespace torneTec.PlatformManagement.Automation
         TestSimulator = 35,
         MABX_III = 36,
         MicroLabBox = 37,
-        XILSimulator = 38
+        XILSimulator = 38,
+        MicroLabBoxNet = MicroLabBox,
+        MicroMicroNet = 39
 
 
 

@@ -6,6 +6,7 @@ using torneTec.Common.MessageHandler;
 using torneTec.PlatformManagement.CmdLoader.Messages;
 using torneTec.PlatformManagement.Foundation;
 using torneTec.PlatformManagement.Foundation.MessageHandling;
+using ErrorClass = torneTec.InterfaceDefinitions.PlatformManagement.MessageErrorClass;
 
 namespace torneTec.PlatformManagement.CmdLoader
 {

@@ -11,3 +11,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("RepairPlugins")]
 [assembly: InternalsVisibleTo("ProtectionOnlyUtility")]
 [assembly: InternalsVisibleTo("Bootstrapper")]
+[assembly: InternalsVisibleTo("CmdLoader")]

@@ -1,0 +1,40 @@
+using torneTec.InterfaceDefinitions.PlatformManagement;
+
+namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
+{
+    /// <summary>
+    /// The steerer of a download that nobody watches (automation, command line): it asks nothing,
+    /// loads to flash and starts the application as it was set up.
+    /// </summary>
+    public class AutomationDownloadSteerer : IDownloadSteerer
+    {
+        public AutomationDownloadSteerer(bool loadToFlash, bool autoStart)
+        {
+            LoadToFlash = loadToFlash;
+            AutoStart = autoStart;
+        }
+
+        public bool LoadToFlash { get; private set; }
+
+        public bool AutoStart { get; private set; }
+
+        public string ApplicationPath { get; set; }
+
+        /// <summary>
+        /// The answer to a download's question: "AutoStart" and "LoadToFlash" as set up, every
+        /// other question (load again, start the loaded one) yes.
+        /// </summary>
+        public object Query(string question, object context)
+        {
+            switch (question)
+            {
+                case "AutoStart":
+                    return AutoStart;
+                case "LoadToFlash":
+                    return LoadToFlash;
+                default:
+                    return true;
+            }
+        }
+    }
+}
