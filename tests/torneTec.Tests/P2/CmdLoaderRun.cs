@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+
+namespace torneTec.Tests.P2
+{
+    /// <summary>
+    /// Starts the programs of P2 (CmdLoader, the VEOS kernel stand-in) with mono, as a user would,
+    /// in their own home folder (settings, recent hardware, logs) and kernel port.
+    /// </summary>
+    public sealed class CmdLoaderRun : IDisposable
+    {
+        private static int nextPort = 21600 + Process.GetCurrentProcess().Id % 300;
+        private Process kernel;
+
+        public CmdLoaderRun()
+        {
+            Home = Path.Combine(Path.GetTempPath(), "p2-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Home);
+            Port = nextPort++;
+        }
+
+        public string Home { get; private set; }
+
+        public int Port { get; private set; }
+
+        private Dictionary<string, string> Environment => new Dictionary<string, string>
+        {
+            ["HOME"] = Home,
+            ["XDG_DATA_HOME"] = Path.Combine(Home, "data"),
+            ["XDG_CONFIG_HOME"] = Path.Combine(Home, "config"),
+            ["VEOS_KERNEL_PORT"] = Port.ToString(),
+            ["MONO_IOMAP"] = "all",
+        };
+
+        private ProcessStartInfo StartInfo(string program, string arguments)
+        {
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, program) + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            foreach (var variable in Environment)
+                start.EnvironmentVariables[variable.Key] = variable.Value;
+            return start;
+        }
+
+        /// <summary>Runs the program to its end: its exit code and console output.</summary>
+        public (int ExitCode, string Output) Run(string program, string arguments)
+        {
+            using (var process = Process.Start(StartInfo(program, arguments)))
+            {
+                var error = process.StandardError.ReadToEndAsync();
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return (process.ExitCode, output + error.Result);
+            }
+        }
+
+        public (int ExitCode, string Output) CmdLoader(string arguments) => Run("CmdLoader.exe", arguments);
+
+        /// <summary>Starts the VEOS kernel stand-in and waits until it listens.</summary>
+        public void StartKernel()
+        {
+            kernel = Process.Start(StartInfo("VeosKernel.exe", string.Empty));
+            kernel.StandardOutput.ReadLine();
+        }
+
+        public void EndKernel()
+        {
+            if (kernel != null && !kernel.HasExited)
+            {
+                kernel.Kill();
+                kernel.WaitForExit();
+            }
+        }
+
+        /// <summary>Writes an .osa file into the home folder; message: an error message at 1 s.</summary>
+        public string WriteOsa(string name, bool withErrorMessage = false)
+        {
+            string path = Path.Combine(Home, name + ".osa");
+            File.WriteAllText(path, "<OfflineSimulationApplication Name=\"" + name + "\" BuildTime=\"2026-01-02T10:00:00\">"
+                + "<ApplicationProcess Name=\"Ctrl\" Type=\"Controller\" ApplicationId=\"1\" Description=\"controller\" Author=\"dev\" BuildTime=\"2026-01-02T10:00:00\"/>"
+                + "<ApplicationProcess Name=\"Plant\" Type=\"Environment\" ApplicationId=\"2\" Description=\"plant model\" Author=\"dev\" BuildTime=\"2026-01-02T10:00:00\"/>"
+                + (withErrorMessage ? "<Message Severity=\"Error\" Time=\"1\">Overflow in the controller</Message>" : string.Empty)
+                + "</OfflineSimulationApplication>");
+            return path;
+        }
+
+        public void Dispose()
+        {
+            EndKernel();
+            try { Directory.Delete(Home, true); } catch (IOException) { }
+        }
+    }
+}
