@@ -32,7 +32,7 @@ namespace torneTec.Common.MessageHandler.MessageWrapper
     /// Submits the messages of a module through a message handler of its own. The contexts are kept
     /// per thread, so messages of other threads do not fall into them.
     /// </summary>
-    public class MessageWrapper : IDisposable
+    public class MessageWrapper : IDisposable, IMessageWrapper
     {
         [ThreadStatic]
         private static Context currentContext;

@@ -108,6 +108,11 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     /// </summary>
     public interface IDownloadSteerer
     {
+        string ApplicationPath { get; set; }
+
+        DownloadResult DownloadResult { get; }
+
+        object Query(string question, params object[] args);
     }
 
     /// <summary>

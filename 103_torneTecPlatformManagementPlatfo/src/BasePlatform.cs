@@ -159,7 +159,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
     /// (built on first use by the builder of <see cref="NewHardwareNodesBuilder"/>) and, from it,
     /// the platform's navigator tree (by the builder of <see cref="NewPlatformNodesBuilder"/>).
     /// </summary>
-    public abstract class BasePlatformNG : BasePlatform, IHardwareTree, IPlatformNodes, IRTApplicationSupportingPlatform
+    public abstract partial class BasePlatformNG : BasePlatform, IHardwareTree, IPlatformNodes, IRTApplicationSupportingPlatform
     {
         private PlatformXmlParser xmlParser;
 

@@ -106,6 +106,8 @@ namespace torneTec.PlatformManagement.Platforms
             return (new[] { Source }.Flatten(x => x.Children).Where(x => match(x)));
         }
 
+        IEnumerable<IHardwareNode> IHardwareTree.FindNodes(Func<IHardwareNode, bool> predicate) => FindNodes(new Predicate<IHardwareNode>(predicate));
+
         public object GetPlatformInformation(PlatformInformation poInformation)
         {
             object result = null;

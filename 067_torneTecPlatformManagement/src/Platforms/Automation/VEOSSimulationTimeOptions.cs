@@ -10,6 +10,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 
 	using torneTec.PlatformManagement.Foundation;
 	using torneTec.PlatformManagement.Automation;
+	using torneTec.PlatformManagement.PlatformObjects.Properties;
 	using System.Runtime.InteropServices;
 
     #region VEOS_SimulationTimeOptions

@@ -1,0 +1,12 @@
+namespace torneTec.Common.MessageHandler.MessageWrapper
+{
+    /// <summary>
+    /// A message wrapper as the platforms' automation objects keep it.
+    /// </summary>
+    public interface IMessageWrapper
+    {
+        DialogResultCode Submit(BaseMessage message);
+
+        IContext CreateContext(BaseMessage message);
+    }
+}

@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using torneTec.PlatformManagement.Automation;
+
+namespace torneTec.InterfaceDefinitions.PlatformManagement
+{
+    /// <summary>
+    /// The outcome of a steered download.
+    /// </summary>
+    public enum DownloadResult
+    {
+        ResultUnknown,
+        Downloaded,
+        AlreadyDownloaded,
+        AlreadyDownloadedAndStarted,
+        DownloadAborted,
+        DownloadFailed
+    }
+
+    /// <summary>
+    /// A part of a real-time application, run by one processing unit.
+    /// </summary>
+    public interface IRealTimeApplicationPart
+    {
+        string Name { get; }
+
+        string FullPath { get; }
+
+        ApplicationState ApplicationState { get; }
+    }
+
+    /// <summary>
+    /// An application that can also be paused, stepped and unloaded.
+    /// </summary>
+    public interface IControllableRealTimeApplication2 : IControllableRealTimeApplication
+    {
+        bool Pause();
+
+        bool SingleStep();
+
+        bool Unload();
+
+        ApplicationState State { get; }
+
+        string Name { get; }
+    }
+
+    /// <summary>
+    /// An offline simulation application (VEOS) and its parts.
+    /// </summary>
+    public interface IOfflineSimulationApplication
+    {
+        IEnumerable<IRealTimeApplicationPart> ApplicationParts { get; }
+
+        DateTime BuildDateTime { get; }
+    }
+
+    /// <summary>
+    /// The simulation time options of an offline simulator, as texts.
+    /// </summary>
+    public interface ISimulationSettingsAccess
+    {
+        string PauseTime { get; set; }
+
+        string StepTime { get; set; }
+
+        string StopTime { get; set; }
+
+        string RealTimeAccelerationFactor { get; set; }
+
+        event EventHandler<SimulationSettingsAccessEventArgs> SimulationSettingChanged;
+    }
+
+    public class SimulationSettingsAccessEventArgs : EventArgs
+    {
+        public string SimulationSetting { get; set; }
+    }
+
+    /// <summary>
+    /// What an SDF file names: the application file for the platform.
+    /// </summary>
+    public interface ISdfParseResult2
+    {
+        string TargetPath { get; }
+    }
+
+    /// <summary>
+    /// Reads SDF files (the feature "SdfParserProvider").
+    /// </summary>
+    public interface ISdfParser
+    {
+        int GetPlatformType(string sdfPath);
+
+        string GetTargetPath(string sdfPath);
+    }
+}
+
+namespace torneTec.InterfaceDefinitions.PlatformManagement.ComAccess
+{
+    public interface IComAccessibleApplicationParts
+    {
+    }
+
+    public interface IComAccessibleProcessingUnit
+    {
+        IComAccessibleApplicationParts ApplicationParts { get; }
+    }
+
+    public interface IComAccessibleProcessingUnits
+    {
+        IComAccessibleProcessingUnit Item(int index);
+    }
+
+    public interface IComAccessibleProcessingUnitOwningPlatform
+    {
+        IComAccessibleProcessingUnits ProcessingUnits { get; }
+    }
+}
+
+namespace torneTec.InterfaceDefinitions.PlatformManagement
+{
+    /// <summary>
+    /// A real-time application event: its name, path, build time and parts.
+    /// </summary>
+    public class RTPEventArgs : EventArgs
+    {
+        public RTPEventArgs()
+        {
+        }
+
+        public RTPEventArgs(string name, string fullPath, DateTime buildTime, bool isFlashApplication, IEnumerable<string> partIds = null)
+        {
+            Name = name;
+            FullPath = fullPath;
+            BuildTime = buildTime;
+            IsFlashApplication = isFlashApplication;
+            PartIds = partIds ?? new string[0];
+        }
+
+        public string Name { get; private set; }
+
+        public string FullPath { get; private set; }
+
+        public DateTime BuildTime { get; private set; }
+
+        public bool IsFlashApplication { get; private set; }
+
+        public IEnumerable<string> PartIds { get; private set; } = new string[0];
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using torneTec.Common.Automation;
+using torneTec.InterfaceDefinitions.PlatformManagement;
+using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
+using torneTec.PlatformManagement.Automation;
+using torneTec.PlatformManagement.Foundation.Utils;
+using torneTec.PlatformManagement.PlatformObjects.DownloadManager;
+
+namespace torneTec.PlatformManagement.PlatformObjects
+{
+    /// <summary>
+    /// The steered download of a platform (<see cref="ISteeredDownloadSupportingPlatform"/>), its
+    /// download manager and verification helper, its connection and plug state and the events of
+    /// its real-time applications.
+    /// </summary>
+    public abstract partial class BasePlatformNG : ISteeredDownloadSupportingPlatform
+    {
+        private IPNGDownloadManager downloadManager;
+        private PlatformVerificationHelper verificationHelper;
+
+        public event EventHandler<RTPEventArgs> RealTimeApplicationLoaded;
+        public event EventHandler<RTPEventArgs> RealTimeApplicationUnloaded;
+        public event EventHandler<RTPEventArgs> RealTimeApplicationUnloadAttemptUpcoming;
+        public event EventHandler<RTPEventArgs> RealTimeApplicationStarted;
+        public event EventHandler<RTPEventArgs> RealTimeApplicationStopped;
+        public event EventHandler<RTPEventArgs> RealTimeApplicationPaused;
+        public event EventHandler<RTPEventArgs> RealTimeApplicationTerminated;
+
+        protected ConnectionState HardwareConnectionStateInternal { get; set; } = ConnectionState.Connected;
+
+        protected PlugState PlugStateInternal { get; set; } = PlugState.Plugged;
+
+        protected IPlatformCreationInfo PlatformCreationInfoInternal => PlatformCreationInfo;
+
+        /// <summary>True while an automation client's call runs: nothing may be asked then.</summary>
+        protected bool AutomationCallRunning => AutomationFlag.IsAutomated;
+
+        protected IPNGDownloadManager DownloadManager => downloadManager ?? (downloadManager = NewDownloadManager());
+
+        protected PlatformVerificationHelper VerificationHelper => verificationHelper ?? (verificationHelper = CreatePlatformVerificationHelper());
+
+        /// <summary>
+        /// Loads the application as the steerer decides; 0 where it is (or already was) loaded.
+        /// </summary>
+        public int LoadRealTimeApplication(string applicationFullPath, IDownloadSteerer downloadSteerer, out IRealTimeApplication application)
+        {
+            DownloadResult result;
+            using (var helper = new TransactionHelperAdvanced(FeatureManager as ITransactionState, TransactionType.DownloadApplication, MessageWrapperIfAny))
+            {
+                result = LoadRealTimeApplicationInternal(GetFullApplicationPath(applicationFullPath), null, downloadSteerer, helper.RequestTransaction, helper.StartTransaction, helper.FinishTransaction, helper.CancelTransaction, out application);
+            }
+
+            return result == DownloadResult.Downloaded || result == DownloadResult.AlreadyDownloaded || result == DownloadResult.AlreadyDownloadedAndStarted ? 0 : (int)result + 1;
+        }
+
+        /// <summary>
+        /// The steered download of a platform; one that has none throws NotImplementedException,
+        /// and its callers load through <see cref="IRTApplicationSupportingPlatform.LoadRTApplication"/>.
+        /// </summary>
+        protected virtual DownloadResult LoadRealTimeApplicationInternal(string applicationFullPath, ISdfParseResult2 sdfParseResult, IDownloadSteerer downloadSteerer, Func<IEnumerable<string>, bool> requestTransactionFunctor, Func<IEnumerable<string>, object, bool> startTransactionFunctor, Action<IEnumerable<string>, object> finishTransactionFunctor, Action<IEnumerable<string>, object> cancelTransactionFunctor, out IRealTimeApplication application)
+        {
+            throw new NotImplementedException("The platform " + PoName + " has no steered download.");
+        }
+
+        /// <summary>The loaded application of the path, or null.</summary>
+        protected virtual IRealTimeApplication GetLoadedRTApplicationInternal(string applicationFullPath, ISdfParseResult2 sdfParseResult) => null;
+
+        protected virtual IPNGDownloadManager NewDownloadManager() => null;
+
+        protected virtual PlatformVerificationHelper CreatePlatformVerificationHelper() => null;
+
+        /// <summary>The full path of an application file (null stays null).</summary>
+        protected static string GetFullApplicationPath(string applicationFullPath)
+        {
+            return string.IsNullOrEmpty(applicationFullPath) ? applicationFullPath : Path.GetFullPath(applicationFullPath);
+        }
+
+        /// <summary>True where the path names an existing file of the platform's application extension.</summary>
+        protected bool CheckApplicationPath(string applicationFullPath)
+        {
+            return !string.IsNullOrEmpty(applicationFullPath) && File.Exists(applicationFullPath)
+                && (string.IsNullOrEmpty(RTApplicationExtension) || string.Equals(Path.GetExtension(applicationFullPath), "." + RTApplicationExtension, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>True where the application that an SDF file names exists.</summary>
+        protected bool CheckRtpInfos(ISdfParseResult2 sdfParseResult, bool reportErrors)
+        {
+            return sdfParseResult != null && CheckApplicationPath(sdfParseResult.TargetPath);
+        }
+
+        /// <summary>The download manager reports the progress of a load.</summary>
+        protected void DownloadManager_DownloadProgressed(object sender, RtaLoadProgressEventArgs e)
+        {
+            System.Diagnostics.Trace.WriteLine(PoName + ": loading " + e.Progress + " %");
+        }
+
+        protected void OnRealTimeApplicationLoaded(RTPEventArgs e) => RealTimeApplicationLoaded?.Invoke(this, e);
+
+        protected void OnRealTimeApplicationUnloaded(RTPEventArgs e) => RealTimeApplicationUnloaded?.Invoke(this, e);
+
+        protected void OnRealTimeApplicationUnloadAttemptUpcoming(RTPEventArgs e) => RealTimeApplicationUnloadAttemptUpcoming?.Invoke(this, e);
+
+        protected void OnRealTimeApplicationStarted(RTPEventArgs e) => RealTimeApplicationStarted?.Invoke(this, e);
+
+        protected void OnRealTimeApplicationStopped(RTPEventArgs e) => RealTimeApplicationStopped?.Invoke(this, e);
+
+        protected void OnRealTimeApplicationPaused(RTPEventArgs e) => RealTimeApplicationPaused?.Invoke(this, e);
+
+        protected void OnRealTimeApplicationTerminated(RTPEventArgs e) => RealTimeApplicationTerminated?.Invoke(this, e);
+    }
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+using torneTec.Common.Foundation.BasicDataStructureInterfaces;
+using torneTec.InterfaceDefinitions.PlatformManagement;
+using torneTec.Common.MessageHandler.MessageWrapper;
+
+namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
+{
+    public enum PNGDownloadResult
+    {
+        Success,
+        NoSuccess,
+        Error,
+        UserCancelled,
+        Cancelled
+    }
+
+    public class RtaLoadProgressEventArgs : EventArgs
+    {
+        public int Progress { get; set; }
+    }
+
+    /// <summary>
+    /// Loads applications onto a platform.
+    /// </summary>
+    public interface IPNGDownloadManager
+    {
+        IEnumerable<IRealTimeApplication> GetLoadedApplications();
+
+        PNGDownloadResult LoadRealTimeApplication(string application, ISteerer steerer, Guid applicationGuid);
+
+        PNGDownloadResult LoadRealTimeApplication(string application, ISteerer steerer, out IRealTimeApplication loadedApplication);
+    }
+
+    /// <summary>
+    /// The base of a platform's download manager over its source (the platform's access).
+    /// </summary>
+    public abstract class BaseDownloadManagerNG<T> : IPNGDownloadManager
+    {
+        protected BaseDownloadManagerNG(T source, IPlatformObject platform, MessageWrapper msgWrapper, EventHandler<RtaLoadProgressEventArgs> progressEventHandler)
+        {
+            Source = source;
+            OwnerPlatform = platform;
+            MessageWrapper = msgWrapper;
+            if (progressEventHandler != null)
+            {
+                DownloadProgressed += progressEventHandler;
+            }
+        }
+
+        public event EventHandler<RtaLoadProgressEventArgs> DownloadProgressed;
+
+        protected T Source { get; private set; }
+
+        protected IPlatformObject OwnerPlatform { get; private set; }
+
+        protected MessageWrapper MessageWrapper { get; private set; }
+
+        protected void OnDownloadProgressed(int progress)
+        {
+            DownloadProgressed?.Invoke(this, new RtaLoadProgressEventArgs { Progress = progress });
+        }
+
+        public abstract IEnumerable<IRealTimeApplication> GetLoadedApplications();
+
+        public abstract PNGDownloadResult LoadRealTimeApplication(string application, ISteerer steerer, Guid applicationGuid);
+
+        public abstract PNGDownloadResult LoadRealTimeApplication(string application, ISteerer steerer, out IRealTimeApplication loadedApplication);
+    }
+}

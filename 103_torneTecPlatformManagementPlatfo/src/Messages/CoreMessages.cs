@@ -1,0 +1,3 @@
+namespace torneTec.PlatformManagement.PlatformObjects.Messages
+{
+}
