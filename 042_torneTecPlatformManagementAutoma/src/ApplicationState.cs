@@ -73,5 +73,10 @@ namespace torneTec.PlatformManagement.Automation
         [torneTec.Common.PropertyGrid.LocalizableEnumDescription("IDS_ENUM_APPLICATION_STATE_INITIALIZED",
             "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", Constants.AssemblyName)]
         Initialized = 8,
+        Ready = Stopped,
+        Loaded = Initialized,
+        Unloaded = 9,
+        UnLoaded = Unloaded,
+        NotLoaded = Unloaded,
     }
 }

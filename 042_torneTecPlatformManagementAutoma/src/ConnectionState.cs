@@ -23,5 +23,9 @@ namespace torneTec.PlatformManagement.Automation
         [torneTec.Common.PropertyGrid.LocalizableEnumDescription("IDS_ENUM_CONNECTION_STATE_DISCONNECTED",
             "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", Constants.AssemblyName)]
         Disconnected = 1,
+        CONNECTED = Connected,
+        Plugged = Connected,
+        Unplugged = Disconnected,
+        ERROR = 2,
     }
 }

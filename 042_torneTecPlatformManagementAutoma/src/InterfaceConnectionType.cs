@@ -19,6 +19,8 @@ namespace torneTec.PlatformManagement.Automation
 		Bus = 0,
 
 		[LocalizableEnumDescription("IDS_ENUM_INTERFACE_CONNECTION_TYPE_NET", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
-		Net = 1
+		Net = 1,
+		LocalComputer = 2,
+		XIL = 3
 	}
 }

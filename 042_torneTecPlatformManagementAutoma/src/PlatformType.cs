@@ -208,7 +208,8 @@ namespace torneTec.PlatformManagement.Automation
         MicroLabBox = 37,
         XILSimulator = 38,
         MicroLabBoxNet = MicroLabBox,
-        MicroMicroNet = 39
+        MicroMicroNet = 39,
+        BypassPowerPc = 40
 
 
 

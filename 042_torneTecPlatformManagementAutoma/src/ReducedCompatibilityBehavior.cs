@@ -30,6 +30,8 @@ namespace torneTec.PlatformManagement.Automation
         /// </summary>
         [LocalizableEnumDescription("IDS_ENUM_REDUCEDCOMPATIBILITY_BEHAVIOR_ABORT", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
         IgnoreReducedIncompatibility = 0x2,
+        IgnoreIncompleteIO = 0x4,
+        IgnoreIncompatibleIOSettings = 0x8,
 
 #pragma warning restore 1591 // missing XML comment
     }

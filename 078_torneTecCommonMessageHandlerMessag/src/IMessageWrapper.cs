@@ -8,5 +8,7 @@ namespace torneTec.Common.MessageHandler.MessageWrapper
         DialogResultCode Submit(BaseMessage message);
 
         IContext CreateContext(BaseMessage message);
+
+        IMessage SubmitAndForget(BaseMessage message);
     }
 }

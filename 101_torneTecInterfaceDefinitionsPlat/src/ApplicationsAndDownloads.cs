@@ -26,6 +26,12 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
 
         string FullPath { get; }
 
+        ulong ID { get; }
+
+        string GUID { get; }
+
+        string IPAddress { get; }
+
         ApplicationState ApplicationState { get; }
     }
 
@@ -43,6 +49,14 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         ApplicationState State { get; }
 
         string Name { get; }
+    }
+
+    /// <summary>
+    /// A platform that is assigned to a configuration of the host.
+    /// </summary>
+    public interface IAssignedPlatform
+    {
+        object AssociatedExtension { get; }
     }
 
     /// <summary>
@@ -146,5 +160,26 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         public bool IsFlashApplication { get; private set; }
 
         public IEnumerable<string> PartIds { get; private set; } = new string[0];
+    }
+}
+
+namespace torneTec.InterfaceDefinitions.PlatformManagement.Internal
+{
+    /// <summary>
+    /// The host's property grid (feature "XGridProvider").
+    /// </summary>
+    public interface IXGridProvider
+    {
+        void BringToFront();
+    }
+
+    /// <summary>
+    /// The host's property pages (feature FeatureProviderPropertyPages).
+    /// </summary>
+    public interface IPropertyPagesProvider
+    {
+        string dialogTitle { get; set; }
+
+        void ShowModalPropertyPages(object platform, string nodeName);
     }
 }

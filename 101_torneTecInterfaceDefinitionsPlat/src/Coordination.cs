@@ -143,7 +143,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         Doing,
         Cleaning,
         Completed,
-        Aborted
+        Aborted,
+        Failed
     }
 
     public class TransactionStateEventArgs : EventArgs

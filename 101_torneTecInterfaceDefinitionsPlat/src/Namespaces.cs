@@ -10,6 +10,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.Assignment
 
 namespace torneTec.InterfaceDefinitions.PlatformManagement.Basic
 {
+    /// <summary>Takes two values and returns nothing (a property setter).</summary>
+    public delegate void Func<in T1, in T2>(T1 arg1, T2 arg2);
+
 }
 
 namespace torneTec.InterfaceDefinitions.PlatformManagement.Exceptions

@@ -65,7 +65,24 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         PiDs1006NodeNumber,
         PiDs1006RemoteHostAccessPortIndex,
         PiDs1006RemoteHostRhPort,
-        DS1006_DSFPGA_Code_Active
+        DS1006_DSFPGA_Code_Active,
+        IPAddress = IPAddressOrHostname,
+        IpAddress = IPAddressOrHostname,
+        Plugged = IsPluggedIn,
+        PlugState = Plugin_State,
+        ConnectionState = State,
+        HardwareConnectionState = State,
+        DisplayName,
+        Description,
+        DSNumber,
+        DsNumber = DSNumber,
+        FullCode,
+        FullPlatformName,
+        Online,
+        OperatingSystem,
+        PlatformSubType,
+        PlatformTypeString,
+        TaskRatePossible
     }
 
     public interface IPlatformInformation
@@ -84,12 +101,25 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         None = 0,
         DownloadIfChanged = 1,
         LoadToFlash = 2,
-        LoadAndStart = 4
+        LoadAndStart = 4,
+        DecideIfAlwaysPromptingOrNot = DownloadIfChanged,
+        InitializeTask = LoadAndStart,
+        StartAfterLoading = LoadAndStart,
+        StartApp = 8,
+        ForceLoad = 16,
+        Unknown = 32,
+        KeepInitialization = 64,
+        StopCurrentlyRunningApplication = 128,
+        IgnoreIncompletelyConfiguredIO = 256,
+        IgnoreIncompatibleIOSettings = 512,
+        DontResetProcessingUnits = 1024
     }
 
     public interface IRealTimeApplication
     {
         string FullPath { get; }
+
+        string Name { get; }
     }
 
     public interface IControllableRealTimeApplication : IRealTimeApplication
@@ -101,6 +131,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
 
     public interface IRealTimeApplications : IEnumerable
     {
+        int Count { get; }
+
+        IRealTimeApplication Item(int index);
     }
 
     /// <summary>

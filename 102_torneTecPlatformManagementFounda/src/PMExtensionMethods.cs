@@ -9,6 +9,8 @@ namespace torneTec.PlatformManagement.Foundation
         /// <summary>
         /// The items and, depth first after each, all their descendants.
         /// </summary>
+        public static IEnumerable<T> Flatten<T>(this IEnumerable<T> source, Func<T, IEnumerable<T>> children) => Flatten2(source, children);
+
         public static IEnumerable<T> Flatten2<T, TEnumerable>(this IEnumerable<T> source, Func<T, TEnumerable> children)
             where TEnumerable : IEnumerable<T>
         {

@@ -36,6 +36,21 @@ namespace torneTec.PlatformManagement.Foundation
         {
             children.Add(child);
         }
+
+        /// <summary>A copy of the register info (null stays null).</summary>
+        public static PlatformRegisterInfo Create(IPlatformRegisterInfo source)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+            var copy = new PlatformRegisterInfo { Name = source.Name, PlatformType = source.PlatformType, IPAddress = source.IPAddress, ConnectionType = source.ConnectionType, PortAddress = source.PortAddress, SerialNumber = source.SerialNumber, Active = source.Active };
+            foreach (var child in source.Children)
+            {
+                copy.AddChild(Create(child));
+            }
+            return copy;
+        }
     }
 
     /// <summary>

@@ -73,6 +73,9 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         protected IPlatformCreationInfo PlatformCreationInfo { get; }
 
+        /// <summary>The register info the platform was registered with (creation-info key "RegisterInfo").</summary>
+        public object RegistrationInfo => PlatformCreationInfo != null && PlatformCreationInfo.CreationInfo.TryGetValue("RegisterInfo", out var info) ? info : null;
+
         /// <summary>The settings of the platform type in the product's platform configuration.</summary>
         protected IDictionary<string, string> PlatformConfiguration { get; private set; }
 
@@ -357,6 +360,15 @@ namespace torneTec.PlatformManagement.PlatformObjects
     /// </summary>
     public class RealTimeApplications : List<IRealTimeApplication>, IRealTimeApplications
     {
+        public RealTimeApplications()
+        {
+        }
+
+        public RealTimeApplications(IEnumerable<IRealTimeApplication> applications) : base(applications)
+        {
+        }
+
+        public IRealTimeApplication Item(int index) => this[index];
     }
 
     /// <summary>

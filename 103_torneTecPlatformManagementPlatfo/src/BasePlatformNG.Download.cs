@@ -28,6 +28,21 @@ namespace torneTec.PlatformManagement.PlatformObjects
         public event EventHandler<RTPEventArgs> RealTimeApplicationPaused;
         public event EventHandler<RTPEventArgs> RealTimeApplicationTerminated;
 
+        /// <summary>Which menu commands the platform's nodes show.</summary>
+        protected MenuCommandSupport menuCommandSupport = MenuCommandSupport.DefaultOnly;
+
+        /// <summary>The command ids the platform supports beside the default ones.</summary>
+        protected virtual IEnumerable<int> SupportedMenuCommandsInternal => new int[0];
+
+        /// <summary>The register info the platform was registered with (creation-info key "RegisterInfo").</summary>
+        protected IPlatformRegisterInfo RegisterInfo => RegistrationInfo as IPlatformRegisterInfo;
+
+        public PlatformType PlatformType => PlatformTypeInternal;
+
+        IEnumerable<IHardwareNode> IHardwareTree.FindNodes(Predicate<IHardwareNode> match) => FindNodes(new Func<IHardwareNode, bool>(match));
+
+        public bool Plugged => PlugStateInternal == PlugState.Plugged;
+
         protected ConnectionState HardwareConnectionStateInternal { get; set; } = ConnectionState.Connected;
 
         protected PlugState PlugStateInternal { get; set; } = PlugState.Plugged;
@@ -68,6 +83,15 @@ namespace torneTec.PlatformManagement.PlatformObjects
         protected virtual IRealTimeApplication GetLoadedRTApplicationInternal(string applicationFullPath, ISdfParseResult2 sdfParseResult) => null;
 
         protected virtual IPNGDownloadManager NewDownloadManager() => null;
+
+        /// <summary>The verification found the hardware gone.</summary>
+        internal void DisconnectFromLostHardware()
+        {
+            if (!Disposed && HardwareConnectionStateInternal == ConnectionState.Connected)
+            {
+                DisconnectFromHardware();
+            }
+        }
 
         protected virtual PlatformVerificationHelper CreatePlatformVerificationHelper() => null;
 

@@ -22,5 +22,17 @@ namespace torneTec.PlatformManagement.PlatformObjects
         {
             VerificationEnabled = true;
         }
+
+        /// <summary>
+        /// The platform's hardware is gone: while verification is enabled, the platform
+        /// disconnects from it.
+        /// </summary>
+        protected void OnSystemLost()
+        {
+            if (VerificationEnabled)
+            {
+                (Platform as BasePlatformNG)?.DisconnectFromLostHardware();
+            }
+        }
     }
 }

@@ -31,7 +31,7 @@ namespace torneTec.Common.ProductApis.VeosSimulationAccess
         public SimulatorStateType State { get; internal set; }
     }
 
-    public interface IVeosAccess
+    public interface IVeosAccess : IDisposable
     {
         bool IsConnected { get; }
         VeosEndPoint EndPoint { get; }
@@ -122,6 +122,7 @@ namespace torneTec.Common.ProductApis.VeosSimulationAccess
         private readonly object requestLock = new object();
         private readonly Dictionary<SimulationSettingType, double> settings = new Dictionary<SimulationSettingType, double>();
         private string osaPath;
+        private readonly System.Collections.Concurrent.BlockingCollection<string[]> events = new System.Collections.Concurrent.BlockingCollection<string[]>();
 
         internal VeosAccess(IPAddress address)
         {
@@ -136,6 +137,10 @@ namespace torneTec.Common.ProductApis.VeosSimulationAccess
 
         public ConnectResult Connect()
         {
+            if (IsConnected)
+            {
+                return Hello();
+            }
             try
             {
                 client = new TcpClient();
@@ -150,7 +155,14 @@ namespace torneTec.Common.ProductApis.VeosSimulationAccess
             var reader = new StreamReader(stream, Encoding.UTF8);
             IsConnected = true;
             new Thread(() => ReadLoop(reader)) { IsBackground = true }.Start();
+            new Thread(DispatchEvents) { IsBackground = true }.Start();
             EndPoint = new VeosEndPoint { IpAddress = address, HostName = Dns.GetHostName(), Version = new Version(1, 0), InstallationPath = AppDomain.CurrentDomain.BaseDirectory };
+            return Hello();
+        }
+
+        /// <summary>The kernel's simulation state, loaded application and settings.</summary>
+        private ConnectResult Hello()
+        {
             var hello = Request("HELLO").Split(' ');
             for (int i = 0; i < 4; i++)
                 settings[(SimulationSettingType)i] = double.Parse(hello[2 + i], CultureInfo.InvariantCulture);
@@ -165,6 +177,11 @@ namespace torneTec.Common.ProductApis.VeosSimulationAccess
             client?.Close();
         }
 
+        public void Dispose()
+        {
+            Disconnect();
+        }
+
         private void ReadLoop(StreamReader reader)
         {
             try
@@ -175,7 +192,7 @@ namespace torneTec.Common.ProductApis.VeosSimulationAccess
                     if (line.StartsWith("R "))
                         lock (replies) { replies.Enqueue(line.Substring(2)); Monitor.PulseAll(replies); }
                     else
-                        OnEvent(line.Split(' '));
+                        events.Add(line.Split(' '));
                 }
             }
             catch (IOException) { }
@@ -183,8 +200,33 @@ namespace torneTec.Common.ProductApis.VeosSimulationAccess
             bool lost = IsConnected;
             IsConnected = false;
             lock (replies) Monitor.PulseAll(replies);
-            if (lost)
-                ConnectionLost?.Invoke(this, EventArgs.Empty);
+            events.Add(lost ? new[] { "LOST" } : new[] { "END" });
+        }
+
+        /// <summary>
+        /// Raises the kernel's events in their order on a thread of their own, so that a handler
+        /// may call the kernel again while the reader takes the reply.
+        /// </summary>
+        private void DispatchEvents()
+        {
+            foreach (var e in events.GetConsumingEnumerable())
+            {
+                if (e[0] == "END")
+                    return;
+                try
+                {
+                    if (e[0] == "LOST")
+                    {
+                        ConnectionLost?.Invoke(this, EventArgs.Empty);
+                        return;
+                    }
+                    OnEvent(e);
+                }
+                catch (Exception ex)
+                {
+                    System.Diagnostics.Trace.TraceError("VEOS event handler failed: " + ex);
+                }
+            }
         }
 
         /// <summary>Sends one command and waits for its reply; an error reply throws.</summary>

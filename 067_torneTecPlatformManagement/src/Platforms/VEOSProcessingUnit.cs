@@ -8,6 +8,7 @@ using System.Linq;
 using torneTec.PlatformManagement.PlatformObjects.DownloadManager;
 using torneTec.PlatformManagement.Foundation;
 using torneTec.PlatformManagement.PlatformObjects;
+using torneTec.Common.Automation;
 
 namespace torneTec.PlatformManagement.Platforms
 {
@@ -105,8 +106,6 @@ namespace torneTec.PlatformManagement.Platforms
             // The search covers this node itself as well as all of its descendants.
             return (new[] { Source }.Flatten(x => x.Children).Where(x => match(x)));
         }
-
-        IEnumerable<IHardwareNode> IHardwareTree.FindNodes(Func<IHardwareNode, bool> predicate) => FindNodes(new Predicate<IHardwareNode>(predicate));
 
         public object GetPlatformInformation(PlatformInformation poInformation)
         {

@@ -49,6 +49,10 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces
         IEnumerable<IHardwareNode> Children { get; }
 
         IHardwareTree HardwareTree { get; }
+
+        void UpdateProperties(IEnumerable<string> propertyNames);
+
+        void RefreshUpdateElements();
     }
 
     /// <summary>
@@ -62,6 +66,6 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces
         IHardwareNode Root { get; }
 
         /// <summary>The nodes of the tree that match.</summary>
-        IEnumerable<IHardwareNode> FindNodes(Func<IHardwareNode, bool> predicate);
+        IEnumerable<IHardwareNode> FindNodes(Predicate<IHardwareNode> match);
     }
 }

@@ -68,7 +68,7 @@ namespace torneTec.PlatformManagement.Foundation.Utils
     {
         private readonly ITransactionState transactionState;
 
-        public TransactionHelperAdvanced(ITransactionState transactionState, TransactionType transactionType, torneTec.Common.MessageHandler.MessageWrapper.MessageWrapper messageWrapper, bool silent = false)
+        public TransactionHelperAdvanced(ITransactionState transactionState, TransactionType transactionType, torneTec.Common.MessageHandler.MessageWrapper.IMessageWrapper messageWrapper, bool silent = false)
             : base(transactionState, transactionType)
         {
             this.transactionState = transactionState;

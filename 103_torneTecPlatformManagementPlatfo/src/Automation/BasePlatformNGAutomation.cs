@@ -55,6 +55,22 @@ namespace torneTec.PlatformManagement.PlatformObjects.Automation
         /// <summary>
         /// Throws a COMException for automation clients where the platform is gone.
         /// </summary>
+        /// <summary>Loads the application onto the platform (and starts it).</summary>
+        public virtual void LoadRealtimeApplication(string applicationFullPath)
+        {
+            LoadApplication(applicationFullPath, LoadOption.DownloadIfChanged | LoadOption.LoadAndStart);
+        }
+
+        /// <summary>Loads the application with the options; a failed load throws.</summary>
+        protected void LoadApplication(string applicationFullPath, LoadOption options)
+        {
+            ThrowIfNotAccessible();
+            if (((IRTApplicationSupportingPlatform)OwnerPlatform).LoadRTApplication(applicationFullPath, options) == null)
+            {
+                throw new COMException("The application " + applicationFullPath + " could not be loaded to the platform " + UniqueName + ".");
+            }
+        }
+
         protected void ThrowIfNotAccessible()
         {
             if (Disposed || OwnerPlatform == null)

@@ -72,7 +72,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
         }
 
         /// <summary>The board's type number, where the node is a board.</summary>
-        public string DSNumber { get; set; }
+        public virtual string DSNumber { get; set; }
 
         public IHardwareNode Parent => ParentNode;
 
@@ -84,7 +84,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
 
         public event EventHandler<PropertiesUpdatedEventArgs> PropertiesUpdated;
 
-        public IHardwareProperty GetProperty(string name)
+        public virtual IHardwareProperty GetProperty(string name)
         {
             if (setValues.TryGetValue(name, out object value))
             {
@@ -97,7 +97,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
         /// <summary>
         /// Sets the value where the modify handler (if any) agrees.
         /// </summary>
-        public void SetProperty(string name, object value)
+        public virtual void SetProperty(string name, object value)
         {
             if (modifyHandler == null || modifyHandler(HardareNodeModifyReason.PropertyChanged, this, new KeyValuePair<string, object>(name, value)))
             {
@@ -122,6 +122,8 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
             }
         }
 
+        public void Remove(IHardwareNode child) => Remove(child as SimpleHardwareNode);
+
         public void RemoveAll()
         {
             foreach (var child in children.ToList())
@@ -129,6 +131,24 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
                 Remove(child);
             }
         }
+
+        /// <summary>The names of the properties set on the node.</summary>
+        public IEnumerable<string> PropertyNames => setValues.Keys.ToList();
+
+        /// <summary>The properties (all where null) are read from the getter again; their change is reported.</summary>
+        public void UpdateProperties(IEnumerable<string> propertyNames)
+        {
+            foreach (var name in propertyNames ?? setValues.Keys.Where(key => key != "Name").ToList())
+            {
+                setValues.Remove(name);
+            }
+            PropertiesUpdated?.Invoke(this, new PropertiesUpdatedEventArgs(this, propertyNames));
+        }
+
+        public void RefreshUpdateElements() => UpdateProperties(null);
+
+        /// <summary>Reports the node as changed.</summary>
+        public void SetDirty() => PropertiesUpdated?.Invoke(this, new PropertiesUpdatedEventArgs(this, null));
     }
 
     /// <summary>
@@ -144,6 +164,49 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
         }
 
         public T Owner { get; }
+
+        public Func<T, string> HardwareTypeGetter { set { HardwareType = value(Owner); } }
+
+        /// <summary>The node's board number, name and description, read from the owner on each access.</summary>
+        public Func<T, string> DsNumberGetter { get; set; }
+
+        public Func<T, string> NameGetter { get; set; }
+
+        public Func<T, string> DescriptionGetter { get; set; }
+
+        public override string DSNumber
+        {
+            get { return DsNumberGetter != null ? DsNumberGetter(Owner) : base.DSNumber; }
+            set { base.DSNumber = value; }
+        }
+
+        public override IHardwareProperty GetProperty(string name)
+        {
+            var getter = name == "Name" ? NameGetter : name == "Description" ? DescriptionGetter : null;
+            return base.GetProperty(name) ?? (getter == null ? null : new HardwareProperty(name, getter(Owner)));
+        }
+
+        /// <summary>Whether a property may be changed; all may where null.</summary>
+        public Func<string, bool> IsPropertyEditableFunctor { get; set; }
+
+        /// <summary>Changes a property in the owner's place, where set.</summary>
+        public torneTec.InterfaceDefinitions.PlatformManagement.Basic.Func<string, object> PropertySetterFunctor { get; set; }
+
+        public override void SetProperty(string name, object value)
+        {
+            if (IsPropertyEditableFunctor != null && !IsPropertyEditableFunctor(name))
+            {
+                return;
+            }
+            if (PropertySetterFunctor != null)
+            {
+                PropertySetterFunctor(name, value);
+            }
+            else
+            {
+                base.SetProperty(name, value);
+            }
+        }
     }
 
     public static class AdvancedHardwareNodeFactory<T>
@@ -175,6 +238,8 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
         public IPlatformObject OwnerPlatform { get; }
 
         public IHardwareNode Root { get; set; }
+
+        IEnumerable<IHardwareNode> IHardwareTree.FindNodes(Predicate<IHardwareNode> match) => FindNodes(new Func<IHardwareNode, bool>(match));
 
         public IEnumerable<IHardwareNode> FindNodes(Func<IHardwareNode, bool> predicate)
         {

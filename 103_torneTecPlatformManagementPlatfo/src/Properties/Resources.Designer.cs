@@ -13,8 +13,6 @@ namespace torneTec.PlatformManagement.PlatformObjects.Properties
 
         internal static string ComExceptionAutomationObjectIsNotAlive => ResourceManager.GetString("ComExceptionAutomationObjectIsNotAlive", Culture);
 
-        internal static string IDS_STOP_RTA_FAILED => ResourceManager.GetString("IDS_STOP_RTA_FAILED", Culture);
-
         internal static string ID_RESTART_RTA_FAILED => ResourceManager.GetString("ID_RESTART_RTA_FAILED", Culture);
 
         internal static string MessageCustomNameAlreadyInUse => ResourceManager.GetString("MessageCustomNameAlreadyInUse", Culture);
@@ -24,11 +22,5 @@ namespace torneTec.PlatformManagement.PlatformObjects.Properties
         internal static string MessageCustomNameLengthInvalid => ResourceManager.GetString("MessageCustomNameLengthInvalid", Culture);
 
         internal static string MessageCustomNameSytaxInvalid => ResourceManager.GetString("MessageCustomNameSytaxInvalid", Culture);
-
-        internal static string NotEditableUnplugged => ResourceManager.GetString("NotEditableUnplugged", Culture);
-
-        internal static string NotReadableUnplugged => ResourceManager.GetString("NotReadableUnplugged", Culture);
-
-        internal static string ValueIsNotValid => ResourceManager.GetString("ValueIsNotValid", Culture);
     }
 }

@@ -69,6 +69,8 @@ namespace torneTec.Tests.P1
         }
 
         public string FullPath { get; }
+
+        public string Name => System.IO.Path.GetFileNameWithoutExtension(FullPath);
     }
 
     public class TestPlatformAutomation : BasePlatformNGAutomation

@@ -166,7 +166,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
                                 // unit.
                                 foreach (var vpuProperty in vpus)
                                 {
-                                    childNode = this.CreateVPUNode(vpuProperty, simulation);
+                                    childNode = this.CreateVPUNode((VEOSApplicationPart)vpuProperty, simulation);
 
                                     this.InsertHardwareNode(childNode, parent);
                                 }

@@ -7,6 +7,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
     using torneTec.Common.MessageHandler.MessageWrapper;
     using torneTec.PlatformManagement.Automation;
     using torneTec.PlatformManagement.Foundation.Utils;
+    using TLSMessageWrapper = torneTec.Common.MessageHandler.MessageWrapper.TLSMessageWrapper;
     using torneTec.PlatformManagement.Platforms;
     using torneTec.PlatformManagement.VEOSPlatform.Messages;
     using torneTec.PlatformManagement.PlatformObjects;

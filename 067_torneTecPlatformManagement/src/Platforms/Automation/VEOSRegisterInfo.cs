@@ -104,7 +104,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         {
             get
             {
-                return PlatformType.Veos;
+                return torneTec.PlatformManagement.Automation.PlatformType.Veos;
             }
         }
 

@@ -10,7 +10,6 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 
 	using torneTec.PlatformManagement.Foundation;
 	using torneTec.PlatformManagement.Automation;
-	using torneTec.PlatformManagement.PlatformObjects.Properties;
 	using System.Runtime.InteropServices;
 
     #region VEOS_SimulationTimeOptions

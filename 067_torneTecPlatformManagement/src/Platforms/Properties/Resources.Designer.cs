@@ -15,9 +15,17 @@ namespace torneTec.PlatformManagement.Platforms.Properties
 
         internal static string CaptionSelectOSA => ResourceManager.GetString("CaptionSelectOSA", Culture);
 
+        internal static string IDS_STOP_RTA_FAILED => ResourceManager.GetString("IDS_STOP_RTA_FAILED", Culture);
+
+        internal static string NotEditableUnplugged => ResourceManager.GetString("NotEditableUnplugged", Culture);
+
+        internal static string NotReadableUnplugged => ResourceManager.GetString("NotReadableUnplugged", Culture);
+
         internal static string PlatformNodes => ResourceManager.GetString("PlatformNodes", Culture);
 
         internal static string PlatformTypeString => ResourceManager.GetString("PlatformTypeString", Culture);
+
+        internal static string ValueIsNotValid => ResourceManager.GetString("ValueIsNotValid", Culture);
 
         internal static string VEOSFileFilter => ResourceManager.GetString("VEOSFileFilter", Culture);
 
