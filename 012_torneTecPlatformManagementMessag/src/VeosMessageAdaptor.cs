@@ -12,6 +12,7 @@ namespace torneTec.PlatformManagement.MessageHandling
     /// Adapts messages from the shared Veos access event into platform message trees. Raw events
     /// are queued when they arrive and only converted when messages are collected.
     /// </summary>
+    [MessageAdaptorDecoratorAttribute(MessagePlatformInfo.VeosPlatformInfo)]
     public class VeosMessageAdaptor : MessageAdaptorBase
     {
         #region Private Members

@@ -129,6 +129,8 @@ namespace torneTec.PlatformManagement.PlatformObjects
                     return PoName;
                 case PlatformInformation.PlatformType:
                     return ProvidedPlatformType;
+                case PlatformInformation.InterfaceConnectionType:
+                    return PlatformCreationInfo != null && PlatformCreationInfo.CreationInfo.TryGetValue("ConnectionType", out var connectionType) ? connectionType : InterfaceConnectionType.Bus;
                 default:
                     return null;
             }

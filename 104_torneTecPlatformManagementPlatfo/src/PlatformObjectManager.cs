@@ -232,7 +232,7 @@ namespace torneTec.PlatformManagement.Coordinator
 
         internal void SaveRecentHardware()
         {
-            var writer = ServiceProviderAccess.GetType<IWriteSettings>();
+            var writer = ServiceProviderAccess.GetType<IWriteSettings>() ?? new WriteSettings();
             if (writer != null)
             {
                 string xml;

@@ -39,7 +39,7 @@ namespace torneTec.Common.ProductApis.VeosSimulationAccess.MessageHandling
     {
         public int MainModuleNumber { get { return 6; } }
         public int SubModuleNumber { get { return 1842; } }
-        public int MessageCode { get; set; }
+        public int MessageCode { get; set; } = 100;
         public string ModuleName { get { return "VEOS"; } }
         public VeosAccessMessageDialogFormatType DialogFormat { get { return VeosAccessMessageDialogFormatType.Logger; } }
         public VeosAccessMessageSeverityType Severity { get; set; }
