@@ -12,3 +12,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("ProtectionOnlyUtility")]
 [assembly: InternalsVisibleTo("Bootstrapper")]
 [assembly: InternalsVisibleTo("CmdLoader")]
+[assembly: InternalsVisibleTo("PmAutomationClient")]

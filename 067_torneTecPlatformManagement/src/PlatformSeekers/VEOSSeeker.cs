@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using torneTec.Common.MessageHandler.MessageWrapper;
 using torneTec.Common.ProductApis.VeosSimulationAccess;
@@ -6,7 +8,9 @@ using torneTec.Common.ProductApis.VeosSimulationAccess.Exceptions;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.Automation;
+using torneTec.PlatformManagement.Foundation;
 using torneTec.PlatformManagement.PlatformObjects;
+using torneTec.PlatformManagement.PlatformObjects.RegisterInfo;
 using torneTec.PlatformManagement.VEOSPlatform.Messages;
 
 namespace torneTec.PlatformManagement.PlatformSeekers
@@ -26,6 +30,15 @@ namespace torneTec.PlatformManagement.PlatformSeekers
         public override int DriverType => 0;
 
         public override bool IsRegisterable => true;
+
+        /// <summary>
+        /// The platforms are registered from plain copies of the register infos: an automation
+        /// client's VEOSRegisterInfo checks a name given to it as a custom name.
+        /// </summary>
+        protected override IEnumerable<IPlatformRegisterInfo> RegisterPlatformsInternal(IEnumerable<IPlatformRegisterInfo> platformRegInfo)
+        {
+            return platformRegInfo.Select(info => info is PlatformRegisterInfo && !(info is RegisterInfoBase) ? info : PlatformRegisterInfo.Create(info)).ToList();
+        }
 
         protected override IPlatformCreationInfo GetPlatformCreationInfo(IPlatformRegisterInfo regInfo)
         {

@@ -30,7 +30,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
             this.xmlParser = xmlParser;
             this.uniqueStringGetter = uniqueStringGetter;
             this.modifyHandler = modifyHandler;
-            this.propertiesUpdatedHandler = propertiesUpdatedHandler;
+            this.propertiesUpdatedHandler = propertiesUpdatedHandler ?? ((sender, args) => { });
         }
 
         public IPlatformObject OwnerPlatform { get; }

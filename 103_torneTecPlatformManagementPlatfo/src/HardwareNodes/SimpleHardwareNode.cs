@@ -20,6 +20,8 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
         public string Name { get; }
 
         public object Value { get; }
+
+        public override string ToString() => Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>

@@ -1,0 +1,103 @@
+// An example automation client: it does a client's part through 042's IPmPlatformManagement on
+// the automation root (PlatformManagementRoot) and runs its verbs in order, e.g.
+//   PmAutomationClient register VEOS 127.0.0.1 list load VEOS app.osa start state stop unload
+// (refresh registers the platforms of the recent hardware that an earlier start registered).
+// Each platform family adds its verbs to the table.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using torneTec.Common.Configuration;
+using torneTec.Common.MessageHandler;
+using torneTec.Common.ServiceProvider;
+using torneTec.PlatformManagement.Automation;
+
+namespace torneTec.PlatformManagement.PmAutomationClient
+{
+    public static class PmAutomationClient
+    {
+        private static IPmPlatformManagement root;
+        private static object platform;
+
+        /// <summary>The verbs: how many arguments each takes and what it does with them.</summary>
+        private static readonly Dictionary<string, Tuple<int, Action<string[]>>> Verbs = new Dictionary<string, Tuple<int, Action<string[]>>>(StringComparer.OrdinalIgnoreCase)
+        {
+            ["register"] = Verb(2, a => Register(a[0], a[1])),
+            ["refresh"] = Verb(0, a => root.RefreshPlatformConfiguration()),
+            ["list"] = Verb(0, a => List()),
+            ["select"] = Verb(1, a => platform = root.Platforms.Item(a[0])),
+            ["wait"] = Verb(1, a => System.Threading.Thread.Sleep((int)(double.Parse(a[0], System.Globalization.CultureInfo.InvariantCulture) * 1000))),
+            // VEOS
+            ["load"] = Verb(2, a => { platform = root.Platforms.Item(a[0]); Veos.LoadRealtimeApplication(Path.GetFullPath(a[1])); }),
+            ["start"] = Verb(0, a => VeosApplication.Start()),
+            ["stop"] = Verb(0, a => VeosApplication.Stop()),
+            ["pause"] = Verb(0, a => VeosApplication.Pause()),
+            ["step"] = Verb(0, a => VeosApplication.SingleStep()),
+            ["unload"] = Verb(0, a => VeosApplication.Unload()),
+            ["state"] = Verb(0, a => Console.WriteLine(Veos.RealTimeApplications.Count == 0 ? "Unloaded" : VeosApplication.State.ToString())),
+            ["options"] = Verb(0, a => PrintOptions(Veos.SimulationTimeOptions)),
+            ["set"] = Verb(2, a => typeof(IPmVEOSSimulationTimeOptions).GetProperty(a[0]).SetValue(Veos.SimulationTimeOptions, a[1])),
+        };
+
+        private static IPmRegisteredVEOSPlatform Veos => (IPmRegisteredVEOSPlatform)platform;
+
+        private static IPmVEOSApplication VeosApplication => Veos.RealTimeApplications.Item(0);
+
+        private static Tuple<int, Action<string[]>> Verb(int argumentCount, Action<string[]> action) => Tuple.Create(argumentCount, action);
+
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            new ServiceProvider().RegisterService(new ReadSettings(), typeof(IReadSettings).GUID);
+            new MessageHandlerAdvancedFactory().CreateMessageHandlerAdvanced(0, 0, "PmAutomationClient");
+            using (var managementRoot = new PlatformManagementRoot())
+            {
+                root = managementRoot;
+                for (int i = 0; i < args.Length;)
+                {
+                    Tuple<int, Action<string[]>> verb;
+                    if (!Verbs.TryGetValue(args[i], out verb) || i + 1 + verb.Item1 > args.Length)
+                    {
+                        Console.Error.WriteLine("Unknown verb or missing arguments: " + args[i] + ". Verbs: " + string.Join(", ", Verbs.Keys));
+                        return 1;
+                    }
+                    try
+                    {
+                        verb.Item2(args.Skip(i + 1).Take(verb.Item1).ToArray());
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.Error.WriteLine(args[i] + " failed: " + (ex.InnerException ?? ex).Message);
+                        return 1;
+                    }
+                    i += verb.Item1 + 1;
+                }
+            }
+            return 0;
+        }
+
+        private static void Register(string type, string netClient)
+        {
+            var info = root.CreatePlatformRegistrationInfo((PlatformType)Enum.Parse(typeof(PlatformType), type, true));
+            info.GetType().GetProperty("NetClient")?.SetValue(info, netClient);
+            platform = root.RegisterPlatform(info);
+            Console.WriteLine("Registered: " + Name(platform));
+        }
+
+        private static void List()
+        {
+            for (var items = root.Platforms.GetEnumerator(); items.MoveNext();)
+            {
+                var item = items.Current;
+                Console.WriteLine(Name(item) + "\t" + item.GetType().GetProperty("Type")?.GetValue(item));
+            }
+        }
+
+        private static string Name(object platformFacade) => platformFacade.GetType().GetProperty("UniqueName")?.GetValue(platformFacade) as string;
+
+        private static void PrintOptions(IPmVEOSSimulationTimeOptions options)
+        {
+            Console.WriteLine("AccelerationFactor=" + options.AccelerationFactor + " BreakAtTime=" + options.BreakAtTime + " SingleStepTime=" + options.SingleStepTime + " StopTime=" + options.StopTime);
+        }
+    }
+}
