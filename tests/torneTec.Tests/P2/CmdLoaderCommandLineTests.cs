@@ -63,6 +63,7 @@ namespace torneTec.Tests.P2
                 var quiet = run.CmdLoader("-q -p NoSuchPlatform -start");
                 Assert.Equal(1, quiet.ExitCode);
                 Assert.DoesNotContain("not registered", quiet.Output);
+                Assert.Contains("The platform 'NoSuchPlatform' is not registered.", run.ProductLog);
 
                 var errorsOnly = run.CmdLoader("-ol 1 -ra");
                 Assert.DoesNotContain("Registering all recent platforms.", errorsOnly.Output);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 
 namespace torneTec.Tests.P2
 {
@@ -25,6 +26,12 @@ namespace torneTec.Tests.P2
 
         public int Port { get; private set; }
 
+        /// <summary>The product log of the programs (every message).</summary>
+        public string ProductLog => string.Join("\n", Directory.GetFiles(Path.Combine(Home, "data", "torneTec", "Logs")).Select(File.ReadAllText));
+
+        /// <summary>The result of a run on another thread.</summary>
+        public (int ExitCode, string Output) Result { get; set; }
+
         private Dictionary<string, string> Environment => new Dictionary<string, string>
         {
             ["HOME"] = Home,
@@ -36,7 +43,7 @@ namespace torneTec.Tests.P2
 
         private ProcessStartInfo StartInfo(string program, string arguments)
         {
-            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, program) + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, program) + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = Home };
             foreach (var variable in Environment)
                 start.EnvironmentVariables[variable.Key] = variable.Value;
             return start;
@@ -55,6 +62,23 @@ namespace torneTec.Tests.P2
         }
 
         public (int ExitCode, string Output) CmdLoader(string arguments) => Run("CmdLoader.exe", arguments);
+
+        /// <summary>The kernel's simulation state (a client's HELLO).</summary>
+        public string KernelState()
+        {
+            using (var client = new System.Net.Sockets.TcpClient("127.0.0.1", Port))
+            using (var stream = client.GetStream())
+            {
+                var writer = new StreamWriter(stream) { AutoFlush = true, NewLine = "\n" };
+                var reader = new StreamReader(stream);
+                writer.WriteLine("HELLO");
+                string line;
+                while ((line = reader.ReadLine()) != null && !line.StartsWith("R "))
+                {
+                }
+                return line?.Split(' ')[2];
+            }
+        }
 
         /// <summary>Starts the VEOS kernel stand-in and waits until it listens.</summary>
         public void StartKernel()
