@@ -33,13 +33,15 @@ namespace torneTec.Tests.P2
                 services.RegisterService(new WriteSettings(environment), typeof(IWriteSettings).GUID);
                 Environment.SetEnvironmentVariable("VEOS_KERNEL_PORT", run.Port.ToString());
                 run.StartKernel();
+                run.WriteOsa("app");
+                // Loaded by CmdLoader in its own process: the platform finds it when it connects.
+                Assert.Equal(0, run.CmdLoader("app.osa -rnc 127.0.0.1 -t VEOS -suppress_start").ExitCode);
                 var coordinator = new PlatformManagementCoordinator();
                 try
                 {
                     Assert.True(coordinator.SetProductContext("CmdLoader"));
                     coordinator.StartUp();
                     var platform = (BasePlatformNG)((IPlatformManagementAccess)coordinator).RegisterPlatform(new PlatformRegisterInfo { PlatformType = "VEOS", IPAddress = "127.0.0.1", ConnectionType = InterfaceConnectionType.Net });
-                    Assert.NotNull(platform.LoadRTApplication(run.WriteOsa("app"), LoadOption.DownloadIfChanged));
                     Thread.Sleep(500);
 
                     var board = platform.FindNodes(node => node.HardwareType == "ProcessorBoard").Single();
