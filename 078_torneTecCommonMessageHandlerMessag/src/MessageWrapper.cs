@@ -72,7 +72,7 @@ namespace torneTec.Common.MessageHandler.MessageWrapper
         /// Inside a context the message becomes a child of the context message and is shown with it;
         /// else it is shown at once and the result is the user's answer.
         /// </summary>
-        public DialogResultCode Submit(BaseMessage message)
+        public override DialogResultCode Submit(BaseMessage message)
         {
             var context = currentContext;
             if (context != null)

@@ -66,7 +66,27 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         PiDs1006RemoteHostAccessPortIndex,
         PiDs1006RemoteHostRhPort,
         DS1006_DSFPGA_Code_Active,
-        Description, Plugged, ConnectionState, ImageIndex, EnableFForSimulate, PlatformTypeDescription, SuppressPluggedMessages
+        Description,
+        ImageIndex,
+        EnableFForSimulate,
+        PlatformTypeDescription,
+        SuppressPluggedMessages,
+        DisplayName,
+        DSNumber,
+        FullCode,
+        FullPlatformName,
+        OperatingSystem,
+        PlatformSubType,
+        PlatformTypeString,
+        TaskRatePossible,
+        IPAddress = IPAddressOrHostname,
+        IpAddress = IPAddressOrHostname,
+        Plugged = Plugin_State,
+        Online = Plugin_State,
+        PlugState = Plugin_State,
+        ConnectionState = State,
+        HardwareConnectionState = State,
+        DsNumber = DSNumber
     }
 
     public interface IPlatformInformation
@@ -85,12 +105,25 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         None = 0,
         DownloadIfChanged = 1,
         LoadToFlash = 2,
-        LoadAndStart = 4
+        LoadAndStart = 4,
+        DecideIfAlwaysPromptingOrNot = DownloadIfChanged,
+        InitializeTask = LoadAndStart,
+        StartAfterLoading = LoadAndStart,
+        StartApp = 8,
+        ForceLoad = 16,
+        Unknown = 32,
+        KeepInitialization = 64,
+        StopCurrentlyRunningApplication = 128,
+        IgnoreIncompletelyConfiguredIO = 256,
+        IgnoreIncompatibleIOSettings = 512,
+        DontResetProcessingUnits = 1024
     }
 
     public interface IRealTimeApplication
     {
         string FullPath { get; }
+
+        string Name { get; }
     }
 
     public interface IControllableRealTimeApplication : IRealTimeApplication
@@ -102,6 +135,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
 
     public interface IRealTimeApplications : IEnumerable
     {
+        int Count { get; }
+
+        IRealTimeApplication Item(int index);
     }
 
     /// <summary>
@@ -109,6 +145,11 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     /// </summary>
     public interface IDownloadSteerer
     {
+        string ApplicationPath { get; set; }
+
+        DownloadResult DownloadResult { get; }
+
+        object Query(string question, params object[] args);
     }
 
     /// <summary>

@@ -78,6 +78,9 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         protected IPlatformCreationInfo PlatformCreationInfo { get; }
 
+        /// <summary>The register info the platform was registered with (creation-info key "RegisterInfo").</summary>
+        public object RegistrationInfo => PlatformCreationInfo != null && PlatformCreationInfo.CreationInfo.TryGetValue("RegisterInfo", out var info) ? info : null;
+
         /// <summary>The settings of the platform type in the product's platform configuration.</summary>
         protected IDictionary<string, string> PlatformConfiguration { get; private set; }
 
@@ -138,6 +141,8 @@ namespace torneTec.PlatformManagement.PlatformObjects
                     return PoName;
                 case PlatformInformation.PlatformType:
                     return ProvidedPlatformType;
+                case PlatformInformation.InterfaceConnectionType:
+                    return PlatformCreationInfo != null && PlatformCreationInfo.CreationInfo.TryGetValue("ConnectionType", out var connectionType) ? connectionType : InterfaceConnectionType.Bus;
                 default:
                     return null;
             }
@@ -171,7 +176,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
     /// (built on first use by the builder of <see cref="NewHardwareNodesBuilder"/>) and, from it,
     /// the platform's navigator tree (by the builder of <see cref="NewPlatformNodesBuilder"/>).
     /// </summary>
-    public abstract class BasePlatformNG : BasePlatform, IHardwareTree, IPlatformNodes, IRTApplicationSupportingPlatform
+    public abstract partial class BasePlatformNG : BasePlatform, IHardwareTree, IPlatformNodes, IRTApplicationSupportingPlatform
     {
         private PlatformXmlParser xmlParser;
 
@@ -383,6 +388,15 @@ namespace torneTec.PlatformManagement.PlatformObjects
     /// </summary>
     public class RealTimeApplications : List<IRealTimeApplication>, IRealTimeApplications
     {
+        public RealTimeApplications()
+        {
+        }
+
+        public RealTimeApplications(IEnumerable<IRealTimeApplication> applications) : base(applications)
+        {
+        }
+
+        public IRealTimeApplication Item(int index) => this[index];
     }
 
     /// <summary>

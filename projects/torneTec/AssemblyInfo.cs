@@ -16,3 +16,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("InstallationManager.Shell")]
 [assembly: InternalsVisibleTo("PlatformNavigatorHost")]
 [assembly: InternalsVisibleTo("InstallationManager")]
+[assembly: InternalsVisibleTo("CmdLoader")]
+[assembly: InternalsVisibleTo("PmAutomationClient")]

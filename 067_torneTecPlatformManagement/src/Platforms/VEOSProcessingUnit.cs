@@ -8,6 +8,7 @@ using System.Linq;
 using torneTec.PlatformManagement.PlatformObjects.DownloadManager;
 using torneTec.PlatformManagement.Foundation;
 using torneTec.PlatformManagement.PlatformObjects;
+using torneTec.Common.Automation;
 
 namespace torneTec.PlatformManagement.Platforms
 {

@@ -1582,7 +1582,7 @@ namespace torneTec.PlatformManagement.Platforms
               }
               else
               {
-                throw new System.Runtime.InteropServices.COMException(Properties.Resources.MessageFeatureUnaccessible);
+                throw new System.Runtime.InteropServices.COMException(torneTec.PlatformManagement.Properties.Resources.MessageFeatureUnaccessible);
               }
             }
           }

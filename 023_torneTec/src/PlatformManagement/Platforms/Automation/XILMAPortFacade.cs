@@ -101,7 +101,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             }
             else
             {
-                throw new COMException(Properties.Resources.Wrong_platform_type);
+                throw new COMException(torneTec.PlatformManagement.Properties.Resources.Wrong_platform_type);
             }
         }
 
@@ -142,7 +142,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             }
             else
             {
-                throw new COMException(Properties.Resources.Wrong_platform_type);
+                throw new COMException(torneTec.PlatformManagement.Properties.Resources.Wrong_platform_type);
             }
         }
 
@@ -159,7 +159,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             }
             else
             {
-                throw new COMException(Properties.Resources.Wrong_platform_type);
+                throw new COMException(torneTec.PlatformManagement.Properties.Resources.Wrong_platform_type);
             }
         }
 
@@ -176,7 +176,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             }
             else
             {
-                throw new COMException(Properties.Resources.Wrong_platform_type);
+                throw new COMException(torneTec.PlatformManagement.Properties.Resources.Wrong_platform_type);
             }
         }
 
