@@ -32,11 +32,20 @@ namespace torneTec.SessionManagerInterfaces.ServiceContracts
         }
 
         /// <summary>
-        /// The binding that the address's scheme needs.
+        /// The binding that the address's scheme needs. Mono's NetTcpBinding always carries
+        /// transaction flow, whose factory and listener leave an ambient transaction on the thread
+        /// that opens them; the contract flows none, so that element is left out.
         /// </summary>
         public static Binding CreateBinding(Uri address)
         {
-            return address.Scheme == Uri.UriSchemeNetTcp ? new NetTcpBinding(SecurityMode.None) : (Binding)new NetNamedPipeBinding();
+            if (address.Scheme != Uri.UriSchemeNetTcp)
+            {
+                return new NetNamedPipeBinding();
+            }
+
+            var binding = new CustomBinding(new NetTcpBinding(SecurityMode.None));
+            binding.Elements.Remove<TransactionFlowBindingElement>();
+            return binding;
         }
 
         public static string EventFilePath(string endpoint)
