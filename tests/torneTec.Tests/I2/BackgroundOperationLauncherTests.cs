@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Threading;
+using System.Threading.Tasks;
 using torneTec.InstallationManager.Shell;
 using Xunit;
 
@@ -11,6 +12,24 @@ namespace torneTec.Tests.I2
     /// </summary>
     public class BackgroundOperationLauncherTests
     {
+        /// <summary>
+        /// Runs what is posted one at a time in the order posted, as the shell's dispatcher does for
+        /// the UI thread that starts the operations; without it the worker's progress and
+        /// completion would go to the thread pool unordered.
+        /// </summary>
+        private sealed class DispatcherLikeContext : SynchronizationContext
+        {
+            private Task last = Task.CompletedTask;
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                lock (this)
+                {
+                    this.last = this.last.ContinueWith(_ => d(state));
+                }
+            }
+        }
+
         [Fact]
         public void Operation_ProgressAndCompletionReachTheCallerStatusBarFreedAfter()
         {
@@ -19,8 +38,10 @@ namespace torneTec.Tests.I2
             var progress = new List<int>();
             bool lockedWhileRunning = false;
             RunWorkerCompletedEventArgs completion = null;
+            SynchronizationContext caller = SynchronizationContext.Current;
             using (var done = new ManualResetEventSlim())
             {
+                SynchronizationContext.SetSynchronizationContext(new DispatcherLikeContext());
                 launcher.StartOperation("Activating ...", true, true, (sender, e) =>
                 {
                     lockedWhileRunning = statusBar.IsLocked && statusBar.IsHighlighted;
@@ -31,6 +52,7 @@ namespace torneTec.Tests.I2
                     completion = e;
                     done.Set();
                 });
+                SynchronizationContext.SetSynchronizationContext(caller);
 
                 Assert.True(done.Wait(10000));
             }
