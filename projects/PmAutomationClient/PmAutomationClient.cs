@@ -37,11 +37,21 @@ namespace torneTec.PlatformManagement.PmAutomationClient
             ["state"] = Verb(0, a => Console.WriteLine(Veos.RealTimeApplications.Count == 0 ? "Unloaded" : VeosApplication.State.ToString())),
             ["options"] = Verb(0, a => PrintOptions(Veos.SimulationTimeOptions)),
             ["set"] = Verb(2, a => typeof(IPmVEOSSimulationTimeOptions).GetProperty(a[0]).SetValue(Veos.SimulationTimeOptions, a[1])),
+            // XIL MA-Port
+            ["xil-implementations"] = Verb(1, a => { foreach (var i in XilImplementations(XilRegisterInfo(a[0]))) Console.WriteLine(i.VendorName + "\t" + i.ProductName + "\t" + i.ProductVersion + "\t" + i.Version); }),
+            ["xil-register"] = Verb(2, a => XilRegister(a[0], a[1])),
+            ["xil-configure"] = Verb(2, a => { platform = root.Platforms.Item(a[0]); MAPort.LoadAndConfigure(Path.GetFullPath(a[1]), false); }),
+            ["xil-start"] = Verb(0, a => MAPort.StartSimulation()),
+            ["xil-stop"] = Verb(0, a => MAPort.StopSimulation()),
+            ["xil-state"] = Verb(0, a => Console.WriteLine(MAPort.State)),
+            ["xil-disconnect"] = Verb(1, a => { platform = root.Platforms.Item(a[0]); MAPort.Disconnect(); }),
         };
 
         private static IPmRegisteredVEOSPlatform Veos => (IPmRegisteredVEOSPlatform)platform;
 
         private static IPmVEOSApplication VeosApplication => Veos.RealTimeApplications.Item(0);
+
+        private static IPmXILAPIMAPort MAPort => ((IPmRegisteredXILAPIMAPortPlatform)platform).MAPort;
 
         private static Tuple<int, Action<string[]>> Verb(int argumentCount, Action<string[]> action) => Tuple.Create(argumentCount, action);
 
@@ -80,6 +90,27 @@ namespace torneTec.PlatformManagement.PmAutomationClient
         {
             var info = root.CreatePlatformRegistrationInfo((PlatformType)Enum.Parse(typeof(PlatformType), type, true));
             info.GetType().GetProperty("NetClient")?.SetValue(info, netClient);
+            platform = root.RegisterPlatform(info);
+            Console.WriteLine("Registered: " + Name(platform));
+        }
+
+        /// <summary>A register info of the root, the manifest folder added to the search directories first.</summary>
+        private static IPmXILAPIMAPortRegisterInfo XilRegisterInfo(string manifestFolder)
+        {
+            torneTec.Common.XILAPIAccess.Access.XILAPIInfoProvider.GetInstance().TestbenchSearchDirectories.Add(Path.GetFullPath(manifestFolder));
+            return (IPmXILAPIMAPortRegisterInfo)root.CreatePlatformRegistrationInfo(PlatformType.XILAPIMAPort);
+        }
+
+        private static IEnumerable<IPmXILAPIMAPortImplementation> XilImplementations(IPmXILAPIMAPortRegisterInfo info)
+        {
+            var implementations = info.AvailableMAPortImplementations;
+            return Enumerable.Range(0, implementations.Count).Select(implementations.Item);
+        }
+
+        private static void XilRegister(string manifestFolder, string productVersion)
+        {
+            var info = XilRegisterInfo(manifestFolder);
+            info.MAPortImplementation = XilImplementations(info).First(i => i.ProductVersion == productVersion);
             platform = root.RegisterPlatform(info);
             Console.WriteLine("Registered: " + Name(platform));
         }

@@ -1,0 +1,30 @@
+using System.IO;
+using torneTec.Tests.P2;
+using Xunit;
+
+namespace torneTec.Tests.P4
+{
+    /// <summary>
+    /// The automation client example's XIL verbs (job 8), started as a user starts it, on a manifest
+    /// folder, port configuration and model of the simulated bench made in its home folder.
+    /// </summary>
+    public class PmAutomationClientXILTests
+    {
+        [Fact]
+        public void XILVerbs_RegisterConfigureStartStopAndDisconnectTheMAPort()
+        {
+            using (var run = new CmdLoaderRun())
+            {
+                Directory.CreateDirectory(Path.Combine(run.Home, "Implementation"));
+                File.WriteAllText(Path.Combine(run.Home, "Implementation", "Bench.imf"), "<Manifest><NetTestbenchImplementation VendorName=\"Simulation Vendor\" ProductName=\"Simulated Bench\" ProductVersion=\"1.0\" XilVersion=\"2.0.1\" /></Manifest>");
+                File.WriteAllText(Path.Combine(run.Home, "model.xml"), "<Model><Task Name=\"Periodic\" Period=\"0.01\" /><Variable Name=\"Model Root/Speed\" Type=\"Float\" Value=\"0\" Slope=\"2\" Task=\"Periodic\" /></Model>");
+                File.WriteAllText(Path.Combine(run.Home, "port.xml"), "<MAPortConfiguration><ModelFile>model.xml</ModelFile></MAPortConfiguration>");
+
+                var result = run.Run("PmAutomationClient.exe", "xil-implementations Implementation xil-register Implementation 1.0 xil-configure XILAPIMAPort port.xml xil-state xil-start xil-state xil-stop xil-state xil-disconnect XILAPIMAPort xil-state");
+
+                Assert.Equal(0, result.ExitCode);
+                Assert.Equal("Simulation Vendor\tSimulated Bench\t1.0\t2.0.1\nRegistered: XILAPIMAPort\nSimulationStopped\nSimulationStarted\nSimulationStopped\nDisconnected\n", result.Output.Replace("\r", string.Empty));
+            }
+        }
+    }
+}
