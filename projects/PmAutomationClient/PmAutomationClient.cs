@@ -1,6 +1,7 @@
 // An example automation client: it does a client's part through 042's IPmPlatformManagement on
 // the automation root (PlatformManagementRoot) and runs its verbs in order, e.g.
 //   PmAutomationClient register VEOS 127.0.0.1 list load VEOS app.osa start state stop unload
+// (tree and menu <command> show the selected platform's tree and click a command of its node menu)
 // (refresh registers the platforms of the recent hardware that an earlier start registered).
 // Each platform family adds its verbs to the table.
 using System;
@@ -26,6 +27,8 @@ namespace torneTec.PlatformManagement.PmAutomationClient
             ["refresh"] = Verb(0, a => root.RefreshPlatformConfiguration()),
             ["list"] = Verb(0, a => List()),
             ["select"] = Verb(1, a => platform = root.Platforms.Item(a[0])),
+            ["tree"] = Verb(0, a => PrintTree(Platform.Root, string.Empty)),
+            ["menu"] = Verb(1, a => Menu((PlatformObjects.MenuCommands)Enum.Parse(typeof(PlatformObjects.MenuCommands), a[0], true))),
             ["wait"] = Verb(1, a => System.Threading.Thread.Sleep((int)(double.Parse(a[0], System.Globalization.CultureInfo.InvariantCulture) * 1000))),
             // VEOS
             ["load"] = Verb(2, a => { platform = root.Platforms.Item(a[0]); Veos.LoadRealtimeApplication(Path.GetFullPath(a[1])); }),
@@ -50,6 +53,9 @@ namespace torneTec.PlatformManagement.PmAutomationClient
         private static IPmRegisteredVEOSPlatform Veos => (IPmRegisteredVEOSPlatform)platform;
 
         private static IPmVEOSApplication VeosApplication => Veos.RealTimeApplications.Item(0);
+
+        /// <summary>The selected platform behind its automation facade (its tree and node menus).</summary>
+        private static PlatformObjects.BasePlatformNG Platform => (PlatformObjects.BasePlatformNG)((PlatformObjects.Automation.BasePlatformNGAutomation)platform).OwnerPlatform;
 
         private static IPmXILAPIMAPort MAPort => ((IPmRegisteredXILAPIMAPortPlatform)platform).MAPort;
 
@@ -113,6 +119,21 @@ namespace torneTec.PlatformManagement.PmAutomationClient
             info.MAPortImplementation = XilImplementations(info).First(i => i.ProductVersion == productVersion);
             platform = root.RegisterPlatform(info);
             Console.WriteLine("Registered: " + Name(platform));
+        }
+
+        private static void PrintTree(InterfaceDefinitions.PlatformManagement.PlatformInterfaces.IHardwareNode node, string indent)
+        {
+            Console.WriteLine(indent + node.HardwareType + " " + node.Name);
+            foreach (var child in node.Children)
+                PrintTree(child, indent + "  ");
+        }
+
+        /// <summary>A command of the platform's node menu, as a user clicks it: only where it is enabled.</summary>
+        private static void Menu(PlatformObjects.MenuCommands command)
+        {
+            if (!Platform.GetMenuItemEnabled(Platform.Root, (int)command))
+                throw new InvalidOperationException("The menu command " + command + " is disabled.");
+            Platform.InvokeMenuCommand(Platform.Root, (int)command);
         }
 
         private static void List()
