@@ -11,6 +11,7 @@ using Prism.Regions;
 using torneTec.InstallationManager;
 using torneTec.InstallationManager.Licensing.Misc;
 using torneTec.InstallationManager.Licensing.Models;
+using torneTec.InstallationManager.Licensing.ViewModels;
 using torneTec.InstallationManager.Shell;
 using torneTec.SessionManager.Licensing;
 using torneTec.SessionManager.Licensing.Gateway;
@@ -140,6 +141,65 @@ namespace torneTec.Tests.L2
             Assert.Same(page, pane.ActiveViews.Single());
             Assert.Equal("LicenseDeactivationStartView", pane.NavigationService.Journal.CurrentEntry.Uri.OriginalString);
         }
+
+        /// <summary>
+        /// The scenarios whose completion shows the refusal in a message box (043's
+        /// UserInteraction, PresentationFramework) can't complete under Mono: what their
+        /// background work calls in 039 runs here, as GatewayAccess calls it.
+        /// </summary>
+        [Fact]
+        public void Scenarios_TheirCallsInto039_AreRefused_NoUpdateOrContainerComesBack()
+        {
+            CmContainer container = Container();
+            var tickets = new List<CmTicket> { Ticket() };
+            var license = new CmLicenseEntry(container, new CodeMeter.CmBoxEntry2 { FirmCode = Constants.FirmCode, ProductCode = 1000 });
+            using (var gateway = new RefusingGateway())
+            {
+                JsonCall.UrlBase = gateway.Url;
+                var refusals = new List<CallResult>
+                {
+                    new JsonCall().GetServiceStatus(out _),
+                    LicenseTransfer.DeactivateLicenses(container, tickets),
+                    LicenseTransfer.DeactivateLicenses("context of 3-1234567", tickets, out string deactivationUpdate),
+                    LicenseTransfer.ActivateOrUpdateLicenses("context of 3-1234567", tickets, out string updateSerial, true),
+                    new JsonCall().GetLicenseUpdateAgain("T-4711", "3-1234567", out _),
+                    CmContainer.FindRelevantTickets("context of 3-1234567", out List<CmTicket> confirmed, out _),
+                    container.ReturnBorrowedLicense(license, Container()),
+                    container.BorrowLicense(license, uint.MaxValue),
+                };
+
+                Assert.All(refusals, call => Assert.NotEqual(CallResultType.Ok, call.Type));
+                Assert.Equal(string.Empty, deactivationUpdate);
+                Assert.True(string.IsNullOrEmpty(updateSerial));
+                Assert.Empty(confirmed);
+            }
+
+            Assert.Empty(WibuBox.GetLocalDongles(false, true));
+            Assert.Equal(string.Empty, CmContainer.CreateCmActContainer(Constants.CmActIdActDefault, "no-such-server"));
+        }
+
+        [Fact]
+        public void ContainerCommands_OnAContainerTheStandInDoesNotHold_NotOfferedOrRefused()
+        {
+            var emptyAct = new ContainerViewModel(Container());
+            var dongle = new ContainerViewModel(new CmContainer(new CmContainerInfo(new CodeMeter.CmBoxInfo { BoxMask = 3, SerialNumber = 7654321 }, CmContainerType.Dongle, CmContainerLocation.Local)));
+
+            Assert.Equal((false, false, true), (emptyAct.FirmwareUpdateRequired, emptyAct.SupportsFlashLed, emptyAct.CanBeDeleted));
+            Assert.True(dongle.SupportsFlashLed);
+            Assert.True(dongle.FlashLeds().Wait(10000));
+            Assert.NotEqual(CallResultType.Ok, dongle.WrappedItem.SetName("Renamed").Type);
+        }
+
+        [Fact]
+        public void ContextAndUpdateFiles_MalformedOrEmpty_AreRefused()
+        {
+            Assert.NotEqual(CallResultType.Ok, CmContainer.GetContextInformation("no context", out _, out _, out string serial).Type);
+            Assert.True(string.IsNullOrEmpty(serial));
+            Assert.NotEqual(CallResultType.Ok, Container().SetRemoteUpdateBuffer("no update").Type);
+            Assert.NotEqual(CallResultType.Ok, Container().SetRemoteUpdateBuffer(string.Empty).Type);
+        }
+
+        private static CmContainer Container() => new CmContainer(new CmContainerInfo(new CodeMeter.CmBoxInfo { BoxMask = 3, SerialNumber = 1234567 }, CmContainerType.Act, CmContainerLocation.Local));
 
         private static CmTicket Ticket()
         {
