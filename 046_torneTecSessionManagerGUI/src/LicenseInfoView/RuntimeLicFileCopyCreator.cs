@@ -61,7 +61,16 @@ namespace torneTec.SessionManagerGUI.LicenseInfoView
                 string randomName = Path.GetRandomFileName();
                 // A new random folder per call keeps separate copies apart, and the ACL limits it
                 // to the current user.
-                DirectoryInfo randomDir = tempDir.CreateSubdirectory(randomName, CreateCurrentUserOnlySecurity());
+                DirectoryInfo randomDir;
+                try
+                {
+                    randomDir = tempDir.CreateSubdirectory(randomName, CreateCurrentUserOnlySecurity());
+                }
+                catch (Exception exc) when (exc is PlatformNotSupportedException || exc is NotSupportedException || exc is NotImplementedException)
+                {
+                    // No access control on this file system (as SystemService.AddModifyRightForEveryone handles it).
+                    randomDir = tempDir.CreateSubdirectory(randomName);
+                }
 
                 // copy licencse file to temp location
                 FileInfo newFile = file.CopyTo(Path.Combine(randomDir.FullName, file.Name), true);

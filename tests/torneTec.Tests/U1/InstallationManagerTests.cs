@@ -3,9 +3,16 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Xml.Linq;
 using torneTec.SessionManager;
 using torneTec.SessionManagerGUI;
 using torneTec.SessionManagerGUI.FileAccessor;
+using torneTec.SessionManagerGUI.InstallationsVM;
+using torneTec.SessionManagerGUI.LicenseInfoView;
+using torneTec.SessionManagerGUI.MatlabInstallationsVM;
+using torneTec.SessionManagerGUI.Utils;
+using torneTec.SessionManagerGUI.Validator;
 using torneTec.SessionManagerGUI.LicBServerAccessor;
 using torneTec.SessionManagerGUI.LicenseBorrowing;
 using torneTec.SessionManagerGUI.LicenseKeyStore;
@@ -40,6 +47,172 @@ namespace torneTec.Tests.U1
         {
             MethodInfo method = typeof(ApplicationState).GetMethod("ExecuteSetupActions", BindingFlags.Instance | BindingFlags.NonPublic);
             return (int)method.Invoke(ApplicationState.Instance, null);
+        }
+
+        /// <summary>Gives the set a licence file (relative to its root) with these lines and reads the machine again.</summary>
+        private InstallationSetServer WithLicenceFile(string setName, string relativePath, params string[] lines)
+        {
+            XElement sets = XElement.Load(InstallationSetServer.InstallationSetsFilePath);
+            sets.Elements("InstallationSet").Single(set => (string)set.Attribute("DisplayName") == setName).Add(new XElement("LicenseFile", new XAttribute("Path", relativePath)));
+            sets.Save(InstallationSetServer.InstallationSetsFilePath);
+            string path = Path.Combine(this.layout.SetRoot(setName), relativePath);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            System.IO.File.WriteAllLines(path, lines);
+            InstallationSetServer server = this.layout.Server();
+            ApplicationState.Instance.SessionManager = server;
+            return server;
+        }
+
+        /// <summary>
+        /// The set tab as MainWindowViewModel.Initialize fills it: InstallationsViewModel.Initialize itself reports
+        /// a repeated set root by a message box (PresentationFramework) and does not run here; the per-set
+        /// lists it assembles from each set's InstallationSetInfo do.
+        /// </summary>
+        [Fact]
+        public void InstallationSets_ListedWithProductsAndLicenceFiles_HelpListed_NoWriteRestriction()
+        {
+            InstallationSetServer server = this.WithLicenceFile("Active", "Licenses/license.dsp", "CD_Base: FULL,31-dec-2099,x,ControlDesk,#W3-1234567,7.1");
+            PreconditionValidator.Initialize(server);
+            var sets = new InstallationsViewModel();
+            InstallationSetInfo active = new InstallationSetInfo(this.layout.Set(server, "Active"));
+            sets.AssembleLicenseFileInfos(active);
+            sets.AssembleProductInfos(active);
+            var help = new torneTec.SessionManagerGUI.HelpVM.HelpViewModel();
+            help.Initialize();
+
+            Assert.Equal(new[] { "Active", "Other", "Encrypted" }, server.InstallationSets.Select(set => new InstallationSetInfo((InstallationSet)set).DisplayName));
+            Assert.Equal(Path.Combine(this.layout.SetRoot("Active"), "Licenses/license.dsp"), sets.LicenseFileInfos.Single().Path);
+            Assert.Equal("7.1.0", ProductViewModel.Table.Single().Version);
+            Assert.Contains(help.HelpItems, item => item.ActionArgument.EndsWith("LicenseManager.pdf"));
+            Assert.True(PreconditionValidator.Instance.HasGeneralWriteAccessRight);
+        }
+
+        [Fact]
+        public void UserAnnotations_SavedAndReadBack()
+        {
+            ApplicationState.Instance.SessionManager = this.layout.Server();
+            var infos = new System.Collections.ObjectModel.ObservableCollection<InstallationSetInfo>(ApplicationState.Instance.SessionManager.InstallationSets.Cast<InstallationSet>().Select(set => new InstallationSetInfo(set)));
+            infos[1].Annotation = "bench 4";
+            InstallationSetUserAnnotation.SaveUserAnnotations(infos);
+
+            var again = new System.Collections.ObjectModel.ObservableCollection<InstallationSetInfo>(ApplicationState.Instance.SessionManager.InstallationSets.Cast<InstallationSet>().Select(set => new InstallationSetInfo(set)));
+            InstallationSetUserAnnotation.LoadUserAnnotations(again);
+            Assert.Equal("bench 4", again[1].Annotation);
+        }
+
+        [Fact]
+        public void RuntimeLicences_ExpiredRemoved_ExcludedCommentedOut_RenewedByFile_ACorruptFileRefused()
+        {
+            RuntimeLicenseViewModel.Table.Clear();
+            InstallationSetServer server = this.WithLicenceFile("Active", "Licenses/license.dsp", "CD_Base: FULL,31-dec-2099,x,ControlDesk,#W3-1234567,7.1", "CD_Old: FULL,01-jan-2001,x,ControlDesk,#W3-1234567,6.0");
+            string licenceFile = Path.Combine(this.layout.SetRoot("Active"), "Licenses/license.dsp");
+            Assert.True(RuntimeLicenseViewModel.ReadToCache(server));
+            Assert.Equal(2, RuntimeLicenseViewModel.Table.Count);
+
+            RuntimeLicenseViewModel.RemoveExpiredLicenses();
+            RuntimeLicenseViewModel.Table.Single().DeActivate();
+            Assert.Equal(new[] { "# CD_Base: FULL,31-dec-2099,x,ControlDesk,#W3-1234567,7.1" }, System.IO.File.ReadAllLines(licenceFile));
+            RuntimeLicenseViewModel.Table.Single().Activate();
+
+            Assert.True(RuntimeLicenseViewModel.RenewLicensesByFile(this.File("renewal.dsp", "CD_Base: FULL,31-dec-2199,y,ControlDesk,#W3-1234567,7.1")));
+            Assert.Equal(new[] { "CD_Base: FULL,31-dec-2199,y,ControlDesk,#W3-1234567,7.1" }, System.IO.File.ReadAllLines(licenceFile));
+
+            Assert.False(RuntimeLicenseViewModel.RenewLicensesByFile(this.File("corrupt.dsp", "CD_Base FULL 2199")));
+            RuntimeLicenseViewModel.Table.Clear();
+            Assert.False(RuntimeLicenseViewModel.ReadToCache(this.WithLicenceFile("Other", "Licenses/license.dsp", "no licence line")));
+        }
+
+        [Fact]
+        public void RuntimeLicences_AddedFromADeliveredFileWhereTheSetHasThatLicence()
+        {
+            RuntimeLicenseViewModel.Table.Clear();
+            InstallationSetServer server = this.WithLicenceFile("Active", "Licenses/license.dsp", "CD_Base: FULL,31-dec-2099,x,ControlDesk,#W3-1234567,7.1");
+            string licenceFile = Path.Combine(this.layout.SetRoot("Active"), "Licenses/license.dsp");
+            Assert.True(RuntimeLicenseViewModel.ReadToCache(server));
+            Directory.CreateDirectory(Path.Combine(this.layout.Root, "delivered"));
+            string delivered = this.File("delivered/license.dsp", "CD_Base: FULL,31-dec-2099,x,ControlDesk,#W3-7654321,7.1", "MD_Base: FULL,31-dec-2099,x,ModelDesk,#W3-7654321,4.2");
+
+            Assert.True(RuntimeLicenseViewModel.PromoteAndAddLicenses(new List<string> { "3-7654321" }, new List<SessionManagerInterfaces.IInstallationSet> { this.layout.Set(server, "Active") }, new List<string> { delivered }, RuntimeLicenseViewModel.RenewAndAddStrategy.AddAccordingInstalledLicense));
+            Assert.Contains("CD_Base: FULL,31-dec-2099,x,ControlDesk,#W3-7654321,7.1", System.IO.File.ReadAllLines(licenceFile));
+            Assert.DoesNotContain(System.IO.File.ReadAllLines(licenceFile), line => line.StartsWith("MD_Base"));
+
+        }
+
+        [Fact]
+        public void LicenceBackup_CreatedAndRestored_ALicenceFolderThatIsAFileSkipped()
+        {
+            this.WithLicenceFile("Active", "Licenses/license.dsp", "CD_Base: FULL,31-dec-2099,x,ControlDesk,#W3-1234567,7.1");
+            string licenceFile = Path.Combine(this.layout.SetRoot("Active"), "Licenses/license.dsp");
+            LicenseBackupManager backups = LicenseBackupManager.Instance;
+            backups.Initialize();
+            DateTime stamp = DateTime.Parse(backups.CreateBaseline("before renewal", "test"));
+            System.IO.File.WriteAllText(licenceFile, "changed");
+
+            Assert.True(backups.Restore(stamp));
+            Assert.Equal("CD_Base: FULL,31-dec-2099,x,ControlDesk,#W3-1234567,7.1", System.IO.File.ReadAllText(licenceFile).Trim());
+
+            XElement sets = XElement.Load(InstallationSetServer.InstallationSetsFilePath);
+            sets.Elements("InstallationSet").Single(set => (string)set.Attribute("DisplayName") == "Other").Add(new XElement("LicenseFile", new XAttribute("Path", "Licenses/license.dsp")));
+            sets.Save(InstallationSetServer.InstallationSetsFilePath);
+            System.IO.File.WriteAllText(Path.Combine(this.layout.SetRoot("Other"), "Licenses"), "a file where the licence folder goes");
+            ApplicationState.Instance.SessionManager = this.layout.Server();
+            System.IO.File.WriteAllText(licenceFile, "changed again");
+            backups.CreateBaseline("second", "test");
+            Assert.Contains(Directory.GetFiles(Path.Combine(this.layout.SetRoot("Active"), "Licenses", "LicBackup"), "license.dsp", SearchOption.AllDirectories), backup => System.IO.File.ReadAllText(backup) == "changed again");
+            Assert.False(RuntimeLicenseViewModel.ReadToCache(ApplicationState.Instance.SessionManager));
+        }
+
+        [Fact]
+        public void KeyStore_ReadAtStart_ImportedFromAZip_AFileAddedRenewsTheLicences_AFileThatIsNoZipRefused()
+        {
+            RuntimeLicenseViewModel.Table.Clear();
+            this.WithLicenceFile("Active", "Licenses/license.dsp", "CD_Base: FULL,31-dec-2099,x,ControlDesk,#W3-1234567,7.1");
+            string licenceFile = Path.Combine(this.layout.SetRoot("Active"), "Licenses/license.dsp");
+            Assert.True(KeyStore.Instance.Initialize());
+            Assert.True(SpinWait.SpinUntil(() => KeyStore.Instance.Initialized && RuntimeLicenseViewModel.Table.Count == 1, 10000));
+
+            string content = Path.Combine(this.layout.Root, "keystore-content", "0001");
+            Directory.CreateDirectory(content);
+            System.IO.File.WriteAllText(Path.Combine(content, "license.dsp"), "CD_Base: FULL,31-dec-2099,x,ControlDesk,#W3-1234567,7.1");
+            string zip = Path.Combine(this.layout.Root, "keystore-export.zip");
+            System.IO.Compression.ZipFile.CreateFromDirectory(Path.GetDirectoryName(content), zip);
+            Assert.True(KeyStore.Instance.ImportReplaceKeyStore(zip));
+            Assert.True(System.IO.File.Exists(Path.Combine(KeyStore.Instance.KeyStoreRoot.FullName, "0001", "license.dsp")));
+
+            Directory.CreateDirectory(Path.Combine(this.layout.Root, "renewal"));
+            KeyStore.Instance.Add(this.File("renewal/license.dsp", "CD_Base: FULL,31-dec-2199,z,ControlDesk,#W3-1234567,7.1"), out bool _);
+            Assert.True(RuntimeLicenseViewModel.RenewLicensesByKeyStore());
+            Assert.Equal(new[] { "CD_Base: FULL,31-dec-2199,z,ControlDesk,#W3-1234567,7.1" }, System.IO.File.ReadAllLines(licenceFile));
+            Assert.False(KeyStore.Instance.ImportReplaceKeyStore(this.File("keystore.zip", "no zip")));
+        }
+
+        [Fact]
+        public void MatlabPaths_AMatlabFolderAccepted_RememberedAmongRecentPaths_IntegrationConnectedAndDisconnected()
+        {
+            InstallationSetServer server = this.layout.Server();
+            ApplicationState.Instance.SessionManager = server;
+            string matlab = Path.Combine(this.layout.Root, "MATLAB", "R2023a");
+            Directory.CreateDirectory(Path.Combine(matlab, "bin", "glnxa64"));
+            System.IO.File.WriteAllText(Path.Combine(matlab, "VersionInfo.xml"), "<MathWorks_version_info><version>9.14.0.2206163</version><release>R2023a</release></MathWorks_version_info>");
+            var matlabs = new MatlabInstallationsViewModel();
+            Assert.True(matlabs.Initialize(server));
+
+            matlabs.CustomMatlabPathChanged(matlab);
+            Assert.Equal(matlab, matlabs.CurrentMatlabPathValidationStatusMessage);
+            matlabs.CustomMatlabPathChanged(this.layout.SetRoot("Active"));
+            Assert.NotEqual(this.layout.SetRoot("Active"), matlabs.CurrentMatlabPathValidationStatusMessage);
+            var recent = new MruMatlabPathManager();
+            recent.MRUHandler(matlab);
+            recent.SaveMRUToSettings();
+            var reloaded = new MruMatlabPathManager();
+            reloaded.LoadSettingsToMRU();
+            Assert.Contains(matlab, reloaded.MruMatlabPaths);
+
+            var integration = new MatlabIntegrationInfo(matlab, new InstallationSetInfo(this.layout.Set(server, "Active")));
+            ApplicationState.Instance.MatlabIntegrationManager.AddIntegratedAndSave(this.layout.SetRoot("Active"), matlab);
+            Assert.True(integration.IsIntegrated);
+            integration.IsIntegrated = false;
+            Assert.False(integration.IsIntegrated);
         }
 
         [Fact]
@@ -135,13 +308,6 @@ namespace torneTec.Tests.U1
 
             Assert.StartsWith("R2023a", new MatlabIntegrationInfo(matlab, set).Release);
             Assert.Throws<SessionManagerException>(() => new MatlabIntegrationInfo(Path.Combine(this.layout.Root, "Active"), set));
-        }
-
-        [Fact]
-        public void KeyStoreImport_OfAFileThatIsNoZip_Refused()
-        {
-            Assert.True(KeyStore.Instance.Initialize());
-            Assert.False(KeyStore.Instance.ImportReplaceKeyStore(this.File("keystore.zip", "no zip")));
         }
     }
 }
