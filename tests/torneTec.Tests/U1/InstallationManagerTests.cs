@@ -216,6 +216,57 @@ namespace torneTec.Tests.U1
         }
 
         [Fact]
+        public void AppExtensionsListedButHidden_SetRemovedOnlyWhereRemovable_MacAddressesListed_NoDongles()
+        {
+            XElement sets = XElement.Load(InstallationSetServer.InstallationSetsFilePath);
+            XElement Set(string name) => sets.Elements("InstallationSet").Single(set => (string)set.Attribute("DisplayName") == name);
+            Set("Active").Add(new XElement("AppExtension", new XAttribute("UniqueName", "Python"), new XAttribute("RootPath", this.layout.Root)), new XElement("AppExtension", new XAttribute("UniqueName", "Internal"), new XAttribute("Hidden", "true")));
+            Set("Other").SetAttributeValue("Removable", "true");
+            sets.Save(InstallationSetServer.InstallationSetsFilePath);
+            InstallationSetServer server = this.layout.Server();
+            var extensions = new torneTec.SessionManagerGUI.AppExtensionGUI.AppExtViewModel(server);
+            extensions.ReInit();
+            Assert.Equal("Python", extensions.AppExtensions.Single().DisplayName);
+
+            new InstallationSetInfo(this.layout.Set(server, "Other")).Remove();
+            Assert.Throws<InvalidOperationException>(() => new InstallationSetInfo(this.layout.Set(server, "Active")).Remove());
+            Assert.Equal(new[] { "Active", "Encrypted" }, this.layout.Server().InstallationSets.Select(set => set.DisplayName));
+
+            Assert.True(MacAddressViewModel.ReadToCache());
+            Assert.Contains(MacAddressViewModel.Table, address => !string.IsNullOrEmpty(address.PhysicalAddress));
+            server.RefreshDongleInformation();
+            Assert.Empty(server.Dongles);
+        }
+
+        /// <summary>
+        /// Integrate itself reports a refusal by a message box (PresentationFramework) and does not run here;
+        /// its check does: a classic set with Matlab/Local may take the TargetLink config files, one that holds
+        /// TargetLink itself (tl_base) or lacks the folder may not.
+        /// </summary>
+        [Fact]
+        public void ClassicIntegration_AllowedIntoAClassicSetWithMatlabLocal_RefusedWhereItHoldsTargetLink()
+        {
+            XElement sets = XElement.Load(InstallationSetServer.InstallationSetsFilePath);
+            XElement Set(string name) => sets.Elements("InstallationSet").Single(set => (string)set.Attribute("DisplayName") == name);
+            Set("Other").SetAttributeValue("Type", "SetClassic");
+            Set("Active").SetAttributeValue("Type", "SetClassic");
+            Set("Active").Add(new XElement("Product", new XAttribute("UniqueName", "tl_base"), new XAttribute("Version", "3.2.0")));
+            Set("Encrypted").SetAttributeValue("Type", "TargetLink");
+            sets.Save(InstallationSetServer.InstallationSetsFilePath);
+            Directory.CreateDirectory(Path.Combine(this.layout.SetRoot("Other"), "Matlab", "Local"));
+            Directory.CreateDirectory(Path.Combine(this.layout.SetRoot("Active"), "Matlab", "Local"));
+            InstallationSetServer server = this.layout.Server();
+            var targetLink = new InstallationSetInfo(this.layout.Set(server, "Encrypted"));
+
+            var classic = new TlTornetecClassicIntegrator(this.layout.Set(server, "Other"), targetLink);
+            Assert.True(classic.CanModifyTornetecClassicAccordingly());
+            Assert.False(classic.IsIntegrated());
+            Assert.False(new TlTornetecClassicIntegrator(this.layout.Set(server, "Active"), targetLink).CanModifyTornetecClassicAccordingly());
+            Directory.Delete(Path.Combine(this.layout.SetRoot("Other"), "Matlab", "Local"));
+            Assert.False(classic.CanModifyTornetecClassicAccordingly());
+        }
+
+        [Fact]
         public void ExecuteSetupActions_CreatesTheDataFoldersAndReadsTheSets_ElseMinusOne()
         {
             Assert.Equal(0, ExecuteSetupActions());
