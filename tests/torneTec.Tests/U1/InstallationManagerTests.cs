@@ -267,6 +267,18 @@ namespace torneTec.Tests.U1
         }
 
         [Fact]
+        public void DevelopTab_LogCleared()
+        {
+            torneTec.SessionManagerGUI.UserMessages.MessageHandler.Instance.WriteToLog("U1 marker before clearing");
+            string log = torneTec.SessionManager.Logging.LogItemServer.Instance.LogFilePath;
+            Assert.Contains("U1 marker before clearing", System.IO.File.ReadAllText(log));
+
+            torneTec.SessionManagerGUI.UserMessages.MessageHandler.Instance.ClearTrace();
+            Assert.DoesNotContain("U1 marker before clearing", System.IO.File.ReadAllText(log));
+            Assert.Contains("Clearing log file.", System.IO.File.ReadAllText(log));
+        }
+
+        [Fact]
         public void ExecuteSetupActions_CreatesTheDataFoldersAndReadsTheSets_ElseMinusOne()
         {
             Assert.Equal(0, ExecuteSetupActions());
@@ -339,12 +351,17 @@ namespace torneTec.Tests.U1
         }
 
         [Fact]
-        public void NetworkLicenseServer_WrittenToTheDatFileAndReadBack()
+        public void NetworkLicenseServer_WrittenToTheSelectedSetsDatFile()
         {
-            string dat = Path.Combine(this.layout.Root, "network.dat");
-            Assert.True(NetLicenseFileAccessor.Write(dat, "licence-server", "27000"));
-            Assert.True(NetLicenseFileAccessor.Read(dat, out string host, out string hostId, out string port));
+            InstallationSetServer server = this.WithLicenceFile("Active", "Licenses/license.dsp", "CD_Net: FULL,31-dec-2099,x,ControlDesk,#N1234,7.1");
+            NetLicenseViewModel.Clear();
+            Assert.True(NetLicenseViewModel.ReadToCache(server));
+            NetLicenseViewModel.UpdateNetLicViewModel(true);
+            NetLicenseViewModel.SetLicServerAndPortForSelected("licence-server", "27000");
+
+            Assert.True(NetLicenseFileAccessor.Read(Path.Combine(this.layout.SetRoot("Active"), "Licenses", "license.dat"), out string host, out string _, out string port));
             Assert.Equal(("licence-server", "27000"), (host, port));
+            Assert.False(System.IO.File.Exists(Path.Combine(this.layout.SetRoot("Other"), "Licenses", "license.dat")));
         }
 
         [Fact]
