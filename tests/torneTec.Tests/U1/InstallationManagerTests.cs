@@ -139,7 +139,7 @@ namespace torneTec.Tests.U1
         }
 
         [Fact]
-        public void LicenceBackup_CreatedAndRestored_ALicenceFolderThatIsAFileSkipped()
+        public void LicenceBackup_CreatedRestoredAndDeleted_ALicenceFolderThatIsAFileSkipped()
         {
             this.WithLicenceFile("Active", "Licenses/license.dsp", "CD_Base: FULL,31-dec-2099,x,ControlDesk,#W3-1234567,7.1");
             string licenceFile = Path.Combine(this.layout.SetRoot("Active"), "Licenses/license.dsp");
@@ -150,6 +150,10 @@ namespace torneTec.Tests.U1
 
             Assert.True(backups.Restore(stamp));
             Assert.Equal("CD_Base: FULL,31-dec-2099,x,ControlDesk,#W3-1234567,7.1", System.IO.File.ReadAllText(licenceFile).Trim());
+            backups.RefreshBaselines();
+            LicenseBackupItem restored = backups.GetLicenseBackupItems().Single(backup => backup.UniqueName == LicenseBackupItem.DateTimeToTimeStamp(stamp));
+            backups.SyncLicenseBackupWithDisk(new List<LicenseBackupItem>(), new List<LicenseBackupItem> { restored });
+            Assert.False(Directory.Exists(Path.Combine(this.layout.SetRoot("Active"), "Licenses", "LicBackup", restored.UniqueName)));
 
             XElement sets = XElement.Load(InstallationSetServer.InstallationSetsFilePath);
             sets.Elements("InstallationSet").Single(set => (string)set.Attribute("DisplayName") == "Other").Add(new XElement("LicenseFile", new XAttribute("Path", "Licenses/license.dsp")));
