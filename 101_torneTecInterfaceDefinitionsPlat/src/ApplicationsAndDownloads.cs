@@ -91,14 +91,6 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     }
 
     /// <summary>
-    /// What an SDF file names: the application file for the platform.
-    /// </summary>
-    public interface ISdfParseResult2
-    {
-        string TargetPath { get; }
-    }
-
-    /// <summary>
     /// Reads SDF files (the feature "SdfParserProvider").
     /// </summary>
     public interface ISdfParser

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using torneTec.Common.Automation;
 using torneTec.InterfaceDefinitions.PlatformManagement;
+using torneTec.InterfaceDefinitions.PlatformManagement.Internal;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformManagement.Foundation.Utils;
