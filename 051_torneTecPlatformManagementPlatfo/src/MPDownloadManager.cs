@@ -590,7 +590,7 @@ namespace torneTec.PlatformManagement.Platforms
                 // Only multicore system descriptions are accepted. Any other type reports an error
                 // and leaves the result as a load error.
                 ISdfParseResult2 sdfResult = sps.ParseCompleteFile(application);
-                if (sdfResult.SystemType == SystemType.Multicore)
+                if (sdfResult.SystemType == SystemType.MultiProcessor)
                 {
                     IEnumerable <IMultiprocessorMember> mpMembers = (this.OwnerPlatform as MPPlatform).Platforms.Cast <IMultiprocessorMember>();
 
@@ -1042,7 +1042,7 @@ namespace torneTec.PlatformManagement.Platforms
             if (sps != null)
             {
                 ISdfParseResult2 sdfResult = sps.ParseCompleteFile(application);
-                if (sdfResult.SystemType == SystemType.Multicore)
+                if (sdfResult.SystemType == SystemType.MultiProcessor)
                 {
                     // A description without any enabled part never counts as loaded.
                     if (!sdfResult.RtpInfos.Any(x => x.Enabled))

@@ -20,7 +20,7 @@ namespace torneTec.PlatformManagement.Platforms
     /// </summary>
     internal class MPHardwareNodesBuilder : HardwareNodesBuilder
     {
-        public MPHardwareNodesBuilder(IPlatformObject platform, PlatformXmlParser xmlParser, Func<string, string> uniqueStringGetter, Func<HardareNodeModifyReason, IHardwareNode, object, bool> modifyHandler, EventHandler<PropertiesUpdatedEventArgs> propertiesUpdatedHandler)
+        public MPHardwareNodesBuilder(IPlatformObject platform, PlatformXmlParser xmlParser, System.Func<string, string> uniqueStringGetter, Func<HardareNodeModifyReason, IHardwareNode, object, bool> modifyHandler, EventHandler<PropertiesUpdatedEventArgs> propertiesUpdatedHandler)
             : base(platform, xmlParser, uniqueStringGetter, modifyHandler, propertiesUpdatedHandler)
         {
         }

@@ -14,7 +14,6 @@ namespace torneTec.PlatformManagement.Platforms
     using torneTec.PlatformManagement.Foundation.Utils;
     using PlatformDetectionInfo = torneTec.PlatformManagement.PlatformObjects.Utils.DetectionInfo;
     using System.Linq;
-    using torneTec.PlatformManagement.PlatformObjects.BasePlatform;
 
     public static class MPPlatformHelper
 	{

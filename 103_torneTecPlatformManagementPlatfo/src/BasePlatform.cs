@@ -17,7 +17,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
     /// its creation info and name, then <see cref="Create"/> hands it the feature manager and the
     /// settings of its platform type.
     /// </summary>
-    public abstract class BasePlatform : DisposableClass, ICommonPlatform, IPlatformInformation
+    public abstract partial class BasePlatform : DisposableClass, ICommonPlatform, IPlatformInformation
     {
         /// <summary>The class of the platform's automation facade, created over the platform.</summary>
         protected Type automationFacadeType;
@@ -248,7 +248,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
         }
 
         /// <summary>The real-time applications on the platform; none here.</summary>
-        public virtual IRealTimeApplications RTApplications => new RealTimeApplications();
+        public virtual IRealTimeApplications RTApplications { get => new RealTimeApplications(); set { } }
 
         public IRealTimeApplication LoadRTApplication(string applicationFullPath, LoadOption options)
         {

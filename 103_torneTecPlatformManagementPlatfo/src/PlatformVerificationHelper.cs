@@ -1,4 +1,6 @@
+using System;
 using torneTec.InterfaceDefinitions.PlatformManagement;
+using torneTec.PlatformManagement.PlatformObjects.Utils;
 
 namespace torneTec.PlatformManagement.PlatformObjects
 {
@@ -15,6 +17,11 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         protected IPlatformObject Platform { get; private set; }
 
+        protected IPlatformObject OwnerPlatform => Platform;
+
+        /// <summary>What the last verification found (nothing detected before the first).</summary>
+        public DetectionInfo LastDetectionInfo { get; private set; } = new DetectionInfo();
+
         /// <summary>False once the platform disconnects: nothing is verified any more.</summary>
         public bool VerificationEnabled { get; set; }
 
@@ -22,6 +29,37 @@ namespace torneTec.PlatformManagement.PlatformObjects
         {
             VerificationEnabled = true;
         }
+
+        /// <summary>Looks for the platform's hardware; a helper that can detect it overrides this.</summary>
+        public virtual DetectionInfo DetectBoard()
+        {
+            return new DetectionInfo();
+        }
+
+        /// <summary>Detects the platform's hardware and tells the platform what was found.</summary>
+        public virtual void Verify()
+        {
+            if (VerificationEnabled)
+            {
+                Evaluate(DetectBoard());
+                OnVerified();
+            }
+        }
+
+        /// <summary>Keeps what was found and hands it to the platform to update its states.</summary>
+        protected void Evaluate(DetectionInfo detectionInfo)
+        {
+            LastDetectionInfo = detectionInfo;
+            (Platform as BasePlatformNG)?.OnVerified(new PlatformVerificationEventArgs(detectionInfo));
+        }
+
+        /// <summary>A verification is done.</summary>
+        protected void OnVerified()
+        {
+            Verified?.Invoke(this, EventArgs.Empty);
+        }
+
+        public event EventHandler Verified;
 
         /// <summary>
         /// The platform's hardware is gone: while verification is enabled, the platform

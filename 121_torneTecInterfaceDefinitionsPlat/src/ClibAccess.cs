@@ -19,7 +19,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess
     {
         NoError = 0,
         NotInitialized = 1,
-        BoardNotFound = 2
+        BoardNotFound = 2,
+        GigalinkError = 3
     }
 
     /// <summary>
@@ -90,6 +91,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess
 
         /// <summary>A notice where the board booted its fallback (golden code) firmware, else none.</summary>
         IEnumerable<IClibAccessMessage> IsGoldenCodeBooted();
+
+        /// <summary>Per Gigalink port, in port order: the neighbour's port (key) and serial number (value; 0 where not connected).</summary>
+        IEnumerable<KeyValuePair<int, int>> GetGigalinkNeighbors();
     }
 
     /// <summary>

@@ -102,6 +102,17 @@ namespace torneTec.Common.ClibAccessWrapper
                 : new IClibAccessMessage[0];
         }
 
+        public IEnumerable<KeyValuePair<int, int>> GetGigalinkNeighbors()
+        {
+            var document = SimulatedHardware.Read();
+            var board = SimulatedHardware.FindBoard(document, network, boardIndex);
+            if (board == null || (string)board.Attribute("Plugged") == "false")
+            {
+                throw new ClibAccessException(ClibError.BoardNotFound, $"Board {boardIndex} ({(network ? "net" : "bus")}) is not plugged.");
+            }
+            return SimulatedGigalink.Neighbours(document, board) ?? throw new ClibAccessException(ClibError.GigalinkError, $"The Gigalink links of {(string)board.Attribute("Name")} can't be read: a cable names a missing board or port, or a port carries two cables.");
+        }
+
         public void Dispose()
         {
         }

@@ -109,6 +109,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.Internal
 
         /// <summary>The node that changed, or null where the whole tree did.</summary>
         public IPlatformNode PlatformNode { get; }
+
+        /// <summary>True where the node's children changed too.</summary>
+        public bool ChildrenChanged { get; set; }
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.Common.MessageHandler.MessageWrapper;
@@ -48,7 +49,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
             }
         }
 
-        public event EventHandler<RtaLoadProgressEventArgs> DownloadProgressed;
+        public virtual event EventHandler<RtaLoadProgressEventArgs> DownloadProgressed;
 
         protected T Source { get; private set; }
 
@@ -66,5 +67,18 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
         public abstract PNGDownloadResult LoadRealTimeApplication(string application, ISteerer steerer, Guid applicationGuid);
 
         public abstract PNGDownloadResult LoadRealTimeApplication(string application, ISteerer steerer, out IRealTimeApplication loadedApplication);
+
+        /// <summary>True where the application is loaded on the platform already (then its object).</summary>
+        public virtual bool AlreadyLoaded(string application, ISteerer steerer, string applicationID, out IRealTimeApplication loadedApplication)
+        {
+            loadedApplication = GetLoadedRealTimeApplication(application);
+            return loadedApplication != null;
+        }
+
+        /// <summary>The loaded application of the path, or null.</summary>
+        protected IRealTimeApplication GetLoadedRealTimeApplication(string application)
+        {
+            return GetLoadedApplications().FirstOrDefault(a => string.Equals(a.FullPath, application, StringComparison.OrdinalIgnoreCase));
+        }
     }
 }

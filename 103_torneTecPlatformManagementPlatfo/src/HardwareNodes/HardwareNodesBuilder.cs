@@ -120,7 +120,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
             }
         }
 
-        protected virtual void RefreshApplicationNodes(SimpleHardwareNode parent)
+        public virtual void RefreshApplicationNodes(SimpleHardwareNode parent)
         {
         }
 

@@ -15,6 +15,20 @@ namespace torneTec.PlatformManagement.PlatformObjects.RegisterInfo
     {
         protected string m_ProcessorName;
 
+        /// <summary>The processor name (a multiprocessor member's); kept in the configuration, which registers it.</summary>
+        public virtual string ProcessorName
+        {
+            get { return m_ProcessorName; }
+            set
+            {
+                m_ProcessorName = value;
+                Configuration["ProcessorName"] = value;
+            }
+        }
+
+        /// <summary>The register info of the system that holds this one (a multiprocessor system's), or null.</summary>
+        public RegisterInfoBase Parent { get; set; }
+
         public abstract PlatformType Type { get; }
 
         public override string PlatformType
