@@ -69,6 +69,14 @@ namespace torneTec.PlatformManagement.MessageHandling
         /// <summary>
         /// Collects the messages and errors of all adaptors and hands them to each sink.
         /// </summary>
+        public static void ResetMessageCounter(Guid platformId)
+        {
+            foreach (var adaptor in Adaptors().OfType<IClibMessageAdaptor>())
+            {
+                adaptor.ResetMessageCounter(platformId);
+            }
+        }
+
         public static void CollectPlatformMessages()
         {
             IList<IPlatformMessage> messages = new List<IPlatformMessage>();

@@ -27,5 +27,6 @@ namespace torneTec.PlatformManagement.Automation
         Plugged = Connected,
         Unplugged = Disconnected,
         ERROR = 2,
+        RESET = 3,
     }
 }

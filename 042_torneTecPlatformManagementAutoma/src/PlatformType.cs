@@ -209,7 +209,9 @@ namespace torneTec.PlatformManagement.Automation
         XILSimulator = 38,
         MicroLabBoxNet = MicroLabBox,
         MicroMicroNet = 39,
-        BypassPowerPc = 40
+        BypassPowerPc = 40,
+        PmDS1005 = DS1005,
+        Hardware = 41
 
 
 

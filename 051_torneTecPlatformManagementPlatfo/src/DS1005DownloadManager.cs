@@ -12,6 +12,7 @@ namespace torneTec.PlatformManagement.Platforms
     using torneTec.PlatformManagement.PlatformObjects.Messages;
     using torneTec.PlatformManagement.PlatformObjects.DownloadManager;
     using torneTec.PlatformManagement.PHSPlatforms;
+    using torneTec.PlatformManagement.FwUpdateManager;
 
 
     using torneTec.PlatformManagement.PlatformObjects;

@@ -16,6 +16,8 @@ using torneTec.PlatformManagement.PlatformObjects.Utils;
 using torneTec.PlatformManagement.PHSPlatforms.Messages;
 using torneTec.PlatformManagement.PHSPlatforms.Properties;
 
+using ProcessorState = torneTec.InterfaceDefinitions.PlatformManagement.ProcessorState;
+
 namespace torneTec.PlatformManagement.Platforms
 {
     /// <summary>

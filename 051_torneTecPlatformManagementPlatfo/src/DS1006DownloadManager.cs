@@ -6,6 +6,7 @@ using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.Foundation;
 using torneTec.PlatformManagement.Foundation.Utils;
 using torneTec.PlatformManagement.PHSPlatforms;
+using torneTec.PlatformManagement.FwUpdateManager;
 using torneTec.PlatformManagement.PlatformObjects;
 using torneTec.PlatformManagement.PlatformObjects.DownloadManager;
 using torneTec.PlatformManagement.PlatformObjects.Messages;

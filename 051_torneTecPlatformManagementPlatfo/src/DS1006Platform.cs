@@ -22,6 +22,7 @@ namespace torneTec.PlatformManagement.Platforms {
     using PlatformObjects.IOPlatforms;
     using PlatformObjects.Messages;
     using PlatformObjects.Utils;
+    using ProcessorState = torneTec.InterfaceDefinitions.PlatformManagement.ProcessorState;
 
     /// <summary>
     /// This class is the platform object of a DS1006 processor board.

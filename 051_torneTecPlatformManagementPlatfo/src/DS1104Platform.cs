@@ -12,6 +12,8 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Threading;
 
+using ProcessorState = torneTec.InterfaceDefinitions.PlatformManagement.ProcessorState;
+
 namespace torneTec.PlatformManagement.Platforms
 {
     /// <summary>

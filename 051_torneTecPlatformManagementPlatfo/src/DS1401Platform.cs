@@ -29,6 +29,8 @@ using torneTec.InterfaceDefinitions.PlatformManagement.Internal;
 using torneTec.Common.Foundation.FundamentalTypes;
 using torneTec.PlatformManagement.Foundation.AbstractionLayer;
 
+using ProcessorState = torneTec.InterfaceDefinitions.PlatformManagement.ProcessorState;
+
 namespace torneTec.PlatformManagement.Platforms
 {
     /// <summary>

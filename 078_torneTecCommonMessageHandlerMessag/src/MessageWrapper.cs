@@ -48,11 +48,11 @@ namespace torneTec.Common.MessageHandler.MessageWrapper
             Initialize(mainModuleNumber, subModuleNumber, moduleName);
         }
 
-        public int MainModuleNumber { get; private set; }
+        public int MainModuleNumber { get; protected set; }
 
-        public int SubModuleNumber { get; private set; }
+        public int SubModuleNumber { get; protected set; }
 
-        public string ModuleName { get; private set; }
+        public string ModuleName { get; protected set; }
 
         /// <summary>
         /// Creates the module's message handler; throws <see cref="InvalidOperationException"/> while no

@@ -39,7 +39,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
         public virtual string PoDisplayName { get => DisplayNameInternal; set => DisplayNameInternal = value; }
 
         /// <summary>The extension (an experiment's adapter) that is assigned to the platform.</summary>
-        public IPlatformObject AssociatedExtension { get; set; }
+        public IAssociatedExtension AssociatedExtension { get; set; }
 
         public PlatformType PlatformType => ProvidedPlatformType;
 
@@ -248,9 +248,15 @@ namespace torneTec.PlatformManagement.PlatformObjects
         }
 
         /// <summary>The real-time applications on the platform; none here.</summary>
-        public virtual IRealTimeApplications RTApplications { get => new RealTimeApplications(); set { } }
+        public virtual IRealTimeApplications RTApplications
+        {
+            get { return rtApplications ?? new RealTimeApplications(); }
+            set { rtApplications = value; }
+        }
 
-        public IRealTimeApplication LoadRTApplication(string applicationFullPath, LoadOption options)
+        private IRealTimeApplications rtApplications;
+
+        public virtual IRealTimeApplication LoadRTApplication(string applicationFullPath, LoadOption options)
         {
             return LoadRTApplication(applicationFullPath, options, false);
         }

@@ -20,7 +20,9 @@ namespace torneTec.PlatformManagement.PlatformObjects
         protected IPlatformObject OwnerPlatform => Platform;
 
         /// <summary>What the last verification found (nothing detected before the first).</summary>
-        public DetectionInfo LastDetectionInfo { get; private set; } = new DetectionInfo();
+        public DetectionInfo LastDetectionInfo => lastDetectionInfo;
+
+        protected DetectionInfo lastDetectionInfo = new DetectionInfo();
 
         /// <summary>False once the platform disconnects: nothing is verified any more.</summary>
         public bool VerificationEnabled { get; set; }
@@ -47,9 +49,9 @@ namespace torneTec.PlatformManagement.PlatformObjects
         }
 
         /// <summary>Keeps what was found and hands it to the platform to update its states.</summary>
-        protected void Evaluate(DetectionInfo detectionInfo)
+        protected virtual void Evaluate(DetectionInfo detectionInfo)
         {
-            LastDetectionInfo = detectionInfo;
+            lastDetectionInfo = detectionInfo;
             (Platform as BasePlatformNG)?.OnVerified(new PlatformVerificationEventArgs(detectionInfo));
         }
 
@@ -59,7 +61,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
             Verified?.Invoke(this, EventArgs.Empty);
         }
 
-        public event EventHandler Verified;
+        public event EventHandler<EventArgs> Verified;
 
         /// <summary>
         /// The platform's hardware is gone: while verification is enabled, the platform

@@ -13,14 +13,75 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess
     }
 
     /// <summary>
-    /// The DSP error codes that the Clib layer reports.
+    /// The DSP error codes that the Clib layer reports (its messages are PlatformObjects.Messages.ClibError).
     /// </summary>
-    public enum ClibError
+    public enum DspError
     {
         NoError = 0,
         NotInitialized = 1,
         BoardNotFound = 2,
-        GigalinkError = 3
+        GigalinkError = 3,
+        ApplicationMismatch = 4,
+        FileNotFound = 5
+    }
+
+    /// <summary>The boot states of a board (PHS_BOOT_RUNNING: its firmware runs).</summary>
+    public enum BootState
+    {
+        PHS_BOOT_NONE = 0,
+        PHS_BOOT_GOLDEN_CODE = 5,
+        PHS_BOOT_RUNNING = 10
+    }
+
+    /// <summary>
+    /// The multi-core information of a board whose processor has several cores (DS1006).
+    /// </summary>
+    public interface IClibMcInformation
+    {
+        int CurrentCoreNumber { get; }
+
+        int AvailableCoreNumber { get; }
+
+        int TotalCoreNumber { get; }
+    }
+
+    /// <summary>
+    /// An item below a board: an I/O board.
+    /// </summary>
+    public interface IClibSubItemInfo
+    {
+        string Name { get; }
+
+        /// <summary>The PHS board type code of the item.</summary>
+        new int GetType();
+
+        object GetProperty(string name);
+
+        void SetProperty(string name, object value);
+    }
+
+    /// <summary>
+    /// The program and lock functions of a board.
+    /// </summary>
+    public interface IClibAccess
+    {
+        void LockBoard();
+
+        void UnlockBoard();
+
+        void UnlockProgram();
+
+        void ResetDSP();
+
+        /// <summary>1 where the board's application runs, else 0.</summary>
+        int IsRunning();
+
+        /// <summary>The application file that the board runs, with its folder.</summary>
+        string GetDspApp(out string path);
+
+        void SetDSPApp(string dspFile, string path);
+
+        void StoreEEPROMContents();
     }
 
     /// <summary>
@@ -34,7 +95,7 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess
             DspErrorCode = dspErrorCode;
         }
 
-        public ClibAccessException(ClibError error, string message)
+        public ClibAccessException(DspError error, string message)
             : this((int)error, message)
         {
         }
@@ -94,6 +155,41 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess
 
         /// <summary>Per Gigalink port, in port order: the neighbour's port (key) and serial number (value; 0 where not connected).</summary>
         IEnumerable<KeyValuePair<int, int>> GetGigalinkNeighbors();
+
+        IClibAccess ClibAccess { get; }
+
+        /// <summary>The I/O boards of the board.</summary>
+        IEnumerable<IClibSubItemInfo> SubItems { get; }
+
+        /// <summary>Null where the board's processor is no multi-core one.</summary>
+        IClibMcInformation McInformation { get; }
+
+        int GetProcessorState();
+
+        uint GetBootState();
+
+        /// <summary>0 none, 1 loaded, 2 and above terminated.</summary>
+        int GetLoadedApplicationState();
+
+        bool IsConfigSectionValid();
+
+        string GetVcmXmlStream();
+
+        string GetBootFirmwareVersion();
+
+        void ResetDSP(bool hardReset);
+
+        void RestartDSP(int timeout);
+
+        void WriteHWCheckLoopKeyword();
+
+        void WriteOptionalCPUArray(IList<int> serialNumbers);
+
+        void ClearOptionalCPUArray();
+
+        uint GetRebootFlag();
+
+        void SetRebootFlag(uint rebootFlag);
     }
 
     /// <summary>
@@ -104,6 +200,12 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess
         void Initialize(string applicationName, ConnectionType connectionType);
 
         IClibPlatformAccess CreatePlatformAccess(IClibPlatformInfo platformInfo, string clientName);
+
+        /// <summary>The board indexes of the connection's boards of the type (a bus scan).</summary>
+        IEnumerable<int> GetBoardIndexes(string boardType);
+
+        /// <summary>The board index of the network board at the address (a net client registration); -1 where none answers.</summary>
+        int RegisterNetClient(string address);
     }
 
     public interface IClibAccessWrapperFactory
@@ -117,5 +219,17 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess
     public static class ObjectFactoryTypeNames
     {
         public const string ClibAccessWrapperFactory = "torneTec.Common.ClibAccessWrapper.DsCClibAccessWrapperFactory";
+
+        public const string DS1005Loader = "torneTec.Common.BoardLoaders.DS1005Loader";
+
+        public const string DS1006Loader = "torneTec.Common.BoardLoaders.DS1006Loader";
+
+        public const string DS1104Loader = "torneTec.Common.BoardLoaders.DS1104Loader";
+
+        public const string DS1401Loader = "torneTec.Common.BoardLoaders.DS1401Loader";
     }
+}
+
+namespace torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess.ClibComDefs
+{
 }

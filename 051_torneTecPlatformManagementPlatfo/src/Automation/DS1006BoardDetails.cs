@@ -11,6 +11,8 @@ using torneTec.PlatformManagement.PlatformObjects.Validation;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.PlatformManagement.PlatformObjects;
 
+using ProcessorState = torneTec.PlatformManagement.Automation.ProcessorState;
+
 namespace torneTec.PlatformManagement.Platforms.Automation
 {
     /// <summary>

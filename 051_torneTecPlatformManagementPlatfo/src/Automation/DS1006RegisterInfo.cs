@@ -35,7 +35,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         {
             // Fixed for this class; the explicit interface member only adds thread marshalling
             // around this value.
-            get { return PlatformType.DS1006; }
+            get { return torneTec.PlatformManagement.Automation.PlatformType.DS1006; }
         }
 
         PlatformType IPmDS1006RegisterInfo.Type

@@ -14,6 +14,8 @@ using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.PlatformManagement.PlatformObjects;
 
 
+using ProcessorState = torneTec.PlatformManagement.Automation.ProcessorState;
+
 namespace torneTec.PlatformManagement.Platforms.Automation
 {
     /// <summary>

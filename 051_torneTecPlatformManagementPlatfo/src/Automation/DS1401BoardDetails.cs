@@ -6,6 +6,8 @@ using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformManagement.PlatformObjects;
 
+using ProcessorState = torneTec.PlatformManagement.Automation.ProcessorState;
+
 namespace torneTec.PlatformManagement.Platforms.Automation
 {
 	/// <summary>

@@ -48,7 +48,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 			get
 			{
 				// Always reported as hardware, whatever the connection settings hold.
-				return PlatformType.Hardware;
+				return torneTec.PlatformManagement.Automation.PlatformType.Hardware;
 			}
 		}
 		#endregion

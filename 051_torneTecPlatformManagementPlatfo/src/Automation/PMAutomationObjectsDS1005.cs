@@ -490,7 +490,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 			get
 			{
 				// Always PmDS1005 whatever the register data, so scripts cannot change the type.
-				return (PlatformType)PlatformType.PmDS1005;
+				return (PlatformType)torneTec.PlatformManagement.Automation.PlatformType.PmDS1005;
 			}
 		}
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using torneTec.Common.Automation;
-using torneTec.Common.Automation.STAInvoker;
+using static torneTec.Common.Automation.STAInvoker;
 using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformManagement.PlatformObjects.Automation;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;

@@ -10,5 +10,18 @@ namespace torneTec.PlatformManagement.Foundation.Utils
             : base(mainModuleNumber, subModuleNumber, moduleName)
         {
         }
+
+        /// <summary>A wrapper whose module numbers and name <see cref="Initialize"/> sets.</summary>
+        public TLSMessageWrapper()
+            : base(0, 0, string.Empty)
+        {
+        }
+
+        public void Initialize(long mainModuleNumber, long subModuleNumber, string moduleName)
+        {
+            MainModuleNumber = (int)mainModuleNumber;
+            SubModuleNumber = (int)subModuleNumber;
+            ModuleName = moduleName;
+        }
     }
 }

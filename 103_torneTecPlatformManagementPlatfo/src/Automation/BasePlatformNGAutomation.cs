@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Runtime.InteropServices;
+using torneTec.InterfaceDefinitions.PlatformManagement.Internal;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformManagement.Foundation.Utils;
@@ -37,19 +39,113 @@ namespace torneTec.PlatformManagement.PlatformObjects.Automation
 
         public torneTec.Common.MessageHandler.MessageWrapper.MessageWrapper MessageWrapper => (OwnerPlatform as BasePlatform)?.MessageWrapper;
 
+        public ConnectionState ConnectionState => (OwnerPlatform as BasePlatformNG)?.Plugged == true ? ConnectionState.Connected : ConnectionState.Disconnected;
+
+        public InterfaceConnectionType ConnectionType => (InterfaceConnectionType)((OwnerPlatform as IPlatformInformation)?.GetPlatformInformation(PlatformInformation.InterfaceConnectionType) ?? InterfaceConnectionType.Bus);
+
+        public string NetClient => Convert.ToString((OwnerPlatform as IPlatformInformation)?.GetPlatformInformation(PlatformInformation.IPAddressOrHostname));
+
+        /// <summary>The application that the platform holds, or null.</summary>
+        public IPmRealTimeApplication RealTimeApplication
+        {
+            get
+            {
+                ThrowIfNotAccessible();
+                var application = ((IRTApplicationSupportingPlatform)OwnerPlatform).RTApplications.Cast<IRealTimeApplication>().FirstOrDefault();
+                return application == null ? null : new RealTimeApplicationAutomation(application);
+            }
+        }
+
+        /// <summary>The I/O boards connected to the platform.</summary>
+        public IPmIOPlatforms IOPlatforms
+        {
+            get
+            {
+                ThrowIfNotAccessible();
+                return new IOPlatforms.IOPlatformCollection(((OwnerPlatform as IIOBoardSupportingPlatform)?.IOBoards ?? Enumerable.Empty<IIOBoard>()).OfType<IPmIOPlatform>());
+            }
+        }
+
+        /// <summary>Clears the whole flash: its application, flight recorder and non-volatile data.</summary>
         public virtual void ClearCompleteFlash()
         {
-            throw new NotSupportedException("The platform " + UniqueName + " has no flash memory.");
+            ThrowIfNotAccessible();
+            ClearFlash(FlashOption.ClearEverything);
         }
 
         public virtual void LoadRealTimeApplicationToFlash(string ApplicationFullPath)
         {
-            throw new NotSupportedException("The platform " + UniqueName + " has no flash memory.");
+            if (!(OwnerPlatform is IFlashSupportingPlatform))
+            {
+                throw new NotSupportedException("The platform " + UniqueName + " has no flash memory.");
+            }
+            LoadApplication(ApplicationFullPath, LoadOption.LoadToFlash | LoadOption.LoadAndStart);
         }
 
         public virtual void StopRTP()
         {
-            throw new NotSupportedException("The platform " + UniqueName + " runs no real-time processor.");
+            ThrowIfNotAccessible();
+            if (!(OwnerPlatform is PhsBasePlatformNG phsPlatform))
+            {
+                throw new NotSupportedException("The platform " + UniqueName + " runs no real-time processor.");
+            }
+            if (!phsPlatform.StopRtp())
+            {
+                throw new COMException("The application on the platform " + UniqueName + " could not be stopped.");
+            }
+        }
+
+        /// <summary>Clears the application in the flash.</summary>
+        public void ClearFlashApplicationMemory()
+        {
+            ThrowIfNotAccessible();
+            ClearFlash(FlashOption.ClearFlash);
+        }
+
+        public void ClearFlightRecorderMemory() => ClearFlashArea("FlightRecorder");
+
+        public void ClearNonvolatileData() => ClearFlashArea("NonVolatileData");
+
+        private void ClearFlash(FlashOption options)
+        {
+            if (!(OwnerPlatform is IFlashSupportingPlatform flashPlatform))
+            {
+                throw new NotSupportedException("The platform " + UniqueName + " has no flash memory.");
+            }
+            if (!flashPlatform.ClearFlash(options))
+            {
+                throw new COMException("The flash of the platform " + UniqueName + " could not be cleared.");
+            }
+        }
+
+        private void ClearFlashArea(string area)
+        {
+            ThrowIfNotAccessible();
+            if (!(OwnerPlatform is PhsBasePlatformNG phsPlatform) || !phsPlatform.ClearFlash(area))
+            {
+                throw new COMException("The " + area + " memory of the platform " + UniqueName + " could not be cleared.");
+            }
+        }
+
+        /// <summary>A platform's application for automation clients.</summary>
+        [ComVisible(true)]
+        [ClassInterface(ClassInterfaceType.None)]
+        private sealed class RealTimeApplicationAutomation : IPmRealTimeApplication
+        {
+            private readonly IRealTimeApplication application;
+
+            public RealTimeApplicationAutomation(IRealTimeApplication application)
+            {
+                this.application = application;
+            }
+
+            public string FullPath => application.FullPath;
+
+            public string Name => application.Name;
+
+            public DateTime BuildDateTime => (application as PhsRealTimeApplication)?.BuildTime ?? DateTime.MinValue;
+
+            public IPmProperties Properties => new HardwareNodeBasedPropertiesCollection(null);
         }
 
         /// <summary>

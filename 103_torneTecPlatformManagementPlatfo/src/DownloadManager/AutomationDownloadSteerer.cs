@@ -36,6 +36,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
                 case "AutoStart":
                     return AutoStart;
                 case "LoadToFlash":
+                case "ApplicationTargetFlash":
                     return LoadToFlash;
                 default:
                     return true;

@@ -16,9 +16,32 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
         Cancelled
     }
 
+    /// <summary>The state of a download that its progress reports.</summary>
+    public enum PNGDownloadStatus
+    {
+        Started,
+        Updating,
+        Finished
+    }
+
     public class RtaLoadProgressEventArgs : EventArgs
     {
+        public RtaLoadProgressEventArgs()
+        {
+        }
+
+        public RtaLoadProgressEventArgs(int progress)
+        {
+            Progress = progress;
+        }
+
         public int Progress { get; set; }
+
+        public string Application { get; set; }
+
+        public string Message { get; set; }
+
+        public PNGDownloadStatus Status { get; set; }
     }
 
     /// <summary>
@@ -60,6 +83,11 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
         protected void OnDownloadProgressed(int progress)
         {
             DownloadProgressed?.Invoke(this, new RtaLoadProgressEventArgs { Progress = progress });
+        }
+
+        protected void FireDownloadProgressed(RtaLoadProgressEventArgs e, object sender)
+        {
+            DownloadProgressed?.Invoke(sender, e);
         }
 
         public abstract IEnumerable<IRealTimeApplication> GetLoadedApplications();

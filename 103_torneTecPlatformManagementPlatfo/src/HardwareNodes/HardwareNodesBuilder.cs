@@ -67,6 +67,12 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
 
         protected int NewId() => Interlocked.Increment(ref lastId);
 
+        /// <summary>The processor board node of the platform's hardware tree, or null.</summary>
+        public static IHardwareNode GetProcessorBoardHardwareNode(IPlatformObject platform)
+        {
+            return (platform as IHardwareTree)?.FindNodes(node => node.HardwareType == "ProcessorBoard").FirstOrDefault();
+        }
+
         protected SimpleHardwareNode CreateRootNode()
         {
             return NewSimpleHardwareNode("Interface", property => property == "Name" ? OwnerPlatform.PoName : null);

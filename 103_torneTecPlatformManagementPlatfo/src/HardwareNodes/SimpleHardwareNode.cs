@@ -157,8 +157,26 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
     /// A hardware node that stands for an object of the platform (the platform, a processing
     /// unit, ...).
     /// </summary>
-    public class AdvancedHardwareNode<T> : SimpleHardwareNode
+    public class AdvancedHardwareNode<T> : SimpleHardwareNode, IAdvancedHardwareNode<T>
     {
+        /// <summary>The object that the node stands for (a board's Clib access, ...).</summary>
+        public T Source => Owner;
+
+        /// <summary>The facade over the node's properties of the kind; its Refresh reads them again.</summary>
+        public object GetPropertyFacade(PropertyFacadeType facadeType) => new PropertyFacade(this);
+
+        private sealed class PropertyFacade : IPlatformFacade
+        {
+            private readonly SimpleHardwareNode node;
+
+            public PropertyFacade(SimpleHardwareNode node)
+            {
+                this.node = node;
+            }
+
+            public void Refresh() => node.UpdateProperties(null);
+        }
+
         public AdvancedHardwareNode(int id, IHardwareTree hardwareTree, Func<HardareNodeModifyReason, IHardwareNode, object, bool> modifyHandler, Func<string, object> propertyGetter, T owner)
             : base(id, hardwareTree, modifyHandler, propertyGetter)
         {
@@ -209,6 +227,24 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
                 base.SetProperty(name, value);
             }
         }
+    }
+
+    /// <summary>A hardware node over an object of the platform.</summary>
+    public interface IAdvancedHardwareNode<T> : IHardwareNode
+    {
+        T Source { get; }
+    }
+
+    /// <summary>The kinds of properties of a node that a facade gives.</summary>
+    public enum PropertyFacadeType
+    {
+        BoardProperty
+    }
+
+    /// <summary>Properties of a node that are read again on Refresh.</summary>
+    public interface IPlatformFacade
+    {
+        void Refresh();
     }
 
     public static class AdvancedHardwareNodeFactory<T>

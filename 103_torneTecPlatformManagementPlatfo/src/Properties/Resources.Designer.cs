@@ -22,5 +22,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.Properties
         internal static string MessageCustomNameLengthInvalid => ResourceManager.GetString("MessageCustomNameLengthInvalid", Culture);
 
         internal static string MessageCustomNameSytaxInvalid => ResourceManager.GetString("MessageCustomNameSytaxInvalid", Culture);
+
+        internal static string PropertyNotAvailable => ResourceManager.GetString("PropertyNotAvailable", Culture);
     }
 }
