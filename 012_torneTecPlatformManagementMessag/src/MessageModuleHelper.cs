@@ -159,6 +159,7 @@ namespace torneTec.PlatformManagement.MessageHandling
             var mes = new EncodedPlatformMessage
             {
                 MessageText = item.MessageParameters.FirstOrDefault(),
+                ParameterList = messageParameters,
                 PlatformInfo = PlatformInfo,
                 DisplayMode = displayMode,
                 ErrorClass = errorClass,

@@ -211,7 +211,7 @@ namespace torneTec.PlatformManagement.Automation
         MicroMicroNet = 39,
         BypassPowerPc = 40,
         PmDS1005 = DS1005,
-        Hardware = 41
+        Hardware = MABX
 
 
 

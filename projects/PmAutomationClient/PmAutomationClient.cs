@@ -3,7 +3,9 @@
 //   PmAutomationClient register VEOS 127.0.0.1 list load VEOS app.osa start state stop unload
 // (tree and menu <command> show the selected platform's tree and click a command of its node menu)
 // (refresh registers the platforms of the recent hardware that an earlier start registered).
-// Each platform family adds its verbs to the table.
+// Each platform family adds its verbs to the table; the PHS boards:
+//   PmAutomationClient register DS1401 10.0.0.5 phs-load MicroAutoBox app.ppc phs-app phs-stop phs-clear-flash
+// (refresh also registers the bus boards that a Clib scan finds).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,6 +50,19 @@ namespace torneTec.PlatformManagement.PmAutomationClient
             ["xil-stop"] = Verb(0, a => MAPort.StopSimulation()),
             ["xil-state"] = Verb(0, a => Console.WriteLine(MAPort.State)),
             ["xil-disconnect"] = Verb(1, a => { platform = root.Platforms.Item(a[0]); MAPort.Disconnect(); }),
+            // PHS boards (051): DS1005, DS1006, DS1104, DS1401 (MicroAutoBox)
+            ["phs-load"] = Verb(2, a => { platform = root.Platforms.Item(a[0]); Phs.LoadRealtimeApplication(Path.GetFullPath(a[1])); }),
+            ["phs-flash"] = Verb(2, a => { platform = root.Platforms.Item(a[0]); Phs.LoadRealTimeApplicationToFlash(Path.GetFullPath(a[1])); }),
+            ["phs-stop"] = Verb(0, a => Phs.StopRTP()),
+            ["phs-app"] = Verb(0, a => Console.WriteLine(Phs.RealTimeApplication == null ? "No application" : Phs.RealTimeApplication.Name + "\t" + Phs.RealTimeApplication.FullPath)),
+            ["phs-clear-flash"] = Verb(0, a => Phs.ClearCompleteFlash()),
+            ["phs-clear-flash-app"] = Verb(0, a => Phs.ClearFlashApplicationMemory()),
+            ["phs-clear-flight-recorder"] = Verb(0, a => Phs.ClearFlightRecorderMemory()),
+            ["phs-clear-nonvolatile"] = Verb(0, a => Phs.ClearNonvolatileData()),
+            ["phs-details"] = Verb(0, a => PrintProperties(platform.GetType().GetProperty("BoardDetails").GetValue(platform))),
+            ["phs-memory"] = Verb(0, a => PrintProperties(platform.GetType().GetProperty("MemoryInfo").GetValue(platform))),
+            ["phs-info"] = Verb(1, a => Console.WriteLine(Platform.GetPlatformInformation((InterfaceDefinitions.PlatformManagement.PlatformInformation)Enum.Parse(typeof(InterfaceDefinitions.PlatformManagement.PlatformInformation), a[0], true)))),
+            ["phs-ioboards"] = Verb(0, a => { foreach (IPmIOPlatform io in Phs.IOPlatforms) Console.WriteLine(io.Name + "\t" + io.Type + "\t" + io.SerialNumber); }),
         };
 
         private static IPmRegisteredVEOSPlatform Veos => (IPmRegisteredVEOSPlatform)platform;
@@ -56,6 +71,8 @@ namespace torneTec.PlatformManagement.PmAutomationClient
 
         /// <summary>The selected platform behind its automation facade (its tree and node menus).</summary>
         private static PlatformObjects.BasePlatformNG Platform => (PlatformObjects.BasePlatformNG)((PlatformObjects.Automation.BasePlatformNGAutomation)platform).OwnerPlatform;
+
+        private static PlatformObjects.Automation.BasePlatformNGAutomation Phs => (PlatformObjects.Automation.BasePlatformNGAutomation)platform;
 
         private static IPmXILAPIMAPort MAPort => ((IPmRegisteredXILAPIMAPortPlatform)platform).MAPort;
 
@@ -146,6 +163,21 @@ namespace torneTec.PlatformManagement.PmAutomationClient
         }
 
         private static string Name(object platformFacade) => platformFacade.GetType().GetProperty("UniqueName")?.GetValue(platformFacade) as string;
+
+        /// <summary>The public properties of an automation object, one "Name=value" a line (those it can't give are left out).</summary>
+        private static void PrintProperties(object automationObject)
+        {
+            foreach (var property in automationObject.GetType().GetProperties().Where(p => p.GetIndexParameters().Length == 0).OrderBy(p => p.Name))
+            {
+                try
+                {
+                    Console.WriteLine(property.Name + "=" + property.GetValue(automationObject));
+                }
+                catch (System.Reflection.TargetInvocationException)
+                {
+                }
+            }
+        }
 
         private static void PrintOptions(IPmVEOSSimulationTimeOptions options)
         {

@@ -188,7 +188,7 @@ namespace torneTec.Common.ClibAccessWrapper
             return state == null ? 0 : state == "Terminated" ? 2 : 1;
         }
 
-        public bool IsConfigSectionValid() => (string)Board().Attribute("ConfigSectionValid") != "false";
+        public bool IsConfigSectionValid() => FindBoard() is XElement board && (string)board.Attribute("Plugged") != "false" && (string)board.Attribute("ConfigSectionValid") != "false";
 
         /// <summary>The board's VCM inventory: its Firmware elements (Name, Version) under its Variant.</summary>
         public string GetVcmXmlStream()

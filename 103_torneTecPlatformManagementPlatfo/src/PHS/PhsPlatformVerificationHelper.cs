@@ -55,7 +55,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.Utils
 
         protected int BoardIndex => Convert.ToInt32((Platform as IPlatformInformation)?.GetPlatformInformation(PlatformInformation.PortAddress) ?? 0);
 
-        protected ConnectionType ConnectionType => Convert.ToString((Platform as IPlatformInformation)?.GetPlatformInformation(PlatformInformation.InterfaceConnectionType)) == "Net" ? ConnectionType.Network : ConnectionType.Bus;
+        protected ConnectionType ConnectionType => (Platform as IPlatformInformation)?.GetPlatformInformation(PlatformInformation.InterfaceConnectionType) is PlatformManagement.Automation.InterfaceConnectionType connection && connection == PlatformManagement.Automation.InterfaceConnectionType.Net ? ConnectionType.Network : ConnectionType.Bus;
 
         public override void Initialize()
         {
