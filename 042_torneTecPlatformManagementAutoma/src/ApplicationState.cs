@@ -78,10 +78,10 @@ namespace torneTec.PlatformManagement.Automation
         Unloaded = 9,
         UnLoaded = Unloaded,
         NotLoaded = Unloaded,
-        NO_APPL_LOADED = Unloaded,
-        APPL_RUNNING = Running,
-        APPL_LOADED = Stopped,
-        NOT_AVAILABLE = Unknown,
         ERROR_ARITHMETICAL_EXCEPTION = 10,
+        NO_APPL_LOADED = 11,
+        APPL_RUNNING = 12,
+        APPL_LOADED = 13,
+        NOT_AVAILABLE = 14,
     }
 }
