@@ -211,7 +211,18 @@ namespace torneTec.PlatformManagement.Automation
         MicroMicroNet = 39,
         BypassPowerPc = 40,
         PmDS1005 = DS1005,
-        Hardware = 41
+        Hardware = 41,
+
+        /// <summary>A multiprocessor system (of PHS processor boards).</summary>
+        MultiProcessorPlatform = MultiProcessor,
+
+        /// <summary>The PHS processor board that multiprocessor systems of single-processor boards are made of.</summary>
+        PCIboardsMono = DS1006,
+
+        Unknown = 42,
+
+        /// <summary>A multiprocessor system of two cores of one board (never reset as a whole).</summary>
+        Mp2Dualcore = 43
 
 
 

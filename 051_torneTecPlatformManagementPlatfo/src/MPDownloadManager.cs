@@ -20,6 +20,7 @@ namespace torneTec.PlatformManagement.Platforms
     using torneTec.PlatformManagement.PHSPlatforms.Messages;
     using torneTec.PlatformManagement.PlatformObjects;
     using torneTec.PlatformManagement.PlatformObjects.DownloadManager;
+    using ProcessorState = torneTec.InterfaceDefinitions.PlatformManagement.ProcessorState;
 
     #endregion // Using Directives
 
@@ -41,6 +42,16 @@ namespace torneTec.PlatformManagement.Platforms
         /// Holds the <see cref="IRealTimeApplication" /> object.
         /// </summary>
         private IRealTimeApplication loadedApplication;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="MPDownloadManager"/> class for the
+        /// multiprocessor platform, which reaches its members' boards itself (no source).
+        /// </summary>
+        public MPDownloadManager(IPlatformObject platform, MessageWrapper messageWrapper, IFeatureManager featureManager, EventHandler<RtaLoadProgressEventArgs> progressEventHandler)
+            : base(null, platform, messageWrapper, progressEventHandler)
+        {
+            this.featureManager = featureManager;
+        }
 
         /// <summary>
         /// Gets the loaded real-time applications.
@@ -628,7 +639,7 @@ namespace torneTec.PlatformManagement.Platforms
                         return result;
                     }
 
-                    IEnumerable <INonControllableRTApplicationSupportingPlatform> allMPMembers = (this.OwnerPlatform as MPPlatform).Platforms.Cast <INonControllableRTApplicationSupportingPlatform>();
+                    IEnumerable <IRTApplicationSupportingPlatform> allMPMembers = (this.OwnerPlatform as MPPlatform).Platforms.Cast <IRTApplicationSupportingPlatform>();
                     Dictionary <int, ClibAccessHelper> clibHelperMap = new Dictionary <int, ClibAccessHelper>();
 
                     try
@@ -661,7 +672,7 @@ namespace torneTec.PlatformManagement.Platforms
                         this.UpdateDownloadProgress(application, 20, "Stopping real-time processors...");
                         // Every member is stopped before any part is loaded, including members
                         // that receive no part.
-                        foreach (INonControllableRTApplicationSupportingPlatform rtp in allMPMembers)
+                        foreach (IRTApplicationSupportingPlatform rtp in allMPMembers)
                         {
                             int portAddress = (int)(rtp as IPlatformInformation).GetPlatformInformation(PlatformInformation.PortAddress);
                             (((rtp as BasePlatformNG).DownloadManager) as PhsDownloadManager).StopRtp(clibHelperMap[portAddress].PlatformAccess);
@@ -946,7 +957,7 @@ namespace torneTec.PlatformManagement.Platforms
                     ConnectionType conType = (ConnectionType)((this.OwnerPlatform as IPlatformInformation).GetPlatformInformation(PlatformInformation.ConnectionType));
                     // Without a reset, only primary cores are stopped. Secondary cores are
                     // expected to follow their primary.
-                    foreach (INonControllableRTApplicationSupportingPlatform rtp in platformMembers.Where(x => (bool)x.GetPlatformInformation(PlatformInformation.IsPrimaryCore)).Cast <INonControllableRTApplicationSupportingPlatform>())
+                    foreach (IRTApplicationSupportingPlatform rtp in platformMembers.Where(x => (bool)x.GetPlatformInformation(PlatformInformation.IsPrimaryCore)).Cast <IRTApplicationSupportingPlatform>())
                     {
                         try
                         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using torneTec.Common.Automation;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.MPPlatformInterfaces;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;

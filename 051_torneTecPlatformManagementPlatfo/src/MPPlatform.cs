@@ -31,6 +31,7 @@ using torneTec.Common.MessageHandler;
 using torneTec.Common.MessageHandler.MessageWrapper;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.FundamentalTypes;
+using ProcessorState = torneTec.InterfaceDefinitions.PlatformManagement.ProcessorState;
 namespace torneTec.PlatformManagement.Platforms
 {
 	[ClassInterface(ClassInterfaceType.AutoDispatch)]
@@ -275,7 +276,7 @@ namespace torneTec.PlatformManagement.Platforms
 			// Update and Stop always pause verification. The other transaction types pause it only
 			// when this platform is among the affected names, so nothing polls the members while
 			// they are being changed.
-			if (e.NewValue == TransactionState.Processing)
+			if (e.NewValue == TransactionState.Doing)
 			{
 				switch (e.Transaction)
 				{
@@ -302,7 +303,7 @@ namespace torneTec.PlatformManagement.Platforms
 		{
 			// Update and Stop do not turn verification back on here. LoadApplication turns it back
 			// on only after each member has reread its dynamic properties and VcmModuleVersion.
-			if ((e.NewValue == TransactionState.Finished || e.NewValue == TransactionState.Aborted) && e.AffectedPlatforms != null && e.AffectedPlatforms.Contains(base.PoName))
+			if ((e.NewValue == TransactionState.Completed || e.NewValue == TransactionState.Aborted) && e.AffectedPlatforms != null && e.AffectedPlatforms.Contains(base.PoName))
 			{
 				switch (e.Transaction)
 				{
@@ -600,7 +601,7 @@ namespace torneTec.PlatformManagement.Platforms
 							bool proceed;
 							if (!allLoaded)
 							{
-								if (memberPlatforms.Cast<INonControllableRTApplicationSupportingPlatform>().Any((INonControllableRTApplicationSupportingPlatform z) => ((IRTApplicationSupportingPlatform)z).RTApplications.Count > 0))
+								if (memberPlatforms.Cast<IRTApplicationSupportingPlatform>().Any((IRTApplicationSupportingPlatform z) => ((IRTApplicationSupportingPlatform)z).RTApplications.Count > 0))
 								{
 									otherApplicationRunning = true;
 								}

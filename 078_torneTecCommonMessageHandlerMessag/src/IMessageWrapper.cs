@@ -9,6 +9,10 @@ namespace torneTec.Common.MessageHandler.MessageWrapper
 
         IContext CreateContext(BaseMessage message);
 
+        IContext CreateContext(BaseMessage message, bool reportOnClose, System.Func<bool, IContext, bool> showCondition);
+
+        IContext CreateLazyContext(BaseMessage message);
+
         IMessage SubmitAndForget(BaseMessage message);
     }
 }

@@ -124,7 +124,7 @@ namespace torneTec.Common.MessageHandler.MessageWrapper
         /// <summary>
         /// On closing, the context is shown when showCondition(reportOnClose, context) is true.
         /// </summary>
-        public IContext CreateContext(BaseMessage message, bool reportOnClose, Func<bool, IContext, bool> showCondition)
+        public override IContext CreateContext(BaseMessage message, bool reportOnClose, Func<bool, IContext, bool> showCondition)
         {
             return new Context(this, message, false, reportOnClose, showCondition);
         }
@@ -132,7 +132,7 @@ namespace torneTec.Common.MessageHandler.MessageWrapper
         /// <summary>
         /// The context message is submitted only with its first child.
         /// </summary>
-        public IContext CreateLazyContext(BaseMessage message)
+        public override IContext CreateLazyContext(BaseMessage message)
         {
             return new Context(this, message, true, false, null);
         }

@@ -10,5 +10,9 @@ namespace torneTec.Common.MessageHandler.MessageWrapper
         public abstract IMessage SubmitAndForget(BaseMessage message);
 
         public abstract IContext CreateContext(BaseMessage message);
+
+        public abstract IContext CreateContext(BaseMessage message, bool reportOnClose, System.Func<bool, IContext, bool> showCondition);
+
+        public abstract IContext CreateLazyContext(BaseMessage message);
     }
 }

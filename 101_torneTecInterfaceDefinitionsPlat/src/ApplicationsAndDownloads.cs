@@ -14,7 +14,12 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         AlreadyDownloaded,
         AlreadyDownloadedAndStarted,
         DownloadAborted,
-        DownloadFailed
+        DownloadFailed,
+        Success = Downloaded,
+        AlreadyLoaded = AlreadyDownloaded,
+        Aborted = DownloadAborted,
+        Failure = DownloadFailed,
+        Error = DownloadFailed
     }
 
     /// <summary>

@@ -63,7 +63,7 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     {
         T Create<T>(string typeName, string assemblyName, bool throwOnError, params object[] ctorParams);
 
-        T CreateFromQualifiedName<T>(string qualifiedName, bool throwOnError, params object[] ctorParams);
+        T CreateFromQualifiedName<T>(string qualifiedName, bool throwOnError = false, params object[] ctorParams);
     }
 
     /// <summary>
@@ -167,6 +167,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
 
         /// <summary>The names of the platforms that the transaction touches; null: all.</summary>
         public IEnumerable<string> Platforms { get; }
+
+        public IEnumerable<string> AffectedPlatforms => Platforms;
 
         public object Data { get; }
 

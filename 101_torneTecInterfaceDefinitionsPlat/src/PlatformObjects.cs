@@ -21,6 +21,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         string PoName { get; }
 
         string PoDisplayName { get; }
+
+        PlatformType ProvidedPlatformType { get; }
     }
 
     /// <summary>
@@ -28,7 +30,6 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     /// </summary>
     public interface IPlatformObject : IPlatformObjectBase
     {
-        PlatformType ProvidedPlatformType { get; }
     }
 
     /// <summary>
@@ -49,7 +50,6 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         PhysicalPlatformType,
         SerialNumber,
         BoardName,
-        ConnectionType,
         InterfaceConnectionType,
         ClibConnectionType,
         IPAddressOrHostname,
@@ -81,37 +81,26 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         TaskRatePossible,
         GetPlatformState,
         GetPlatformType,
-        GetGigalinkConnection,
-        GetIsMpMember,
         ProcessorName,
         ProcessorState,
-        ProcessorId,
         PlatformIconIndex,
         McSystemNumber,
         GigalinkNeighbors,
         GigalinkTopology,
-        PiGigalinkTopology,
-        PiPlatformName,
         PiProvidedPlatformTypeDisplayName,
         IsMpMember,
         IsPrimaryCore,
-        IsConnected,
         FactoryFPGADetected,
         VerificationState,
         ApplicationState,
         ConfigurationState,
         DisplayType,
         BoardRevision,
-        BoardAddress,
         PortAddress,
         CldBoardnr,
         Core,
         Module,
         ModuleName,
-        Identifier,
-        InterfaceConnection,
-        ProvidedConnection,
-        AvailableDeviceName,
         CanCreateIndexBasedProperties,
         GigalinkNeighbours = GigalinkNeighbors,
         SerialNo = SerialNumber,
@@ -123,7 +112,20 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         PlugState = Plugin_State,
         ConnectionState = State,
         HardwareConnectionState = State,
-        DsNumber = DSNumber
+        DsNumber = DSNumber,
+        // The names under which the multiprocessor system and its members ask for the same items.
+        ConnectionType = ClibConnectionType,
+        ProvidedConnection = ClibConnectionType,
+        GetGigalinkConnection = GigalinkNeighbors,
+        GetIsMpMember = IsMpMember,
+        PiGigalinkTopology = GigalinkTopology,
+        PiPlatformName = PlatformName,
+        ProcessorId = SerialNumber,
+        BoardAddress = PortAddress,
+        AvailableDeviceName = CldBoardnr,
+        Identifier = Name,
+        InterfaceConnection = InterfaceConnectionType,
+        IsConnected = Plugin_State
     }
 
     public interface IPlatformInformation
@@ -154,7 +156,11 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         IgnoreIncompletelyConfiguredIO = 256,
         IgnoreIncompatibleIOSettings = 512,
         DontResetProcessingUnits = 1024,
-        HardReset = 2048
+        HardReset = 2048,
+        Silent = 4096,
+        ExperimentState = 8192,
+        Flash = LoadToFlash,
+        Reload = ForceLoad
     }
 
     public interface IRealTimeApplication
@@ -162,6 +168,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         string FullPath { get; }
 
         string Name { get; }
+
+        DateTime BuildDateTime { get; }
     }
 
     public interface IControllableRealTimeApplication : IRealTimeApplication
@@ -176,6 +184,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         int Count { get; }
 
         IRealTimeApplication Item(int index);
+
+        [System.Runtime.CompilerServices.IndexerName("ItemAt")]
+        IRealTimeApplication this[int index] { get; }
     }
 
     /// <summary>
@@ -188,6 +199,12 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         DownloadResult DownloadResult { get; }
 
         object Query(string question, params object[] args);
+
+        /// <summary>The name of the platform that loads.</summary>
+        string PlatformName { get; set; }
+
+        /// <summary>Gives the platform of a name, for the questions about it.</summary>
+        Func<string, IPlatformObject> PlatformObjectGetterFunctor { get; set; }
     }
 
     /// <summary>
@@ -205,6 +222,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     /// </summary>
     public interface INonControllableRTApplicationSupportingPlatform
     {
+        IRealTimeApplications RTApplications { get; }
+
+        IRealTimeApplication LoadRTApplication(string applicationFullPath, LoadOption options);
     }
 
     public interface ISteeredDownloadSupportingPlatform

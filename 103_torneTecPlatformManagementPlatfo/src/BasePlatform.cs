@@ -52,6 +52,8 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         public string PlatformName => PoName;
 
+        protected string PlatformNameInternal => PoName;
+
         /// <summary>
         /// The platform's message wrapper, under the platform management's module number, the
         /// platform's sub module number and its name; created at the first use.
@@ -250,7 +252,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
         /// <summary>The real-time applications on the platform; none here.</summary>
         public virtual IRealTimeApplications RTApplications
         {
-            get { return rtApplications ?? new RealTimeApplications(); }
+            get { return rtApplications ?? new RealTimeApplications(DownloadManager?.GetLoadedApplications() ?? new IRealTimeApplication[0]); }
             set { rtApplications = value; }
         }
 
@@ -403,6 +405,25 @@ namespace torneTec.PlatformManagement.PlatformObjects
         }
 
         public IRealTimeApplication Item(int index) => this[index];
+    }
+
+    /// <summary>
+    /// A real-time application that was loaded from a file.
+    /// </summary>
+    public class RealTimeApplication : IRealTimeApplication
+    {
+        public RealTimeApplication(string fullPath, string name, DateTime buildDateTime)
+        {
+            FullPath = fullPath;
+            Name = name;
+            BuildDateTime = buildDateTime;
+        }
+
+        public string FullPath { get; }
+
+        public string Name { get; }
+
+        public DateTime BuildDateTime { get; }
     }
 
     /// <summary>

@@ -49,9 +49,9 @@ namespace torneTec.PlatformManagement.PlatformObjects
         /// <summary>True while an automation client's call runs: nothing may be asked then.</summary>
         protected bool AutomationCallRunning => AutomationFlag.IsAutomated;
 
-        protected IPNGDownloadManager DownloadManager => downloadManager ?? (downloadManager = NewDownloadManager());
+        protected internal IPNGDownloadManager DownloadManager => downloadManager ?? (downloadManager = NewDownloadManager());
 
-        protected PlatformVerificationHelper VerificationHelper => verificationHelper ?? (verificationHelper = CreatePlatformVerificationHelper());
+        protected internal PlatformVerificationHelper VerificationHelper => verificationHelper ?? (verificationHelper = CreatePlatformVerificationHelper());
 
         /// <summary>
         /// Loads the application as the steerer decides; 0 where it is (or already was) loaded.
@@ -61,7 +61,12 @@ namespace torneTec.PlatformManagement.PlatformObjects
             DownloadResult result;
             using (var helper = new TransactionHelperAdvanced(FeatureManager as ITransactionState, TransactionType.DownloadApplication, MessageWrapperIfAny))
             {
-                result = LoadRealTimeApplicationInternal(GetFullApplicationPath(applicationFullPath), null, downloadSteerer, helper.RequestTransaction, helper.StartTransaction, helper.FinishTransaction, helper.CancelTransaction, out application);
+                string fullPath = GetFullApplicationPath(applicationFullPath);
+                // An SDF file is read first: a platform loads the applications that it names.
+                var sdfParseResult = string.Equals(Path.GetExtension(fullPath ?? string.Empty), ".sdf", StringComparison.OrdinalIgnoreCase) && File.Exists(fullPath)
+                    ? (FeatureManager?.GetFeature("SdfParserProvider") as ISdfParser2)?.ParseCompleteFile(fullPath)
+                    : null;
+                result = LoadRealTimeApplicationInternal(fullPath, sdfParseResult, downloadSteerer, helper.RequestTransaction, helper.StartTransaction, helper.FinishTransaction, helper.CancelTransaction, out application);
             }
 
             return result == DownloadResult.Downloaded || result == DownloadResult.AlreadyDownloaded || result == DownloadResult.AlreadyDownloadedAndStarted ? 0 : (int)result + 1;

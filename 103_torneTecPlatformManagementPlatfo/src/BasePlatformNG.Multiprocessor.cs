@@ -63,8 +63,11 @@ namespace torneTec.PlatformManagement.PlatformObjects
     /// The hardware state, verification and support-info parts of a platform that a
     /// multiprocessor system uses on itself and on its members.
     /// </summary>
-    public abstract partial class BasePlatformNG
+    public abstract partial class BasePlatformNG : IFacadeFactory
     {
+        /// <summary>The platform's automation facade (the node is the platform's own).</summary>
+        public virtual object NewFacade(IHardwareNode node) => CreateAutomationFacade();
+
         /// <summary>The result of the platform's last download.</summary>
         protected PNGDownloadResult lastDownloadResult;
 
@@ -78,6 +81,17 @@ namespace torneTec.PlatformManagement.PlatformObjects
         public event EventHandler PlatformPlugged;
 
         public event EventHandler PlatformUnplugged;
+
+        /// <summary>The plug state of the platform's hardware, beside the base's items.</summary>
+        protected override bool HasPlatformInformationInternal(PlatformInformation poInformation)
+        {
+            return poInformation == PlatformInformation.Plugin_State || base.HasPlatformInformationInternal(poInformation);
+        }
+
+        protected override object GetPlatformInformationInternal(PlatformInformation poInformation)
+        {
+            return poInformation == PlatformInformation.Plugin_State ? Plugged : base.GetPlatformInformationInternal(poInformation);
+        }
 
         /// <summary>The milliseconds between two verifications of the platform's hardware.</summary>
         protected virtual double VerficationTimespan => 1000.0;

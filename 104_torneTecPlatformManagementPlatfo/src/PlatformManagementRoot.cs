@@ -44,6 +44,7 @@ namespace torneTec.PlatformManagement
                 throw new COMException("No platform configuration for " + productContext + ".", E_FAIL);
             }
             coordinator.StartUp();
+            PlatformObjectFactory.PlatformObjectAccessInt.Root = this;
         }
 
         public override event IPmPlatformManagementEvents_InterfaceConnectionRefreshed_EventHandler InterfaceConnectionRefreshed;

@@ -105,6 +105,8 @@ namespace torneTec.Common.ClibAccessWrapper
                     return GetProcessorState();
                 case "Inventory":
                     return GetVcmXmlStream();
+                case "HasGigalinkModule":
+                    return SimulatedGigalink.HasGigalinkModule(board);
             }
             return (string)board.Attribute(name);
         }

@@ -30,6 +30,7 @@ using torneTec.Common.MessageHandlerInterfaces;
 using torneTec.PlatformManagement.PHSPlatforms.Properties;
 using torneTec.PlatformManagement.Automation.RcpHil.ConfigurationLibrary;
 using torneTec.PlatformManagement.Automation.Planning;
+using ProcessorState = torneTec.InterfaceDefinitions.PlatformManagement.ProcessorState;
 
 
 namespace torneTec.PlatformManagement.Platforms.Automation

@@ -143,10 +143,16 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.Internal
     public interface IContextMenuCallback
     {
         void ShowContextMenu(object source);
+
+        object InvokeMenuCommand(object source, int commandId);
+
+        bool GetMenuItemVisible(object source, int commandId);
     }
 
     public interface IContextMenuCallback2 : IContextMenuCallback
     {
         void ShowContextMenu(object source, object parameter);
+
+        object InvokeMenuCommand(object source, int commandId, object data);
     }
 }

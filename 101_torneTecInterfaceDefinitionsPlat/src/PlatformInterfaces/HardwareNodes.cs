@@ -28,6 +28,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces
     /// </summary>
     public interface IHardwareProperties
     {
+        /// <summary>Tells the node's listeners that the properties (null: all) changed.</summary>
+        void UpdateProperties(IEnumerable<string> propertyNames);
+
         /// <summary>The property of the name, or null.</summary>
         IHardwareProperty GetProperty(string name);
 
@@ -50,9 +53,10 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces
 
         IHardwareTree HardwareTree { get; }
 
-        void UpdateProperties(IEnumerable<string> propertyNames);
-
         void RefreshUpdateElements();
+
+        /// <summary>The DS number of the node's board (its type, such as ds1006).</summary>
+        string DSNumber { get; }
     }
 
     /// <summary>

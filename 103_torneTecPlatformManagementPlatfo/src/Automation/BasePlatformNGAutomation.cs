@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using torneTec.InterfaceDefinitions.PlatformManagement.Internal;
@@ -174,6 +175,12 @@ namespace torneTec.PlatformManagement.PlatformObjects.Automation
                 throw new COMException("The platform is not accessible any more.");
             }
         }
+
+        /// <summary>The platforms that a transaction of the facade's platform locks: the platform itself.</summary>
+        protected virtual IEnumerable<string> GetAffectedPlatforms() => new[] { OwnerPlatform.PoName };
+
+        /// <summary>The error text that a context's message holds, or null.</summary>
+        protected static string GetError(torneTec.Common.MessageHandler.IMessage contextMessage) => torneTec.PlatformManagement.Foundation.Utils.TLSMessageWrapper.GetError(contextMessage);
 
         protected bool IsValidEnumValue(Type enumType, object value) => Enum.IsDefined(enumType, value);
     }

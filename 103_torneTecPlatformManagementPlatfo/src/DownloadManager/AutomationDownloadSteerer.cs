@@ -22,6 +22,10 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
 
         public string ApplicationPath { get; set; }
 
+        public string PlatformName { get; set; }
+
+        public System.Func<string, IPlatformObject> PlatformObjectGetterFunctor { get; set; }
+
         /// <summary>Set by the platform when the user would have aborted; never here.</summary>
         public DownloadResult DownloadResult { get; set; } = DownloadResult.ResultUnknown;
 

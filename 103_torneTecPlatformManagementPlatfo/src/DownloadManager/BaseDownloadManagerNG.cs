@@ -13,7 +13,13 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
         NoSuccess,
         Error,
         UserCancelled,
-        Cancelled
+        Cancelled,
+        AlreadyLoaded,
+        RTAAlreadyLoaded = AlreadyLoaded,
+        Failure = Error,
+        RealTimeApplicationLoadError = Error,
+        Aborted = UserCancelled,
+        UserCanceled = UserCancelled
     }
 
     /// <summary>The state of a download that its progress reports.</summary>
@@ -21,7 +27,9 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
     {
         Started,
         Updating,
-        Finished
+        Finished,
+        DownloadStarted = Started,
+        DownloadCompleted = Finished
     }
 
     public class RtaLoadProgressEventArgs : EventArgs
@@ -101,6 +109,12 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
         {
             loadedApplication = GetLoadedRealTimeApplication(application);
             return loadedApplication != null;
+        }
+
+        /// <summary>True where the steerer wants the application in flash.</summary>
+        protected bool IsDownloadTargetFlash(ISteerer steerer, string application, string platformName)
+        {
+            return steerer != null && Convert.ToBoolean(steerer.Query("LoadToFlash", application, platformName));
         }
 
         /// <summary>The loaded application of the path, or null.</summary>

@@ -8,6 +8,15 @@ using torneTec.PlatformManagement.Foundation.Utils;
 namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
 {
     /// <summary>
+    /// The kinds of hardware nodes that the builders add beside the platform's own node types.
+    /// </summary>
+    public enum HardwareNodeType
+    {
+        /// <summary>An application loaded on a platform that can't start or stop it.</summary>
+        NonControllableRealTimeApplication
+    }
+
+    /// <summary>
     /// Builds a platform's hardware tree: an "Interface" root with the platform's
     /// "ProcessorBoard" below it; a platform's builder adds its own nodes in CreateSubNodes. A
     /// property that the platform's node types give a value for has it by default.
@@ -128,6 +137,15 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
 
         public virtual void RefreshApplicationNodes(SimpleHardwareNode parent)
         {
+        }
+
+        /// <summary>Adds a node below the parent for each application loaded on the platform.</summary>
+        protected void CreateRealTimeApplicationNodes(SimpleHardwareNode parent)
+        {
+            foreach (IRealTimeApplication application in (OwnerPlatform as IRTApplicationSupportingPlatform)?.RTApplications ?? new RealTimeApplications())
+            {
+                InsertHardwareNode(NewSimpleHardwareNode(HardwareNodeType.NonControllableRealTimeApplication.ToString(), property => property == "Name" ? application.Name : property == "FullPath" ? application.FullPath : null), parent);
+            }
         }
 
         private object DefaultValue(string hardwareType, string property)

@@ -77,5 +77,16 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
         {
             return nodeTypes.TryGetValue(nodeType ?? string.Empty, out properties);
         }
+
+        /// <summary>
+        /// The properties that a support-info file holds of a board of the type (a node type of the
+        /// text, its Value the format of the property), or null where the type is not known.
+        /// </summary>
+        public IEnumerable<SupportInfoProperty> GetSupportInfoProperties(string boardType)
+        {
+            return GetNodeProperties(boardType, out NodeProperties properties)
+                ? properties.Properties.Select(p => new SupportInfoProperty { Name = p.Name, Format = p.Value ?? "{0}" }).ToList()
+                : null;
+        }
     }
 }

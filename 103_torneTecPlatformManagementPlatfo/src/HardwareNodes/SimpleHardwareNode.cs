@@ -84,6 +84,9 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
 
         public IHardwareTree HardwareTree { get; }
 
+        /// <summary>Called with the node when it leaves its tree (its parent removes it).</summary>
+        public Action<IHardwareNode> DisposedHandlerGetter { get; set; }
+
         public event EventHandler<PropertiesUpdatedEventArgs> PropertiesUpdated;
 
         public virtual IHardwareProperty GetProperty(string name)
@@ -121,6 +124,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
             {
                 child.ParentNode = null;
                 modifyHandler?.Invoke(HardareNodeModifyReason.NodeRemoved, child, this);
+                child.DisposedHandlerGetter?.Invoke(child);
             }
         }
 

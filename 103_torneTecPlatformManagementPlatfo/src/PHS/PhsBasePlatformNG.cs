@@ -158,6 +158,8 @@ namespace torneTec.PlatformManagement.PlatformObjects
                 case PlatformInformation.Plugin_State:
                 case PlatformInformation.ProcessorState:
                 case PlatformInformation.SerialNumber:
+                case PlatformInformation.ClibConnectionType:
+                case PlatformInformation.IsPrimaryCore:
                     return true;
                 default:
                     return base.HasPlatformInformationInternal(poInformation);
@@ -180,8 +182,15 @@ namespace torneTec.PlatformManagement.PlatformObjects
                     return PlugStateInternal == PlugState.Plugged;
                 case PlatformInformation.ProcessorState:
                     return ProcessorStateInternal;
+                case PlatformInformation.ClibConnectionType:
+                    return ClibConnectionType;
+                case PlatformInformation.IsPrimaryCore:
+                    // A board is its own primary core, a core of a multi-core board where it is core 0.
+                    return !(this is torneTec.PlatformManagement.Platforms.IMCInformation mc) || !mc.InstanceIsMCDevice() || mc.GetCurrentCoreNumber() == 0;
                 case PlatformInformation.SerialNumber:
-                    return HardwareNodesBuilder.GetProcessorBoardHardwareNode(this)?.GetProperty("SerialNumber")?.Value;
+                    // The board's serial number is a number (uint), as the Clib layer reads it.
+                    var serialNumber = HardwareNodesBuilder.GetProcessorBoardHardwareNode(this)?.GetProperty("SerialNumber")?.Value;
+                    return serialNumber == null ? null : (object)Convert.ToUInt32(serialNumber);
                 default:
                     return base.GetPlatformInformationInternal(poInformation);
             }
@@ -303,7 +312,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
         }
 
         /// <summary>The board's properties are read again.</summary>
-        protected void UpdateProperties(IEnumerable<string> propertyNames)
+        protected internal void UpdateProperties(IEnumerable<string> propertyNames)
         {
             foreach (var node in FindNodes(node => node.HardwareType == "ProcessorBoard"))
             {

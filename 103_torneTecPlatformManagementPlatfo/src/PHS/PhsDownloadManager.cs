@@ -52,12 +52,6 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
             }
         }
 
-        /// <summary>True where the steerer wants the application in flash.</summary>
-        protected bool IsDownloadTargetFlash(ISteerer steerer, string application, string platformName)
-        {
-            return steerer != null && Convert.ToBoolean(steerer.Query("LoadToFlash", application, platformName));
-        }
-
         /// <summary>The board runs the loaded application where the load starts it.</summary>
         protected void SetDSPApp(string application, IClibPlatformAccess platformAccess)
         {

@@ -117,6 +117,8 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         public DateTime BuildTime { get; }
 
+        public DateTime BuildDateTime => BuildTime;
+
         public bool InFlash { get; }
 
         public bool Start() => platform.StartRtp();

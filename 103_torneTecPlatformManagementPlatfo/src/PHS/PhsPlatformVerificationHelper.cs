@@ -101,6 +101,19 @@ namespace torneTec.PlatformManagement.PlatformObjects.Utils
             return info;
         }
 
+        /// <summary>Checks the board through the Clib connection, unless cancelled.</summary>
+        public virtual void Verify(IClibAccessManagement clibAccess, Func<bool> isCanceledGetter)
+        {
+            if (VerificationEnabled && !isCanceledGetter())
+            {
+                using (var helper = new ClibAccessHelper(BoardIndex, ConnectionType, clibAccess))
+                {
+                    Evaluate(DetectBoard(helper));
+                }
+                OnVerified();
+            }
+        }
+
         /// <summary>A change against the last check is reported.</summary>
         protected override void Evaluate(DetectionInfo info)
         {

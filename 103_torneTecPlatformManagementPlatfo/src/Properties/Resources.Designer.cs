@@ -24,5 +24,13 @@ namespace torneTec.PlatformManagement.PlatformObjects.Properties
         internal static string MessageCustomNameSytaxInvalid => ResourceManager.GetString("MessageCustomNameSytaxInvalid", Culture);
 
         internal static string PropertyNotAvailable => ResourceManager.GetString("PropertyNotAvailable", Culture);
+
+        internal static string MessageApplicationRunning => ResourceManager.GetString("MessageApplicationRunning", Culture);
+
+        internal static string MessageFeatureUnaccessible => ResourceManager.GetString("MessageFeatureUnaccessible", Culture);
+
+        internal static string IDS_EXCEPT_PROP_ARGUMENT_OUT_OF_RANGE => ResourceManager.GetString("IDS_EXCEPT_PROP_ARGUMENT_OUT_OF_RANGE", Culture);
+
+        internal static string SupportInfoFile => ResourceManager.GetString("SupportInfoFile", Culture);
     }
 }

@@ -14,7 +14,9 @@ namespace torneTec.PlatformManagement.PlatformObjects.RegisterInfo
         None = 0,
         InvalidLength = 1,
         AlreadyInUse = 2,
-        InvalidFormat = 4
+        InvalidFormat = 4,
+        Length = InvalidLength,
+        Syntax = InvalidFormat
     }
 
     /// <summary>

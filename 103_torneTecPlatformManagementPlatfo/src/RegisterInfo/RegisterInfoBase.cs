@@ -11,8 +11,18 @@ namespace torneTec.PlatformManagement.PlatformObjects.RegisterInfo
     /// </summary>
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
-    public abstract class RegisterInfoBase : PlatformRegisterInfo
+    public abstract class RegisterInfoBase : PlatformRegisterInfo, IPlatformObjectBase
     {
+        string IPlatformObjectBase.PoName => Name;
+
+        string IPlatformObjectBase.PoDisplayName => Name;
+
+        PlatformType IPlatformObjectBase.ProvidedPlatformType => Type;
+
+        void System.IDisposable.Dispose()
+        {
+        }
+
         protected string m_ProcessorName;
 
         /// <summary>The processor name (a multiprocessor member's); kept in the configuration, which registers it.</summary>

@@ -71,6 +71,8 @@ namespace torneTec.Tests.P1
         public string FullPath { get; }
 
         public string Name => System.IO.Path.GetFileNameWithoutExtension(FullPath);
+
+        public System.DateTime BuildDateTime => System.IO.File.GetLastWriteTime(FullPath);
     }
 
     public class TestPlatformAutomation : BasePlatformNGAutomation

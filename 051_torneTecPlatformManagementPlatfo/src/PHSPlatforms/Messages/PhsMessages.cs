@@ -159,7 +159,7 @@ namespace torneTec.PlatformManagement.PHSPlatforms.Messages
     /// </summary>
     public class ErrorStartHwCheckloopOnMember : BaseMessage
     {
-        public ErrorStartHwCheckloopOnMember(string memberName, string timeout)
+        public ErrorStartHwCheckloopOnMember(string memberName, object timeout)
             : base(Severity.Error)
         {
             this.ModuleName = "PHS Platforms";

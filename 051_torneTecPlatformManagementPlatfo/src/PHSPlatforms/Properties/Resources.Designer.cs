@@ -35,5 +35,31 @@ namespace torneTec.PlatformManagement.PHSPlatforms.Properties
         internal static string FileFilterPPC => ResourceManager.GetString("FileFilterPPC", Culture);
 
         internal static string IDS_REGISTER_MABXII_DEFAULT_IP => ResourceManager.GetString("IDS_REGISTER_MABXII_DEFAULT_IP", Culture);
+
+        internal static string MPPlatformNodes => ResourceManager.GetString("MPPlatformNodes", Culture);
+
+        internal static string PlatformTypeString => ResourceManager.GetString("PlatformTypeString", Culture);
+
+        internal static string FileFilterMP => ResourceManager.GetString("FileFilterMP", Culture);
+
+        internal static string ExceptionTypeMismatch => ResourceManager.GetString("ExceptionTypeMismatch", Culture);
+
+        internal static string ExceptionProcessorNameNotUnique => ResourceManager.GetString("ExceptionProcessorNameNotUnique", Culture);
+
+        internal static string IDS_EDIT_PROCESSORNAME_APPLICATION_IS_RUNNING => ResourceManager.GetString("IDS_EDIT_PROCESSORNAME_APPLICATION_IS_RUNNING", Culture);
+
+        internal static string IDS_EDIT_PROCESSORNAME_DUPLICATE_NAME => ResourceManager.GetString("IDS_EDIT_PROCESSORNAME_DUPLICATE_NAME", Culture);
+
+        internal static string IDS_EDIT_PROCESSORNAME_INVALID_CARACTERS => ResourceManager.GetString("IDS_EDIT_PROCESSORNAME_INVALID_CARACTERS", Culture);
+
+        internal static string IDS_EDIT_PROCESSORNAME_INVALID_NAME => ResourceManager.GetString("IDS_EDIT_PROCESSORNAME_INVALID_NAME", Culture);
+
+        internal static string IDS_EDIT_PROCESSORNAME_PLATFORM_ASSIGNED => ResourceManager.GetString("IDS_EDIT_PROCESSORNAME_PLATFORM_ASSIGNED", Culture);
+
+        internal static string IDS_INVALID_PARAM => ResourceManager.GetString("IDS_INVALID_PARAM", Culture);
+
+        internal static string PlatformUnplugged => ResourceManager.GetString("PlatformUnplugged", Culture);
+
+        internal static string ErrorStopRtp => ResourceManager.GetString("ErrorStopRtp", Culture);
     }
 }
