@@ -73,11 +73,11 @@ namespace torneTec.PlatformManagement.Platforms
             return nonMemberFound;
         }
 
-        /// <summary>True where the links reach every member from the first one.</summary>
+        /// <summary>True where the graph has members and the links reach every one from the first.</summary>
         public bool AllMembersConnected()
         {
             PerformDFS();
-            return Members.Values.All(n => n.Visited);
+            return Members.Count > 0 && Members.Values.All(n => n.Visited);
         }
 
         /// <summary>
