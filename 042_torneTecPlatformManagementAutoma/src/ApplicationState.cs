@@ -78,10 +78,5 @@ namespace torneTec.PlatformManagement.Automation
         Unloaded = 9,
         UnLoaded = Unloaded,
         NotLoaded = Unloaded,
-        ERROR_ARITHMETICAL_EXCEPTION = 10,
-        NO_APPL_LOADED = 11,
-        APPL_RUNNING = 12,
-        APPL_LOADED = 13,
-        NOT_AVAILABLE = 14,
     }
 }

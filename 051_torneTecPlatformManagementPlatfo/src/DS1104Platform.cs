@@ -13,6 +13,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 
 using ProcessorState = torneTec.InterfaceDefinitions.PlatformManagement.ProcessorState;
+using ApplicationState = torneTec.InterfaceDefinitions.PlatformManagement.Internal.PhsApplicationState;
 
 namespace torneTec.PlatformManagement.Platforms
 {

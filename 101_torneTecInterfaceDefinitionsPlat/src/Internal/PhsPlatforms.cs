@@ -95,6 +95,19 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
 namespace torneTec.InterfaceDefinitions.PlatformManagement.Internal
 {
     /// <summary>
+    /// The application states of a PHS board (DS1104), as its platform gives them; the board's
+    /// file names them ApplicationState by an alias.
+    /// </summary>
+    public enum PhsApplicationState
+    {
+        NOT_AVAILABLE,
+        NO_APPL_LOADED,
+        APPL_LOADED,
+        APPL_RUNNING,
+        ERROR_ARITHMETICAL_EXCEPTION
+    }
+
+    /// <summary>
     /// The command ids of a platform node's menu.
     /// </summary>
     public enum PlatformNodeCommand
