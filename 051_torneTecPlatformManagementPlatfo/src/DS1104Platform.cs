@@ -12,6 +12,9 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Threading;
 
+using ProcessorState = torneTec.InterfaceDefinitions.PlatformManagement.ProcessorState;
+using ApplicationState = torneTec.InterfaceDefinitions.PlatformManagement.Internal.PhsApplicationState;
+
 namespace torneTec.PlatformManagement.Platforms
 {
     /// <summary>

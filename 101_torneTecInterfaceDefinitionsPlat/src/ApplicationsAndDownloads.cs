@@ -14,7 +14,12 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         AlreadyDownloaded,
         AlreadyDownloadedAndStarted,
         DownloadAborted,
-        DownloadFailed
+        DownloadFailed,
+        Success = Downloaded,
+        AlreadyLoaded = AlreadyDownloaded,
+        Aborted = DownloadAborted,
+        Failure = DownloadFailed,
+        Error = DownloadFailed
     }
 
     /// <summary>
@@ -88,14 +93,6 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     public class SimulationSettingsAccessEventArgs : EventArgs
     {
         public string SimulationSetting { get; set; }
-    }
-
-    /// <summary>
-    /// What an SDF file names: the application file for the platform.
-    /// </summary>
-    public interface ISdfParseResult2
-    {
-        string TargetPath { get; }
     }
 
     /// <summary>
