@@ -27,5 +27,7 @@ namespace torneTec.PlatformManagement.Automation
         Plugged = Connected,
         Unplugged = Disconnected,
         ERROR = 2,
+        Accessible = Connected,
+        Inaccessible = Disconnected,
     }
 }

@@ -21,6 +21,10 @@ namespace torneTec.PlatformManagement.Automation
 		[LocalizableEnumDescription("IDS_ENUM_INTERFACE_CONNECTION_TYPE_NET", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
 		Net = 1,
 		LocalComputer = 2,
-		XIL = 3
+		XIL = 3,
+		NoConnection = 4,
+		Ethernet = Net,
+		Pci = Bus,
+		ICT_EXTERNAL = Net
 	}
 }

@@ -209,7 +209,10 @@ namespace torneTec.PlatformManagement.Automation
         XILSimulator = 38,
         MicroLabBoxNet = MicroLabBox,
         MicroMicroNet = 39,
-        BypassPowerPc = 40
+        BypassPowerPc = 40,
+        SCALEXIO_IoU = SCALEXIO,
+        StApcCompact = SCALEXIO,
+        Ds1007 = DS1007
 
 
 

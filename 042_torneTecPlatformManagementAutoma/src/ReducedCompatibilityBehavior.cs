@@ -33,6 +33,10 @@ namespace torneTec.PlatformManagement.Automation
         IgnoreIncompleteIO = 0x4,
         IgnoreIncompatibleIOSettings = 0x8,
 
+        ReducedPlatformValidation = 0x10,
+        Bypass = 0x20,
+        BehaviorV1 = FixReducedIncompatibility,
+        BehaviorV2 = IgnoreReducedIncompatibility,
 #pragma warning restore 1591 // missing XML comment
     }
 }

@@ -9,12 +9,17 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     /// </summary>
     public enum DownloadResult
     {
+        Success,
         ResultUnknown,
         Downloaded,
         AlreadyDownloaded,
         AlreadyDownloadedAndStarted,
         DownloadAborted,
-        DownloadFailed
+        DownloadFailed,
+        InappropriateModel,
+        Cancel,
+        Aborted = DownloadAborted,
+        Error = DownloadFailed
     }
 
     /// <summary>
@@ -49,6 +54,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         ApplicationState State { get; }
 
         string Name { get; }
+
+        /// <summary>The application's parts, one per processing unit.</summary>
+        System.Collections.Generic.IEnumerable<IRealTimeApplicationPart> ApplicationParts { get; }
     }
 
     /// <summary>

@@ -79,6 +79,11 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         PlatformSubType,
         PlatformTypeString,
         TaskRatePossible,
+        IsRTAEraseSupported,
+        EditingProcessorNames,
+        Icon,
+        StackIcon,
+        EnableAutomation,
         IPAddress = IPAddressOrHostname,
         IpAddress = IPAddressOrHostname,
         Plugged = Plugin_State,
@@ -86,7 +91,11 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         PlugState = Plugin_State,
         ConnectionState = State,
         HardwareConnectionState = State,
-        DsNumber = DSNumber
+        DsNumber = DSNumber,
+        PO_INFO_IMAGE_ID = Icon,
+        PO_INFO_STACK_ID = StackIcon,
+        PO_INFO_TYPENAME = PlatformTypeString,
+        PO_INFO_ENABLE_AUTOMATION = EnableAutomation
     }
 
     public interface IPlatformInformation
@@ -116,7 +125,18 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         StopCurrentlyRunningApplication = 128,
         IgnoreIncompletelyConfiguredIO = 256,
         IgnoreIncompatibleIOSettings = 512,
-        DontResetProcessingUnits = 1024
+        DontResetProcessingUnits = 1024,
+        NoReset = 2048,
+        KeepWriteableVariables = 4096,
+        ConsiderReducedCompatibilityBehaviorV1 = 8192,
+        DontStart = 16384,
+        OptimizeImages = 32768,
+        IgnoreModel = 65536,
+        Bypass = 131072,
+        ReplaceActiveApp = 262144,
+        DownLoadAsDefaultApp = 524288,
+        AfterLoad = LoadAndStart,
+        StartApplication = StartApp
     }
 
     public interface IRealTimeApplication
@@ -131,6 +151,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         bool Start();
 
         bool Stop();
+
+        bool Unload();
     }
 
     public interface IRealTimeApplications : IEnumerable
@@ -172,8 +194,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     public interface ISteeredDownloadSupportingPlatform
     {
         /// <summary>
-        /// Loads the application under the steerer; 0 on success.
+        /// Loads the application under the steerer; Success (0) where it is loaded.
         /// </summary>
-        int LoadRealTimeApplication(string applicationFullPath, IDownloadSteerer downloadSteerer, out IRealTimeApplication application);
+        DownloadResult LoadRealTimeApplication(string applicationFullPath, IDownloadSteerer downloadSteerer, out IRealTimeApplication application);
     }
 }

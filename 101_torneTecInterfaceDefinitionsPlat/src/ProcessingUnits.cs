@@ -13,11 +13,13 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     /// <summary>
     /// A processing unit of a platform (a SCALEXIO or cluster member, a VEOS VPU).
     /// </summary>
-    public interface IProcessingUnit
+    public interface IProcessingUnit : PlatformInterfaces.IHardwareTree
     {
         IPlatformRegisterInfo RegisterInfo { get; }
 
         string IPAddress { get; }
+
+        string MACAddress { get; }
     }
 
     /// <summary>

@@ -9,6 +9,7 @@ using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformManagement.Foundation.PlatformNodes;
 using torneTec.PlatformManagement.Foundation.Utils;
 using torneTec.PlatformManagement.PlatformObjects.HardwareNodes;
+using torneTec.PlatformManagement.PlatformObjects.Utils;
 
 namespace torneTec.PlatformManagement.PlatformObjects
 {

@@ -54,9 +54,9 @@ namespace torneTec.PlatformManagement.PlatformObjects
         protected PlatformVerificationHelper VerificationHelper => verificationHelper ?? (verificationHelper = CreatePlatformVerificationHelper());
 
         /// <summary>
-        /// Loads the application as the steerer decides; 0 where it is (or already was) loaded.
+        /// Loads the application as the steerer decides; Success (0) where it is (or already was) loaded.
         /// </summary>
-        public int LoadRealTimeApplication(string applicationFullPath, IDownloadSteerer downloadSteerer, out IRealTimeApplication application)
+        public DownloadResult LoadRealTimeApplication(string applicationFullPath, IDownloadSteerer downloadSteerer, out IRealTimeApplication application)
         {
             DownloadResult result;
             using (var helper = new TransactionHelperAdvanced(FeatureManager as ITransactionState, TransactionType.DownloadApplication, MessageWrapperIfAny))
@@ -64,7 +64,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
                 result = LoadRealTimeApplicationInternal(GetFullApplicationPath(applicationFullPath), null, downloadSteerer, helper.RequestTransaction, helper.StartTransaction, helper.FinishTransaction, helper.CancelTransaction, out application);
             }
 
-            return result == DownloadResult.Downloaded || result == DownloadResult.AlreadyDownloaded || result == DownloadResult.AlreadyDownloadedAndStarted ? 0 : (int)result + 1;
+            return result == DownloadResult.Downloaded || result == DownloadResult.AlreadyDownloaded || result == DownloadResult.AlreadyDownloadedAndStarted ? DownloadResult.Success : result;
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
         protected virtual PlatformVerificationHelper CreatePlatformVerificationHelper() => null;
 
         /// <summary>The full path of an application file (null stays null).</summary>
-        protected static string GetFullApplicationPath(string applicationFullPath)
+        public static string GetFullApplicationPath(string applicationFullPath)
         {
             return string.IsNullOrEmpty(applicationFullPath) ? applicationFullPath : Path.GetFullPath(applicationFullPath);
         }
@@ -106,7 +106,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
         }
 
         /// <summary>True where the application that an SDF file names exists.</summary>
-        protected bool CheckRtpInfos(ISdfParseResult2 sdfParseResult, bool reportErrors)
+        protected virtual bool CheckRtpInfos(ISdfParseResult2 sdfParseResult, bool reportErrors = true)
         {
             return sdfParseResult != null && CheckApplicationPath(sdfParseResult.TargetPath);
         }

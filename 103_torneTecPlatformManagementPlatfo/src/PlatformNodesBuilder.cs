@@ -4,6 +4,7 @@ using torneTec.InterfaceDefinitions.PlatformManagement.Internal;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.Foundation.PlatformNodes;
 using torneTec.PlatformManagement.PlatformObjects.HardwareNodes;
+using torneTec.PlatformManagement.PlatformObjects.Utils;
 
 namespace torneTec.PlatformManagement.PlatformObjects
 {

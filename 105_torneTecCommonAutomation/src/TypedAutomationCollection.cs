@@ -13,6 +13,15 @@ namespace torneTec.Common.Automation
     {
         private readonly List<TItem> items = new List<TItem>();
 
+        public TypedAutomationCollection()
+        {
+        }
+
+        public TypedAutomationCollection(IEnumerable<TItem> range)
+        {
+            items.AddRange(range);
+        }
+
         /// <summary>The facade of an item.</summary>
         protected Func<TItem, TFacade> CurrentObjectGetter { get; set; }
 

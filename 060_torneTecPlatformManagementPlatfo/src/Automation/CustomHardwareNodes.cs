@@ -314,7 +314,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             // All units are read under one read transaction, so the list reflects a single
             // consistent view of the relations; later changes to the platform are not reflected,
             // because the list is filled only once, here.
-            using (TransactionHelper.CreateReadTransactionSafe(SmartSynchronizer.Instance.Access))
+            using (TorneTec.Hbc.Data.Helpers.Helpers.TransactionHelper.CreateReadTransactionSafe(SmartSynchronizer.Instance.Access))
             {
 
                 var ius = new List<SmartHardwareNode>();

@@ -35,7 +35,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<IPmApplicationParts> staCall = new STAInvoker.STACallWrapper<IPmApplicationParts>(((IPmDS1007ProcessingUnit)this).get_ApplicationParts);
+                    STAInvoker.STACallWrapper<IPmApplicationParts> staCall = new STAInvoker.STACallWrapper<IPmApplicationParts>(() => ((IPmDS1007ProcessingUnit)this).ApplicationParts);
                     return m_STAInvoker.Call(staCall);
                 }
                 using (new AutomationFlag(true)) return base.ApplicationParts;
@@ -50,7 +50,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<IPmDS1007HardwareInformation> staCall = new STAInvoker.STACallWrapper<IPmDS1007HardwareInformation>(((IPmDS1007ProcessingUnit)this).get_BoardHardware);
+                    STAInvoker.STACallWrapper<IPmDS1007HardwareInformation> staCall = new STAInvoker.STACallWrapper<IPmDS1007HardwareInformation>(() => ((IPmDS1007ProcessingUnit)this).BoardHardware);
                     return m_STAInvoker.Call(staCall);
                 }
                 using (new AutomationFlag(true)) return this.BoardHardware;
@@ -63,7 +63,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<ConnectionState> staCall = new STAInvoker.STACallWrapper<ConnectionState>(((IPmDS1007ProcessingUnit)this).get_ConnectionState);
+                    STAInvoker.STACallWrapper<ConnectionState> staCall = new STAInvoker.STACallWrapper<ConnectionState>(() => ((IPmDS1007ProcessingUnit)this).ConnectionState);
                     return m_STAInvoker.Call(staCall);
                 }
                 using (new AutomationFlag(true)) return base.ConnectionState;
@@ -76,7 +76,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<string> staCall = new STAInvoker.STACallWrapper<string>(((IPmDS1007ProcessingUnit)this).get_DisplayName);
+                    STAInvoker.STACallWrapper<string> staCall = new STAInvoker.STACallWrapper<string>(() => ((IPmDS1007ProcessingUnit)this).DisplayName);
                     return m_STAInvoker.Call(staCall);
                 }
                 using (new AutomationFlag(true)) return base.DisplayName;
@@ -89,7 +89,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<IPmIOPlatforms> staCall = new STAInvoker.STACallWrapper<IPmIOPlatforms>(((IPmDS1007ProcessingUnit)this).get_IOPlatforms);
+                    STAInvoker.STACallWrapper<IPmIOPlatforms> staCall = new STAInvoker.STACallWrapper<IPmIOPlatforms>(() => ((IPmDS1007ProcessingUnit)this).IOPlatforms);
                     return m_STAInvoker.Call(staCall);
                 }
                 using (new AutomationFlag(true)) return base.IOPlatforms;
@@ -103,7 +103,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                 if (m_STAInvoker.InvokeRequired)
                 {
 
-                    STAInvoker.STACallWrapper<IPmDS1007IdentificationInformation> staCall = new STAInvoker.STACallWrapper<IPmDS1007IdentificationInformation>(((IPmDS1007ProcessingUnit)this).get_Identification);
+                    STAInvoker.STACallWrapper<IPmDS1007IdentificationInformation> staCall = new STAInvoker.STACallWrapper<IPmDS1007IdentificationInformation>(() => ((IPmDS1007ProcessingUnit)this).Identification);
                     return m_STAInvoker.Call(staCall);
                 }
                 using (new AutomationFlag(true)) return Identification;
@@ -116,7 +116,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<IPmProperties> staCall = new STAInvoker.STACallWrapper<IPmProperties>(((IPmDS1007ProcessingUnit)this).get_Properties);
+                    STAInvoker.STACallWrapper<IPmProperties> staCall = new STAInvoker.STACallWrapper<IPmProperties>(() => ((IPmDS1007ProcessingUnit)this).Properties);
                     return m_STAInvoker.Call(staCall);
                 }
                 using (new AutomationFlag(true)) return Properties;
@@ -129,7 +129,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<IPmDS1007SoftwareInformation> staCall = new STAInvoker.STACallWrapper<IPmDS1007SoftwareInformation>(((IPmDS1007ProcessingUnit)this).get_Software);
+                    STAInvoker.STACallWrapper<IPmDS1007SoftwareInformation> staCall = new STAInvoker.STACallWrapper<IPmDS1007SoftwareInformation>(() => ((IPmDS1007ProcessingUnit)this).Software);
                     return m_STAInvoker.Call(staCall);
                 }
                 using (new AutomationFlag(true)) return Software;
@@ -142,7 +142,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<PlatformType> staCall = new STAInvoker.STACallWrapper<PlatformType>(((IPmDS1007ProcessingUnit)this).get_Type);
+                    STAInvoker.STACallWrapper<PlatformType> staCall = new STAInvoker.STACallWrapper<PlatformType>(() => ((IPmDS1007ProcessingUnit)this).Type);
                     return m_STAInvoker.Call(staCall);
                 }
                 using (new AutomationFlag(true)) return base.Type;
@@ -155,7 +155,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<string> staCall = new STAInvoker.STACallWrapper<string>(((IPmDS1007ProcessingUnit)this).get_UniqueName);
+                    STAInvoker.STACallWrapper<string> staCall = new STAInvoker.STACallWrapper<string>(() => ((IPmDS1007ProcessingUnit)this).UniqueName);
                     return m_STAInvoker.Call(staCall);
                 }
                 using (new AutomationFlag(true)) return base.UniqueName;

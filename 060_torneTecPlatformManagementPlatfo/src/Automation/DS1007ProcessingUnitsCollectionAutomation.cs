@@ -29,7 +29,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<int> staCall = new STAInvoker.STACallWrapper<int>(((IPmPlatformsCollection)this).get_Count);
+                    STAInvoker.STACallWrapper<int> staCall = new STAInvoker.STACallWrapper<int>(() => ((IPmPlatformsCollection)this).Count);
                     return m_STAInvoker.Call(staCall);
                 }
                 using (new AutomationFlag(true)) return base.Count;

@@ -34,7 +34,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                     // The delegate binds to the interface member, not the base Count, so the
                     // marshalled call passes through this branch again and sets the automation
                     // flag there.
-                    STAInvoker.STACallWrapper<int> d = ((IPmPlatformsCollection)this).Count;
+                    STAInvoker.STACallWrapper<int> d = () => ((IPmPlatformsCollection)this).Count;
                     return m_STAInvoker.Call(d);
                 }
                 else

@@ -30,7 +30,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                 // this interface member through the invoker.
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<int> d = ((IPmProcessingUnitRegisterInfos)this).Count;
+                    STAInvoker.STACallWrapper<int> d = () => ((IPmProcessingUnitRegisterInfos)this).Count;
                     return m_STAInvoker.Call(d);
                 }
                 else

@@ -38,7 +38,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                 // and setter both pass through the name validation in the override further down.
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<string> d = ((IPmDS1202RegistrationInfo)this).Name;
+                    STAInvoker.STACallWrapper<string> d = () => ((IPmDS1202RegistrationInfo)this).Name;
                     return m_STAInvoker.Call(d);
                 }
                 else
@@ -55,7 +55,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                 {
                     // The setter uses the void wrapper, which carries the new value to the
                     // automation thread and returns nothing.
-                    STAInvoker.STACallWrapperVoid<string> d = ((IPmDS1202RegistrationInfo)this).Name;
+                    STAInvoker.STACallWrapperVoid<string> d = name => ((IPmDS1202RegistrationInfo)this).Name = name;
                     m_STAInvoker.Call(d, value);
                 }
                 else
@@ -78,7 +78,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<IPmProcessingUnitRegisterInfos> d = ((IPmDS1202RegistrationInfo)this).RegistrationInfos;
+                    STAInvoker.STACallWrapper<IPmProcessingUnitRegisterInfos> d = () => ((IPmDS1202RegistrationInfo)this).RegistrationInfos;
                     return m_STAInvoker.Call(d);
                 }
                 else
@@ -101,7 +101,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<PlatformType> d = ((IPmDS1202RegistrationInfo)this).Type;
+                    STAInvoker.STACallWrapper<PlatformType> d = () => ((IPmDS1202RegistrationInfo)this).Type;
                     return m_STAInvoker.Call(d);
                 }
                 else
@@ -126,7 +126,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         public DS1202RegisterInfo()
         {
             // Fill register infos
-            registerInfos = new DS1202PuRegisterInfoCollection((PlatformType)PlatformType.DS1202);
+            registerInfos = new DS1202PuRegisterInfoCollection((PlatformType)torneTec.PlatformManagement.Automation.PlatformType.DS1202);
             // The collection is created with the fixed DS1202 type; the port is then reset to 0
             // and the processor name to an empty string.
             PortAddress = 0;
@@ -142,7 +142,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         /// Provides access to registered DS1202 board type
         /// </summary>
         /// <value>Type of device</value>
-        public override PlatformType Type { get { return (PlatformType)PlatformType.DS1202; } }
+        public override PlatformType Type { get { return (PlatformType)torneTec.PlatformManagement.Automation.PlatformType.DS1202; } }
 
         /// <summary>
         /// Provides access to processing unit register infos

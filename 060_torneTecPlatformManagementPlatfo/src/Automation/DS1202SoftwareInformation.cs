@@ -23,7 +23,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                 // call re-enters the interface member through the invoker.
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<string> d = ((IPmDS1202SoftwareInformation)this).FPGACoreVersion;
+                    STAInvoker.STACallWrapper<string> d = () => ((IPmDS1202SoftwareInformation)this).FPGACoreVersion;
                     return m_STAInvoker.Call(d);
                 }
                 else
@@ -44,7 +44,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {   
-                    STAInvoker.STACallWrapper<string> d = ((IPmDS1202SoftwareInformation)this).FPGAVersion;
+                    STAInvoker.STACallWrapper<string> d = () => ((IPmDS1202SoftwareInformation)this).FPGAVersion;
                     return m_STAInvoker.Call(d);
                 }
                 else
@@ -63,7 +63,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<string> d = ((IPmDS1202SoftwareInformation)this).FirmwareVersion;
+                    STAInvoker.STACallWrapper<string> d = () => ((IPmDS1202SoftwareInformation)this).FirmwareVersion;
                     return m_STAInvoker.Call(d);
                 }
                 else
@@ -86,7 +86,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<string> d = ((IPmDS1202SoftwareInformation)this).LastFPGAUpdate;
+                    STAInvoker.STACallWrapper<string> d = () => ((IPmDS1202SoftwareInformation)this).LastFPGAUpdate;
                     return m_STAInvoker.Call(d);
                 }
                 else
@@ -105,7 +105,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
             {
                 if (m_STAInvoker.InvokeRequired)
                 {
-                    STAInvoker.STACallWrapper<string> d = ((IPmDS1202SoftwareInformation)this).LastFirmwareUpdate;
+                    STAInvoker.STACallWrapper<string> d = () => ((IPmDS1202SoftwareInformation)this).LastFirmwareUpdate;
                     return m_STAInvoker.Call(d);
                 }
                 else

@@ -260,7 +260,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 
             // The context collects messages raised during SetProperty, so a rejection reason can
             // be reported to the COM caller.
-            using (MessageWrapper.IContext context = (this.ownerPlatform as BasePlatform).MessageWrapper.CreateContext(new InfoPmAutomationContextMessage("SetName")))
+            using (var context = (this.ownerPlatform as BasePlatform).MessageWrapper.CreateContext(new InfoPmAutomationContextMessage("SetName")))
             {
                 this.hwNode.SetProperty("Name", Name);
 
@@ -330,7 +330,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 
             string error = string.Empty;
 
-            using (MessageWrapper.IContext context = (this.ownerPlatform as BasePlatform).MessageWrapper.CreateContext(new InfoPmAutomationContextMessage("SetRackName")))
+            using (var context = (this.ownerPlatform as BasePlatform).MessageWrapper.CreateContext(new InfoPmAutomationContextMessage("SetRackName")))
             {
                 this.hwNode.SetProperty("MemberOfRack", Name);
 

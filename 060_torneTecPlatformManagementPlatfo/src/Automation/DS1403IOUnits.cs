@@ -86,7 +86,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         public IEnumerator GetEnumerator()
         {
             // The enumerator is wrapped for COM clients; it runs over the live list field.
-            return new torneTec.Common.Types.Automation.GenericEnumeratorWrapper((IEnumerator)ioUnitList.GetEnumerator());
+            return new torneTec.Common.Automation.GenericEnumeratorWrapper((IEnumerator)ioUnitList.GetEnumerator());
         }
 
         IEnumerator IPmUnits.GetEnumerator()

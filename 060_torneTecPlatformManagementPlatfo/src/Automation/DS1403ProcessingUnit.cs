@@ -370,7 +370,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
     {
       get
       {
-        return ((IPlatformObjectBase) this.OwnerPlatform).ProvidedPlatformType;
+        return ((IPlatformObject) this.OwnerPlatform).ProvidedPlatformType;
       }
     }
 

@@ -79,7 +79,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
       // units. The units are captured once here, so units added later are not seen by this
       // collection.
       IEnumerable<IProcessingUnit> processingUnits = (IEnumerable<IProcessingUnit>) ((IProcessingUnitOwningPlatform) platformObject).ProcessingUnits;
-      this.AddRange<IProcessingUnit>(processingUnits);
+      this.AddRange(processingUnits);
       // Wrappers are created per access. The root node is fetched lazily through a getter rather
       // than captured, so each wrapper reads the unit's current root.
       this.CurrentObjectGetter = (Func<IProcessingUnit, DS1403ProcessingUnit>) (puItem => new DS1403ProcessingUnit((Func<torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces.IHardwareNode>) (() => ((IHardwareTree) puItem).Root)));

@@ -35,7 +35,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
     {
       // The collection must exist before Create runs, because Create hands the feature manager to
       // it.
-      registerInfos = new DS1403PuRegisterInfoCollection(PlatformType.DS1403);
+      registerInfos = new DS1403PuRegisterInfoCollection(torneTec.PlatformManagement.Automation.PlatformType.DS1403);
       
       // Starts with port 0, an empty processor name and an empty configuration dictionary.
       this.PortAddress = 0;
@@ -139,7 +139,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
     {
       // Fixed as DS1403 and hidden from COM; scripts read it through the explicit interface Type,
       // which forwards here.
-      get { return PlatformType.DS1403; }
+      get { return torneTec.PlatformManagement.Automation.PlatformType.DS1403; }
     }
 
     /// <inheritdoc />

@@ -119,7 +119,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                 using (var context = (node.HardwareTree.OwnerPlatform as BasePlatformNG).MessageWrapper.CreateContext(new torneTec.PlatformManagement.PlatformObjects.Messages.InfoPmAutomationContextMessage("SetName")))
                 {
                     this.node.SetProperty("Name", value);
-                    setError = TLSMessageWrapper.GetError(context.ContextMessage);
+                    setError = Foundation.Utils.TLSMessageWrapper.GetError(context.ContextMessage);
                 }
 
                 // Success is judged by reading the name back and comparing it without regard to

@@ -1,7 +1,7 @@
 namespace torneTec.PlatformManagement.Platforms.Automation
 {
     using torneTec.Common.Automation;
-    using torneTec.Common.Automation.STAInvoker;
+    using static torneTec.Common.Automation.STAInvoker;
     using torneTec.InterfaceDefinitions.PlatformManagement;
     using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
     using torneTec.PlatformManagement.Automation;

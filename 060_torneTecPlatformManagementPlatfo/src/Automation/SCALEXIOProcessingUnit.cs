@@ -462,7 +462,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                 IHardwareProperties hwProps;
                 hwProps = this.hwNodeGetter() as IHardwareProperties;
                 hwProps.SetProperty("MemberOfRack", Name);
-                exceptionString = TLSMessageWrapper.GetError(ctx.ContextMessage);
+                exceptionString = Foundation.Utils.TLSMessageWrapper.GetError(ctx.ContextMessage);
             }
 
             // The property is read back after the set, because SetProperty does not signal failure

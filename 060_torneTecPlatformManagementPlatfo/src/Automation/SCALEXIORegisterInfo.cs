@@ -23,7 +23,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         {
             // The child collection is typed to the same platform type that Type reports, so the
             // children always match the parent.
-            registerInfos = new SmartPURegisterInfoCollection(PlatformType.StApcCompact);
+            registerInfos = new SmartPURegisterInfoCollection(torneTec.PlatformManagement.Automation.PlatformType.StApcCompact);
             PortAddress = 0;
             m_ProcessorName = string.Empty;
             // Starts with an empty configuration, so a fresh object holds no settings until Create
@@ -121,7 +121,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         {
             get
             {
-                return PlatformType.StApcCompact;
+                return torneTec.PlatformManagement.Automation.PlatformType.StApcCompact;
             }
         }
 
@@ -175,10 +175,10 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                 }
                 else
                 {
-                    Foundation.Utils.PropertyValidationError errors = Foundation.Utils.PropertyValidationError.ValidationOk;
+                    PropertyValidationError errors = PropertyValidationError.None;
                     // Stores the name only if validation passes. A rejected name throws, so a
                     // failed set never leaves a partial name behind.
-                    if(torneTec.PlatformManagement.Foundation.Utils.PlatformRegisterInfoValidator.IsValidCustomName(value, FeatureManager, out errors))
+                    if(PlatformRegisterInfoValidator.IsValidCustomName(value, FeatureManager, out errors))
                     {
                         base.Name = value;
                     }
@@ -186,22 +186,22 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                     {
                         // Validation failed but reported no flag, so the generic invalid-name
                         // message is used.
-                        if(errors == Foundation.Utils.PropertyValidationError.ValidationOk)
+                        if(errors == PropertyValidationError.None)
                         {
                             throw new COMException(torneTec.PlatformManagement.PlatformObjects.Properties.Resources.MessageCustomNameInvalid);
                         }
                         // Flags are tested in a fixed order and the first match is thrown. With
                         // both a length error and a duplicate name set, only the length message
                         // reaches the caller.
-                        if((errors & Foundation.Utils.PropertyValidationError.NameLength) == Foundation.Utils.PropertyValidationError.NameLength)
+                        if((errors & PropertyValidationError.InvalidLength) == PropertyValidationError.InvalidLength)
                         {
                             throw new COMException(torneTec.PlatformManagement.PlatformObjects.Properties.Resources.MessageCustomNameLengthInvalid);
                         }
-                        if((errors & Foundation.Utils.PropertyValidationError.PlatformNameAlreadyInUse) == Foundation.Utils.PropertyValidationError.PlatformNameAlreadyInUse)
+                        if((errors & PropertyValidationError.AlreadyInUse) == PropertyValidationError.AlreadyInUse)
                         {
                             throw new COMException(torneTec.PlatformManagement.PlatformObjects.Properties.Resources.MessageCustomNameAlreadyInUse);
                         }
-                        if((errors & Foundation.Utils.PropertyValidationError.NameRegExFail) == Foundation.Utils.PropertyValidationError.NameRegExFail)
+                        if((errors & PropertyValidationError.InvalidFormat) == PropertyValidationError.InvalidFormat)
                         {
                             throw new COMException(torneTec.PlatformManagement.PlatformObjects.Properties.Resources.MessageCustomNameSytaxInvalid);
                         }

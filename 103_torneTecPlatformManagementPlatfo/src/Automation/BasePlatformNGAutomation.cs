@@ -12,7 +12,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.Automation
     /// </summary>
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
-    public abstract class BasePlatformNGAutomation : DisposableClass
+    public abstract partial class BasePlatformNGAutomation : DisposableClass
     {
         private readonly IPlatformObject platform;
 
@@ -62,7 +62,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.Automation
         }
 
         /// <summary>Loads the application with the options; a failed load throws.</summary>
-        protected void LoadApplication(string applicationFullPath, LoadOption options)
+        protected virtual void LoadApplication(string applicationFullPath, LoadOption options)
         {
             ThrowIfNotAccessible();
             if (((IRTApplicationSupportingPlatform)OwnerPlatform).LoadRTApplication(applicationFullPath, options) == null)

@@ -4,6 +4,7 @@ using System.Threading;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.Foundation.Utils;
+using torneTec.PlatformManagement.PlatformObjects.Utils;
 
 namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
 {

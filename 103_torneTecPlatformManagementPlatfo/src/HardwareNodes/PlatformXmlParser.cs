@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 
-namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
+namespace torneTec.PlatformManagement.PlatformObjects.Utils
 {
     /// <summary>
     /// A property of a node type: its name, display text, visibility, default value and the

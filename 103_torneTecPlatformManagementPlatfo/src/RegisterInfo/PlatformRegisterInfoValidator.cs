@@ -14,7 +14,14 @@ namespace torneTec.PlatformManagement.PlatformObjects.RegisterInfo
         None = 0,
         InvalidLength = 1,
         AlreadyInUse = 2,
-        InvalidFormat = 4
+        InvalidFormat = 4,
+        NoError = None,
+        Undefined = None,
+        AlreadyUsed = AlreadyInUse,
+        AlreadyExists = AlreadyInUse,
+        InUse = AlreadyInUse,
+        InvalidSyntax = InvalidFormat,
+        NullOrEmpty = InvalidLength
     }
 
     /// <summary>

@@ -148,7 +148,7 @@ namespace torneTec.Common.CorePlatformManagement.ConnectionHandling
         private static IDictionary<string, object> Information(XElement application, XElement unit) => application == null ? null : new Dictionary<string, object>
         {
             { "Name", (string)application.Attribute("Name") }, { "Path", (string)application.Attribute("Path") }, { "BuildTime", (string)application.Attribute("BuildTime") },
-            { "Memory", (string)application.Attribute("Memory") }, { "State", (string)application.Attribute("State") }, { "Unit", (string)unit.Attribute("Serial") },
+            { "Memory", (string)application.Attribute("Memory") }, { "State", (string)application.Attribute("State") }, { "Unit", (string)unit.Attribute("Serial") }, { "IPAddress", (string)unit.Attribute("Address") },
         };
 
         public static IDictionary<string, object> GetApplicationInformation(IDisposable platform, ulong applicationId) =>
