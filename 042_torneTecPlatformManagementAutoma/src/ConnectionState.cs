@@ -27,7 +27,5 @@ namespace torneTec.PlatformManagement.Automation
         Plugged = Connected,
         Unplugged = Disconnected,
         ERROR = 2,
-        Accessible = Connected,
-        Inaccessible = Disconnected,
     }
 }

@@ -22,9 +22,6 @@ namespace torneTec.PlatformManagement.Automation
 		Net = 1,
 		LocalComputer = 2,
 		XIL = 3,
-		NoConnection = 4,
-		Ethernet = Net,
-		Pci = Bus,
-		ICT_EXTERNAL = Net
+		NoConnection = 4
 	}
 }

@@ -209,10 +209,7 @@ namespace torneTec.PlatformManagement.Automation
         XILSimulator = 38,
         MicroLabBoxNet = MicroLabBox,
         MicroMicroNet = 39,
-        BypassPowerPc = 40,
-        SCALEXIO_IoU = SCALEXIO,
-        StApcCompact = SCALEXIO,
-        Ds1007 = DS1007
+        BypassPowerPc = 40
 
 
 

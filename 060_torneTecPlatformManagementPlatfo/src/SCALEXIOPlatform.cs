@@ -46,7 +46,7 @@ namespace torneTec.PlatformManagement.Platforms
         {
             get
             {
-                return PlatformType.SCALEXIO_IoU;
+                return PlatformType.SCALEXIO;
             }
         }
 

@@ -107,12 +107,12 @@ namespace torneTec.PlatformManagement.Platforms
 
         public override PlatformType PlatformType
         {
-            get { return PlatformType.SCALEXIO_IoU; }
+            get { return PlatformType.SCALEXIO; }
         }
 
         public override PlatformType ProvidedPlatformType
         {
-            get { return PlatformType.SCALEXIO_IoU; }
+            get { return PlatformType.SCALEXIO; }
         }
 
         protected override string TypeDescription

@@ -50,6 +50,10 @@ namespace torneTec.PlatformManagement.MessageHandling
                 ErrorClass = ErrorClass((string)m.Key.Attribute("Severity")),
                 DisplayMode = MessageDisplayMode.ShowAndStore,
                 MessageText = m.Key.Value,
+                MainModuleNumber = 6,
+                SubModuleNumber = 1849,
+                MessageId = 100,
+                ParameterList = new List<object> { m.Key.Value },
             }, m.Value)).ToList();
             var present = SmartDevices.Units(SimulatedHardware.Read()).Select(u => (string)u.Attribute("Serial")).ToList();
             foreach (var gone in open.Where(w => !w.m_Unplugged && !present.Contains(w.Serial)))
@@ -60,6 +64,10 @@ namespace torneTec.PlatformManagement.MessageHandling
                     ErrorClass = MessageErrorClass.Error,
                     DisplayMode = MessageDisplayMode.ShowAndStore,
                     MessageText = "The device " + gone.Serial + " has been unplugged.",
+                    MainModuleNumber = 6,
+                    SubModuleNumber = 1849,
+                    MessageId = 100,
+                    ParameterList = new List<object> { "The device " + gone.Serial + " has been unplugged." },
                 }, gone.Serial));
             }
             return result;

@@ -37,7 +37,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         {
             // The collection is typed to the same platform that the Type property reports, so the
             // children and their parent always agree on the platform.
-            this.registerInfos = new Ds1007PuRegisterInfoCollection(torneTec.PlatformManagement.Automation.PlatformType.Ds1007);
+            this.registerInfos = new Ds1007PuRegisterInfoCollection(torneTec.PlatformManagement.Automation.PlatformType.DS1007);
             // A new registration starts with port address zero, an empty processor name and an
             // empty configuration, so every instance starts from the same known state.
             this.PortAddress = 0;
@@ -48,19 +48,19 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         /// <inheritdoc/>
         public override torneTec.PlatformManagement.Automation.PlatformType Type
         {
-            get { return torneTec.PlatformManagement.Automation.PlatformType.Ds1007; }
+            get { return torneTec.PlatformManagement.Automation.PlatformType.DS1007; }
         }
 
         /// <inheritdoc/>
         public override torneTec.PlatformManagement.Automation.InterfaceConnectionType ConnectionType
         {
-            get { return torneTec.PlatformManagement.Automation.InterfaceConnectionType.Pci; }
+            get { return torneTec.PlatformManagement.Automation.InterfaceConnectionType.Bus; }
         }
 
         /// <inheritdoc/>
         public override torneTec.PlatformManagement.Automation.InterfaceConnectionType ConnectionTypeInternal
         {
-            get { return torneTec.PlatformManagement.Automation.InterfaceConnectionType.Pci; }
+            get { return torneTec.PlatformManagement.Automation.InterfaceConnectionType.Bus; }
         }
 
         /// <inheritdoc/>

@@ -167,13 +167,13 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         /// Gets the connection type
         /// </summary>
         /// <value>The type of connection.</value>
-        public override InterfaceConnectionType ConnectionType { get { return InterfaceConnectionType.ICT_EXTERNAL;} }
+        public override InterfaceConnectionType ConnectionType { get { return InterfaceConnectionType.Net;} }
 
         /// <summary>
         /// Gets the internal connection type
         /// </summary>
         /// <value>The type of connection.</value>
-        public override InterfaceConnectionType ConnectionTypeInternal { get { return InterfaceConnectionType.ICT_EXTERNAL; } }
+        public override InterfaceConnectionType ConnectionTypeInternal { get { return InterfaceConnectionType.Net; } }
 
         /// <summary>
         /// Creates the specified register info

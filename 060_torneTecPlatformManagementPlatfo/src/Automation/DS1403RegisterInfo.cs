@@ -169,13 +169,13 @@ namespace torneTec.PlatformManagement.Platforms.Automation
     public override InterfaceConnectionType ConnectionType
     {
       // Both the public and the internal connection type always report Ethernet.
-      get { return InterfaceConnectionType.Ethernet; }
+      get { return InterfaceConnectionType.Net; }
     }
 
     /// <inheritdoc />
     public override InterfaceConnectionType ConnectionTypeInternal
     {
-      get { return InterfaceConnectionType.Ethernet; }
+      get { return InterfaceConnectionType.Net; }
     }
 
     #endregion

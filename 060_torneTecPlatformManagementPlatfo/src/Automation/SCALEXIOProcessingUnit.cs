@@ -413,11 +413,11 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                 // Only two states are reported: Accessible or Inaccessible.
                 if(IsOwnerPlatformAccessible())
                 {
-                    return ConnectionState.Accessible;
+                    return ConnectionState.Connected;
                 }
                 else
                 {
-                    return ConnectionState.Inaccessible;
+                    return ConnectionState.Disconnected;
                 }
             }
         }

@@ -23,7 +23,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         {
             // The child collection is typed to the same platform type that Type reports, so the
             // children always match the parent.
-            registerInfos = new SmartPURegisterInfoCollection(torneTec.PlatformManagement.Automation.PlatformType.StApcCompact);
+            registerInfos = new SmartPURegisterInfoCollection(torneTec.PlatformManagement.Automation.PlatformType.SCALEXIO);
             PortAddress = 0;
             m_ProcessorName = string.Empty;
             // Starts with an empty configuration, so a fresh object holds no settings until Create
@@ -121,7 +121,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
         {
             get
             {
-                return torneTec.PlatformManagement.Automation.PlatformType.StApcCompact;
+                return torneTec.PlatformManagement.Automation.PlatformType.SCALEXIO;
             }
         }
 

@@ -39,6 +39,9 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         private readonly List<ProcessingUnit> processingUnits = new List<ProcessingUnit>();
 
+        // The units' subscriptions with the message dispatcher.
+        private readonly List<Guid> messageDispatcherIds = new List<Guid>();
+
         protected SmartPlatformBase()
         {
         }
@@ -105,7 +108,28 @@ namespace torneTec.PlatformManagement.PlatformObjects
                 processingUnits.Add(NewProcessingUnit(unitInfo, unit));
             }
             InitHardwareTree(true);
+            AddToMessageDispatcher();
             return true;
+        }
+
+        /// <summary>Subscribes each unit's messages with the message dispatcher (the smart platforms' adaptor of 012).</summary>
+        private void AddToMessageDispatcher()
+        {
+            foreach (var unit in processingUnits.Where(u => !string.IsNullOrEmpty(u.IPAddress)))
+            {
+                var result = MessageHandling.MessageDispatcher.SubscribePlatform(new MessageHandling.MessagePlatformInfo
+                {
+                    Family = PlatformFamily.SmartPlatform,
+                    ConnectionInfo = unit.IPAddress,
+                    MessageAlias = PoName,
+                    PlatformName = PoName,
+                    PlatformType = ProvidedPlatformType.ToString(),
+                }, out Guid id);
+                if (result.ReturnCode == MessageHandling.MessageDispatcherReturnCode.OK || result.ReturnCode == MessageHandling.MessageDispatcherReturnCode.AlreadyLoaded)
+                {
+                    messageDispatcherIds.Add(id);
+                }
+            }
         }
 
         protected abstract ProcessingUnit NewProcessingUnit(IPlatformRegisterInfo puRegisterInfo, IObjectBase puObjectBase);
@@ -197,6 +221,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
             if (!result.Succeeded)
             {
                 System.Diagnostics.Trace.TraceError(result.MessageInformation?.First);
+                MessageWrapperIfAny?.SubmitAndForget(NewMessageWithModuleName(new Messages.ErrorPlaceholderDialogOK(result.MessageInformation?.First), PoName));
                 return null;
             }
             var id = RealTimeApplication.GetLoadedApplication(handle) ?? 0;
@@ -215,6 +240,8 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         protected override void Dispose(bool disposing)
         {
+            messageDispatcherIds.ForEach(id => MessageHandling.MessageDispatcher.UnsubscribePlatform(id));
+            messageDispatcherIds.Clear();
             SmartSynchronizer.Instance.RemovePlatform(PoName);
             base.Dispose(disposing);
         }
