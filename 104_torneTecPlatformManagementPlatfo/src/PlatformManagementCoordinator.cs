@@ -93,6 +93,7 @@ namespace torneTec.PlatformManagement
             featureManager = new FeatureManager(this, new STAInvoker());
             featureManager.AddFeature("RefreshInterfaceConnectionProvider", this);
             platformObjectManager = new PlatformObjectManager(featureManager, configurations, globalConfiguration);
+            featureManager.AddFeature(PlatformManagementConstants.ProcessorNameEditingProvider, new ProcessorNameEditingProvider(platformObjectManager));
             commandManager = new CommandManager(this);
             foreach (var configuration in configurations)
             {

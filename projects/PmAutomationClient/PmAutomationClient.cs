@@ -48,7 +48,64 @@ namespace torneTec.PlatformManagement.PmAutomationClient
             ["xil-stop"] = Verb(0, a => MAPort.StopSimulation()),
             ["xil-state"] = Verb(0, a => Console.WriteLine(MAPort.State)),
             ["xil-disconnect"] = Verb(1, a => { platform = root.Platforms.Item(a[0]); MAPort.Disconnect(); }),
+            // smart platforms (SCALEXIO, DS1007, DS1202, DS1403): register by a unit's IP address with "register"
+            ["units"] = Verb(0, a => PrintUnits()),
+            ["smart-load"] = Verb(2, a => { platform = root.Platforms.Item(a[0]); Call(platform, "LoadRealtimeApplication", Path.GetFullPath(a[1])); }),
+            ["smart-flash"] = Verb(2, a => { platform = root.Platforms.Item(a[0]); Call(platform, "LoadRealTimeApplicationToFlash", Path.GetFullPath(a[1])); }),
+            ["smart-start"] = Verb(0, a => SmartApplication.Start()),
+            ["smart-stop"] = Verb(0, a => SmartApplication.Stop()),
+            ["smart-unload"] = Verb(0, a => SmartApplication.Unload()),
+            ["smart-state"] = Verb(0, a => Console.WriteLine(((IPmRealTimeApplications)Get(platform, "RealTimeApplications")).Count == 0 ? "Unloaded" : SmartApplication.Name + " " + SmartApplication.State)),
+            ["htfx"] = Verb(1, a => ((IPmRegisteredSCALEXIOPlatform)platform).InitializeHardwareConfiguration(Path.GetFullPath(a[0]))),
+            ["processor-names"] = Verb(0, a => PrintProcessorNames()),
+            ["processor-name"] = Verb(3, a => processorNames.Item(a[0]).Item(a[1]).Name = a[2]),
+            ["apply-processor-names"] = Verb(0, a => Console.WriteLine("Applied: " + ((IPmRegisteredDS1007Platform)platform).ApplyProcessorNames(processorNames))),
         };
+
+        private static IPmPlatformProcessorNames processorNames;
+
+        private static IPmControllableRealTimeApplication SmartApplication => ((IPmRealTimeApplications)Get(platform, "RealTimeApplications")).Item(0);
+
+        /// <summary>A property of an automation object, read through the IPm interface that declares it.</summary>
+        private static object Get(object facade, string property) =>
+            facade.GetType().GetInterfaces().Select(i => i.GetProperty(property)).FirstOrDefault(p => p != null)?.GetValue(facade) ?? throw new MissingMemberException(facade.GetType().Name, property);
+
+        /// <summary>A method of an automation object, called through the IPm interface that declares it.</summary>
+        private static void Call(object facade, string method, params object[] arguments)
+        {
+            var member = facade.GetType().GetInterfaces().Select(i => i.GetMethod(method)).FirstOrDefault(m => m != null) ?? throw new MissingMethodException(facade.GetType().Name, method);
+            try
+            {
+                member.Invoke(facade, arguments);
+            }
+            catch (System.Reflection.TargetInvocationException ex)
+            {
+                throw ex.InnerException;
+            }
+        }
+
+        /// <summary>The selected platform's processing units: name, IP address, MAC address and the I/O units below each.</summary>
+        private static void PrintUnits()
+        {
+            for (var units = ((IPmPlatformsCollection)Get(platform, "ProcessingUnits")).GetEnumerator(); units.MoveNext();)
+            {
+                var unit = units.Current;
+                var identification = Get(unit, "Identification");
+                Console.WriteLine(Get(unit, "UniqueName") + "\t" + Get(identification, "IPAddress") + "\t" + Get(identification, "MACAddress"));
+                var ioUnits = unit.GetType().GetInterfaces().Any(i => i.GetProperty("IOUnits") != null) ? (System.Collections.IEnumerable)Get(unit, "IOUnits") : new object[0];
+                foreach (var ioUnit in ioUnits)
+                    Console.WriteLine("  " + Get(ioUnit, "Name"));
+            }
+        }
+
+        /// <summary>The DS1007's processor names: unit, identifier and name of each processor.</summary>
+        private static void PrintProcessorNames()
+        {
+            processorNames = ((IPmRegisteredDS1007Platform)platform).GetProcessorNames();
+            for (var units = processorNames.GetEnumerator(); units.MoveNext();)
+                for (var names = ((IPmProcessorNames)units.Current).GetEnumerator(); names.MoveNext();)
+                    Console.WriteLine(((PlatformObjects.Automation.PlatformProcessorNamesCollection.UnitProcessorNames)units.Current).Unit + "\t" + ((PlatformObjects.Automation.PlatformProcessorNamesCollection.ProcessorName)names.Current).Identifier + "\t" + ((IPmProcessorName)names.Current).Name);
+        }
 
         private static IPmRegisteredVEOSPlatform Veos => (IPmRegisteredVEOSPlatform)platform;
 

@@ -46,7 +46,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.Automation
                 Names = names.Select(n => new ProcessorName(n.First, n.Second)).ToList();
             }
 
-            internal string Unit { get; }
+            public string Unit { get; }
 
             internal List<ProcessorName> Names { get; }
 

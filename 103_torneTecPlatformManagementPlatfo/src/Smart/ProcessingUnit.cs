@@ -57,7 +57,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
         public IPlatformObject OwnerPlatform => ownerPlatform;
 
         /// <summary>The unit's node in its platform's hardware tree.</summary>
-        public IHardwareNode Root => (ownerPlatform as IHardwareTree)?.FindNodes(n => n is SmartHardwareNode node && node.Source == ObjectBase).FirstOrDefault();
+        public IHardwareNode Root => (ownerPlatform as IHardwareTree)?.FindNodes(n => n is SmartHardwareNode node && SmartSynchronizer.Instance.IsSame(node.Source, ObjectBase)).FirstOrDefault();
 
         /// <summary>The unit answers on the network (its entity is in the model).</summary>
         public bool IsProcessingUnitFunctional => ObjectBase != null;

@@ -109,7 +109,19 @@ namespace torneTec.PlatformManagement.PlatformObjects
             }
             InitHardwareTree(true);
             AddToMessageDispatcher();
+            SmartSynchronizer.Instance.HardwareConfigurationChanged += OnHardwareConfigurationChanged;
             return true;
+        }
+
+        /// <summary>A hardware configuration was read into the platform's model: its tree is built anew from it.</summary>
+        private void OnHardwareConfigurationChanged(object sender, string platformName)
+        {
+            if (platformName == PoName && HardwareTreeInternal != null)
+            {
+                HardwareNodesBuilderInternal.RefreshHardwareNodes(HardwareTreeInternal.Root);
+                ChildrenChanged(HardwareTreeInternal.Root.Children);
+                RefreshPlatformTree();
+            }
         }
 
         /// <summary>Subscribes each unit's messages with the message dispatcher (the smart platforms' adaptor of 012).</summary>
@@ -240,6 +252,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         protected override void Dispose(bool disposing)
         {
+            SmartSynchronizer.Instance.HardwareConfigurationChanged -= OnHardwareConfigurationChanged;
             messageDispatcherIds.ForEach(id => MessageHandling.MessageDispatcher.UnsubscribePlatform(id));
             messageDispatcherIds.Clear();
             SmartSynchronizer.Instance.RemovePlatform(PoName);
@@ -263,6 +276,16 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         /// <summary>The platform has more than one processor board.</summary>
         protected bool IsMultiprocessor => ProcessingUnits.Count() > 1;
+
+        /// <summary>
+        /// The builder of the platform's type beside the platform's class (DS1007HardwareNodesBuilder
+        /// for the DS1007, ...), over the platform's entity in the data model.
+        /// </summary>
+        protected override HardwareNodesBuilder NewHardwareNodesBuilder(Func<string, string> uniqueStringGetter, Func<HardareNodeModifyReason, IHardwareNode, object, bool> modifyHandler)
+        {
+            var builderClass = GetType().Assembly.GetType(GetType().Namespace + "." + PlatformTypeInternal + "HardwareNodesBuilder", true);
+            return (HardwareNodesBuilder)Activator.CreateInstance(builderClass, this, XmlParserInternal, uniqueStringGetter, modifyHandler, new Func<string, bool>(GetFromConfiguration), objectBase);
+        }
     }
 
     /// <summary>

@@ -66,6 +66,9 @@ namespace torneTec.PlatformManagement.PlatformObjects.Utils
 
         public static SmartSynchronizer Instance => instance.Value;
 
+        /// <summary>The model of a platform (by name) was changed by a hardware configuration.</summary>
+        public event EventHandler<string> HardwareConfigurationChanged;
+
         public Access Access { get; }
 
         public IDisposable Synchronizer { get; }
@@ -134,6 +137,12 @@ namespace torneTec.PlatformManagement.PlatformObjects.Utils
             return objectBase == null ? null : Access.DataAspect.GetDataAccessor<string>("EntityTypeName").GetValue(objectBase);
         }
 
+        /// <summary>Whether the two are the same entity of the model (the kernel may hand out an entity under several objects).</summary>
+        public bool IsSame(IObjectBase first, IObjectBase second)
+        {
+            return ReferenceEquals(first, second) || (first != null && second != null && Access.DataAspect.GetDataAccessor<long>("EntityId").GetValue(first) == Access.DataAspect.GetDataAccessor<long>("EntityId").GetValue(second));
+        }
+
         /// <summary>Whether the entity plays the role (its type, or a role of its type).</summary>
         public bool IsOfRole(IObjectBase objectBase, string role)
         {
@@ -184,7 +193,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.Utils
         {
             var related = Related(relation, node.Source, forward).ToList();
             var candidates = forward ? node.Children : new[] { node.Parent };
-            return candidates.OfType<SmartHardwareNode>().Where(n => related.Contains(n.Source)).ToList();
+            return candidates.OfType<SmartHardwareNode>().Where(n => related.Any(r => IsSame(r, n.Source))).ToList();
         }
 
         /// <summary>
@@ -201,6 +210,10 @@ namespace torneTec.PlatformManagement.PlatformObjects.Utils
             using (var stream = File.OpenRead(htfxFilePath))
             {
                 result = AccessPlatformSynchronisation.InitializeHardwareConfiguration(handle, Synchronizer, stream);
+            }
+            if (result.Succeeded)
+            {
+                HardwareConfigurationChanged?.Invoke(this, platformName);
             }
             return new OperationResult(result.Succeeded, result.MessageInformation?.First);
         }

@@ -25,7 +25,7 @@ namespace torneTec.Common.CorePlatformManagement.InventoryReader
 
         // The device's attributes and child elements under the model's names.
         private static readonly Dictionary<string, string> s_Properties = new Dictionary<string, string>
-            { { "Name", "Name" }, { "Type", "BoardType" }, { "Address", "IPAddress" }, { "Serial", "SerialNumber" }, { "Firmware", "FirmwareVersion" }, { "MacAddress", "MacAddress" } };
+            { { "Name", "Name" }, { "Type", "BoardType" }, { "Address", "IPAddress" }, { "Serial", "SerialNumber" }, { "Firmware", "FirmwareVersion" }, { "MacAddress", "MacAddress" }, { "Cores", "NumberOfCores" } };
         private static readonly Dictionary<string, string> s_Children = new Dictionary<string, string>
             { { "IOUnit", "ToAttachedBoards" }, { "EthernetAdapter", "ToEthernetAdapter" }, { "EthernetSwitch", "ToEthernetSwitch" } };
 
