@@ -60,6 +60,7 @@ namespace torneTec.PlatformManagement.PmAutomationClient
             ["processor-names"] = Verb(0, a => PrintProcessorNames()),
             ["processor-name"] = Verb(3, a => processorNames.Item(a[0]).Item(a[1]).Name = a[2]),
             ["apply-processor-names"] = Verb(0, a => Console.WriteLine("Applied: " + ((IPmRegisteredDS1007Platform)platform).ApplyProcessorNames(processorNames))),
+            ["further-processing"] = Verb(1, a => Console.WriteLine(a[0] + ": " + ((InterfaceDefinitions.PlatformManagement.IPlatformFurtherProcessing)Platform).PlatformFurtherProcessing((InterfaceDefinitions.PlatformManagement.SubsequentWorkId)Enum.Parse(typeof(InterfaceDefinitions.PlatformManagement.SubsequentWorkId), a[0])))),
         };
 
         private static IPmPlatformProcessorNames processorNames;

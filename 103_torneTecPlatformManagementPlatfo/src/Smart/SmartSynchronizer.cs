@@ -126,12 +126,6 @@ namespace torneTec.PlatformManagement.PlatformObjects.Utils
             }
         }
 
-        public IObjectBase GetPlatformEntity(string platformName)
-        {
-            var handle = GetPlatformHandle(platformName);
-            return handle == null ? null : AccessPlatformSynchronisation.GetPlatformEntity(handle, Synchronizer);
-        }
-
         public string GetEntityType(IObjectBase objectBase)
         {
             return objectBase == null ? null : Access.DataAspect.GetDataAccessor<string>("EntityTypeName").GetValue(objectBase);

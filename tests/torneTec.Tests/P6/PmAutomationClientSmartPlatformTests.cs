@@ -53,12 +53,13 @@ namespace torneTec.Tests.P6
         {
             using (var run = new SmartProgramRun())
             {
-                var applied = run.Client("register DS1007 10.2.0.4 processor-names processor-name DS1007 Core1 engine processor-name DS1007_B Core2 plant apply-processor-names");
+                var applied = run.Client("register DS1007 10.2.0.4 processor-names processor-name DS1007 Core1 engine processor-name DS1007_B Core2 plant apply-processor-names further-processing requestRename further-processing requestDownload");
                 Assert.True(applied.ExitCode == 0, applied.Output);
-                Assert.Contains("DS1007\tCore1\t\nDS1007\tCore2\t\nDS1007_B\tCore1\t\nDS1007_B\tCore2\t\nApplied: True", applied.Output);
+                Assert.Contains("DS1007\tCore1\t\nDS1007\tCore2\t\nDS1007_B\tCore1\t\nDS1007_B\tCore2\t\nApplied: True\nrequestRename: True\nrequestDownload: True", applied.Output);
 
-                var later = run.Client("refresh select ds1007 processor-names");
+                var later = run.Client("refresh select ds1007 processor-names processor-name DS1007 Core2 io processor-name DS1007_B Core1 logger apply-processor-names further-processing requestDownload");
                 Assert.Contains("DS1007\tCore1\tengine\nDS1007\tCore2\t\nDS1007_B\tCore1\t\nDS1007_B\tCore2\tplant", later.Output);
+                Assert.Contains("Applied: True\nrequestDownload: False", later.Output);
             }
         }
 
