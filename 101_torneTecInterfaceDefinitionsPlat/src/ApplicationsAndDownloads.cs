@@ -9,13 +9,15 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     /// </summary>
     public enum DownloadResult
     {
+        Success,
         ResultUnknown,
         Downloaded,
         AlreadyDownloaded,
         AlreadyDownloadedAndStarted,
         DownloadAborted,
         DownloadFailed,
-        Success = Downloaded,
+        InappropriateModel,
+        Cancel,
         AlreadyLoaded = AlreadyDownloaded,
         Aborted = DownloadAborted,
         Failure = DownloadFailed,
@@ -54,6 +56,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         ApplicationState State { get; }
 
         string Name { get; }
+
+        /// <summary>The application's parts, one per processing unit.</summary>
+        System.Collections.Generic.IEnumerable<IRealTimeApplicationPart> ApplicationParts { get; }
     }
 
     /// <summary>

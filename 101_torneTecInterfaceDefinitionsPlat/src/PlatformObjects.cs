@@ -102,6 +102,11 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         Module,
         ModuleName,
         CanCreateIndexBasedProperties,
+        IsRTAEraseSupported,
+        EditingProcessorNames,
+        Icon,
+        StackIcon,
+        EnableAutomation,
         GigalinkNeighbours = GigalinkNeighbors,
         SerialNo = SerialNumber,
         IsPlugged = Plugin_State,
@@ -125,7 +130,11 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         AvailableDeviceName = CldBoardnr,
         Identifier = Name,
         InterfaceConnection = InterfaceConnectionType,
-        IsConnected = Plugin_State
+        IsConnected = Plugin_State,
+        PO_INFO_IMAGE_ID = Icon,
+        PO_INFO_STACK_ID = StackIcon,
+        PO_INFO_TYPENAME = PlatformTypeString,
+        PO_INFO_ENABLE_AUTOMATION = EnableAutomation
     }
 
     public interface IPlatformInformation
@@ -159,8 +168,19 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         HardReset = 2048,
         Silent = 4096,
         ExperimentState = 8192,
+        NoReset = 16384,
+        KeepWriteableVariables = 32768,
+        ConsiderReducedCompatibilityBehaviorV1 = 65536,
+        DontStart = 131072,
+        OptimizeImages = 262144,
+        IgnoreModel = 524288,
+        Bypass = 1048576,
+        ReplaceActiveApp = 2097152,
+        DownLoadAsDefaultApp = 4194304,
         Flash = LoadToFlash,
-        Reload = ForceLoad
+        Reload = ForceLoad,
+        AfterLoad = LoadAndStart,
+        StartApplication = StartApp
     }
 
     public interface IRealTimeApplication
@@ -177,6 +197,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         bool Start();
 
         bool Stop();
+
+        bool Unload();
     }
 
     public interface IRealTimeApplications : IEnumerable
@@ -230,8 +252,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     public interface ISteeredDownloadSupportingPlatform
     {
         /// <summary>
-        /// Loads the application under the steerer; 0 on success.
+        /// Loads the application under the steerer; Success (0) where it is loaded.
         /// </summary>
-        int LoadRealTimeApplication(string applicationFullPath, IDownloadSteerer downloadSteerer, out IRealTimeApplication application);
+        DownloadResult LoadRealTimeApplication(string applicationFullPath, IDownloadSteerer downloadSteerer, out IRealTimeApplication application);
     }
 }

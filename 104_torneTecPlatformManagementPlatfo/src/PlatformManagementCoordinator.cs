@@ -95,6 +95,7 @@ namespace torneTec.PlatformManagement
             featureManager.AddFeature("SdfParserProvider", new torneTec.PlatformManagement.PlatformObjects.Utils.SdfParserProvider());
             featureManager.AddFeature(PlatformManagementConstants.ProcessorNameEditingProvider, new torneTec.PlatformManagement.Foundation.Forests.ProcessorNameEditingProvider());
             platformObjectManager = new PlatformObjectManager(featureManager, configurations, globalConfiguration);
+            featureManager.AddFeature(PlatformManagementConstants.ProcessorNameEditingProvider, new ProcessorNameEditingProvider(platformObjectManager));
             commandManager = new CommandManager(this);
             foreach (var configuration in configurations)
             {

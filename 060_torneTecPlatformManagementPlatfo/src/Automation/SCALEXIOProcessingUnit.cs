@@ -413,11 +413,11 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                 // Only two states are reported: Accessible or Inaccessible.
                 if(IsOwnerPlatformAccessible())
                 {
-                    return ConnectionState.Accessible;
+                    return ConnectionState.Connected;
                 }
                 else
                 {
-                    return ConnectionState.Inaccessible;
+                    return ConnectionState.Disconnected;
                 }
             }
         }
@@ -462,7 +462,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                 IHardwareProperties hwProps;
                 hwProps = this.hwNodeGetter() as IHardwareProperties;
                 hwProps.SetProperty("MemberOfRack", Name);
-                exceptionString = TLSMessageWrapper.GetError(ctx.ContextMessage);
+                exceptionString = Foundation.Utils.TLSMessageWrapper.GetError(ctx.ContextMessage);
             }
 
             // The property is read back after the set, because SetProperty does not signal failure

@@ -9,20 +9,30 @@ using torneTec.PlatformManagement.Platforms;
 namespace torneTec.PlatformManagement.Foundation.Forests
 {
     /// <summary>
-    /// The processor names of a platform's processors: per platform name its
-    /// ("ProcessorName", name) pairs.
+    /// The processor names of a platform: per platform or processing unit (by name) the pairs
+    /// of an identifier ("ProcessorName" for a multiprocessor member; Core1, Core2, ... for a
+    /// processing unit's processors) and the processor's name; an empty name stands for the
+    /// name that the real-time application gives the processor.
     /// </summary>
     public class ProcessorNameForest
     {
         public ProcessorNameForest(IPlatformObject owner, IDictionary<string, IEnumerable<Pair<string, string>>> processorNames)
         {
             Owner = owner;
-            ProcessorNames = processorNames;
+            ProcessorNames = processorNames.ToDictionary(p => p.Key, p => (IEnumerable<Pair<string, string>>)p.Value.ToList());
         }
 
         public IPlatformObject Owner { get; }
 
+        public IPlatformObject Platform => Owner;
+
         public IDictionary<string, IEnumerable<Pair<string, string>>> ProcessorNames { get; }
+
+        /// <summary>The processing units (the forest's top nodes).</summary>
+        public IEnumerable<string> TopNodes => ProcessorNames.Keys;
+
+        /// <summary>The processor names of a processing unit.</summary>
+        public IEnumerable<Pair<string, string>> Children(string processingUnit) => ProcessorNames.TryGetValue(processingUnit, out var names) ? names : Enumerable.Empty<Pair<string, string>>();
     }
 
     /// <summary>

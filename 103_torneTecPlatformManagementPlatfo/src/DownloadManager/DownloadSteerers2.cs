@@ -18,7 +18,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
             Options = options;
         }
 
-        protected MessageWrapper MessageWrapper { get; }
+        public MessageWrapper MessageWrapper { get; }
 
         public LoadOption Options { get; }
 
@@ -46,7 +46,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
                 case "ApplicationTargetFlash":
                     return (Options & LoadOption.LoadToFlash) != 0;
                 case "AutoStart":
-                    return (Options & LoadOption.LoadAndStart) != 0;
+                    return (Options & (LoadOption.LoadAndStart | LoadOption.StartApp)) != 0;
                 default:
                     return true;
             }

@@ -16,7 +16,14 @@ namespace torneTec.PlatformManagement.PlatformObjects.RegisterInfo
         AlreadyInUse = 2,
         InvalidFormat = 4,
         Length = InvalidLength,
-        Syntax = InvalidFormat
+        Syntax = InvalidFormat,
+        NoError = None,
+        Undefined = None,
+        AlreadyUsed = AlreadyInUse,
+        AlreadyExists = AlreadyInUse,
+        InUse = AlreadyInUse,
+        InvalidSyntax = InvalidFormat,
+        NullOrEmpty = InvalidLength
     }
 
     /// <summary>
