@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
+using torneTec.PlatformManagement.PlatformObjects.Utils;
 
 namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
 {

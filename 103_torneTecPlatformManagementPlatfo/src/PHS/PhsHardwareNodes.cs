@@ -6,6 +6,8 @@ using torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.PlatformObjects.HardwareNodes;
 
+using torneTec.PlatformManagement.PlatformObjects.Utils;
+
 namespace torneTec.PlatformManagement.PlatformObjects
 {
     /// <summary>
@@ -124,6 +126,9 @@ namespace torneTec.PlatformManagement.PlatformObjects
         public bool Start() => platform.StartRtp();
 
         public bool Stop() => platform.StopRtp();
+
+        /// <summary>A PHS board has no unload: its application stays until another is loaded or the flash is cleared.</summary>
+        public bool Unload() => false;
 
         /// <summary>The application of the board; null where it holds none.</summary>
         internal static PhsRealTimeApplication Read(PhsBasePlatformNG platform, IClibPlatformAccess access)

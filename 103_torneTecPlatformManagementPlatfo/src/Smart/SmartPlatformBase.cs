@@ -12,6 +12,7 @@ using torneTec.PlatformManagement.Foundation;
 using torneTec.PlatformManagement.PlatformObjects.HardwareNodes;
 using torneTec.PlatformManagement.PlatformObjects.Utils;
 using ApplicationState = torneTec.PlatformManagement.Automation.ApplicationState;
+using CoreRealTimeApplication = torneTec.Common.CorePlatformManagement.Operations.RealTimeApplication;
 
 namespace torneTec.PlatformManagement.PlatformObjects
 {
@@ -184,7 +185,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
                 {
                     return new RealTimeApplications();
                 }
-                return new RealTimeApplications(RealTimeApplication.GetApplicationIds(handle).Select(id => (IRealTimeApplication)new SmartRealTimeApplication(this, handle, id)));
+                return new RealTimeApplications(CoreRealTimeApplication.GetApplicationIds(handle).Select(id => (IRealTimeApplication)new SmartRealTimeApplication(this, handle, id)));
             }
         }
 
@@ -229,17 +230,17 @@ namespace torneTec.PlatformManagement.PlatformObjects
                 System.Diagnostics.Trace.TraceError("The platform " + PoName + " is not accessible.");
                 return null;
             }
-            var result = RealTimeApplication.Download(handle, Path.GetFullPath(applicationFullPath));
+            var result = CoreRealTimeApplication.Download(handle, Path.GetFullPath(applicationFullPath));
             if (!result.Succeeded)
             {
                 System.Diagnostics.Trace.TraceError(result.MessageInformation?.First);
                 MessageWrapperIfAny?.SubmitAndForget(NewMessageWithModuleName(new Messages.ErrorPlaceholderDialogOK(result.MessageInformation?.First), PoName));
                 return null;
             }
-            var id = RealTimeApplication.GetLoadedApplication(handle) ?? 0;
+            var id = CoreRealTimeApplication.GetLoadedApplication(handle) ?? 0;
             if (toFlash)
             {
-                RealTimeApplication.ActivateFlashApplication(handle, id);
+                CoreRealTimeApplication.ActivateFlashApplication(handle, id);
             }
             var application = new SmartRealTimeApplication(this, handle, id);
             OnRealTimeApplicationLoaded(new RTPEventArgs(application.Name, application.FullPath, File.GetLastWriteTime(application.FullPath), toFlash));
@@ -305,7 +306,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         public ulong ID { get; }
 
-        private IDictionary<string, object> Information => RealTimeApplication.GetApplicationInformation(handle, ID) ?? new Dictionary<string, object>();
+        private IDictionary<string, object> Information => CoreRealTimeApplication.GetApplicationInformation(handle, ID) ?? new Dictionary<string, object>();
 
         public string FullPath => Information.TryGetValue("Path", out var path) ? path as string : null;
 
@@ -313,13 +314,15 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         public ApplicationState State => Information.TryGetValue("State", out var state) && "Running".Equals(state) ? ApplicationState.Running : ApplicationState.Stopped;
 
-        public IEnumerable<IRealTimeApplicationPart> ApplicationParts => RealTimeApplication.GetApplicationPartIds(handle, ID).Select(p => (IRealTimeApplicationPart)new SmartRealTimeApplicationPart(handle, p)).ToList();
+        public DateTime BuildDateTime => Information.TryGetValue("BuildTime", out var buildTime) && DateTime.TryParse(buildTime as string, out var time) ? time : DateTime.MinValue;
 
-        public bool Start() => RealTimeApplication.StartApplication(handle, ID).Succeeded;
+        public IEnumerable<IRealTimeApplicationPart> ApplicationParts => CoreRealTimeApplication.GetApplicationPartIds(handle, ID).Select(p => (IRealTimeApplicationPart)new SmartRealTimeApplicationPart(handle, p)).ToList();
 
-        public bool Stop() => RealTimeApplication.StopApplication(handle, ID).Succeeded;
+        public bool Start() => CoreRealTimeApplication.StartApplication(handle, ID).Succeeded;
 
-        public bool Unload() => RealTimeApplication.UnloadApplication(handle, ID).Succeeded;
+        public bool Stop() => CoreRealTimeApplication.StopApplication(handle, ID).Succeeded;
+
+        public bool Unload() => CoreRealTimeApplication.UnloadApplication(handle, ID).Succeeded;
 
         public bool Pause() => false;
 
@@ -337,7 +340,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
             ID = id;
         }
 
-        private IDictionary<string, object> Information => RealTimeApplication.GetApplicationPartInformation(handle, ID) ?? new Dictionary<string, object>();
+        private IDictionary<string, object> Information => CoreRealTimeApplication.GetApplicationPartInformation(handle, ID) ?? new Dictionary<string, object>();
 
         public string Name => Information.TryGetValue("Name", out var name) ? name as string : null;
 
