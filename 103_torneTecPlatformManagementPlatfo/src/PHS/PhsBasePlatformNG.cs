@@ -279,7 +279,8 @@ namespace torneTec.PlatformManagement.PlatformObjects
                     InterfaceTypeInfo = ClibConnectionType == ConnectionType.Network ? "net" : "bus",
                     MessageAlias = PoName,
                     PlatformName = PoName,
-                    PlatformType = ProvidedPlatformType.ToString(),
+                    // The Clib adaptor reads the MicroAutoBox's messages by its name DS1401 (the type's other names: MABX, Hardware).
+                    PlatformType = ProvidedPlatformType == PlatformType.MABX ? "DS1401" : ProvidedPlatformType.ToString(),
                 }, out Guid id);
                 if (result.ReturnCode == MessageDispatcherReturnCode.OK || result.ReturnCode == MessageDispatcherReturnCode.AlreadyLoaded)
                 {
