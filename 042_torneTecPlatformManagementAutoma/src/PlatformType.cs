@@ -211,7 +211,7 @@ namespace torneTec.PlatformManagement.Automation
         MicroMicroNet = 39,
         BypassPowerPc = 40,
         PmDS1005 = DS1005,
-        Hardware = 41,
+        Hardware = MABX,
 
         /// <summary>A multiprocessor system (of PHS processor boards).</summary>
         MultiProcessorPlatform = MultiProcessor,
@@ -219,10 +219,10 @@ namespace torneTec.PlatformManagement.Automation
         /// <summary>The PHS processor board that multiprocessor systems of single-processor boards are made of.</summary>
         PCIboardsMono = DS1006,
 
-        Unknown = 42,
+        Unknown = 41,
 
         /// <summary>A multiprocessor system of two cores of one board (never reset as a whole).</summary>
-        Mp2Dualcore = 43
+        Mp2Dualcore = 42
 
 
 
