@@ -58,9 +58,15 @@ namespace torneTec.PlatformManagement.PlatformObjects
         /// The platform's message wrapper, under the platform management's module number, the
         /// platform's sub module number and its name; created at the first use.
         /// </summary>
-        public torneTec.Common.MessageHandler.MessageWrapper.MessageWrapper MessageWrapper => TLSMessageWrapper ?? (TLSMessageWrapper = new TLSMessageWrapper(PlatformManagementConstants.s_PlatformManagement, GetSubModuleNumber(), PoName));
+        public torneTec.Common.MessageHandler.MessageWrapper.MessageWrapper MessageWrapper => TLSMessageWrapper;
 
-        protected TLSMessageWrapper TLSMessageWrapper { get; set; }
+        protected TLSMessageWrapper TLSMessageWrapper
+        {
+            get { return tlsMessageWrapper ?? (tlsMessageWrapper = new TLSMessageWrapper(PlatformManagementConstants.s_PlatformManagement, GetSubModuleNumber(), PoName)); }
+            set { tlsMessageWrapper = value; }
+        }
+
+        private TLSMessageWrapper tlsMessageWrapper;
 
         /// <summary>The message wrapper where one is there or a message handler can be had, else null.</summary>
         protected torneTec.Common.MessageHandler.MessageWrapper.MessageWrapper MessageWrapperIfAny

@@ -5,7 +5,9 @@
 // (refresh registers the platforms of the recent hardware that an earlier start registered).
 // Each platform family adds its verbs to the table; the PHS boards:
 //   PmAutomationClient register DS1401 10.0.0.5 phs-load MicroAutoBox app.ppc phs-app phs-stop phs-clear-flash
-// (refresh also registers the bus boards that a Clib scan finds).
+// (refresh also registers the bus boards that a Clib scan finds); a multiprocessor system (its
+// members and processor names; phs-load, phs-stop and phs-app load, stop and show its .sdf):
+//   PmAutomationClient refresh select MultiProcessor mp-members mp-set-processor-name 1 CPU_B mp-topology
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -62,6 +64,11 @@ namespace torneTec.PlatformManagement.PmAutomationClient
             ["phs-details"] = Verb(0, a => PrintProperties(platform.GetType().GetProperty("BoardDetails").GetValue(platform))),
             ["phs-memory"] = Verb(0, a => PrintProperties(platform.GetType().GetProperty("MemoryInfo").GetValue(platform))),
             ["phs-info"] = Verb(1, a => Console.WriteLine(Platform.GetPlatformInformation((InterfaceDefinitions.PlatformManagement.PlatformInformation)Enum.Parse(typeof(InterfaceDefinitions.PlatformManagement.PlatformInformation), a[0], true)))),
+            // multiprocessor systems (051): the members (name and processor name), their processor names, the topology check
+            ["mp-members"] = Verb(0, a => { foreach (var member in Members) Console.WriteLine(Name(member) + "\t" + Multiprocessor.GetProcessorName(Name(member))); }),
+            ["mp-processor-name"] = Verb(1, a => Console.WriteLine(Multiprocessor.GetProcessorName(MemberIndex(a[0])))),
+            ["mp-set-processor-name"] = Verb(2, a => Multiprocessor.SetProcessorName(MemberIndex(a[0]), a[1])),
+            ["mp-topology"] = Verb(0, a => Console.WriteLine(Multiprocessor.IsTopologyValid() ? "Topology valid" : "Topology invalid")),
             ["phs-ioboards"] = Verb(0, a => { foreach (IPmIOPlatform io in Phs.IOPlatforms) Console.WriteLine(io.Name + "\t" + io.Type + "\t" + io.SerialNumber); }),
         };
 
@@ -71,6 +78,20 @@ namespace torneTec.PlatformManagement.PmAutomationClient
 
         /// <summary>The selected platform behind its automation facade (its tree and node menus).</summary>
         private static PlatformObjects.BasePlatformNG Platform => (PlatformObjects.BasePlatformNG)((PlatformObjects.Automation.BasePlatformNGAutomation)platform).OwnerPlatform;
+
+        private static IPmRegisteredMultiProcessorPlatform Multiprocessor => (IPmRegisteredMultiProcessorPlatform)platform;
+
+        private static IEnumerable<object> Members
+        {
+            get
+            {
+                for (var members = Multiprocessor.Platforms.GetEnumerator(); members.MoveNext();)
+                    yield return members.Current;
+            }
+        }
+
+        /// <summary>A member by its position (a number) or its name.</summary>
+        private static object MemberIndex(string index) => int.TryParse(index, out int position) ? (object)position : index;
 
         private static PlatformObjects.Automation.BasePlatformNGAutomation Phs => (PlatformObjects.Automation.BasePlatformNGAutomation)platform;
 

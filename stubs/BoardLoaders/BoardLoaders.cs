@@ -85,9 +85,15 @@ namespace torneTec.Common.BoardLoaders
             return true;
         }
 
+        /// <summary>The processor runs its firmware's check loop: the application that the board holds stops.</summary>
         public bool StartHardwareCheckLoop()
         {
-            return clibAccessGetter?.Invoke() != null;
+            if (clibAccessGetter?.Invoke() == null)
+            {
+                return false;
+            }
+            SimulatedHardware.Update(document => SimulatedHardware.FindBoard(document, network, boardIndex)?.Element("Application")?.SetAttributeValue("State", "Stopped"));
+            return true;
         }
 
         /// <summary>Removes the flash application, or empties the areas named (FlightRecorder, NonVolatileData).</summary>

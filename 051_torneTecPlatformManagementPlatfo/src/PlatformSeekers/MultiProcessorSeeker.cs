@@ -119,6 +119,7 @@ namespace torneTec.PlatformManagement.PlatformSeekers
                     }
                 }
                 (platform as BasePlatform)?.Register(platformInfo);
+                RegisterInfoServer.RecentHardware.UpdateItems(new[] { platformInfo });
                 // The topology check (on unless the register info turns it off) writes Topology.inf.
                 system.TopologyCheckEnabled = !platformInfo.Configuration.TryGetValue("EnableTopologyCheck", out object enabled) || Convert.ToInt32(enabled) != 0;
                 system.CheckMpTopology();

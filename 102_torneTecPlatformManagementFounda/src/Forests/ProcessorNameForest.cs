@@ -86,6 +86,21 @@ namespace torneTec.PlatformManagement.Foundation.Forests
             {
                 name.Key.ProcessorName = name.Value;
             }
+            // The names are kept with the members' register infos in the recent hardware, which
+            // registers them again in a later start.
+            var owner = forest.Owner as torneTec.PlatformManagement.PlatformObjects.BasePlatform;
+            if (owner?.RegistrationInfo is IPlatformRegisterInfo registerInfo)
+            {
+                foreach (var child in registerInfo.Children)
+                {
+                    var member = names.Keys.FirstOrDefault(m => (m as IPlatformObject)?.PoName == child.Name);
+                    if (member != null)
+                    {
+                        child.Configuration["ProcessorName"] = names[member];
+                    }
+                }
+                (owner.FeatureManager?.Coordinator?.PlatformObjectManager as IPlatformObjectManager)?.PlatformRegisterInfoServer.RecentHardware.UpdateItems(new[] { registerInfo });
+            }
             return true;
         }
     }

@@ -47,6 +47,7 @@ namespace torneTec.Tests.P5
             start.EnvironmentVariables["XDG_DATA_HOME"] = Path.Combine(Home, "data");
             start.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(Home, "config");
             start.EnvironmentVariables["TORNETEC_SIMULATED_HARDWARE"] = HardwareFile;
+            start.EnvironmentVariables["TORNETEC_CONFIG"] = Path.Combine(Home, "cfg");
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
             using (var process = Process.Start(start))
             {
