@@ -28,18 +28,8 @@ namespace torneTec.PlatformManagement.PlatformSeekers
         {
         }
 
-        protected override string BusBoardType => null;
-
-        /// <summary>The recent systems, then the systems on the bus that no platform holds yet.</summary>
-        protected override bool SeekRecentPlatforms(IEnumerable<InterfaceConnectionType> connectionTypes)
-        {
-            base.SeekRecentPlatforms(connectionTypes);
-            if (connectionTypes.Contains(InterfaceConnectionType.Bus))
-            {
-                SeekAvailablePlatforms(new[] { InterfaceConnectionType.Bus });
-            }
-            return true;
-        }
+        /// <summary>The member boards that the Clib scan of the bus looks for.</summary>
+        protected override string BusBoardType => string.Join(",", MemberTypes);
 
         /// <summary>
         /// Groups the member boards that a Clib scan finds by their Gigalink links and registers each
