@@ -142,9 +142,9 @@ namespace torneTec.Tests.P5
                 ((IPlatformManagementAccess)coordinator).RefreshPlatforms();
                 var system = (ISteeredDownloadSupportingPlatform)((IPlatformManagementAccess)coordinator).RegisteredPlatforms.Single(p => p.PoName == "MultiProcessor");
 
-                int result = system.LoadRealTimeApplication(Path.Combine(environment.Root, "app.sdf"), new AutomationDownloadSteerer(false, true), out IRealTimeApplication application);
+                DownloadResult result = system.LoadRealTimeApplication(Path.Combine(environment.Root, "app.sdf"), new AutomationDownloadSteerer(false, true), out IRealTimeApplication application);
 
-                Assert.NotEqual(0, result);
+                Assert.NotEqual(DownloadResult.Success, result);
                 Assert.Equal(new[] { "MultiProcessor: loading 0 %", "MultiProcessor: loading 20 %", "MultiProcessor: loading 40 %", "MultiProcessor: loading 70 %" }, progress.Lines.Take(4));
                 var boards = XDocument.Load(hardware).Root.Elements("Board").ToList();
                 Assert.Equal("Running", (string)boards[0].Element("Application").Attribute("State"));
