@@ -93,7 +93,6 @@ namespace torneTec.PlatformManagement
             featureManager = new FeatureManager(this, new STAInvoker());
             featureManager.AddFeature("RefreshInterfaceConnectionProvider", this);
             featureManager.AddFeature("SdfParserProvider", new torneTec.PlatformManagement.PlatformObjects.Utils.SdfParserProvider());
-            featureManager.AddFeature(PlatformManagementConstants.ProcessorNameEditingProvider, new torneTec.PlatformManagement.Foundation.Forests.ProcessorNameEditingProvider());
             platformObjectManager = new PlatformObjectManager(featureManager, configurations, globalConfiguration);
             featureManager.AddFeature(PlatformManagementConstants.ProcessorNameEditingProvider, new ProcessorNameEditingProvider(platformObjectManager));
             commandManager = new CommandManager(this);

@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.Linq;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.Internal;
+using torneTec.InterfaceDefinitions.PlatformManagement.MPPlatformInterfaces;
+using torneTec.PlatformManagement.Platforms;
 using torneTec.PlatformManagement.Foundation.Forests;
 
 namespace torneTec.PlatformManagement.Coordinator
@@ -23,9 +25,14 @@ namespace torneTec.PlatformManagement.Coordinator
             this.platformObjectManager = platformObjectManager;
         }
 
-        /// <summary>Applies the names to the units of the platform's register info; false where a unit is not the platform's.</summary>
+        /// <summary>Applies the names to the units of the platform's register info; false where a unit is not the platform's.
+        /// A multiprocessor system's (or member's) names go to its members.</summary>
         public bool ApplyProcessorNames(ProcessorNameForest processorNames)
         {
+            if (processorNames.Platform is IMPConfiguration || processorNames.Platform is IMultiprocessorMember)
+            {
+                return new Foundation.Forests.ProcessorNameEditingProvider().ApplyProcessorNames(processorNames);
+            }
             var registerInfo = (processorNames.Platform as IPlatformRegister)?.RegisterInfo;
             if (registerInfo == null)
             {
