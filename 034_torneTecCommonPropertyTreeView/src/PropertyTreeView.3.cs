@@ -70,7 +70,7 @@ namespace torneTec.Common.PropertyTreeView
                 {
                     // Editability is checked for the group's first row, not for the row being
                     // drawn.
-                    readOnly = !valueColumn.IsEditable(gO);
+                    readOnly = !valueColumn.IsEditable(new[] { gO });
                 }
                 if (readOnly)
                 {

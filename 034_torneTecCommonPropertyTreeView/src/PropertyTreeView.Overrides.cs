@@ -233,8 +233,8 @@ namespace torneTec.Common.PropertyTreeView
             // Changes of the relevant property forests are forwarded to the top nodes forest.
 
 
-            VoidFunctor<IForest<IProperty<T, object>>, ForestChangedEventArgs<IProperty<T, object>>> fC = delegate
-                                                (IForest<IProperty<T, object>> sender, ForestChangedEventArgs<IProperty<T, object>> eA)
+            VoidFunctor<object, ForestChangedEventArgs<IProperty<T, object>>> fC = delegate
+                                                (object sender, ForestChangedEventArgs<IProperty<T, object>> eA)
             {
                 topNodesForest.RaiseEvent();
             };
@@ -289,8 +289,8 @@ namespace torneTec.Common.PropertyTreeView
                     }
                     return new EmptyEnumerable<object>();
                 };
-                VoidFunctor<IForest<IProperty<T, object>>, ForestChangedEventArgs<IProperty<T, object>>> fC = delegate
-                                                    (IForest<IProperty<T, object>> c, ForestChangedEventArgs<IProperty<T, object>> e)
+                VoidFunctor<object, ForestChangedEventArgs<IProperty<T, object>>> fC = delegate
+                                                    (object c, ForestChangedEventArgs<IProperty<T, object>> e)
                 {
                     genObj.RaiseEvent();
                 };

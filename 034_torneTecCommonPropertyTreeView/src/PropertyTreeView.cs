@@ -149,7 +149,7 @@ namespace torneTec.Common.PropertyTreeView
         /// <param name="f">The forest transaction functor.</param>
         public void SetForestTransactionFunctor(Functor<TreeViewBase, IDisposable> f)
         {
-            m_TreeView.TreeView.SetForestTransactionFunctor((Functor<TreeView<IGenericObject>, IDisposable>)f);
+            m_TreeView.TreeView.SetForestTransactionFunctor(tV => f(tV));
         }
 
         /// <summary>

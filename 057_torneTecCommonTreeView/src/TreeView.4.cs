@@ -399,7 +399,7 @@ namespace torneTec.Common.TreeView
 
           IType type = column.ValueType(seq);
 
-          VoidFunctor<object, CustomDrawNodeCellEventArgs> customDrawFunctor = m_CustomDrawNodeCellFunctorForType[type];
+          VoidFunctor<object, CustomDrawNodeCellEventArgs> customDrawFunctor = type == null ? null : m_CustomDrawNodeCellFunctorForType[type];
 
           if (customDrawFunctor != null)
           {

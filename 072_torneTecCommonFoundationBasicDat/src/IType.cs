@@ -49,6 +49,9 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
 
         IType SetTypeElementType { get; }
 
+        /// <summary>The unit of the values (such as "mm"), or null.</summary>
+        string Unit { get; }
+
         IEnumerable<IType> SuperTypes { get; }
 
         /// <summary>Writes a value for a reader in the static and dynamic environment.</summary>

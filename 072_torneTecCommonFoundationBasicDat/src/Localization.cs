@@ -35,6 +35,12 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
             return args == null || args.Length == 0 ? t : t.Contains("{0}") ? string.Format(t, args) : t + string.Concat(args.Select(a => a?.ToString()));
         }
 
+        /// <summary>The localized text of a typed input (a caption, a name), by its text.</summary>
+        public static string LocalizeTypedDefault(object input, string type, string staticEnv, string dynEnv)
+        {
+            return input == null ? null : (string)Localize(input.ToString(), staticEnv, dynEnv, type);
+        }
+
         public static string LocalizeDefault(this string defaultText, string staticEnv, string dynEnv = null, params object[] args)
         {
             string t = (string)Localize(defaultText, staticEnv, dynEnv, "Text");

@@ -38,7 +38,7 @@ namespace torneTec.Common.Foundation.GUIDataStructures.Column
 
         public void SetLocalAdditionalInformation(string name, object v) { local[name] = v; }
 
-        public string Caption { get { return AdditionalInformation("Caption") as string ?? ""; } }
+        public string Caption { get { return AdditionalInformation("Caption") as string ?? ""; } set { local["Caption"] = value; } }
 
         public int Width
         {
@@ -182,7 +182,7 @@ namespace torneTec.Common.Foundation.GUIDataStructures.Column
 
         void PropertyChanged(object sender, PropertyChangedEventArgs<T, object> eA)
         {
-            changed?.Invoke(this, new ColumnChangedEventArgs<T>(eA.Changed));
+            changed?.Invoke(this, new ColumnChangedEventArgs<T>(eA?.Changed));
         }
 
         public override void Dispose()

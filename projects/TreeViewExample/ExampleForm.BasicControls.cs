@@ -51,6 +51,7 @@ namespace torneTec.Common.TreeViewExample
             columnEditor.OnApplyFunctor = ApplyShownColumns;
             columnEditor.OnCancelFunctor = () => { Console.WriteLine("Columns: cancelled"); columnEditor.Refresh(); };
             AddTab(tabs, "Columns", columnEditor);
+            BuildPropertyViews(tabs);
             split.Panel2.Controls.Add(tabs);
             CloseMessageBoxes();
 

@@ -369,7 +369,7 @@ namespace torneTec.Common.TreeViewExample
                         case "--settings-menu": i++; SettingsMenuClick(v); break;
                         case "--wait": i++; Pump((int)(double.Parse(v, System.Globalization.CultureInfo.InvariantCulture) * 1000)); break;
                         case "--keep-open": keepOpen = true; break;
-                        default: if (RunBasicControlAction(a, v)) { i += a.StartsWith("--print-") ? 0 : 1; break; } throw new ArgumentException("Unknown option: " + a);
+                        default: if (RunBasicControlAction(a, v) || RunPropertyViewAction(a, v)) { i += a.StartsWith("--print-") || a == "--properties-click" ? 0 : 1; break; } throw new ArgumentException("Unknown option: " + a);
                     }
                 }
                 Pump(300);
@@ -461,16 +461,20 @@ namespace torneTec.Common.TreeViewExample
         {
             int eq = spec.IndexOf('=');
             Focus(spec.Substring(0, eq));
-            string text = spec.Substring(eq + 1);
-            var t = TL;
+            EditFocused(TL, spec.Substring(eq + 1), spec.Substring(0, eq));
+        }
+
+        /// <summary>Opens the editor of the focused cell of the tree list as F2 does, enters the text and presses Enter.</summary>
+        void EditFocused(TreeList t, string text, string what)
+        {
             t.Focus();
-            SendKey(Keys.F2);
+            SendKey(Keys.F2, t);
             for (int i = 0; i < 50 && t.ActiveEditor == null; i++)
                 Pump(20);
             var ed = t.ActiveEditor;
             if (ed == null)
             {
-                Console.WriteLine("No editor: " + spec.Substring(0, eq));
+                Console.WriteLine("No editor: " + what);
                 return;
             }
             if (ed is CheckEdit ce)
@@ -507,9 +511,9 @@ namespace torneTec.Common.TreeViewExample
             }
         }
 
-        void SendKey(Keys key)
+        void SendKey(Keys key, TreeList t = null)
         {
-            var t = TL;
+            t = t ?? TL;
             t.Focus();
             var m = new Message { HWnd = t.Handle, Msg = 0x0100, WParam = (IntPtr)(int)key, LParam = IntPtr.Zero };
             PreProcessAndDispatch(t, ref m);

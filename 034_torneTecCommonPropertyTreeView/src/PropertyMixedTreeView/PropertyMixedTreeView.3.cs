@@ -14,7 +14,8 @@ using torneTec.Common.Foundation.BasicDataStructures.Property;
 using torneTec.Common.Foundation.BasicDataStructures.Containers;
 using torneTec.Common.ExtendedTreeView;
 using torneTec.Common.TreeView;
-using torneTec.Common.TreeView.HacksForDevExpress;
+using static torneTec.Common.PropertyTreeView.PropertyMixedTreeView.PropertyMixedTreeView;
+using static torneTec.Common.TreeView.HacksForDevExpress;
 using torneTec.Common.PropertyTreeView.Interfaces;
 
 namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView

@@ -13,7 +13,7 @@ using System.Windows.Forms;
 using torneTec.Common.ExtendedTreeView;
 using torneTec.Common.Foundation.BasicDataStructures.Containers;
 using torneTec.Common.Foundation.GUIDataStructures.Misc;
-using torneTec.Common.TreeView.HacksForDevExpress;
+using static torneTec.Common.TreeView.HacksForDevExpress;
 using torneTec.Common.TreeView;
 using torneTec.Common.Foundation.FundamentalTypes;
 using torneTec.Common.Foundation.BasicDataStructures.ReadSet;

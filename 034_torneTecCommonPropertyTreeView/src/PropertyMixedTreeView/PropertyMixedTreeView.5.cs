@@ -18,15 +18,10 @@ using torneTec.Common.Foundation.FundamentalTypes;
 using torneTec.Common.Foundation.GUIDataStructures;
 using torneTec.Common.Foundation.GUIInterfaces;
 using torneTec.Common.Foundation.GraphAlgorithms;
-using torneTec.Common.PropertyTreeView.Delegates;
-using torneTec.Common.PropertyTreeView.Helper;
 using torneTec.Common.PropertyTreeView.Interfaces;
 using torneTec.Common.TreeView;
-using torneTec.Common.TreeView.HacksForDevExpress;
-using torneTec.Common.TreeView.ImportExport;
+using static torneTec.Common.TreeView.HacksForDevExpress;
 using torneTec.Common.ExtendedTreeView;
-using torneTec.Common.ExtendedTreeView.Commands;
-using torneTec.Common.PropertyTreeView.Commands;
 #endregion
 
 namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView {

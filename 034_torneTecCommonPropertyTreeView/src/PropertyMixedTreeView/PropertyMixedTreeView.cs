@@ -20,13 +20,10 @@ using torneTec.Common.Foundation.FundamentalTypes;
 using torneTec.Common.Foundation.GraphAlgorithms;
 using torneTec.Common.Foundation.GUIDataStructures;
 using torneTec.Common.Foundation.GUIInterfaces;
-using torneTec.Common.PropertyTreeView.Column;
-using torneTec.Common.PropertyTreeView.Column.MapProcessor;
-using torneTec.Common.PropertyTreeView.Helper.UnusedFunctorHandler;
 using torneTec.Common.PropertyTreeView.Interfaces;
-using torneTec.Common.PropertyTreeView.PropertyMixedTreeView.PropertiesAndInfobox;
 using torneTec.Common.TreeView;
-using torneTec.Common.TreeView.HacksForDevExpress;
+using static torneTec.Common.PropertyTreeView.PropertyMixedTreeView.PropertyMixedTreeView;
+using static torneTec.Common.TreeView.HacksForDevExpress;
 
 namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
 {

@@ -21,7 +21,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised
     using torneTec.Common.PropertyTreeView.Interfaces;
     using torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewModel;
     using torneTec.Common.TreeView;
-    using torneTec.Common.TreeView.HacksForDevExpress;
+    using static torneTec.Common.TreeView.HacksForDevExpress;
 
     using ExpandMode = torneTec.Common.PropertyTreeView.PropertyMixedTreeView.PropertyMixedTreeView.ExpandMode;
 

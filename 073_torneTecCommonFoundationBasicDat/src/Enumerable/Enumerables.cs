@@ -79,6 +79,18 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Enumerable
             return AccessIndex(eN, index, default(T));
         }
 
+        /// <summary>The items, each mapped by the functor to the object whose text is shown, joined by the separator.</summary>
+        public static string ToString(IEnumerable eN, Functor<object, object> mapper, string separator)
+        {
+            var sb = new System.Text.StringBuilder();
+            foreach (var o in eN)
+            {
+                if (sb.Length > 0) sb.Append(separator);
+                sb.Append(mapper == null ? o : mapper(o));
+            }
+            return sb.ToString();
+        }
+
         /// <summary>The function applied to each item, read lazily.</summary>
         public static IEnumerable<R> Map<T, R>(IEnumerable<T> eN, Functor<T, R> f)
         {
@@ -112,6 +124,33 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Enumerable
             {
                 if (filter(t)) yield return t;
             }
+        }
+    }
+
+    /// <summary>The enumerables one after the other.</summary>
+    public class JoinEnumerables<T> : IEnumerable<T>
+    {
+        private readonly IEnumerable<IEnumerable<T>> m_Enumerables;
+
+        public JoinEnumerables(IEnumerable<IEnumerable<T>> enumerables)
+        {
+            m_Enumerables = enumerables;
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            foreach (var eN in m_Enumerables)
+            {
+                foreach (var t in eN)
+                {
+                    yield return t;
+                }
+            }
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 }

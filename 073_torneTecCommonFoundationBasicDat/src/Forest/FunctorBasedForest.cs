@@ -47,6 +47,12 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Forest
             ChangedWrapper.RaiseEvent(this, eA);
         }
 
+        /// <summary>Raises Changed for the whole forest.</summary>
+        public void RaiseEvent()
+        {
+            RaiseEvent(null);
+        }
+
         public override void Dispose()
         {
             ChangedWrapper.Dispose();

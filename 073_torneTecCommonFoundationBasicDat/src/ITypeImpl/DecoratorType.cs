@@ -98,6 +98,8 @@ namespace torneTec.Common.Foundation.BasicDataStructures.ITypeImpl
 
         public virtual IType SetTypeElementType => Decorated.SetTypeElementType;
 
+        public virtual string Unit => Decorated.Unit;
+
         public virtual IEnumerable<IType> SuperTypes
         {
             get { return Decorated.SuperTypes; }

@@ -267,6 +267,8 @@ namespace torneTec.Common.Foundation.BasicDataStructures.ITypeImpl
 
         public virtual IType SetTypeElementType => null;
 
+        public string Unit { get; set; }
+
         public virtual IEnumerable<IType> SuperTypes
         {
             get { return m_SuperTypes; }

@@ -199,6 +199,35 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Property
             m_InProgress = new HashSet<T>(comparer ?? EqualityComparer<T>.Default);
         }
 
+        /// <summary>
+        /// A property that keeps the values the decorated property gives until that property
+        /// changes; setting, settable and the value type are the decorated property's.
+        /// </summary>
+        public CacheProperty(IProperty<T, V> decorated, IEqualityComparer<T> comparer)
+            : this(comparer)
+        {
+            GetterFunction = new SimpleFunction<T, V>(t =>
+            {
+                V v;
+                if (!m_Cache.TryGetValue(t, out v))
+                {
+                    v = decorated.GetterFunction.Apply(t);
+                    m_Cache[t] = v;
+                }
+                return v;
+            });
+            SetterFunction = new SimpleFunction<Pair<T, V>, bool>(p =>
+            {
+                bool set = decorated.SetterFunction.Apply(p);
+                m_Cache.Remove(p.First);
+                return set;
+            });
+            SettableFunction = decorated.SettableFunction;
+            ValueTypeFunction = decorated.ValueTypeFunction;
+            VoidFunctor<object, PropertyChangedEventArgs<T, V>> h = (s, eA) => Invalidate();
+            ChangedWrapper.SetConnectFunctors(c => decorated.Changed += h, c => decorated.Changed -= h);
+        }
+
         public static IProperty<T, V> CreateInheritProperty<B>(IForest<T> forest, IProperty<T, B> baseProperty,
             Functor<T, V> defaultValue, Functor<T, IFunction<T, V>, V> next, IEqualityComparer<T> comparer)
         {

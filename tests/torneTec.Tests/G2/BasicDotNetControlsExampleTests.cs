@@ -15,7 +15,7 @@ namespace torneTec.Tests.G2
         static readonly string bin = AppDomain.CurrentDomain.BaseDirectory;
         static readonly string tree = Path.GetFullPath(Path.Combine(bin, "../../../../../projects/TreeViewExample/sample/tree.xml"));
 
-        static (int exitCode, string output) Run(params string[] args)
+        internal static (int exitCode, string output) Run(params string[] args)
         {
             var start = new ProcessStartInfo("mono", "\"" + Path.Combine(bin, "TreeViewExample.exe") + "\" \"" + tree + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
             {

@@ -1,7 +1,7 @@
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.BasicDataStructures.Forest;
 using torneTec.Common.Foundation.BasicDataStructures.Transaction;
-using torneTec.Common.PropertyTreeView.PropertyMixedTreeView.PropertyMixedTreeView;
+using static torneTec.Common.PropertyTreeView.PropertyMixedTreeView.PropertyMixedTreeView;
 using torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewModel.Auxiliary;
 using JetBrains.Annotations;
 using System;
