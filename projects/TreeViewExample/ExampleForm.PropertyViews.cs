@@ -30,6 +30,9 @@ namespace torneTec.Common.TreeViewExample
         SimpleProperty<Node, IForest<IProperty<Node, object>>> relevantProperties;
         PropertyTreeView<Node> propertyView;
         PropertyTreeGrid<Node> propertyGrid;
+        const string AllCategories = "All";
+        readonly SimpleProperty<string, object> substructure = SimpleProperty<string, object>.CreateWithDictionary();
+        string currentSubstructure = AllCategories;
 
         void BuildPropertyViews(TabControl tabs)
         {
@@ -56,6 +59,7 @@ namespace torneTec.Common.TreeViewExample
             propertyView.DisplayedObjects = selection;
             propertyView.SizeOfInfoBox = new System.Drawing.SizeF(0, 40);
             propertyView.TreeInitiallyExpandedFunctor = p => true;
+            BuildSubstructureTabs();
             AddTab(tabs, "Properties", propertyView);
             propertyView.FinishInitialization();
 
@@ -73,13 +77,42 @@ namespace torneTec.Common.TreeViewExample
             if (!propertyForests.TryGetValue(n, out var forest))
             {
                 var has = categories.ToDictionary(c => nodeProperties[c[0]], c => c.Skip(1).Where(a => n.Values.ContainsKey(a)).Select(a => nodeProperties[a]).ToList());
-                forest = new FunctorBasedForest<IProperty<Node, object>>(() => has.Where(c => c.Value.Count > 0).Select(c => c.Key))
+                forest = new FunctorBasedForest<IProperty<Node, object>>(() => has.Where(c => c.Value.Count > 0 && (currentSubstructure == AllCategories || Equals(c.Key.AdditionalInformation("Caption"), currentSubstructure))).Select(c => c.Key))
                 {
                     ChildNodesFunctor = p => has.TryGetValue(p, out var children) ? children : new List<IProperty<Node, object>>()
                 };
                 propertyForests[n] = forest;
             }
             return forest;
+        }
+
+        /// <summary>
+        /// The categories as substructures of the property view: 034's EnhancedControlSelector shows the
+        /// setting "CurrentSubstructure" as tabs in 010's strip above the property tree; the tab chosen is
+        /// the category shown (All: every one).
+        /// </summary>
+        void BuildSubstructureTabs()
+        {
+            const string key = "CurrentSubstructure";
+            var names = new[] { AllCategories }.Concat(categories.Select(c => c[0])).ToArray();
+            foreach (var name in names)
+                Localization.AddTranslation("(Substructure, " + name + ")", "torneTec.Common.PropertyTreeView.ControlSelector.EnhancedControlSelector.DropDown", name);
+            var type = new torneTec.Common.Foundation.BasicDataStructures.ITypeImpl.SimpleType(typeof(string)) { Values = names };
+            substructure.SetGetterFunction(new torneTec.Common.Foundation.BasicDataStructures.Function.SimpleFunction<string, object>(k => k == key ? currentSubstructure : null, new[] { key }));
+            substructure.SetValueTypeFunction(k => type);
+            substructure.SetSetterFunction(p =>
+            {
+                if (Equals(currentSubstructure, p.Second))
+                    return true;
+                currentSubstructure = (string)p.Second;
+                Console.WriteLine("Substructure: " + currentSubstructure);
+                substructure.RaiseEvent(null);
+                relevantProperties.RaiseEvent(null);
+                return true;
+            });
+            propertyView.VisualizationModifierSettings = substructure;
+            propertyView.VisualizationModifierRepresentation = (s, k) => new torneTec.Common.PropertyTreeView.PropertyMixedTreeView.EnhancedControlSelector((s1, k1) => new SettingSelector(k1));
+            propertyView.VisualizationModifierLesserComparer = (a, b) => string.CompareOrdinal(a, b) < 0;
         }
 
         static string InfoText(Node n, IProperty<Node, object> p)
@@ -95,10 +128,13 @@ namespace torneTec.Common.TreeViewExample
             {
                 case "--properties-max": propertyView.MaximumNumberOfDisplayedObjects = int.Parse(v); return true;
                 case "--properties-click": { var overlay = All<TextBox>(propertyView).First(t => t.AccessibleName == "MaxDisplayedObjects"); typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(overlay, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) }); Pump(200); return true; }
+                case "--property-expand": { var t = PropertyList(propertyView); FocusRow(t, v); t.FocusedNode.Expanded = false; t.FocusedNode.Expanded = true; Pump(200); return true; }
                 case "--property-select": FocusRow(PropertyList(propertyView), v); Pump(200); return true;
                 case "--property-edit": { int eq = v.IndexOf('='); var t = PropertyList(propertyView); FocusRow(t, v.Substring(0, eq)); t.FocusedColumn = t.Columns.First(c => c.Caption == "Value"); EditFocused(t, v.Substring(eq + 1), v.Substring(0, eq)); Pump(200); return true; }
                 case "--print-properties": PrintPropertyView(propertyView, "Properties"); return true;
                 case "--grid-select": GridSelect(v); return true;
+                case "--substructure": { var tabs = All<TabControl>(propertyView).First(t => t.AccessibleName == "Substructures"); tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == v); Pump(300); return true; }
+                case "--print-substructures": { var tabs = All<TabControl>(propertyView).First(t => t.AccessibleName == "Substructures"); Console.WriteLine("Substructures: " + string.Join(", ", tabs.TabPages.Cast<TabPage>().Select(p => p == tabs.SelectedTab ? "[" + p.Text + "]" : p.Text))); return true; }
                 case "--print-grid": PrintPropertyView((PropertyTreeView<Node>)propertyGrid.PropertyTreeView, "Grid"); return true;
             }
             return false;

@@ -30,6 +30,12 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
             SetStyle(ControlStyles.ResizeRedraw, true);
             // The horizontal padding of 4 matches the 4-pixel inset of the tab image in DrawTab.
             this.Padding = new Point(4, 0);
+            // Mono's tab page looks its image key up in the image list at once, so the list must
+            // exist before the first page gets a key.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                this.ImageList = new System.Windows.Forms.ImageList();
+            }
         }
         internal void DrawControl(Graphics g)
         {
@@ -283,6 +289,11 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
         protected override void OnFontChanged(EventArgs e)
         {
             base.OnFontChanged(e);
+            // Mono has no user32: its tab control takes the font as it is.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                return;
+            }
 
             IntPtr hFont = this.Font.ToHfont();
             // The lParam value of -1 is nonzero, so the control redraws after the font is set. The

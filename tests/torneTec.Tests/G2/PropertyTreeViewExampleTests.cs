@@ -61,6 +61,21 @@ namespace torneTec.Tests.G2
         }
 
         [Fact]
+        public void Job5_EnhancedControlSelector_TheSubstructureTabsInTheStripChooseTheCategoryShown()
+        {
+            var r = Run("--select", "Plant/Line A/Press", "--tab", "Properties", "--print-substructures", "--substructure", "Values",
+                "--property-expand", "Values", "--print-substructures", "--print-properties");
+            Assert.Equal(0, r.exitCode);
+            string output = r.output.Replace("\r", "");
+            Assert.Contains("Substructures: [All], General, Values, Text", output);
+            Assert.Contains("Substructure: Values", output);
+            Assert.Contains("Substructures: All, General, [Values], Text", output);
+            Assert.Contains("Properties:   Weight\t1.5\n", output);
+            Assert.DoesNotContain("Properties: General", output);
+            Assert.DoesNotContain("SendMessage", output);
+        }
+
+        [Fact]
         public void Job2_PropertyTreeGrid_TheSelectionInTheElementTreeShowsItsProperties()
         {
             var r = Run("--tab", "Grid", "--grid-select", "Plant/Line B", "--print-grid", "--grid-select", "Plant/Line B;Plant/Line B/Conveyor", "--print-grid");
