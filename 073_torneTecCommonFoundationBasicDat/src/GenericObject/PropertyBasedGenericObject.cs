@@ -76,13 +76,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.GenericObject
             var p = Property(name);
             if (p != null && p.SetterFunction != null && (value == null || value is V) && GetPropertyIsSettable(name).IsTrue)
             {
-                bool set = p.SetterFunction.Apply(new Pair<T, V>(Object, value == null ? default(V) : (V)value));
-                if (set)
-                {
-                    // The views that watch this object read its new value.
-                    RaiseEvent();
-                }
-                return set;
+                return p.SetterFunction.Apply(new Pair<T, V>(Object, value == null ? default(V) : (V)value));
             }
             lock (m_LocalValues)
             {

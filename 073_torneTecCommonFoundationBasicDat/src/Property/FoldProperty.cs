@@ -98,6 +98,8 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Property
             {
                 all &= m_Property.SetterFunction.Apply(new Pair<TS, VS>(s, (VS)(object)p.Second));
             }
+            // The folded value is made anew from the objects: its readers read it again.
+            RaiseEvent(null);
             return all;
         }
     }
