@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Schema;
+using PlatformType = torneTec.PlatformManagement.Automation.PlatformType;
 
 namespace torneTec.PlatformManagement.FwUpdateManager
 {

@@ -5,8 +5,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 
-using CommonUtils = torneTec.PlatformManagement.FwUpdateManager.CommonUtilityFunctions.CommonUtilityFunctions;
-using LogFileHelper = torneTec.PlatformManagement.FwUpdateManager.LogFileHandling.LogFileHelper;
+using CommonUtils = torneTec.PlatformManagement.FwUpdateManager.CommonUtils;
+using LogFileHelper = torneTec.PlatformManagement.FwUpdateManager.LogFileHelper;
 
 #endregion
 

@@ -24,6 +24,7 @@ using System.Linq;
 using torneTec.PlatformManagement.Foundation;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using System.Text.RegularExpressions;
+using torneTec.InterfaceDefinitions.PlatformManagement.MPPlatformInterfaces;
 
 #endregion
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using SessionManagerInterfaces;
+using torneTec.SessionManagerInterfaces;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using FwUpdateManagerInterface;
 using System.Threading;

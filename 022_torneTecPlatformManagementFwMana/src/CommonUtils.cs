@@ -33,6 +33,8 @@ namespace torneTec.PlatformManagement.FwManagerCmd
 
                 if (dllPath.StartsWith("file:\\"))
                 { dllPath = dllPath.Split(new string[] { "file:\\" }, StringSplitOptions.None)[1]; }
+                else if (dllPath.StartsWith("file:"))
+                { dllPath = dllPath.Substring("file:".Length); } // "file:/path" where the path is not a Windows one
 
                 // Creates the first type that implements IFwUpdateManager, which needs a
                 // parameterless constructor. If no type matches, null is returned without an

@@ -13,6 +13,7 @@ using System.Threading;
 using static torneTec.PlatformManagement.FwManagerCmd.ConsoleOutput;
 
 using System.Windows.Forms;
+using torneTec.InterfaceDefinitions.PlatformManagement.MPPlatformInterfaces;
 
 namespace torneTec.PlatformManagement.FwManagerCmd
 {
@@ -317,7 +318,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                 if (commandOptions.AttribArcSelect && PlatformTypeForInstalledArchives != PlatformType.PlatformUndefined)
                 {
                     // user selection of installed archive
-                    FwManagerCmd.FwUpdateManagerCommands.InstalledArchiveUserSelect(FwUpdateInstance,
+                    FwUpdateManagerCommands.InstalledArchiveUserSelect(FwUpdateInstance,
                         PlatformTypeForInstalledArchives, out SelectedArchive);
 
                     // An empty name means the operator quit, or that no archive could be found or
@@ -762,7 +763,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
             try
             {
                 FwUpdateInstance.FwUpdateManagerInstalledArchivesInfoGet(PlatformType, 
-                    ref ArchiveInfoMap, ref VectorArchiveRootDirectory);
+                    out ArchiveInfoMap, out VectorArchiveRootDirectory);
 
                 int ArchiveIndex;
 

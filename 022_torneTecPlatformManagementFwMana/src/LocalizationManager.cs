@@ -10,7 +10,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
         OL_1_Error = 1,
         OL_2_Error_ChkError = 2,
         OL_3_Error_ChkError_Warning = 3,
-        OL_4_Error_ChkError_Warning_CmdLoader = 4,
+        OL_4_Error_ChkError_Warning_PlatformInfo = 4,
         OL_5_All = 5
     }
 

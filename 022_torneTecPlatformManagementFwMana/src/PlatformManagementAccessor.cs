@@ -3,6 +3,7 @@ using torneTec.Common.ServiceProvider;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.Internal;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
+using torneTec.InterfaceDefinitions.PlatformManagement.MPPlatformInterfaces;
 using torneTec.PlatformManagement.Automation;
 using System;
 using System.Collections.Generic;
@@ -207,7 +208,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
         /// </summary>
         /// <param name="RegisteredPlatforms">An object with a hierarchy of platforms in its structure</param>
         /// <returns>List of Platform Objects</returns>
-        internal List<PlatformObjectBExtended> MPSystemHierarchyRemove(IPlatformCollection RegisteredPlatforms)
+        internal List<PlatformObjectBExtended> MPSystemHierarchyRemove(IEnumerable<IPlatformObject> RegisteredPlatforms)
         {
             // A MidSize system that implements IMultiprocessorPlatform and has at least one child
             // adds one entry per child, with the system as parent. Every other platform adds one
@@ -228,7 +229,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                         {
                             if (platform.Platforms.Count >= 1)
                             {
-                                foreach (var iPlBase in platform.Platforms)
+                                foreach (IPlatformObjectBase iPlBase in platform.Platforms)
                                 {
                                     iPBPlatforms.Add(new PlatformObjectBExtended(item, iPlBase));
                                 }

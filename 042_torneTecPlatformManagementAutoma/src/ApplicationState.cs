@@ -78,5 +78,13 @@ namespace torneTec.PlatformManagement.Automation
         Unloaded = 9,
         UnLoaded = Unloaded,
         NotLoaded = Unloaded,
+
+        // The states that the firmware update engine (019) tells apart on the newer platforms.
+        AsRunningApplication = Running,
+        AsHalted = Paused,
+        AsStarting = 10,
+        AsOnlineDataExchanging = 11,
+        AsRtpKeepActive = 12,
+        AsStouchBooted = 13,
     }
 }

@@ -21,6 +21,11 @@ namespace torneTec.PlatformManagement.Automation
 		[LocalizableEnumDescription("IDS_ENUM_INTERFACE_CONNECTION_TYPE_NET", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
 		Net = 1,
 		LocalComputer = 2,
-		XIL = 3
+		XIL = 3,
+
+		/// <summary>
+		/// A board reached over its own network cable (FwManagerCmd looks for it in the recent hardware).
+		/// </summary>
+		CableConnection = 4
 	}
 }

@@ -22,5 +22,6 @@ namespace torneTec.PlatformManagement.Automation
         /// </summary>
         [LocalizableEnumDescription("IDS_ENUM_PLUG_STATE_PLUGGED", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
         Plugged = 1,
+        ePlugUndefined = 2,
     }
 }

@@ -28,6 +28,13 @@ namespace torneTec.SessionManagerInterfaces
         int MaintenanceVersion { get; }
 
         /// <summary>
+        /// Gets the date the product was installed, as recorded.
+        /// </summary>
+        string InstallationDate { get; }
+
+        string Description { get; }
+
+        /// <summary>
         /// Gets a value indicating whether the product is left out of the lists shown to users.
         /// </summary>
         bool Hidden { get; }

@@ -28,6 +28,8 @@ namespace torneTec.SessionManager
             this.MaintenanceVersion = Math.Max(version.Build, 0);
             this.EncryptedArchives = element.Elements("EncryptedArchive").Select(archive => (IEncryptedArchive)new EncryptedArchive(this, archive)).ToList();
             this.Hidden = InstallationSet.Flag(element, "Hidden");
+            this.InstallationDate = InstallationSet.Attribute(element, "InstallationDate");
+            this.Description = InstallationSet.Attribute(element, "Description") ?? string.Empty;
             this.DependsOnMatlab = InstallationSet.Flag(element, "DependsOnMatlab");
             this.ProductExtensions = element.Elements("Extension").Select(extension => (IProductExtension)new ProductExtension(extension)).ToList();
         }
@@ -49,6 +51,10 @@ namespace torneTec.SessionManager
         public int MinorVersion { get; }
 
         public int MaintenanceVersion { get; }
+
+        public string InstallationDate { get; }
+
+        public string Description { get; }
 
         public List<IEncryptedArchive> EncryptedArchives { get; }
 

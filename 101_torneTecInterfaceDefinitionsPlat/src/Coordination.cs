@@ -191,6 +191,14 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         IEnumerable<TransactionType> GetRunningTransactions(IEnumerable<string> platforms);
     }
 
+    /// <summary>
+    /// A transaction that runs on platforms.
+    /// </summary>
+    public interface ITransaction
+    {
+        TransactionType TransactionType { get; }
+    }
+
     public interface ITransactionStateEvents
     {
         event EventHandler<TransactionStateEventArgs> TransactionStateChanging;

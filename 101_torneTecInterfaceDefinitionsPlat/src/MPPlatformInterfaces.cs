@@ -91,6 +91,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.MPPlatformInterfaces
         ICommonPlatform Item(object index);
 
         bool Contains(object index);
+
+        /// <summary>The members that match.</summary>
+        IEnumerable<IPlatformObjectBase> FindAll(Predicate<IPlatformObjectBase> match);
     }
 
     /// <summary>

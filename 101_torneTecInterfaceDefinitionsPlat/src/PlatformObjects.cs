@@ -21,6 +21,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         string PoName { get; }
 
         string PoDisplayName { get; }
+
+        PlatformType ProvidedPlatformType { get; }
     }
 
     /// <summary>
@@ -131,6 +133,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         bool Start();
 
         bool Stop();
+
+        ApplicationState State { get; }
     }
 
     public interface IRealTimeApplications : IEnumerable
@@ -167,6 +171,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     /// </summary>
     public interface INonControllableRTApplicationSupportingPlatform
     {
+        /// <summary>Stops the application that runs from flash.</summary>
+        bool StopRtp();
     }
 
     public interface ISteeredDownloadSupportingPlatform

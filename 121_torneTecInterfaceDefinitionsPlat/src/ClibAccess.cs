@@ -9,7 +9,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess
     public enum ConnectionType
     {
         Bus,
-        Network
+        Network,
+        ctLocal = Bus,
+        ctRemote = Network
     }
 
     /// <summary>
@@ -20,7 +22,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess
         NoError = 0,
         NotInitialized = 1,
         BoardNotFound = 2,
-        GigalinkError = 3
+        GigalinkError = 3,
+        BoardLocked = 10
     }
 
     /// <summary>
@@ -94,6 +97,23 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess
 
         /// <summary>Per Gigalink port, in port order: the neighbour's port (key) and serial number (value; 0 where not connected).</summary>
         IEnumerable<KeyValuePair<int, int>> GetGigalinkNeighbors();
+
+        /// <summary>The board's boot state: 10 when its firmware has booted.</summary>
+        uint GetBootState();
+
+        /// <summary>The board's own functions (its lock).</summary>
+        IClibAccess ClibAccess { get; }
+    }
+
+    /// <summary>
+    /// The functions of one board behind its handle.
+    /// </summary>
+    public interface IClibAccess
+    {
+        /// <summary>Takes the board for this client; ClibAccessException where another client holds it.</summary>
+        void LockBoard();
+
+        void UnlockBoard();
     }
 
     /// <summary>

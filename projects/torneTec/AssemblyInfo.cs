@@ -18,3 +18,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("InstallationManager")]
 [assembly: InternalsVisibleTo("CmdLoader")]
 [assembly: InternalsVisibleTo("PmAutomationClient")]
+[assembly: InternalsVisibleTo("FwUpdateManager")]
+[assembly: InternalsVisibleTo("FwManagerCmd")]

@@ -21,9 +21,12 @@ namespace torneTec.Common.ClibAccessWrapper
     {
         private string applicationName;
 
+        private ConnectionType connectionType;
+
         public void Initialize(string applicationName, ConnectionType connectionType)
         {
             this.applicationName = applicationName;
+            this.connectionType = connectionType;
         }
 
         public IClibPlatformAccess CreatePlatformAccess(IClibPlatformInfo platformInfo, string clientName)
@@ -33,6 +36,30 @@ namespace torneTec.Common.ClibAccessWrapper
                 throw new ClibAccessException(ClibError.NotInitialized, "The Clib access is not initialized.");
             }
             return new DsCClibPlatformAccessWrapper(platformInfo.BoardIndex, platformInfo.ConnectionType == ConnectionType.Network);
+        }
+
+        public IClibPlatformAccess CreatePlatformAccess(IClibPlatformInfo platformInfo)
+        {
+            return CreatePlatformAccess(platformInfo, string.Empty);
+        }
+
+        /// <summary>The board of the Clib board index (a bus board; a network board where the access was initialized for the network).</summary>
+        public IClibPlatformInfo GetPlatformInfo(int boardIndex)
+        {
+            return new PlatformInfo(boardIndex, connectionType);
+        }
+
+        private sealed class PlatformInfo : IClibPlatformInfo
+        {
+            public PlatformInfo(int boardIndex, ConnectionType connectionType)
+            {
+                BoardIndex = boardIndex;
+                ConnectionType = connectionType;
+            }
+
+            public int BoardIndex { get; }
+
+            public ConnectionType ConnectionType { get; }
         }
 
         public void Dispose()
@@ -100,6 +127,45 @@ namespace torneTec.Common.ClibAccessWrapper
             return (string)board.Attribute("BootState") == "GoldenCode"
                 ? new[] { new ClibMessage(0, 2, false, $"{(string)board.Attribute("Name")} runs its fallback (golden code) firmware.") }
                 : new IClibAccessMessage[0];
+        }
+
+        /// <summary>10 where the board booted its firmware, 11 where it runs its fallback (golden code).</summary>
+        public uint GetBootState()
+        {
+            return (string)Board().Attribute("BootState") == "GoldenCode" ? 11u : 10u;
+        }
+
+        public IClibAccess ClibAccess => new BoardLock(this);
+
+        /// <summary>The board's lock: the simulated-hardware file's Locked attribute names the process that holds it.</summary>
+        private sealed class BoardLock : IClibAccess
+        {
+            private readonly DsCClibPlatformAccessWrapper access;
+
+            public BoardLock(DsCClibPlatformAccessWrapper access)
+            {
+                this.access = access;
+            }
+
+            public void LockBoard()
+            {
+                string me = System.Diagnostics.Process.GetCurrentProcess().Id.ToString();
+                SimulatedHardware.Update(document =>
+                {
+                    var board = SimulatedHardware.FindBoard(document, access.network, access.boardIndex);
+                    if (board == null || (string)board.Attribute("Plugged") == "false")
+                        throw new ClibAccessException(ClibError.BoardNotFound, $"Board {access.boardIndex} is not plugged.");
+                    string holder = (string)board.Attribute("Locked");
+                    if (holder != null && holder != me)
+                        throw new ClibAccessException(ClibError.BoardLocked, $"Board {access.boardIndex} is locked by process {holder}.");
+                    board.SetAttributeValue("Locked", me);
+                });
+            }
+
+            public void UnlockBoard()
+            {
+                SimulatedHardware.Update(document => SimulatedHardware.FindBoard(document, access.network, access.boardIndex)?.SetAttributeValue("Locked", null));
+            }
         }
 
         public IEnumerable<KeyValuePair<int, int>> GetGigalinkNeighbors()

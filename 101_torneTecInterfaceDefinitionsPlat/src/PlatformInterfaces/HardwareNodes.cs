@@ -44,6 +44,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces
 
         string Name { get; }
 
+        /// <summary>The board or unit number of the node ("DS6001ProcessingUnit"), or null.</summary>
+        string DSNumber { get; }
+
         IHardwareNode Parent { get; }
 
         IEnumerable<IHardwareNode> Children { get; }

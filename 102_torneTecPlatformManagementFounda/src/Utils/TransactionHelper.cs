@@ -50,6 +50,24 @@ namespace torneTec.PlatformManagement.Foundation.Utils
             }
         }
 
+        /// <summary>
+        /// The transactions that run on the platforms now.
+        /// </summary>
+        public IEnumerable<ITransaction> GetConflictingTransactions(IEnumerable<string> platforms, object data)
+        {
+            return transactionState == null ? new ITransaction[0] : transactionState.GetRunningTransactions(platforms).Select(type => (ITransaction)new RunningTransaction(type)).ToArray();
+        }
+
+        private sealed class RunningTransaction : ITransaction
+        {
+            public RunningTransaction(TransactionType transactionType)
+            {
+                TransactionType = transactionType;
+            }
+
+            public TransactionType TransactionType { get; }
+        }
+
         public virtual void Dispose()
         {
             CancelTransaction();
