@@ -1,29 +1,15 @@
-using System.Collections.Generic;
-
 namespace torneTec.PlatformManagement.FwUpdateManager
 {
     /// <summary>
-    /// Names the firmware groups (I/O units, boards) of one inventory: a group name used for a
-    /// second unit (another ID) gets its number, "I/O Unit (2)".
+    /// Names the firmware groups (boards, I/O units) of one inventory by their tree path and unit
+    /// ID: "ROOT\bDS1401 base board" with "ID: 0" gives "ROOT\bDS1401 base board\aID: 0\a", so
+    /// two units of one name stay apart; the tools show the path without "ROOT\b" and the ID.
     /// </summary>
     internal class IOUnitNameGenerator
     {
-        private readonly Dictionary<string, List<string>> unitIds = new Dictionary<string, List<string>>();
-
         internal string NameGenerate(string GroupName, string UnitId)
         {
-            string name = GroupName.Trim();
-            List<string> ids;
-            if (!unitIds.TryGetValue(name, out ids))
-            {
-                unitIds[name] = ids = new List<string>();
-            }
-            if (!ids.Contains(UnitId))
-            {
-                ids.Add(UnitId);
-            }
-            int number = ids.IndexOf(UnitId) + 1;
-            return number == 1 ? name : name + " (" + number + ")";
+            return GroupName + "\x07" + UnitId + "\x07";
         }
     }
 
