@@ -78,13 +78,18 @@ namespace torneTec.PlatformManagement.Automation
         Unloaded = 9,
         UnLoaded = Unloaded,
         NotLoaded = Unloaded,
+        NO_APPL_LOADED = Unloaded,
+        APPL_RUNNING = Running,
+        APPL_LOADED = Stopped,
+        NOT_AVAILABLE = Unknown,
+        ERROR_ARITHMETICAL_EXCEPTION = 10,
 
         // The states that the firmware update engine (019) tells apart on the newer platforms.
         AsRunningApplication = Running,
         AsHalted = Paused,
-        AsStarting = 10,
-        AsOnlineDataExchanging = 11,
-        AsRtpKeepActive = 12,
-        AsStouchBooted = 13,
+        AsStarting = 20,
+        AsOnlineDataExchanging = 21,
+        AsRtpKeepActive = 22,
+        AsStouchBooted = 23,
     }
 }

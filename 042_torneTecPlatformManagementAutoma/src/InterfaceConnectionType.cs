@@ -26,6 +26,7 @@ namespace torneTec.PlatformManagement.Automation
 		/// <summary>
 		/// A board reached over its own network cable (FwManagerCmd looks for it in the recent hardware).
 		/// </summary>
-		CableConnection = 4
+		CableConnection = 4,
+		Ethernet = Net
 	}
 }

@@ -210,6 +210,8 @@ namespace torneTec.PlatformManagement.Automation
         MicroLabBoxNet = MicroLabBox,
         MicroMicroNet = 39,
         BypassPowerPc = 40,
+        PmDS1005 = DS1005,
+        Hardware = 41,
 
         /// <summary>
         /// Types and names that the firmware update engine (019) and FwManagerCmd (022) use.
