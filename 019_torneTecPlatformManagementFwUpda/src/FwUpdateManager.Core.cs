@@ -35,6 +35,9 @@ namespace torneTec.PlatformManagement.FwUpdateManager
 
         private IMessageWrapper msgWrp;
 
+        /// <summary>The elements that the last start of each command list ran, as they were then (the summary).</summary>
+        private readonly Dictionary<uint, List<Dictionary<string, object>>> lastRun = new Dictionary<uint, List<Dictionary<string, object>>>();
+
 
         public FwUpdateManager()
         {
@@ -229,11 +232,11 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             UpdateInfoGenerate(ProcessId, InfoType, out AbortFlag, out CorruptBootFirmware, out FwStringListList, out FwDictionaryList, out LogOutput);
         }
 
-        /// <summary>True where the platform booted its fallback (golden code) firmware or is in secured mode.</summary>
+        /// <summary>True where the platform booted its fallback (golden code) firmware.</summary>
         public bool FwUpdateManagerGoldenCodeModeActive(uint ProcessId)
         {
             PlatformConnectionData data = Pfcds[ProcessId];
-            return data.mabxBaseBoardInGoldenCodeFlag || data.mabxIOModuleInGoldenCodeFlag || data.InventoryIncomplete;
+            return data.mabxBaseBoardInGoldenCodeFlag || data.mabxIOModuleInGoldenCodeFlag;
         }
 
         /// <summary>
@@ -364,6 +367,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             data.UpdateSequenceFailed = false;
             data.OutputMessagesMemory = new Dictionary<string, string>();
             FWCommand command = FirmwareCommandGet(data.Command);
+            lastRun[ProcessId] = new List<Dictionary<string, object>>();
             LogFileHelper.LogFileWrite(new InfoOutputToLog("Platform update start (" + data.Command + ") ..."));
             try
             {
@@ -388,6 +392,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                     bool success = CmdListElementExecute(ProcessId, index);
                     data.CMDDArray[index].Remove("CMD_EXECUTION_RESULT");
                     data.CMDDArray[index].Add("CMD_EXECUTION_RESULT", success ? "OK" : "FAILED");
+                    lastRun[ProcessId].Add(new Dictionary<string, object>(data.CMDDArray[index]));
                     if (success)
                     {
                         data.ElementsUpdated++;
@@ -587,7 +592,39 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                     || data.InventoryList.Zip(inventoryList, (a, b) => Equals(a["ARC_VERSION"], b["ARC_VERSION"])).Any(same => !same);
             }
             data.InventoryList = inventoryList;
+            GoldenCodeStateRead(ProcessId);
             return 0;
+        }
+
+        /// <summary>
+        /// Whether a PHS board (reached through the Clib access, by its net client or bus address)
+        /// booted its fallback firmware (boot state PHS_BOOT_GOLDEN_CODE).
+        /// </summary>
+        private void GoldenCodeStateRead(uint ProcessId)
+        {
+            PlatformConnectionData data = Pfcds[ProcessId];
+            data.mabxBaseBoardInGoldenCodeFlag = false;
+            string netClient, busAddress;
+            bool network = data.PlatformConnectionInfo.TryGetValue("NetClient", out netClient) && !string.IsNullOrEmpty(netClient) && netClient != "0.0.0.0";
+            if (!network && !data.PlatformConnectionInfo.TryGetValue("PhsBusAddress", out busAddress))
+            {
+                return;
+            }
+            try
+            {
+                using (var clibAccess = new torneTec.Common.ClibAccessWrapper.DsCClibAccessWrapperFactory().Create() as torneTec.Common.ClibAccessWrapper.DsCClibAccessManagementWrapper)
+                {
+                    clibAccess.Initialize("FwMgrCmd", network ? ConnectionType.Network : ConnectionType.Bus);
+                    int boardIndex = network ? clibAccess.RegisterNetClient(netClient) : Convert.ToInt32(data.PlatformConnectionInfo["PhsBusAddress"]);
+                    using (IClibPlatformAccess access = clibAccess.CreatePlatformAccess(clibAccess.GetPlatformInfo(boardIndex)))
+                    {
+                        data.mabxBaseBoardInGoldenCodeFlag = access.GetBootState() == (uint)BootState.PHS_BOOT_GOLDEN_CODE;
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
         }
 
         /// <summary>
@@ -636,7 +673,10 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             var rows = new List<string[]>();
             var baseProducts = new List<string>();
             var keys = new List<string>();
-            List<Dictionary<string, object>> cmds = data.CMDDArray ?? new List<Dictionary<string, object>>();
+            bool summary = InfoType == FWUpdateInfoType.eFW_UPDATE_INFO_PROGRAM_SINGLECOMPONENT || InfoType == FWUpdateInfoType.eFW_UPDATE_INFO_PROGRAM_DIFFELEMENTS
+                || InfoType == FWUpdateInfoType.eFW_UPDATE_INFO_REPAIR_DIFFELEMENTS || InfoType == FWUpdateInfoType.eFW_UPDATE_INFO_UPDATE_DIFFELEMENTS;
+            List<Dictionary<string, object>> run;
+            List<Dictionary<string, object>> cmds = summary && lastRun.TryGetValue(ProcessId, out run) ? run : data.CMDDArray ?? new List<Dictionary<string, object>>();
             for (int index = 0; index < cmds.Count; index++)
             {
                 Dictionary<string, object> cmd = cmds[index];
@@ -679,9 +719,9 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                         row = compare == 0 ? new[] { hw, arc, desc } : null;
                         break;
                     default:
-                        // The summary after a run: the elements that ran.
-                        row = result.Length == 0 || result == "PENDING" ? null
-                            : new[] { Text(cmd, "REFRESHED_INVENTORY_VERSION", hw), hw, arc, result == "OK" || result == "PENDING_OK" ? "OK" : "Failed", desc };
+                        // The summary after a run: each element that ran, its version before, on the hardware now (as reloaded) and expected.
+                        Dictionary<string, object> now = (data.CMDDArray ?? cmds).FirstOrDefault(c => Equals(c.ContainsKey("FW_TYPE") ? c["FW_TYPE"] : null, cmd.ContainsKey("FW_TYPE") ? cmd["FW_TYPE"] : null)) ?? cmd;
+                        row = new[] { hw, Text(now, "INVENTORY_VERSION", hw), arc, result == "OK" || result == "PENDING_OK" ? "OK" : "Failed", desc };
                         break;
                 }
                 if (row == null)

@@ -502,9 +502,10 @@ namespace torneTec.PlatformManagement.FwManagerCmd
             bool returnValue = false;
             try
             {
-                // Matches case-insensitively and also accepts the alias MABX3. A null name gives
-                // false.
-                if (platformName.Equals(PlatformType.DS1401.ToString(), StringComparison.InvariantCultureIgnoreCase) || platformName.Equals(PlatformType.MicroAutobox3.ToString(), StringComparison.InvariantCultureIgnoreCase) || platformName.Equals("MABX3", StringComparison.InvariantCultureIgnoreCase))
+                // The platforms updated through their update server (SCALEXIO, MicroAutoBox III), as the
+                // engine's check has them; matches case-insensitively and also accepts the alias
+                // MABX3. A null name gives false.
+                if (platformName.Equals(PlatformType.SCALEXIO.ToString(), StringComparison.InvariantCultureIgnoreCase) || platformName.Equals(PlatformType.MicroAutobox3.ToString(), StringComparison.InvariantCultureIgnoreCase) || platformName.Equals("MABX3", StringComparison.InvariantCultureIgnoreCase))
                 {
                     returnValue = true;
                 }
@@ -520,7 +521,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
             bool returnValue = false;
             try
             {
-                if (platformType == PlatformType.DS1401 || platformType == PlatformType.MicroAutobox3)
+                if (platformType == PlatformType.SCALEXIO || platformType == PlatformType.MicroAutobox3)
                 {
                     returnValue = true;
                 }

@@ -221,7 +221,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                 var platformInfoObject = item as IPlatformInformation;
                 if (platformInfoObject.HasPlatformInformation(PlatformInformation.PlatformType))
                 {
-                    var curPlatformType = (PlatformType)platformInfoObject.GetPlatformInformation(PlatformInformation.PlatformType);
+                    var curPlatformType = (PlatformType)Enum.Parse(typeof(PlatformType), platformInfoObject.GetPlatformInformation(PlatformInformation.PlatformType).ToString()); // an enum value or its name
                     if (curPlatformType == PlatformType.MidSizePrototypingSystem || curPlatformType == PlatformType.MidSizeBasicMIOSystem)
                     {
                         var platform = item as IMultiprocessorPlatform;
@@ -422,11 +422,12 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                     var mcNodePlatformInfoObject = mcNodePlatform as IPlatformInformation;
                     if (mcNodePlatformInfoObject.HasPlatformInformation(PlatformInformation.PlatformType))
                     {
-                        var curPlatformType = (PlatformType)mcNodePlatformInfoObject.GetPlatformInformation(PlatformInformation.PlatformType);
+                        var curPlatformType = (PlatformType)Enum.Parse(typeof(PlatformType), mcNodePlatformInfoObject.GetPlatformInformation(PlatformInformation.PlatformType).ToString()); // an enum value or its name
                         if (curPlatformType == PlatformType.ds1006 || curPlatformType == PlatformType.PHS_Bus_Adapter ||
                             curPlatformType == PlatformType.DS1006 || curPlatformType == PlatformType.MidSizePrototypingSystem ||
                             curPlatformType == PlatformType.DS1006_Core || curPlatformType == PlatformType.MidSizeBasicMIOSystem ||
-                            curPlatformType == PlatformType.PHS_Bus || curPlatformType == PlatformType.MicroLabBox)
+                            curPlatformType == PlatformType.PHS_Bus || curPlatformType == PlatformType.MicroLabBox ||
+                            curPlatformType == PlatformType.MABX || curPlatformType == PlatformType.DS1005 || curPlatformType == PlatformType.DS1104)
                         {
                             RegisteredPlatforms.Add(registeredPlatf);
 

@@ -131,7 +131,8 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                         else
                             FwUpdateManagerCommands.Update(processId, messageHandler, pmAccessor, engine, options, selectedArchive, currentName, current, taHelper, scalexio, out terminationFlag, out commandExitCode);
                     }
-                    exitCode = Math.Max(exitCode, commandExitCode);
+                    // A command that ends without changes (n at the confirmation, q at a choice) fails.
+                    exitCode = Math.Max(exitCode, terminationFlag ? FwManagerCmdConstants.ERROR_COMMON : commandExitCode);
                 }
             }
             catch (Exception exception)

@@ -157,6 +157,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
                 case PlatformInformation.InterfaceConnectionType:
                 case PlatformInformation.Plugin_State:
                 case PlatformInformation.ProcessorState:
+                case PlatformInformation.PiPlatformApplicationState:
                 case PlatformInformation.SerialNumber:
                     return true;
                 default:
@@ -180,6 +181,11 @@ namespace torneTec.PlatformManagement.PlatformObjects
                     return PlugStateInternal == PlugState.Plugged;
                 case PlatformInformation.ProcessorState:
                     return ProcessorStateInternal;
+                case PlatformInformation.PiPlatformApplicationState:
+                    // The state of the board's application as the firmware update asks for it.
+                    return ProcessorStateInternal == ProcessorState.Running ? torneTec.PlatformManagement.Automation.ProcessorState.Running
+                        : ProcessorStateInternal == ProcessorState.Unknown ? torneTec.PlatformManagement.Automation.ProcessorState.Undefined
+                        : torneTec.PlatformManagement.Automation.ProcessorState.Reset;
                 case PlatformInformation.SerialNumber:
                     return HardwareNodesBuilder.GetProcessorBoardHardwareNode(this)?.GetProperty("SerialNumber")?.Value;
                 default:

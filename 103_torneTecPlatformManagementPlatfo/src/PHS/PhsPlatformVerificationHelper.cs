@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess;
+using torneTec.PlatformManagement.Automation;
 using torneTec.PlatformManagement.PlatformObjects.Utils;
 
 namespace torneTec.PlatformManagement.PlatformObjects.Utils
@@ -55,7 +56,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.Utils
 
         protected int BoardIndex => Convert.ToInt32((Platform as IPlatformInformation)?.GetPlatformInformation(PlatformInformation.PortAddress) ?? 0);
 
-        protected ConnectionType ConnectionType => Convert.ToString((Platform as IPlatformInformation)?.GetPlatformInformation(PlatformInformation.InterfaceConnectionType)) == "Net" ? ConnectionType.Network : ConnectionType.Bus;
+        protected ConnectionType ConnectionType => (Platform as IPlatformInformation)?.GetPlatformInformation(PlatformInformation.InterfaceConnectionType) is var type && (type is InterfaceConnectionType value ? value == InterfaceConnectionType.Net : Convert.ToString(type) == "Net") ? ConnectionType.Network : ConnectionType.Bus;
 
         public override void Initialize()
         {
