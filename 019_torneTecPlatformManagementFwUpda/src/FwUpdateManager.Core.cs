@@ -659,9 +659,10 @@ namespace torneTec.PlatformManagement.FwUpdateManager
         /// <summary>
         /// The rows of an update info, one list a column, then the base product of each row and
         /// its sort key: view (archive and/or hardware version and description), the elements an
-        /// update, program or repair would run (hardware version, archive version, description;
-        /// with an index column for ALLCOMPONENTS), and after a run the summary (previous, new and
-        /// expected version, result, description).
+        /// update (newer in the archive), program (differing) or repair (equal) would run, or all
+        /// (ELEMENTSALL; ALLCOMPONENTS with an index column), as hardware version, archive version
+        /// and description; after a run the summary (previous, new and expected version, result,
+        /// description).
         /// </summary>
         private void UpdateInfoGenerate(uint ProcessId, FWUpdateInfoType InfoType, out bool AbortFlag, out bool CorruptBootFirmware, out List<List<string>> FwStringListList, out List<Dictionary<string, string>> FwDictionaryList, out List<string> LogOutput)
         {
@@ -673,10 +674,15 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             var rows = new List<string[]>();
             var baseProducts = new List<string>();
             var keys = new List<string>();
-            bool summary = InfoType == FWUpdateInfoType.eFW_UPDATE_INFO_PROGRAM_SINGLECOMPONENT || InfoType == FWUpdateInfoType.eFW_UPDATE_INFO_PROGRAM_DIFFELEMENTS
+            // The summaries after a run: of the elements that ran (DIFFELEMENTS), or of all (SINGLECOMPONENT, the one chosen is shown).
+            bool summary = InfoType == FWUpdateInfoType.eFW_UPDATE_INFO_PROGRAM_DIFFELEMENTS
                 || InfoType == FWUpdateInfoType.eFW_UPDATE_INFO_REPAIR_DIFFELEMENTS || InfoType == FWUpdateInfoType.eFW_UPDATE_INFO_UPDATE_DIFFELEMENTS;
             List<Dictionary<string, object>> run;
-            List<Dictionary<string, object>> cmds = summary && lastRun.TryGetValue(ProcessId, out run) ? run : data.CMDDArray ?? new List<Dictionary<string, object>>();
+            if (!lastRun.TryGetValue(ProcessId, out run))
+            {
+                run = new List<Dictionary<string, object>>();
+            }
+            List<Dictionary<string, object>> cmds = summary ? run : data.CMDDArray ?? new List<Dictionary<string, object>>();
             for (int index = 0; index < cmds.Count; index++)
             {
                 Dictionary<string, object> cmd = cmds[index];
@@ -715,13 +721,17 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                         row = compare != 0 ? new[] { hw, arc, desc } : null;
                         break;
                     case FWUpdateInfoType.eFW_UPDATE_INFO_REPAIR_DIFFELEMENTSALL:
-                    case FWUpdateInfoType.eFW_UPDATE_INFO_REPAIR_ELEMENTSALL:
                         row = compare == 0 ? new[] { hw, arc, desc } : null;
                         break;
+                    case FWUpdateInfoType.eFW_UPDATE_INFO_REPAIR_ELEMENTSALL:
+                        row = new[] { hw, arc, desc };
+                        break;
                     default:
-                        // The summary after a run: each element that ran, its version before, on the hardware now (as reloaded) and expected.
-                        Dictionary<string, object> now = (data.CMDDArray ?? cmds).FirstOrDefault(c => Equals(c.ContainsKey("FW_TYPE") ? c["FW_TYPE"] : null, cmd.ContainsKey("FW_TYPE") ? cmd["FW_TYPE"] : null)) ?? cmd;
-                        row = new[] { hw, Text(now, "INVENTORY_VERSION", hw), arc, result == "OK" || result == "PENDING_OK" ? "OK" : "Failed", desc };
+                        // The summary: an element's version before the run, on the hardware now (as reloaded), expected, and its result.
+                        Dictionary<string, object> now = (data.CMDDArray ?? cmds).FirstOrDefault(c => SameFirmware(c, cmd)) ?? cmd;
+                        Dictionary<string, object> ran = run.FirstOrDefault(c => SameFirmware(c, cmd));
+                        result = ran == null ? "--" : Text(ran, "CMD_EXECUTION_RESULT", string.Empty) == "FAILED" ? "Failed" : "OK";
+                        row = new[] { ran == null ? hw : Text(ran, "INVENTORY_VERSION", hw), Text(now, "INVENTORY_VERSION", hw), arc, result, desc };
                         break;
                 }
                 if (row == null)
@@ -743,6 +753,11 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             FwStringListList.Add(keys);
         }
 
+        private static bool SameFirmware(Dictionary<string, object> a, Dictionary<string, object> b)
+        {
+            return Equals(a.ContainsKey("FW_TYPE") ? a["FW_TYPE"] : null, b.ContainsKey("FW_TYPE") ? b["FW_TYPE"] : null);
+        }
+
         private static string Text(Dictionary<string, object> cmd, string key, string fallback)
         {
             object value;
@@ -762,7 +777,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             int own = Process.GetCurrentProcess().Id;
             foreach (string name in new[] { "FwManagerCmd", "FirmwareManager" })
             {
-                Process[] others = Process.GetProcessesByName(name).Where(process => process.Id != own).ToArray();
+                Process[] others = Process.GetProcesses().Where(process => process.Id != own && ProgramNameGet(process) == name).ToArray();
                 if (others.Length > 0)
                 {
                     LogFileHelper.LogFileWrite(new InfoOutputToLog(name + " is running (process " + others[0].Id + ")."));
@@ -774,6 +789,27 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                 }
             }
             return false;
+        }
+
+        /// <summary>
+        /// The program a process runs: its process name, or for a process of the Mono runtime the
+        /// .exe that it runs (from its command line in /proc).
+        /// </summary>
+        private static string ProgramNameGet(Process process)
+        {
+            try
+            {
+                if (!process.ProcessName.StartsWith("mono"))
+                {
+                    return process.ProcessName;
+                }
+                string exe = File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0').FirstOrDefault(arg => arg.EndsWith(".exe", StringComparison.OrdinalIgnoreCase));
+                return exe == null ? process.ProcessName : Path.GetFileNameWithoutExtension(exe);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
         }
 
         /// <summary>The names of the platforms an update of the command list's platform touches.</summary>

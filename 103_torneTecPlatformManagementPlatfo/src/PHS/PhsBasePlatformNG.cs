@@ -159,6 +159,8 @@ namespace torneTec.PlatformManagement.PlatformObjects
                 case PlatformInformation.ProcessorState:
                 case PlatformInformation.PiPlatformApplicationState:
                 case PlatformInformation.SerialNumber:
+                case PlatformInformation.PhysicalPlatformType:
+                case PlatformInformation.ConnectionType:
                     return true;
                 default:
                     return base.HasPlatformInformationInternal(poInformation);
@@ -181,6 +183,11 @@ namespace torneTec.PlatformManagement.PlatformObjects
                     return PlugStateInternal == PlugState.Plugged;
                 case PlatformInformation.ProcessorState:
                     return ProcessorStateInternal;
+                case PlatformInformation.PhysicalPlatformType:
+                    // The board type as the firmware tools list it (DS1005, MABX, ...).
+                    return GetPlatformInformation(PlatformInformation.PlatformType);
+                case PlatformInformation.ConnectionType:
+                    return ClibConnectionType == ConnectionType.Network ? "Net" : "Bus";
                 case PlatformInformation.PiPlatformApplicationState:
                     // The state of the board's application as the firmware update asks for it.
                     return ProcessorStateInternal == ProcessorState.Running ? torneTec.PlatformManagement.Automation.ProcessorState.Running
