@@ -93,6 +93,7 @@ namespace torneTec.PlatformManagement
             featureManager = new FeatureManager(this, new STAInvoker());
             featureManager.AddFeature("RefreshInterfaceConnectionProvider", this);
             featureManager.AddFeature(PlatformManagementConstants.ProcessorNameEditingProvider, new torneTec.PlatformManagement.Foundation.Forests.ProcessorNameEditingProvider());
+            featureManager.AddFeature(PlatformManagementConstants.UpdateFirmwareProvider2, new torneTec.PlatformManagement.FwUpdateManager.UpdateFirmwareProvider());
             platformObjectManager = new PlatformObjectManager(featureManager, configurations, globalConfiguration);
             commandManager = new CommandManager(this);
             foreach (var configuration in configurations)

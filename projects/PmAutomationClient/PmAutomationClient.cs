@@ -48,11 +48,25 @@ namespace torneTec.PlatformManagement.PmAutomationClient
             ["xil-stop"] = Verb(0, a => MAPort.StopSimulation()),
             ["xil-state"] = Verb(0, a => Console.WriteLine(MAPort.State)),
             ["xil-disconnect"] = Verb(1, a => { platform = root.Platforms.Item(a[0]); MAPort.Disconnect(); }),
+            // Firmware (019 through the coordinator's feature UpdateFirmwareProvider2)
+            ["firmware-update"] = Verb(1, a => FirmwareUpdate(a[0])),
         };
 
         private static IPmRegisteredVEOSPlatform Veos => (IPmRegisteredVEOSPlatform)platform;
 
         private static IPmVEOSApplication VeosApplication => Veos.RealTimeApplications.Item(0);
+
+        /// <summary>Updates the selected platform's firmware from the archive, printing the update's start, progress and end.</summary>
+        private static void FirmwareUpdate(string archive)
+        {
+            var owner = (PlatformObjects.BasePlatform)((PlatformObjects.Automation.BasePlatformNGAutomation)platform).OwnerPlatform;
+            var provider = (InterfaceDefinitions.PlatformManagement.Internal.IUpdateFirmwareProvider3)owner.FeatureManager.GetFeature(InterfaceDefinitions.PlatformManagement.PlatformManagementConstants.UpdateFirmwareProvider2);
+            provider.SetCurrentArchive(Path.GetFullPath(archive));
+            provider.FirmwareOperationStarted += (s, e) => Console.WriteLine("Firmware update started");
+            provider.FirmwareOperationProgressed += (s, e) => { if (e.TotalProgress == 100) Console.WriteLine(e.Description + " 100%"); };
+            provider.FirmwareOperationFinished += (s, e) => Console.WriteLine("Firmware update finished");
+            provider.UpdateFirmware(owner);
+        }
 
         /// <summary>The selected platform behind its automation facade (its tree and node menus).</summary>
         private static PlatformObjects.BasePlatformNG Platform => (PlatformObjects.BasePlatformNG)((PlatformObjects.Automation.BasePlatformNGAutomation)platform).OwnerPlatform;

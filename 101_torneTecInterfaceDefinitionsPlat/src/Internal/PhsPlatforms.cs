@@ -121,6 +121,46 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.Internal
         void UpdateFirmware(IPlatformObject platform, IEnumerable<IPlatformObjectBase> members);
     }
 
+    /// <summary>The firmware update with its archive and its progress (the firmware manager GUI's view of it).</summary>
+    public interface IUpdateFirmwareProvider2 : IUpdateFirmwareProvider
+    {
+        /// <summary>The archive the updates take; empty: the archive of the installed release.</summary>
+        string CurrentArchiveName { get; }
+
+        event EventHandler CurrentArchiveChanged;
+
+        /// <summary>The view of the update (a control of the host); null without one.</summary>
+        object Control { get; }
+
+        event EventHandler FirmwareOperationStarted;
+
+        event EventHandler<FirmwareProgressedEventArgs> FirmwareOperationProgressed;
+
+        event EventHandler FirmwareOperationFinished;
+    }
+
+    public interface IUpdateFirmwareProvider3 : IUpdateFirmwareProvider2
+    {
+        void SetCurrentArchive(string archiveName);
+    }
+
+    /// <summary>The progress of a firmware update: all of it and of the current component, in percent.</summary>
+    public class FirmwareProgressedEventArgs : EventArgs
+    {
+        public FirmwareProgressedEventArgs(int totalProgress, int subProgress, string description)
+        {
+            TotalProgress = totalProgress;
+            SubProgress = subProgress;
+            Description = description;
+        }
+
+        public int TotalProgress { get; }
+
+        public int SubProgress { get; }
+
+        public string Description { get; }
+    }
+
     /// <summary>The host's USB flight recorder view (feature FlightRecorderProvider).</summary>
     public interface IUsbFlightRecorderProvider
     {

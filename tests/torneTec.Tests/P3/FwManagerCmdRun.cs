@@ -78,9 +78,9 @@ namespace torneTec.Tests.P3
             return name;
         }
 
-        private ProcessStartInfo StartInfo(string arguments)
+        private ProcessStartInfo StartInfo(string arguments, string program = "FwManagerCmd.exe")
         {
-            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FwManagerCmd.exe") + "\" " + arguments)
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, program) + "\" " + arguments)
             {
                 UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, WorkingDirectory = Home,
             };
@@ -97,6 +97,16 @@ namespace torneTec.Tests.P3
         public (int ExitCode, string Output) Run(string arguments, string input = "")
         {
             using (var process = Start(arguments, input))
+                return Finish(process);
+        }
+
+        /// <summary>Runs the automation client (product context Automation) with FwManagerCmd's recent hardware as its own.</summary>
+        public (int ExitCode, string Output) RunAutomationClient(string arguments)
+        {
+            string settings = Path.Combine(Home, "data", "torneTec", "PmAutomationClient", "Settings.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(settings));
+            File.Copy(Path.Combine(Home, "data", "torneTec", "FwManagerCmd", "Settings.xml"), settings, true);
+            using (var process = Process.Start(StartInfo(arguments, "PmAutomationClient.exe")))
                 return Finish(process);
         }
 

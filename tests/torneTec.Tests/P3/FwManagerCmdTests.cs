@@ -156,6 +156,23 @@ namespace torneTec.Tests.P3
     }
 
     [Collection("FwManagerCmd")]
+    public class UpdateFirmwareProviderTests
+    {
+        [Fact]
+        public void TheCoordinatorsFeatureUpdatesAPlatformWithEvents()
+        {
+            using (var run = new FwManagerCmdRun())
+            {
+                run.AddMicroAutoBox("Box", "10.0.0.1", fpgaVersion: "3.1.0");
+                var result = run.RunAutomationClient("refresh select Box firmware-update " + run.MakeArchive());
+                Assert.Equal(0, result.ExitCode);
+                Assert.Contains("Firmware update started\nUpdating Base board firmware ... 100%\nFirmware update finished", result.Output.Replace("\r", string.Empty));
+                Assert.Equal("1.2.0", run.VersionOnBoard("Box", "BASE_FW"));
+            }
+        }
+    }
+
+    [Collection("FwManagerCmd")]
     public class FwUpdateManagerArchiveErrorTests
     {
         [Theory]
