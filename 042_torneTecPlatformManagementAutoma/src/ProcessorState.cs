@@ -40,7 +40,7 @@ namespace torneTec.PlatformManagement.Automation
         /// </summary>
         [LocalizableEnumDescription("IDS_ENUM_PROCESSOR_STATE_RUNNINGFLASH", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
         RunningFromFlash = 4,
-        PsRun = Running,
-        PsUnknown = Undefined,
+        PsRun = 10,
+        PsUnknown = 11,
     }
 }

@@ -190,8 +190,8 @@ namespace torneTec.PlatformManagement.PlatformObjects
                     return ClibConnectionType == ConnectionType.Network ? "Net" : "Bus";
                 case PlatformInformation.PiPlatformApplicationState:
                     // The state of the board's application as the firmware update asks for it.
-                    return ProcessorStateInternal == ProcessorState.Running ? torneTec.PlatformManagement.Automation.ProcessorState.Running
-                        : ProcessorStateInternal == ProcessorState.Unknown ? torneTec.PlatformManagement.Automation.ProcessorState.Undefined
+                    return ProcessorStateInternal == ProcessorState.Running ? torneTec.PlatformManagement.Automation.ProcessorState.PsRun
+                        : ProcessorStateInternal == ProcessorState.Unknown ? torneTec.PlatformManagement.Automation.ProcessorState.PsUnknown
                         : torneTec.PlatformManagement.Automation.ProcessorState.Reset;
                 case PlatformInformation.SerialNumber:
                     return HardwareNodesBuilder.GetProcessorBoardHardwareNode(this)?.GetProperty("SerialNumber")?.Value;
