@@ -3,6 +3,7 @@ using torneTec.Common.ServiceProvider;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.Internal;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
+using torneTec.InterfaceDefinitions.PlatformManagement.MPPlatformInterfaces;
 using torneTec.PlatformManagement.Automation;
 using System;
 using System.Collections.Generic;
@@ -207,7 +208,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
         /// </summary>
         /// <param name="RegisteredPlatforms">An object with a hierarchy of platforms in its structure</param>
         /// <returns>List of Platform Objects</returns>
-        internal List<PlatformObjectBExtended> MPSystemHierarchyRemove(IPlatformCollection RegisteredPlatforms)
+        internal List<PlatformObjectBExtended> MPSystemHierarchyRemove(IEnumerable<IPlatformObject> RegisteredPlatforms)
         {
             // A MidSize system that implements IMultiprocessorPlatform and has at least one child
             // adds one entry per child, with the system as parent. Every other platform adds one
@@ -220,7 +221,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                 var platformInfoObject = item as IPlatformInformation;
                 if (platformInfoObject.HasPlatformInformation(PlatformInformation.PlatformType))
                 {
-                    var curPlatformType = (PlatformType)platformInfoObject.GetPlatformInformation(PlatformInformation.PlatformType);
+                    var curPlatformType = (PlatformType)Enum.Parse(typeof(PlatformType), platformInfoObject.GetPlatformInformation(PlatformInformation.PlatformType).ToString()); // an enum value or its name
                     if (curPlatformType == PlatformType.MidSizePrototypingSystem || curPlatformType == PlatformType.MidSizeBasicMIOSystem)
                     {
                         var platform = item as IMultiprocessorPlatform;
@@ -228,7 +229,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                         {
                             if (platform.Platforms.Count >= 1)
                             {
-                                foreach (var iPlBase in platform.Platforms)
+                                foreach (IPlatformObjectBase iPlBase in platform.Platforms)
                                 {
                                     iPBPlatforms.Add(new PlatformObjectBExtended(item, iPlBase));
                                 }
@@ -421,11 +422,12 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                     var mcNodePlatformInfoObject = mcNodePlatform as IPlatformInformation;
                     if (mcNodePlatformInfoObject.HasPlatformInformation(PlatformInformation.PlatformType))
                     {
-                        var curPlatformType = (PlatformType)mcNodePlatformInfoObject.GetPlatformInformation(PlatformInformation.PlatformType);
+                        var curPlatformType = (PlatformType)Enum.Parse(typeof(PlatformType), mcNodePlatformInfoObject.GetPlatformInformation(PlatformInformation.PlatformType).ToString()); // an enum value or its name
                         if (curPlatformType == PlatformType.ds1006 || curPlatformType == PlatformType.PHS_Bus_Adapter ||
                             curPlatformType == PlatformType.DS1006 || curPlatformType == PlatformType.MidSizePrototypingSystem ||
                             curPlatformType == PlatformType.DS1006_Core || curPlatformType == PlatformType.MidSizeBasicMIOSystem ||
-                            curPlatformType == PlatformType.PHS_Bus || curPlatformType == PlatformType.MicroLabBox)
+                            curPlatformType == PlatformType.PHS_Bus || curPlatformType == PlatformType.MicroLabBox ||
+                            curPlatformType == PlatformType.MABX || curPlatformType == PlatformType.DS1005 || curPlatformType == PlatformType.DS1104)
                         {
                             RegisteredPlatforms.Add(registeredPlatf);
 

@@ -23,6 +23,11 @@ namespace torneTec.PlatformManagement.Automation
 		LocalComputer = 2,
 		XIL = 3,
 		NoConnection = 4,
+
+		/// <summary>
+		/// A board reached over its own network cable (FwManagerCmd looks for it in the recent hardware).
+		/// </summary>
+		CableConnection = 5,
 		Ethernet = Net
 	}
 }

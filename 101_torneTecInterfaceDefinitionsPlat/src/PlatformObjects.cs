@@ -199,6 +199,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         bool Stop();
 
         bool Unload();
+
+        ApplicationState State { get; }
     }
 
     public interface IRealTimeApplications : IEnumerable
@@ -247,6 +249,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         IRealTimeApplications RTApplications { get; }
 
         IRealTimeApplication LoadRTApplication(string applicationFullPath, LoadOption options);
+
+        /// <summary>Stops the application that runs from flash.</summary>
+        bool StopRtp();
     }
 
     public interface ISteeredDownloadSupportingPlatform

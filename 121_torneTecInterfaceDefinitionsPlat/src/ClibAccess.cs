@@ -9,7 +9,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess
     public enum ConnectionType
     {
         Bus,
-        Network
+        Network,
+        ctLocal = Bus,
+        ctRemote = Network
     }
 
     /// <summary>

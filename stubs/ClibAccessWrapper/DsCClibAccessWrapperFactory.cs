@@ -22,9 +22,12 @@ namespace torneTec.Common.ClibAccessWrapper
     {
         private string applicationName;
 
+        private ConnectionType connectionType;
+
         public void Initialize(string applicationName, ConnectionType connectionType)
         {
             this.applicationName = applicationName;
+            this.connectionType = connectionType;
         }
 
         public IClibPlatformAccess CreatePlatformAccess(IClibPlatformInfo platformInfo, string clientName)
@@ -34,6 +37,30 @@ namespace torneTec.Common.ClibAccessWrapper
                 throw new ClibAccessException(DspError.NotInitialized, "The Clib access is not initialized.");
             }
             return new DsCClibPlatformAccessWrapper(platformInfo.BoardIndex, platformInfo.ConnectionType == ConnectionType.Network);
+        }
+
+        public IClibPlatformAccess CreatePlatformAccess(IClibPlatformInfo platformInfo)
+        {
+            return CreatePlatformAccess(platformInfo, string.Empty);
+        }
+
+        /// <summary>The board of the Clib board index (a bus board; a network board where the access was initialized for the network).</summary>
+        public IClibPlatformInfo GetPlatformInfo(int boardIndex)
+        {
+            return new PlatformInfo(boardIndex, connectionType);
+        }
+
+        private sealed class PlatformInfo : IClibPlatformInfo
+        {
+            public PlatformInfo(int boardIndex, ConnectionType connectionType)
+            {
+                BoardIndex = boardIndex;
+                ConnectionType = connectionType;
+            }
+
+            public int BoardIndex { get; }
+
+            public ConnectionType ConnectionType { get; }
         }
 
         /// <summary>The bus indexes of the bus boards of the type in the file.</summary>

@@ -157,9 +157,11 @@ namespace torneTec.PlatformManagement.PlatformObjects
                 case PlatformInformation.InterfaceConnectionType:
                 case PlatformInformation.Plugin_State:
                 case PlatformInformation.ProcessorState:
+                case PlatformInformation.PiPlatformApplicationState:
                 case PlatformInformation.SerialNumber:
                 case PlatformInformation.ClibConnectionType:
                 case PlatformInformation.IsPrimaryCore:
+                case PlatformInformation.PhysicalPlatformType:
                     return true;
                 default:
                     return base.HasPlatformInformationInternal(poInformation);
@@ -187,6 +189,14 @@ namespace torneTec.PlatformManagement.PlatformObjects
                 case PlatformInformation.IsPrimaryCore:
                     // A board is its own primary core, a core of a multi-core board where it is core 0.
                     return !(this is torneTec.PlatformManagement.Platforms.IMCInformation mc) || !mc.InstanceIsMCDevice() || mc.GetCurrentCoreNumber() == 0;
+                case PlatformInformation.PhysicalPlatformType:
+                    // The board type as the firmware tools list it (DS1005, MABX, ...).
+                    return GetPlatformInformation(PlatformInformation.PlatformType);
+                case PlatformInformation.PiPlatformApplicationState:
+                    // The state of the board's application as the firmware update asks for it.
+                    return ProcessorStateInternal == ProcessorState.Running ? torneTec.PlatformManagement.Automation.ProcessorState.PsRun
+                        : ProcessorStateInternal == ProcessorState.Unknown ? torneTec.PlatformManagement.Automation.ProcessorState.PsUnknown
+                        : torneTec.PlatformManagement.Automation.ProcessorState.Reset;
                 case PlatformInformation.SerialNumber:
                     // The board's serial number is a number (uint), as the Clib layer reads it.
                     var serialNumber = HardwareNodesBuilder.GetProcessorBoardHardwareNode(this)?.GetProperty("SerialNumber")?.Value;

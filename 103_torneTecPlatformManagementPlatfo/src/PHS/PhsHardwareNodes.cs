@@ -130,6 +130,12 @@ namespace torneTec.PlatformManagement.PlatformObjects
         /// <summary>A PHS board has no unload: its application stays until another is loaded or the flash is cleared.</summary>
         public bool Unload() => false;
 
+        /// <summary>Running while the board's processor runs it, else stopped.</summary>
+        public torneTec.PlatformManagement.Automation.ApplicationState State
+            => Equals(((IPlatformInformation)platform).GetPlatformInformation(PlatformInformation.ProcessorState), ProcessorState.Running)
+                ? torneTec.PlatformManagement.Automation.ApplicationState.Running
+                : torneTec.PlatformManagement.Automation.ApplicationState.Stopped;
+
         /// <summary>The application of the board; null where it holds none.</summary>
         internal static PhsRealTimeApplication Read(PhsBasePlatformNG platform, IClibPlatformAccess access)
         {
