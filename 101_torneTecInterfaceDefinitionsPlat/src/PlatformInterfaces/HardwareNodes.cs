@@ -47,7 +47,7 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces
 
         string Name { get; }
 
-        /// <summary>The board or unit number of the node ("DS6001ProcessingUnit"), or null.</summary>
+        /// <summary>The board or unit number of the node ("DS6001ProcessingUnit", or its board type such as ds1006), or null.</summary>
         string DSNumber { get; }
 
         IHardwareNode Parent { get; }
@@ -57,9 +57,6 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces
         IHardwareTree HardwareTree { get; }
 
         void RefreshUpdateElements();
-
-        /// <summary>The DS number of the node's board (its type, such as ds1006).</summary>
-        string DSNumber { get; }
     }
 
     /// <summary>
