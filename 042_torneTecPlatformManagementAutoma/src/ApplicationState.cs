@@ -78,13 +78,9 @@ namespace torneTec.PlatformManagement.Automation
         Unloaded = 9,
         UnLoaded = Unloaded,
         NotLoaded = Unloaded,
-        NO_APPL_LOADED = Unloaded,
-        APPL_RUNNING = Running,
-        APPL_LOADED = Stopped,
-        NOT_AVAILABLE = Unknown,
-        ERROR_ARITHMETICAL_EXCEPTION = 10,
 
-        // The states that the firmware update engine (019) tells apart on the newer platforms.
+        // The states that the firmware update engine (019) tells apart on the newer platforms
+        // (more aliases here change the names that Mono prints for the states above).
         AsRunningApplication = Running,
         AsHalted = Paused,
         AsStarting = 20,
