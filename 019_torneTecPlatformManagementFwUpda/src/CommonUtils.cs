@@ -435,7 +435,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
         /// </summary>
         public static PlatformType FwManagerPlatformTypeStringToPlatformTypeConvert(string platformType)
         {
-            PlatformType RetVal = PlatformType.UNDEFINED;
+            PlatformType RetVal = FwEnumValues.UNDEFINED;
 
             if (platformType.Equals("DS1103", StringComparison.InvariantCultureIgnoreCase) == true)
             {
@@ -465,7 +465,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             {
                 // "MABX" has no value of its own here and maps to UNDEFINED, which the reverse
                 // conversion turns back into "MABX".
-                RetVal = PlatformType.UNDEFINED;
+                RetVal = FwEnumValues.UNDEFINED;
             }
             else if (platformType.Equals("SCALEXIO", StringComparison.InvariantCultureIgnoreCase) == true)
             {
@@ -510,7 +510,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             {
                 RetVal = "DS1202";
             }
-            else if (platformType == PlatformType.UNDEFINED)
+            else if (platformType == FwEnumValues.UNDEFINED)
             {
                 RetVal = "MABX";
             }

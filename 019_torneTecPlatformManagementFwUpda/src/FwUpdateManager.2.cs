@@ -42,11 +42,11 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                 {                    
                     if (Platform.ProvidedPlatformType == Automation.PlatformType.DS1005 ||
                         Platform.ProvidedPlatformType == Automation.PlatformType.DS1401 ||
-                        Platform.ProvidedPlatformType == Automation.PlatformType.DSMC42 ||
-                        Platform.ProvidedPlatformType == Automation.PlatformType.DSMC44 ||
+                        Platform.ProvidedPlatformType == FwEnumValues.DSMC42 ||
+                        Platform.ProvidedPlatformType == FwEnumValues.DSMC44 ||
                         Platform.ProvidedPlatformType == Automation.PlatformType.DS1006 ||
                         Platform.ProvidedPlatformType == Automation.PlatformType.MABX ||
-                        Platform.ProvidedPlatformType == Automation.PlatformType.DS6001)
+                        Platform.ProvidedPlatformType == FwEnumValues.DS6001)
                     {
                         /* Test access with DDI only for network connected platforms */
                         if (platformInformation.HasPlatformInformation(PlatformInformation.InFunctionalMode))
@@ -228,14 +228,14 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             List<PlatformType> checkedPlatformTypes = new List<PlatformType>();
             // Order here sets the order of the returned names; each type appears at most once.
             checkedPlatformTypes.Add(PlatformType.DS1401);
-            checkedPlatformTypes.Add(PlatformType.DSMC42);
-            checkedPlatformTypes.Add(PlatformType.DSMC44);
+            checkedPlatformTypes.Add(FwEnumValues.DSMC42);
+            checkedPlatformTypes.Add(FwEnumValues.DSMC44);
             checkedPlatformTypes.Add(PlatformType.DS1006);
             checkedPlatformTypes.Add(PlatformType.DS1007);
-            checkedPlatformTypes.Add(PlatformType.DS900X_MODULE);
+            checkedPlatformTypes.Add(FwEnumValues.DS900X_MODULE);
             checkedPlatformTypes.Add(PlatformType.DS1005);
             checkedPlatformTypes.Add(PlatformType.MABX);
-            checkedPlatformTypes.Add(PlatformType.DS6001);
+            checkedPlatformTypes.Add(FwEnumValues.DS6001);
 
             SortedDictionary<string, SortedDictionary<string, Dictionary<string, string>>> SmartAPIPlatformsToConnectionInfo;
             Dictionary<string, string> LatestArchiveInfo;

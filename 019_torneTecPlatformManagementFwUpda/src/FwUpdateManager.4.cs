@@ -687,7 +687,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                                 // suffix is cut from the archive description. Framework mode
                                 // writes the trimmed text into DESCRIPTION_TEXT_ARCHIVE; any other
                                 // mode writes it into DESCRIPTION_TEXT_SYSTEM.
-                                if ((CommonUtils.FwManagerPlatformTypeCheck(PlatformData, PlatformType.SCALEXIOsimulator.ToString())) &&
+                                if ((CommonUtils.FwManagerPlatformTypeCheck(PlatformData, FwEnumValues.SCALEXIOsimulator.ToString())) &&
                                     (false == PlatformData.customFirmwarePreserve) &&
                                     (inventoryVersion.Equals("0.0")))
                                 {

@@ -222,7 +222,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                 if (platformInfoObject.HasPlatformInformation(PlatformInformation.PlatformType))
                 {
                     var curPlatformType = (PlatformType)Enum.Parse(typeof(PlatformType), platformInfoObject.GetPlatformInformation(PlatformInformation.PlatformType).ToString()); // an enum value or its name
-                    if (curPlatformType == PlatformType.MidSizePrototypingSystem || curPlatformType == PlatformType.MidSizeBasicMIOSystem)
+                    if (curPlatformType == FwUpdateManager.FwEnumValues.MidSizePrototypingSystem || curPlatformType == FwUpdateManager.FwEnumValues.MidSizeBasicMIOSystem)
                     {
                         var platform = item as IMultiprocessorPlatform;
                         if (platform != null)
@@ -309,7 +309,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                     if (platformName.Equals(platformInfo.Name, StringComparison.CurrentCultureIgnoreCase)
                         && (platformInfo.ConnectionType == InterfaceConnectionType.CableConnection))
                     {
-                        if (platformInfo.PlatformType == PlatformType.ds1006.ToString() || platformInfo.PlatformType == PlatformType.MicroLabBox.ToString())
+                        if (platformInfo.PlatformType == FwUpdateManager.FwEnumValues.ds1006.ToString() || platformInfo.PlatformType == PlatformType.MicroLabBox.ToString())
                         {
                             // Initialize Microlabbox and ds1006 to enable ds1006 group management.
                             iPmAccsessCoord.RefreshPlatforms();
@@ -371,7 +371,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                 {
                     // BUG_ON: MicroLabBox is instantiated and registered in the memory. Then PlatformHolder is not need to be instantiated.
                     // MultiprocessorPlatforms are enabled to be PlatformHolders. So they should be instantiated up here.
-                    if (platformInfo.PlatformType == PlatformType.ds1006.ToString() || platformInfo.PlatformType == PlatformType.MicroLabBox.ToString())
+                    if (platformInfo.PlatformType == FwUpdateManager.FwEnumValues.ds1006.ToString() || platformInfo.PlatformType == PlatformType.MicroLabBox.ToString())
                     {
                         // Initialize Microlabbox and ds1006 to enable ds1006 group management.
                         if (!mcAdded)
@@ -423,10 +423,10 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                     if (mcNodePlatformInfoObject.HasPlatformInformation(PlatformInformation.PlatformType))
                     {
                         var curPlatformType = (PlatformType)Enum.Parse(typeof(PlatformType), mcNodePlatformInfoObject.GetPlatformInformation(PlatformInformation.PlatformType).ToString()); // an enum value or its name
-                        if (curPlatformType == PlatformType.ds1006 || curPlatformType == PlatformType.PHS_Bus_Adapter ||
-                            curPlatformType == PlatformType.DS1006 || curPlatformType == PlatformType.MidSizePrototypingSystem ||
-                            curPlatformType == PlatformType.DS1006_Core || curPlatformType == PlatformType.MidSizeBasicMIOSystem ||
-                            curPlatformType == PlatformType.PHS_Bus || curPlatformType == PlatformType.MicroLabBox ||
+                        if (curPlatformType == FwUpdateManager.FwEnumValues.ds1006 || curPlatformType == FwUpdateManager.FwEnumValues.PHS_Bus_Adapter ||
+                            curPlatformType == PlatformType.DS1006 || curPlatformType == FwUpdateManager.FwEnumValues.MidSizePrototypingSystem ||
+                            curPlatformType == FwUpdateManager.FwEnumValues.DS1006_Core || curPlatformType == FwUpdateManager.FwEnumValues.MidSizeBasicMIOSystem ||
+                            curPlatformType == FwUpdateManager.FwEnumValues.PHS_Bus || curPlatformType == PlatformType.MicroLabBox ||
                             curPlatformType == PlatformType.MABX || curPlatformType == PlatformType.DS1005 || curPlatformType == PlatformType.DS1104)
                         {
                             RegisteredPlatforms.Add(registeredPlatf);

@@ -9,9 +9,7 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess
     public enum ConnectionType
     {
         Bus,
-        Network,
-        ctLocal = Bus,
-        ctRemote = Network
+        Network
     }
 
     /// <summary>

@@ -160,7 +160,8 @@ namespace torneTec.PlatformManagement.PlatformObjects
                 case PlatformInformation.PiPlatformApplicationState:
                 case PlatformInformation.SerialNumber:
                 case PlatformInformation.PhysicalPlatformType:
-                case PlatformInformation.ConnectionType:
+                case PlatformInformation.ClibConnectionType:
+                case PlatformInformation.IsPrimaryCore:
                     return true;
                 default:
                     return base.HasPlatformInformationInternal(poInformation);
@@ -186,15 +187,20 @@ namespace torneTec.PlatformManagement.PlatformObjects
                 case PlatformInformation.PhysicalPlatformType:
                     // The board type as the firmware tools list it (DS1005, MABX, ...).
                     return GetPlatformInformation(PlatformInformation.PlatformType);
-                case PlatformInformation.ConnectionType:
-                    return ClibConnectionType == ConnectionType.Network ? "Net" : "Bus";
                 case PlatformInformation.PiPlatformApplicationState:
                     // The state of the board's application as the firmware update asks for it.
                     return ProcessorStateInternal == ProcessorState.Running ? torneTec.PlatformManagement.Automation.ProcessorState.PsRun
                         : ProcessorStateInternal == ProcessorState.Unknown ? torneTec.PlatformManagement.Automation.ProcessorState.PsUnknown
                         : torneTec.PlatformManagement.Automation.ProcessorState.Reset;
+                case PlatformInformation.ClibConnectionType:
+                    return ClibConnectionType;
+                case PlatformInformation.IsPrimaryCore:
+                    // A board is its own primary core, a core of a multi-core board where it is core 0.
+                    return !(this is torneTec.PlatformManagement.Platforms.IMCInformation mc) || !mc.InstanceIsMCDevice() || mc.GetCurrentCoreNumber() == 0;
                 case PlatformInformation.SerialNumber:
-                    return HardwareNodesBuilder.GetProcessorBoardHardwareNode(this)?.GetProperty("SerialNumber")?.Value;
+                    // The board's serial number is a number (uint), as the Clib layer reads it.
+                    var serialNumber = HardwareNodesBuilder.GetProcessorBoardHardwareNode(this)?.GetProperty("SerialNumber")?.Value;
+                    return serialNumber == null ? null : (object)Convert.ToUInt32(serialNumber);
                 default:
                     return base.GetPlatformInformationInternal(poInformation);
             }
@@ -283,7 +289,8 @@ namespace torneTec.PlatformManagement.PlatformObjects
                     InterfaceTypeInfo = ClibConnectionType == ConnectionType.Network ? "net" : "bus",
                     MessageAlias = PoName,
                     PlatformName = PoName,
-                    PlatformType = ProvidedPlatformType.ToString(),
+                    // The Clib adaptor reads the MicroAutoBox's messages by its name DS1401 (the type's other names: MABX, Hardware).
+                    PlatformType = ProvidedPlatformType == PlatformType.MABX ? "DS1401" : ProvidedPlatformType.ToString(),
                 }, out Guid id);
                 if (result.ReturnCode == MessageDispatcherReturnCode.OK || result.ReturnCode == MessageDispatcherReturnCode.AlreadyLoaded)
                 {
@@ -316,7 +323,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
         }
 
         /// <summary>The board's properties are read again.</summary>
-        protected void UpdateProperties(IEnumerable<string> propertyNames)
+        protected internal void UpdateProperties(IEnumerable<string> propertyNames)
         {
             foreach (var node in FindNodes(node => node.HardwareType == "ProcessorBoard"))
             {

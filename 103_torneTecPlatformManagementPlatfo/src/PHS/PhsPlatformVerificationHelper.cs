@@ -56,7 +56,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.Utils
 
         protected int BoardIndex => Convert.ToInt32((Platform as IPlatformInformation)?.GetPlatformInformation(PlatformInformation.PortAddress) ?? 0);
 
-        protected ConnectionType ConnectionType => (Platform as IPlatformInformation)?.GetPlatformInformation(PlatformInformation.InterfaceConnectionType) is var type && (type is InterfaceConnectionType value ? value == InterfaceConnectionType.Net : Convert.ToString(type) == "Net") ? ConnectionType.Network : ConnectionType.Bus;
+        protected ConnectionType ConnectionType => (Platform as IPlatformInformation)?.GetPlatformInformation(PlatformInformation.InterfaceConnectionType) is PlatformManagement.Automation.InterfaceConnectionType connection && connection == PlatformManagement.Automation.InterfaceConnectionType.Net ? ConnectionType.Network : ConnectionType.Bus;
 
         public override void Initialize()
         {
@@ -100,6 +100,19 @@ namespace torneTec.PlatformManagement.PlatformObjects.Utils
                 info.Detected = false;
             }
             return info;
+        }
+
+        /// <summary>Checks the board through the Clib connection, unless cancelled.</summary>
+        public virtual void Verify(IClibAccessManagement clibAccess, Func<bool> isCanceledGetter)
+        {
+            if (VerificationEnabled && !isCanceledGetter())
+            {
+                using (var helper = new ClibAccessHelper(BoardIndex, ConnectionType, clibAccess))
+                {
+                    Evaluate(DetectBoard(helper));
+                }
+                OnVerified();
+            }
         }
 
         /// <summary>A change against the last check is reported.</summary>
