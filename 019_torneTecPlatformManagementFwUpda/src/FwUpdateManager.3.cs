@@ -256,9 +256,9 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                             String activePlatformType4FwArcFileNameGet = activePlatformType;
                             // This platform type has no default archive of its own, so the default
                             // archive lookup uses the SCALEXIO type name instead.
-                            if (CommonUtils.FwManagerPlatformTypeCheck(currentPlatformData, torneTec.PlatformManagement.Automation.PlatformType.ePlatformType_SCALEXIO6U_RT3316A.ToString()))
+                            if (CommonUtils.FwManagerPlatformTypeCheck(currentPlatformData, FwEnumValues.ePlatformType_SCALEXIO6U_RT3316A.ToString()))
                             {
-                                activePlatformType4FwArcFileNameGet = torneTec.PlatformManagement.Automation.PlatformType.ePlatformType_SCALEXIO.ToString();
+                                activePlatformType4FwArcFileNameGet = FwEnumValues.ePlatformType_SCALEXIO.ToString();
                             }
                             
                             FwUpdateManagerFwArchiveFileNameGet(activePlatformType4FwArcFileNameGet, System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath), "FwArchiveDefault", out FwArchiveFilename);
@@ -477,7 +477,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                                         // platform.
                                         if (PlatformInformation.HasPlatformInformation(torneTec.InterfaceDefinitions.PlatformManagement.PlatformInformation.Plugin_State))
                                         {
-                                            if ((torneTec.PlatformManagement.Automation.PlugState)PlatformInformation.GetPlatformInformation(torneTec.InterfaceDefinitions.PlatformManagement.PlatformInformation.Plugin_State) == torneTec.PlatformManagement.Automation.PlugState.ePlugUndefined)
+                                            if ((torneTec.PlatformManagement.Automation.PlugState)PlatformInformation.GetPlatformInformation(torneTec.InterfaceDefinitions.PlatformManagement.PlatformInformation.Plugin_State) == FwEnumValues.ePlugUndefined)
                                             {
                                                 LogFileHelper.LogFileWrite(new torneTec.PlatformManagement.FwUpdateManager.Messages.InfoOutputToLog("SCALEXIO platform is in an undefined state. Update not possible. Power- cycle platform and refresh the interface connection."));
                                                 platformInPowerOffState = true;

@@ -11,7 +11,7 @@ using System.Windows.Forms;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using ProcessorState = torneTec.PlatformManagement.Automation.ProcessorState;
-using ApplicationState = torneTec.PlatformManagement.Automation.ApplicationState;
+using ApplicationState = torneTec.PlatformManagement.FwUpdateManager.EngineApplicationStates;
 
 
 namespace torneTec.PlatformManagement.FwUpdateManager
@@ -884,11 +884,11 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             // same client name is used either way.
             if (Pfcd.NetConnectionFlag == true)
             {
-                CurrentInstance.GlobalClibAccess.Initialize("FwMgrCmd", torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess.ConnectionType.ctRemote);
+                CurrentInstance.GlobalClibAccess.Initialize("FwMgrCmd", FwEnumValues.ctRemote);
             }
             else
             {
-                CurrentInstance.GlobalClibAccess.Initialize("FwMgrCmd", torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess.ConnectionType.ctLocal);
+                CurrentInstance.GlobalClibAccess.Initialize("FwMgrCmd", FwEnumValues.ctLocal);
             }
         }
 
@@ -908,7 +908,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
         private string versionFromArchiveFileNameGet(string platformTypeString, string archiveTypeString, string archiveFileName)
         {
             // Smart IF internal platform type overwrite needed for MN process.
-            if (platformTypeString.Equals(torneTec.PlatformManagement.Automation.PlatformType.PtMn.ToString()))
+            if (platformTypeString.Equals(FwEnumValues.PtMn.ToString()))
             {
                 platformTypeString = "DS1403";
             }

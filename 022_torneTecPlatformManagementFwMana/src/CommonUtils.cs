@@ -505,7 +505,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                 // The platforms updated through their update server (SCALEXIO, MicroAutoBox III), as the
                 // engine's check has them; matches case-insensitively and also accepts the alias
                 // MABX3. A null name gives false.
-                if (platformName.Equals(PlatformType.SCALEXIO.ToString(), StringComparison.InvariantCultureIgnoreCase) || platformName.Equals(PlatformType.MicroAutobox3.ToString(), StringComparison.InvariantCultureIgnoreCase) || platformName.Equals("MABX3", StringComparison.InvariantCultureIgnoreCase))
+                if (platformName.Equals(PlatformType.SCALEXIO.ToString(), StringComparison.InvariantCultureIgnoreCase) || platformName.Equals(FwEnumValues.MicroAutobox3.ToString(), StringComparison.InvariantCultureIgnoreCase) || platformName.Equals("MABX3", StringComparison.InvariantCultureIgnoreCase))
                 {
                     returnValue = true;
                 }
@@ -521,7 +521,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
             bool returnValue = false;
             try
             {
-                if (platformType == PlatformType.SCALEXIO || platformType == PlatformType.MicroAutobox3)
+                if (platformType == PlatformType.SCALEXIO || platformType == FwEnumValues.MicroAutobox3)
                 {
                     returnValue = true;
                 }
@@ -535,18 +535,18 @@ namespace torneTec.PlatformManagement.FwManagerCmd
         {
             // "MABX3" and "DS1403" must match exactly, and both map to MicroAutobox3. The other
             // names ignore case. Anything unmatched gives Unknwon, and a null argument throws.
-            PlatformType pt = PlatformType.Unknwon;
+            PlatformType pt = FwEnumValues.Unknwon;
             if (platformType.Equals(PlatformType.DS1401.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
                 pt = PlatformType.DS1401;
             }
             else if (platformType.Equals("MABX3"))
             {
-                pt = PlatformType.MicroAutobox3;
+                pt = FwEnumValues.MicroAutobox3;
             }
             else if (platformType.Equals("DS1403"))
             {
-                pt = PlatformType.MicroAutobox3;
+                pt = FwEnumValues.MicroAutobox3;
             }
             else if (platformType.Equals(PlatformType.DS1005.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
@@ -568,9 +568,9 @@ namespace torneTec.PlatformManagement.FwManagerCmd
             {
                 pt = PlatformType.SCALEXIO;
             }
-            else if (platformType.Equals(PlatformType.SCALEXIOLabBox.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            else if (platformType.Equals(FwEnumValues.SCALEXIOLabBox.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {
-                pt = PlatformType.SCALEXIOLabBox;
+                pt = FwEnumValues.SCALEXIOLabBox;
             }
             else if (platformType.Equals(PlatformType.DS1104.ToString(), StringComparison.InvariantCultureIgnoreCase))
             {

@@ -288,7 +288,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                 string SelectedArchive;
                 // Stays PlatformUndefined unless the platform type passes
                 // SmartAPIUpdatePlatformCheck. Archive selection below runs only for such types.
-                PlatformType PlatformTypeForInstalledArchives = PlatformType.PlatformUndefined;
+                PlatformType PlatformTypeForInstalledArchives = FwEnumValues.PlatformUndefined;
                 if (PlatformGroup != null)
                 {
                     if (CommonUtils.SmartAPIUpdatePlatformCheck(PlatformGroup.ProvidedPlatformType))
@@ -315,7 +315,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
 
                 // Interactive archive choice runs only when requested and a qualifying platform
                 // type is known.
-                if (commandOptions.AttribArcSelect && PlatformTypeForInstalledArchives != PlatformType.PlatformUndefined)
+                if (commandOptions.AttribArcSelect && PlatformTypeForInstalledArchives != FwEnumValues.PlatformUndefined)
                 {
                     // user selection of installed archive
                     FwUpdateManagerCommands.InstalledArchiveUserSelect(FwUpdateInstance,
@@ -1164,7 +1164,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                 // golden code mode active?
                 if (commandOptions.AttribHardware && (FwUpdateInstance as IFwUpdateManagerCmdTool).FwUpdateManagerGoldenCodeModeActive(ProcessId)) // is TRUE if platform is in golden code mode
                 {
-                    if (currentPlatform.ProvidedPlatformType == PlatformType.eMicroLabBoxFactory && !terminationFlag)
+                    if (currentPlatform.ProvidedPlatformType == FwEnumValues.eMicroLabBoxFactory && !terminationFlag)
                     {
                         ConsoleOutput.TextOutputAndLog(messageHandlerAccessor.MToS(
                             new SecuredModeViewWarningDS1007()));
@@ -1509,7 +1509,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                                         // reload actual inventory
                                         try
                                         {
-                                            PlatformType TmpPlatformType = PlatformType.eUndefinedPlatform;
+                                            PlatformType TmpPlatformType = FwEnumValues.eUndefinedPlatform;
 
                                             try
                                             {
@@ -1517,7 +1517,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                                             }
                                             catch
                                             {
-                                                TmpPlatformType = PlatformType.eUndefinedPlatform;
+                                                TmpPlatformType = FwEnumValues.eUndefinedPlatform;
                                             }
 
                                             // For MicroLabBox with a single selected component,
@@ -1526,8 +1526,8 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                                             // raised by the manager during the reload can be
                                             // processed.
                                             if (commandOptions.AttribSelect && // SCALEXIO and MicroLabBox A need special handling if only one element in release if updated
-                                                    (TmpPlatformType == PlatformType.eMicroLabBoxFactory ||
-                                                     TmpPlatformType == PlatformType.eMicroLabBoxProduction))
+                                                    (TmpPlatformType == FwEnumValues.eMicroLabBoxFactory ||
+                                                     TmpPlatformType == FwEnumValues.eMicroLabBoxProduction))
                                             {
                                                 Thread SeperateThread = new Thread(() => FwUpdateInstance.FwUpdateManagerCmdListInventoryReload(ProcessId));
                                                 SeperateThread.Start();
@@ -1736,7 +1736,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                 {
                     // The DS1007-specific warning is used only for MicroLabBox factory platforms
                     // that have not already failed.
-                    if (CurrentPlatform.ProvidedPlatformType == PlatformType.eMicroLabBoxFactory && exitCode != 1)
+                    if (CurrentPlatform.ProvidedPlatformType == FwEnumValues.eMicroLabBoxFactory && exitCode != 1)
                     {
                         ConsoleOutput.TextOutputAndLog(messageHandlerAccessor.MToS(
                             new SecuredModeFirmwareUpdateWarningDS1007()));
@@ -2104,7 +2104,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                                         // reload actual inventory
                                         try
                                         {
-                                            PlatformType TmpPlatformType = PlatformType.eUndefinedPlatform;
+                                            PlatformType TmpPlatformType = FwEnumValues.eUndefinedPlatform;
 
                                             try
                                             {
@@ -2112,12 +2112,12 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                                             }
                                             catch
                                             {
-                                                TmpPlatformType = PlatformType.eUndefinedPlatform;
+                                                TmpPlatformType = FwEnumValues.eUndefinedPlatform;
                                             }
 
                                             if (commandOptions.AttribSelect && // SCALEXIO and MicroLabBox A need special handling if only one element in release if updated
-                                                    (TmpPlatformType == PlatformType.eMicroLabBoxFactory ||
-                                                     TmpPlatformType == PlatformType.eMicroLabBoxProduction))
+                                                    (TmpPlatformType == FwEnumValues.eMicroLabBoxFactory ||
+                                                     TmpPlatformType == FwEnumValues.eMicroLabBoxProduction))
                                             {
                                                 Thread SeperateThread = new Thread(() => FwUpdateInstance.FwUpdateManagerCmdListInventoryReload(ProcessId));
                                                 SeperateThread.Start();
@@ -2293,7 +2293,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                 // golden code mode active?
                 if ((FwUpdateInstance as IFwUpdateManagerCmdTool).FwUpdateManagerGoldenCodeModeActive(ProcessId)) // is TRUE if platform is in golden code mode
                 {
-                    if (CurrentPlatform.ProvidedPlatformType == PlatformType.eMicroLabBoxFactory && exitCode != 1)
+                    if (CurrentPlatform.ProvidedPlatformType == FwEnumValues.eMicroLabBoxFactory && exitCode != 1)
                     {
                         ConsoleOutput.TextOutputAndLog(messageHandlerAccessor.MToS(
                             new SecuredModeFirmwareUpdateWarningDS1007()));
@@ -2540,7 +2540,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                                     // FPGA means the FPGA could not be read. The prompt then
                                     // offers an FPGA update instead of a boot firmware restore. A
                                     // missing row throws, is caught, and leaves BootFw false.
-                                    if (CurrentPlatform.ProvidedPlatformType == PlatformType.eScalexioFactory &&
+                                    if (CurrentPlatform.ProvidedPlatformType == FwEnumValues.eScalexioFactory &&
                                         fwStringListList[2][0].Contains("FPGA"))
                                     {
                                         BootFw = true;
@@ -2944,7 +2944,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                 // golden code mode active?
                 if ((FwUpdateInstance as IFwUpdateManagerCmdTool).FwUpdateManagerGoldenCodeModeActive(ProcessId)) // is TRUE if platform is in golden code mode
                 {
-                    if (CurrentPlatform.ProvidedPlatformType == PlatformType.eMicroLabBoxFactory && exitCode != 1)
+                    if (CurrentPlatform.ProvidedPlatformType == FwEnumValues.eMicroLabBoxFactory && exitCode != 1)
                     {
                         ConsoleOutput.TextOutputAndLog(messageHandlerAccessor.MToS(
                             new SecuredModeFirmwareUpdateWarningDS1007()));
@@ -3127,7 +3127,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
 
             if (CurrentPlatform != null)
             {
-                if (CurrentPlatform.ProvidedPlatformType == PlatformType.eScalexioFactory &&
+                if (CurrentPlatform.ProvidedPlatformType == FwEnumValues.eScalexioFactory &&
                     ((IPlatformInformation) CurrentPlatform).HasPlatformInformation(PlatformInformation.ParentPlatformGuidString))
                 {
                     // The parent GUID information is compared as an int cast here. Siblings match
@@ -3136,7 +3136,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                         .GetPlatformInformation(PlatformInformation.ParentPlatformGuidString);
 
                     var scalexios = ((IPlatformObjectManager2)pmAccessor.PmCoordinator.FeatureManager.Coordinator.PlatformObjectManager)
-                        .GetRegisteredPlatforms(z => z.ProvidedPlatformType == PlatformType.eScalexioFactory);
+                        .GetRegisteredPlatforms(z => z.ProvidedPlatformType == FwEnumValues.eScalexioFactory);
 
                     scalexios = scalexios.Where(x => (int) ((IPlatformInformation)x).GetPlatformInformation(PlatformInformation.ParentPlatformGuidString) == parentPlatformValue);
 
@@ -3146,7 +3146,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                     if (affectedPlatforms.Count == 0)
                     {
                         var scalex = ((IPlatformObjectManager2)pmAccessor.PmCoordinator.FeatureManager.Coordinator.PlatformObjectManager)
-                            .GetRegisteredPlatforms(z => z.ProvidedPlatformType == PlatformType.eScalexioAggregationFactory);
+                            .GetRegisteredPlatforms(z => z.ProvidedPlatformType == FwEnumValues.eScalexioAggregationFactory);
 
                         var pfcs = new List<IPlatformObject>();
                         foreach (IPlatformObjectBase sx in scalex)
@@ -3154,7 +3154,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                             // Only SCALEXIO factory members of each aggregation are candidates for
                             // the parent match.
                             pfcs.AddRange(((IMultiprocessorPlatform) sx).Platforms.FindAll(x =>
-                                ((IPlatformObject) x).ProvidedPlatformType == PlatformType.eScalexioFactory).Cast<IPlatformObject>());
+                                ((IPlatformObject) x).ProvidedPlatformType == FwEnumValues.eScalexioFactory).Cast<IPlatformObject>());
                         }
                         scalexios = pfcs.Where(x => (int) ((IPlatformInformation)x).GetPlatformInformation(PlatformInformation.ParentPlatformGuidString) == parentPlatformValue);
 

@@ -196,7 +196,7 @@ namespace torneTec.Tests.P1
             using (var coordinator = Started())
             {
                 Assert.Null(coordinator.FeatureManager.GetFeature("NoSuchFeature"));
-                Assert.Null(coordinator.FeatureManager.GetFeature(PlatformManagementConstants.UpdateFirmwareProvider2));
+                Assert.IsAssignableFrom<IUpdateFirmwareProvider2>(coordinator.FeatureManager.GetFeature(PlatformManagementConstants.UpdateFirmwareProvider2)); // 019's feature (P3)
                 Assert.Same(coordinator.PlatformObjectManager, coordinator.FeatureManager.GetPlatformObjectAccess());
 
                 int started = 0;
