@@ -22,6 +22,7 @@ namespace torneTec.PlatformManagement.Automation
 		Net = 1,
 		LocalComputer = 2,
 		XIL = 3,
-		NoConnection = 4
+		NoConnection = 4,
+		Ethernet = Net
 	}
 }

@@ -18,7 +18,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         DownloadFailed,
         InappropriateModel,
         Cancel,
+        AlreadyLoaded = AlreadyDownloaded,
         Aborted = DownloadAborted,
+        Failure = DownloadFailed,
         Error = DownloadFailed
     }
 

@@ -21,6 +21,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         string PoName { get; }
 
         string PoDisplayName { get; }
+
+        PlatformType ProvidedPlatformType { get; }
     }
 
     /// <summary>
@@ -28,7 +30,6 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     /// </summary>
     public interface IPlatformObject : IPlatformObjectBase
     {
-        PlatformType ProvidedPlatformType { get; }
     }
 
     /// <summary>
@@ -49,7 +50,6 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         PhysicalPlatformType,
         SerialNumber,
         BoardName,
-        ConnectionType,
         InterfaceConnectionType,
         ClibConnectionType,
         IPAddressOrHostname,
@@ -84,6 +84,32 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         Icon,
         StackIcon,
         EnableAutomation,
+        GetPlatformState,
+        GetPlatformType,
+        ProcessorName,
+        ProcessorState,
+        PlatformIconIndex,
+        McSystemNumber,
+        GigalinkNeighbors,
+        GigalinkTopology,
+        PiProvidedPlatformTypeDisplayName,
+        IsMpMember,
+        IsPrimaryCore,
+        FactoryFPGADetected,
+        VerificationState,
+        ApplicationState,
+        ConfigurationState,
+        DisplayType,
+        BoardRevision,
+        PortAddress,
+        CldBoardnr,
+        Core,
+        Module,
+        ModuleName,
+        CanCreateIndexBasedProperties,
+        GigalinkNeighbours = GigalinkNeighbors,
+        SerialNo = SerialNumber,
+        IsPlugged = Plugin_State,
         IPAddress = IPAddressOrHostname,
         IpAddress = IPAddressOrHostname,
         Plugged = Plugin_State,
@@ -95,7 +121,20 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         PO_INFO_IMAGE_ID = Icon,
         PO_INFO_STACK_ID = StackIcon,
         PO_INFO_TYPENAME = PlatformTypeString,
-        PO_INFO_ENABLE_AUTOMATION = EnableAutomation
+        PO_INFO_ENABLE_AUTOMATION = EnableAutomation,
+        // The names under which the multiprocessor system and its members ask for the same items.
+        ConnectionType = ClibConnectionType,
+        ProvidedConnection = ClibConnectionType,
+        GetGigalinkConnection = GigalinkNeighbors,
+        GetIsMpMember = IsMpMember,
+        PiGigalinkTopology = GigalinkTopology,
+        PiPlatformName = PlatformName,
+        ProcessorId = SerialNumber,
+        BoardAddress = PortAddress,
+        AvailableDeviceName = CldBoardnr,
+        Identifier = Name,
+        InterfaceConnection = InterfaceConnectionType,
+        IsConnected = Plugin_State
     }
 
     public interface IPlatformInformation
@@ -136,7 +175,12 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         ReplaceActiveApp = 262144,
         DownLoadAsDefaultApp = 524288,
         AfterLoad = LoadAndStart,
-        StartApplication = StartApp
+        StartApplication = StartApp,
+        HardReset = 2048,
+        Silent = 4096,
+        ExperimentState = 8192,
+        Flash = LoadToFlash,
+        Reload = ForceLoad
     }
 
     public interface IRealTimeApplication
@@ -144,6 +188,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         string FullPath { get; }
 
         string Name { get; }
+
+        DateTime BuildDateTime { get; }
     }
 
     public interface IControllableRealTimeApplication : IRealTimeApplication
@@ -151,8 +197,6 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         bool Start();
 
         bool Stop();
-
-        bool Unload();
     }
 
     public interface IRealTimeApplications : IEnumerable
@@ -160,6 +204,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         int Count { get; }
 
         IRealTimeApplication Item(int index);
+
+        [System.Runtime.CompilerServices.IndexerName("ItemAt")]
+        IRealTimeApplication this[int index] { get; }
     }
 
     /// <summary>
@@ -172,6 +219,12 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         DownloadResult DownloadResult { get; }
 
         object Query(string question, params object[] args);
+
+        /// <summary>The name of the platform that loads.</summary>
+        string PlatformName { get; set; }
+
+        /// <summary>Gives the platform of a name, for the questions about it.</summary>
+        Func<string, IPlatformObject> PlatformObjectGetterFunctor { get; set; }
     }
 
     /// <summary>
@@ -189,6 +242,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     /// </summary>
     public interface INonControllableRTApplicationSupportingPlatform
     {
+        IRealTimeApplications RTApplications { get; }
+
+        IRealTimeApplication LoadRTApplication(string applicationFullPath, LoadOption options);
     }
 
     public interface ISteeredDownloadSupportingPlatform

@@ -18,7 +18,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
     /// its creation info and name, then <see cref="Create"/> hands it the feature manager and the
     /// settings of its platform type.
     /// </summary>
-    public abstract class BasePlatform : DisposableClass, ICommonPlatform, IPlatformInformation
+    public abstract partial class BasePlatform : DisposableClass, ICommonPlatform, IPlatformInformation
     {
         /// <summary>The class of the platform's automation facade, created over the platform.</summary>
         protected Type automationFacadeType;
@@ -40,7 +40,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
         public virtual string PoDisplayName { get => DisplayNameInternal; set => DisplayNameInternal = value; }
 
         /// <summary>The extension (an experiment's adapter) that is assigned to the platform.</summary>
-        public IPlatformObject AssociatedExtension { get; set; }
+        public IAssociatedExtension AssociatedExtension { get; set; }
 
         public PlatformType PlatformType => ProvidedPlatformType;
 
@@ -52,6 +52,8 @@ namespace torneTec.PlatformManagement.PlatformObjects
         public IPlatformObject OwnerPlatform => Disposed ? null : this;
 
         public string PlatformName => PoName;
+
+        protected string PlatformNameInternal => PoName;
 
         /// <summary>
         /// The platform's message wrapper, under the platform management's module number, the
@@ -249,9 +251,15 @@ namespace torneTec.PlatformManagement.PlatformObjects
         }
 
         /// <summary>The real-time applications on the platform; none here.</summary>
-        public virtual IRealTimeApplications RTApplications => new RealTimeApplications();
+        public virtual IRealTimeApplications RTApplications
+        {
+            get { return rtApplications ?? new RealTimeApplications(DownloadManager?.GetLoadedApplications() ?? new IRealTimeApplication[0]); }
+            set { rtApplications = value; }
+        }
 
-        public IRealTimeApplication LoadRTApplication(string applicationFullPath, LoadOption options)
+        private IRealTimeApplications rtApplications;
+
+        public virtual IRealTimeApplication LoadRTApplication(string applicationFullPath, LoadOption options)
         {
             return LoadRTApplication(applicationFullPath, options, false);
         }
@@ -398,6 +406,25 @@ namespace torneTec.PlatformManagement.PlatformObjects
         }
 
         public IRealTimeApplication Item(int index) => this[index];
+    }
+
+    /// <summary>
+    /// A real-time application that was loaded from a file.
+    /// </summary>
+    public class RealTimeApplication : IRealTimeApplication
+    {
+        public RealTimeApplication(string fullPath, string name, DateTime buildDateTime)
+        {
+            FullPath = fullPath;
+            Name = name;
+            BuildDateTime = buildDateTime;
+        }
+
+        public string FullPath { get; }
+
+        public string Name { get; }
+
+        public DateTime BuildDateTime { get; }
     }
 
     /// <summary>

@@ -9,10 +9,11 @@ namespace torneTec.PlatformManagement.Coordinator
 {
     /// <summary>
     /// The platform management's editor of processor names (the feature
-    /// <see cref="PlatformManagementConstants.ProcessorNameEditingProvider"/>): it keeps a platform's
-    /// processor names with its processing units' register infos in the recent hardware (setting
-    /// per processor identifier, such as Core1), where the platform reads them back. A host without
-    /// a window asks the user nothing.
+    /// <see cref="PlatformManagementConstants.ProcessorNameEditingProvider"/>): it keeps a hybrid
+    /// platform's processor names (DS1007) with its processing units' register infos in the recent
+    /// hardware (setting per processor identifier, such as Core1), where the platform reads them
+    /// back; a multiprocessor system's names go to its members (the foundation's editor). A host
+    /// without a window asks the user nothing.
     /// </summary>
     public class ProcessorNameEditingProvider : IProcessorNameEditingProvider2
     {
@@ -26,20 +27,24 @@ namespace torneTec.PlatformManagement.Coordinator
         /// <summary>Applies the names to the units of the platform's register info; false where a unit is not the platform's.</summary>
         public bool ApplyProcessorNames(ProcessorNameForest processorNames)
         {
-            var registerInfo = (processorNames.Platform as IPlatformRegister)?.RegisterInfo;
+            if (!(processorNames.Owner is PlatformObjects.HybridPlatformBase))
+            {
+                return new Foundation.Forests.ProcessorNameEditingProvider().ApplyProcessorNames(processorNames);
+            }
+            var registerInfo = (processorNames.Owner as IPlatformRegister)?.RegisterInfo;
             if (registerInfo == null)
             {
                 return false;
             }
-            foreach (var unitName in processorNames.TopNodes)
+            foreach (var unitName in processorNames.ProcessorNames.Keys)
             {
                 var unit = registerInfo.Children.FirstOrDefault(child => child.Name == unitName);
                 if (unit == null)
                 {
-                    Trace.TraceError("Platform management: the platform {0} has no processing unit {1}.", processorNames.Platform.PoName, unitName);
+                    Trace.TraceError("Platform management: the platform {0} has no processing unit {1}.", processorNames.Owner.PoName, unitName);
                     return false;
                 }
-                foreach (var name in processorNames.Children(unitName))
+                foreach (var name in processorNames.ProcessorNames[unitName])
                 {
                     unit.Configuration[name.First] = name.Second ?? string.Empty;
                 }

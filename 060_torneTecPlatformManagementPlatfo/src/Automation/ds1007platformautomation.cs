@@ -536,7 +536,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 
             // Index 0 is treated as the currently loaded application; null means none is loaded or
             // the platform does not support real-time applications.
-            IControllableRealTimeApplication runningApplication = this.GetRTA(0);
+            var runningApplication = this.GetRTA(0) as IControllableRealTimeApplication2;
             if (StopCurrentlyRunningApplication)
             {
                 if (runningApplication != null)

@@ -22,6 +22,10 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
 
         public string ApplicationPath { get; set; }
 
+        public string PlatformName { get; set; }
+
+        public System.Func<string, IPlatformObject> PlatformObjectGetterFunctor { get; set; }
+
         /// <summary>Set by the platform when the user would have aborted; never here.</summary>
         public DownloadResult DownloadResult { get; set; } = DownloadResult.ResultUnknown;
 
@@ -36,6 +40,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
                 case "AutoStart":
                     return AutoStart;
                 case "LoadToFlash":
+                case "ApplicationTargetFlash":
                     return LoadToFlash;
                 default:
                     return true;

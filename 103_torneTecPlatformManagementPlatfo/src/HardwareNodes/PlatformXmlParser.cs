@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using torneTec.PlatformManagement.PlatformObjects.HardwareNodes;
 
 namespace torneTec.PlatformManagement.PlatformObjects.Utils
 {
@@ -76,6 +77,17 @@ namespace torneTec.PlatformManagement.PlatformObjects.Utils
         public bool GetNodeProperties(string nodeType, out NodeProperties properties)
         {
             return nodeTypes.TryGetValue(nodeType ?? string.Empty, out properties);
+        }
+
+        /// <summary>
+        /// The properties that a support-info file holds of a board of the type (a node type of the
+        /// text, its Value the format of the property), or null where the type is not known.
+        /// </summary>
+        public IEnumerable<SupportInfoProperty> GetSupportInfoProperties(string boardType)
+        {
+            return GetNodeProperties(boardType, out NodeProperties properties)
+                ? properties.Properties.Select(p => new SupportInfoProperty { Name = p.Name, Format = p.Value ?? "{0}" }).ToList()
+                : null;
         }
     }
 }

@@ -3,7 +3,7 @@ using torneTec.Common.MessageHandler;
 namespace torneTec.PlatformManagement.PlatformObjects.Messages
 {
     /// <summary>
-    /// Core platform message 14 of module 6/1828: "Automation call '%1'." The context of an
+    /// Core platform message 20 of module 6/1828: "Automation call '%1'." The context of an
     /// automation client's call, which collects the messages that the call raises.
     /// </summary>
     public class InfoPmAutomationContextMessage : BaseMessage
@@ -14,14 +14,14 @@ namespace torneTec.PlatformManagement.PlatformObjects.Messages
             this.ModuleName = "PlatformManagement";
             this.MainModuleNumber = 6;
             this.SubModuleNumber = 1828;
-            this.MessageCode = 14;
+            this.MessageCode = 20;
             this.DialogFormat = DialogFormat.Inform;
             this.AddParameter(callName);
         }
     }
 
     /// <summary>
-    /// Core platform message 15 of module 6/1828: "%1" An error whose text is given, shown with OK.
+    /// Core platform message 21 of module 6/1828: "%1" An error whose text is given, shown with OK.
     /// </summary>
     public class ErrorPlaceholderDialogOK : BaseMessage
     {
@@ -31,7 +31,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.Messages
             this.ModuleName = "PlatformManagement";
             this.MainModuleNumber = 6;
             this.SubModuleNumber = 1828;
-            this.MessageCode = 15;
+            this.MessageCode = 21;
             this.DialogFormat = DialogFormat.OK;
             this.AddParameter(text);
         }

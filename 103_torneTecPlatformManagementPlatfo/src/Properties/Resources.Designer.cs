@@ -25,8 +25,6 @@ namespace torneTec.PlatformManagement.PlatformObjects.Properties
 
         internal static string COMExceptionNoLongerSupported => ResourceManager.GetString("COMExceptionNoLongerSupported", Culture);
 
-        internal static string IDS_EXCEPT_PROP_ARGUMENT_OUT_OF_RANGE => ResourceManager.GetString("IDS_EXCEPT_PROP_ARGUMENT_OUT_OF_RANGE", Culture);
-
         internal static string IDS_EXCEPT_LOADTOFLASH_NOT_POSSIBLE_MP => ResourceManager.GetString("IDS_EXCEPT_LOADTOFLASH_NOT_POSSIBLE_MP", Culture);
 
         internal static string MessageFlashNotSupportedByFirmware => ResourceManager.GetString("MessageFlashNotSupportedByFirmware", Culture);
@@ -52,5 +50,15 @@ namespace torneTec.PlatformManagement.PlatformObjects.Properties
         internal static string MessageLoadingAborted => ResourceManager.GetString("MessageLoadingAborted", Culture);
 
         internal static string MessageLoadingFailed => ResourceManager.GetString("MessageLoadingFailed", Culture);
+
+        internal static string PropertyNotAvailable => ResourceManager.GetString("PropertyNotAvailable", Culture);
+
+        internal static string MessageApplicationRunning => ResourceManager.GetString("MessageApplicationRunning", Culture);
+
+        internal static string MessageFeatureUnaccessible => ResourceManager.GetString("MessageFeatureUnaccessible", Culture);
+
+        internal static string IDS_EXCEPT_PROP_ARGUMENT_OUT_OF_RANGE => ResourceManager.GetString("IDS_EXCEPT_PROP_ARGUMENT_OUT_OF_RANGE", Culture);
+
+        internal static string SupportInfoFile => ResourceManager.GetString("SupportInfoFile", Culture);
     }
 }

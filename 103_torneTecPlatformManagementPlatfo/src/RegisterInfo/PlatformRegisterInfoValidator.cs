@@ -21,7 +21,9 @@ namespace torneTec.PlatformManagement.PlatformObjects.RegisterInfo
         AlreadyExists = AlreadyInUse,
         InUse = AlreadyInUse,
         InvalidSyntax = InvalidFormat,
-        NullOrEmpty = InvalidLength
+        NullOrEmpty = InvalidLength,
+        Length = InvalidLength,
+        Syntax = InvalidFormat
     }
 
     /// <summary>
