@@ -79,8 +79,6 @@ namespace torneTec.PlatformManagement.PlatformObjects
             }
         }
 
-        protected override string RTApplicationExtension => string.Empty;
-
         /// <summary>
         /// Reads the configuration, finds the units of the register info on the network and adds
         /// the platform to the data model; false where no unit answers.
