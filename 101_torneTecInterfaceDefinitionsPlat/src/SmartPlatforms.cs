@@ -22,17 +22,10 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     }
 
     /// <summary>
-    /// The host's editor of the processor names of platforms (a feature of the feature manager under
-    /// <see cref="PlatformManagementConstants.ProcessorNameEditingProvider"/>).
+    /// The host's editor of processor names (a feature of the feature manager under
+    /// <see cref="PlatformManagementConstants.ProcessorNameEditingProvider"/>), which also asks the user.
     /// </summary>
-    public interface IProcessorNameEditingProvider
-    {
-        /// <summary>Applies the processor names of the forest to its platform; false where they don't fit it.</summary>
-        bool ApplyProcessorNames(torneTec.PlatformManagement.Foundation.Forests.ProcessorNameForest processorNames);
-    }
-
-    /// <summary>The editor of processor names, which also asks the user.</summary>
-    public interface IProcessorNameEditingProvider2 : IProcessorNameEditingProvider
+    public interface IProcessorNameEditingProvider2 : torneTec.PlatformManagement.Foundation.Forests.IProcessorNameEditingProvider
     {
         /// <summary>True where a processor of the platforms has no name.</summary>
         bool ProcessorNamesEmpty(List<IPlatformObject> platforms);

@@ -15,7 +15,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.Automation
     /// </summary>
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
-    public abstract partial class BasePlatformNGAutomation : DisposableClass
+    public abstract class BasePlatformNGAutomation : DisposableClass
     {
         private readonly IPlatformObject platform;
 

@@ -5,6 +5,7 @@ using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.ClibAccess;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.PlatformObjects.HardwareNodes;
+using torneTec.PlatformManagement.PlatformObjects.Utils;
 
 using torneTec.PlatformManagement.PlatformObjects.Utils;
 
