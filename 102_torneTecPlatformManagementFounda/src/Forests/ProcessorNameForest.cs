@@ -48,6 +48,15 @@ namespace torneTec.PlatformManagement.Foundation.Forests
     }
 
     /// <summary>
+    /// Applies edited processor names to a platform's processors.
+    /// </summary>
+    public interface IProcessorNameEditingProvider
+    {
+        /// <summary>False where a name is invalid or two processors would get the same name.</summary>
+        bool ApplyProcessorNames(ProcessorNameForest forest);
+    }
+
+    /// <summary>
     /// The processor name editing of the platform management: sets the names of a
     /// multiprocessor system's members (or of the platform itself) where all of them are valid
     /// and unique (case ignored).
