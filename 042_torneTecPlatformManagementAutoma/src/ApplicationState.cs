@@ -78,14 +78,5 @@ namespace torneTec.PlatformManagement.Automation
         Unloaded = 9,
         UnLoaded = Unloaded,
         NotLoaded = Unloaded,
-
-        // The states that the firmware update engine (019) tells apart on the newer platforms
-        // (more aliases here change the names that Mono prints for the states above).
-        AsRunningApplication = Running,
-        AsHalted = Paused,
-        AsStarting = 20,
-        AsOnlineDataExchanging = 21,
-        AsRtpKeepActive = 22,
-        AsStouchBooted = 23,
     }
 }

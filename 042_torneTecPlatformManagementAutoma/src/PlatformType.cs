@@ -222,35 +222,7 @@ namespace torneTec.PlatformManagement.Automation
         Unknown = 41,
 
         /// <summary>A multiprocessor system of two cores of one board (never reset as a whole).</summary>
-        Mp2Dualcore = 42,
-
-        /// <summary>
-        /// Types and names that the firmware update engine (019) and FwManagerCmd (022) use.
-        /// </summary>
-        UNDEFINED = 100,
-        PlatformUndefined = UNDEFINED,
-        eUndefinedPlatform = UNDEFINED,
-        Unknwon = UNDEFINED,
-        MicroAutobox3 = MABX_III,
-        ds1006 = 101,
-        DS1006_Core = 102,
-        DS6001 = 103,
-        DS900X_MODULE = 104,
-        DSMC42 = 105,
-        DSMC44 = 106,
-        MidSizeBasicMIOSystem = 107,
-        MidSizePrototypingSystem = 108,
-        PHS_Bus = 109,
-        PHS_Bus_Adapter = 110,
-        PtMn = 111,
-        SCALEXIOLabBox = 112,
-        SCALEXIOsimulator = 113,
-        eMicroLabBoxFactory = 114,
-        eMicroLabBoxProduction = 115,
-        ePlatformType_SCALEXIO = 116,
-        ePlatformType_SCALEXIO6U_RT3316A = 117,
-        eScalexioAggregationFactory = 118,
-        eScalexioFactory = 119
+        Mp2Dualcore = 42
 
 
 
