@@ -237,7 +237,7 @@ namespace torneTec.Tests.U1
             Assert.Equal(new[] { "Active", "Encrypted" }, this.layout.Server().InstallationSets.Select(set => set.DisplayName));
 
             Assert.True(MacAddressViewModel.ReadToCache());
-            Assert.Contains(MacAddressViewModel.Table, address => !string.IsNullOrEmpty(address.PhysicalAddress));
+            Assert.Equal(System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces().Select(n => n.Name).OrderBy(n => n), MacAddressViewModel.Table.Select(address => address.Name).OrderBy(n => n));
             server.RefreshDongleInformation();
             Assert.Empty(server.Dongles);
         }
