@@ -22,6 +22,14 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
 
         string SerialNumber { get; set; }
 
+        string MACAddress { get; set; }
+
+        string AliasName { get; set; }
+
+        string BoardName { get; set; }
+
+        string DSNumber { get; set; }
+
         /// <summary>Registered at the last session: registered again on refresh.</summary>
         bool Active { get; set; }
 

@@ -10,7 +10,7 @@ namespace torneTec.PlatformManagement.Foundation
     /// A plain register info: what a platform is registered from and kept in the recent hardware
     /// with; a cluster holds its members as children.
     /// </summary>
-    public class PlatformRegisterInfo : IPlatformRegistrationInfo
+    public class PlatformRegisterInfo : IPlatformRegistrationInfo, ICloneable
     {
         private readonly List<IPlatformRegisterInfo> children = new List<IPlatformRegisterInfo>();
 
@@ -28,6 +28,14 @@ namespace torneTec.PlatformManagement.Foundation
 
         public virtual bool Active { get; set; }
 
+        public virtual string MACAddress { get; set; } = string.Empty;
+
+        public virtual string AliasName { get; set; } = string.Empty;
+
+        public virtual string BoardName { get; set; } = string.Empty;
+
+        public virtual string DSNumber { get; set; } = string.Empty;
+
         public IDictionary<string, object> Configuration { get; } = new Dictionary<string, object>();
 
         public virtual IEnumerable<IPlatformRegisterInfo> Children => children;
@@ -44,13 +52,15 @@ namespace torneTec.PlatformManagement.Foundation
             {
                 return null;
             }
-            var copy = new PlatformRegisterInfo { Name = source.Name, PlatformType = source.PlatformType, IPAddress = source.IPAddress, ConnectionType = source.ConnectionType, PortAddress = source.PortAddress, SerialNumber = source.SerialNumber, Active = source.Active };
+            var copy = new PlatformRegisterInfo { Name = source.Name, PlatformType = source.PlatformType, IPAddress = source.IPAddress, ConnectionType = source.ConnectionType, PortAddress = source.PortAddress, SerialNumber = source.SerialNumber, Active = source.Active, MACAddress = source.MACAddress, AliasName = source.AliasName, BoardName = source.BoardName, DSNumber = source.DSNumber };
             foreach (var child in source.Children)
             {
                 copy.AddChild(Create(child));
             }
             return copy;
         }
+
+        public object Clone() => Create(this);
     }
 
     /// <summary>

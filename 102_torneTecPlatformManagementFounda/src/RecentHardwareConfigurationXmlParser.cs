@@ -43,6 +43,7 @@ namespace torneTec.PlatformManagement.Foundation
                 IPAddress = (string)element.Attribute("IPAddress"),
                 PortAddress = (int?)element.Attribute("PortAddress") ?? 0,
                 SerialNumber = (string)element.Attribute("SerialNumber"),
+                MACAddress = (string)element.Attribute("MACAddress") ?? string.Empty,
                 Active = (bool?)element.Attribute("Active") ?? false,
             };
             if (Enum.TryParse((string)element.Attribute("ConnectionType"), out InterfaceConnectionType connectionType))
@@ -69,6 +70,7 @@ namespace torneTec.PlatformManagement.Foundation
                 new XAttribute("ConnectionType", info.ConnectionType),
                 new XAttribute("PortAddress", info.PortAddress),
                 info.SerialNumber == null ? null : new XAttribute("SerialNumber", info.SerialNumber),
+                string.IsNullOrEmpty(info.MACAddress) ? null : new XAttribute("MACAddress", info.MACAddress),
                 new XAttribute("Active", info.Active),
                 info.Configuration.Select(s => new XElement("Setting", new XAttribute("Name", s.Key), new XAttribute("Value", Convert.ToString(s.Value) ?? string.Empty))),
                 (info.Children ?? Enumerable.Empty<IPlatformRegisterInfo>()).Select(Write));

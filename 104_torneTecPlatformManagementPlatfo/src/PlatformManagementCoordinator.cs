@@ -67,6 +67,7 @@ namespace torneTec.PlatformManagement
                 configurations = PlatformConfiguration.Parse(helper.GetLocalConfiguration());
                 globalConfiguration = helper.GetGlobalConfiguration();
                 ProductContext = productName;
+                Foundation.HostConfiguration.RecentHardwareConfigurationXmlParser.ProductContext = productName;
                 return true;
             }
             catch (Exception ex)

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Xml;
 using torneTec.Common.Configuration;
@@ -154,6 +156,40 @@ namespace torneTec.PlatformManagement.Coordinator
         /// settings of its type and keeps it. Null where the name is no valid one or taken, or the
         /// platform can't be created; the reason is logged, and nothing is kept.
         /// </summary>
+        /// <summary>
+        /// Sends a magic packet (6 bytes 0xFF, then the MAC address 16 times) for each platform
+        /// with a MAC address, as a UDP datagram to the broadcast address, port 9, unless the
+        /// user settings name another (section <c>WakeOnLan</c>, keys <c>Address</c>, <c>Port</c>).
+        /// </summary>
+        public void SendCallWakeOnLan(IEnumerable<IPlatformRegisterInfo> platforms)
+        {
+            var reader = ServiceProviderAccess.GetType<IReadSettings>();
+            var address = IPAddress.Parse(reader?.ReadString(PlatformManagementSettings.SectionWakeOnLan, PlatformManagementSettings.KeyWakeOnLanAddress, IPAddress.Broadcast.ToString()) ?? IPAddress.Broadcast.ToString());
+            var port = reader?.ReadInt32(PlatformManagementSettings.SectionWakeOnLan, PlatformManagementSettings.KeyWakeOnLanPort, 9) ?? 9;
+            using (var client = new UdpClient { EnableBroadcast = true })
+            {
+                foreach (var platform in platforms.Where(p => !string.IsNullOrEmpty(p.MACAddress)))
+                {
+                    var packet = CreateMagicPacket(platform.MACAddress);
+                    client.Send(packet, packet.Length, new IPEndPoint(address, port));
+                }
+            }
+        }
+
+        /// <summary>
+        /// The magic packet of the MAC address (12 hex digits, separated by ':' or '-' or not).
+        /// </summary>
+        public static byte[] CreateMagicPacket(string macAddress)
+        {
+            var digits = macAddress.Replace(":", string.Empty).Replace("-", string.Empty);
+            if (!Regex.IsMatch(digits, "^[0-9A-Fa-f]{12}$"))
+            {
+                throw new FormatException("'" + macAddress + "' is no MAC address.");
+            }
+            var mac = Enumerable.Range(0, 6).Select(i => Convert.ToByte(digits.Substring(2 * i, 2), 16)).ToArray();
+            return Enumerable.Repeat((byte)0xFF, 6).Concat(Enumerable.Repeat(mac, 16).SelectMany(b => b)).ToArray();
+        }
+
         public IPlatformObject CreateNamedPlatform(PlatformType platformType, IPlatformCreationInfo creationInfo, string name)
         {
             if (string.IsNullOrEmpty(name))

@@ -48,7 +48,8 @@ namespace torneTec.PlatformManagement.BasicControls.Controls
     public enum WizardOperationMode
     {
         FinishCancel = 0,
-        Ok
+        Ok,
+        SetupBefore
     }
 
     /// <summary>

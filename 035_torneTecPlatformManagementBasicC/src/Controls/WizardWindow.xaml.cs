@@ -544,30 +544,3 @@ namespace torneTec.PlatformManagement.BasicControls.Controls
       #endregion
    }
 }
-
-namespace torneTec.PlatformManagement.BasicControls.Controls
-{
-   public class PaneChangeEventArgs : EventArgs
-   {
-      public PaneChangeEventArgs(int oldIndex, int newIndex)
-      {
-         OldIndex = oldIndex;
-         NewIndex = newIndex;
-      }
-      /// <summary>
-      /// The -1 defaults never remain, because the only constructor sets both indexes.
-      /// </summary>
-      private int _oldIndex = -1;
-      public int OldIndex
-      {
-         get { return _oldIndex; }
-         set { _oldIndex = value; }
-      }
-      private int _newIndex = -1;
-      public int NewIndex
-      {
-         get { return _newIndex; }
-         set { _newIndex = value; }
-      }
-   }
-}

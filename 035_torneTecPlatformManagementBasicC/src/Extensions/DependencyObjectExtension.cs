@@ -19,7 +19,7 @@ namespace torneTec.PlatformManagement.BasicControls.Extensions
 		/// A null object throws ArgumentNullException with no parameter name. The same applies to
 		/// every getter and setter here.
 		/// </summary>
-		public static void SetIsSelected(DependencyObject obj, bool value)
+		public static void SetIsSelected(this DependencyObject obj, bool value)
 		{
 			// If object is not specified, abort call
 			if (obj == null) throw new ArgumentNullException();
@@ -27,7 +27,7 @@ namespace torneTec.PlatformManagement.BasicControls.Extensions
 			obj.SetValue(DependencyObjectExtension.IsSelectedProperty, value);
 		}
 
-		public static bool GetIsSelected(DependencyObject obj)
+		public static bool GetIsSelected(this DependencyObject obj)
 		{
 			// If object is not specified, abort call
 			if (obj == null) throw new ArgumentNullException();
@@ -46,7 +46,7 @@ namespace torneTec.PlatformManagement.BasicControls.Extensions
 			, typeof(DependencyObjectExtension)
 			, new PropertyMetadata(false, new PropertyChangedCallback(PropertyChangedCallback)));
 
-		public static void SetIsUpdateableElement(DependencyObject obj, bool value)
+		public static void SetIsUpdateableElement(this DependencyObject obj, bool value)
 		{
 			// If object is not specified, abort call
 			if (obj == null) throw new ArgumentNullException();
@@ -54,7 +54,7 @@ namespace torneTec.PlatformManagement.BasicControls.Extensions
 			obj.SetValue(DependencyObjectExtension.IsUpdateableElementProperty, value);
 		}
 
-		public static bool GetIsUpdateableElement(DependencyObject obj)
+		public static bool GetIsUpdateableElement(this DependencyObject obj)
 		{
 			// If object is not specified, abort call
 			if (obj == null) throw new ArgumentNullException();
@@ -69,7 +69,7 @@ namespace torneTec.PlatformManagement.BasicControls.Extensions
 			, typeof(DependencyObjectExtension)
 			, new PropertyMetadata(false, new PropertyChangedCallback(PropertyChangedCallback)));
 
-		public static void SetUpdateStatus(DependencyObject obj, object value)
+		public static void SetUpdateStatus(this DependencyObject obj, object value)
 		{
 			// If object is not specified, abort call
 			if (obj == null) throw new ArgumentNullException();
@@ -77,7 +77,7 @@ namespace torneTec.PlatformManagement.BasicControls.Extensions
 			obj.SetValue(DependencyObjectExtension.UpdateStatusProperty, value);
 		}
 
-		public static object GetUpdateStatus(DependencyObject obj)
+		public static object GetUpdateStatus(this DependencyObject obj)
 		{
 			// If object is not specified, abort call
 			if (obj == null) throw new ArgumentNullException();

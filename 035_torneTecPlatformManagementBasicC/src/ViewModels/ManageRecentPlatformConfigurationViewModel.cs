@@ -30,6 +30,7 @@ using MessageBoxResult = System.Windows.MessageBoxResult;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
 using System.Windows.Forms;
+using OpenFileDialogWrapper = torneTec.PlatformManagement.PlatformObjects.Utils.OpenFileDialogWrapper;
 namespace torneTec.PlatformManagement.BasicControls.ViewModels
 {
     public sealed class ManageRecentPlatformConfigurationViewModel :

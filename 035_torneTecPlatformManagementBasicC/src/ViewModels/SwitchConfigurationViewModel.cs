@@ -14,6 +14,7 @@ using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.BasicControls.Messages;
 using torneTec.PlatformManagement.Foundation.Utils;
 using Screen = System.Windows.Forms.Screen;
+using TLSMessageWrapper = torneTec.Common.MessageHandler.MessageWrapper.TLSMessageWrapper;
 
 namespace torneTec.PlatformManagement.BasicControls.ViewModels
 {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces;
 using torneTec.PlatformManagement.Automation;
 
@@ -13,5 +14,10 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.Internal
         /// its type and keeps it; null where it can't be created.
         /// </summary>
         IPlatformObject CreateNamedPlatform(PlatformType platformType, IPlatformCreationInfo creationInfo, string name);
+
+        /// <summary>
+        /// Wakes the platforms up over the network (Wake-on-LAN).
+        /// </summary>
+        void SendCallWakeOnLan(IEnumerable<IPlatformRegisterInfo> platforms);
     }
 }

@@ -53,6 +53,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces
         void UpdateProperties(IEnumerable<string> propertyNames);
 
         void RefreshUpdateElements();
+
+        /// <summary>Raised when the node goes, e.g. with its disconnected system.</summary>
+        event EventHandler Disposing;
     }
 
     /// <summary>

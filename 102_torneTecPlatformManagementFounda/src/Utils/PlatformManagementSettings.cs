@@ -12,5 +12,12 @@ namespace torneTec.PlatformManagement.Foundation.Utils
         public const string SectionRecentHardware = "RecentHardware";
 
         public const string KeyRecentHardware = "Platforms";
+
+        /// <summary>The section of the Wake-on-LAN call: where the magic packets go (keys <see cref="KeyWakeOnLanAddress"/>, <see cref="KeyWakeOnLanPort"/>).</summary>
+        public const string SectionWakeOnLan = "WakeOnLan";
+
+        public const string KeyWakeOnLanAddress = "Address";
+
+        public const string KeyWakeOnLanPort = "Port";
     }
 }

@@ -64,6 +64,8 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
 
         public int Id { get; }
 
+        public event EventHandler Disposing;
+
         public string HardwareType { get; set; }
 
         /// <summary>The node's name: its set "Name" value, else its getter's, else its type.</summary>

@@ -12,6 +12,18 @@ namespace torneTec.PlatformManagement.PlatformObjects.Utils
     {
         private readonly OpenFileDialog dialog = new OpenFileDialog();
 
+        public OpenFileDialogWrapper()
+        {
+        }
+
+        /// <summary>Without the default dialogs the file is not checked to exist.</summary>
+        public OpenFileDialogWrapper(bool useDefaultFileDialogs)
+        {
+            dialog.CheckFileExists = useDefaultFileDialogs;
+        }
+
+        public string DefaultExtension { get => dialog.DefaultExt; set => dialog.DefaultExt = value; }
+
         public string FileFilter { get; set; }
 
         public string Title { get; set; }
@@ -20,11 +32,11 @@ namespace torneTec.PlatformManagement.PlatformObjects.Utils
 
         public string[] SelectedFiles { get; private set; } = new string[0];
 
-        public DialogResult ShowDialog()
+        public DialogResult ShowDialog(IWin32Window owner = null)
         {
             dialog.Filter = FileFilter;
             dialog.Title = Title;
-            var result = dialog.ShowDialog();
+            var result = dialog.ShowDialog(owner);
             if (result == DialogResult.OK && (FileValidatorFunctor == null || FileValidatorFunctor(dialog.FileNames)))
             {
                 SelectedFiles = dialog.FileNames.ToArray();

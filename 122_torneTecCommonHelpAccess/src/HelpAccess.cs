@@ -1,0 +1,28 @@
+namespace torneTec.Common.HelpAccess
+{
+    /// <summary>
+    /// The help commands of a help request (the WinHelp command values).
+    /// </summary>
+    public enum HelpCommands
+    {
+        HELP_CONTEXT = 0x0001,
+    }
+
+    /// <summary>
+    /// An element that has a help topic of its own.
+    /// </summary>
+    public interface IHelpIDSupporter
+    {
+        int HelpID { get; }
+    }
+
+    /// <summary>
+    /// The host's help, registered in its service provider: shows the topic of a help ID.
+    /// </summary>
+    public interface IHelpManager
+    {
+        int DisplayHelp(string helpFile, int helpID, HelpCommands command, int hwndCaller);
+
+        int KeywordLookUp(string helpFile, string keyword, int hwndCaller);
+    }
+}
