@@ -103,6 +103,12 @@ namespace torneTec.PlatformManagement.Coordinator
         private void ManageRecentHardware()
         {
             var items = coordinator.PlatformObjectManager.PlatformRegisterInfoServer.RecentHardware.GetItems(null, false).ToList();
+            if (AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == "PresentationFramework"))
+            {
+                // A WPF host (the Firmware Manager) gets 035's dialog; WPF doesn't load elsewhere.
+                ManageRecentHardwareWpf(items);
+                return;
+            }
             using (var form = new Form { Text = "Recent Hardware", Width = 360, Height = 300, StartPosition = FormStartPosition.CenterParent })
             {
                 var list = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true };
@@ -121,6 +127,25 @@ namespace torneTec.PlatformManagement.Coordinator
                         items[i].Active = list.GetItemChecked(i);
                     }
                     ((PlatformObjectManager)coordinator.PlatformObjectManager).SaveRecentHardware();
+                }
+            }
+        }
+
+        /// <summary>
+        /// 035's manage dialog: OK keeps the activations that it made on the register infos and
+        /// drops the removed ones from the recent hardware.
+        /// </summary>
+        private void ManageRecentHardwareWpf(System.Collections.Generic.List<IPlatformRegisterInfo> items)
+        {
+            var manager = (PlatformObjectManager)coordinator.PlatformObjectManager;
+            var view = new BasicControls.Views.ManageRecentPlatformConfigurationWindow();
+            using (var dialog = new BasicControls.ViewModels.ManageRecentPlatformConfigurationViewModel(view, () => items, null, null, null, null))
+            {
+                if (view.ShowDialog() == true)
+                {
+                    var removed = dialog.GetModifiedItems(RecentHWItemModifiedType.removedItem).ToList();
+                    manager.RemoveRecentHardware(info => removed.Contains(info));
+                    manager.SaveRecentHardware();
                 }
             }
         }
