@@ -140,43 +140,20 @@ namespace torneTec.PlatformManagement.BasicControls.ViewModels
     /// <summary>
     /// A platform as the Wake-on-LAN dialog lists it; selecting it marks it for the wake-up call.
     /// </summary>
-    public class RecentPlatformConfigurationItemWOL : INotifyPropertyChanged
+    public class RecentPlatformConfigurationItemWOL : RecentPlatformConfigurationItem
     {
-        private bool _isSelected;
         private bool _checkedAll;
 
-        public RecentPlatformConfigurationItemWOL(Func<IEnumerable<RecentPlatformConfigurationItemWOL>, bool> select, Func<IEnumerable<RecentPlatformConfigurationItemWOL>, bool> deselect)
+        public RecentPlatformConfigurationItemWOL(Func<IEnumerable<RecentPlatformConfigurationItem>, bool> activate, Func<IEnumerable<RecentPlatformConfigurationItem>, bool> deactivate)
+            : base(activate, deactivate)
         {
         }
-
-        public IPlatformRegisterInfo SourceItem { get; set; }
-
-        public string Name { get; set; }
 
         /// <summary>The name of the platform that the listed member belongs to.</summary>
         public string NameParent { get; set; }
 
-        public string SerialNumber { get; set; }
-
-        public string DSNumber { get; set; }
-
         /// <summary>The list that the item is shown in.</summary>
         public ObservableCollection<RecentPlatformConfigurationItemWOL> ViewModel { get; set; }
-
-        public ObservableCollection<AdditionalConfigurationItemWOL> AdditionalConfiguration { get; } = new ObservableCollection<AdditionalConfigurationItemWOL>();
-
-        public bool IsSelected
-        {
-            get { return _isSelected; }
-            set
-            {
-                if (_isSelected != value)
-                {
-                    _isSelected = value;
-                    OnPropertyChanged(nameof(IsSelected));
-                }
-            }
-        }
 
         /// <summary>
         /// Set on every item when all are selected (true) or not (false).
@@ -189,13 +166,6 @@ namespace torneTec.PlatformManagement.BasicControls.ViewModels
                 _checkedAll = value;
                 OnPropertyChanged(nameof(CheckedAll));
             }
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        private void OnPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 
