@@ -21,6 +21,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         string PoName { get; }
 
         string PoDisplayName { get; }
+
+        PlatformType ProvidedPlatformType { get; }
     }
 
     /// <summary>
@@ -79,6 +81,43 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         PlatformSubType,
         PlatformTypeString,
         TaskRatePossible,
+        GetPlatformState,
+        GetPlatformType,
+        GetGigalinkConnection,
+        GetIsMpMember,
+        ProcessorName,
+        ProcessorState,
+        ProcessorId,
+        PlatformIconIndex,
+        McSystemNumber,
+        GigalinkNeighbors,
+        GigalinkTopology,
+        PiGigalinkTopology,
+        PiPlatformName,
+        PiProvidedPlatformTypeDisplayName,
+        IsMpMember,
+        IsPrimaryCore,
+        IsConnected,
+        FactoryFPGADetected,
+        VerificationState,
+        ApplicationState,
+        ConfigurationState,
+        DisplayType,
+        BoardRevision,
+        BoardAddress,
+        PortAddress,
+        CldBoardnr,
+        Core,
+        Module,
+        ModuleName,
+        Identifier,
+        InterfaceConnection,
+        ProvidedConnection,
+        AvailableDeviceName,
+        CanCreateIndexBasedProperties,
+        GigalinkNeighbours = GigalinkNeighbors,
+        SerialNo = SerialNumber,
+        IsPlugged = Plugin_State,
         IPAddress = IPAddressOrHostname,
         IpAddress = IPAddressOrHostname,
         Plugged = Plugin_State,
@@ -116,7 +155,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         StopCurrentlyRunningApplication = 128,
         IgnoreIncompletelyConfiguredIO = 256,
         IgnoreIncompatibleIOSettings = 512,
-        DontResetProcessingUnits = 1024
+        DontResetProcessingUnits = 1024,
+        HardReset = 2048
     }
 
     public interface IRealTimeApplication
@@ -131,6 +171,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         bool Start();
 
         bool Stop();
+
+        ApplicationState State { get; }
     }
 
     public interface IRealTimeApplications : IEnumerable
@@ -167,6 +209,8 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
     /// </summary>
     public interface INonControllableRTApplicationSupportingPlatform
     {
+        /// <summary>Stops the application that runs from flash.</summary>
+        bool StopRtp();
     }
 
     public interface ISteeredDownloadSupportingPlatform

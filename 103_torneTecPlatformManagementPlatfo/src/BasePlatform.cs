@@ -17,7 +17,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
     /// its creation info and name, then <see cref="Create"/> hands it the feature manager and the
     /// settings of its platform type.
     /// </summary>
-    public abstract class BasePlatform : DisposableClass, ICommonPlatform, IPlatformInformation
+    public abstract partial class BasePlatform : DisposableClass, ICommonPlatform, IPlatformInformation
     {
         /// <summary>The class of the platform's automation facade, created over the platform.</summary>
         protected Type automationFacadeType;
@@ -39,7 +39,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
         public virtual string PoDisplayName { get => DisplayNameInternal; set => DisplayNameInternal = value; }
 
         /// <summary>The extension (an experiment's adapter) that is assigned to the platform.</summary>
-        public IPlatformObject AssociatedExtension { get; set; }
+        public IAssociatedExtension AssociatedExtension { get; set; }
 
         public PlatformType PlatformType => ProvidedPlatformType;
 
@@ -248,9 +248,15 @@ namespace torneTec.PlatformManagement.PlatformObjects
         }
 
         /// <summary>The real-time applications on the platform; none here.</summary>
-        public virtual IRealTimeApplications RTApplications => new RealTimeApplications();
+        public virtual IRealTimeApplications RTApplications
+        {
+            get { return rtApplications ?? new RealTimeApplications(); }
+            set { rtApplications = value; }
+        }
 
-        public IRealTimeApplication LoadRTApplication(string applicationFullPath, LoadOption options)
+        private IRealTimeApplications rtApplications;
+
+        public virtual IRealTimeApplication LoadRTApplication(string applicationFullPath, LoadOption options)
         {
             return LoadRTApplication(applicationFullPath, options, false);
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.Common.MessageHandler.MessageWrapper;
@@ -15,9 +16,32 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
         Cancelled
     }
 
+    /// <summary>The state of a download that its progress reports.</summary>
+    public enum PNGDownloadStatus
+    {
+        Started,
+        Updating,
+        Finished
+    }
+
     public class RtaLoadProgressEventArgs : EventArgs
     {
+        public RtaLoadProgressEventArgs()
+        {
+        }
+
+        public RtaLoadProgressEventArgs(int progress)
+        {
+            Progress = progress;
+        }
+
         public int Progress { get; set; }
+
+        public string Application { get; set; }
+
+        public string Message { get; set; }
+
+        public PNGDownloadStatus Status { get; set; }
     }
 
     /// <summary>
@@ -48,7 +72,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
             }
         }
 
-        public event EventHandler<RtaLoadProgressEventArgs> DownloadProgressed;
+        public virtual event EventHandler<RtaLoadProgressEventArgs> DownloadProgressed;
 
         protected T Source { get; private set; }
 
@@ -61,10 +85,28 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
             DownloadProgressed?.Invoke(this, new RtaLoadProgressEventArgs { Progress = progress });
         }
 
+        protected void FireDownloadProgressed(RtaLoadProgressEventArgs e, object sender)
+        {
+            DownloadProgressed?.Invoke(sender, e);
+        }
+
         public abstract IEnumerable<IRealTimeApplication> GetLoadedApplications();
 
         public abstract PNGDownloadResult LoadRealTimeApplication(string application, ISteerer steerer, Guid applicationGuid);
 
         public abstract PNGDownloadResult LoadRealTimeApplication(string application, ISteerer steerer, out IRealTimeApplication loadedApplication);
+
+        /// <summary>True where the application is loaded on the platform already (then its object).</summary>
+        public virtual bool AlreadyLoaded(string application, ISteerer steerer, string applicationID, out IRealTimeApplication loadedApplication)
+        {
+            loadedApplication = GetLoadedRealTimeApplication(application);
+            return loadedApplication != null;
+        }
+
+        /// <summary>The loaded application of the path, or null.</summary>
+        protected IRealTimeApplication GetLoadedRealTimeApplication(string application)
+        {
+            return GetLoadedApplications().FirstOrDefault(a => string.Equals(a.FullPath, application, StringComparison.OrdinalIgnoreCase));
+        }
     }
 }
