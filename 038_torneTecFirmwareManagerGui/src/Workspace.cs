@@ -1258,7 +1258,7 @@ namespace torneTec.FirmwareManager.Gui
             foreach (var item in RecentFiles)
             {
                 int index = 1; // first directory
-                var dirs = item.Split(new char[] { System.IO.Path.DirectorySeparatorChar }).Reverse(); 
+                var dirs = item.Split(new char[] { System.IO.Path.DirectorySeparatorChar }).AsEnumerable().Reverse(); 
                 string text = dirs.First();
                 // This builds a menu label from the end of the path. It starts with the file name
                 // and prepends directories while the text is shorter than 50 characters. The check

@@ -7,7 +7,7 @@ namespace torneTec.Common.ServiceProvider
     /// Process-wide service registry keyed by the service's interface GUID: every instance sees the
     /// services any other instance registered.
     /// </summary>
-    public class ServiceProvider
+    public class ServiceProvider : torneTec.Common.ServiceProviderInterfaces.ISpServiceProvider
     {
         private static readonly Dictionary<Guid, object> services = new Dictionary<Guid, object>();
 

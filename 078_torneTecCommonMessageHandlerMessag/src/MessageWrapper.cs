@@ -55,6 +55,17 @@ namespace torneTec.Common.MessageHandler.MessageWrapper
         public string ModuleName { get; protected set; }
 
         /// <summary>
+        /// The window that owns the dialogs of this module's messages (where it is zero, the
+        /// dialogs take the application's main window).
+        /// </summary>
+        public IntPtr ParentWindowHandle { get; private set; }
+
+        public void SetParentWindowHandle1(IntPtr handle)
+        {
+            ParentWindowHandle = handle;
+        }
+
+        /// <summary>
         /// Creates the module's message handler; throws <see cref="InvalidOperationException"/> while no
         /// message handler implementation is set up.
         /// </summary>

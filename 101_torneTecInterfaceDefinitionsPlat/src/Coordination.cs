@@ -79,7 +79,15 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         ClearSystemMenuItem,
         UpdateModeMenuItem,
         RepairModeMenuItem,
-        BrowseMenuItem
+        BrowseMenuItem,
+
+        // Names that the hosts' menu and tool bar resources use for the same commands.
+        RegisterPlatform = RegisterPlatformMenuItem,
+        RefreshInterfaceConnections = RefreshInterfaceConnectionsMenuItem,
+        RefreshPlatformConfiguration = RefreshPlatformConfigurationMenuItem,
+        ManageRecentPlatforms = ManageRecentPlatformConfigurationMenuItem,
+        CreateSupportInfo = CreateServiceInfoMenuItem,
+        ClearSystem = ClearSystemMenuItem
     }
 
     public interface ICommandManager

@@ -26,3 +26,21 @@ namespace torneTec.Common.HelpAccess
         int KeywordLookUp(string helpFile, string keyword, int hwndCaller);
     }
 }
+
+namespace torneTec.Common.HelpAccess
+{
+    /// <summary>
+    /// A control's request for the help topic of a help ID (the property grid's F1).
+    /// </summary>
+    public class HelpRequestEventArgs : System.EventArgs
+    {
+        public HelpRequestEventArgs(int helpID)
+        {
+            this.HelpID = helpID;
+        }
+
+        public int HelpID { get; private set; }
+    }
+
+    public delegate void HelpRequestEventHandler(object sender, HelpRequestEventArgs e);
+}

@@ -20,3 +20,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("PmAutomationClient")]
 [assembly: InternalsVisibleTo("FwUpdateManager")]
 [assembly: InternalsVisibleTo("FwManagerCmd")]
+[assembly: InternalsVisibleTo("FirmwareManagerGui")]

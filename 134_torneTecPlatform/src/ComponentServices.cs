@@ -1,0 +1,25 @@
+using System.Windows;
+
+namespace torneTec.Platform
+{
+    /// <summary>
+    /// The services of the host component that its plug-ins find in the service provider.
+    /// </summary>
+    public interface IComponentServices
+    {
+        Window MainWindow { get; }
+    }
+
+    /// <summary>
+    /// The component services of a WPF host: its main window.
+    /// </summary>
+    public class ComponentServices : IComponentServices
+    {
+        public ComponentServices(Window mainWindow)
+        {
+            this.MainWindow = mainWindow;
+        }
+
+        public Window MainWindow { get; private set; }
+    }
+}
