@@ -90,7 +90,8 @@ namespace torneTec.FirmwareManager.Gui.Models
         {
             // Only a boxed true counts as success; false, null or any other value raises
             // InitializationFailed.
-            if (Equals(e.Result, true))
+            // A start that threw (e.Error) fails as one that answered false; reading e.Result would throw.
+            if (e.Error == null && Equals(e.Result, true))
             {
                 // initialization succeeded, notify subscribers
                 if (InitializationSucceeded != null)
