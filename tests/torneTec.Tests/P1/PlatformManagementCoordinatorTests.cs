@@ -196,7 +196,7 @@ namespace torneTec.Tests.P1
             using (var coordinator = Started())
             {
                 Assert.Null(coordinator.FeatureManager.GetFeature("NoSuchFeature"));
-                Assert.Null(coordinator.FeatureManager.GetFeature(PlatformManagementConstants.UpdateFirmwareProvider2));
+                Assert.IsAssignableFrom<torneTec.InterfaceDefinitions.PlatformManagement.Internal.IUpdateFirmwareProvider3>(coordinator.FeatureManager.GetFeature(PlatformManagementConstants.UpdateFirmwareProvider2));
                 Assert.Same(coordinator.PlatformObjectManager, coordinator.FeatureManager.GetPlatformObjectAccess());
 
                 int started = 0;
