@@ -263,9 +263,6 @@ namespace torneTec.FirmwareManager.Gui
 					// need to create Help-Manager here
 					_helpManager = new HelpManager("FirmwareManager", _messageWrapper, mainWnd);
 					Workspace.Instance.HelpManager = _helpManager;
-					// The workspace's services, settings and platform management access, which the
-					// splash window's search uses.
-					Workspace.Instance.Initialize();
 
 					_model = new SplashWindowModel(win);
 					_model.StatusText = torneTec.FirmwareManager.Gui.Properties.Resources.TextInitializing;
