@@ -1,20 +1,47 @@
-// Stand-in for DevExpress WPF bars and ribbon (not served here), on plain WPF: a bar item is a
-// button, a page group lists its items and hands out one link per item, the link controls show a
-// link's item, and the backstage view opens and closes over the ribbon.
+// Stand-in for DevExpress WPF bars and ribbon (not served here), on plain WPF: a bar (a ribbon
+// page group) lists its items, each shown by the control that BarItemLinkControlCreator makes for
+// the item's link (a button running the item's command), and the backstage view opens and closes
+// over the ribbon.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
-using System.Windows.Markup;
+using System.Windows.Input;
 
 namespace DevExpress.Xpf.Bars
 {
-  /// <summary>A command item of a bar or ribbon page group.</summary>
-  public abstract class BarItem : Button
+  /// <summary>A command item of a bar or ribbon page group; the bar shows it through its link's control.</summary>
+  public abstract class BarItem : FrameworkContentElement
   {
+    public static readonly DependencyProperty ContentProperty =
+      DependencyProperty.Register("Content", typeof(object), typeof(BarItem), new PropertyMetadata(null));
+
+    public static readonly DependencyProperty CommandProperty =
+      DependencyProperty.Register("Command", typeof(ICommand), typeof(BarItem), new PropertyMetadata(null));
+
+    public static readonly DependencyProperty CommandParameterProperty =
+      DependencyProperty.Register("CommandParameter", typeof(object), typeof(BarItem), new PropertyMetadata(null));
+
     private BarItemLink link;
+
+    public object Content
+    {
+      get { return this.GetValue(ContentProperty); }
+      set { this.SetValue(ContentProperty, value); }
+    }
+
+    public ICommand Command
+    {
+      get { return (ICommand)this.GetValue(CommandProperty); }
+      set { this.SetValue(CommandProperty, value); }
+    }
+
+    public object CommandParameter
+    {
+      get { return this.GetValue(CommandParameterProperty); }
+      set { this.SetValue(CommandParameterProperty, value); }
+    }
 
     /// <summary>The item's link, made once.</summary>
     public BarItemLink Link
@@ -23,16 +50,22 @@ namespace DevExpress.Xpf.Bars
     }
 
     protected abstract BarItemLink CreateLink();
+
+    internal abstract BarItemLinkControl CreateDefaultLinkControl();
   }
 
   public class BarButtonItem : BarItem
   {
     protected override BarItemLink CreateLink() { return new BarButtonItemLink(this); }
+
+    internal override BarItemLinkControl CreateDefaultLinkControl() { return new BarButtonItemLinkControl((BarButtonItemLink)this.Link); }
   }
 
   public class BarSplitButtonItem : BarItem
   {
     protected override BarItemLink CreateLink() { return new BarSplitButtonItemLink(this); }
+
+    internal override BarItemLinkControl CreateDefaultLinkControl() { return new BarSplitButtonItemLinkControl((BarSplitButtonItemLink)this.Link); }
   }
 
   public class BarCheckItem : BarItem
@@ -46,18 +79,17 @@ namespace DevExpress.Xpf.Bars
       set { this.SetValue(IsCheckedProperty, value); }
     }
 
-    protected override void OnClick()
-    {
-      this.IsChecked = !this.IsChecked;
-      base.OnClick();
-    }
-
     protected override BarItemLink CreateLink() { return new BarCheckItemLink(this); }
+
+    internal override BarItemLinkControl CreateDefaultLinkControl() { return new BarCheckItemLinkControl((BarCheckItemLink)this.Link); }
   }
 
   /// <summary>The place of an item in a bar; it carries the item's name and its key tip.</summary>
   public class BarItemLink
   {
+    public static readonly DependencyProperty KeyTipProperty =
+      DependencyProperty.RegisterAttached("KeyTip", typeof(string), typeof(BarItemLink), new PropertyMetadata(null));
+
     public BarItemLink(BarItem item)
     {
       this.Item = item;
@@ -70,15 +102,12 @@ namespace DevExpress.Xpf.Bars
       get { return this.Item.Name; }
     }
 
-    /// <summary>The key that selects the item while the key tips show (its access key here).</summary>
+    /// <summary>The key that selects the item while the key tips show.</summary>
     public string KeyTip
     {
       get { return (string)this.Item.GetValue(KeyTipProperty); }
       set { this.Item.SetValue(KeyTipProperty, value); }
     }
-
-    public static readonly DependencyProperty KeyTipProperty =
-      DependencyProperty.RegisterAttached("KeyTip", typeof(string), typeof(BarItemLink), new PropertyMetadata(null));
   }
 
   public class BarButtonItemLink : BarItemLink
@@ -96,39 +125,50 @@ namespace DevExpress.Xpf.Bars
     public BarCheckItemLink(BarItem item) : base(item) { }
   }
 
-  /// <summary>The control that shows a link: a content control holding the link's item's content.</summary>
-  public class BarItemLinkControl : ContentControl
+  /// <summary>The control that shows a link: a button with its item's content and command.</summary>
+  public class BarItemLinkControl : Button
   {
     public BarItemLinkControl(BarItemLink link)
     {
       this.Link = link;
       this.Content = link.Item.Content;
+      this.Command = link.Item.Command;
+      this.CommandParameter = link.Item.CommandParameter;
     }
 
     public BarItemLink Link { get; private set; }
-  }
 
-  public class BarButtonItemLinkControl : BarItemLinkControl
-  {
-    public BarButtonItemLinkControl(BarButtonItemLink link) : base(link) { }
-
+    /// <summary>The item that the link shows.</summary>
     public BarItem ButtonItem
     {
       get { return this.Link.Item; }
     }
   }
 
-  public class BarSplitButtonItemLinkControl : BarButtonItemLinkControl
+  public class BarButtonItemLinkControl : BarItemLinkControl
   {
-    public BarSplitButtonItemLinkControl(BarSplitButtonItemLink link) : base(new BarButtonItemLink(link.Item)) { }
+    public BarButtonItemLinkControl(BarButtonItemLink link) : base(link) { }
   }
 
-  public class BarCheckItemLinkControl : BarButtonItemLinkControl
+  public class BarSplitButtonItemLinkControl : BarItemLinkControl
   {
-    public BarCheckItemLinkControl(BarCheckItemLink link) : base(new BarButtonItemLink(link.Item)) { }
+    public BarSplitButtonItemLinkControl(BarSplitButtonItemLink link) : base(link) { }
   }
 
-  /// <summary>Makes the control of a link, by the link's type.</summary>
+  public class BarCheckItemLinkControl : BarItemLinkControl
+  {
+    public BarCheckItemLinkControl(BarCheckItemLink link) : base(link) { }
+
+    /// <summary>A click toggles the item before its command runs.</summary>
+    protected override void OnClick()
+    {
+      BarCheckItem item = (BarCheckItem)this.ButtonItem;
+      item.IsChecked = !item.IsChecked;
+      base.OnClick();
+    }
+  }
+
+  /// <summary>Makes the control of a link by the link's type (registered makers first).</summary>
   public class BarItemLinkControlCreator
   {
     private static readonly BarItemLinkControlCreator defaultCreator = new BarItemLinkControlCreator();
@@ -147,22 +187,45 @@ namespace DevExpress.Xpf.Bars
     public object Create(BarItemLink link)
     {
       Func<BarItemLink, object> create;
-      return this.creators.TryGetValue(link.GetType(), out create) ? create(link) : null;
+      return this.creators.TryGetValue(link.GetType(), out create) ? create(link) : link.Item.CreateDefaultLinkControl();
     }
   }
 
-  /// <summary>A bar: its items in a row.</summary>
-  [ContentProperty("Children")]
-  public class Bar : StackPanel
+  /// <summary>A bar: its items in a row, each shown by its link's control.</summary>
+  public class Bar : ItemsControl
   {
     public Bar()
     {
-      this.Orientation = Orientation.Horizontal;
+      var panel = new FrameworkElementFactory(typeof(StackPanel));
+      panel.SetValue(StackPanel.OrientationProperty, Orientation.Horizontal);
+      this.ItemsPanel = new ItemsPanelTemplate(panel);
     }
 
     public IEnumerable<BarItemLink> ItemLinks
     {
-      get { return this.Children.OfType<BarItem>().Select(item => item.Link).ToList(); }
+      get { return this.Items.OfType<BarItem>().Select(item => item.Link).ToList(); }
+    }
+
+    protected override bool IsItemItsOwnContainerOverride(object item)
+    {
+      return !(item is BarItem);
+    }
+
+    protected override DependencyObject GetContainerForItemOverride()
+    {
+      return new ContentPresenter();
+    }
+
+    protected override void PrepareContainerForItemOverride(DependencyObject element, object item)
+    {
+      BarItem barItem = item as BarItem;
+      ContentPresenter presenter = element as ContentPresenter;
+      if (barItem != null && presenter != null)
+      {
+        presenter.Content = BarItemLinkControlCreator.Default.Create(barItem.Link);
+        return;
+      }
+      base.PrepareContainerForItemOverride(element, item);
     }
   }
 }
