@@ -9,7 +9,6 @@ namespace torneTec.Visualization.PropertyGrid
     /// </summary>
     public interface IXGrid
     {
-        object SelectedObject { get; set; }
     }
 
     /// <summary>
