@@ -7,7 +7,6 @@ namespace torneTec.Platform
     /// </summary>
     public interface IComponentServices
     {
-        Window MainWindow { get; }
     }
 
     /// <summary>
