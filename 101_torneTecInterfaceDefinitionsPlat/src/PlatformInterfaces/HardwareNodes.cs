@@ -57,6 +57,9 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement.PlatformInterfaces
         IHardwareTree HardwareTree { get; }
 
         void RefreshUpdateElements();
+
+        /// <summary>Raised when the node goes, e.g. with its disconnected system.</summary>
+        event EventHandler Disposing;
     }
 
     /// <summary>

@@ -14,5 +14,11 @@ namespace torneTec.PlatformManagement.Foundation.Properties
 
         /// <summary>The part of an identifier that marks a processor core's name: "CORE".</summary>
         internal static string Identifier_ProcessorName_CORE => ResourceManager.GetString("Identifier_ProcessorName_CORE", Culture);
+
+        /// <summary>The configuration key of a cluster member's platform name: "PlatformName".</summary>
+        internal static string IDS_CONFIGURATION_TAG_NAME_PLATFORM => ResourceManager.GetString("IDS_CONFIGURATION_TAG_NAME_PLATFORM", Culture);
+
+        /// <summary>The configuration key that marks a platform for the Wake-on-LAN call: "WakeOnLan".</summary>
+        internal static string Identifier_WakeOnLan_ConfTag => ResourceManager.GetString("Identifier_WakeOnLan_ConfTag", Culture);
     }
 }
