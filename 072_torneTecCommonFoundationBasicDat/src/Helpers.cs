@@ -14,6 +14,16 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
             System.Diagnostics.Trace.WriteLine("DebugHelper.Use: " + o);
         }
 
+        public static object GetDebugId(object o)
+        {
+            return (o as IDebug)?.DebugId;
+        }
+
+        public static object GetDebugTag(object o)
+        {
+            return (o as IDebug)?.DebugTag;
+        }
+
         public static void AppendDebugInfo(object o, StringBuilder sb, bool details)
         {
             var d = o as IDebug;

@@ -41,6 +41,12 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
             return input == null ? null : (string)Localize(input.ToString(), staticEnv, dynEnv, type);
         }
 
+        /// <summary>The localized text of a typed input in a dynamic environment, of the kind given, with its arguments.</summary>
+        public static string LocalizeTyped1(object input, string type, string staticEnv, string dynEnv, string kind, params object[] args)
+        {
+            return input == null ? null : (string)Localize(input, staticEnv, dynEnv, kind, args);
+        }
+
         public static string LocalizeDefault(this string defaultText, string staticEnv, string dynEnv = null, params object[] args)
         {
             string t = (string)Localize(defaultText, staticEnv, dynEnv, "Text");

@@ -16,6 +16,7 @@ using torneTec.Common.Foundation.GUIDataStructures.Misc;
 
 using torneTec.Common.TreeView;
 using torneTec.Common.Foundation.GUIInterfaces;
+using torneTec.Common.BasicDotNetControls.ToolStripSplitButtonCustomizer;
 
 namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
 {

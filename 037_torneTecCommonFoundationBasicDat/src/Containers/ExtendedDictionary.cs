@@ -121,5 +121,25 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
     {
         [System.ThreadStatic]
         public static bool eventHandlerInvalid;
+
+        /// <summary>
+        /// A handler that hands the object to the function without keeping it alive: once the
+        /// object is collected, the handler marks itself invalid and does nothing.
+        /// </summary>
+        public static VoidFunctor<TSender, TArgs> Create<TSender, TArgs, TObject>(
+            VoidFunctor<TSender, TArgs, TObject> function, TObject obj) where TObject : class
+        {
+            var weakObject = new System.WeakReference(obj);
+            return (sender, eA) =>
+            {
+                var target = (TObject)weakObject.Target;
+                if (target == null)
+                {
+                    eventHandlerInvalid = true;
+                    return;
+                }
+                function(sender, eA, target);
+            };
+        }
     }
 }
