@@ -10,6 +10,7 @@ using torneTec.Common.Foundation.FundamentalTypes;
 using torneTec.Common.Foundation.GUIDataStructures.Misc;
 using torneTec.Common.Foundation.GUIInterfaces;
 using torneTec.Common.PropertyTreeView.Interfaces;
+using static torneTec.Common.PropertyTreeView.PropertyMixedTreeView.PropertyMixedTreeView;
 using torneTec.Common.TreeView;
 using System;
 using System.Collections.Generic;
@@ -71,8 +72,8 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
 
             // The relevant forest is passed through the helper and not captured, so the handler
             // raises the event on the dummy root forest it was built for.
-            VoidFunctor<IForest<IGenericObject>, ForestChangedEventArgs<IGenericObject>> evntHndlrFunc =
-                EventHandlerHelper.Create<IForest<IGenericObject>, ForestChangedEventArgs<IGenericObject>, FunctorBasedForest<IGenericObject>>(
+            VoidFunctor<object, ForestChangedEventArgs<IGenericObject>> evntHndlrFunc =
+                EventHandlerHelper.Create<object, ForestChangedEventArgs<IGenericObject>, FunctorBasedForest<IGenericObject>>(
                     (sender, eA, relevantForest) =>
                     {
                         relevantForest.RaiseEvent(eA);
@@ -168,7 +169,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
 
             // Forwards changes from the base to the rearranged forest. Like the handler below, it
             // is attached only while the wrapper has listeners.
-            VoidFunctor<IForest<IGenericObject>, ForestChangedEventArgs<IGenericObject>>
+            VoidFunctor<object, ForestChangedEventArgs<IGenericObject>>
                 evntHdnlrFunc =
                     (sender, eA) =>
                     {
@@ -203,7 +204,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
             resultForest.DecrementRefCountNoFree1();
             resultForest.RegisterDecrementRefCounterOnDispose(rearrangedForest);
 
-            VoidFunctor<IForest<IGenericObject>, ForestChangedEventArgs<IGenericObject>>
+            VoidFunctor<object, ForestChangedEventArgs<IGenericObject>>
                 evntHdnlrFunc2 =
                     (sender, eA) =>
                     {

@@ -1,6 +1,7 @@
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.BasicDataStructures.Enumerable;
 using torneTec.Common.PropertyTreeView.Interfaces;
+using static torneTec.Common.PropertyTreeView.PropertyMixedTreeView.PropertyMixedTreeView;
 using torneTec.Common.Foundation.BasicDataStructures.Property;
 using torneTec.Common.Foundation.BasicDataStructures.Function;
 using torneTec.Common.Foundation.BasicDataStructures.Forest;
@@ -244,7 +245,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView {
 
 			// The context forest joins all supplied object sequences and drops duplicates.
 			ContextForest = new CombineForestsForest<T>((objs) => JoinEnumerables<T>.Create(objs).Distinct());
-			contextForestEventHandler = EventHandlerHelper.Create<IForest<T>, ForestChangedEventArgs<T>, object>((sender, eA, obj) => {
+			contextForestEventHandler = EventHandlerHelper.Create<object, ForestChangedEventArgs<T>, object>((sender, eA, obj) => {
 				// The environment cache is cleared before the forest is rebuilt, so the rebuild
 				// does not reuse environments from the old context.
 				dynamicEnvironmentCache.Clear();

@@ -92,9 +92,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
                     };
                 var evntHndlrFunc = 
                     new torneTec.Common.Foundation.BasicDataStructureInterfaces.VoidFunctor
-                    <Foundation.BasicDataStructureInterfaces.IForest
-                    <Foundation.BasicDataStructureInterfaces.IProperty
-                    <T, object>>, 
+                    <object, 
                         Foundation.BasicDataStructureInterfaces.ForestChangedEventArgs
                         <Foundation.BasicDataStructureInterfaces.IProperty<T, object>>
                     >((c, e) => genObj.RaiseEvent((torneTec.Common.Foundation.BasicDataStructureInterfaces.GenericObjectChangedEventArgs)null));

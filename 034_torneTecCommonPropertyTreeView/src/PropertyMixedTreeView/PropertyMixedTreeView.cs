@@ -47,7 +47,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
         protected readonly List<PropertyBase<IGenericObject, object>> ColumnProperties;
         private readonly IEqualityComparer<IGenericObject> enhancedComparer;
         private readonly IEqualityComparer<IGenericObject> fullHashComparer;
-        private readonly VoidFunctor<IForest<T>, ForestChangedEventArgs<T>> contextForestEventHandler;
+        private readonly VoidFunctor<object, ForestChangedEventArgs<T>> contextForestEventHandler;
         private readonly Functor<object, IType, bool> hasConflictFunctor;
         private readonly Functor<bool, bool, Functor<string, IProperty<T, object>>> objectPropertyFunctor;
         private Functor<IProperty<IGenericObject, object>, string, IColumn<IGenericObject>> columnCreationFunctor;

@@ -255,6 +255,12 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Misc
         }
 
 
+        /// <summary>The instance form of DecrementRefCountNoFree1(obj), as 034 calls it.</summary>
+        public void DecrementRefCountNoFree1()
+        {
+            DecrementRefCounterNoFree();
+        }
+
         public int DecrementRefCounterNoFree()
         {
             lock (lockObject)
