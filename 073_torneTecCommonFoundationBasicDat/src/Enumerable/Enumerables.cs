@@ -137,6 +137,11 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Enumerable
             m_Enumerables = enumerables;
         }
 
+        public static JoinEnumerables<T> Create(IEnumerable<IEnumerable<T>> enumerables)
+        {
+            return new JoinEnumerables<T>(enumerables);
+        }
+
         public IEnumerator<T> GetEnumerator()
         {
             foreach (var eN in m_Enumerables)

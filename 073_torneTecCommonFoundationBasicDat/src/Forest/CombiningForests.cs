@@ -28,6 +28,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Forest
     {
         private readonly List<IForest<T>> m_Forests = new List<IForest<T>>();
         private readonly VoidFunctor<object, ForestChangedEventArgs<T>> m_Handler;
+        private readonly Functor<IEnumerable<IEnumerable<T>>, IEnumerable<T>> m_CombineTopNodes;
 
         public CombineForestsForest()
         {
@@ -35,6 +36,12 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Forest
             ChangedWrapper.SetConnectFunctors(
                 c => { foreach (var f in m_Forests) f.Changed += m_Handler; },
                 c => { foreach (var f in m_Forests) f.Changed -= m_Handler; });
+        }
+
+        /// <summary>The top nodes are the ones the functor combines from the forests' top nodes (joined, duplicates dropped, ...).</summary>
+        public CombineForestsForest(Functor<IEnumerable<IEnumerable<T>>, IEnumerable<T>> combineTopNodes) : this()
+        {
+            m_CombineTopNodes = combineTopNodes;
         }
 
         public void AddForest(IForest<T> forest)
@@ -47,7 +54,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Forest
 
         public override IEnumerable<T> TopNodes
         {
-            get { return m_Forests.SelectMany(f => f.TopNodes).ToList(); }
+            get { return m_CombineTopNodes != null ? m_CombineTopNodes(m_Forests.Select(f => f.TopNodes)).ToList() : m_Forests.SelectMany(f => f.TopNodes).ToList(); }
         }
 
         public override IEnumerable<T> Children(T t)
