@@ -127,6 +127,47 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Enumerable
         }
     }
 
+    /// <summary>The items of a sequence for which the filter is true, read lazily.</summary>
+    public class FilterEnumerable<T> : IEnumerable<T>
+    {
+        private readonly IEnumerable<T> m_Enumerable;
+        private readonly Functor<T, bool> m_Filter;
+
+        public FilterEnumerable(IEnumerable<T> enumerable, Functor<T, bool> filter)
+        {
+            m_Enumerable = enumerable;
+            m_Filter = filter;
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            return m_Enumerable.Filter(m_Filter).GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    /// <summary>The nodes of a forest from the start nodes on, level by level, read lazily.</summary>
+    public static class ForestBreadthFirstEnumerable
+    {
+        public static IEnumerable<T> Create<T>(IForest<T> forest, IEnumerable<T> startNodes)
+        {
+            var queue = new Queue<T>(startNodes);
+            while (queue.Count > 0)
+            {
+                T node = queue.Dequeue();
+                yield return node;
+                foreach (var child in forest.Children(node) ?? new T[0])
+                {
+                    queue.Enqueue(child);
+                }
+            }
+        }
+    }
+
     /// <summary>The enumerables one after the other.</summary>
     public class JoinEnumerables<T> : IEnumerable<T>
     {
