@@ -52,7 +52,8 @@ namespace torneTec.PlatformManagement
 
         public IFeatureManager FeatureManager => featureManager;
 
-        public ICommandManager CommandManager => commandManager;
+        /// <summary>The host's menu commands; there before the start, when it answers them disabled.</summary>
+        public ICommandManager CommandManager => commandManager ?? (commandManager = new CommandManager(this));
 
         public List<IPlatformObject> RegisteredPlatforms => platformObjectManager?.Platforms ?? new List<IPlatformObject>();
 

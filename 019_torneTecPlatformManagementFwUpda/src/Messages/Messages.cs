@@ -2,8 +2,8 @@ using torneTec.Common.MessageHandler;
 
 namespace torneTec.PlatformManagement.FwUpdateManager.Messages
 {
-    // The messages of the firmware update engine: module 6, submodule 1840; their texts are in
-    // MessageCatalog.6.1840.xml (copied to bin/). Messages of severity Information are written to the log only.
+    // The messages of the firmware update engine: module 6, submodule 1841; their texts are in
+    // MessageCatalog.6.1841.xml (copied to bin/). Messages of severity Information are written to the log only.
 
     public class InfoOutputToLog : BaseMessage
     {
@@ -12,7 +12,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 1;
             DialogFormat = DialogFormat.LogAndTextOnly;
             AddParameter(text);
@@ -26,7 +26,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 2;
             DialogFormat = DialogFormat.LogAndTextOnly;
             AddParameter(text);
@@ -40,7 +40,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 3;
             DialogFormat = DialogFormat.Classic;
             AddParameter(text);
@@ -54,7 +54,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 4;
             DialogFormat = DialogFormat.Classic;
         }
@@ -67,7 +67,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 5;
             DialogFormat = DialogFormat.Classic;
         }
@@ -80,7 +80,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 6;
             DialogFormat = DialogFormat.Classic;
         }
@@ -93,7 +93,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 7;
             DialogFormat = DialogFormat.Classic;
         }
@@ -106,7 +106,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 8;
             DialogFormat = DialogFormat.Classic;
         }
@@ -119,7 +119,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 9;
             DialogFormat = DialogFormat.Classic;
         }
@@ -132,7 +132,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 10;
             DialogFormat = DialogFormat.Classic;
         }
@@ -145,7 +145,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 11;
             DialogFormat = DialogFormat.Classic;
         }
@@ -158,7 +158,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 12;
             DialogFormat = DialogFormat.Classic;
         }
@@ -171,7 +171,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 13;
             DialogFormat = DialogFormat.Classic;
         }
@@ -184,7 +184,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 14;
             DialogFormat = DialogFormat.Classic;
         }
@@ -197,7 +197,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 15;
             DialogFormat = DialogFormat.Classic;
         }
@@ -210,7 +210,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 16;
             DialogFormat = DialogFormat.Classic;
         }
@@ -223,7 +223,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 17;
             DialogFormat = DialogFormat.Classic;
         }
@@ -236,7 +236,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 18;
             DialogFormat = DialogFormat.Classic;
         }
@@ -249,7 +249,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 19;
             DialogFormat = DialogFormat.Classic;
         }
@@ -262,7 +262,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 20;
             DialogFormat = DialogFormat.Classic;
         }
@@ -275,7 +275,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 21;
             DialogFormat = DialogFormat.Classic;
         }
@@ -288,7 +288,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 22;
             DialogFormat = DialogFormat.Classic;
         }
@@ -301,7 +301,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 23;
             DialogFormat = DialogFormat.Classic;
         }
@@ -314,7 +314,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 24;
             DialogFormat = DialogFormat.Classic;
         }
@@ -327,7 +327,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 25;
             DialogFormat = DialogFormat.Classic;
         }
@@ -340,7 +340,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 26;
             DialogFormat = DialogFormat.Classic;
         }
@@ -353,7 +353,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 27;
             DialogFormat = DialogFormat.Classic;
         }
@@ -366,7 +366,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 28;
             DialogFormat = DialogFormat.Classic;
         }
@@ -379,7 +379,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 29;
             DialogFormat = DialogFormat.Classic;
         }
@@ -392,7 +392,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 30;
             DialogFormat = DialogFormat.Classic;
         }
@@ -405,7 +405,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 31;
             DialogFormat = DialogFormat.Classic;
         }
@@ -418,7 +418,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 32;
             DialogFormat = DialogFormat.LogAndTextOnly;
             AddParameter(text);
@@ -432,7 +432,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager.Messages
         {
             ModuleName = "FwUpdateManager";
             MainModuleNumber = 6;
-            SubModuleNumber = 1840;
+            SubModuleNumber = 1841;
             MessageCode = 33;
             DialogFormat = DialogFormat.Classic;
             AddParameter(text);

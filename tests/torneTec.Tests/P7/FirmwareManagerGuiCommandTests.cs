@@ -1,0 +1,93 @@
+// The program is referenced under an alias: its namespace torneTec.Platform would hide the class Platform that other tests name.
+extern alias FirmwareManagerGui;
+
+using System;
+using System.IO;
+using torneTec.Common.Configuration;
+using torneTec.Common.ServiceProvider;
+using torneTec.InterfaceDefinitions.PlatformManagement;
+using torneTec.InterfaceDefinitions.PlatformManagement.Internal;
+using torneTec.Tests.M1;
+using Xunit;
+using PlatformManagementAccess = FirmwareManagerGui::torneTec.FirmwareManager.Gui.PlatformManagementAccess;
+
+namespace torneTec.Tests.P7
+{
+    /// <summary>
+    /// 038's ribbon over the coordinator, as the workspace's command handlers call it: the
+    /// platform commands' enabled states and runs, the update/repair mode commands, the archive
+    /// choice through the feature UpdateFirmwareProvider2.
+    /// </summary>
+    [Collection("MessageHandler")]
+    public class FirmwareManagerGuiCommandTests : IDisposable
+    {
+        private readonly TestEnvironment environment = new TestEnvironment();
+
+        private readonly PlatformManagementAccess access;
+
+        public FirmwareManagerGuiCommandTests()
+        {
+            var services = new ServiceProvider();
+            services.RegisterService(new ReadSettings(environment), typeof(IReadSettings).GUID);
+            services.RegisterService(new WriteSettings(environment), typeof(IWriteSettings).GUID);
+            access = new PlatformManagementAccess(null);
+        }
+
+        public void Dispose()
+        {
+            access.Dispose();
+            var services = new ServiceProvider();
+            services.UnregisterService(typeof(IReadSettings).GUID);
+            services.UnregisterService(typeof(IWriteSettings).GUID);
+            environment.Dispose();
+        }
+
+        /// <summary>Workspace.GetCommandEnabled: the enabled state from the coordinator's command manager.</summary>
+        private bool Enabled(CommandId id)
+        {
+            access.Coordinator.CommandManager.OnUpdateCommandUi((int)id, out bool enabled, out int _, out bool _, out string _);
+            return enabled;
+        }
+
+        [Fact]
+        public void PlatformCommandsAreEnabledOnceConnectedAndTheModeCommandsPassTheCoordinator()
+        {
+            Assert.False(Enabled(CommandId.RegisterPlatformMenuItem));
+            Assert.True(access.Connect());
+
+            // The ids that Workspace.CommandCanExecute asks: manage recent platforms takes the state
+            // of CreateServiceInfo, support info that of RegisterPlatform.
+            Assert.True(Enabled(CommandId.RegisterPlatformMenuItem));
+            Assert.True(Enabled(CommandId.RefreshInterfaceConnectionsMenuItem));
+            Assert.True(Enabled(CommandId.RefreshPlatformConfigurationMenuItem));
+            Assert.True(Enabled(CommandId.CreateServiceInfoMenuItem));
+            // Nothing to clear without a registered platform.
+            Assert.False(Enabled(CommandId.ClearSystemMenuItem));
+
+            // Workspace.OnCommand turns an exception into a UniversalError; the refreshes and the
+            // update/repair mode switch (Workspace then sets its Mode) run without one.
+            foreach (var id in new[] { CommandId.RefreshInterfaceConnectionsMenuItem, CommandId.RefreshPlatformConfigurationMenuItem, CommandId.UpdateModeMenuItem, CommandId.RepairModeMenuItem })
+            {
+                access.Coordinator.CommandManager.OnCommand((int)id);
+            }
+            Assert.Empty(access.Coordinator.RegisteredPlatforms);
+        }
+
+        [Fact]
+        public void AChosenArchiveReachesTheFirmwareFeatureWhichReportsTheChange()
+        {
+            Assert.True(access.Connect());
+            // Workspace.SetCurrentArchive and the archive combo box: the feature as IUpdateFirmwareProvider3.
+            var provider = access.Coordinator.FeatureManager.GetFeature(PlatformManagementConstants.UpdateFirmwareProvider2) as IUpdateFirmwareProvider3;
+            Assert.NotNull(provider);
+            string changedTo = null;
+            provider.CurrentArchiveChanged += (sender, e) => changedTo = ((IUpdateFirmwareProvider2)sender).CurrentArchiveName;
+
+            string archive = Path.Combine(environment.Root, "Firmware.zip");
+            provider.SetCurrentArchive(archive);
+
+            Assert.Equal(archive, changedTo);
+            Assert.Equal(archive, provider.CurrentArchiveName);
+        }
+    }
+}
