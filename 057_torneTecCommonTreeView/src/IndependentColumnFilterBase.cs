@@ -32,6 +32,8 @@ namespace torneTec.Common.TreeView
          Exact,
          AllFiltered,
          Maximal,
+         AdditionalData,
+         AndCombination,
       }
 
 

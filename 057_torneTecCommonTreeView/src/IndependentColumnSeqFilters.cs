@@ -779,6 +779,10 @@ namespace torneTec.Common.TreeView
                             p = SeqProperty.CreateHasTruePredecessor(m);
                             break;
                         }
+                    case FilterMode.AdditionalData:
+                    case FilterMode.AndCombination:
+                        p = ColumnFilterCombination.KeptWithDescendants(completeFilter, iForest);
+                        break;
                     default:
                         break;
                 }

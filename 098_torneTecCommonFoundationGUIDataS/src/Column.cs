@@ -49,6 +49,9 @@ namespace torneTec.Common.Foundation.GUIDataStructures.Column
         /// <summary>The transaction that groups writes to the column.</summary>
         public ITransaction Transaction { get; set; } = new SimpleTransaction();
 
+        /// <summary>The column's own transaction (Transaction), under which its values are read.</summary>
+        public ITransaction GetLocalTransaction() { return Transaction; }
+
         public ITransactionInstance BeginReadTransaction() { return Transaction.BeginReadTransaction(); }
 
         public void EndReadTransaction(ITransactionInstance transaction) { Transaction.EndReadTransaction(transaction); }
