@@ -52,6 +52,7 @@ namespace torneTec.Common.TreeViewExample
             columnEditor.OnCancelFunctor = () => { Console.WriteLine("Columns: cancelled"); columnEditor.Refresh(); };
             AddTab(tabs, "Columns", columnEditor);
             BuildPropertyViews(tabs);
+            BuildMixedView(tabs);
             split.Panel2.Controls.Add(tabs);
             CloseMessageBoxes();
 

@@ -473,7 +473,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
                     bool found = true;
                     if (firstColumn != null)
                     {
-                        found = !firstColumn.IsEditable(genObj);
+                        found = !firstColumn.IsEditable(new[] { genObj });
                         if (hasConflictFunctor != null && !found && col.Caption == "Value")
                         {
                             int notDeletableCounter = 0;
@@ -583,10 +583,10 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
                 }
                 else
                 {
-                    textSplitter.Orientation = Enum.TryParse<Orientation>(args.Apply<string>("SplitterOrientation", x => true, Orientation.Horizontal.ToString()), true, out Orientation orientation) ? orientation : Orientation.Horizontal;
+                    textSplitter.Orientation = Enum.TryParse<Orientation>(args.Apply("SplitterOrientation")?.ToString() ?? Orientation.Horizontal.ToString(), true, out Orientation orientation) ? orientation : Orientation.Horizontal;
                     // float.TryParse uses the current culture, so a value stored as "0.75" may
                     // fail to parse under a comma-decimal culture and fall back to 0.75.
-                    textSplitter.RelativeSplitterDistance = float.TryParse(args.Apply("RelativeSplitterDistance", x => true, "0.75"), out float dist) ? dist : 0.75f;
+                    textSplitter.RelativeSplitterDistance = float.TryParse(args.Apply("RelativeSplitterDistance")?.ToString() ?? "0.75", out float dist) ? dist : 0.75f;
                 }
                 return null;
             };

@@ -90,7 +90,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView {
 				FlatStyle = FlatStyle.Flat,
 				TextAlign = ContentAlignment.TopLeft
 			};
-			maxDisplayedObjectsControl.FlatAppearance.BorderColor = maxDisplayedObjectsControl.BackColor;
+			((Button)maxDisplayedObjectsControl).FlatAppearance.BorderColor = maxDisplayedObjectsControl.BackColor;
 			maxDisplayedObjectsControl.MouseClick += (c, e) => {
 				// A missing or non-bool Tag counts as false. In that case only the currently
 				// selected sub view is forced to show all objects, not every sub view.
@@ -114,8 +114,8 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView {
 			};
 			ExtendedTreeView.TreeView.Padding = new Padding(1, 0, 0, 0);
 			ExtendedTreeView.TreeView.SetExtendedRowAppearance(GetExtendedRowAppearanceProperty());
-			ExtendedTreeView.TreeView.ShowExplanationForNoElements(() => Localization.Localize("No element selected", "torneTec.Common.PropertyTreeView.PropertyMixedTreeView.Overlay") as string,
-				() => Localization.Localize("All elements filtered", "torneTec.Common.PropertyTreeView.PropertyMixedTreeView.Overlay") as string);
+			ExtendedTreeView.TreeView.ShowExplanationForNoElements(() => Localization.Localize("No element selected", "torneTec.Common.PropertyTreeView.PropertyMixedTreeView.Overlay", null, "Text") as string,
+				() => Localization.Localize("All elements filtered", "torneTec.Common.PropertyTreeView.PropertyMixedTreeView.Overlay", null, "Text") as string);
 			ExtendedTreeView.TreeView.Settings.PopupMenu.ShowColumnChooserEntry = false;
 			ExtendedTreeView.TreeView.Settings.PopupMenu.ShowFixColumnEntry = false;
 			ExtendedTreeView.TreeView.Settings.Selection.AllowMultiSelect = false;
@@ -385,7 +385,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView {
 		/// <para>For further information see: <see href="ms-xhelp://DXA12.1//DXA12.1.0/DevExpress_XtraTreeList/DevExpress.XtraTreeList.TreeList/DevExpress.XtraTreeList.TreeList.BeginTreeViewTransaction.htm"/></para>
 		/// </summary>
 		public void SetForestTransactionFunctor(Functor<TreeViewBase, IDisposable> f) {
-			ExtendedTreeView.TreeView.SetForestTransactionFunctor(f);
+			ExtendedTreeView.TreeView.SetForestTransactionFunctor(treeView => f(treeView));
 		}
 		#endregion
 	}

@@ -218,13 +218,13 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView {
         // is treated as empty and never matches.
         if (typeStr.Contains("ObjectNode")) {
           LastObjectNodePropertySelection.BeginTransaction();
-          LastObjectNodePropertySelection.Add(propertySelection);
+          LastObjectNodePropertySelection.Add(lastPObj);
           LastObjectNodePropertySelection.EndTransaction();
         }
       }
 
-      TreeView.Algorithms.MakeNodesVisible(ExtendedTreeView.TreeView, new[] { newSel }, true);
-      ExtendedTreeView.TreeView.SetFocusedNode(ExtendedTreeView.TreeView.RepresentingTreeNodes(newSel).FirstOrDefault());
+      TreeView.Algorithms.MakeNodesVisible(ExtendedTreeView.TreeView, new[] { newSel }, true, null);
+      ExtendedTreeView.TreeView.SetFocusedNode(ExtendedTreeView.TreeView.RepresentingTreeNodes<object>(newSel).FirstOrDefault());
 
       // Auto expansion runs only when it is enabled and in ExpandQuick mode; other modes leave the
       // expansion unchanged.

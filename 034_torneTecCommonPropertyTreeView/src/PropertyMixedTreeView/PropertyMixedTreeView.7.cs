@@ -184,7 +184,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
 
                 // A null object or a node rejected by the visibility property leads to the else
                 // branch, which clears both boxes.
-                if (obj != null && visibleProp.GetterFunction(focusedNode))
+                if (obj != null && visibleProp.GetterFunction.Apply(focusedNode))
                 {
                     var ie = new torneTec.Common.Foundation.BasicDataStructures.Enumerable.OneValueEnumerable
                         <torneTec.Common.Foundation.BasicDataStructureInterfaces.IGenericObject>(obj);
@@ -233,7 +233,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
                         // Only the Name caption looks at settability, and only for this obj. An
                         // explicit false makes it invalid. Any other result, including not false,
                         // keeps it valid.
-                        var readOnly = prop.SettableFunction(obj);
+                        var readOnly = prop.SettableFunction.Apply(obj);
                         if (readOnly.IsFalse)
                         {
                             return false;
