@@ -26,6 +26,17 @@ namespace torneTec.Common.TreeViewExample
         PropertyMixedTreeView<Node> mixedView;
         string currentMixedSubstructure = AllCategories;
         readonly Dictionary<System.Tuple<Node, string>, Pair<Node, IForest<IProperty<Node, object>>>> mixedNodes = new Dictionary<System.Tuple<Node, string>, Pair<Node, IForest<IProperty<Node, object>>>>();
+        readonly Dictionary<string, IProperty<Node, object>> mixedProperties = new Dictionary<string, IProperty<Node, object>>();
+
+        /// <summary>A node's attribute property in the mixed view, currently significant where the node's value is not empty.</summary>
+        class SignificantWhereSetProperty : DecoratorProperty<Node, object>
+        {
+            public SignificantWhereSetProperty(IProperty<Node, object> property) : base(property) { }
+
+            public override IFunction<Pair<Node, string>, object> IndividualAdditionalInformationFunction =>
+                new torneTec.Common.Foundation.BasicDataStructures.Function.SimpleFunction<Pair<Node, string>, object>(x => x.Second != "IsCurrentlySignificantProperty" ? null
+                    : (object)new Bool3(!string.IsNullOrEmpty(ValueTypeFunction.Apply(x.First).ValueToString(GetterFunction.Apply(x.First)))));
+        }
 
         void BuildMixedView(TabControl tabs)
         {
@@ -100,7 +111,7 @@ namespace torneTec.Common.TreeViewExample
             if (!mixedNodes.TryGetValue(k, out var pair))
             {
                 var has = categories.Where(c => category == AllCategories || c[0] == category)
-                    .ToDictionary(c => nodeProperties[c[0]], c => c.Skip(1).Where(a => n.Values.ContainsKey(a)).Select(a => nodeProperties[a]).ToList());
+                    .ToDictionary(c => nodeProperties[c[0]], c => c.Skip(1).Where(a => n.Values.ContainsKey(a)).Select(a => mixedProperties.TryGetValue(a, out var p) ? p : mixedProperties[a] = new SignificantWhereSetProperty(nodeProperties[a])).ToList());
                 pair = FTuple.Get(n, (IForest<IProperty<Node, object>>)new FunctorBasedForest<IProperty<Node, object>>(() => has.Where(c => c.Value.Count > 0).Select(c => c.Key).ToList())
                 {
                     ChildNodesFunctor = p => has.TryGetValue(p, out var children) ? children : new List<IProperty<Node, object>>()

@@ -206,9 +206,14 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
             Helpers.UpdateTextInfoBox(InfoBox, infoBoxContentsFunctor, PropertySelection);
         }
 
-        /// <summary>Other displayed objects: the forest is computed anew, and the property selection is set to the one selected object once it is in the tree.</summary>
+        /// <summary>
+        /// Other displayed objects: the forest is computed anew, its rows expanded as the expand
+        /// mode says (the tree keeps the expansion of the rows it reuses otherwise), and the property
+        /// selection is set to the one selected object once it is in the tree.
+        /// </summary>
         private void DisplayedObjectsChangedEventHandler(IReadSet<T> sender, ReadSetChangedEventArgs<T> eA)
         {
+            forceTreeExpansionOnSelectionChange = true;
             requestSettingPropertySelection = true;
             ResetForest(true);
         }
