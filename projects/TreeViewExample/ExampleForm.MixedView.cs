@@ -129,9 +129,12 @@ namespace torneTec.Common.TreeViewExample
                 case "--mixed-view":
                     {
                         var page = mixedTabs.TabPages["Mixed"];
+                        var old = mixedView;
                         var view = CreateMixedView(v);
                         page.Controls.Clear();
                         page.Controls.Add(view);
+                        if (old != view)
+                            old.DisplayedObjects = null;
                         Pump(200);
                         return true;
                     }
