@@ -94,7 +94,7 @@ namespace torneTec.PlatformManagement
             featureManager = new FeatureManager(this, new STAInvoker());
             featureManager.AddFeature("RefreshInterfaceConnectionProvider", this);
             featureManager.AddFeature("SdfParserProvider", new torneTec.PlatformManagement.PlatformObjects.Utils.SdfParserProvider());
-            featureManager.AddFeature(PlatformManagementConstants.UpdateFirmwareProvider2, new torneTec.PlatformManagement.FwUpdateManager.UpdateFirmwareProvider());
+            featureManager.AddFeature(PlatformManagementConstants.UpdateFirmwareProvider2, new torneTec.PlatformManagement.FwUpdateManager.UpdateFirmwareProvider(featureManager));
             platformObjectManager = new PlatformObjectManager(featureManager, configurations, globalConfiguration);
             featureManager.AddFeature(PlatformManagementConstants.ProcessorNameEditingProvider, new ProcessorNameEditingProvider(platformObjectManager));
             commandManager = new CommandManager(this);
