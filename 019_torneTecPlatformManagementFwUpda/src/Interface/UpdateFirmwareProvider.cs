@@ -204,7 +204,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
 
         /// <summary>
         /// The join with 035's WPF views, called only where WPF is loaded: under Mono a method
-        /// that names a WPF type does not compile, so none of the provider's own does.
+        /// that names a WPF type fails as it is compiled, so none of the provider's own names one.
         /// </summary>
         private static class View
         {
