@@ -126,8 +126,17 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                 string description = string.Empty;
                 engine.FwUpdateManagerCmdListCreate(out processId);
                 engine.FwUpdateManagerCmdListMessageListenerSet(processId, message => description = message);
-                engine.FwUpdateManagerCmdListCmdProgressListenerSet(processId, (index, progress) => FirmwareOperationProgressed?.Invoke(this, new FirmwareProgressedEventArgs((int)progress, (int)progress, description)));
+                int count = 1, done = 0;
+                uint current = uint.MaxValue;
+                engine.FwUpdateManagerCmdListCmdProgressListenerSet(processId, (index, progress) =>
+                {
+                    // The total runs over the components that the update takes: those chosen, else those newer (equal, to repair).
+                    done += current != uint.MaxValue && index != current ? 1 : 0;
+                    current = index;
+                    FirmwareOperationProgressed?.Invoke(this, new FirmwareProgressedEventArgs((done * 100 + (int)progress) / count, (int)progress, description));
+                });
                 Load(engine, processId, platform, members, currentArchiveName);
+                count = Math.Max(1, components?.Count ?? Info(engine, processId, repair ? FWUpdateInfoType.eFW_UPDATE_INFO_REPAIR_DIFFELEMENTSALL : FWUpdateInfoType.eFW_UPDATE_INFO_UPDATE_ELEMENTS).Last().Count);
                 if (!engine.FwUpdateManagerCmdListStartPrepare(processId, components))
                 {
                     return false;
@@ -166,17 +175,9 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                 uint processId;
                 engine.FwUpdateManagerCmdListCreate(out processId);
                 Load(engine, processId, platform, members, archive);
-                Func<FWUpdateInfoType, List<List<string>>> info = type =>
-                {
-                    bool abort;
-                    List<List<string>> lists;
-                    List<Dictionary<string, string>> dictionaries;
-                    ((IFwUpdateManagerCmdTool)engine).FwUpdateManagerCmdListUpdateInfoGenerate(processId, type, out abort, out lists, out dictionaries);
-                    return lists;
-                };
-                var all = info(FWUpdateInfoType.eFW_UPDATE_INFO_UPDATE_ALLCOMPONENTS);
-                var newer = info(FWUpdateInfoType.eFW_UPDATE_INFO_UPDATE_ELEMENTS).Last();
-                var same = info(FWUpdateInfoType.eFW_UPDATE_INFO_REPAIR_DIFFELEMENTSALL).Last();
+                var all = Info(engine, processId, FWUpdateInfoType.eFW_UPDATE_INFO_UPDATE_ALLCOMPONENTS);
+                var newer = Info(engine, processId, FWUpdateInfoType.eFW_UPDATE_INFO_UPDATE_ELEMENTS).Last();
+                var same = Info(engine, processId, FWUpdateInfoType.eFW_UPDATE_INFO_REPAIR_DIFFELEMENTSALL).Last();
                 return all.Last().Select((key, row) => (uint.Parse(key), all[0][row], all[1][row], all[2][row], newer.Contains(key), same.Contains(key))).ToList();
             }
             catch (FwUpdateManagerException)
@@ -194,6 +195,16 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             string folder = Path.GetDirectoryName(typeof(UpdateFirmwareProvider).Assembly.Location);
             Type engineType = Assembly.LoadFrom(Path.Combine(folder, "FwUpdateManager.dll")).GetTypes().First(t => typeof(IFwUpdateManager).IsAssignableFrom(t) && !t.IsInterface);
             return (IFwUpdateManager)Activator.CreateInstance(engineType);
+        }
+
+        /// <summary>The engine's update info: its columns, then the components' groups and indexes.</summary>
+        private static List<List<string>> Info(IFwUpdateManager engine, uint processId, FWUpdateInfoType type)
+        {
+            bool abort;
+            List<List<string>> lists;
+            List<Dictionary<string, string>> dictionaries;
+            ((IFwUpdateManagerCmdTool)engine).FwUpdateManagerCmdListUpdateInfoGenerate(processId, type, out abort, out lists, out dictionaries);
+            return lists;
         }
 
         private static void Load(IFwUpdateManager engine, uint processId, IPlatformObject platform, IEnumerable<IPlatformObjectBase> members, string archive)

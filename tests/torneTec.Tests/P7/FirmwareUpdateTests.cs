@@ -54,8 +54,8 @@ namespace torneTec.Tests.P7
             provider.FirmwareOperationStarted += (s, e) => events.Add("started");
             provider.FirmwareOperationProgressed += (s, e) =>
             {
-                if (e.TotalProgress == 100)
-                    events.Add(e.Description + " 100% running: " + string.Join(",", ((ITransactionState)coordinator.FeatureManager).GetRunningTransactions(new[] { "Box" })));
+                if (e.SubProgress == 100)
+                    events.Add(e.Description + " " + e.TotalProgress + "% running: " + string.Join(",", ((ITransactionState)coordinator.FeatureManager).GetRunningTransactions(new[] { "Box" })));
             };
             provider.FirmwareOperationFinished += (s, e) => events.Add("finished");
         }
@@ -90,6 +90,19 @@ namespace torneTec.Tests.P7
                 "changing FirmwareUpdate Completed local", "changed FirmwareUpdate Completed local", "finished" }, events);
             // Refreshed, the tree offers the FPGA for repair now.
             Assert.Equal((1u, "3.1.0", "3.1.0", "I/O FPGA", false, true), provider.Components(box, null, provider.CurrentArchiveName)[1]);
+        }
+
+        [Fact]
+        public void APlatformsUpdateTakesItsNewerComponentsAndItsTotalProgressRunsOverThem()
+        {
+            provider.SetCurrentArchive(Path.Combine(run.Home, run.MakeArchive()));
+
+            provider.UpdateFirmware(box);
+
+            Assert.Equal("1.2.0", run.VersionOnBoard("Box", "BASE_FW"));
+            Assert.Equal("3.1.0", run.VersionOnBoard("Box", "IO_FPGA"));
+            // 038's progress window ends at a total of 100.
+            Assert.Equal(new[] { "Updating Base board firmware ... 50% running: FirmwareUpdate", "Updating I/O FPGA ... 100% running: FirmwareUpdate" }, events.GetRange(3, 2));
         }
 
         [Fact]
