@@ -143,7 +143,7 @@ namespace torneTec.PlatformManagement.PmAutomationClient
             var provider = (InterfaceDefinitions.PlatformManagement.Internal.IUpdateFirmwareProvider3)owner.FeatureManager.GetFeature(InterfaceDefinitions.PlatformManagement.PlatformManagementConstants.UpdateFirmwareProvider2);
             provider.SetCurrentArchive(Path.GetFullPath(archive));
             provider.FirmwareOperationStarted += (s, e) => Console.WriteLine("Firmware update started");
-            provider.FirmwareOperationProgressed += (s, e) => { if (e.TotalProgress == 100) Console.WriteLine(e.Description + " 100%"); };
+            provider.FirmwareOperationProgressed += (s, e) => { if (e.SubProgress == 100) Console.WriteLine(e.Description + " 100%"); };
             provider.FirmwareOperationFinished += (s, e) => Console.WriteLine("Firmware update finished");
             provider.UpdateFirmware(owner);
         }
