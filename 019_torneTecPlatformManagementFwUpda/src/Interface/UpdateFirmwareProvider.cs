@@ -130,7 +130,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                 uint current = uint.MaxValue;
                 engine.FwUpdateManagerCmdListCmdProgressListenerSet(processId, (index, progress) =>
                 {
-                    // The total runs over the components that the update takes: those chosen, else those newer (equal, to repair).
+                    // The total runs over the components that the update takes: those chosen, else those newer (equal for a repair).
                     done += current != uint.MaxValue && index != current ? 1 : 0;
                     current = index;
                     FirmwareOperationProgressed?.Invoke(this, new FirmwareProgressedEventArgs((done * 100 + (int)progress) / count, (int)progress, description));

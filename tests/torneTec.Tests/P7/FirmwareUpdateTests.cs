@@ -33,6 +33,9 @@ namespace torneTec.Tests.P7
 
         private readonly List<string> events = new List<string>();
 
+        // The engine works in its updater's temporary folder (the process's current directory).
+        private readonly string directory = Environment.CurrentDirectory;
+
         private readonly IPlatformObject box;
 
         private readonly UpdateFirmwareProvider provider;
@@ -63,6 +66,7 @@ namespace torneTec.Tests.P7
         public void Dispose()
         {
             coordinator.ShutDown();
+            Environment.CurrentDirectory = directory;
             Environment.SetEnvironmentVariable("TORNETEC_SIMULATED_HARDWARE", null);
             var services = new ServiceProvider();
             services.UnregisterService(typeof(IReadSettings).GUID);
