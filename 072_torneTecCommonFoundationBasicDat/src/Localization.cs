@@ -5,18 +5,19 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
 {
     /// <summary>
     /// Localizes texts by their default text, the static environment (where the text is used) and
-    /// the dynamic environment. Translations are registered per default text and environment; a
-    /// text with none keeps its default. Arguments after the environments are appended.
+    /// the dynamic environment. Translations are registered per default text and environment, and
+    /// may be for one kind of text only (a caption, a description); a text with none keeps its
+    /// default. Arguments after the environments are appended.
     /// </summary>
     public static class Localization
     {
         static readonly Dictionary<string, string> translations = new Dictionary<string, string>();
 
-        public static void AddTranslation(string defaultText, string staticEnv, string translation)
+        public static void AddTranslation(string defaultText, string staticEnv, string translation, string kind = null)
         {
             lock (translations)
             {
-                translations[staticEnv + "\n" + defaultText] = translation;
+                translations[staticEnv + "\n" + (kind == null ? string.Empty : kind + "\n") + defaultText] = translation;
             }
         }
 
@@ -25,7 +26,7 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
             lock (translations)
             {
                 string t;
-                return translations.TryGetValue(staticEnv + "\n" + defaultText, out t) ? t : defaultText;
+                return translations.TryGetValue(staticEnv + "\n" + kind + "\n" + defaultText, out t) || translations.TryGetValue(staticEnv + "\n" + defaultText, out t) ? t : defaultText;
             }
         }
 

@@ -62,6 +62,8 @@ namespace torneTec.Common.TreeViewExample
             split.Panel1.Controls.Add(strip);
             var allKinds = AllNodes().Select(n => n.Kind).Distinct().OrderBy(k => k).ToList();
             shownKinds.UnionWith(allKinds);
+            Localization.AddTranslation("selected drop-down items", "BasicDotNetControls.ToolStripSplitButtonCustomizer", "{0} of {1}", "Caption");
+            Localization.AddTranslation("selected drop-down items", "BasicDotNetControls.ToolStripSplitButtonCustomizer", "{0}", "Description");
             kinds = new ToolStripSplitButtonCustomizer<string>(kindsButton, allKinds.Select(k => System.Tuple.Create(k, true, k)), Env);
             kinds.CheckStateProperty.Changed += (s, e) =>
             {

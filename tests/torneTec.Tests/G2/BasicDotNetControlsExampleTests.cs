@@ -93,7 +93,7 @@ namespace torneTec.Tests.G2
         {
             var r = Run("--kinds", "Item", "--print-rows", "--print-kinds", "--kinds", "(select all)", "--print-rows");
             Assert.Equal(0, r.exitCode);
-            Assert.Contains("(select all)=Indeterminate, Folder=Checked, Item=Unchecked", r.output);
+            Assert.Contains("Kinds: 1 of 2 (Folder) (select all)=Indeterminate, Folder=Checked, Item=Unchecked", r.output);
             var blocks = r.output.Split(new[] { "  Name\tCount" }, StringSplitOptions.None);
             Assert.DoesNotContain("Office", blocks[1]);
             Assert.Contains("Line B", blocks[1]);
