@@ -10,7 +10,9 @@ namespace torneTec.PlatformManagement.Coordinator
     /// <summary>
     /// The platform management's commands in its host's menu: register a platform (asked in a
     /// dialog), refresh the interface connections and the platform configuration, manage the
-    /// recent hardware, write the support information, clear the system.
+    /// recent hardware, write the support information, clear the system; and the firmware
+    /// manager's: the update or repair mode and the firmware archive (asked in a file dialog) of
+    /// the feature UpdateFirmwareProvider2.
     /// </summary>
     public class CommandManager : ICommandManager
     {
@@ -23,13 +25,17 @@ namespace torneTec.PlatformManagement.Coordinator
 
         public void OnUpdateCommandUi(int commandId, out bool enabled, out int checkState, out bool visible, out string text)
         {
-            bool known = Enum.IsDefined(typeof(CommandId), commandId) && commandId <= (int)CommandId.ClearSystemMenuItem;
+            bool known = Enum.IsDefined(typeof(CommandId), commandId);
             visible = known;
             checkState = 0;
             text = known ? ((CommandId)commandId).ToString().Replace("MenuItem", string.Empty) : string.Empty;
             enabled = known && coordinator.PlatformObjectManager != null
-                && (commandId != (int)CommandId.ClearSystemMenuItem || coordinator.RegisteredPlatforms.Any());
+                && (commandId != (int)CommandId.ClearSystemMenuItem || coordinator.RegisteredPlatforms.Any())
+                // A mode command switches to the mode that is not set (as Workspace.CommandCanExecute does); Browse always.
+                && (commandId < (int)CommandId.UpdateModeMenuItem || commandId == (int)CommandId.BrowseMenuItem || FirmwareProvider.RepairMode == (commandId == (int)CommandId.UpdateModeMenuItem));
         }
+
+        private FwUpdateManager.UpdateFirmwareProvider FirmwareProvider => (FwUpdateManager.UpdateFirmwareProvider)coordinator.FeatureManager.GetFeature(PlatformManagementConstants.UpdateFirmwareProvider2);
 
         public void OnCommand(int commandId)
         {
@@ -56,6 +62,19 @@ namespace torneTec.PlatformManagement.Coordinator
                     break;
                 case CommandId.ClearSystemMenuItem:
                     coordinator.ClearSystem();
+                    break;
+                case CommandId.UpdateModeMenuItem:
+                case CommandId.RepairModeMenuItem:
+                    FirmwareProvider.RepairMode = commandId == (int)CommandId.RepairModeMenuItem;
+                    break;
+                case CommandId.BrowseMenuItem:
+                    using (var dialog = new PlatformObjects.Utils.OpenFileDialogWrapper { Title = "Open Firmware Archive", FileFilter = "Firmware archives (*.arc)|*.arc|All files (*.*)|*.*", DefaultExtension = "arc" })
+                    {
+                        if (dialog.ShowDialog() == DialogResult.OK)
+                        {
+                            FirmwareProvider.SetCurrentArchive(dialog.SelectedFiles[0]);
+                        }
+                    }
                     break;
             }
         }

@@ -28,6 +28,8 @@ namespace torneTec.PlatformManagement.FwUpdateManager
 
         private object control;
 
+        private bool repairMode;
+
         public UpdateFirmwareProvider(IFeatureManager featureManager)
         {
             this.featureManager = featureManager;
@@ -47,6 +49,24 @@ namespace torneTec.PlatformManagement.FwUpdateManager
         public object Control => control ?? (control = WpfLoaded ? View.CreateControl(this) : null);
 
         private static bool WpfLoaded => AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == "PresentationFramework");
+
+        /// <summary>
+        /// The firmware manager's mode (the coordinator's update and repair mode commands): the
+        /// provider's updates repair the components that the archive holds in the same version,
+        /// and the control shows the mode.
+        /// </summary>
+        public bool RepairMode
+        {
+            get => repairMode;
+            set
+            {
+                repairMode = value;
+                if (control != null)
+                {
+                    View.SetMode(control, value);
+                }
+            }
+        }
 
         /// <summary>Whether the last update succeeded.</summary>
         public bool LastUpdateSucceeded { get; private set; }
@@ -68,7 +88,8 @@ namespace torneTec.PlatformManagement.FwUpdateManager
 
         /// <summary>
         /// Without a platform, the components chosen in the control (the firmware manager GUI);
-        /// a platform in a WPF host through the wizard; else all of the platform's components.
+        /// a platform in a WPF host through the wizard; else all of the platform's components
+        /// that the mode takes.
         /// </summary>
         public void UpdateFirmware(IPlatformObject platform, IEnumerable<IPlatformObjectBase> members)
         {
@@ -82,7 +103,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             }
             else
             {
-                UpdateFirmware(new[] { new KeyValuePair<IPlatformObject, List<uint>>(platform, null) }, members, false);
+                UpdateFirmware(new[] { new KeyValuePair<IPlatformObject, List<uint>>(platform, null) }, members, repairMode);
             }
         }
 
@@ -226,7 +247,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                 model.RefreshArchiveFunctor = (archive, setTree) => setTree(FirmwareTree(provider, ((IPlatformManagementAccess)provider.featureManager.Coordinator).RegisteredPlatforms, null, archive));
                 view.UpdateFunctor = items =>
                 {
-                    provider.UpdateFirmware(ChosenComponents(items), null, UpdateFirmwareControl.RepairMode);
+                    provider.UpdateFirmware(ChosenComponents(items), null, provider.repairMode);
                     model.SelectedFirmwareArchive = provider.currentArchiveName;
                 };
                 model.SelectedFirmwareArchive = provider.currentArchiveName;
@@ -236,6 +257,11 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             internal static void ShowComponents(object control, string archive)
             {
                 ((UpdateFirmwareControlViewModel)((UpdateFirmwareControl)control).DataContext).SelectedFirmwareArchive = archive;
+            }
+
+            internal static void SetMode(object control, bool repair)
+            {
+                ((UpdateFirmwareControl)control).SetMode(repair);
             }
 
             internal static void UpdateChosenComponents(object control)

@@ -2,12 +2,16 @@
 extern alias FirmwareManagerGui;
 
 using System;
+using System.Collections.Generic;
 using System.IO;
 using torneTec.Common.Configuration;
 using torneTec.Common.ServiceProvider;
 using torneTec.InterfaceDefinitions.PlatformManagement;
 using torneTec.InterfaceDefinitions.PlatformManagement.Internal;
+using torneTec.PlatformManagement.Automation;
+using torneTec.PlatformManagement.Foundation;
 using torneTec.Tests.M1;
+using torneTec.Tests.P3;
 using Xunit;
 using PlatformManagementAccess = FirmwareManagerGui::torneTec.FirmwareManager.Gui.PlatformManagementAccess;
 
@@ -15,8 +19,9 @@ namespace torneTec.Tests.P7
 {
     /// <summary>
     /// 038's ribbon over the coordinator, as the workspace's command handlers call it: the
-    /// platform commands' enabled states and runs, the update/repair mode commands, the archive
-    /// choice through the feature UpdateFirmwareProvider2.
+    /// platform commands' enabled states and runs, the update/repair mode commands (the mode of
+    /// the feature UpdateFirmwareProvider2, whose update then repairs), the archive choice through
+    /// the feature.
     /// </summary>
     [Collection("MessageHandler")]
     public class FirmwareManagerGuiCommandTests : IDisposable
@@ -50,7 +55,7 @@ namespace torneTec.Tests.P7
         }
 
         [Fact]
-        public void PlatformCommandsAreEnabledOnceConnectedAndTheModeCommandsPassTheCoordinator()
+        public void PlatformCommandsAreEnabledOnceConnectedAndTheRefreshesRun()
         {
             Assert.False(Enabled(CommandId.RegisterPlatformMenuItem));
             Assert.True(access.Connect());
@@ -64,9 +69,8 @@ namespace torneTec.Tests.P7
             // Nothing to clear without a registered platform.
             Assert.False(Enabled(CommandId.ClearSystemMenuItem));
 
-            // Workspace.OnCommand turns an exception into a UniversalError; the refreshes and the
-            // update/repair mode switch (Workspace then sets its Mode) run without one.
-            foreach (var id in new[] { CommandId.RefreshInterfaceConnectionsMenuItem, CommandId.RefreshPlatformConfigurationMenuItem, CommandId.UpdateModeMenuItem, CommandId.RepairModeMenuItem })
+            // Workspace.OnCommand turns an exception into a UniversalError; the refreshes run without one.
+            foreach (var id in new[] { CommandId.RefreshInterfaceConnectionsMenuItem, CommandId.RefreshPlatformConfigurationMenuItem })
             {
                 access.Coordinator.CommandManager.OnCommand((int)id);
             }
@@ -88,6 +92,51 @@ namespace torneTec.Tests.P7
 
             Assert.Equal(archive, changedTo);
             Assert.Equal(archive, provider.CurrentArchiveName);
+        }
+
+        [Fact]
+        public void TheModeCommandsReachTheFirmwareFeatureWhoseUpdateRepairsTheEqualComponentsInRepairMode()
+        {
+            string directory = Environment.CurrentDirectory;
+            using (var run = new FwManagerCmdRun())
+            {
+                try
+                {
+                    // The archive holds the base board firmware in the board's version and a newer FPGA.
+                    run.AddMicroAutoBox("Box", "10.0.0.1", "1.2.0", "3.0.0");
+                    Environment.SetEnvironmentVariable("TORNETEC_SIMULATED_HARDWARE", run.HardwareFile);
+                    Assert.True(access.Connect());
+                    var box = (IPlatformObject)((IPlatformManagementAccess)access.Coordinator).RegisterPlatform(new PlatformRegisterInfo { PlatformType = "MABX", Name = "Box", IPAddress = "10.0.0.1", ConnectionType = InterfaceConnectionType.Net });
+                    var provider = (IUpdateFirmwareProvider3)access.Coordinator.FeatureManager.GetFeature(PlatformManagementConstants.UpdateFirmwareProvider2);
+                    provider.SetCurrentArchive(Path.Combine(run.Home, run.MakeArchive()));
+                    var components = new List<string>();
+                    provider.FirmwareOperationProgressed += (sender, e) => components.Add(e.Description);
+
+                    Assert.True(Enabled(CommandId.RepairModeMenuItem));
+                    Assert.False(Enabled(CommandId.UpdateModeMenuItem));
+                    access.Coordinator.CommandManager.OnCommand((int)CommandId.RepairModeMenuItem);
+                    Assert.False(Enabled(CommandId.RepairModeMenuItem));
+                    Assert.True(Enabled(CommandId.UpdateModeMenuItem));
+                    provider.UpdateFirmware(box);
+
+                    Assert.Equal(new[] { "Performing repair for Base board firmware ..." }, new HashSet<string>(components));
+                    Assert.Equal("3.0.0", run.VersionOnBoard("Box", "IO_FPGA"));
+
+                    // Back in update mode the newer FPGA is taken.
+                    components.Clear();
+                    access.Coordinator.CommandManager.OnCommand((int)CommandId.UpdateModeMenuItem);
+                    provider.UpdateFirmware(box);
+
+                    Assert.Equal(new[] { "Updating I/O FPGA ..." }, new HashSet<string>(components));
+                    Assert.Equal("3.1.0", run.VersionOnBoard("Box", "IO_FPGA"));
+                    Assert.Equal("1.2.0", run.VersionOnBoard("Box", "BASE_FW"));
+                }
+                finally
+                {
+                    Environment.CurrentDirectory = directory;
+                    Environment.SetEnvironmentVariable("TORNETEC_SIMULATED_HARDWARE", null);
+                }
+            }
         }
     }
 }
