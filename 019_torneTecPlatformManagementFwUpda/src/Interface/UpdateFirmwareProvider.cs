@@ -271,7 +271,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
 
             internal static void ShowWizard(UpdateFirmwareProvider provider, IPlatformObject platform, IEnumerable<IPlatformObjectBase> members)
             {
-                bool repair = false;
+                bool repair = provider.RepairMode;
                 var wizard = new UpdateFirmwareWizard(value => repair = value, () => repair, true);
                 wizard.SelectionControlModel.RefreshArchiveFunctor = (archive, setTree) => setTree(FirmwareTree(provider, new[] { platform }, members, archive));
                 wizard.SelectedArchiveSetterFunctor = archive =>
