@@ -24,7 +24,7 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
             return (o as IDebug)?.DebugTag;
         }
 
-        public static void AppendDebugInfo(object o, StringBuilder sb, bool details)
+        public static void AppendDebugInfo(this object o, StringBuilder sb, bool append_brace)
         {
             var d = o as IDebug;
             if (d == null)
@@ -33,7 +33,7 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
                 return;
             }
             sb.Append("Id=").Append(d.DebugId);
-            if (details && d.DebugTag != null)
+            if (append_brace && d.DebugTag != null)
             {
                 sb.Append(", Tag=").Append(d.DebugTag);
             }

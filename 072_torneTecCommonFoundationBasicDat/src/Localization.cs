@@ -47,9 +47,9 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
             return input == null ? null : (string)Localize(input, staticEnv, dynEnv, kind, args);
         }
 
-        public static string LocalizeDefault(this string defaultText, string staticEnv, string dynEnv = null, params object[] args)
+        public static string LocalizeDefault(this string defaultKey, string component, string dynEnv = null, params object[] args)
         {
-            string t = (string)Localize(defaultText, staticEnv, dynEnv, "Text");
+            string t = (string)Localize(defaultKey, component, dynEnv, "Text");
             return args == null || args.Length == 0 ? t : t + string.Concat(args.Select(a => a?.ToString()));
         }
     }

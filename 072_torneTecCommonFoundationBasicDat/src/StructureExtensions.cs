@@ -20,6 +20,20 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
             }
         }
 
+        /// <summary>
+        /// The value of the key as text, where the function has one that the predicate accepts; else the
+        /// fallback (as for settings read back from storage).
+        /// </summary>
+        public static string Apply(this IFunction<string, object> f, string key, Functor<object, bool> accept, string fallback)
+        {
+            if (f == null || (f.PreSet != null && !System.Linq.Enumerable.Contains(f.PreSet, key)))
+            {
+                return fallback;
+            }
+            object v = f.Apply(key);
+            return v != null && accept(v) ? v.ToString() : fallback;
+        }
+
         /// <summary>Applies the function to each argument, as the result is walked.</summary>
         public static IEnumerable<R> Apply<T, R>(this IFunction<T, R> f, IEnumerable<T> arguments)
         {

@@ -100,6 +100,8 @@ namespace torneTec.Common.Foundation.BasicDataStructureInterfaces
     /// <summary>A forest whose nodes carry marks of type M (such as the category of a property).</summary>
     public interface IMarkedForest<T, M> : IForest<T>
     {
+        /// <summary>The marks of a node.</summary>
+        IEnumerable<M> Marks(T t);
     }
 
     /// <summary>A forest whose nodes lie on levels.</summary>

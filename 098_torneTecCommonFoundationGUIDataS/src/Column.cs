@@ -52,6 +52,26 @@ namespace torneTec.Common.Foundation.GUIDataStructures.Column
         /// <summary>The column's own transaction (Transaction), under which its values are read.</summary>
         public ITransaction GetLocalTransaction() { return Transaction; }
 
+        /// <summary>The column's own transaction (Transaction), as the column's users name it.</summary>
+        public ITransaction LocalTransaction { get { return Transaction; } set { Transaction = value; } }
+
+        /// <summary>The transaction that the column's edits are made in, where one is set: SetValue writes in it.</summary>
+        public ITransaction ExplicitTransaction { get; set; }
+
+        private bool valueTypeInTransaction;
+
+        /// <summary>Value types are read from then on within a read transaction of the column's own transaction.</summary>
+        public void SetStandardITypeTransactionFunctor() { valueTypeInTransaction = true; }
+
+        /// <summary>
+        /// Hands the functor the disposer of the column's registration with its transaction: invoked (when the
+        /// owner changes the transaction), the column lets go of the old one until it is given a new one.
+        /// </summary>
+        public void SetTransactionRegisterDisposerFunctor(VoidFunctor<VoidFunctor> registerDisposer)
+        {
+            registerDisposer(() => Transaction = new SimpleTransaction());
+        }
+
         public ITransactionInstance BeginReadTransaction() { return Transaction.BeginReadTransaction(); }
 
         public void EndReadTransaction(ITransactionInstance transaction) { Transaction.EndReadTransaction(transaction); }
@@ -92,7 +112,21 @@ namespace torneTec.Common.Foundation.GUIDataStructures.Column
 
         public object HierarchyValue(IEnumerable<T> seq) { return Value(seq.First()); }
 
-        public IType ValueType(T t) { return property.ValueTypeFunction == null ? null : property.ValueTypeFunction.Apply(t); }
+        public IType ValueType(T t)
+        {
+            if (property.ValueTypeFunction == null)
+            {
+                return null;
+            }
+            if (!valueTypeInTransaction)
+            {
+                return property.ValueTypeFunction.Apply(t);
+            }
+            using (new ReadTransactionScope(Transaction))
+            {
+                return property.ValueTypeFunction.Apply(t);
+            }
+        }
 
         public IType ValueType(IEnumerable<T> seq) { return ValueType(seq.First()); }
 
@@ -113,7 +147,24 @@ namespace torneTec.Common.Foundation.GUIDataStructures.Column
 
         public bool SetValue(T t, object v)
         {
-            return IsEditable(t) && property.SetterFunction.Apply(new Pair<T, object>(t, v));
+            if (!IsEditable(t))
+            {
+                return false;
+            }
+            var transaction = ExplicitTransaction;
+            if (transaction == null)
+            {
+                return property.SetterFunction.Apply(new Pair<T, object>(t, v));
+            }
+            var instance = transaction.BeginWriteTransaction();
+            try
+            {
+                return property.SetterFunction.Apply(new Pair<T, object>(t, v));
+            }
+            finally
+            {
+                transaction.EndWriteTransaction(instance);
+            }
         }
 
         public bool SetValue(IEnumerable<T> seq, object v)

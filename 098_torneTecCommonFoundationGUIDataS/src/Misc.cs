@@ -40,7 +40,7 @@ namespace torneTec.Common.Foundation.GUIDataStructures.Misc
         }
 
         /// <summary>Calls a method added under the name with the arguments; throws when there is none.</summary>
-        public static object CallMethod(Control ctrl, string name, IFunction<string, object> args)
+        public static object CallMethod(this Control ctrl, string name, IFunction<string, object> args)
         {
             var m = GetAdditionalData(ctrl, "Method:" + name) as Functor<Control, IFunction<string, object>, object>;
             if (m == null)

@@ -295,7 +295,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised
         if (columns != null)
         {
           // Without a columns object every row is treated as read-only and greyed.
-          notEditabel = (columns.IsEditable(genericObject) == false);
+          notEditabel = (columns.IsEditable(new[] { genericObject }) == false);
         }
 
         if (notEditabel)

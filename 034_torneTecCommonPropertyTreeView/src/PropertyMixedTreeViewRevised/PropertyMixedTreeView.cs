@@ -105,7 +105,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised
             // it.
             textSplitter.Panel2Collapsed = !this.arguments.ShowGeneralInfoBox;
             textSplitter.Panel1.Controls.Add(this.extendedTreeView);
-            this.extendedTreeView.SetSeqForest(SeqForest.SeqForestCreator.CreateForIForest(this.treeViewGlueForest));
+            this.extendedTreeView.SetSeqForest(Foundation.BasicDataStructures.SeqForest.SeqForestCreator.CreateForIForest(this.treeViewGlueForest));
             this.extendedTreeView.Columns = new StoreTopNodesEnumerableForestBase<IColumn<IPropertyMixedTreeViewNode<T>>>(new IColumn<IPropertyMixedTreeViewNode<T>>[] { this.columns.Name, this.columns.Value });
             // The tree fills the area above the type info box. The LocationChanged handler below
             // keeps this true when the box moves.

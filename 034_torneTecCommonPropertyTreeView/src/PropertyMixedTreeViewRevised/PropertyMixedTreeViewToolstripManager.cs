@@ -121,7 +121,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised
 
             // Configure clear button
             var watermarkText =
-                Localization.Localize("Find...", "torneTec.Common.PropertyTreeView.PropertyMixedTreeView.ToolStrip").ToString();
+                Localization.Localize("Find...", "torneTec.Common.PropertyTreeView.PropertyMixedTreeView.ToolStrip", null, "Text").ToString();
             // The watermark is real text in the box, kept in grey. faytFilterActive tells it apart
             // from a typed filter, so the setter ignores it.
             tbttnFayt.Text = watermarkText;

@@ -140,7 +140,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised
                 // The whole path is checked, not just this node, so a match on an ancestor is also
                 // found.
                 var objectFound    = childSeqForest.GetEnumerable()
-                                                   .FirstOrDefault(c => EqualityComparer<T>.Default.Equals(c.Value, objToBeSelected));
+                                                   .FirstOrDefault(c => EqualityComparer<T>.Default.Equals(c.Entity, objToBeSelected));
                 if (objectFound != null)
                 {
                     foundObject = objectFound;
@@ -355,7 +355,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised
             {
                 propertyMixedTreeView.InternalControl.TreeView.ClearFocused();
                 // The wait time of 1000 is passed as a long.
-                propertyMixedTreeView.InternalControl.TreeView.MakeNodesVisible(
+                Algorithms.MakeNodesVisible(propertyMixedTreeView.InternalControl.TreeView,
                     new[] { selectedObjectNode },
                     true,
                     null,

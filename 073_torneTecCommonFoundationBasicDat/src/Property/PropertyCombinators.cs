@@ -203,7 +203,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Property
         /// A property that keeps the values the decorated property gives until that property
         /// changes; setting, settable and the value type are the decorated property's.
         /// </summary>
-        public CacheProperty(IProperty<T, V> decorated, IEqualityComparer<T> comparer)
+        public CacheProperty(IProperty<T, V> decorated, IEqualityComparer<T> comparer = null)
             : this(comparer)
         {
             GetterFunction = new SimpleFunction<T, V>(t =>

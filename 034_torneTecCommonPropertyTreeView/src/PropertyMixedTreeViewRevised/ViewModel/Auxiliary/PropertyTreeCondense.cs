@@ -35,7 +35,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewMode
 
 
       private void PropertyTreeUnfoldedOnChanged (
-         IForest<IPropertyMixedTreeViewNode<T>> t1, ForestChangedEventArgs<IPropertyMixedTreeViewNode<T>> t2)
+         object t1, ForestChangedEventArgs<IPropertyMixedTreeViewNode<T>> t2)
       {
          RaiseEvent (t2);
       }
@@ -74,7 +74,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewMode
          {
             var theNodeType = child.NodeType;
             // ReSharper disable once UseMethodAny.2
-            if (!(nameof (ObjectNode).Equals (theNodeType)))
+            if (!("ObjectNode".Equals (theNodeType)))
                yield return child;
          }
       }
@@ -86,7 +86,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewMode
             yield break;
          // A null NodeType counts as not an object node; a non-object node also stops the descent
          // into its subtree.
-         if (! (genericObject.NodeType ?? string.Empty).Contains (nameof (ObjectNode)))
+         if (! (genericObject.NodeType ?? string.Empty).Contains ("ObjectNode"))
             yield break;
          yield return genericObject;
          foreach (var child in propertyTreeUnfolded.Children (genericObject))

@@ -42,7 +42,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewMode
       }
 
       private void FoldForestOnChanged (
-         IForest<IPropertyMixedTreeViewNode<T>> t1, ForestChangedEventArgs<IPropertyMixedTreeViewNode<T>> t2)
+         object t1, ForestChangedEventArgs<IPropertyMixedTreeViewNode<T>> t2)
       {
          RaiseEvent (t2);
       }

@@ -39,7 +39,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewMode
       }
 
       private void PropertyTreeUnfoldedFlattenedOnChanged (
-         IForest<IPropertyMixedTreeViewNode<T>> t1, ForestChangedEventArgs<IPropertyMixedTreeViewNode<T>> t2)
+         object t1, ForestChangedEventArgs<IPropertyMixedTreeViewNode<T>> t2)
       {
          RaiseEvent (t2);
       }

@@ -45,7 +45,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewMode
       this.manipulateChildrenForest.Changed -= this.PropertyTreeUnfoldedFlattenedOnChanged;
     }
 
-    private void PropertyTreeUnfoldedFlattenedOnChanged(IForest<IPropertyMixedTreeViewNode<T>> t1, ForestChangedEventArgs<IPropertyMixedTreeViewNode<T>> t2)
+    private void PropertyTreeUnfoldedFlattenedOnChanged(object t1, ForestChangedEventArgs<IPropertyMixedTreeViewNode<T>> t2)
     {
       this.RaiseEvent(t2);
     }
