@@ -182,11 +182,12 @@ namespace torneTec.Common.TreeView
             tNode.Value = v;
 
             // dontExpand == HasChildren means the node's expandability disagrees with the forest,
-            // so its children are rebuilt from scratch in the branch below.
+            // and a different element has lost its child nodes above, so in both cases its
+            // children are rebuilt from scratch in the branch below.
             bool dontExpand = m_SeqForest.IsLeaf(cNext);
             bool isNodeExpandable = tNode.HasChildren;
 
-            if (dontExpand == isNodeExpandable)
+            if (!equal || dontExpand == isNodeExpandable)
             {
                 FreeResources(tNode.Nodes);
 

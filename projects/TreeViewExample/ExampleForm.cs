@@ -369,7 +369,7 @@ namespace torneTec.Common.TreeViewExample
                         case "--settings-menu": i++; SettingsMenuClick(v); break;
                         case "--wait": i++; Pump((int)(double.Parse(v, System.Globalization.CultureInfo.InvariantCulture) * 1000)); break;
                         case "--keep-open": keepOpen = true; break;
-                        default: if (RunBasicControlAction(a, v) || RunPropertyViewAction(a, v)) { i += a.StartsWith("--print-") || a == "--properties-click" ? 0 : 1; break; } throw new ArgumentException("Unknown option: " + a);
+                        default: if (RunBasicControlAction(a, v) || RunPropertyViewAction(a, v) || RunMixedRevisedAction(a, v)) { i += a.StartsWith("--print-") || a == "--properties-click" ? 0 : 1; break; } throw new ArgumentException("Unknown option: " + a);
                     }
                 }
                 Pump(300);

@@ -1,0 +1,157 @@
+// The Revised PropertyMixedTreeView of part 034 in the example host (option --mixed-view revised, tab
+// Mixed): the nodes selected in the tree and their ancestors with the selected nodes' properties in one
+// tree, through a PropertyMixedTreeViewViewModel over a PropertyManager (views Default and Compact, the
+// categories as tabs); the view model's state changes (its computing steps) are printed as they come.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraTreeList;
+using torneTec.Common.Foundation.BasicDataStructureInterfaces;
+using torneTec.Common.Foundation.BasicDataStructures.Forest;
+using torneTec.Common.Foundation.BasicDataStructures.Property;
+using torneTec.Common.Foundation.FundamentalTypes;
+using torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised;
+using torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewModel;
+
+namespace torneTec.Common.TreeViewExample
+{
+    public partial class ExampleForm
+    {
+        PropertyMixedTreeView<Node> mixedRevisedView;
+        PropertyMixedTreeViewViewModel<Node> mixedRevisedViewModel;
+
+        /// <summary>The Revised mixed view in the tab Mixed (option --mixed-view revised), showing the current selection.</summary>
+        void BuildMixedRevisedView()
+        {
+            var tabs = (TabControl)text.Parent.Parent;
+            AddTab(tabs, "Mixed", CreateMixedRevisedView());
+            mixedRevisedView.FinishInitialization();
+            if (selection.Count > 0)
+                mixedRevisedViewModel.SelectedEntities = selection.ToList();
+        }
+
+        /// <summary>The Revised view over the example's nodes; its selection follows the tree's.</summary>
+        Control CreateMixedRevisedView()
+        {
+            var manager = new PropertyManager<Node>("Default", AllCategories);
+            manager.AddView("Default", (n, ancestor) => MixedPropertyForest(n, categories));
+            manager.AddView("Compact", (n, ancestor) => MixedPropertyForest(n, categories.Where(c => c[0] == "Values")));
+            foreach (var category in categories)
+                manager.AddSubstructure(category[0], nodeProperties[category[0]]);
+            // Id says of itself that it is not significant: the significant-only filter leaves it out.
+            ((IAdditionalInformation)nodeProperties["Id"]).SetAdditionalInformation("IsCurrentlySignificantProperty", Bool3.False);
+
+            var name = new SimpleProperty<Node, object>();
+            name.SetGetterFunction(n => n.Name);
+            var kind = new SimpleProperty<Node, object>();
+            kind.SetGetterFunction(n => n.Kind);
+            var ancestors = new FunctorBasedForest<Node>(() => roots) { ChildNodesFunctor = n => n.Parent == null ? new Node[0] : new[] { n.Parent } };
+            var descendants = new FunctorBasedForest<Node>(() => roots) { ChildNodesFunctor = n => n.Children };
+            var arguments = new PropertyMixedTreeViewViewModelArguments<Node>(true, new PropertyManagerPropertiesConfiguration<Node>(manager), ancestors, descendants, name, kind)
+            {
+                GeneralInfoBoxContentsFunctor = (n, p) => p == null ? n.Path : InfoText(n, p),
+                HelpIdFunctor = (n, p) => n.Kind + "/" + p?.AdditionalInformation("Caption"),
+            };
+            mixedRevisedViewModel = new PropertyMixedTreeViewViewModel<Node>(arguments);
+            mixedRevisedViewModel.PropertyChanged += (s, e) => Console.WriteLine("Mixed state: " + e.PropertyName + MixedStateValue(e.PropertyName));
+            mixedRevisedView = new PropertyMixedTreeView<Node>(mixedRevisedViewModel, new PropertyMixedTreeViewArguments<Node> { ShowOnlySignificantPropertiesFilterSwitch = true, AutoExpand = true })
+            {
+                Dock = DockStyle.Fill,
+                Name = "PropertyMixedTreeViewRevised",
+            };
+            selection.Changed += (s, e) => mixedRevisedViewModel.SelectedEntities = selection.ToList();
+            return mixedRevisedView;
+        }
+
+        /// <summary>The categories (of the given ones) that the node has attributes of, each with those attributes.</summary>
+        IForest<IProperty<Node, object>> MixedPropertyForest(Node n, IEnumerable<string[]> shown)
+        {
+            var has = shown.ToDictionary(c => nodeProperties[c[0]], c => c.Skip(1).Where(a => n.Values.ContainsKey(a)).Select(a => nodeProperties[a]).ToList());
+            return new FunctorBasedForest<IProperty<Node, object>>(() => has.Where(c => c.Value.Count > 0).Select(c => c.Key))
+            {
+                ChildNodesFunctor = p => has.TryGetValue(p, out var children) ? children : new List<IProperty<Node, object>>()
+            };
+        }
+
+        string MixedStateValue(string propertyName)
+        {
+            var vm = mixedRevisedViewModel;
+            switch (propertyName)
+            {
+                case "SelectedEntities": return " = " + string.Join(", ", vm.SelectedEntities.Select(n => n.Path));
+                case "AvailableViews": return " = " + string.Join(", ", vm.AvailableViews);
+                case "AvailableTabs": return " = " + string.Join(", ", vm.AvailableTabs);
+                case "SelectedView": return " = " + vm.SelectedView;
+                case "SelectedTab": return " = " + vm.SelectedTab;
+                case "SelectedHierarchyMode": return " = " + vm.SelectedHierarchyMode;
+                case "SelectedExpandMode": return " = " + vm.SelectedExpandMode;
+                case "TooManyEntitiesThresholdReached": return " = " + vm.TooManyEntitiesThresholdReached;
+                case "TooManySelectedEntitiesThresholdReached": return " = " + vm.TooManySelectedEntitiesThresholdReached;
+                case "PropertyTree": return vm.PropertyTree == null ? " = none" : " computed";
+            }
+            return "";
+        }
+
+        /// <summary>The actions of the Revised mixed view; false for an action that is none of them.</summary>
+        bool RunMixedRevisedAction(string a, string v)
+        {
+            if (a == "--mixed-view")
+            {
+                if (v == "revised" && mixedRevisedView == null)
+                    BuildMixedRevisedView();
+                return v == "revised";
+            }
+            if (mixedRevisedView == null)
+                return false;
+            var strip = All<ToolStrip>(mixedRevisedView).First(t => t.AccessibleName == "ToolStrip");
+            switch (a)
+            {
+                case "--mixed-max": mixedRevisedViewModel.TooManyEntitiesThreshold = int.Parse(v); return true;
+                case "--mixed-find":
+                    {
+                        var box = strip.Items.OfType<ToolStripTextBox>().First(t => t.Name == "FindAsYouTypeFilter");
+                        box.Focus();
+                        box.Text = v;
+                        Pump(1200);
+                        return true;
+                    }
+                case "--mixed-expand": MixedStripButton(strip, v == "quick" ? "ExpandQuick" : v == "all" ? "ExpandAll" : "CollapseAll").PerformClick(); Pump(300); return true;
+                case "--mixed-filter": MixedStripButton(strip, v == "settable" ? "SettablePropertiesOnly" : "sb_filter_onlySignificantProperties").PerformClick(); Pump(300); return true;
+                case "--mixed-mode": MixedStripButton(strip, char.ToUpper(v[0]) + v.Substring(1)).PerformClick(); Pump(500); return true;
+                case "--mixed-tab": { var tabs = All<TabControl>(mixedRevisedView).First(t => t.AccessibleName == "Substructures"); tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == v); Pump(500); return true; }
+                case "--mixed-click": typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(MixedOverlay(), new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) }); Pump(300); return true;
+                case "--mixed-select": FocusRow(MixedList(), v); Pump(300); return true;
+                case "--print-mixed": PrintMixed(); return true;
+            }
+            return false;
+        }
+
+        ToolStripButton MixedStripButton(ToolStrip strip, string name)
+        {
+            return strip.Items.OfType<ToolStripButton>().First(b => b.AccessibleName == name || b.Name == name);
+        }
+
+        Button MixedOverlay() { return All<Button>(mixedRevisedView).First(b => b.AccessibleName == "MaxDisplayedObjects"); }
+
+        TreeList MixedList() { return (TreeList)mixedRevisedView.InternalControl.TreeView.TreeViewImplementation; }
+
+        void PrintMixed()
+        {
+            var vm = mixedRevisedViewModel;
+            var strip = All<ToolStrip>(mixedRevisedView).First(t => t.AccessibleName == "ToolStrip");
+            Console.WriteLine("Mixed: mode " + vm.SelectedHierarchyMode + ", expand " + vm.SelectedExpandMode + ", tab " + vm.SelectedTab + ", view " + vm.SelectedView
+                + ", checked " + string.Join(" ", strip.Items.OfType<ToolStripButton>().Where(b => b.Checked).Select(b => b.AccessibleName ?? b.Name))
+                + ", selected " + string.Join(", ", vm.SelectedEntities.Select(n => n.Path)) + ", focused " + MixedList().FocusedNode?.GetDisplayText(0));
+            if (MixedOverlay().Visible)
+            {
+                Console.WriteLine("Mixed overlay: " + MixedOverlay().Text);
+                return;
+            }
+            foreach (var line in MixedList().GetPrintLines())
+                Console.WriteLine("Mixed: " + line);
+            Console.WriteLine("Mixed type box: " + All<TextBox>(mixedRevisedView).First(x => x.AccessibleName == "TypeTextBox").Text);
+            Console.WriteLine("Mixed info box: " + All<RichTextBox>(mixedRevisedView).First().Text);
+        }
+    }
+}
