@@ -54,7 +54,11 @@ namespace torneTec.Common.TreeViewExample
                 HelpIdFunctor = (n, p) => n.Kind + "/" + p?.AdditionalInformation("Caption"),
             };
             mixedRevisedViewModel = new PropertyMixedTreeViewViewModel<Node>(arguments);
-            mixedRevisedViewModel.PropertyChanged += (s, e) => Console.WriteLine("Mixed state: " + e.PropertyName + MixedStateValue(e.PropertyName));
+            mixedRevisedViewModel.PropertyChanged += (s, e) =>
+            {
+                Console.WriteLine("Mixed state: " + e.PropertyName + MixedStateValue(e.PropertyName));
+                mixedTreeComputed |= e.PropertyName == "PropertyTree";
+            };
             mixedRevisedView = new PropertyMixedTreeView<Node>(mixedRevisedViewModel, new PropertyMixedTreeViewArguments<Node> { ShowOnlySignificantPropertiesFilterSwitch = true, AutoExpand = true })
             {
                 Dock = DockStyle.Fill,
@@ -93,6 +97,18 @@ namespace torneTec.Common.TreeViewExample
             return "";
         }
 
+        bool mixedTreeComputed;
+
+        /// <summary>Runs the action, then waits (5 s at most) until the view model has computed its tree and the view shows it.</summary>
+        void MixedRecompute(Action action)
+        {
+            mixedTreeComputed = false;
+            action();
+            for (int i = 0; i < 50 && !mixedTreeComputed; i++)
+                Pump(100);
+            Pump(1000);
+        }
+
         /// <summary>The actions of the Revised mixed view; false for an action that is none of them.</summary>
         bool RunMixedRevisedAction(string a, string v)
         {
@@ -118,8 +134,8 @@ namespace torneTec.Common.TreeViewExample
                     }
                 case "--mixed-expand": MixedStripButton(strip, v == "quick" ? "ExpandQuick" : v == "all" ? "ExpandAll" : "CollapseAll").PerformClick(); Pump(300); return true;
                 case "--mixed-filter": MixedStripButton(strip, v == "settable" ? "SettablePropertiesOnly" : "sb_filter_onlySignificantProperties").PerformClick(); Pump(300); return true;
-                case "--mixed-mode": MixedStripButton(strip, char.ToUpper(v[0]) + v.Substring(1)).PerformClick(); Pump(500); return true;
-                case "--mixed-tab": { var tabs = All<TabControl>(mixedRevisedView).First(t => t.AccessibleName == "Substructures"); tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == v); Pump(500); return true; }
+                case "--mixed-mode": MixedRecompute(() => MixedStripButton(strip, char.ToUpper(v[0]) + v.Substring(1)).PerformClick()); return true;
+                case "--mixed-tab": { var tabs = All<TabControl>(mixedRevisedView).First(t => t.AccessibleName == "Substructures"); MixedRecompute(() => tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == v)); return true; }
                 case "--mixed-click": typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(MixedOverlay(), new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) }); Pump(300); return true;
                 case "--mixed-select": FocusRow(MixedList(), v); Pump(300); return true;
                 case "--print-mixed": PrintMixed(); return true;
@@ -142,7 +158,7 @@ namespace torneTec.Common.TreeViewExample
             var strip = All<ToolStrip>(mixedRevisedView).First(t => t.AccessibleName == "ToolStrip");
             Console.WriteLine("Mixed: mode " + vm.SelectedHierarchyMode + ", expand " + vm.SelectedExpandMode + ", tab " + vm.SelectedTab + ", view " + vm.SelectedView
                 + ", checked " + string.Join(" ", strip.Items.OfType<ToolStripButton>().Where(b => b.Checked).Select(b => b.AccessibleName ?? b.Name))
-                + ", selected " + string.Join(", ", vm.SelectedEntities.Select(n => n.Path)) + ", focused " + MixedList().FocusedNode?.GetDisplayText(0));
+                + ", selected " + string.Join(", ", vm.SelectedEntities.Select(n => n.Path)));
             if (MixedOverlay().Visible)
             {
                 Console.WriteLine("Mixed overlay: " + MixedOverlay().Text);
