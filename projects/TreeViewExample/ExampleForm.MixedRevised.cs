@@ -1,5 +1,5 @@
-// The Revised PropertyMixedTreeView of part 034 in the example host (option --mixed-view revised, tab
-// Mixed): the nodes selected in the tree and their ancestors with the selected nodes' properties in one
+// The Revised PropertyMixedTreeView of part 034 in the example host (tab Mixed, chosen with
+// --mixed-view revised in CreateMixedView): the nodes selected in the tree and their ancestors with the selected nodes' properties in one
 // tree, through a PropertyMixedTreeViewViewModel over a PropertyManager (views Default and Compact, the
 // categories as tabs); the view model's state changes (its computing steps) are printed as they come.
 using System;
@@ -20,16 +20,6 @@ namespace torneTec.Common.TreeViewExample
     {
         PropertyMixedTreeView<Node> mixedRevisedView;
         PropertyMixedTreeViewViewModel<Node> mixedRevisedViewModel;
-
-        /// <summary>The Revised mixed view in the tab Mixed (option --mixed-view revised), showing the current selection.</summary>
-        void BuildMixedRevisedView()
-        {
-            var tabs = (TabControl)text.Parent.Parent;
-            AddTab(tabs, "Mixed", CreateMixedRevisedView());
-            mixedRevisedView.FinishInitialization();
-            if (selection.Count > 0)
-                mixedRevisedViewModel.SelectedEntities = selection.ToList();
-        }
 
         /// <summary>The Revised view over the example's nodes; its selection follows the tree's.</summary>
         Control CreateMixedRevisedView()
@@ -65,6 +55,9 @@ namespace torneTec.Common.TreeViewExample
                 Name = "PropertyMixedTreeViewRevised",
             };
             selection.Changed += (s, e) => mixedRevisedViewModel.SelectedEntities = selection.ToList();
+            mixedRevisedView.FinishInitialization();
+            if (selection.Count > 0)
+                mixedRevisedViewModel.SelectedEntities = selection.ToList();
             return mixedRevisedView;
         }
 
@@ -112,13 +105,8 @@ namespace torneTec.Common.TreeViewExample
         /// <summary>The actions of the Revised mixed view; false for an action that is none of them.</summary>
         bool RunMixedRevisedAction(string a, string v)
         {
-            if (a == "--mixed-view")
-            {
-                if (v == "revised" && mixedRevisedView == null)
-                    BuildMixedRevisedView();
-                return v == "revised";
-            }
-            if (mixedRevisedView == null)
+            // The Revised view takes the mixed actions while it is the one in the tab Mixed.
+            if (mixedRevisedView?.Parent == null || a == "--mixed-view")
                 return false;
             var strip = All<ToolStrip>(mixedRevisedView).First(t => t.AccessibleName == "ToolStrip");
             switch (a)
@@ -132,39 +120,42 @@ namespace torneTec.Common.TreeViewExample
                         Pump(1200);
                         return true;
                     }
-                case "--mixed-expand": MixedStripButton(strip, v == "quick" ? "ExpandQuick" : v == "all" ? "ExpandAll" : "CollapseAll").PerformClick(); Pump(300); return true;
-                case "--mixed-filter": MixedStripButton(strip, v == "settable" ? "SettablePropertiesOnly" : "sb_filter_onlySignificantProperties").PerformClick(); Pump(300); return true;
-                case "--mixed-mode": MixedRecompute(() => MixedStripButton(strip, char.ToUpper(v[0]) + v.Substring(1)).PerformClick()); return true;
+                case "--mixed-expand": MixedRevisedStripButton(strip, v == "quick" ? "ExpandQuick" : v == "all" ? "ExpandAll" : "CollapseAll").PerformClick(); Pump(300); return true;
+                case "--mixed-filter":
+                    if (v == "own")
+                        throw new ArgumentException("The Revised mixed view's strip has no own-only filter either: FinishInitialization adds the filter buttons (AddFilterButtons) without it");
+                    MixedRevisedStripButton(strip, v == "settable" ? "SettablePropertiesOnly" : "sb_filter_onlySignificantProperties").PerformClick(); Pump(300); return true;
+                case "--mixed-hierarchy": MixedRecompute(() => MixedRevisedStripButton(strip, char.ToUpper(v[0]) + v.Substring(1)).PerformClick()); return true;
                 case "--mixed-tab": { var tabs = All<TabControl>(mixedRevisedView).First(t => t.AccessibleName == "Substructures"); MixedRecompute(() => tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == v)); return true; }
-                case "--mixed-click": typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(MixedOverlay(), new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) }); Pump(300); return true;
-                case "--mixed-select": FocusRow(MixedList(), v); Pump(300); return true;
-                case "--print-mixed": PrintMixed(); return true;
+                case "--mixed-click": typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(MixedRevisedOverlay(), new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) }); Pump(300); return true;
+                case "--mixed-select": FocusRow(MixedRevisedList(), v); Pump(300); return true;
+                case "--print-mixed": PrintMixedRevised(); return true;
             }
             return false;
         }
 
-        ToolStripButton MixedStripButton(ToolStrip strip, string name)
+        ToolStripButton MixedRevisedStripButton(ToolStrip strip, string name)
         {
             return strip.Items.OfType<ToolStripButton>().First(b => b.AccessibleName == name || b.Name == name);
         }
 
-        Button MixedOverlay() { return All<Button>(mixedRevisedView).First(b => b.AccessibleName == "MaxDisplayedObjects"); }
+        Button MixedRevisedOverlay() { return All<Button>(mixedRevisedView).First(b => b.AccessibleName == "MaxDisplayedObjects"); }
 
-        TreeList MixedList() { return (TreeList)mixedRevisedView.InternalControl.TreeView.TreeViewImplementation; }
+        TreeList MixedRevisedList() { return (TreeList)mixedRevisedView.InternalControl.TreeView.TreeViewImplementation; }
 
-        void PrintMixed()
+        void PrintMixedRevised()
         {
             var vm = mixedRevisedViewModel;
             var strip = All<ToolStrip>(mixedRevisedView).First(t => t.AccessibleName == "ToolStrip");
             Console.WriteLine("Mixed: mode " + vm.SelectedHierarchyMode + ", expand " + vm.SelectedExpandMode + ", tab " + vm.SelectedTab + ", view " + vm.SelectedView
                 + ", checked " + string.Join(" ", strip.Items.OfType<ToolStripButton>().Where(b => b.Checked).Select(b => b.AccessibleName ?? b.Name))
                 + ", selected " + string.Join(", ", vm.SelectedEntities.Select(n => n.Path)));
-            if (MixedOverlay().Visible)
+            if (MixedRevisedOverlay().Visible)
             {
-                Console.WriteLine("Mixed overlay: " + MixedOverlay().Text);
+                Console.WriteLine("Mixed overlay: " + MixedRevisedOverlay().Text);
                 return;
             }
-            foreach (var line in MixedList().GetPrintLines())
+            foreach (var line in MixedRevisedList().GetPrintLines())
                 Console.WriteLine("Mixed: " + line);
             Console.WriteLine("Mixed type box: " + All<TextBox>(mixedRevisedView).First(x => x.AccessibleName == "TypeTextBox").Text);
             Console.WriteLine("Mixed info box: " + All<RichTextBox>(mixedRevisedView).First().Text);

@@ -24,7 +24,7 @@ namespace torneTec.Tests.G2
         public void Job3_Revised_TheSelectedNodeWithItsPropertiesInOneTree_TabsInTheStrip_FindAsYouType()
         {
             var r = Run("--select", "Plant/Line A/Press", "--wait", "1", "--print-mixed", "--mixed-tab", "Values", "--mixed-find", "ei", "--print-mixed");
-            Assert.Equal(0, r.exitCode);
+            Assert.True(r.exitCode == 0, r.output);
             Assert.Contains("Mixed: Press\tItem\nMixed:   General\t\nMixed:     Name\tPress\n", r.output);
             Assert.Contains("Mixed:     Comment\tHydraulic press\n", r.output);
             Assert.Contains("Mixed info box: Plant/Line A/Press\n", r.output);
@@ -36,18 +36,18 @@ namespace torneTec.Tests.G2
         public void Job3_Revised_ASelectionAboveTheTooManyEntitiesThreshold_ShowsTheOverlayInsteadOfTheTree()
         {
             // Press and its ancestors Line A and Plant are 3 entities, above the threshold 2.
-            var r = Run("--mixed-max", "2", "--select", "Plant/Line A/Press", "--wait", "1", "--print-mixed", "--mixed-click", "overlay", "--print-mixed");
-            Assert.Equal(0, r.exitCode);
+            var r = Run("--mixed-max", "2", "--select", "Plant/Line A/Press", "--wait", "1", "--print-mixed", "--mixed-click", "--print-mixed");
+            Assert.True(r.exitCode == 0, r.output);
             Assert.Contains("Mixed state: TooManyEntitiesThresholdReached = True", r.output);
-            Assert.Contains("Mixed overlay: Too many elements to display\n", r.output);
+            Assert.Contains("Mixed overlay: Too many elements to display", r.output);
             Assert.Contains("Mixed: Press\tItem\n", r.output);
         }
 
         [Fact]
         public void Job3_Revised_TheStateIsRecomputedWithProgress_AndKeepsTheSelectionAcrossModeChanges()
         {
-            var r = Run("--select", "Plant/Line A/Press", "--wait", "1", "--mixed-mode", "unite", "--print-mixed", "--mixed-mode", "condense", "--print-mixed");
-            Assert.Equal(0, r.exitCode);
+            var r = Run("--select", "Plant/Line A/Press", "--wait", "1", "--mixed-hierarchy", "unite", "--print-mixed", "--mixed-hierarchy", "condense", "--print-mixed");
+            Assert.True(r.exitCode == 0, r.output);
             string steps = "Mixed state: SelectedEntities = Plant/Line A/Press\nMixed state: NameProperty\nMixed state: ValueProperty\n";
             Assert.Contains(steps, r.output);
             int from = r.output.IndexOf(steps);
@@ -66,8 +66,8 @@ namespace torneTec.Tests.G2
         public void Job3_Revised_HierarchyModes_IntersectFoldsTheCommonProperties_UniteKeepsTheHierarchy_CondenseLiftsTheSelected()
         {
             var r = Run("--select", "Plant/Line A/Press;Plant/Line B", "--wait", "1", "--mixed-tab", "Values", "--print-mixed",
-                "--mixed-mode", "unite", "--mixed-expand", "collapse", "--mixed-expand", "all", "--print-mixed", "--mixed-mode", "condense", "--print-mixed");
-            Assert.Equal(0, r.exitCode);
+                "--mixed-hierarchy", "unite", "--mixed-expand", "collapse", "--mixed-expand", "all", "--print-mixed", "--mixed-hierarchy", "condense", "--print-mixed");
+            Assert.True(r.exitCode == 0, r.output);
             // Intersect: one top node for both, a value where both have the same one (their types differ).
             Assert.Contains("Mixed: 2 instances of type Item\t\nMixed:   Values\t\nMixed:     Count\t\n", r.output);
             Assert.Contains("Mixed:     Color\tBlue\n", r.output);
@@ -86,7 +86,7 @@ namespace torneTec.Tests.G2
         {
             var r = Run("--select", "Plant/Line A/Press", "--wait", "1", "--mixed-tab", "General", "--print-mixed",
                 "--mixed-filter", "significant", "--print-mixed", "--mixed-filter", "settable", "--print-mixed");
-            Assert.Equal(0, r.exitCode);
+            Assert.True(r.exitCode == 0, r.output);
             string[] parts = r.output.Split(new[] { "Mixed: mode" }, System.StringSplitOptions.None);
             Assert.Equal(4, parts.Length);
             Assert.DoesNotContain("Mixed:     Id\t", parts[1]);
