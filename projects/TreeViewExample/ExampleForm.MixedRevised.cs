@@ -43,6 +43,10 @@ namespace torneTec.Common.TreeViewExample
                 GeneralInfoBoxContentsFunctor = (n, p) => p == null ? n.Path : InfoText(n, p),
                 HelpIdFunctor = (n, p) => n.Kind + "/" + p?.AdditionalInformation("Caption"),
             };
+            // The overlay texts of the Revised view take no counts (the old view's translations do).
+            const string overlayEnv = "torneTec.Common.PropertyTreeView.PropertyMixedTreeView.Overlay";
+            Localization.AddTranslation("Too many elements to display", overlayEnv, "Too many elements to display. Click here to show them.");
+            Localization.AddTranslation("Too many elements selected", overlayEnv, "Too many elements selected. Click here to show them.");
             mixedRevisedViewModel = new PropertyMixedTreeViewViewModel<Node>(arguments);
             mixedRevisedViewModel.PropertyChanged += (s, e) =>
             {
