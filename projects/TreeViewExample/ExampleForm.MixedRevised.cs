@@ -53,7 +53,7 @@ namespace torneTec.Common.TreeViewExample
                 Console.WriteLine("Mixed state: " + e.PropertyName + MixedStateValue(e.PropertyName));
                 mixedTreeComputed |= e.PropertyName == "PropertyTree";
             };
-            mixedRevisedView = new PropertyMixedTreeView<Node>(mixedRevisedViewModel, new PropertyMixedTreeViewArguments<Node> { ShowOnlySignificantPropertiesFilterSwitch = true, AutoExpand = true })
+            mixedRevisedView = new PropertyMixedTreeView<Node>(mixedRevisedViewModel, new PropertyMixedTreeViewArguments<Node> { ShowOnlySignificantPropertiesFilterSwitch = true, AutoExpand = true, ShowViewSelection = true })
             {
                 Dock = DockStyle.Fill,
                 Name = "PropertyMixedTreeViewRevised",
@@ -131,6 +131,7 @@ namespace torneTec.Common.TreeViewExample
                     MixedRevisedStripButton(strip, v == "settable" ? "SettablePropertiesOnly" : "sb_filter_onlySignificantProperties").PerformClick(); Pump(300); return true;
                 case "--mixed-hierarchy": MixedRecompute(() => MixedRevisedStripButton(strip, char.ToUpper(v[0]) + v.Substring(1)).PerformClick()); return true;
                 case "--mixed-tab": { var tabs = All<TabControl>(mixedRevisedView).First(t => t.AccessibleName == "Substructures"); MixedRecompute(() => tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == v)); return true; }
+                case "--mixed-choose-view": { var views = All<ComboBox>(mixedRevisedView).First(c => c.Name == "CurrentView"); MixedRecompute(() => views.SelectedItem = v); return true; }
                 case "--mixed-click": typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(MixedRevisedOverlay(), new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) }); Pump(300); return true;
                 case "--mixed-select": FocusRow(MixedRevisedList(), v); Pump(300); return true;
                 case "--print-mixed": PrintMixedRevised(); return true;

@@ -44,9 +44,10 @@ namespace torneTec.Tests.G2
         }
 
         [Fact]
-        public void Job3_Revised_TheStateIsRecomputedWithProgress_AndKeepsTheSelectionAcrossModeChanges()
+        public void Job3_Revised_TheStateIsRecomputedWithProgress_AndKeepsTheSelectionAcrossModeAndViewChanges()
         {
-            var r = Run("--select", "Plant/Line A/Press", "--wait", "1", "--mixed-hierarchy", "unite", "--print-mixed", "--mixed-hierarchy", "condense", "--print-mixed");
+            var r = Run("--select", "Plant/Line A/Press", "--wait", "1", "--mixed-hierarchy", "unite", "--print-mixed", "--mixed-hierarchy", "condense", "--print-mixed",
+                "--mixed-choose-view", "Compact", "--print-mixed");
             Assert.True(r.exitCode == 0, r.output);
             string steps = "Mixed state: SelectedEntities = Plant/Line A/Press\nMixed state: NameProperty\nMixed state: ValueProperty\n";
             Assert.Contains(steps, r.output);
@@ -60,6 +61,10 @@ namespace torneTec.Tests.G2
                 + "Mixed: Name\tValue\nMixed: Plant\tFolder\nMixed:   Line A\tFolder\nMixed:     Press\tItem\nMixed:       General\t\n", r.output);
             Assert.Contains("mode Condense, expand ExpandQuick, tab All, view Default, checked ExpandQuick Condense sb_filter_onlySignificantProperties, selected Plant/Line A/Press\n"
                 + "Mixed: Name\tValue\nMixed: Press\tItem\nMixed:   General\t\n", r.output);
+            // The view Compact has the category Values only: the tabs are computed anew.
+            Assert.Contains("Mixed state: AvailableTabs = All, Values\n", r.output);
+            Assert.Contains("view Compact, checked ExpandQuick Condense sb_filter_onlySignificantProperties, selected Plant/Line A/Press\n"
+                + "Mixed: Name\tValue\nMixed: Press\tItem\nMixed:   Values\t\nMixed:     Count\t7\n", r.output);
         }
 
         [Fact]

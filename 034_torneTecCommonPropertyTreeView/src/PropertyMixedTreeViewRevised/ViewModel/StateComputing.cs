@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.BasicDataStructures.Forest;
@@ -109,9 +110,16 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewMode
             return TabSpecificTree(arguments, baseTree.Cached, oldState.SelectedTab, hierarchyMode, oldState.NameProperty, oldState.ValueProperty);
         }
 
+        /// <summary>
+        /// Computes on a worker. The steps reach the caller through its Progress, posted to the caller's
+        /// synchronization context; the tree is posted there after them, so the caller has every step in its
+        /// state before the tree (a computation that ended before the caller awaited it would else hand the
+        /// tree over first).
+        /// </summary>
         private static Task<IForest<IPropertyMixedTreeViewNode<T>>> InReadTransaction(ITransaction transactionHandler, Func<IForest<IPropertyMixedTreeViewNode<T>>> compute)
         {
-            return Task.Run(() =>
+            var context = SynchronizationContext.Current;
+            var worker = Task.Run(() =>
             {
                 var token = transactionHandler.BeginReadTransaction();
                 try
@@ -123,6 +131,23 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewMode
                     transactionHandler.EndReadTransaction(token);
                 }
             });
+            if (context == null)
+            {
+                return worker;
+            }
+            var result = new TaskCompletionSource<IForest<IPropertyMixedTreeViewNode<T>>>();
+            worker.ContinueWith(t => context.Post(_ =>
+            {
+                if (t.IsFaulted)
+                {
+                    result.SetException(t.Exception.InnerExceptions);
+                }
+                else
+                {
+                    result.SetResult(t.Result);
+                }
+            }, null), TaskScheduler.Default);
+            return result.Task;
         }
 
         private static IForest<IPropertyMixedTreeViewNode<T>> TabSpecificTree(PropertyMixedTreeViewViewModelArguments<T> arguments,
