@@ -61,6 +61,8 @@ namespace torneTec.Tests.G2
                 + "Mixed: Name\tValue\nMixed: Plant\tFolder\nMixed:   Line A\tFolder\nMixed:     Press\tItem\nMixed:       General\t\n", r.output);
             Assert.Contains("mode Condense, expand ExpandQuick, tab All, view Default, checked ExpandQuick Condense sb_filter_onlySignificantProperties, selected Plant/Line A/Press\n"
                 + "Mixed: Name\tValue\nMixed: Press\tItem\nMixed:   General\t\n", r.output);
+            // The selected node stays selected in the shown tree: the info box is its own in every mode.
+            Assert.Equal(4, r.output.Split(new[] { "Mixed info box: Plant/Line A/Press\n" }, System.StringSplitOptions.None).Length);
             // The view Compact has the category Values only: the tabs are computed anew.
             Assert.Contains("Mixed state: AvailableTabs = All, Values\n", r.output);
             Assert.Contains("view Compact, checked ExpandQuick Condense sb_filter_onlySignificantProperties, selected Plant/Line A/Press\n"
