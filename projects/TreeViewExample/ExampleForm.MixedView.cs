@@ -129,9 +129,12 @@ namespace torneTec.Common.TreeViewExample
                 case "--mixed-view":
                     {
                         var page = mixedTabs.TabPages["Mixed"];
+                        var old = mixedView;
                         var view = CreateMixedView(v);
                         foreach (Control old in page.Controls.Cast<Control>().ToList()) old.Dispose(); // on this thread: left to the finalizer, its strip lays out off the UI thread
                         page.Controls.Add(view);
+                        if (old != view)
+                            old.DisplayedObjects = null;
                         Pump(200);
                         return true;
                     }
