@@ -131,10 +131,10 @@ namespace torneTec.Common.TreeViewExample
                         var page = mixedTabs.TabPages["Mixed"];
                         var old = mixedView;
                         var view = CreateMixedView(v);
-                        foreach (Control old in page.Controls.Cast<Control>().ToList()) old.Dispose(); // on this thread: left to the finalizer, its strip lays out off the UI thread
-                        page.Controls.Add(view);
                         if (old != view)
                             old.DisplayedObjects = null;
+                        foreach (Control replaced in page.Controls.Cast<Control>().ToList()) replaced.Dispose(); // on this thread: left to the finalizer, its strip lays out off the UI thread
+                        page.Controls.Add(view);
                         Pump(200);
                         return true;
                     }
