@@ -1,7 +1,8 @@
 // The Revised PropertyMixedTreeView of part 034 in the example host (tab Mixed, chosen with
-// --mixed-view revised in CreateMixedView): the nodes selected in the tree and their ancestors with the selected nodes' properties in one
-// tree, through a PropertyMixedTreeViewViewModel over a PropertyManager (views Default and Compact, the
-// categories as tabs); the view model's state changes (its computing steps) are printed as they come.
+// --mixed-view revised in CreateMixedView): the nodes selected in the tree and their ancestors, with
+// the selected nodes' properties, in one tree, through a PropertyMixedTreeViewViewModel over a
+// PropertyManager (views Default and Compact, the categories as tabs); the view model's state
+// changes (its computing steps) are printed as they come.
 using System;
 using System.Collections.Generic;
 using System.Linq;
