@@ -52,7 +52,7 @@ namespace torneTec.Common.TreeViewExample
                 case "old":
                     return CreateOldMixedView();
                 case "revised":
-                    throw new ArgumentException("The Revised PropertyMixedTreeView is not in this build yet: --mixed-view old");
+                    return CreateMixedRevisedView();
                 default:
                     throw new ArgumentException("Unknown mixed view: " + generation + " (old or revised)");
             }
@@ -131,10 +131,10 @@ namespace torneTec.Common.TreeViewExample
                         var page = mixedTabs.TabPages["Mixed"];
                         var old = mixedView;
                         var view = CreateMixedView(v);
-                        page.Controls.Clear();
-                        page.Controls.Add(view);
                         if (old != view)
                             old.DisplayedObjects = null;
+                        foreach (Control replaced in page.Controls.Cast<Control>().ToList()) replaced.Dispose(); // on this thread: left to the finalizer, its strip lays out off the UI thread
+                        page.Controls.Add(view);
                         Pump(200);
                         return true;
                     }
