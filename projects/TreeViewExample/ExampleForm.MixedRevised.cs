@@ -66,11 +66,15 @@ namespace torneTec.Common.TreeViewExample
             return mixedRevisedView;
         }
 
-        /// <summary>The categories (of the given ones) that the node has attributes of, each with those attributes.</summary>
-        IForest<IProperty<Node, object>> MixedPropertyForest(Node n, IEnumerable<string[]> shown)
+        /// <summary>
+        /// The categories (of the given ones) that the node has attributes of, each with those
+        /// attributes (their column properties, or those that the functor gives).
+        /// </summary>
+        IForest<IProperty<Node, object>> MixedPropertyForest(Node n, IEnumerable<string[]> shown, Func<string, IProperty<Node, object>> attributeProperty = null)
         {
-            var has = shown.ToDictionary(c => nodeProperties[c[0]], c => c.Skip(1).Where(a => n.Values.ContainsKey(a)).Select(a => nodeProperties[a]).ToList());
-            return new FunctorBasedForest<IProperty<Node, object>>(() => has.Where(c => c.Value.Count > 0).Select(c => c.Key))
+            attributeProperty = attributeProperty ?? (a => nodeProperties[a]);
+            var has = shown.ToDictionary(c => nodeProperties[c[0]], c => c.Skip(1).Where(a => n.Values.ContainsKey(a)).Select(attributeProperty).ToList());
+            return new FunctorBasedForest<IProperty<Node, object>>(() => has.Where(c => c.Value.Count > 0).Select(c => c.Key).ToList())
             {
                 ChildNodesFunctor = p => has.TryGetValue(p, out var children) ? children : new List<IProperty<Node, object>>()
             };
@@ -133,7 +137,7 @@ namespace torneTec.Common.TreeViewExample
                 case "--mixed-hierarchy": MixedRecompute(() => MixedRevisedStripButton(strip, char.ToUpper(v[0]) + v.Substring(1)).PerformClick()); return true;
                 case "--mixed-tab": { var tabs = All<TabControl>(mixedRevisedView).First(t => t.AccessibleName == "Substructures"); MixedRecompute(() => tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Text == v)); return true; }
                 case "--mixed-choose-view": { var views = All<ComboBox>(mixedRevisedView).First(c => c.Name == "CurrentView"); MixedRecompute(() => views.SelectedItem = v); return true; }
-                case "--mixed-click": typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(MixedRevisedOverlay(), new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) }); Pump(300); return true;
+                case "--mixed-click": ClickMixedOverlay(MixedRevisedOverlay()); Pump(300); return true;
                 case "--mixed-select": FocusRow(MixedRevisedList(), v); Pump(300); return true;
                 case "--print-mixed": PrintMixedRevised(); return true;
             }
@@ -161,10 +165,7 @@ namespace torneTec.Common.TreeViewExample
                 Console.WriteLine("Mixed overlay: " + MixedRevisedOverlay().Text);
                 return;
             }
-            foreach (var line in MixedRevisedList().GetPrintLines())
-                Console.WriteLine("Mixed: " + line);
-            Console.WriteLine("Mixed type box: " + All<TextBox>(mixedRevisedView).First(x => x.AccessibleName == "TypeTextBox").Text);
-            Console.WriteLine("Mixed info box: " + All<RichTextBox>(mixedRevisedView).First().Text);
+            PrintMixedTree(mixedRevisedView, MixedRevisedList());
         }
     }
 }

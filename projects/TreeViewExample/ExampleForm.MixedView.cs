@@ -110,12 +110,8 @@ namespace torneTec.Common.TreeViewExample
             var k = System.Tuple.Create(n, category);
             if (!mixedNodes.TryGetValue(k, out var pair))
             {
-                var has = categories.Where(c => category == AllCategories || c[0] == category)
-                    .ToDictionary(c => nodeProperties[c[0]], c => c.Skip(1).Where(a => n.Values.ContainsKey(a)).Select(a => mixedProperties.TryGetValue(a, out var p) ? p : mixedProperties[a] = new SignificantWhereSetProperty(nodeProperties[a])).ToList());
-                pair = FTuple.Get(n, (IForest<IProperty<Node, object>>)new FunctorBasedForest<IProperty<Node, object>>(() => has.Where(c => c.Value.Count > 0).Select(c => c.Key).ToList())
-                {
-                    ChildNodesFunctor = p => has.TryGetValue(p, out var children) ? children : new List<IProperty<Node, object>>()
-                });
+                pair = FTuple.Get(n, MixedPropertyForest(n, categories.Where(c => category == AllCategories || c[0] == category),
+                    a => mixedProperties.TryGetValue(a, out var p) ? p : mixedProperties[a] = new SignificantWhereSetProperty(nodeProperties[a])));
                 mixedNodes[k] = pair;
             }
             return pair;
@@ -149,7 +145,7 @@ namespace torneTec.Common.TreeViewExample
                     return true;
                 case "--mixed-select": FocusRow(MixedList(), v); Pump(200); return true;
                 case "--mixed-max": mixedView.MaximumNumberOfDisplayedObjects = int.Parse(v); return true;
-                case "--mixed-click": { var overlay = All<Button>(mixedView).First(b => b.AccessibleName == "MaxDisplayedObjects"); typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(overlay, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) }); Pump(200); return true; }
+                case "--mixed-click": ClickMixedOverlay(All<Button>(mixedView).First(b => b.AccessibleName == "MaxDisplayedObjects")); Pump(200); return true;
                 case "--print-mixed": PrintMixedView(); return true;
             }
             return false;
@@ -181,10 +177,22 @@ namespace torneTec.Common.TreeViewExample
                 Console.WriteLine("Mixed overlay: " + overlay.Text.Replace("\r\n", " "));
                 return;
             }
-            foreach (var line in MixedList().GetPrintLines())
+            PrintMixedTree(mixedView, MixedList());
+        }
+
+        /// <summary>Clicks the overlay of a mixed view, as a user does.</summary>
+        void ClickMixedOverlay(Button overlay)
+        {
+            typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(overlay, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+        }
+
+        /// <summary>Prints a mixed view's tree, its type box and its info box.</summary>
+        void PrintMixedTree(Control view, TreeList list)
+        {
+            foreach (var line in list.GetPrintLines())
                 Console.WriteLine("Mixed: " + line);
-            Console.WriteLine("Mixed type box: " + All<TextBox>(mixedView).First(x => x.AccessibleName == "TypeTextBox").Text);
-            Console.WriteLine("Mixed info box: " + All<RichTextBox>(mixedView).First().Text);
+            Console.WriteLine("Mixed type box: " + All<TextBox>(view).First(x => x.AccessibleName == "TypeTextBox").Text);
+            Console.WriteLine("Mixed info box: " + All<RichTextBox>(view).First().Text);
         }
     }
 }
