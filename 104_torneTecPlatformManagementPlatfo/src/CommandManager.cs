@@ -122,7 +122,7 @@ namespace torneTec.PlatformManagement.Coordinator
         private void ManageRecentHardware()
         {
             var items = coordinator.PlatformObjectManager.PlatformRegisterInfoServer.RecentHardware.GetItems(null, false).ToList();
-            if (AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == "PresentationFramework"))
+            if (FwUpdateManager.UpdateFirmwareProvider.WpfLoaded)
             {
                 // A WPF host (the Firmware Manager) gets 035's dialog; WPF doesn't load elsewhere.
                 ManageRecentHardwareWpf(items);

@@ -98,7 +98,6 @@ namespace torneTec.PlatformManagement
             featureManager.AddFeature(PlatformManagementConstants.UpdateFirmwareProvider2, new torneTec.PlatformManagement.FwUpdateManager.UpdateFirmwareProvider(featureManager));
             platformObjectManager = new PlatformObjectManager(featureManager, configurations, globalConfiguration);
             featureManager.AddFeature(PlatformManagementConstants.ProcessorNameEditingProvider, new ProcessorNameEditingProvider(platformObjectManager));
-            commandManager = new CommandManager(this);
             foreach (var configuration in configurations)
             {
                 var seekerClass = PlatformConfiguration.FindClass(configuration.SeekerClass);

@@ -48,7 +48,8 @@ namespace torneTec.PlatformManagement.FwUpdateManager
         /// <summary>035's UpdateFirmwareControl where WPF is loaded; null elsewhere (WPF doesn't load there).</summary>
         public object Control => control ?? (control = WpfLoaded ? View.CreateControl(this) : null);
 
-        private static bool WpfLoaded => AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == "PresentationFramework");
+        /// <summary>Whether WPF is loaded (a WPF host); the coordinator's dialogs ask it too.</summary>
+        internal static bool WpfLoaded => AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == "PresentationFramework");
 
         /// <summary>
         /// The firmware manager's mode (the coordinator's update and repair mode commands): the
