@@ -513,6 +513,8 @@ namespace torneTec.SessionManagerGUI
         throw new SessionManagerException("Precondition violation. SessionManager not available.");
       }
 
+      LicenseKeyStore.KeyStore.Instance.Initialize();
+      Utils.LicenseBackupManager.Instance.Initialize();
       this.MainWindowViewModel.Initialize(this.SessionManager);
     }
   }

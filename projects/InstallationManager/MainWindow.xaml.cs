@@ -3,13 +3,15 @@ using System.Windows;
 namespace torneTec.SessionManagerGUI
 {
   /// <summary>
-  /// The main window: the tabs of the installation manager, opened on ApplicationState.AppStartupView.
+  /// The main window: the tabs of the installation manager, opened on ApplicationState.AppStartupView; the licence
+  /// tab's view is made with the session manager.
   /// </summary>
   public partial class MainWindow : Window
   {
     public MainWindow()
     {
       InitializeComponent();
+      this.licenseTab.Content = new LicenseInfoView.LicenseInfoView(ApplicationState.Instance.SessionManager);
       this.developTab.Visibility = ApplicationState.Instance.ShowDevelopTab ? Visibility.Visible : Visibility.Collapsed;
       this.licenseTab.Visibility = ApplicationState.Instance.ShowLicenseTab ? Visibility.Visible : Visibility.Collapsed;
       this.DataContext = ApplicationState.Instance.MainWindowViewModel;

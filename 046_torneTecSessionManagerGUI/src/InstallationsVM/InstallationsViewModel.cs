@@ -200,9 +200,16 @@ namespace torneTec.SessionManagerGUI.InstallationsVM
                 {
                     this.selectedInstallationSet = value;
                     this.OnPropertyChanged("SelectedInstallationSet");
+                    this.View?.Update();
                 }
             }
         }
+
+        /// <summary>
+        /// The view that shows the selected set's products, licence files, extensions and MATLAB links; updated
+        /// when another set is selected.
+        /// </summary>
+        internal SessionManagerView.IUpdateView View { get; set; }
 
         private string actionDescription = string.Empty;
         public string ActionDescription

@@ -31,6 +31,7 @@ namespace torneTec.SessionManagerGUI.SessionManagerView
             initializeComponentPerformed = true;
             SessionManagerViewController.Instance.Initialize(this.ViewModel, userControl_ProductView, userControl_ConnectToTorneTec, userControl_LicenseFilesView, userControl_InstallationSetsView,
                 userControl_Extensions, userControl_ConnectToMatlab, this, this.customViewManager);
+            this.ViewModel.View = this;
         }
         public void Update()
         {

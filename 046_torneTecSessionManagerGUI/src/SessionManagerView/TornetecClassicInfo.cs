@@ -28,14 +28,14 @@ namespace torneTec.SessionManagerGUI.SessionManagerView
             // Stored before the type check so the property is set even though an invalid kind
             // throws right after.
             InstallationSet = installationSet;
-            // Both TargetLink kinds share one integrator; only these and ModelCompare are
-            // accepted.
-            if ((currentInstSet.Type == InstallationSetKind.TargetLink) ||
-                (currentInstSet.Type == InstallationSetKind.TargetLinkSingleBoard))
+            // Both TargetLink kinds share one integrator; only these and the Model Compare kind are
+            // accepted: the kinds for which InstallationsViewModel builds the rows.
+            if ((currentInstSet.Type == InstallationSetKind.SetCockpitClassic) ||
+                (currentInstSet.Type == InstallationSetKind.SetTestModulePP))
             {
                 integrator = new TlTornetecClassicIntegrator(installationSet, currentInstSet);
             }
-            else if (currentInstSet.Type == InstallationSetKind.ModelCompare)
+            else if (currentInstSet.Type == InstallationSetKind.SetSystemDeskBS)
             {
                 integrator = new MocTornetecClassicIntegrator(installationSet, currentInstSet);
             }
@@ -120,7 +120,7 @@ namespace torneTec.SessionManagerGUI.SessionManagerView
             bool retVal = false;
             Common.Matlab.IMatlabQuery query = ApplicationState.Instance.MatlabIntegrationManager.CreateMatlabQuery();
             // Other set kinds never count as older, so the checkbox stays disabled for them.
-            if (InstallationSet.Type == InstallationSetKind.TornetecClassic)
+            if (InstallationSet.Type == InstallationSetKind.SetClassic)
             {
                 try
                 {

@@ -5,12 +5,13 @@ namespace torneTec.SetupGen.Helpers
 {
     /// <summary>
     /// The reboot marks of the setups: the mark that a setup leaves when it needs a restart
-    /// (HKLM\SOFTWARE\torneTec\Setup, value IsPrevRebootRequired: 1 restart, 2 restart as admin)
+    /// (HKLM\SOFTWARE\torneTec\_PendingReboot, value IsPrevRebootRequired: 1 restart, 2 restart as admin;
+    /// the installation manager's Develop view clears it by deleting the key)
     /// and the file renames that Windows does at the next start.
     /// </summary>
     public static class RebootRequired
     {
-        public const string SetupKey = @"SOFTWARE\torneTec\Setup";
+        public const string SetupKey = @"SOFTWARE\torneTec\_PendingReboot";
         public const string RebootValue = "IsPrevRebootRequired";
         private const string SessionManagerKey = @"SYSTEM\CurrentControlSet\Control\Session Manager";
 

@@ -15,7 +15,7 @@ namespace torneTec.Tests.MS2
     [Collection("MasterSetup")]
     public class BootstrapperProgramTests
     {
-        private const string RebootKey = @"SOFTWARE\torneTec\Setup";
+        private const string RebootKey = @"SOFTWARE\torneTec\_PendingReboot";
 
         private static void AssertResult(int expected, (int ExitCode, string Log) run)
         {
