@@ -52,8 +52,8 @@ namespace torneTec.Tests.U2
         {
             XDocument window = CompiledViews.Xaml("projects/InstallationManager/MainWindow.xaml");
 
-            Assert.Equal(7, CompiledViews.ProjectTypes(window).Count());
             Assert.All(CompiledViews.ProjectTypes(window), type => Assert.True(CompiledViews.HasParameterlessConstructor("InstallationManager.exe", type), type + " can't be created by XAML"));
+            Assert.Equal(7, CompiledViews.ProjectTypes(window).Count());
             var calls = CompiledViews.Calls("InstallationManager.exe", "torneTec.SessionManagerGUI.MainWindow", ".ctor");
             Assert.Contains("ApplicationState.get_SessionManager", calls);
             Assert.Contains("LicenseInfoView..ctor", calls);
