@@ -254,13 +254,27 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
         Control GetFocusedControl()
         {
             Control control = null;
-            IntPtr focused = GetFocus();
+            IntPtr focused;
+            try
+            {
+                focused = GetFocus();
+            }
+            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
+            {
+                // Without user32 (Mono) the answer is the focused control of this control's window.
+                return FocusedIn(TopLevelControl);
+            }
             if (focused != IntPtr.Zero)
             {
                 control = Control.FromHandle(focused);
             }
 
             return control;
+        }
+
+        static Control FocusedIn(Control c)
+        {
+            return c == null || c.Focused ? c : c.Controls.Cast<Control>().Select(FocusedIn).FirstOrDefault(f => f != null);
         }
 
         #region Win32 API methods and listings
