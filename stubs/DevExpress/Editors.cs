@@ -675,6 +675,8 @@ namespace DevExpress.XtraEditors
       // A number beyond MinValue/MaxValue becomes the nearer bound, as the spin box allows no other.
       return decimal.TryParse(spin.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture, out d) ? (object)Math.Max(spin.Minimum, Math.Min(spin.Maximum, d)) : spin.Text;
     }
+    /// <summary>A text that is no number does not validate: the editor keeps it.</summary>
+    public override bool DoValidate() { return (!IsModified || !(ValueFromInner() is string)) && base.DoValidate(); }
   }
 
   public class CheckEdit : BaseEdit
