@@ -5,7 +5,7 @@ using torneTec.Common.Foundation.BasicDataStructures.Misc;
 
 namespace torneTec.Common.TreeView
 {
-  public class TypedValue
+  public class TypedValue : IComparable
   {
     public static IType GetIType(Object tV)
     {
@@ -63,6 +63,14 @@ namespace torneTec.Common.TreeView
       if (t2.type != Type) return false;
       var eq = Object.Equals(Value, t2.Value);
       return eq;
+    }
+
+    /// <summary>Compares the wrapped values where they are comparable, else the texts, so a column sorts by its values.</summary>
+    public int CompareTo(Object obj)
+    {
+      var other = ExtractValue(obj);
+      if (value is IComparable c && other != null && value.GetType() == other.GetType()) return c.CompareTo(other);
+      return String.Compare(ToString(), ToString(obj, "Edit", "TreeView"), StringComparison.CurrentCulture);
     }
 
     public override int GetHashCode()
