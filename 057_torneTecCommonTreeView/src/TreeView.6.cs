@@ -383,11 +383,23 @@ namespace torneTec.Common.TreeView
             // applied later when the flag below is seen as stale.
             if (treeList != null)
             {
+                // An expanded node that the old filter left without children gets them now.
+                BuildChildrenOfExpanded(treeList.Nodes);
                 treeList.FilterNodes();
             }
             // The flag is cleared after filtering, so the filter is treated as stale and
             // re-evaluated even after FilterNodes has run.
             isFilterUpToDate = false;
+        }
+
+        void BuildChildrenOfExpanded(DevExpress.XtraTreeList.Nodes.TreeListNodes nodes)
+        {
+            foreach (TreeNode n in nodes.Cast<TreeNode>().ToList())
+            {
+                if (n.Expanded)
+                    n.BeforeExpandEventHandler(this, n, null);
+                BuildChildrenOfExpanded(n.Nodes);
+            }
         }
 
         /// <summary>
