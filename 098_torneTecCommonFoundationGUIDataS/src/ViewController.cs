@@ -237,6 +237,12 @@ namespace torneTec.Common.Foundation.GUIDataStructures.ViewController
             object hit = HitInfo(sender, eA);
             if (m.Button == MouseButtons.Right)
             {
+                // The row menu opens on a value or in the context menu area; a column header has its own menu.
+                if (hit != null && IsHitValueFunctor != null && IsHitContextMenuAreaFunctor != null
+                    && !IsHitValueFunctor(sender, hit) && !IsHitContextMenuAreaFunctor(sender, hit))
+                {
+                    return;
+                }
                 IViewController vc = (sender as IViewControllerProvider)?.ViewController ?? this;
                 ContextMenuStrip cS = vc.ContextMenu(sender, eA);
                 if (cS != null && sender is Control c)
