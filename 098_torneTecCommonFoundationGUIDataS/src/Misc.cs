@@ -51,27 +51,24 @@ namespace torneTec.Common.Foundation.GUIDataStructures.Misc
         }
     }
 
-    /// <summary>F1 and WM_HELP: the handler of a control gets them as a help request.</summary>
+    /// <summary>WM_HELP, which the window system sends for F1: the handler of a control gets it as a help request.</summary>
     public static class HelpRequest
     {
         const int WM_HELP = 0x0053;
-        const int WM_KEYDOWN = 0x0100;
-        const int VK_F1 = 0x70;
 
         public static void RegisterHelpRequestEventHandler(Control ctrl, HelpEventHandler handler)
         {
             ctrl.HelpRequested += handler;
         }
 
-        /// <summary>Hands a help message (WM_HELP, or F1 pressed) to the handler; true when it handled it.</summary>
+        /// <summary>Hands a help message (WM_HELP) to the handler; true when it handled it. The F1 key itself is no help message.</summary>
         public static bool WndProcHandleHelpMessage(Control ctrl, ref Message m, HelpEventHandler handler)
         {
             if (handler == null)
             {
                 return false;
             }
-            bool isHelp = m.Msg == WM_HELP || (m.Msg == WM_KEYDOWN && ((int)(long)m.WParam & 0xFFFF) == VK_F1);
-            if (!isHelp)
+            if (m.Msg != WM_HELP)
             {
                 return false;
             }

@@ -530,7 +530,12 @@ namespace torneTec.Common.TreeViewExample
 
         void Key(string key)
         {
-            SendKey((Keys)Enum.Parse(typeof(Keys), key, true));
+            var k = (Keys)Enum.Parse(typeof(Keys), key, true);
+            // For F1 the window system sends the focused control WM_HELP before the key itself.
+            var help = new Message { HWnd = TL.Handle, Msg = 0x0053 };
+            if (k == Keys.F1)
+                PreProcessAndDispatch(TL, ref help);
+            SendKey(k);
         }
 
         /// <summary>COLUMN=TEXT[/re]: sets the column filter through the filter dialog; an invalid regular expression keeps the dialog open.</summary>
@@ -641,8 +646,8 @@ namespace torneTec.Common.TreeViewExample
             {
                 if (item != null)
                 {
-                    item.ShowDropDown();
-                    item.HideDropDown();
+                    // The drop-down opens as a click opens it (its items are made then); Mono's ShowDropDown needs the menu on screen.
+                    typeof(ToolStripDropDownItem).GetMethod("OnDropDownShow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(item, new object[] { EventArgs.Empty });
                     items = item.DropDownItems;
                 }
                 item = items.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.Text == part || i.Text.StartsWith(part + " "));
