@@ -51,6 +51,10 @@ namespace torneTec.Common.TreeViewExample
             columnEditor.OnApplyFunctor = ApplyShownColumns;
             columnEditor.OnCancelFunctor = () => { Console.WriteLine("Columns: cancelled"); columnEditor.Refresh(); };
             AddTab(tabs, "Columns", columnEditor);
+            // The editor keeps the height its lists need (the minimum it reports); the page scrolls where it is lower.
+            columnEditor.Dock = DockStyle.Top;
+            columnEditor.Height = columnEditor.MinimumControlSize().Height;
+            ((TabPage)columnEditor.Parent).AutoScroll = true;
             BuildPropertyViews(tabs);
             BuildMixedView(tabs);
             split.Panel2.Controls.Add(tabs);
@@ -312,7 +316,7 @@ namespace torneTec.Common.TreeViewExample
         {
             ListView available = All<ListView>(columnEditor).First(l => l.Name == "listViewAvailableItems");
             ListView selected = All<ListView>(columnEditor).First(l => l.Name == "listViewSelectedItems");
-            Console.WriteLine("Column editor: available " + string.Join(", ", available.Items.Cast<ListViewItem>().Select(i => i.Text)) + " | selected " + string.Join(", ", selected.Items.Cast<ListViewItem>().Select(i => i.Text)));
+            Console.WriteLine("Column editor: available " + string.Join(", ", available.Items.Cast<ListViewItem>().Select(i => i.Text)) + " | selected " + string.Join(", ", selected.Items.Cast<ListViewItem>().Select(i => i.Text)) + " (heights " + available.Height + ", " + selected.Height + ")");
         }
 
         /// <summary>NAME[;NAME]: opens the kinds drop-down, clicks the items and closes it.</summary>
