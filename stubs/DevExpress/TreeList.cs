@@ -583,7 +583,7 @@ namespace DevExpress.XtraTreeList
               g.DrawImage(vi.ErrorIcon, vi.ErrorIconBounds);
               right = vi.ErrorIconBounds.Left;
             }
-            if (!(ri is RepositoryItemCheckEdit))
+            if (!(ri is RepositoryItemCheckEdit) && !(vi.EditValue is Image))
               TextRenderer.DrawText(g, a.CellText, ap.Font ?? Font, new Rectangle(textRect.Left + 2, textRect.Top, Math.Max(0, right - textRect.Left - 2), textRect.Height), ap.ForeColor,
               TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine | TextFormatFlags.NoPrefix);
             if (foc && cb.Key == FocusedColumn && ActiveEditor == null) ControlPaint.DrawFocusRectangle(g, textRect);
