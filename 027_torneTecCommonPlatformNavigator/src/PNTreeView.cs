@@ -202,8 +202,10 @@ namespace torneTec.Common.PlatformNavigator
         {
             object shown = Wrap(node);
             m_TreeView.SetFocusedNodeByValue(shown);
+            m_Selection.BeginTransaction();
             m_Selection.Clear();
             m_Selection.Add(shown);
+            m_Selection.EndTransaction();
         }
 
         private void OnSelectionChanged()

@@ -14,9 +14,9 @@ namespace torneTec.Tests.G5
     {
         static readonly string bin = AppDomain.CurrentDomain.BaseDirectory;
         static readonly string sample = Path.GetFullPath(Path.Combine(bin, "../../../../../projects/PlatformNavigatorHost/sample"));
-        static readonly string platforms = Path.Combine(sample, "platforms.xml");
+        internal static readonly string platforms = Path.Combine(sample, "platforms.xml");
 
-        static (int exitCode, string output) Run(string file, params string[] commands)
+        internal static (int exitCode, string output) Run(string file, params string[] commands)
         {
             string exe = Path.Combine(bin, "PlatformNavigatorHost.exe");
             var start = new ProcessStartInfo("mono", "\"" + exe + "\" \"" + file + "\"")
