@@ -519,6 +519,11 @@ namespace torneTec.Common.PlatformNavigator
         {
             if (cms != null)
             {
+                // The fixed entries (DeviceContextMenu.ContextMenus) go into every menu: they leave it, not disposed with it.
+                foreach (ToolStripItem item in Array.FindAll(m_ContextMenu.ContextMenus(), cms.Items.Contains))
+                {
+                    cms.Items.Remove(item);
+                }
                 List<ToolStripMenuItem> todispose = new List<ToolStripMenuItem>();
                 // Children are collected before recursing so nothing is disposed while the item
                 // collection is being enumerated.
