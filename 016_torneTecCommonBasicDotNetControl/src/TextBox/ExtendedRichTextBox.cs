@@ -796,7 +796,12 @@ namespace torneTec.Common.BasicDotNetControls.TextBox
             {
                 InitializeSearch();
             }
-            m_selStart = this.SelectionStart;
+            // A caret moved since the last hit (a replace, a click) starts the search at the caret.
+            if (this.SelectionStart != m_selStart)
+            {
+                m_selStart = this.SelectionStart;
+                m_selLength = 0;
+            }
             // check conditions
             if ((this.Text.Length > 0) && (_eargs.SearchText.Length > 0))
             {
@@ -824,6 +829,7 @@ namespace torneTec.Common.BasicDotNetControls.TextBox
                     // In regex mode FindWithRegEx has already stored the length of the actual
                     // match. A plain search takes the length of the search text instead.
                     m_selLength = _eargs.RegularExpression ? m_selLength : _eargs.SearchText.Length;
+                    m_selStart = index;
 
                     // The hit is selected here (a regex hit has no Find call, and Mono's Find
                     // selects nothing); with NoHighlight only the caret is moved to the hit.
@@ -1071,15 +1077,25 @@ namespace torneTec.Common.BasicDotNetControls.TextBox
                     rop |= RegexOptions.IgnoreCase;
                 }
             }
-            Regex rEx = _eargs.RegularExpression ? new Regex(_eargs.SearchText, rop) : null;
+            Regex rEx;
+            try
+            {
+                rEx = _eargs.RegularExpression ? new Regex(_eargs.SearchText, rop) : null;
+            }
+            catch (ArgumentException aex)
+            {
+                // As FindWithRegEx: an invalid pattern is shown, nothing is replaced.
+                MessageBox.Show(aex.Message);
+                return;
+            }
+            int length = _eargs.SearchText.Length;
             do
             {
                 if (_eargs.RegularExpression)
                 {
                     Match match = rEx.Match(this.Text, startPos);
-                    // A regex match at index 0 is counted as no match, because both a failed match
-                    // and a hit at the very start give -1 here.
-                    index = (match.Index > 0) ? match.Index : -1;
+                    index = match.Success ? match.Index : -1;
+                    length = match.Length;
                 }
                 else if (reverse)
                 {
@@ -1101,9 +1117,8 @@ namespace torneTec.Common.BasicDotNetControls.TextBox
                 }
                 if (index > -1)
                 {
-                    // The replaced span is always SearchText.Length characters long, both for
-                    // plain and regex hits.
-                    ReplaceSubString(index, _eargs.SearchText.Length, _eargs.ReplaceText);
+                    // The replaced span is the search text, or the regex match.
+                    ReplaceSubString(index, length, _eargs.ReplaceText);
                     replaceCounter++;
                 }
             } while (index > -1);
