@@ -55,7 +55,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
             var result = new CombineForestsForest<IGenericObject>();
             result.AddForest(new GenericObjectForest<IGenericObject>("Main"));
             var topNodesForest = new FunctorBasedForest<IGenericObject>(
-                () => forest.TopNodes.Select(top => (IGenericObject)new PropertyBasedGenericObject<T, object>(objectPropertyFunctor(true, selected.Contains(top.First)), top.First)
+                () => forest.TopNodes.Select(top => (IGenericObject)new PropertyBasedGenericObject<T, object>(objectPropertyFunctor(false, selected.Contains(top.First)), top.First)
                 {
                     ChildrenFunctor = GetChildGenericObjects(forest, top, objectPropertyFunctor(false, true), false)
                 }).ToList());
@@ -117,7 +117,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
 
         /// <summary>
         /// The node properties of an object node: its name (the name property, in Condense the UI
-        /// type), its type (RootObjectNode for a top node), UI type, whether its properties are
+        /// type), its type (RootObjectNode for a top node of the flattened tree), UI type, whether its properties are
         /// shown, whether it is selected, and its info text and help id from the functors given
         /// the name as caption.
         /// </summary>

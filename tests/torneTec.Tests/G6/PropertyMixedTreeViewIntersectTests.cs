@@ -1,0 +1,40 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace torneTec.Tests.G6
+{
+    /// <summary>Part 034's old mixed view in Intersect, from the tree example's tab Mixed.</summary>
+    public class PropertyMixedTreeViewIntersectTests
+    {
+        [Fact]
+        public void Intersect_OneSelectedNode_RootsOfOtherKindsStayApart()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "<Tree><Site name=\"Harbor\" id=\"1\"><Hall name=\"Hall\" id=\"2\"/></Site>"
+                + "<Yard name=\"Depot\" id=\"3\"><Pump name=\"Pump\" count=\"7\" id=\"4\"/></Yard></Tree>");
+            try
+            {
+                var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TreeViewExample.exe") + "\" \"" + file + "\" --select Depot/Pump --tab Mixed --print-mixed")
+                {
+                    UseShellExecute = false,
+                    RedirectStandardOutput = true,
+                };
+                start.EnvironmentVariables["MONO_IOMAP"] = "all";
+                using (var p = Process.Start(start))
+                {
+                    string output = p.StandardOutput.ReadToEnd().Replace("\r", "");
+                    Assert.True(p.WaitForExit(120000), "the example did not end");
+                    Assert.Equal(0, p.ExitCode);
+                    Assert.Contains("Mixed: Harbor\t\nMixed:   Hall\t\nMixed: Depot\t\nMixed:   Pump\t\n", output);
+                    Assert.DoesNotContain("instances of type", output);
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
+}
