@@ -786,7 +786,7 @@ namespace torneTec.PlatformManagement.CmdLoader
                 }
                 else
                 {
-                    this.messageHandlerAccessor.WriteToLogAndConsole(new Messages.PlatformIsNotRegisteredError(commandOptions.PlatformName));
+                    this.messageHandlerAccessor.WriteToLogAndConsole(new Messages.PlatformIsNotRegisteredError(string.IsNullOrEmpty(commandOptions.PlatformName) ? commandOptions.ClientToRegister : commandOptions.PlatformName));
                     result = 1;
                 }
             }

@@ -54,7 +54,7 @@ namespace torneTec.InterfaceDefinitions.PlatformManagement
         /// The register infos of the types (all types for null), with the children of clusters
         /// where asked.
         /// </summary>
-        IEnumerable<IPlatformRegisterInfo> GetItems(IEnumerable<PlatformType> platformTypes, bool includeChildren = true);
+        IEnumerable<IPlatformRegisterInfo> GetItems(IEnumerable<PlatformType> platformTypes, bool includeChildren = false);
 
         /// <summary>Stores the changed register infos.</summary>
         void UpdateItems(IEnumerable<IPlatformRegisterInfo> registerInfos);

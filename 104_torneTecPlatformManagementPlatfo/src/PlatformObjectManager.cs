@@ -90,7 +90,7 @@ namespace torneTec.PlatformManagement.Coordinator
             SaveRecentHardware();
         }
 
-        public IEnumerable<IPlatformRegisterInfo> GetItems(IEnumerable<PlatformType> platformTypes, bool includeChildren = true)
+        public IEnumerable<IPlatformRegisterInfo> GetItems(IEnumerable<PlatformType> platformTypes, bool includeChildren = false)
         {
             List<IPlatformRegisterInfo> items;
             lock (recentHardware)

@@ -19,7 +19,7 @@ namespace torneTec.PlatformManagement.PlatformSeekers
     /// cluster of all the units that belong to it (a SCALEXIO system of several real-time PCs, ...).
     /// A unit that does not answer is reported and nothing is registered; so is a unit that the
     /// recent hardware holds as a member of a cluster of several units, named by its address alone
-    /// (such a cluster is registered by its name).
+    /// where that is not the cluster's own address (such a cluster is registered by its name or address).
     /// </summary>
     public abstract class SmartPlatformSeeker : BasePlatformSeeker
     {
@@ -45,7 +45,7 @@ namespace torneTec.PlatformManagement.PlatformSeekers
             {
                 var addresses = (info.Children.Any() ? info.Children : new[] { info }).Select(unit => unit.IPAddress).Where(address => !string.IsNullOrEmpty(address)).ToList();
                 var member = string.IsNullOrEmpty(info.Name) && addresses.Count == 1 ? RegisterInfoServer.RecentHardware.GetItems(new[] { ProvidedPlatformType }, false)
-                    .FirstOrDefault(recent => recent.Children.Count() > 1 && recent.Children.Any(unit => unit.IPAddress == addresses[0])) : null;
+                    .FirstOrDefault(recent => recent.Children.Count() > 1 && recent.IPAddress != addresses[0] && recent.Children.Any(unit => unit.IPAddress == addresses[0])) : null;
                 if (member != null)
                 {
                     Trace.TraceError("Platform management: the unit at " + addresses[0] + " is a member of " + member.Name + " and is not registered by its address.");

@@ -45,7 +45,7 @@ namespace torneTec.Tests.P6
 
                 var member = run.CmdLoader("sx.rta -rnc 10.2.0.2 -t SCALEXIO");
                 Assert.Equal(1, member.ExitCode);
-                Assert.Contains("The processing unit at 10.2.0.2 is a member of 'SCALEXIO' and can not be accessed by its address.", member.Output);
+                Assert.Contains("The platform '10.2.0.2' is not registered.", member.Output);
                 Assert.Null(run.Unit("SX2").Element("Application"));
             }
         }
