@@ -198,7 +198,6 @@ namespace torneTec.PlatformManagement.PlatformObjects
                 {
                     return DownloadResult.ResultUnknown;
                 }
-                applicationFullPath = sdfParseResult.TargetPath;
             }
             if (string.IsNullOrEmpty(applicationFullPath) || !File.Exists(applicationFullPath))
             {
