@@ -84,7 +84,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         public virtual bool HasPlatformInformation(PlatformInformation poInformation)
         {
-            return poInformation == PlatformInformation.Name || poInformation == PlatformInformation.PlatformType || poInformation == PlatformInformation.PlatformTypeString;
+            return poInformation == PlatformInformation.Name || poInformation == PlatformInformation.PlatformType || poInformation == PlatformInformation.PlatformTypeString || poInformation == PlatformInformation.IsRTAEraseSupported;
         }
 
         public virtual object GetPlatformInformation(PlatformInformation poInformation)
@@ -97,6 +97,8 @@ namespace torneTec.PlatformManagement.PlatformObjects
                     return ProvidedPlatformType;
                 case PlatformInformation.PlatformTypeString:
                     return TypeDescription;
+                case PlatformInformation.IsRTAEraseSupported:
+                    return true;
                 default:
                     return null;
             }

@@ -31,7 +31,7 @@ namespace torneTec.PlatformManagement.PlatformObjects
     /// model; a processing unit per unit of the register info. Applications are loaded, started and
     /// stopped through 018's RealTimeApplication operations.
     /// </summary>
-    public abstract class SmartPlatformBase : BasePlatformNG, IProcessingUnitOwningPlatform, IPlatformRegister
+    public abstract class SmartPlatformBase : BasePlatformNG, IProcessingUnitOwningPlatform, IPlatformRegister, IFlashSupportingPlatform
     {
         /// <summary>The platform's entity in the data model.</summary>
         protected IObjectBase objectBase;
@@ -249,6 +249,15 @@ namespace torneTec.PlatformManagement.PlatformObjects
             }
             return application;
         }
+
+        /// <summary>Clears the flash of the platform's units (whatever the options).</summary>
+        public bool ClearFlash(FlashOption options) => PlatformHandle != null && CoreRealTimeApplication.ClearFlash(PlatformHandle).Succeeded;
+
+        public FlashOption Options => FlashOption.KeepContent;
+
+        /// <summary>The applications in the units' flash: per name, its path.</summary>
+        public IDictionary<string, string> RTApplicationsInFlash => PlatformHandle == null ? new Dictionary<string, string>()
+            : CoreRealTimeApplication.GetFlashedApplicationIds(PlatformHandle).Select(id => new SmartRealTimeApplication(this, PlatformHandle, id)).GroupBy(a => a.Name ?? string.Empty).ToDictionary(g => g.Key, g => g.First().FullPath);
 
         protected override void Dispose(bool disposing)
         {
