@@ -19,6 +19,7 @@ namespace torneTec.Common.HelpAccess
     /// <summary>
     /// The host's help, registered in its service provider: shows the topic of a help ID.
     /// </summary>
+    [System.Runtime.InteropServices.Guid("EB2097AB-A06A-4A74-AC78-8C0FC2A7BE4E")]
     public interface IHelpManager
     {
         int DisplayHelp(string helpFile, int helpID, HelpCommands command, int hwndCaller);

@@ -7,6 +7,7 @@ namespace torneTec.Visualization.PropertyGrid
     /// The property grid that a host registers in its service provider; the platforms show their
     /// properties in it.
     /// </summary>
+    [System.Runtime.InteropServices.Guid("0EB47A04-8522-4934-BB5A-47587E2CE550")]
     public interface IXGrid
     {
     }

@@ -5,6 +5,7 @@ namespace torneTec.Platform
     /// <summary>
     /// The services of the host component that its plug-ins find in the service provider.
     /// </summary>
+    [System.Runtime.InteropServices.Guid("F18B7690-B729-4448-A2AB-53E043EDD784")]
     public interface IComponentServices
     {
     }
