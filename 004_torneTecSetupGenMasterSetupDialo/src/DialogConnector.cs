@@ -2041,12 +2041,13 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
         {
             Logger.Instance.LogTraceMessage("Save Data To Core");
 
-            // valid install path
+            // valid install path: as the path dialog takes it (environment variables expanded,
+            // trimmed), also where it comes from the session or an INI
+            GlobalInstallationPath = PathTransform.GetTransformedPath(GlobalInstallationPath);
             if (MsCmdLineStates.Unattended)
             {
                 // Unattended input bypasses the path page, so the same checks are repeated here.
                 // Each failure logs, records an error and stops before anything is written.
-                GlobalInstallationPath = PathTransform.GetTransformedPath(GlobalInstallationPath);
                 if (PathTransform.GetIsReparsePoint(GlobalInstallationPath))
                 {
                     DsErrorState.IncrementErrorCount();

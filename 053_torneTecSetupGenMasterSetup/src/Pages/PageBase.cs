@@ -108,10 +108,14 @@ namespace torneTec.SetupGen.MasterSetup.Pages
                 DialogConnector.Obj.NavigationConfiguration[i].Checked = Visibility.Visible;
                 modernTab.Links.Add(DialogConnector.Obj.NavigationConfiguration[i]);
             }
-            // CurrentUri is set before SelectedSource so the selection handler, if attached, keeps
-            // the new URI instead of snapping back to the old one.
-            CurrentUri = DialogConnector.Obj.NavigationConfiguration[_obj.SelectedIndex].Source;
-            modernTab.SelectedSource = DialogConnector.Obj.NavigationConfiguration[_obj.SelectedIndex].Source;
+            // The page shown stays selected where the new sequence still holds it (so Next moves on
+            // from it), else the sequence's first. CurrentUri is set before SelectedSource so the
+            // selection handler, if attached, keeps the new URI instead of snapping back to the old one.
+            if (!modernTab.Links.Any(l => l.Source == CurrentUri))
+            {
+                CurrentUri = DialogConnector.Obj.NavigationConfiguration[_obj.SelectedIndex].Source;
+            }
+            modernTab.SelectedSource = CurrentUri;
         }
 
         /// <summary>

@@ -54,21 +54,22 @@ namespace torneTec.SetupGen.MasterSetup.Base.Enums
     CanceledUser = CancelledUser,
     CanceledError = CancelledError,
     Unknown = Undefined,
+    // the Welcome page's choices (Install, Modify, Repair, Remove)
+    GoodInstall = Install,
+    AdditionalInstall = Modify,
+    AdditionalUpdate = Repair,
+    AdditionalUninstall = Uninstall,
     /// <summary>
     /// states of the dialogs that the engine does not set
     /// </summary>
-    Cancelled,
+    Cancelled = Restart + 1,
     FirstStart,
     Backup,
     Restore,
-    GoodInstall,
     BrokenSetup,
     NewRepair,
     NewUpdate,
     FileLister,
-    AdditionalInstall,
-    AdditionalUpdate,
-    AdditionalUninstall,
     ExclusiveUninstall,
     UpdateProductSets,
     RepairService,

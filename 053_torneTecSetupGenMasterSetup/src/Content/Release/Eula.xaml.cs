@@ -64,6 +64,15 @@ namespace torneTec.SetupGen.MasterSetup.Content.Release
             base.OnNavigatedTo(e);
             // Each visit starts reading at the beginning of the document.
             Scroll.ScrollToTop();
+            CbxEulaClick(cbxEula, null);
+        }
+
+        /// <summary>
+        /// Next (the page model's command) runs only while the licence is accepted.
+        /// </summary>
+        private void CbxEulaClick(object sender, RoutedEventArgs e)
+        {
+            ((BaseViewModel)DataContext).__NextCommand.CanExecute(cbxEula.IsChecked == true);
         }
     }
 }

@@ -58,6 +58,14 @@ namespace torneTec.SetupGen.MasterSetup.Content.Release
             }
         }
 
+        /// <summary>
+        /// Next (the page model's command) runs only while the licence is accepted.
+        /// </summary>
+        private void CbxEulaClick(object sender, RoutedEventArgs e)
+        {
+            ((BaseViewModel)DataContext).__NextCommand.CanExecute(cbxEula.IsChecked == true);
+        }
+
         private void Hyperlink_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             // Every hyperlink in the document needs a NavigateUri. The shell opens it with the
@@ -87,7 +95,7 @@ namespace torneTec.SetupGen.MasterSetup.Content.Release
             this.Scroll.ScrollToTop();
             if (baseModel != null)
             {
-                baseModel.__NextCommand?.CanExecute(true);
+                baseModel.__NextCommand?.CanExecute(((EulaViewModel2)DataContext).CheckBoxAgreeChecked);
                 baseModel.__BackCommand?.CanExecute(true);
                 baseModel.__CloseCommand?.CanExecute(true);
             }

@@ -106,9 +106,9 @@ namespace torneTec.SetupGen.MasterSetup.Content.Release
             // Subscribed here and removed in OnNavigatedFrom, so product-set UI states reset on
             // run-mode changes only while this page is shown.
             DialogConnector.Obj.ContentChanged += OnRunModeChanged;
-            // In exclusive mode this overrides any run mode detected earlier, which also
-            // suppresses the prerelease disclaimer.
-            if (MasterSetupSession.Instance.IsExclusive)
+            // Outside exclusive mode (the engine's ordinary session is exclusive) this overrides any
+            // run mode detected earlier, which also suppresses the prerelease disclaimer.
+            if (!MasterSetupSession.Instance.IsExclusive)
             {
                 // If setup runs in exclusive mode only uninstall is allowed
                 DialogConnector.Obj.RunMode = InstallStateEnum.ExclusiveUninstall;
@@ -266,6 +266,8 @@ namespace torneTec.SetupGen.MasterSetup.Content.Release
             {
                 switch (DialogConnector.Obj.RunMode)
                 {
+                    // a fresh medium: the engine's first install (the connector waits while Unknown)
+                    case InstallStateEnum.GoodInstall:
                     case InstallStateEnum.Unknown:
                         viewModel.__InstallButtonEnabled = true;
                         viewModel.__InstallButtonTooltip = Properties.Resources.Click_to_proceed;
@@ -316,7 +318,8 @@ namespace torneTec.SetupGen.MasterSetup.Content.Release
 
                         break;
 
-                    case InstallStateEnum.AdditionalInstall:
+                    // Modify after an aborted setup; a plain maintenance start (Modify) takes the default
+                    case InstallStateEnum.AdditionalInstall when MasterSetupSession.Instance.StartupAbortedState:
                         viewModel.__InstallButtonEnabled = false;
                         viewModel.__InstallButtonTooltip = Properties.Resources.To_complete_installation_execute_a_repair;
                         viewModel.__ModifyButtonEnabled = false;
@@ -405,9 +408,9 @@ namespace torneTec.SetupGen.MasterSetup.Content.Release
         /// </summary>
         private static void ShowNewerVersionBlockMessage()
         {
-            // Only a fresh install (Unknown mode) with UpdateSetup set is blocked; an empty result
+            // Only a fresh install (GoodInstall mode) with UpdateSetup set is blocked; an empty result
             // means no newer version was found.
-            if (DialogConnector.Obj.RunMode == InstallStateEnum.Unknown && DialogConnector.Obj.UpdateSetup)
+            if (DialogConnector.Obj.RunMode == InstallStateEnum.GoodInstall && DialogConnector.Obj.UpdateSetup)
             {
                 var newerVersion = DialogConnector.Obj.FindNewerGrVersion();
                 if (!string.IsNullOrEmpty(newerVersion))
