@@ -110,7 +110,7 @@ namespace torneTec.SetupGen.MasterSetup.Content.Release
             // run mode detected earlier, which also suppresses the prerelease disclaimer.
             if (!MasterSetupSession.Instance.IsExclusive)
             {
-                // If setup runs in exclusive mode only uninstall is allowed
+                // If setup runs outside exclusive mode only uninstall is allowed
                 DialogConnector.Obj.RunMode = InstallStateEnum.ExclusiveUninstall;
             }
 
