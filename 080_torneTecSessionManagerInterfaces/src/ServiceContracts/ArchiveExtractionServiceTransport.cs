@@ -10,24 +10,30 @@ namespace torneTec.SessionManagerInterfaces.ServiceContracts
     /// <summary>
     /// How the extraction host and its client meet, in one place for both sides. Mono's WCF has no
     /// duplex session over named pipes: there a <c>net.pipe://localhost/</c> address becomes the
-    /// same path over TCP on this machine, and the host's named event, which is process-local under
-    /// Mono, is also written as a file holding the id of the host's process.
+    /// same path over TCP on this machine, on a port of its own, and the host's named event, which
+    /// is process-local under Mono, is also written as a file holding the id of the host's process.
     /// </summary>
     public static class ArchiveExtractionServiceTransport
     {
         private const string PipeRoot = "net.pipe://localhost/";
 
         /// <summary>
-        /// The port of the TCP addresses that stand for pipe addresses.
+        /// The first port of the TCP addresses that stand for pipe addresses: each address takes
+        /// the port that its name gives, one of <see cref="TcpPortCount"/> (below the ports that
+        /// Linux hands out to outgoing connections), so that hosts of several endpoints run at once.
         /// </summary>
         public const int TcpPort = 12020;
+
+        private const int TcpPortCount = 20000;
+
+        private static int GetTcpPort(string endpoint) => TcpPort + (endpoint.Aggregate(0, (hash, c) => unchecked(hash * 31 + c)) & int.MaxValue) % TcpPortCount;
 
         private static bool UseTcp => Environment.OSVersion.Platform == PlatformID.Unix;
 
         public static Uri GetAddress(string endpoint)
         {
             return new Uri(UseTcp && endpoint.StartsWith(PipeRoot, StringComparison.OrdinalIgnoreCase)
-                ? "net.tcp://127.0.0.1:" + TcpPort + "/" + endpoint.Substring(PipeRoot.Length)
+                ? "net.tcp://127.0.0.1:" + GetTcpPort(endpoint) + "/" + endpoint.Substring(PipeRoot.Length)
                 : endpoint);
         }
 
