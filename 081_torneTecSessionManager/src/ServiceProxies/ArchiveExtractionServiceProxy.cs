@@ -10,7 +10,8 @@ namespace torneTec.SessionManager.ServiceProxies
     /// <summary>
     /// The client of the extraction host: starts <c>InstallationManager.ServiceHost.exe</c> (beside
     /// this library) with the service name, an endpoint of its own and the log name, waits until
-    /// the host marks its event set, and opens the duplex channel with the caller as callback.
+    /// the host marks its event set, and opens the duplex channel with the caller as callback. The
+    /// channel is ended when the host process ends.
     /// </summary>
     public class ArchiveExtractionServiceProxy : DuplexClientBase<IArchiveExtractionService>, IArchiveExtractionService
     {
@@ -23,15 +24,30 @@ namespace torneTec.SessionManager.ServiceProxies
         /// </summary>
         internal static TimeSpan HostReadyTimeout { get; set; } = TimeSpan.FromSeconds(60);
 
+        private static readonly TimeSpan HostEndedGrace = TimeSpan.FromSeconds(2);
+
         public ArchiveExtractionServiceProxy(IArchiveExtractionServiceCallback callback, string logFileName)
             : this(callback, StartHost(logFileName))
         {
         }
 
-        private ArchiveExtractionServiceProxy(IArchiveExtractionServiceCallback callback, Uri address)
-            : base(new InstanceContext(callback), ArchiveExtractionServiceTransport.CreateBinding(address), new EndpointAddress(address))
+        private ArchiveExtractionServiceProxy(IArchiveExtractionServiceCallback callback, (Uri Address, Process Process) host)
+            : base(new InstanceContext(callback), ArchiveExtractionServiceTransport.CreateBinding(host.Address), new EndpointAddress(host.Address))
         {
             this.Open();
+
+            // A pipe channel leaves the state Opened when its host ends. Mono's TCP session channel
+            // does not notice it without a pending call, and nothing there faults it, so it is
+            // aborted then, once what the host sent before has been received (within ~50 ms here).
+            host.Process.EnableRaisingEvents = true;
+            host.Process.Exited += (sender, args) =>
+            {
+                Thread.Sleep(HostEndedGrace);
+                if (this.State == CommunicationState.Opened)
+                {
+                    this.Abort();
+                }
+            };
         }
 
         public void Extract(bool force, string installationRootPath)
@@ -41,9 +57,10 @@ namespace torneTec.SessionManager.ServiceProxies
 
         /// <summary>
         /// Starts the host; under Mono through the runtime that runs this process. Gives the
-        /// address of its endpoint once it is open; a host that does not open in time is ended.
+        /// address of its endpoint and the host once it is open; a host that does not open in time
+        /// is ended.
         /// </summary>
-        private static Uri StartHost(string logFileName)
+        private static (Uri, Process) StartHost(string logFileName)
         {
             string endpoint = ServiceName + Guid.NewGuid().ToString("N");
             string hostPath = Path.Combine(Path.GetDirectoryName(typeof(ArchiveExtractionServiceProxy).Assembly.Location), HostFileName);
@@ -71,7 +88,7 @@ namespace torneTec.SessionManager.ServiceProxies
                 Thread.Sleep(100);
             }
 
-            return ArchiveExtractionServiceTransport.GetAddress(endpoint);
+            return (ArchiveExtractionServiceTransport.GetAddress(endpoint), host);
         }
     }
 }
