@@ -63,12 +63,12 @@ namespace torneTec.Common.ClibAccessWrapper
             public ConnectionType ConnectionType { get; }
         }
 
-        /// <summary>The bus indexes of the bus boards of the type in the file.</summary>
+        /// <summary>The Clib board indexes (SimulatedHardware.BusBoardIndex) of the bus boards of the type in the file.</summary>
         public IEnumerable<int> GetBoardIndexes(string boardType)
         {
             return SimulatedHardware.Read().Root.Elements("Board")
                 .Where(b => b.Attribute("BusIndex") != null && string.Equals((string)b.Attribute("Type"), boardType, StringComparison.OrdinalIgnoreCase))
-                .Select(b => (int)b.Attribute("BusIndex")).ToList();
+                .Select(SimulatedHardware.BusBoardIndex).ToList();
         }
 
         /// <summary>The board index of the network board at the address: its place among the boards with an address; -1 where none has it.</summary>

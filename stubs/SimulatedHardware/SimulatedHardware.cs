@@ -49,8 +49,8 @@ namespace torneTec.Simulation
         }
 
         /// <summary>
-        /// The boards of a connection: the bus (and PCI) boards by their BusIndex, the network
-        /// boards by their place among the boards with an Address.
+        /// The boards of a connection: the bus (and PCI) boards by their Clib board index (see
+        /// BusBoardIndex), the network boards by their place among the boards with an Address.
         /// </summary>
         public static XElement FindBoard(XDocument document, bool network, int boardIndex)
         {
@@ -58,7 +58,17 @@ namespace torneTec.Simulation
             {
                 return document.Root.Elements("Board").Where(b => b.Attribute("Address") != null).ElementAtOrDefault(boardIndex);
             }
-            return document.Root.Elements("Board").FirstOrDefault(b => (string)b.Attribute("BusIndex") == boardIndex.ToString());
+            return document.Root.Elements("Board").FirstOrDefault(b => b.Attribute("BusIndex") != null && BusBoardIndex(b) == boardIndex);
+        }
+
+        /// <summary>
+        /// The Clib board index of a bus board, as the bus scan counts it per board type: its
+        /// BusIndex and its type's number in one (BusIndex * 10000 + 1104 for a DS1104), so that
+        /// boards of two types at one BusIndex are two boards.
+        /// </summary>
+        public static int BusBoardIndex(XElement board)
+        {
+            return (int)board.Attribute("BusIndex") * 10000 + int.Parse("0" + new string(((string)board.Attribute("Type") ?? string.Empty).Where(char.IsDigit).ToArray())) % 10000;
         }
 
         /// <summary>
