@@ -158,10 +158,11 @@ namespace torneTec.PlatformManagement.PlatformObjects.Automation
             LoadApplication(applicationFullPath, LoadOption.DownloadIfChanged | LoadOption.LoadAndStart);
         }
 
-        /// <summary>Loads the application with the options; a failed load throws.</summary>
+        /// <summary>Loads the application with the options, as an automation call; a failed load throws.</summary>
         protected virtual void LoadApplication(string applicationFullPath, LoadOption options)
         {
             ThrowIfNotAccessible();
+            using (new torneTec.Common.Automation.AutomationFlag(true))
             if (((IRTApplicationSupportingPlatform)OwnerPlatform).LoadRTApplication(applicationFullPath, options) == null)
             {
                 throw new COMException("The application " + applicationFullPath + " could not be loaded to the platform " + UniqueName + ".");

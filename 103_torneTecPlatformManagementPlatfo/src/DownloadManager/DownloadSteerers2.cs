@@ -64,7 +64,8 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
     }
 
     /// <summary>
-    /// The steerer of an automation client's download: nobody is asked, the options answer.
+    /// The steerer of an automation client's download: nobody is asked, the options answer; an
+    /// application that is loaded already is loaded again, as a single board's automation does.
     /// </summary>
     public class AutomationDownloadSteerer2 : BaseDownloadSteererNG
     {
@@ -73,7 +74,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.DownloadManager
         {
         }
 
-        public override object Query(string question, params object[] args) => AnswerByOptions(question);
+        public override object Query(string question, params object[] args) => question == "ApplicationAlreadyLoaded" ? true : AnswerByOptions(question);
     }
 
     /// <summary>
