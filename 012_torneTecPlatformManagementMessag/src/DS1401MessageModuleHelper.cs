@@ -52,14 +52,15 @@ namespace torneTec.PlatformManagement.MessageHandling
                 messageBuffer.Add(encMsg);
               }
 
-              // The fallback firmware notice is added at most once for each helper lifetime; an
-              // empty result leaves the flag unset, so the check runs again on the next pass.
+              // The fallback firmware notice is added at most once for each helper lifetime that
+              // a sink takes it; an empty result, or no sink attached, leaves the flag unset, so
+              // the check runs again on the next pass.
               if (!this.goldenCodeMessageWasDisplayed)
               {
                 var gmessages = wrapper.PlatformAccess.IsGoldenCodeBooted();
                 if (gmessages.Any())
                 {
-                  goldenCodeMessageWasDisplayed = true;
+                  goldenCodeMessageWasDisplayed = MessageDispatcher.HasSinks;
                   foreach (var msg in gmessages)
                   {
                     var encMsg = this.CreateMessage(msg);

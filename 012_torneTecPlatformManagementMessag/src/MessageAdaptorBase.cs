@@ -35,7 +35,7 @@ namespace torneTec.PlatformManagement.MessageHandling
     /// Collects the messages of the platforms of one family for the message dispatcher. Each
     /// subscribed platform is kept as (id, (platform info, the adaptor's own data for it)). With a
     /// polling interval above zero the platforms are polled on a task of their own while the
-    /// adaptor runs, else at each collection.
+    /// adaptor runs, and at each collection.
     /// </summary>
     public abstract class MessageAdaptorBase : IDisposable
     {
@@ -69,14 +69,11 @@ namespace torneTec.PlatformManagement.MessageHandling
         public event EventHandler<AdaptorStateEventArgs> StateChanged;
 
         /// <summary>
-        /// Moves the messages collected since the last call into the buffer.
+        /// Polls the platforms and moves the messages collected since the last call into the buffer.
         /// </summary>
         public virtual void CollectMessages(ref IList<IPlatformMessage> messageBuffer)
         {
-            if (pollTask == null)
-            {
-                Poll();
-            }
+            Poll();
             lock (pollLock)
             {
                 foreach (var message in pendingMessages)

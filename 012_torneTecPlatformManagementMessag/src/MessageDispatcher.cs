@@ -105,6 +105,18 @@ namespace torneTec.PlatformManagement.MessageHandling
             }
         }
 
+        /// <summary>True while a sink is attached: the messages collected now reach it.</summary>
+        public static bool HasSinks
+        {
+            get
+            {
+                lock (sinks)
+                {
+                    return sinks.Count > 0;
+                }
+            }
+        }
+
         public static void AddMessageSink(IPlatformMessageSink sink)
         {
             lock (sinks)
