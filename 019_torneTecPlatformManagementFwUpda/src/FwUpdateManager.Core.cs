@@ -662,12 +662,13 @@ namespace torneTec.PlatformManagement.FwUpdateManager
         /// update (newer in the archive), program (differing) or repair (equal) would run, or all
         /// (ELEMENTSALL; ALLCOMPONENTS with an index column), as hardware version, archive version
         /// and description; after a run the summary (previous, new and expected version, result,
-        /// description).
+        /// description). AbortFlag: the archive is partial, it holds no firmware for an element of
+        /// the platform (VERSION "--").
         /// </summary>
         private void UpdateInfoGenerate(uint ProcessId, FWUpdateInfoType InfoType, out bool AbortFlag, out bool CorruptBootFirmware, out List<List<string>> FwStringListList, out List<Dictionary<string, string>> FwDictionaryList, out List<string> LogOutput)
         {
             PlatformConnectionData data = Pfcds[ProcessId];
-            AbortFlag = false;
+            AbortFlag = data.CMDDArray != null && data.CMDDArray.Any(cmd => Text(cmd, "VERSION", "--") == "--");
             CorruptBootFirmware = data.BootFirmwareCorrupt;
             LogOutput = new List<string>(data.notSupportedHardwareUserInfoMessages ?? new List<string>());
             FwDictionaryList = new List<Dictionary<string, string>>();

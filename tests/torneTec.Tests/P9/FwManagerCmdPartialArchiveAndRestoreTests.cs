@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using torneTec.Tests.P3;
+using Xunit;
+
+namespace torneTec.Tests.P9
+{
+    /// <summary>
+    /// FwManagerCmd on the engine 019: a partial archive is programmed only with -ap, and -rb
+    /// restores the boot firmware from the default archive beside the program.
+    /// </summary>
+    [Collection("FwManagerCmd")]
+    public class FwManagerCmdPartialArchiveAndRestoreTests
+    {
+        [Fact]
+        public void APartialArchiveIsProgrammedOnlyWithAllowPartial()
+        {
+            using (var run = new FwManagerCmdRun())
+            {
+                run.AddMicroAutoBox("Box", "10.0.0.1");
+                var hardware = XDocument.Load(run.HardwareFile);
+                hardware.Root.Element("Board").Add(new XElement("Firmware", new XAttribute("Type", "IO_CPLD"), new XAttribute("Version", "1.0.0"), new XAttribute("Description", "I/O CPLD")));
+                hardware.Save(run.HardwareFile);
+                string archive = run.MakeArchive();
+                var refused = run.Run("-p -pl Box -f " + archive, "y\n");
+                Assert.Equal(1, refused.ExitCode);
+                Assert.Contains("Selected archive does not contain firmware for all updatable components", refused.Output);
+                Assert.Equal("1.0.0", run.VersionOnBoard("Box", "BASE_FW"));
+                run.Run("-p -ap -pl Box -f " + archive, "y\n");
+                Assert.Equal("1.2.0", run.VersionOnBoard("Box", "BASE_FW"));
+            }
+        }
+
+        [Fact]
+        public void RestoreBootFirmwareProgramsTheDefaultArchive()
+        {
+            string defaultArchive = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MABXFwArchiveDefault1.2.0.arc");
+            using (var run = new FwManagerCmdRun())
+            {
+                try
+                {
+                    run.AddMicroAutoBox("Box", "10.0.0.7");
+                    string archive = run.MakeArchive();
+                    using (var source = ZipFile.OpenRead(Path.Combine(run.Home, archive)))
+                    using (var target = ZipFile.Open(defaultArchive, ZipArchiveMode.Create))
+                    {
+                        foreach (var entry in source.Entries)
+                        {
+                            using (var from = entry.Open())
+                            using (var to = target.CreateEntry(entry.Name).Open())
+                            {
+                                if (entry.Name != "FWArchive.xml")
+                                {
+                                    from.CopyTo(to);
+                                    continue;
+                                }
+                                string description = Regex.Replace(new StreamReader(from).ReadToEnd(), "0x[0-9A-F]{8}", "0x14011005").Replace(archive, Path.GetFileName(defaultArchive));
+                                using (var writer = new StreamWriter(to))
+                                    writer.Write(description);
+                            }
+                        }
+                    }
+                    var restored = run.Run("-rb -pt MABX -ip 10.0.0.7 -f " + archive);
+                    Assert.DoesNotContain("failed", restored.Output);
+                    Assert.Equal("1.2.0", run.VersionOnBoard("Box", "BASE_FW"));
+                    Assert.Equal("3.1.0", run.VersionOnBoard("Box", "IO_FPGA"));
+                }
+                finally
+                {
+                    File.Delete(defaultArchive);
+                }
+            }
+        }
+    }
+}
