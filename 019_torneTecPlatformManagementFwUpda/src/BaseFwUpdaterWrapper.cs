@@ -32,8 +32,8 @@ namespace torneTec.PlatformManagement.FwUpdateManager
     /// <summary>
     /// Binds the fw_updater_cmd_* functions of an archive's updater DLL. The updater is a
     /// managed assembly whose public static class exports them; each call is handed on by
-    /// reflection. An empty path means the archive brings no updater: every call then fails with
-    /// BaseFwUpdaterDLLException.
+    /// reflection. An empty path (a default archive) names the updater beside the engine,
+    /// BaseFwUpdater.dll.
     /// </summary>
     public class BaseFwUpdaterWrapper : IBaseFwUpdaterWrapper
     {
@@ -43,7 +43,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
         {
             if (string.IsNullOrEmpty(DllPath))
             {
-                return;
+                DllPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(BaseFwUpdaterWrapper).Assembly.Location), "BaseFwUpdater.dll");
             }
             foreach (MethodInfo method in Assembly.LoadFrom(DllPath).GetExportedTypes().SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Static)))
             {

@@ -276,7 +276,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                     fw_update_manager_cmd_list_inventory_load(ProcessId, InventoryUpdateMode.GetCurrentInventoy, 0, out changed);
                     bool incomplete;
                     fw_update_manager_cmd_list_refresh(ProcessId, CmdListRefreshMode.CreateNewCmdList, out incomplete);
-                    data.PlannedCmdListIndexList = null;
+                    data.PlannedCmdListIndexList = Enumerable.Range(0, data.CMDDArray.Count).Select(index => (uint)index).ToList();
                     data.Command = FWCommand.eFW_CMD_PROGRAM_SELECTED;
                     data.CommandModifier = FWCommandModifier.FORCE_ACTION_ON_SKIPPED_ELEMENTS;
                     data.CmdListExecuteState = 1;
@@ -577,6 +577,11 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             if (data.UpdateServerId == 0)
             {
                 fw_update_manager_update_server_process_start(ProcessId, data.FWDataDirectoryAbsolute);
+            }
+            if (data.defaultArchiveFlag)
+            {
+                // The archive handler hands the board to the updater of another archive only: a default archive's learns it here.
+                data.BaseFwUpdater.fw_updater_cmd_board_type_check_ok(data.PlatformConnectionInfo);
             }
             List<Dictionary<string, string>> inventory;
             fw_update_manager_cmd_list_inventory_evaluate(ProcessId, InventoryMode, out inventory);
