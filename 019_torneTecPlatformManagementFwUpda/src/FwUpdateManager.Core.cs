@@ -580,7 +580,8 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             }
             if (data.defaultArchiveFlag)
             {
-                // The archive handler hands the board to the updater of another archive only: a default archive's learns it here.
+                // The archive handler hands the board to the updater of another archive only: the
+                // updater of a default archive learns it here.
                 data.BaseFwUpdater.fw_updater_cmd_board_type_check_ok(data.PlatformConnectionInfo);
             }
             List<Dictionary<string, string>> inventory;
