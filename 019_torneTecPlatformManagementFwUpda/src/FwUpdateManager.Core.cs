@@ -276,7 +276,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                     fw_update_manager_cmd_list_inventory_load(ProcessId, InventoryUpdateMode.GetCurrentInventoy, 0, out changed);
                     bool incomplete;
                     fw_update_manager_cmd_list_refresh(ProcessId, CmdListRefreshMode.CreateNewCmdList, out incomplete);
-                    data.PlannedCmdListIndexList = null;
+                    data.PlannedCmdListIndexList = Enumerable.Range(0, data.CMDDArray.Count).Select(index => (uint)index).ToList();
                     data.Command = FWCommand.eFW_CMD_PROGRAM_SELECTED;
                     data.CommandModifier = FWCommandModifier.FORCE_ACTION_ON_SKIPPED_ELEMENTS;
                     data.CmdListExecuteState = 1;
@@ -578,6 +578,12 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             {
                 fw_update_manager_update_server_process_start(ProcessId, data.FWDataDirectoryAbsolute);
             }
+            if (data.defaultArchiveFlag)
+            {
+                // The archive handler hands the board to the updater of another archive only: the
+                // updater of a default archive learns it here.
+                data.BaseFwUpdater.fw_updater_cmd_board_type_check_ok(data.PlatformConnectionInfo);
+            }
             List<Dictionary<string, string>> inventory;
             fw_update_manager_cmd_list_inventory_evaluate(ProcessId, InventoryMode, out inventory);
             var inventoryList = inventory.Select((element, index) =>
@@ -662,12 +668,13 @@ namespace torneTec.PlatformManagement.FwUpdateManager
         /// update (newer in the archive), program (differing) or repair (equal) would run, or all
         /// (ELEMENTSALL; ALLCOMPONENTS with an index column), as hardware version, archive version
         /// and description; after a run the summary (previous, new and expected version, result,
-        /// description).
+        /// description). AbortFlag: the archive is partial, it holds no firmware for an element of
+        /// the platform (VERSION "--").
         /// </summary>
         private void UpdateInfoGenerate(uint ProcessId, FWUpdateInfoType InfoType, out bool AbortFlag, out bool CorruptBootFirmware, out List<List<string>> FwStringListList, out List<Dictionary<string, string>> FwDictionaryList, out List<string> LogOutput)
         {
             PlatformConnectionData data = Pfcds[ProcessId];
-            AbortFlag = false;
+            AbortFlag = data.CMDDArray != null && data.CMDDArray.Any(cmd => Text(cmd, "VERSION", "--") == "--");
             CorruptBootFirmware = data.BootFirmwareCorrupt;
             LogOutput = new List<string>(data.notSupportedHardwareUserInfoMessages ?? new List<string>());
             FwDictionaryList = new List<Dictionary<string, string>>();
