@@ -123,6 +123,7 @@ namespace torneTec.Common.ProductApis.VeosSimulationAccess
         private readonly Dictionary<SimulationSettingType, double> settings = new Dictionary<SimulationSettingType, double>();
         private string osaPath;
         private readonly System.Collections.Concurrent.BlockingCollection<string[]> events = new System.Collections.Concurrent.BlockingCollection<string[]>();
+        private List<string[]> callEvents;
 
         internal VeosAccess(IPAddress address)
         {
@@ -192,7 +193,8 @@ namespace torneTec.Common.ProductApis.VeosSimulationAccess
                     if (line.StartsWith("R "))
                         lock (replies) { replies.Enqueue(line.Substring(2)); Monitor.PulseAll(replies); }
                     else
-                        events.Add(line.Split(' '));
+                        lock (replies)
+                            if (callEvents != null) callEvents.Add(line.Split(' ')); else events.Add(line.Split(' '));
                 }
             }
             catch (IOException) { }
@@ -229,26 +231,35 @@ namespace torneTec.Common.ProductApis.VeosSimulationAccess
             }
         }
 
-        /// <summary>Sends one command and waits for its reply; an error reply throws.</summary>
+        /// <summary>
+        /// Sends one command and waits for its reply; the events that the kernel sent between them
+        /// (those of the call) are raised on the caller's thread before it returns. An error reply throws.
+        /// </summary>
         private string Request(string command)
         {
+            string reply;
+            List<string[]> raised;
             lock (requestLock)
             {
                 if (!IsConnected)
                     throw new VeosAccessException("Not connected to the VEOS kernel.");
+                lock (replies) callEvents = new List<string[]>();
                 writer.WriteLine(command);
                 lock (replies)
                 {
                     while (replies.Count == 0 && IsConnected)
                         Monitor.Wait(replies, 1000);
+                    raised = callEvents;
+                    callEvents = null;
                     if (replies.Count == 0)
                         throw new VeosAccessException("The connection to the VEOS kernel was lost.");
-                    var reply = replies.Dequeue();
-                    if (reply.StartsWith("ERR "))
-                        throw new VeosAccessException(Decode(reply.Substring(4)));
-                    return reply.Length > 3 ? reply.Substring(3) : string.Empty;
+                    reply = replies.Dequeue();
                 }
             }
+            raised.ForEach(OnEvent);
+            if (reply.StartsWith("ERR "))
+                throw new VeosAccessException(Decode(reply.Substring(4)));
+            return reply.Length > 3 ? reply.Substring(3) : string.Empty;
         }
 
         private void OnEvent(string[] e)
