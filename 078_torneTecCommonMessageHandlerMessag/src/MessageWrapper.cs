@@ -80,16 +80,17 @@ namespace torneTec.Common.MessageHandler.MessageWrapper
         private IMessageHandler Handler => messageHandler ?? throw new InvalidOperationException("The message wrapper is not initialized.");
 
         /// <summary>
-        /// Inside a context the message becomes a child of the context message and is shown with it;
-        /// else it is shown at once and the result is the user's answer.
+        /// Inside a context the message becomes a child of the context message and is shown with it
+        /// (a question is also shown at once, as its caller waits for the answer); else it is shown
+        /// at once and the result is the user's answer.
         /// </summary>
         public override DialogResultCode Submit(BaseMessage message)
         {
             var context = currentContext;
             if (context != null)
             {
-                context.SubmitChild(message);
-                return DialogResultCode.None;
+                var child = context.SubmitChild(message);
+                return message.Severity == Severity.Question ? Handler.DisplayMessages(child) : DialogResultCode.None;
             }
             return Handler.DisplayMessages(Handler.SubmitMessage(message));
         }

@@ -22,6 +22,7 @@ namespace torneTec.PlatformManagement.PmAutomationClient
     public static class PmAutomationClient
     {
         private static IPmPlatformManagement root;
+        private static IMessageHandlerAdvanced messageHandler;
         private static object platform;
 
         /// <summary>The verbs: how many arguments each takes and what it does with them.</summary>
@@ -175,7 +176,7 @@ namespace torneTec.PlatformManagement.PmAutomationClient
         public static int Main(string[] args)
         {
             new ServiceProvider().RegisterService(new ReadSettings(), typeof(IReadSettings).GUID);
-            new MessageHandlerAdvancedFactory().CreateMessageHandlerAdvanced(0, 0, "PmAutomationClient");
+            messageHandler = new MessageHandlerAdvancedFactory().CreateMessageHandlerAdvanced(0, 0, "PmAutomationClient");
             using (var managementRoot = new PlatformManagementRoot())
             {
                 root = managementRoot;
@@ -238,12 +239,34 @@ namespace torneTec.PlatformManagement.PmAutomationClient
                 PrintTree(child, indent + "  ");
         }
 
-        /// <summary>A command of the platform's node menu, as a user clicks it: only where it is enabled.</summary>
+        /// <summary>
+        /// A command of the platform's node menu, as a user clicks it: only where it is enabled, and
+        /// the user confirms what the command asks.
+        /// </summary>
         private static void Menu(PlatformObjects.MenuCommands command)
         {
             if (!Platform.GetMenuItemEnabled(Platform.Root, (int)command))
                 throw new InvalidOperationException("The menu command " + command + " is disabled.");
-            Platform.InvokeMenuCommand(Platform.Root, (int)command);
+            messageHandler.SetDisplayService(new ConfirmingUser());
+            try
+            {
+                Platform.InvokeMenuCommand(Platform.Root, (int)command);
+            }
+            finally
+            {
+                messageHandler.SetDisplayService(null);
+            }
+        }
+
+        /// <summary>The user who clicked a menu command: answers a message it is shown with Yes where it asks so, else OK.</summary>
+        private sealed class ConfirmingUser : torneTec.Common.MessageHandler.Extensions.IMessageDisplayService
+        {
+            public DialogResultCode DisplayMessages(IntPtr ownerWindowHandle, IMessage mainMessage, IEnumerable<IMessage> detailsMessages, string caption) =>
+                mainMessage.DialogInfo == DialogFormat.YesNo || mainMessage.DialogInfo == DialogFormat.YesNoCancel ? DialogResultCode.Yes : DialogResultCode.OK;
+
+            public void DisplayMessageBrowserDialog(IntPtr ownerWindowHandle, IEnumerable<IMessage> messages, string caption)
+            {
+            }
         }
 
         private static void List()

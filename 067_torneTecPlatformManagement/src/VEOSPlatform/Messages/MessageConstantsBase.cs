@@ -78,7 +78,7 @@ namespace torneTec.PlatformManagement.VEOSPlatform.Messages
             this.SubModuleNumber = 1842;
             this.MessageCode = 3;
             // The user's choice decides whether the unload goes ahead.
-            this.DialogFormat = DialogFormat.OkAbort;
+            this.DialogFormat = DialogFormat.YesNo;
             this.AddParameter(applicationName);
             this.AddParameter(applicationState);
         }
@@ -100,7 +100,7 @@ namespace torneTec.PlatformManagement.VEOSPlatform.Messages
             this.MainModuleNumber = 6;
             this.SubModuleNumber = 1842;
             this.MessageCode = 4;
-            this.DialogFormat = DialogFormat.OkAbort;
+            this.DialogFormat = DialogFormat.YesNo;
             this.AddParameter(applicationname);
             this.AddParameter(state);
             this.AddParameter(platformname);
