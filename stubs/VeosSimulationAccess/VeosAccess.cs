@@ -206,8 +206,8 @@ namespace torneTec.Common.ProductApis.VeosSimulationAccess
         }
 
         /// <summary>
-        /// Raises the kernel's events in their order on a thread of their own, so that a handler
-        /// may call the kernel again while the reader takes the reply.
+        /// Raises the kernel's events that come outside a call in their order on a thread of their
+        /// own, so that a handler may call the kernel again while the reader takes the reply.
         /// </summary>
         private void DispatchEvents()
         {
