@@ -150,7 +150,7 @@ namespace torneTec.PlatformManagement.PmAutomationClient
         }
 
         /// <summary>The selected platform behind its automation facade (its tree and node menus).</summary>
-        private static PlatformObjects.BasePlatformNG Platform => (PlatformObjects.BasePlatformNG)((platform as InterfaceDefinitions.PlatformManagement.IPlatformFacadeBase)?.OwnerPlatform ?? ((PlatformObjects.Automation.BasePlatformNGAutomation)platform).OwnerPlatform);
+        private static PlatformObjects.BasePlatformNG Platform => (PlatformObjects.BasePlatformNG)((InterfaceDefinitions.PlatformManagement.IPlatformFacadeBase)platform).OwnerPlatform;
 
         private static IPmRegisteredMultiProcessorPlatform Multiprocessor => (IPmRegisteredMultiProcessorPlatform)platform;
 

@@ -15,7 +15,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.Automation
     /// </summary>
     [ComVisible(true)]
     [ClassInterface(ClassInterfaceType.None)]
-    public abstract class BasePlatformNGAutomation : DisposableClass
+    public abstract class BasePlatformNGAutomation : DisposableClass, IPlatformFacadeBase
     {
         private readonly IPlatformObject platform;
 

@@ -17,7 +17,7 @@ namespace torneTec.Tests.G1
         static readonly string tree = Path.Combine(sample, "tree.xml");
         const string Header = "  Name\tCount\tWeight\tActive\tColor\tTags\tComment\tId";
 
-        static (int exitCode, string output, string error) Run(params string[] args)
+        internal static (int exitCode, string output, string error) Run(params string[] args)
         {
             string exe = Path.Combine(bin, "TreeViewExample.exe");
             var start = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))

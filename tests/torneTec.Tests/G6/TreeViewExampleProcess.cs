@@ -1,16 +1,12 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using Xunit;
 
 namespace torneTec.Tests.G6
 {
     /// <summary>Starts the tree view example host as a user does, on a tree of its own, and reads what it prints.</summary>
     internal static class TreeViewExampleProcess
     {
-        static readonly string bin = AppDomain.CurrentDomain.BaseDirectory;
-        public static readonly string Sample = Path.GetFullPath(Path.Combine(bin, "../../../../../projects/TreeViewExample/sample"));
         public const string Header = "  Name\tCount\tWeight\tActive\tColor\tTags\tComment\tId";
 
         /// <summary>Two roots of two kinds, their children of four kinds, every column filled.</summary>
@@ -30,20 +26,8 @@ namespace torneTec.Tests.G6
             File.WriteAllText(file, Depot);
             try
             {
-                var start = new ProcessStartInfo("mono", "\"" + Path.Combine(bin, "TreeViewExample.exe") + "\" \"" + file + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                    RedirectStandardError = true,
-                };
-                start.EnvironmentVariables["MONO_IOMAP"] = "all";
-                using (var p = Process.Start(start))
-                {
-                    var error = p.StandardError.ReadToEndAsync();
-                    string output = p.StandardOutput.ReadToEnd();
-                    Assert.True(p.WaitForExit(120000), "the example did not end");
-                    return (p.ExitCode, output.Replace("\r", ""), error.Result);
-                }
+                var r = G1.TreeViewExampleTests.Run(new[] { file }.Concat(args).ToArray());
+                return (r.exitCode, r.output.Replace("\r", ""), r.error);
             }
             finally
             {

@@ -27,7 +27,7 @@ namespace torneTec.Tests.I2
         }
 
         [CallbackBehavior(UseSynchronizationContext = false, ConcurrencyMode = ConcurrencyMode.Multiple)]
-        private sealed class Caller : IArchiveExtractionServiceCallback
+        internal sealed class Caller : IArchiveExtractionServiceCallback
         {
             internal ManualResetEventSlim Completed { get; } = new ManualResetEventSlim();
 

@@ -6,6 +6,7 @@ using System.Threading;
 using torneTec.SessionManager.ServiceProxies;
 using torneTec.SessionManagerInterfaces.ServiceContracts;
 using torneTec.Tests.I1;
+using torneTec.Tests.I2;
 using Xunit;
 
 namespace torneTec.Tests.I3
@@ -22,28 +23,6 @@ namespace torneTec.Tests.I3
         {
             File.Delete(Path.Combine(Path.GetTempPath(), "torneTec", "SessionManager", this.logName));
             File.Delete(Path.Combine(Path.GetTempPath(), "torneTec", "SessionManager", "second-" + this.logName));
-        }
-
-        [CallbackBehavior(UseSynchronizationContext = false, ConcurrencyMode = ConcurrencyMode.Multiple)]
-        private sealed class Caller : IArchiveExtractionServiceCallback
-        {
-            internal ManualResetEventSlim Completed { get; } = new ManualResetEventSlim();
-
-            internal string Details { get; private set; }
-
-            public void OnProgressChanged(double percentageProgress)
-            {
-            }
-
-            public void OnErrorOccurred(string errorSummary, string errorDetails)
-            {
-            }
-
-            public void OnOperationCompleted(bool success, string resultSummary, string resultDetails)
-            {
-                this.Details = resultDetails;
-                this.Completed.Set();
-            }
         }
 
         /// <summary>Kills the proxy's host where it still runs (its id is in its event file).</summary>
@@ -71,13 +50,13 @@ namespace torneTec.Tests.I3
             // Each host takes the machine (the common application data) of its start.
             using (var first = new ArchiveLayout())
             {
-                var firstCaller = new Caller();
+                var firstCaller = new ArchiveExtractionServiceProxyTests.Caller();
                 var firstProxy = new ArchiveExtractionServiceProxy(firstCaller, this.logName);
                 try
                 {
                     using (var second = new ArchiveLayout())
                     {
-                        var secondCaller = new Caller();
+                        var secondCaller = new ArchiveExtractionServiceProxyTests.Caller();
                         var secondProxy = new ArchiveExtractionServiceProxy(secondCaller, "second-" + this.logName);
                         try
                         {
@@ -87,8 +66,8 @@ namespace torneTec.Tests.I3
 
                             Assert.True(firstCaller.Completed.Wait(TimeSpan.FromSeconds(60)));
                             Assert.True(secondCaller.Completed.Wait(TimeSpan.FromSeconds(60)));
-                            Assert.Contains(first.ArchivePath("ProdB") + ": No file(s) could be decrypted with this license.", firstCaller.Details);
-                            Assert.Contains(second.ArchivePath("ProdB") + ": No file(s) could be decrypted with this license.", secondCaller.Details);
+                            Assert.Contains(first.ArchivePath("ProdB") + ": No file(s) could be decrypted with this license.", firstCaller.Result.Details);
+                            Assert.Contains(second.ArchivePath("ProdB") + ": No file(s) could be decrypted with this license.", secondCaller.Result.Details);
                         }
                         finally
                         {
@@ -110,7 +89,7 @@ namespace torneTec.Tests.I3
         {
             using (new ArchiveLayout())
             {
-                var proxy = new ArchiveExtractionServiceProxy(new Caller(), this.logName);
+                var proxy = new ArchiveExtractionServiceProxy(new ArchiveExtractionServiceProxyTests.Caller(), this.logName);
                 EndHost(proxy);
 
                 // 059 checks every 10 s that the proxy is still Opened (InstallationViewModel.CheckExtractionProxy).

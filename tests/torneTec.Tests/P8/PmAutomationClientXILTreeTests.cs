@@ -1,4 +1,3 @@
-using System.IO;
 using torneTec.Tests.P2;
 using Xunit;
 
@@ -16,10 +15,7 @@ namespace torneTec.Tests.P8
         {
             using (var run = new CmdLoaderRun())
             {
-                Directory.CreateDirectory(Path.Combine(run.Home, "Implementation"));
-                File.WriteAllText(Path.Combine(run.Home, "Implementation", "Bench.imf"), "<Manifest><NetTestbenchImplementation VendorName=\"Simulation Vendor\" ProductName=\"Simulated Bench\" ProductVersion=\"1.0\" XilVersion=\"2.0.1\" /></Manifest>");
-                File.WriteAllText(Path.Combine(run.Home, "model.xml"), "<Model><Task Name=\"Periodic\" Period=\"0.01\" /><Variable Name=\"Model Root/Speed\" Type=\"Float\" Value=\"0\" Slope=\"2\" Task=\"Periodic\" /></Model>");
-                File.WriteAllText(Path.Combine(run.Home, "port.xml"), "<MAPortConfiguration><ModelFile>model.xml</ModelFile></MAPortConfiguration>");
+                P4.PmAutomationClientXILTests.WriteBench(run.Home);
 
                 var result = run.Run("PmAutomationClient.exe", "xil-register Implementation 1.0 xil-configure XILAPIMAPort port.xml tree menu 30");
 
