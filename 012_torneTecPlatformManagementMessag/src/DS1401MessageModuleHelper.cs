@@ -52,15 +52,15 @@ namespace torneTec.PlatformManagement.MessageHandling
                 messageBuffer.Add(encMsg);
               }
 
-              // The fallback firmware notice is added at most once for each helper lifetime that
-              // a sink takes it; an empty result, or no sink attached, leaves the flag unset, so
-              // the check runs again on the next pass.
-              if (!this.goldenCodeMessageWasDisplayed)
+              // The fallback firmware notice is added at most once for each helper lifetime, and
+              // only while a sink is attached to take it; an empty result, or no sink attached,
+              // leaves the flag unset, so the check runs again on the next pass.
+              if (!this.goldenCodeMessageWasDisplayed && MessageDispatcher.HasSinks)
               {
                 var gmessages = wrapper.PlatformAccess.IsGoldenCodeBooted();
                 if (gmessages.Any())
                 {
-                  goldenCodeMessageWasDisplayed = MessageDispatcher.HasSinks;
+                  goldenCodeMessageWasDisplayed = true;
                   foreach (var msg in gmessages)
                   {
                     var encMsg = this.CreateMessage(msg);

@@ -19,7 +19,7 @@ namespace torneTec.Tests.P5
     [Collection("K2 kernels")]
     public class ClibMessageAdaptorTests
     {
-        private class Sink : IPlatformMessageSink
+        internal class Sink : IPlatformMessageSink
         {
             public readonly List<IPlatformMessage> Messages = new List<IPlatformMessage>();
 
@@ -30,14 +30,14 @@ namespace torneTec.Tests.P5
             public void ProcessMessages(IEnumerable<IPlatformMessage> messages) => Messages.AddRange(messages.Where(m => m.PlatformInfo.Family == MessagePlatformInfo.ClibPlatformInfo));
         }
 
-        private static Guid Subscribe(string name, string type, string interfaceType, int boardIndex)
+        internal static Guid Subscribe(string name, string type, string interfaceType, int boardIndex)
         {
             var result = MessageDispatcher.SubscribePlatform(new MessagePlatformInfo { Family = MessagePlatformInfo.ClibPlatformInfo, ConnectionInfo = boardIndex.ToString(), InterfaceTypeInfo = interfaceType, MessageAlias = name, PlatformName = name, PlatformType = type }, out Guid id);
             Assert.Equal(MessageDispatcherReturnCode.OK, result.ReturnCode);
             return id;
         }
 
-        private static void CollectUntil(Sink sink, Func<bool> done)
+        internal static void CollectUntil(Sink sink, Func<bool> done)
         {
             for (var i = 0; i < 200 && !done(); i++)
             {
