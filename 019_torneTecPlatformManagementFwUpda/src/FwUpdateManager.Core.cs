@@ -241,8 +241,9 @@ namespace torneTec.PlatformManagement.FwUpdateManager
 
         /// <summary>
         /// Restores the boot firmware of a board that the platform management can't reach: the
-        /// default archive of the platform type (beside the program) is loaded for the board that
-        /// the address, net client or serial number names, and all its components are programmed.
+        /// archive that the command list loaded (the -f archive or the installed one) is loaded for
+        /// the board that the address, net client or serial number names, and all its components
+        /// are programmed.
         /// </summary>
         public void FwUpdateManagerCmdBfwRestore(uint ProcessId, string PlatformType, string BoardType, string PortAddress, string NetClient, string SerialNumber)
         {
@@ -254,12 +255,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             {
                 try
                 {
-                    string archive;
-                    FwUpdateManagerFwArchiveFileNameGet(PlatformType, Path.GetDirectoryName(typeof(FwUpdateManager).Assembly.Location), "FwArchiveDefault", out archive);
-                    if (archive == null)
-                    {
-                        throw new ArcHandlingDefaultArcNotFoundException();
-                    }
+                    string archive = data.ArchiveFilenameAbsolute;
                     data.PlatformConnectionInfo = new Dictionary<string, string> { { "PlatformType", PlatformType }, { "BoardName", BoardType ?? PlatformType } };
                     if (!string.IsNullOrEmpty(NetClient)) data.PlatformConnectionInfo.Add("NetClient", NetClient);
                     if (!string.IsNullOrEmpty(PortAddress)) data.PlatformConnectionInfo.Add("PhsBusAddress", PortAddress);

@@ -10,7 +10,7 @@ namespace torneTec.Tests.P9
 {
     /// <summary>
     /// FwManagerCmd on the engine 019: a partial archive is programmed only with -ap, and -rb
-    /// restores the boot firmware from the default archive beside the program.
+    /// restores the boot firmware, here with a default archive beside the program.
     /// </summary>
     [Collection("FwManagerCmd")]
     public class FwManagerCmdPartialArchiveAndRestoreTests
@@ -44,25 +44,7 @@ namespace torneTec.Tests.P9
                 {
                     run.AddMicroAutoBox("Box", "10.0.0.7");
                     string archive = run.MakeArchive();
-                    using (var source = ZipFile.OpenRead(Path.Combine(run.Home, archive)))
-                    using (var target = ZipFile.Open(defaultArchive, ZipArchiveMode.Create))
-                    {
-                        foreach (var entry in source.Entries)
-                        {
-                            using (var from = entry.Open())
-                            using (var to = target.CreateEntry(entry.Name).Open())
-                            {
-                                if (entry.Name != "FWArchive.xml")
-                                {
-                                    from.CopyTo(to);
-                                    continue;
-                                }
-                                string description = Regex.Replace(new StreamReader(from).ReadToEnd(), "0x[0-9A-F]{8}", "0x14011005").Replace(archive, Path.GetFileName(defaultArchive));
-                                using (var writer = new StreamWriter(to))
-                                    writer.Write(description);
-                            }
-                        }
-                    }
+                    CopyArchive(Path.Combine(run.Home, archive), defaultArchive, description => description);
                     var restored = run.Run("-rb -pt MABX -ip 10.0.0.7 -f " + archive);
                     Assert.DoesNotContain("failed", restored.Output);
                     Assert.Equal("1.2.0", run.VersionOnBoard("Box", "BASE_FW"));
@@ -71,6 +53,33 @@ namespace torneTec.Tests.P9
                 finally
                 {
                     File.Delete(defaultArchive);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Copies an archive made in a run to the target (its CRC check off, its name the
+        /// target's), its description changed by the edit.
+        /// </summary>
+        internal static void CopyArchive(string archive, string target, Func<string, string> edit)
+        {
+            using (var source = ZipFile.OpenRead(archive))
+            using (var copy = ZipFile.Open(target, ZipArchiveMode.Create))
+            {
+                foreach (var entry in source.Entries)
+                {
+                    using (var from = entry.Open())
+                    using (var to = copy.CreateEntry(entry.Name).Open())
+                    {
+                        if (entry.Name != "FWArchive.xml")
+                        {
+                            from.CopyTo(to);
+                            continue;
+                        }
+                        string description = Regex.Replace(new StreamReader(from).ReadToEnd(), "0x[0-9A-F]{8}", "0x14011005").Replace(Path.GetFileName(archive), Path.GetFileName(target));
+                        using (var writer = new StreamWriter(to))
+                            writer.Write(edit(description));
+                    }
                 }
             }
         }
