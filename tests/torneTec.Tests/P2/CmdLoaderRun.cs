@@ -30,7 +30,7 @@ namespace torneTec.Tests.P2
         public string ProductLog => string.Join("\n", Directory.GetFiles(Path.Combine(Home, "data", "torneTec", "Logs")).Select(File.ReadAllText));
 
         /// <summary>The result of a run on another thread.</summary>
-        public (int ExitCode, string Output) Result { get; set; }
+        public (int ExitCode, string Output, string StandardOutput) Result { get; set; }
 
         private Dictionary<string, string> Environment => new Dictionary<string, string>
         {
@@ -49,19 +49,19 @@ namespace torneTec.Tests.P2
             return start;
         }
 
-        /// <summary>Runs the program to its end: its exit code and console output.</summary>
-        public (int ExitCode, string Output) Run(string program, string arguments)
+        /// <summary>Runs the program to its end: its exit code, its console output (standard output, then error) and its standard output alone.</summary>
+        public (int ExitCode, string Output, string StandardOutput) Run(string program, string arguments)
         {
             using (var process = Process.Start(StartInfo(program, arguments)))
             {
                 var error = process.StandardError.ReadToEndAsync();
                 string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
-                return (process.ExitCode, output + error.Result);
+                return (process.ExitCode, output + error.Result, output);
             }
         }
 
-        public (int ExitCode, string Output) CmdLoader(string arguments) => Run("CmdLoader.exe", arguments);
+        public (int ExitCode, string Output, string StandardOutput) CmdLoader(string arguments) => Run("CmdLoader.exe", arguments);
 
         /// <summary>The kernel's simulation state (a client's HELLO).</summary>
         public string KernelState()

@@ -29,7 +29,7 @@ namespace torneTec.Tests.P4
                 var result = run.Run("PmAutomationClient.exe", "xil-implementations Implementation xil-register Implementation 1.0 xil-configure XILAPIMAPort port.xml xil-state xil-start xil-state xil-stop xil-state xil-disconnect XILAPIMAPort xil-state");
 
                 Assert.Equal(0, result.ExitCode);
-                Assert.Equal("Simulation Vendor\tSimulated Bench\t1.0\t2.0.1\nRegistered: XILAPIMAPort\nSimulationStopped\nSimulationStarted\nSimulationStopped\nDisconnected\n", result.Output.Replace("\r", string.Empty));
+                Assert.Equal("Simulation Vendor\tSimulated Bench\t1.0\t2.0.1\nRegistered: XILAPIMAPort\nSimulationStopped\nSimulationStarted\nSimulationStopped\nDisconnected\n", result.StandardOutput.Replace("\r", string.Empty));
             }
         }
     }
