@@ -12,6 +12,7 @@ namespace torneTec.Tests.P1
     /// 012's dispatcher layer: a family's adaptor found by its decorator, its messages handed to the
     /// sinks, the error paths of subscription.
     /// </summary>
+    [Collection("K2 kernels")]
     public class MessageDispatcherTests
     {
         internal const PlatformFamily TestFamily = (PlatformFamily)100;

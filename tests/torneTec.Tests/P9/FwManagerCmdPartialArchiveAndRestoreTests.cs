@@ -9,8 +9,8 @@ using Xunit;
 namespace torneTec.Tests.P9
 {
     /// <summary>
-    /// FwManagerCmd on the engine 019: a partial archive is programmed only with -ap, and -rb
-    /// restores the boot firmware, here with a default archive beside the program.
+    /// FwManagerCmd on the engine 019: a partial archive is programmed only with -ap (the -rb
+    /// restore is tested in P10, with the archive copy below).
     /// </summary>
     [Collection("FwManagerCmd")]
     public class FwManagerCmdPartialArchiveAndRestoreTests
@@ -31,29 +31,6 @@ namespace torneTec.Tests.P9
                 Assert.Equal("1.0.0", run.VersionOnBoard("Box", "BASE_FW"));
                 run.Run("-p -ap -pl Box -f " + archive, "y\n");
                 Assert.Equal("1.2.0", run.VersionOnBoard("Box", "BASE_FW"));
-            }
-        }
-
-        [Fact]
-        public void RestoreBootFirmwareProgramsTheDefaultArchive()
-        {
-            string defaultArchive = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MABXFwArchiveDefault1.2.0.arc");
-            using (var run = new FwManagerCmdRun())
-            {
-                try
-                {
-                    run.AddMicroAutoBox("Box", "10.0.0.7");
-                    string archive = run.MakeArchive();
-                    CopyArchive(Path.Combine(run.Home, archive), defaultArchive, description => description);
-                    var restored = run.Run("-rb -pt MABX -ip 10.0.0.7 -f " + archive);
-                    Assert.DoesNotContain("failed", restored.Output);
-                    Assert.Equal("1.2.0", run.VersionOnBoard("Box", "BASE_FW"));
-                    Assert.Equal("3.1.0", run.VersionOnBoard("Box", "IO_FPGA"));
-                }
-                finally
-                {
-                    File.Delete(defaultArchive);
-                }
             }
         }
 
