@@ -1023,9 +1023,9 @@ namespace torneTec.Common.BasicDotNetControls.TextBox
         }
 
         /// <summary>
-        /// Backward plain-text search over 0..startPos. An unmoved caret steps back by the last hit
-        /// length, which is clamped at 0. A start of 0 means there is nothing left to search, so -1
-        /// is returned.
+        /// Backward plain-text search over 0..startPos, the caret or the start of the last hit, so a
+        /// hit that ends where the last one began is found. A start of 0 means there is nothing
+        /// left to search, so -1 is returned.
         /// </summary>
         private int FindUp(TextSearchEventArgs _eargs)
         {
@@ -1033,7 +1033,7 @@ namespace torneTec.Common.BasicDotNetControls.TextBox
             int endPos = 0;
             if (this.SelectionStart == m_selStart)
             {
-                startPos = m_selStart - m_selLength;
+                startPos = m_selStart;
             }
             else
             {
@@ -1064,18 +1064,13 @@ namespace torneTec.Common.BasicDotNetControls.TextBox
             int endPos = this.Text.Length;
             int replaceCounter = 0;
             bool reverse = false;
-            RegexOptions rop = RegexOptions.None;
+            RegexOptions rop = ((_eargs.RichTextBoxFindOptions & RichTextBoxFinds.MatchCase) ==
+                                RichTextBoxFinds.MatchCase) ? RegexOptions.None : RegexOptions.IgnoreCase;
             if ((_eargs.RichTextBoxFindOptions & RichTextBoxFinds.Reverse) == RichTextBoxFinds.Reverse)
             {
                 reverse = true;
-                rop = RegexOptions.RightToLeft;
+                rop |= RegexOptions.RightToLeft;
                 endPos = 0;
-                // This compares the whole option set for equality, not a single bit, so IgnoreCase
-                // is added unless the options are exactly MatchCase.
-                if (_eargs.RichTextBoxFindOptions != RichTextBoxFinds.MatchCase)
-                {
-                    rop |= RegexOptions.IgnoreCase;
-                }
             }
             Regex rEx;
             try
@@ -1099,27 +1094,20 @@ namespace torneTec.Common.BasicDotNetControls.TextBox
                 }
                 else if (reverse)
                 {
-                    // The backward search covers 0..startPos. The next bound steps back by the
-                    // search text's length from the hit and is clamped to 0, so the walk keeps
-                    // moving toward the start.
+                    // The backward search covers 0..startPos.
                     index = this.Find(_eargs.SearchText, endPos, startPos, _eargs.RichTextBoxFindOptions);
-                    startPos = index - _eargs.SearchText.Length;
-                    startPos = Math.Max(0, startPos);
                 }
                 else
                 {
-                    // The next forward search starts just past the hit. This uses the search
-                    // text's length, not the replacement's, and is clamped to the current text
-                    // length.
                     index = this.Find(_eargs.SearchText, startPos, _eargs.RichTextBoxFindOptions);
-                    startPos = index + _eargs.SearchText.Length;
-                    startPos = Math.Min(startPos, this.Text.Length);
                 }
                 if (index > -1)
                 {
                     // The replaced span is the search text, or the regex match.
                     ReplaceSubString(index, length, _eargs.ReplaceText);
                     replaceCounter++;
+                    // The next search starts just past the replacement or, searching up, ends where it begins.
+                    startPos = reverse ? index : index + _eargs.ReplaceText.Length;
                 }
             } while (index > -1);
             _eargs.NumberOfReplaced = replaceCounter;
