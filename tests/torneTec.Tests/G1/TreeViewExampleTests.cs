@@ -30,9 +30,12 @@ namespace torneTec.Tests.G1
             using (var p = Process.Start(start))
             {
                 var error = p.StandardError.ReadToEndAsync();
-                string output = p.StandardOutput.ReadToEnd();
-                Assert.True(p.WaitForExit(120000), "the example did not end");
-                return (p.ExitCode, output, error.Result);
+                var output = p.StandardOutput.ReadToEndAsync();
+                bool ended = p.WaitForExit(120000);
+                if (!ended)
+                    p.Kill();
+                Assert.True(ended, "the example did not end");
+                return (p.ExitCode, output.Result, error.Result);
             }
         }
 

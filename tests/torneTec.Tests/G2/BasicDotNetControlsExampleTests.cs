@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -17,23 +16,8 @@ namespace torneTec.Tests.G2
 
         internal static (int exitCode, string output) Run(params string[] args)
         {
-            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(bin, "TreeViewExample.exe") + "\" \"" + tree + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-            };
-            start.EnvironmentVariables["MONO_IOMAP"] = "all";
-            using (var p = Process.Start(start))
-            {
-                var error = p.StandardError.ReadToEndAsync();
-                var output = p.StandardOutput.ReadToEndAsync();
-                bool ended = p.WaitForExit(120000);
-                if (!ended)
-                    p.Kill();
-                Assert.True(ended, "the example did not end");
-                return (p.ExitCode, output.Result + error.Result);
-            }
+            var r = G1.TreeViewExampleTests.Run(new[] { tree }.Concat(args).ToArray());
+            return (r.exitCode, r.output + r.error);
         }
 
         [Fact]

@@ -1,5 +1,3 @@
-using System;
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -16,20 +14,11 @@ namespace torneTec.Tests.G6
                 + "<Yard name=\"Depot\" id=\"3\"><Pump name=\"Pump\" count=\"7\" id=\"4\"/></Yard></Tree>");
             try
             {
-                var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TreeViewExample.exe") + "\" \"" + file + "\" --select Depot/Pump --tab Mixed --print-mixed")
-                {
-                    UseShellExecute = false,
-                    RedirectStandardOutput = true,
-                };
-                start.EnvironmentVariables["MONO_IOMAP"] = "all";
-                using (var p = Process.Start(start))
-                {
-                    string output = p.StandardOutput.ReadToEnd().Replace("\r", "");
-                    Assert.True(p.WaitForExit(120000), "the example did not end");
-                    Assert.Equal(0, p.ExitCode);
-                    Assert.Contains("Mixed: Harbor\t\nMixed:   Hall\t\nMixed: Depot\t\nMixed:   Pump\t\n", output);
-                    Assert.DoesNotContain("instances of type", output);
-                }
+                var r = G1.TreeViewExampleTests.Run(file, "--select", "Depot/Pump", "--tab", "Mixed", "--print-mixed");
+                Assert.Equal(0, r.exitCode);
+                string output = r.output.Replace("\r", "");
+                Assert.Contains("Mixed: Harbor\t\nMixed:   Hall\t\nMixed: Depot\t\nMixed:   Pump\t\n", output);
+                Assert.DoesNotContain("instances of type", output);
             }
             finally
             {
