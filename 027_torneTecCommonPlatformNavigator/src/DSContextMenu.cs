@@ -654,8 +654,9 @@ namespace torneTec.Common.PlatformNavigator
                     cMS.Items.Add(entry);
                 }
                 // The strip-level ItemClicked handler is attached when the first top-level item is
-                // added, and only then, so it is attached once per strip.
-                if (cMS.Items.Count == 1)
+                // added (a default entry comes with its separator), and only then, so it is
+                // attached once per strip.
+                if (cMS.Items.Count == (isDefault ? 2 : 1))
                 {
                     // First time
                     cMS.ItemClicked += new ToolStripItemClickedEventHandler(Show_ItemClicked);

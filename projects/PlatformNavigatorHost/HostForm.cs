@@ -212,8 +212,8 @@ namespace torneTec.Common.PlatformNavigatorHost
                 items = item.DropDownItems;
             }
             item.PerformClick();
-            // A top item of a context menu runs through the menu's ItemClicked, which a click raises.
-            if (item.OwnerItem == null)
+            // A top item of a context menu runs through the menu's ItemClicked, which a click on an enabled item raises.
+            if (item.OwnerItem == null && item.Enabled)
                 typeof(ToolStrip).GetMethod("OnItemClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(menu, new object[] { new ToolStripItemClickedEventArgs(item) });
         }
 

@@ -194,7 +194,7 @@ namespace torneTec.Common.TreeViewExample
 
         void PrintText()
         {
-            Console.WriteLine("Text: " + text.Text.Replace("\n", "\\n") + " | selected " + text.SelectionStart + "," + text.SelectionLength + " '" + text.SelectedText + "'");
+            Console.WriteLine("Text: " + text.Text.Replace("\n", "\\n") + " | selected " + text.SelectionStart + "," + text.SelectionLength + " '" + text.SelectedText + "' | word wrap " + text.WordWrap);
         }
 
         /// <summary>find=TEXT, replace=TEXT, case|word|regex|up|nohighlight=true|false: the find dialog's fields.</summary>
@@ -285,6 +285,8 @@ namespace torneTec.Common.TreeViewExample
             if (!columnEditorFilled)
             {
                 columnEditorFilled = true;
+                // The editor is used on its tab, as a user does: Mono's list views select nothing before their windows exist.
+                ((TabControl)columnEditor.Parent.Parent).SelectedTab = (TabPage)columnEditor.Parent;
                 columnEditor.Refresh();
                 Pump(500);
             }

@@ -360,6 +360,7 @@ namespace torneTec.Common.BasicDotNetControls.TextBox
             m_tRedo.Enabled = false;
             m_tUndo.Enabled = false;
             m_tWordWrap.Enabled = true;
+            m_tWordWrap.Checked = this.WordWrap;
             m_tAutoScroll.Enabled = true;
             m_tSaveAs.Enabled = false;
 
