@@ -26,7 +26,7 @@ namespace torneTec.PlatformManagement.Platforms
     [System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.AutoDispatch)]
     [System.Runtime.InteropServices.ComDefaultInterface(typeof(IRTApplicationSupportingPlatform))]
     [System.Runtime.InteropServices.ComVisible(true)]
-    public sealed class DS1005Platform : PhsBasePlatformNG, IIOBoardSupportingPlatform, IFlashSupportingPlatform, IMultiprocessorMember
+    public sealed class DS1005Platform : PhsBasePlatformNG, IIOBoardSupportingPlatform, IMCInformation, IFlashSupportingPlatform, IMultiprocessorMember
     {
         /*           Attributes          */
         private RegisteredDS1005PlatformAutomation automationFacade = null;
@@ -643,6 +643,17 @@ namespace torneTec.PlatformManagement.Platforms
                 _parentPlatform = value;
             }
         }
+        #endregion
+
+        #region IMCInformation implementation
+        // A DS1005 has a single processor core: it is no multi-core device.
+        long IMCInformation.GetCurrentCoreNumber() => 0;
+
+        long IMCInformation.GetNumberOfAvailableCores() => 1;
+
+        long IMCInformation.GetTotalNumberOfCores() => 1;
+
+        bool IMCInformation.InstanceIsMCDevice() => false;
         #endregion
     }
 }

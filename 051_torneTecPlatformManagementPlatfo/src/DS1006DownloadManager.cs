@@ -481,11 +481,12 @@ namespace torneTec.PlatformManagement.Platforms
 
                     // --- load application
                     bool isTargetFlash = IsDownloadTargetFlash(steerer, application, OwnerPlatform.PoName);
+                    Loader.StartAfterLoad = Convert.ToBoolean(steerer?.Query("AutoStart", application) ?? true);
                     success = Loader.LoadApplication(application, isTargetFlash) ? PNGDownloadResult.Success : PNGDownloadResult.Error;
                 }
                 catch (ClibAccessException ex)
                 {
-                    this.MessageWrapper.Submit(BasePlatformNG.NewMessageWithModuleName(new ClibError(ex.DspErrorCode), OwnerPlatform.PoName));
+                    this.MessageWrapper.Submit(BasePlatformNG.NewMessageWithModuleName(new ClibError(ex.DspErrorCode, ex.Message), OwnerPlatform.PoName));
                 }
                 finally
                 {

@@ -61,12 +61,13 @@ namespace torneTec.PlatformManagement.Platforms
         /// </returns>
         public override IEnumerable<IRealTimeApplication> GetLoadedApplications()
         {
-            // The list holds at most one application, and it is empty when nothing has been loaded
-            // or stopping was attempted.
+            // The list holds at most one application: the one loaded through the system, else
+            // (a later start) the first one that a member holds, or none.
             List <IRealTimeApplication> rtas = new List <IRealTimeApplication>();
-            if (loadedApplication != null)
+            IRealTimeApplication application = loadedApplication ?? (this.OwnerPlatform as MPPlatform).Platforms?.Cast <IRTApplicationSupportingPlatform>().SelectMany(x => x.RTApplications.Cast <IRealTimeApplication>()).FirstOrDefault();
+            if (application != null)
             {
-                rtas.Add(loadedApplication);
+                rtas.Add(application);
             }
 
             return rtas;
@@ -721,12 +722,17 @@ namespace torneTec.PlatformManagement.Platforms
                             }
                         }
 
-                        // ExperimentState is always requested, and Flash is added when the target
-                        // is flash memory.
+                        // ExperimentState is always requested, Flash is added when the target
+                        // is flash memory, and LoadAndStart when the steerer starts the application.
                         LoadOption loadOptions = LoadOption.ExperimentState;
                         if (writingToFlash)
                         {
                             loadOptions = loadOptions | LoadOption.Flash;
+                        }
+
+                        if (Convert.ToBoolean(steerer?.Query("AutoStart", application) ?? true))
+                        {
+                            loadOptions = loadOptions | LoadOption.LoadAndStart;
                         }
 
                         int coreNumber = mapping.Values.Where(x => x != null).Count();
@@ -921,7 +927,7 @@ namespace torneTec.PlatformManagement.Platforms
         /// <see cref="PNGDownloadResult.UserCanceled"/> is being returned.
         /// Otherwise, all physical boards are reset if needed, or the real-time
         /// processors of the primary cores are stopped.
-        /// The stored loaded application is reset.
+        /// The stored loaded application stays, as a stopped board keeps its application.
         /// </remarks>
         public PNGDownloadResult StopRtp(ISteerer steerer, IClibAccessManagement clibManagement)
         {
@@ -977,10 +983,6 @@ namespace torneTec.PlatformManagement.Platforms
                         }
                     }
                 }
-
-                // The tracked application is cleared whenever stopping was attempted, even if a
-                // stop failed.
-                this.loadedApplication = null;
             }
 
             performanceTimerHelper.StopPerformanceTimer("StopRtp");
