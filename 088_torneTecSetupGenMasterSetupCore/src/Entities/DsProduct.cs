@@ -151,7 +151,7 @@ namespace torneTec.SetupGen.MasterSetup.Core.Entities
 
         public void GenerateBootStrapperArgumentLineRepair(string uninstallString, Guid instanceGuid, string logFolder)
         {
-            ProductDvdBootStrapperArgs = "--repair " + instanceGuid.ToString("B").ToUpper() + CommonArguments(logFolder);
+            ProductDvdBootStrapperArgs = "--repair " + instanceGuid.ToString("B").ToUpper() + CommonArguments(logFolder, false);
         }
 
         /// <summary>
