@@ -9,7 +9,7 @@ namespace torneTec.SetupGen.MasterSetup.Helper.Registry
     {
         public static void MarkForDsReboot()
         {
-            RebootRequired.SetIsPrevRebootRequired(true);
+            RebootRequired.SetIsPrevRebootRequired(false);
         }
     }
 }

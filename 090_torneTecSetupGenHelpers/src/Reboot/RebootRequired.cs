@@ -32,11 +32,14 @@ namespace torneTec.SetupGen.Helpers
             }
         }
 
-        public static void SetIsPrevRebootRequired(bool required)
+        /// <summary>
+        /// Marks a restart: 1, or 2 for a restart as admin.
+        /// </summary>
+        public static void SetIsPrevRebootRequired(bool asAdmin)
         {
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(SetupKey))
             {
-                key.SetValue(RebootValue, required ? 1 : 0, RegistryValueKind.DWord);
+                key.SetValue(RebootValue, asAdmin ? 2 : 1, RegistryValueKind.DWord);
             }
         }
 

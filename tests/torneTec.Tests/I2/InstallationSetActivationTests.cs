@@ -136,7 +136,7 @@ namespace torneTec.Tests.I2
             }
             finally
             {
-                torneTec.SetupGen.Helpers.RebootRequired.SetIsPrevRebootRequired(false);
+                Microsoft.Win32.Registry.LocalMachine.DeleteSubKey(torneTec.SetupGen.Helpers.RebootRequired.SetupKey, false);
             }
 
             Assert.True(PreconditionRequest.Instance.HasGeneralWriteAccessRight);

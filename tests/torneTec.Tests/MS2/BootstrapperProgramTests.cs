@@ -136,14 +136,14 @@ namespace torneTec.Tests.MS2
             {
                 try
                 {
-                    // The package schedules a restart; the load file asks for it as admin, which marks it.
+                    // The package schedules a restart; the load file asks for it as admin, which marks it as such (2).
                     var install = machine.Run("--install", "--test", "--noreboot", "--msisearchpath", machine.Media,
                         "--load", machine.WriteLoadFile("_BsActionAdminRebootNeeded=1", BootstrapperMachine.Core));
                     AssertResult(0, install);
                     Assert.Contains("msiFileRebootRequired == true", install.Log);
                     using (RegistryKey key = Registry.LocalMachine.OpenSubKey(RebootKey))
                     {
-                        Assert.Equal(1, key.GetValue("IsPrevRebootRequired"));
+                        Assert.Equal(2, key.GetValue("IsPrevRebootRequired"));
                     }
 
                     var refused = machine.Run("--repair", machine.MainProductCode, "--test", "--msisearchpath", machine.Media);
