@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Xml.Linq;
+using torneTec.SetupGen.Helpers.Processes;
 
 namespace torneTec.SessionManager
 {
@@ -52,10 +53,7 @@ namespace torneTec.SessionManager
 
         private IEnumerable<Process> Running(bool gui)
         {
-            int own = Process.GetCurrentProcess().Id;
-            return this.executables.Where(e => e.Gui == gui)
-                .SelectMany(e => Process.GetProcessesByName(System.IO.Path.GetFileNameWithoutExtension(e.Name)))
-                .Where(p => p.Id != own);
+            return this.executables.Where(e => e.Gui == gui).SelectMany(e => RunningPrograms.Find(e.Name));
         }
     }
 }

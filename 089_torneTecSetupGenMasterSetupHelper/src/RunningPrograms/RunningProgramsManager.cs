@@ -61,9 +61,7 @@ namespace torneTec.SetupGen.MasterSetup.Helper.RunningPrograms
 
         private IEnumerable<Process> Running(bool gui)
         {
-            return executables.Where(e => e.Gui == gui)
-                .SelectMany(e => Process.GetProcessesByName(System.IO.Path.GetFileNameWithoutExtension(e.Name)))
-                .Where(p => p.Id != Process.GetCurrentProcess().Id);
+            return executables.Where(e => e.Gui == gui).SelectMany(e => torneTec.SetupGen.Helpers.Processes.RunningPrograms.Find(e.Name));
         }
     }
 }

@@ -14,8 +14,7 @@ namespace torneTec.SetupGen.Helpers.Processes
     {
         /// <summary>
         /// The parent process, or null when it is gone or can't be found. The parent's id is the
-        /// fourth field of /proc/&lt;pid&gt;/stat. Mono names a managed program's process after
-        /// the runtime (mono-sgen); the parent is named after its program, as Windows names it.
+        /// fourth field of /proc/&lt;pid&gt;/stat; it is named after its program.
         /// </summary>
         public static Process CurrentParentProcess
         {
@@ -25,19 +24,35 @@ namespace torneTec.SetupGen.Helpers.Processes
                 {
                     string stat = File.ReadAllText("/proc/" + Process.GetCurrentProcess().Id + "/stat");
                     string[] fields = stat.Substring(stat.LastIndexOf(')') + 2).Split(' ');
-                    Process parent = Process.GetProcessById(int.Parse(fields[1]));
-                    string program = File.ReadAllText("/proc/" + parent.Id + "/cmdline").Split('\0').Skip(1).FirstOrDefault(a => a.EndsWith(".exe", StringComparison.OrdinalIgnoreCase));
-                    if (parent.ProcessName.StartsWith("mono") && program != null)
-                    {
-                        typeof(Process).GetField("process_name", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(parent, Path.GetFileNameWithoutExtension(program));
-                    }
-
-                    return parent;
+                    return NamedAfterProgram(Process.GetProcessById(int.Parse(fields[1])));
                 }
                 catch (Exception)
                 {
                     return null;
                 }
+            }
+        }
+
+        /// <summary>
+        /// The process, or null when it is gone. Mono names a managed program's process after the
+        /// runtime (mono-sgen); such a process is named after the .exe that it runs (from
+        /// /proc/&lt;pid&gt;/cmdline), as Windows names it.
+        /// </summary>
+        public static Process NamedAfterProgram(Process process)
+        {
+            try
+            {
+                string program = File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0').Skip(1).FirstOrDefault(a => a.EndsWith(".exe", StringComparison.OrdinalIgnoreCase));
+                if (process.ProcessName.StartsWith("mono") && program != null)
+                {
+                    typeof(Process).GetField("process_name", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(process, Path.GetFileNameWithoutExtension(program));
+                }
+
+                return process;
+            }
+            catch (Exception)
+            {
+                return null;
             }
         }
 

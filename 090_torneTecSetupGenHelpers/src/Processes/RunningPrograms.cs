@@ -65,10 +65,15 @@ namespace torneTec.SetupGen.Helpers.Processes
             }
         }
 
-        private static Process[] Find(string program)
+        /// <summary>
+        /// The processes of the program other than this one, a Mono process by the program that it
+        /// runs (DsParentProcess.NamedAfterProgram).
+        /// </summary>
+        public static Process[] Find(string program)
         {
-            return Process.GetProcessesByName(Path.GetFileNameWithoutExtension(program))
-                          .Where(p => p.Id != Process.GetCurrentProcess().Id).ToArray();
+            int own = Process.GetCurrentProcess().Id;
+            return Process.GetProcesses().Select(DsParentProcess.NamedAfterProgram)
+                          .Where(p => p != null && p.Id != own && p.ProcessName.Equals(Path.GetFileNameWithoutExtension(program), StringComparison.OrdinalIgnoreCase)).ToArray();
         }
     }
 }
