@@ -1205,7 +1205,7 @@ namespace torneTec.SetupGen.Bootstrapper
             }
 
             // The admin-reboot property does not trigger this branch on its own. It only decides
-            // whether the recorded flag is stored as true or false.
+            // whether the restart is marked as one as admin (2) or a plain one (1).
             if (pendingFileRenameOperations || checkpreviousRebootRequired || msiFileRebootRequired || bsActionReboootRequired)
             {
                 if (msiFileAdminRebootRequired)
