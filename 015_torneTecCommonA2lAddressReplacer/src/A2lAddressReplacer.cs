@@ -99,7 +99,7 @@ namespace torneTec.Common.A2lAddressReplacer
                     }
 
                     var address = GetAddress(expression.Value);
-                    var token = FindAddressToken(found.Key, found.Value);
+                    var token = FindAddressToken(found.Key, expression.Key, found.Value);
                     replacements[token.Key] = new KeyValuePair<int, string>(token.Value, "0x" + address.ToString("X8", CultureInfo.InvariantCulture));
                 }
                 catch (Exception ex) when (ex is KeyNotFoundException || ex is ParserException)
@@ -154,7 +154,7 @@ namespace torneTec.Common.A2lAddressReplacer
         /// of an AXIS_PTS, the value after ECU_ADDRESS in a MEASUREMENT.
         /// </summary>
         /// <returns>The index and the length of the address.</returns>
-        private KeyValuePair<int, int> FindAddressToken(string keyword, int line)
+        private KeyValuePair<int, int> FindAddressToken(string keyword, string name, int line)
         {
             var index = 0;
             for (var i = 1; i < line; i++)
@@ -162,7 +162,13 @@ namespace torneTec.Common.A2lAddressReplacer
                 index = text.IndexOf('\n', index) + 1;
             }
 
-            var tokens = Tokens(index).SkipWhile(t => text.Substring(t.Key, t.Value) != keyword).Skip(1);
+            var before = string.Empty;
+            var tokens = Tokens(index).SkipWhile(t =>
+            {
+                var skip = before != keyword || text.Substring(t.Key, t.Value) != name;
+                before = text.Substring(t.Key, t.Value);
+                return skip;
+            });
             if (keyword != "MEASUREMENT")
             {
                 return tokens.ElementAt(keyword == "CHARACTERISTIC" ? 3 : 2);
