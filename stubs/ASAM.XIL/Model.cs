@@ -51,7 +51,30 @@ namespace ASAM.XIL.Implementation.Simulation
         public double Slope { get; set; }
 
         /// <summary>double, long, ulong, bool or string; an array for a vector, an array of rows for a matrix.</summary>
-        public object Value { get; set; }
+        public virtual object Value { get; set; }
+    }
+
+    /// <summary>An element of a vector variable, named as the sub-element format "{0}[{1}]" names it.</summary>
+    internal class SimElement : SimVariable
+    {
+        private readonly SimVariable vector;
+        private readonly int index;
+
+        public SimElement(SimVariable vector, int index, string name)
+        {
+            this.vector = vector;
+            this.index = index;
+            Name = name;
+            DataType = vector.DataType - 5;
+            Writeable = vector.Writeable;
+            AvailableTasks = vector.AvailableTasks;
+        }
+
+        public override object Value
+        {
+            get => ((Array)vector.Value).GetValue(index);
+            set => ((Array)vector.Value).SetValue(value, index);
+        }
     }
 
     internal class SimModel

@@ -310,7 +310,14 @@ namespace ASAM.XIL.Implementation.Simulation
         internal SimVariable Find(string variableName)
         {
             SimVariable variable = null;
-            if (Model == null || !Model.Variables.TryGetValue(variableName ?? string.Empty, out variable))
+            Match element = Regex.Match(variableName ?? string.Empty, @"^(.+)\[(\d+)\]$");
+            if (Model != null && !Model.Variables.ContainsKey(variableName ?? string.Empty) && element.Success
+                && Model.Variables.TryGetValue(element.Groups[1].Value, out SimVariable vector) && vector.Value is Array array && !(array is Array[])
+                && int.TryParse(element.Groups[2].Value, out int index) && index < array.Length)
+            {
+                variable = new SimElement(vector, index, variableName);
+            }
+            else if (Model == null || !Model.Variables.TryGetValue(variableName ?? string.Empty, out variable))
             {
                 throw new TestbenchPortException(7, string.Format(CultureInfo.InvariantCulture, "The model has no variable {0}.", variableName));
             }
