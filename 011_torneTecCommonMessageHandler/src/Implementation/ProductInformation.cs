@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using torneTec.Common.Configuration;
 using torneTec.Common.MessageHandler.ComAdapter;
@@ -193,6 +194,7 @@ namespace torneTec.Common.MessageHandler.Implementation
                 return;
             }
             DateTime now = DateTime.Now;
+            RemoveOldSessions(now.ToUniversalTime());
             Write(LogFileFormat.Join(LogFileFormat.SessionStart, LogFileFormat.Ticks(now.ToUniversalTime()), LogFileFormat.Ticks(now), ProcessId, ProductName, description));
             sessionStarted = true;
             if (showSystemInformation)
@@ -203,6 +205,55 @@ namespace torneTec.Common.MessageHandler.Implementation
             foreach (var item in metadata)
             {
                 Write(LogFileFormat.Join(LogFileFormat.Metadata, ProcessId, item.Key, item.Value));
+            }
+        }
+
+        /// <summary>
+        /// Keeps of the earlier sessions in the log file the newest ones within MaximalNumberOfLogSessionsKept,
+        /// MaximalSizeOfLogSessionsKept bytes and MaximalLogSessionAge days (a limit of 0 or less is none);
+        /// the older ones are removed.
+        /// </summary>
+        private void RemoveOldSessions(DateTime utcNow)
+        {
+            string fileName = LogFileName;
+            try
+            {
+                if (!File.Exists(fileName))
+                {
+                    return;
+                }
+                var sessions = new List<StringBuilder>();
+                var starts = new List<DateTime>();
+                foreach (string line in File.ReadAllLines(fileName))
+                {
+                    if (sessions.Count == 0 || line.StartsWith(LogFileFormat.SessionStart + "\t", StringComparison.Ordinal))
+                    {
+                        string[] fields = LogFileFormat.Split(line);
+                        starts.Add(fields[0] == LogFileFormat.SessionStart && long.TryParse(fields[1], out long ticks) ? new DateTime(ticks, DateTimeKind.Utc) : DateTime.MinValue);
+                        sessions.Add(new StringBuilder());
+                    }
+                    sessions[sessions.Count - 1].Append(line).Append(Environment.NewLine);
+                }
+                int kept = 0;
+                long size = 0;
+                for (int i = sessions.Count - 1; i >= 0; i--)
+                {
+                    size += Encoding.UTF8.GetByteCount(sessions[i].ToString());
+                    if ((MaximalNumberOfLogSessionsKept > 0 && kept >= MaximalNumberOfLogSessionsKept) || (MaximalSizeOfLogSessionsKept > 0 && size > MaximalSizeOfLogSessionsKept)
+                        || (MaximalLogSessionAge > 0 && starts[i] < utcNow.AddDays(-MaximalLogSessionAge)))
+                    {
+                        break;
+                    }
+                    kept++;
+                }
+                if (kept < sessions.Count)
+                {
+                    File.WriteAllText(fileName, string.Concat(sessions.Skip(sessions.Count - kept)), new UTF8Encoding(false));
+                }
+            }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            {
+                TraceWriter?.TraceError("Cannot write the log file " + fileName + ": " + e.Message);
             }
         }
 
