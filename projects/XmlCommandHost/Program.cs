@@ -23,15 +23,25 @@ namespace XmlCommandHost
         static int Main(string[] args)
         {
             int quantity;
-            if (args.Length != 5 || !int.TryParse(args[4], out quantity))
+            if (args.Length != 5 || !int.TryParse(args[4], out quantity) || quantity < 1)
             {
                 Console.Error.WriteLine(Usage);
                 return 2;
             }
             Access access;
+            TextReader metamodel;
             try
             {
-                access = DataKernelORM.Create(args[1], new TextReader[] { File.OpenText(args[0]) });
+                metamodel = File.OpenText(args[0]);
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("The metamodel " + args[0] + " can't be opened: " + e.Message);
+                return 1;
+            }
+            try
+            {
+                access = DataKernelORM.Create(args[1], new TextReader[] { metamodel });
             }
             catch (Exception e)
             {
@@ -48,6 +58,11 @@ namespace XmlCommandHost
                 if (copy == null)
                 {
                     Console.Error.WriteLine("The command file gives no copy functor.");
+                    return 1;
+                }
+                if (args[3].Length == 0)
+                {
+                    Console.Error.WriteLine("An empty ENTITY_TYPE is no entity type of this kernel.");
                     return 1;
                 }
                 List<IObjectBase> entities = access.DataAspect.GetRelationAccessor(args[3] + "Entities").TopNodes.ToList();
@@ -71,7 +86,7 @@ namespace XmlCommandHost
                 Console.WriteLine(args[3] + " entities in " + args[1] + ": " + access.DataAspect.GetRelationAccessor(args[3] + "Entities").TopNodes.Count());
                 return 0;
             }
-            catch (AccessException e)
+            catch (Exception e) when (e is AccessException || e is IOException || e is XmlException || e is InvalidOperationException)
             {
                 Console.Error.WriteLine(e.Message);
                 return 1;

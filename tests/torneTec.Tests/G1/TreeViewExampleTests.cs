@@ -17,9 +17,12 @@ namespace torneTec.Tests.G1
         static readonly string tree = Path.Combine(sample, "tree.xml");
         const string Header = "  Name\tCount\tWeight\tActive\tColor\tTags\tComment\tId";
 
-        internal static (int exitCode, string output, string error) Run(params string[] args)
+        internal static (int exitCode, string output, string error) Run(params string[] args) => RunProgram("TreeViewExample.exe", args);
+
+        /// <summary>Starts a program of the test output folder with the arguments and waits for its end.</summary>
+        internal static (int exitCode, string output, string error) RunProgram(string program, params string[] args)
         {
-            string exe = Path.Combine(bin, "TreeViewExample.exe");
+            string exe = Path.Combine(bin, program);
             var start = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", args.Select(a => "\"" + a + "\"")))
             {
                 UseShellExecute = false,
