@@ -9,14 +9,14 @@ namespace HelpSearchHost
     {
         const string Usage =
             "usage: HelpSearchHost index  INDEX SOURCE_DIR INDEX_SETTINGS LANGUAGE [ANALYZER]\n" +
-            "       HelpSearchHost search INDEX QUERY_CONFIG LANGUAGE TEXT [similar] [FACET=VALUE]\n" +
-            "       HelpSearchHost suggest INDEX QUERY_CONFIG LANGUAGE INPUT\n" +
+            "       HelpSearchHost search INDEX QUERY_CONFIG LANGUAGE TEXT [similar] [FACET=VALUE] [ANALYZER]\n" +
+            "       HelpSearchHost suggest INDEX QUERY_CONFIG LANGUAGE INPUT [ANALYZER]\n" +
             "       HelpSearchHost facets INDEX NAME\n" +
             "       HelpSearchHost delete INDEX TOPIC_IDS";
 
         static int Main(string[] args)
         {
-            if (args.Length < 3)
+            if (args.Length < (args.Length > 0 && (args[0] == "facets" || args[0] == "delete") ? 3 : 5))
             {
                 Console.Error.WriteLine(Usage);
                 return 2;
@@ -33,16 +33,19 @@ namespace HelpSearchHost
                     break;
                 case "search":
                     string str_extra = "";
+                    string str_analyzer = "LanguageBasedAnalyzer";
                     for (int i = 5; i < args.Length; i++)
                     {
                         string[] arr_facet = args[i].Split('=');
                         if (arr_facet.Length == 2)
                             str_extra += "<MetaEntry><MetaKey>" + arr_facet[0] + "</MetaKey><MetaValue>" + arr_facet[1] + "</MetaValue></MetaEntry>";
+                        else if (args[i] != "similar")
+                            str_analyzer = args[i];
                     }
                     if (str_extra.Length > 0)
                         str_extra = "<MetaData>" + str_extra + "</MetaData>";
                     bool b_similar = Array.IndexOf(args, "similar") > 4;
-                    b_ok = accessor.SearchFor(args[4], str_extra, str_index, 50, 1, args[2], "language", args[3], "", "LanguageBasedAnalyzer", b_similar);
+                    b_ok = accessor.SearchFor(args[4], str_extra, str_index, 50, 1, args[2], "language", args[3], "", str_analyzer, b_similar);
                     if (!b_ok)
                         break;
                     Console.WriteLine("Hits: " + accessor.GetNumberOfHitsFromSearchResults(1));
@@ -51,7 +54,7 @@ namespace HelpSearchHost
                         Console.WriteLine(str_result.Replace("#!%!#", "  |  "));
                     break;
                 case "suggest":
-                    foreach (string str_suggestion in accessor.GetSuggestions(args[4], str_index, args[3], "language", "", "", args[2], "", "*", "LanguageBasedAnalyzer", "", true))
+                    foreach (string str_suggestion in accessor.GetSuggestions(args[4], str_index, args[3], "language", "", "", args[2], "", "*", args.Length > 5 ? args[5] : "LanguageBasedAnalyzer", "", true))
                         Console.WriteLine(str_suggestion);
                     break;
                 case "facets":
