@@ -62,7 +62,7 @@ namespace torneTec.PlatformManagement.Platforms
         public override IEnumerable<IRealTimeApplication> GetLoadedApplications()
         {
             // The list holds at most one application: the one loaded through the system, else
-            // (a later start) the first one that a member holds, or none.
+            // (after a stop, or in a later start) the first one that a member holds, or none.
             List <IRealTimeApplication> rtas = new List <IRealTimeApplication>();
             IRealTimeApplication application = loadedApplication ?? (this.OwnerPlatform as MPPlatform).Platforms?.Cast <IRTApplicationSupportingPlatform>().SelectMany(x => x.RTApplications.Cast <IRealTimeApplication>()).FirstOrDefault();
             if (application != null)
@@ -927,7 +927,7 @@ namespace torneTec.PlatformManagement.Platforms
         /// <see cref="PNGDownloadResult.UserCanceled"/> is being returned.
         /// Otherwise, all physical boards are reset if needed, or the real-time
         /// processors of the primary cores are stopped.
-        /// The stored loaded application stays, as a stopped board keeps its application.
+        /// The stored loaded application is reset.
         /// </remarks>
         public PNGDownloadResult StopRtp(ISteerer steerer, IClibAccessManagement clibManagement)
         {
@@ -983,6 +983,10 @@ namespace torneTec.PlatformManagement.Platforms
                         }
                     }
                 }
+
+                // The tracked application is cleared whenever stopping was attempted, even if a
+                // stop failed.
+                this.loadedApplication = null;
             }
 
             performanceTimerHelper.StopPerformanceTimer("StopRtp");

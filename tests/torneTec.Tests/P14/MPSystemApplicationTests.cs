@@ -6,7 +6,7 @@ namespace torneTec.Tests.P14
 {
     /// <summary>
     /// The application of 051's multiprocessor system through the automation client (issue 57,
-    /// item 4): after a stop, and in a later start, as a single board's.
+    /// item 4): after a stop, and in a later start, the one that its members hold, as a single board's.
     /// </summary>
     public class MPSystemApplicationTests
     {
@@ -21,7 +21,7 @@ namespace torneTec.Tests.P14
 
                 var stopped = run.PmAutomationClient("refresh select MultiProcessor phs-load MultiProcessor app.sdf phs-stop phs-app");
                 Assert.True(stopped.ExitCode == 0, stopped.Output);
-                Assert.Contains("app\t" + Path.Combine(run.Home, "app.sdf"), stopped.Output);
+                Assert.Contains("master\t" + Path.Combine(run.Home, "master.x86"), stopped.Output);
 
                 var later = run.PmAutomationClient("refresh select MultiProcessor phs-app");
                 Assert.True(later.ExitCode == 0, later.Output);
