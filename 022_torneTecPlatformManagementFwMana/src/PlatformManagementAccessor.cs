@@ -360,18 +360,21 @@ namespace torneTec.PlatformManagement.FwManagerCmd
 
             IPlatformManagementAccess iPmCoord = pmCoordinator;
 
-            // First pass. Cable-connected ds1006 and MicroLabBox entries trigger at most one
+            // First pass. Cable-connected ds1006 entries and MicroLabBox entries (also a
+            // MicroLabBox on the network, the cluster of its units) trigger at most one
             // RefreshPlatforms call and are not registered one by one. Any other item is
             // registered only when it has no children. Registration failures are ignored, so one
             // faulty item does not stop the others.
             foreach (IPlatformRegisterInfo platformInfo in ((IPlatformObjectManager2)pmCoordinator.PlatformObjectManager).PlatformRegisterInfoServer.RecentHardware.GetItems(null, false))
             {
+                // The MicroLabBox by its type's value: its name is DS1202 or MicroLabBox.
+                bool microLabBox = Foundation.PlatformManagementPlatformTypes.TryParse(platformInfo.PlatformType, out PlatformType recentType) && recentType == PlatformType.MicroLabBox;
                 // check interface type of platform ... RTPIO is possible
-                if (platformInfo.ConnectionType == InterfaceConnectionType.CableConnection)
+                if (platformInfo.ConnectionType == InterfaceConnectionType.CableConnection || microLabBox)
                 {
                     // BUG_ON: MicroLabBox is instantiated and registered in the memory. Then PlatformHolder is not need to be instantiated.
                     // MultiprocessorPlatforms are enabled to be PlatformHolders. So they should be instantiated up here.
-                    if (platformInfo.PlatformType == FwUpdateManager.FwEnumValues.ds1006.ToString() || platformInfo.PlatformType == PlatformType.MicroLabBox.ToString())
+                    if (platformInfo.PlatformType == FwUpdateManager.FwEnumValues.ds1006.ToString() || microLabBox)
                     {
                         // Initialize Microlabbox and ds1006 to enable ds1006 group management.
                         if (!mcAdded)

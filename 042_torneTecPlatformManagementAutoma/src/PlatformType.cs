@@ -205,7 +205,7 @@ namespace torneTec.PlatformManagement.Automation
         /// </summary>
         TestSimulator = 35,
         MABX_III = 36,
-        MicroLabBox = 37,
+        MicroLabBox = DS1202,
         XILSimulator = 38,
         MicroLabBoxNet = MicroLabBox,
         MicroMicroNet = 39,

@@ -289,8 +289,9 @@ namespace torneTec.Simulation
 
         /// <summary>
         /// The board of the connection: by its address (the net client), serial number, bus
-        /// address (a bus board's BusIndex × 0x10, as FwManagerCmd's -pa gives it), name, or else
-        /// the first board of the platform type (MABX is a DS1401).
+        /// address (a bus board's BusIndex × 0x10, as FwManagerCmd's -pa gives it, or its Clib
+        /// board index, as a registered bus board gives it), name, or else the first board of the
+        /// platform type (MABX is a DS1401).
         /// </summary>
         private static XElement FindBoard(XDocument document, string netClient)
         {
@@ -300,10 +301,10 @@ namespace torneTec.Simulation
             type = type == "MABX" ? "DS1401" : type;
             if (!string.IsNullOrEmpty(netClient) || (connectionInfo.TryGetValue("NetClient", out value) && !string.IsNullOrEmpty(netClient = value)))
                 return boards.FirstOrDefault(b => (string)b.Attribute("Address") == netClient);
-            if (connectionInfo.TryGetValue("SerialNumber", out value) && boards.Any(b => (string)b.Attribute("SerialNumber") == value))
-                return boards.First(b => (string)b.Attribute("SerialNumber") == value);
+            if (connectionInfo.TryGetValue("SerialNumber", out value))
+                return boards.FirstOrDefault(b => (string)b.Attribute("SerialNumber") == value);
             if (connectionInfo.TryGetValue("PhsBusAddress", out value))
-                return boards.FirstOrDefault(b => b.Attribute("BusIndex") != null && ((int)b.Attribute("BusIndex") * 0x10).ToString() == value && string.Equals((string)b.Attribute("Type"), type, StringComparison.OrdinalIgnoreCase));
+                return boards.FirstOrDefault(b => b.Attribute("BusIndex") != null && (((int)b.Attribute("BusIndex") * 0x10).ToString() == value || SimulatedHardware.BusBoardIndex(b).ToString() == value) && string.Equals((string)b.Attribute("Type"), type, StringComparison.OrdinalIgnoreCase));
             foreach (string key in new[] { "SubPlatformName", "PlatformName", "BoardName" })
             {
                 if (connectionInfo.TryGetValue(key, out value) && boards.Any(b => (string)b.Attribute("Name") == value))

@@ -152,17 +152,19 @@ namespace torneTec.PlatformManagement.PlatformObjects
                 case PlatformInformation.PortAddress:
                 case PlatformInformation.PhsBusAddress:
                 case PlatformInformation.CldBoardnr:
-                case PlatformInformation.IPAddressOrHostname:
-                case PlatformInformation.NetClient:
                 case PlatformInformation.InterfaceConnectionType:
                 case PlatformInformation.Plugin_State:
                 case PlatformInformation.ProcessorState:
                 case PlatformInformation.PiPlatformApplicationState:
-                case PlatformInformation.SerialNumber:
                 case PlatformInformation.ClibConnectionType:
                 case PlatformInformation.IsPrimaryCore:
                 case PlatformInformation.PhysicalPlatformType:
                     return true;
+                case PlatformInformation.IPAddressOrHostname:
+                case PlatformInformation.NetClient:
+                case PlatformInformation.SerialNumber:
+                    // A bus board has no address, a board may have no serial number.
+                    return GetPlatformInformationInternal(poInformation) != null;
                 default:
                     return base.HasPlatformInformationInternal(poInformation);
             }
