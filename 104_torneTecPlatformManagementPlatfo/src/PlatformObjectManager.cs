@@ -130,9 +130,19 @@ namespace torneTec.PlatformManagement.Coordinator
             return platformType.ToString();
         }
 
-        public string CreatePlatformName(string name)
+        public string CreatePlatformName(string name) => CreatePlatformName(name, known => true);
+
+        /// <summary>
+        /// The name, else the first of name_2, name_3, ... that no platform of this session holds,
+        /// nor a platform of the recent hardware unless it is the board to be registered.
+        /// </summary>
+        private string CreatePlatformName(string name, Func<IPlatformRegisterInfo, bool> isTheBoard)
         {
             var taken = new HashSet<string>(Platforms.Select(p => p.PoName), StringComparer.OrdinalIgnoreCase);
+            lock (recentHardware)
+            {
+                taken.UnionWith(recentHardware.Where(known => known.Name != null && !isTheBoard(known)).Select(known => known.Name));
+            }
             if (!taken.Contains(name))
             {
                 return name;
@@ -194,7 +204,10 @@ namespace torneTec.PlatformManagement.Coordinator
         {
             if (string.IsNullOrEmpty(name))
             {
-                name = CreatePlatformName(GetDefaultName(platformType));
+                var board = creationInfo?.CreationInfo ?? new Dictionary<string, object>();
+                name = CreatePlatformName(GetDefaultName(platformType), known => PlatformManagementPlatformTypes.TryParse(known.PlatformType, out PlatformType type) && type == platformType
+                    && Equals(known.IPAddress, board.TryGetValue("IPAddress", out object address) ? address : null) && Equals(known.ConnectionType, board.TryGetValue("ConnectionType", out object connection) ? connection : null)
+                    && Equals(known.PortAddress, board.TryGetValue("PortAddress", out object port) ? port : null));
             }
             else if (!IsValidCustomName(name) || Platforms.Any(p => string.Equals(p.PoName, name, StringComparison.OrdinalIgnoreCase)))
             {

@@ -1,7 +1,7 @@
 // An example automation client: it does a client's part through 042's IPmPlatformManagement on
 // the automation root (PlatformManagementRoot) and runs its verbs in order, e.g.
 //   PmAutomationClient register VEOS 127.0.0.1 list load VEOS app.osa start state stop unload
-// (tree and menu <command> show the selected platform's tree and click a command of its node menu)
+// (tree and menu <command> [<node>] show the selected platform's tree and click a command of a node's menu, the root's by default)
 // (refresh registers the platforms of the recent hardware that an earlier start registered).
 // Each platform family adds its verbs to the table; the PHS boards:
 //   PmAutomationClient register DS1401 10.0.0.5 phs-load MicroAutoBox app.ppc phs-app phs-stop phs-clear-flash
@@ -33,7 +33,7 @@ namespace torneTec.PlatformManagement.PmAutomationClient
             ["list"] = Verb(0, a => List()),
             ["select"] = Verb(1, a => platform = root.Platforms.Item(a[0])),
             ["tree"] = Verb(0, a => PrintTree(Platform.Root, string.Empty)),
-            ["menu"] = Verb(1, a => Menu((PlatformObjects.MenuCommands)Enum.Parse(typeof(PlatformObjects.MenuCommands), a[0], true))),
+            ["menu"] = Verb(1, a => Menu((PlatformObjects.MenuCommands)Enum.Parse(typeof(PlatformObjects.MenuCommands), a[0], true), a.Length > 1 ? a[1] : null)),
             ["wait"] = Verb(1, a => System.Threading.Thread.Sleep((int)(double.Parse(a[0], System.Globalization.CultureInfo.InvariantCulture) * 1000))),
             // VEOS
             ["load"] = Verb(2, a => { platform = root.Platforms.Item(a[0]); Veos.LoadRealtimeApplication(Path.GetFullPath(a[1])); }),
@@ -44,7 +44,7 @@ namespace torneTec.PlatformManagement.PmAutomationClient
             ["unload"] = Verb(0, a => VeosApplication.Unload()),
             ["state"] = Verb(0, a => Console.WriteLine(Veos.RealTimeApplications.Count == 0 ? "Unloaded" : VeosApplication.State.ToString())),
             ["options"] = Verb(0, a => PrintOptions(Veos.SimulationTimeOptions)),
-            ["set"] = Verb(2, a => typeof(IPmVEOSSimulationTimeOptions).GetProperty(a[0]).SetValue(Veos.SimulationTimeOptions, a[1])),
+            ["set"] = Verb(2, a => (typeof(IPmVEOSSimulationTimeOptions).GetProperty(a[0]) ?? throw new ArgumentException("Unknown option " + a[0] + ". Options: " + string.Join(", ", typeof(IPmVEOSSimulationTimeOptions).GetProperties().Select(p => p.Name)))).SetValue(Veos.SimulationTimeOptions, a[1])),
             // XIL MA-Port
             ["xil-implementations"] = Verb(1, a => { foreach (var i in XilImplementations(XilRegisterInfo(a[0]))) Console.WriteLine(i.VendorName + "\t" + i.ProductName + "\t" + i.ProductVersion + "\t" + i.Version); }),
             ["xil-register"] = Verb(2, a => XilRegister(a[0], a[1])),
@@ -81,7 +81,7 @@ namespace torneTec.PlatformManagement.PmAutomationClient
             ["smart-state"] = Verb(0, a => Console.WriteLine(((IPmRealTimeApplications)Get(platform, "RealTimeApplications")).Count == 0 ? "Unloaded" : SmartApplication.Name + " " + SmartApplication.State)),
             ["htfx"] = Verb(1, a => ((IPmRegisteredSCALEXIOPlatform)platform).InitializeHardwareConfiguration(Path.GetFullPath(a[0]))),
             ["processor-names"] = Verb(0, a => PrintProcessorNames()),
-            ["processor-name"] = Verb(3, a => processorNames.Item(a[0]).Item(a[1]).Name = a[2]),
+            ["processor-name"] = Verb(3, a => (processorNames ?? (processorNames = ((IPmRegisteredDS1007Platform)platform).GetProcessorNames())).Item(a[0]).Item(a[1]).Name = a[2]),
             ["apply-processor-names"] = Verb(0, a => Console.WriteLine("Applied: " + ((IPmRegisteredDS1007Platform)platform).ApplyProcessorNames(processorNames))),
             ["further-processing"] = Verb(1, a => Console.WriteLine(a[0] + ": " + ((InterfaceDefinitions.PlatformManagement.IPlatformFurtherProcessing)Platform).PlatformFurtherProcessing((InterfaceDefinitions.PlatformManagement.SubsequentWorkId)Enum.Parse(typeof(InterfaceDefinitions.PlatformManagement.SubsequentWorkId), a[0])))),
             // Firmware (019 through the coordinator's feature UpdateFirmwareProvider2)
@@ -118,9 +118,9 @@ namespace torneTec.PlatformManagement.PmAutomationClient
                 var unit = units.Current;
                 var identification = Get(unit, "Identification");
                 Console.WriteLine(Get(unit, "UniqueName") + "\t" + Get(identification, "IPAddress") + "\t" + Get(identification, "MACAddress"));
-                var ioUnits = unit.GetType().GetInterfaces().Any(i => i.GetProperty("IOUnits") != null) ? (System.Collections.IEnumerable)Get(unit, "IOUnits") : new object[0];
-                foreach (var ioUnit in ioUnits)
-                    Console.WriteLine("  " + Get(ioUnit, "Name"));
+                if (unit.GetType().GetInterfaces().Any(i => i.GetProperty("IOPlatforms") != null))
+                    foreach (IPmIOPlatform ioUnit in (IPmIOPlatforms)Get(unit, "IOPlatforms"))
+                        Console.WriteLine("  " + ioUnit.Name);
             }
         }
 
@@ -188,16 +188,18 @@ namespace torneTec.PlatformManagement.PmAutomationClient
                         Console.Error.WriteLine("Unknown verb or missing arguments: " + args[i] + ". Verbs: " + string.Join(", ", Verbs.Keys));
                         return 1;
                     }
+                    // menu's node, where one follows its command
+                    int count = verb.Item1 + (string.Equals(args[i], "menu", StringComparison.OrdinalIgnoreCase) && i + 2 < args.Length && !Verbs.ContainsKey(args[i + 2]) ? 1 : 0);
                     try
                     {
-                        verb.Item2(args.Skip(i + 1).Take(verb.Item1).ToArray());
+                        verb.Item2(args.Skip(i + 1).Take(count).ToArray());
                     }
                     catch (Exception ex)
                     {
                         Console.Error.WriteLine(args[i] + " failed: " + (ex.InnerException ?? ex).Message);
                         return 1;
                     }
-                    i += verb.Item1 + 1;
+                    i += count + 1;
                 }
             }
             return 0;
@@ -240,22 +242,32 @@ namespace torneTec.PlatformManagement.PmAutomationClient
         }
 
         /// <summary>
-        /// A command of the platform's node menu, as a user clicks it: only where it is enabled, and
-        /// the user confirms what the command asks.
+        /// A command of the menu of the platform's node of the name (the root where none is given),
+        /// as a user clicks it: only where it is enabled, and the user confirms what the command asks.
         /// </summary>
-        private static void Menu(PlatformObjects.MenuCommands command)
+        private static void Menu(PlatformObjects.MenuCommands command, string nodeName)
         {
-            if (!Platform.GetMenuItemEnabled(Platform.Root, (int)command))
+            var node = nodeName == null ? Platform.Root : Node(Platform.Root, nodeName) ?? throw new ArgumentException("The tree has no node " + nodeName + ".");
+            if (!Platform.GetMenuItemEnabled(node, (int)command))
                 throw new InvalidOperationException("The menu command " + command + " is disabled.");
             messageHandler.SetDisplayService(new ConfirmingUser());
             try
             {
-                Platform.InvokeMenuCommand(Platform.Root, (int)command);
+                Platform.InvokeMenuCommand(node, (int)command);
             }
             finally
             {
                 messageHandler.SetDisplayService(null);
             }
+        }
+
+        /// <summary>The highest node of the name below the root (a child shares the root's name), else the root of that name.</summary>
+        private static InterfaceDefinitions.PlatformManagement.PlatformInterfaces.IHardwareNode Node(InterfaceDefinitions.PlatformManagement.PlatformInterfaces.IHardwareNode root, string name)
+        {
+            for (var level = root.Children.ToList(); level.Count > 0; level = level.SelectMany(node => node.Children).ToList())
+                foreach (var node in level.Where(node => string.Equals(node.Name, name, StringComparison.OrdinalIgnoreCase)))
+                    return node;
+            return string.Equals(root.Name, name, StringComparison.OrdinalIgnoreCase) ? root : null;
         }
 
         /// <summary>The user who clicked a menu command: answers a message it is shown with Yes where it asks so, else OK.</summary>

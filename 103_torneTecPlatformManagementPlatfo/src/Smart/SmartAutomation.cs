@@ -147,7 +147,7 @@ namespace torneTec.PlatformManagement.PlatformObjects.Automation
 
         public override void LoadRealTimeApplicationToFlash(string ApplicationFullPath)
         {
-            LoadApplication(ApplicationFullPath, LoadOption.LoadToFlash);
+            LoadApplication(ApplicationFullPath, LoadOption.LoadToFlash | LoadOption.LoadAndStart);
         }
 
         public override void ClearCompleteFlash()
