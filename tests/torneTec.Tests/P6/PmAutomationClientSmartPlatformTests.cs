@@ -70,7 +70,7 @@ namespace torneTec.Tests.P6
             {
                 var result = run.Client("register SCALEXIO 10.2.0.1 units smart-load SCALEXIO sx.rta smart-state smart-stop smart-state smart-unload smart-state");
                 Assert.True(result.ExitCode == 0, result.Output);
-                Assert.Contains("RTPC1\t10.2.0.1\t00:11:22:33:44:55\nRTPC2\t10.2.0.2\t\n", result.Output);
+                Assert.Contains("RTPC1\t10.2.0.1\t00:11:22:33:44:55\n  DS2655\n  eth1\n  sw1\nRTPC2\t10.2.0.2\t\n", result.Output);
                 Assert.Contains("sx Running\nsx Stopped\nUnloaded", result.Output);
                 Assert.Null(run.Unit("SX1").Element("Application"));
             }
