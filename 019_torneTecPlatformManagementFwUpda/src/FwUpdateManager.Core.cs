@@ -574,10 +574,10 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             {
                 fw_update_manager_update_server_process_start(ProcessId, data.FWDataDirectoryAbsolute);
             }
-            if (data.defaultArchiveFlag)
+            if (data.defaultArchiveFlag || data.internalBaseFwUpdaterMode)
             {
                 // The archive handler hands the board to the updater of another archive only: the
-                // updater of a default archive learns it here.
+                // updater taken from a default archive (a SCALEXIO's internal one too) learns it here.
                 data.BaseFwUpdater.fw_updater_cmd_board_type_check_ok(data.PlatformConnectionInfo);
             }
             List<Dictionary<string, string>> inventory;

@@ -196,7 +196,6 @@ namespace torneTec.PlatformManagement.Automation
         /// Names that the platform and firmware parts use for the types above.
         /// </summary>
         DS1401 = MABX,
-        ScaleXIO = SCALEXIO,
         Veos = VEOS,
         Simulation = VEOS,
 

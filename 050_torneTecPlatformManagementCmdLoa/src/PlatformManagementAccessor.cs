@@ -317,7 +317,7 @@ namespace torneTec.PlatformManagement.CmdLoader
                         // These four types are registered wrapped in their cluster type with the
                         // new board as its only child. For example, a DS1007 at a given address
                         // becomes a DS1007CLUSTER containing that single DS1007.
-                        if (platformTypeInt == (int)PlatformType.ScaleXIO || platformTypeInt == (int)PlatformType.DS1007 || platformTypeInt == (int)PlatformType.DS1202 || platformTypeInt == (int)PlatformType.DS1403)
+                        if (platformTypeInt == (int)PlatformType.SCALEXIO || platformTypeInt == (int)PlatformType.DS1007 || platformTypeInt == (int)PlatformType.DS1202 || platformTypeInt == (int)PlatformType.DS1403)
                         {
                             //Create a register info to search in accordance with cluster-Platform
                             var clusterRegInfo = new PlatformRegisterInfo();
@@ -326,7 +326,7 @@ namespace torneTec.PlatformManagement.CmdLoader
                             {
                                 clusterRegInfo.PlatformType = PlatformManagementPlatformTypes.DS1007CLUSTER;
                             }
-                            else if (platformTypeInt == (int)PlatformType.ScaleXIO)
+                            else if (platformTypeInt == (int)PlatformType.SCALEXIO)
                             {
                                 clusterRegInfo.PlatformType = PlatformManagementPlatformTypes.SCALEXIOCLUSTER;
                             }
@@ -578,7 +578,7 @@ namespace torneTec.PlatformManagement.CmdLoader
                                 }
                             }
                         }
-                        else if (iterator.ProvidedPlatformType == PlatformType.ScaleXIO || iterator.ProvidedPlatformType == PlatformType.DS1007 || iterator.ProvidedPlatformType == PlatformType.DS1202 || iterator.ProvidedPlatformType == PlatformType.DS1403)
+                        else if (iterator.ProvidedPlatformType == PlatformType.SCALEXIO || iterator.ProvidedPlatformType == PlatformType.DS1007 || iterator.ProvidedPlatformType == PlatformType.DS1202 || iterator.ProvidedPlatformType == PlatformType.DS1403)
                         {
                             platformInfoNet += "\n" + twoSteps;
 
@@ -802,7 +802,7 @@ namespace torneTec.PlatformManagement.CmdLoader
             switch (platformTypeInput)
             {
                 case PlatformTypeInput.DS1401: return (int)PlatformType.DS1401;
-                case PlatformTypeInput.SCALEXIO: return (int)PlatformType.ScaleXIO;
+                case PlatformTypeInput.SCALEXIO: return (int)PlatformType.SCALEXIO;
                 case PlatformTypeInput.DS1007: return (int)PlatformType.DS1007;
                 case PlatformTypeInput.VEOS: return (int)PlatformType.VEOS;
                 case PlatformTypeInput.DS1202: return (int)PlatformType.DS1202;

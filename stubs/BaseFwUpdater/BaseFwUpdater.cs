@@ -23,6 +23,9 @@ namespace torneTec.Simulation
         /// <summary>The interface version of the updater, which the archive names as UPDATE_DLL_VERSION.</summary>
         public const uint Version = 1;
 
+        /// <summary>The interface version under which 019 loads a SCALEXIO's updater from its default archive (SCALEXIOBaseFwUpdater4.dll).</summary>
+        public const uint SCALEXIOVersion = 4;
+
         private const uint Error = uint.MaxValue;
 
         private const int EntriesPerElement = 5;
@@ -51,7 +54,7 @@ namespace torneTec.Simulation
             public uint Progress;
         }
 
-        public static bool fw_updater_cmd_version_check_ok(uint version) => version == Version;
+        public static bool fw_updater_cmd_version_check_ok(uint version) => version == Version || version == SCALEXIOVersion;
 
         public static void fw_updater_cmd_host_version_set(uint major, uint minor)
         {
@@ -109,10 +112,13 @@ namespace torneTec.Simulation
         }
 
         /// <summary>
-        /// Reads the board's firmware (its Firmware elements: Type, Version, Description, Group)
+        /// Reads the board's firmware (its Firmware elements: Type, Version, Description, Group;
+        /// a SCALEXIO unit's with those of the other units of its cluster, each its unit's group)
         /// into entries of five per element: FW_TYPE, ARC_VERSION, FW_GROUP_ID,
         /// DESCRIPTION_TEXT_SYSTEM, FW_UPDATE_ORDER, each "\a KEY \a value \a extra". Net client
-        /// 0.0.0.0 (the offline inventory) gives the archive's components at version 0.0.0.
+        /// 0.0.0.0 (a smart platform's view of archive and hardware) reads the board of the
+        /// connection; without one (the offline inventory) it gives the archive's components at
+        /// version 0.0.0.
         /// </summary>
         public static uint fw_updater_cmd_inventory_read(uint serverId, uint inventoryMode, string dataDirectory, string descriptionFile, string netClient, out uint numberOfEntries, out uint entriesPerGroup, out uint numberOfGroups)
         {
@@ -120,8 +126,9 @@ namespace torneTec.Simulation
             Server server = Get(serverId);
             if (server == null)
                 return Error;
-            List<XElement> firmware;
-            if (netClient == "0.0.0.0")
+            List<XElement> firmware, units = new List<XElement>();
+            XElement board = FindBoard(SimulatedHardware.Read(), netClient == "0.0.0.0" ? null : netClient);
+            if (board == null && netClient == "0.0.0.0")
             {
                 firmware = ArchiveComponents(dataDirectory ?? server.DataDirectory)
                     .Select(c => new XElement("Firmware", new XAttribute("Type", c["FW_TYPE"]), new XAttribute("Version", "0.0.0"), new XAttribute("Description", c.ContainsKey("DESCRIPTION_TEXT_SYSTEM") ? c["DESCRIPTION_TEXT_SYSTEM"] : c["FW_TYPE"])))
@@ -130,14 +137,14 @@ namespace torneTec.Simulation
             }
             else
             {
-                XElement board = FindBoard(SimulatedHardware.Read(), netClient);
                 if (board == null)
                 {
                     server.State = 2;
                     return Error;
                 }
                 server.BoardName = (string)board.Attribute("Name");
-                firmware = board.Elements("Firmware").ToList();
+                units = Units(board).ToList();
+                firmware = units.Elements("Firmware").ToList();
             }
             server.Firmware = firmware;
             server.Entries = new List<string>();
@@ -147,7 +154,7 @@ namespace torneTec.Simulation
                 string type = (string)element.Attribute("Type");
                 server.Entries.Add("\aFW_TYPE\a" + type + "\a");
                 server.Entries.Add("\aARC_VERSION\a" + ((string)element.Attribute("Version") ?? "0.0.0") + "\a" + index);
-                server.Entries.Add("\aFW_GROUP_ID\aROOT\b" + ((string)element.Attribute("Group") ?? server.BoardName ?? "Board") + "\aID: 0");
+                server.Entries.Add("\aFW_GROUP_ID\aROOT\b" + ((string)element.Attribute("Group") ?? (string)element.Parent?.Attribute("Name") ?? "Board") + "\aID: " + Math.Max(0, units.IndexOf(element.Parent)));
                 server.Entries.Add("\aDESCRIPTION_TEXT_SYSTEM\a" + ((string)element.Attribute("Description") ?? type) + "\a");
                 server.Entries.Add("\aFW_UPDATE_ORDER\a" + index + "\a");
             }
@@ -180,15 +187,16 @@ namespace torneTec.Simulation
             if (server == null || server.BoardName == null || server.State == 1)
                 return Error;
             List<Dictionary<string, string>> components = ArchiveComponents(dataDirectory ?? server.DataDirectory);
-            var selected = Enumerable.Range(0, Math.Min(selectedElements.Length, server.Firmware.Count)).Where(i => selectedElements[i] == '1').Select(i => (string)server.Firmware[i].Attribute("Type")).ToList();
+            var selected = Enumerable.Range(0, Math.Min(selectedElements.Length, server.Firmware.Count)).Where(i => selectedElements[i] == '1').Select(i => server.Firmware[i]).ToList();
             server.State = 1;
             server.Progress = 0;
             new Thread(() =>
             {
                 try
                 {
-                    foreach (string type in selected)
+                    foreach (XElement element in selected)
                     {
+                        string type = (string)element.Attribute("Type"), unit = (string)element.Parent.Attribute("Name");
                         Dictionary<string, string> component = components.FirstOrDefault(c => string.Equals(c["FW_TYPE"], type, StringComparison.OrdinalIgnoreCase));
                         if (component == null || !component.ContainsKey("VERSION"))
                             throw new InvalidOperationException("The archive holds no firmware for " + type + ".");
@@ -200,7 +208,7 @@ namespace torneTec.Simulation
                         bool written = false;
                         SimulatedHardware.Update(document =>
                         {
-                            XElement firmware = document.Root.Elements("Board").Where(b => (string)b.Attribute("Name") == server.BoardName && (string)b.Attribute("Plugged") != "false")
+                            XElement firmware = document.Root.Elements("Board").Where(b => (string)b.Attribute("Name") == unit && (string)b.Attribute("Plugged") != "false")
                                 .Elements("Firmware").FirstOrDefault(f => (string)f.Attribute("Type") == type);
                             if (firmware != null)
                             {
@@ -209,7 +217,7 @@ namespace torneTec.Simulation
                             }
                         });
                         if (!written)
-                            throw new InvalidOperationException("The board " + server.BoardName + " does not answer.");
+                            throw new InvalidOperationException("The board " + unit + " does not answer.");
                         server.Progress = 100;
                     }
                     server.State = 0;
@@ -311,6 +319,10 @@ namespace torneTec.Simulation
             }
             return boards.FirstOrDefault(b => string.Equals((string)b.Attribute("Type"), type, StringComparison.OrdinalIgnoreCase));
         }
+
+        /// <summary>The board and, where it is a unit of a cluster (a SCALEXIO system), the other units of its cluster, in their order.</summary>
+        private static IEnumerable<XElement> Units(XElement board)
+            => board.Attribute("Cluster") == null ? new[] { board } : board.Parent.Elements("Board").Where(b => (string)b.Attribute("Cluster") == (string)board.Attribute("Cluster") && (string)b.Attribute("Plugged") != "false");
 
         /// <summary>The sections of the archive description: the archive's own first, then one a component.</summary>
         private static List<Dictionary<string, string>> Sections(string dataDirectory)
