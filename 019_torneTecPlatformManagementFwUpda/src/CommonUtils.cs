@@ -463,9 +463,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             }
             else if (platformType.Equals("MABX", StringComparison.InvariantCultureIgnoreCase) == true)
             {
-                // "MABX" has no value of its own here and maps to UNDEFINED, which the reverse
-                // conversion turns back into "MABX".
-                RetVal = FwEnumValues.UNDEFINED;
+                RetVal = PlatformType.MABX;
             }
             else if (platformType.Equals("SCALEXIO", StringComparison.InvariantCultureIgnoreCase) == true)
             {

@@ -1159,6 +1159,12 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                     if (entryTagSplit[1].Equals("ARC_VERSION"))
                     {
                         DataElement.Add("ARC_ELEMENT_ID", entryTagSplit[3]);
+                        // Bit 0x10 of the element id marks custom firmware (see FwManagerCustomFirmwarePreserveCheck).
+                        uint elementId;
+                        if (uint.TryParse(entryTagSplit[3], out elementId) && (elementId & 0x10) > 0)
+                        {
+                            PlatformData.customFirmwarePresent = true;
+                        }
                     }
                 }
                 // FW_DISPLAY_ORDER keeps the order in which elements were read, before the sort

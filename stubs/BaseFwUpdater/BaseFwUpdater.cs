@@ -110,7 +110,7 @@ namespace torneTec.Simulation
 
         /// <summary>
         /// Reads the board's firmware (its Firmware elements: Type, Version, Description, Group)
-        /// into entries of five per element: FW_TYPE, ARC_VERSION, FW_GROUP_ID,
+        /// into entries of five per element: FW_TYPE, ARC_VERSION (its extra the element id, 0x10 for Custom="true"), FW_GROUP_ID,
         /// DESCRIPTION_TEXT_SYSTEM, FW_UPDATE_ORDER, each "\a KEY \a value \a extra". Net client
         /// 0.0.0.0 (the offline inventory) gives the archive's components at version 0.0.0.
         /// </summary>
@@ -146,7 +146,7 @@ namespace torneTec.Simulation
                 XElement element = firmware[index];
                 string type = (string)element.Attribute("Type");
                 server.Entries.Add("\aFW_TYPE\a" + type + "\a");
-                server.Entries.Add("\aARC_VERSION\a" + ((string)element.Attribute("Version") ?? "0.0.0") + "\a" + index);
+                server.Entries.Add("\aARC_VERSION\a" + ((string)element.Attribute("Version") ?? "0.0.0") + "\a" + (IsCustom(element) ? 0x10 : 0));
                 server.Entries.Add("\aFW_GROUP_ID\aROOT\b" + ((string)element.Attribute("Group") ?? server.BoardName ?? "Board") + "\aID: 0");
                 server.Entries.Add("\aDESCRIPTION_TEXT_SYSTEM\a" + ((string)element.Attribute("Description") ?? type) + "\a");
                 server.Entries.Add("\aFW_UPDATE_ORDER\a" + index + "\a");
@@ -172,7 +172,7 @@ namespace torneTec.Simulation
         /// <summary>
         /// Starts flashing the inventory elements marked 1 in the selection: each takes the
         /// version of the archive's component of its type, written into the simulated board when
-        /// its progress reaches 100 (about a second an element).
+        /// its progress reaches 100 (about a second an element); replacement flag 2 keeps custom firmware.
         /// </summary>
         public static uint fw_updater_cmd_update_selected(uint serverId, uint replacementFlag, string dataDirectory, string descriptionFile, string netClient, string selectedElements)
         {
@@ -180,7 +180,7 @@ namespace torneTec.Simulation
             if (server == null || server.BoardName == null || server.State == 1)
                 return Error;
             List<Dictionary<string, string>> components = ArchiveComponents(dataDirectory ?? server.DataDirectory);
-            var selected = Enumerable.Range(0, Math.Min(selectedElements.Length, server.Firmware.Count)).Where(i => selectedElements[i] == '1').Select(i => (string)server.Firmware[i].Attribute("Type")).ToList();
+            var selected = Enumerable.Range(0, Math.Min(selectedElements.Length, server.Firmware.Count)).Where(i => selectedElements[i] == '1' && !(replacementFlag == 2 && IsCustom(server.Firmware[i]))).Select(i => (string)server.Firmware[i].Attribute("Type")).ToList();
             server.State = 1;
             server.Progress = 0;
             new Thread(() =>
@@ -324,6 +324,9 @@ namespace torneTec.Simulation
         }
 
         private static Dictionary<string, string> ArchiveSection(string dataDirectory) => Sections(dataDirectory).FirstOrDefault() ?? new Dictionary<string, string>();
+
+        /// <summary>A component marked Custom="true" is custom firmware: an update with replacement flag 2 keeps it.</summary>
+        private static bool IsCustom(XElement firmware) => (string)firmware.Attribute("Custom") == "true";
 
         private static List<Dictionary<string, string>> ArchiveComponents(string dataDirectory) => Sections(dataDirectory).Skip(1).Where(c => c.ContainsKey("FW_TYPE")).ToList();
     }

@@ -13,7 +13,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
         public const PlatformType PlatformUndefined = (PlatformType)120;
         public const PlatformType eUndefinedPlatform = (PlatformType)121;
         public const PlatformType Unknwon = (PlatformType)122;
-        public const PlatformType MicroAutobox3 = (PlatformType)123;
+        public const PlatformType MicroAutobox3 = PlatformType.DS1403;
         public const PlatformType ds1006 = (PlatformType)101;
         public const PlatformType DS1006_Core = (PlatformType)102;
         public const PlatformType DS6001 = (PlatformType)103;

@@ -67,7 +67,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
         eFW_CMD_MOD_SILENT_EXCLUSIVE_LOCK = eFW_CMD_MOD_SILENT | eFW_CMD_MOD_EXCLUSIVE_LOCK,
         eFW_CMD_MOD_SILENT_REBOOT = 4,
         eFW_CMD_MOD_OVERWRITE_CUSTOM = 8,
-        FORCE_ACTION_ON_SKIPPED_ELEMENTS = 16,
+        FORCE_ACTION_ON_SKIPPED_ELEMENTS = eFW_CMD_MOD_EXCLUSIVE_LOCK,
     }
 
     /// <summary>Whether a started command list still runs.</summary>
