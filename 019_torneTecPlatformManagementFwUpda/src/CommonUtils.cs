@@ -216,7 +216,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
         }
 
         /// <summary>
-        /// For SCALEXIO and MABX_III connections, every entry skips the newer-version check and the
+        /// For SCALEXIO and DS1403 (MicroAutoBox III) connections, every entry skips the newer-version check and the
         /// connection records this.
         /// </summary>
         public static void FwManagerSCALEXIOIgnoreNewVersionCheck(PlatformConnectionData Pfcd)
@@ -360,7 +360,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
         }
 
         /// <summary>
-        /// SCALEXIO and MABX_III platforms are the ones this check treats as smart API update
+        /// SCALEXIO and DS1403 (MicroAutoBox III) platforms are the ones this check treats as smart API update
         /// platforms; comparison ignores case.
         /// </summary>
         public static Boolean SmartAPIUpdatePlatformCheck(PlatformConnectionData Pfcd)
@@ -373,7 +373,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                 try
                 {
                     if (platform_type.Equals(PlatformType.SCALEXIO.ToString(), StringComparison.InvariantCultureIgnoreCase) == true ||
-                        platform_type.Equals(PlatformType.MABX_III.ToString(), StringComparison.InvariantCultureIgnoreCase) == true)
+                        platform_type.Equals(PlatformType.DS1403.ToString(), StringComparison.InvariantCultureIgnoreCase) == true)
                     {
                         RetVal = true;
                     }
@@ -397,7 +397,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             try
             {
                 if (platformName.Equals(PlatformType.SCALEXIO.ToString(), StringComparison.InvariantCultureIgnoreCase) == true ||
-                    platformName.Equals(PlatformType.MABX_III.ToString(), StringComparison.InvariantCultureIgnoreCase) == true)
+                    platformName.Equals(PlatformType.DS1403.ToString(), StringComparison.InvariantCultureIgnoreCase) == true)
                 {
                     RetVal = true;
                 }
@@ -417,7 +417,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             try
             {
                 if (platformType == PlatformType.SCALEXIO ||
-                    platformType == PlatformType.MABX_III)
+                    platformType == PlatformType.DS1403)
                 {
                     RetVal = true;
                 }
@@ -469,16 +469,16 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             {
                 RetVal = PlatformType.SCALEXIO;
             }
-            else if (platformType.Equals(PlatformType.MABX_III.ToString(), StringComparison.InvariantCultureIgnoreCase) == true)
+            else if (platformType.Equals(PlatformType.DS1403.ToString(), StringComparison.InvariantCultureIgnoreCase) == true)
             {
-                RetVal = PlatformType.MABX_III;
+                RetVal = PlatformType.DS1403;
             }
   
             return RetVal;
         }
 
         /// <summary>
-        /// Display names; MABX_III shows as "MABX III" with a space, unlike its enum name.
+        /// Display names; DS1403 shows as "MABX III".
         /// </summary>
         public static string FwManagerPlatformTypeToStringConvert(PlatformType platformType)
         {
@@ -516,7 +516,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
             {
                 RetVal = "SCALEXIO";
             }
-            else if (platformType == PlatformType.MABX_III)
+            else if (platformType == PlatformType.DS1403)
             {
                 RetVal = "MABX III";
             }

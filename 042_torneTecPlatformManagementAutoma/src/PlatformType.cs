@@ -204,7 +204,7 @@ namespace torneTec.PlatformManagement.Automation
         /// Types that the platform and firmware parts name beside the ones above.
         /// </summary>
         TestSimulator = 35,
-        MABX_III = DS1403,
+        MABX_III = 36,
         MicroLabBox = 37,
         XILSimulator = 38,
         MicroLabBoxNet = MicroLabBox,
