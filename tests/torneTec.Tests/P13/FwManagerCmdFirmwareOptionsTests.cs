@@ -1,7 +1,9 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using torneTec.Tests.P3;
+using torneTec.Tests.P9;
 using Xunit;
 
 namespace torneTec.Tests.P13
@@ -48,18 +50,26 @@ namespace torneTec.Tests.P13
         }
 
         [Fact]
-        public void ArchiveSelectListsTheInstalledArchivesOfTheMicroAutoBoxIII()
+        public void TheMicroAutoBoxIIIListsAndTakesItsOwnInstalledArchive()
         {
             using (var run = new FwManagerCmdRun())
             {
                 run.AddMicroAutoBox("MicroAutoBoxIII", "10.2.0.3");
                 foreach (string file in new[] { run.HardwareFile, Path.Combine(run.Home, "data", "torneTec", "FwManagerCmd", "Settings.xml") })
                     File.WriteAllText(file, File.ReadAllText(file).Replace("Type=\"DS1401\"", "Type=\"DS1403\""));
-                InstallArchives(run, run.MakeArchive());
-                var result = run.Run("-v -ar -as -pl MicroAutoBoxIII", "q\n");
-                Assert.Contains("The following installed archives are available", result.Output);
-                Assert.Matches(@"\(1\)\s+DS1403FwArchive5\.0\.0\.arc\s+2026-A", result.Output);
-                Assert.DoesNotContain("DS1007FwArchive", result.Output);
+                InstallArchives(run, run.MakeArchive("DS1403"));
+                // The MicroAutoBox III's archive is of its type and, as a smart platform's, names the reboot wait.
+                string installed = Path.Combine(run.Home, "sets", "2026-A", "DS1403FwArchive", "DS1403FwArchive5.0.0.arc");
+                File.Delete(installed);
+                FwManagerCmdPartialArchiveAndRestoreTests.CopyArchive(Path.Combine(run.Home, "MABXFwArchive1.2.0.arc"), installed,
+                    description => new Regex("</SECTION>").Replace(description.Replace(">MABX<", ">DS1403<"), "<PARAM ID=\"UPDATE_CMD_REBOOT_WAIT_DURATION\"><VALUE>1</VALUE></PARAM></SECTION>", 1));
+                var listed = run.Run("-v -ar -as -pl MicroAutoBoxIII", "q\n");
+                Assert.Contains("The following installed archives are available", listed.Output);
+                Assert.Matches(@"\(1\)\s+DS1403FwArchive5\.0\.0\.arc\s+2026-A", listed.Output);
+                Assert.DoesNotContain("DS1007FwArchive", listed.Output);
+                var updated = run.Run("-u -si -pl MicroAutoBoxIII");
+                Assert.Contains("Archive filename: DS1403FwArchive5.0.0.arc", updated.Output);
+                Assert.Equal("1.2.0", run.VersionOnBoard("MicroAutoBoxIII", "BASE_FW"));
             }
         }
     }
