@@ -193,35 +193,30 @@ namespace torneTec.PlatformManagement.Automation
         GNSS = 34,
 
         /// <summary>
-        /// Names that the platform and firmware parts use for the types above.
+        /// Names that the platform and firmware parts use for the types above, and types that they
+        /// name beside them (TestSimulator, MABX_III, XILSimulator, MicroMicroNet, BypassPowerPc,
+        /// Unknown; MultiProcessorPlatform: a multiprocessor system of PHS processor boards;
+        /// PCIboardsMono: the PHS processor board that such systems of single-processor boards are
+        /// made of; Mp2Dualcore: a system of two cores of one board, never reset as a whole).
+        /// Under Mono the order of the names decides which name of a value ToString() gives: in this
+        /// order each value gives the name above (MABX as DS1401), SCALEXIO and DS1202 their own.
         /// </summary>
-        DS1401 = MABX,
-        Veos = VEOS,
-        Simulation = VEOS,
-
-        /// <summary>
-        /// Types that the platform and firmware parts name beside the ones above.
-        /// </summary>
-        TestSimulator = 35,
-        MABX_III = 36,
         MicroLabBox = DS1202,
+        Veos = VEOS,
+        DS1401 = MABX,
+        MicroMicroNet = 39,
+        TestSimulator = 35,
+        Hardware = MABX,
+        MABX_III = 36,
+        Simulation = VEOS,
+        PmDS1005 = DS1005,
         XILSimulator = 38,
         MicroLabBoxNet = MicroLabBox,
-        MicroMicroNet = 39,
-        BypassPowerPc = 40,
-        PmDS1005 = DS1005,
-        Hardware = MABX,
-
-        /// <summary>A multiprocessor system (of PHS processor boards).</summary>
         MultiProcessorPlatform = MultiProcessor,
-
-        /// <summary>The PHS processor board that multiprocessor systems of single-processor boards are made of.</summary>
-        PCIboardsMono = DS1006,
-
         Unknown = 41,
-
-        /// <summary>A multiprocessor system of two cores of one board (never reset as a whole).</summary>
-        Mp2Dualcore = 42
+        BypassPowerPc = 40,
+        Mp2Dualcore = 42,
+        PCIboardsMono = DS1006
 
 
 

@@ -93,16 +93,11 @@ namespace torneTec.PlatformManagement.Platforms
         {
             object result = null;
 
-            // Only the type and its string are changed here; every other entry, processor names
-            // included, comes from the base.
+            // Only the type string is changed here; every other entry, processor names included,
+            // comes from the base.
             if (poInformation == PlatformInformation.PlatformTypeString)
             {
                 result = Resources.Ds1202PlatformTypeString;
-            }
-            else if (poInformation == PlatformInformation.PlatformType)
-            {
-                // By name, as the firmware archives name it: DS1202 and MicroLabBox are one value.
-                result = Foundation.PlatformManagementPlatformTypes.DS1202;
             }
             else
             {

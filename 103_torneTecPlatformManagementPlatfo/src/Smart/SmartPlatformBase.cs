@@ -287,13 +287,12 @@ namespace torneTec.PlatformManagement.PlatformObjects
         protected bool IsMultiprocessor => ProcessingUnits.Count() > 1;
 
         /// <summary>
-        /// The builder of the platform's type beside the platform's class, named after it
-        /// (DS1007HardwareNodesBuilder for DS1007Platform, ...: the type's name may be another name
-        /// of its value), over the platform's entity in the data model.
+        /// The builder of the platform's type beside the platform's class (DS1007HardwareNodesBuilder
+        /// for the DS1007, ...), over the platform's entity in the data model.
         /// </summary>
         protected override HardwareNodesBuilder NewHardwareNodesBuilder(Func<string, string> uniqueStringGetter, Func<HardareNodeModifyReason, IHardwareNode, object, bool> modifyHandler)
         {
-            var builderClass = GetType().Assembly.GetType(GetType().Namespace + "." + GetType().Name.Replace("Platform", "HardwareNodesBuilder"), true);
+            var builderClass = GetType().Assembly.GetType(GetType().Namespace + "." + PlatformTypeInternal + "HardwareNodesBuilder", true);
             return (HardwareNodesBuilder)Activator.CreateInstance(builderClass, this, XmlParserInternal, uniqueStringGetter, modifyHandler, new Func<string, bool>(GetFromConfiguration), objectBase);
         }
     }
