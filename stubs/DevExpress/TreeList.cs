@@ -574,7 +574,7 @@ namespace DevExpress.XtraTreeList
             using (var b = new SolidBrush(ap.BackColor)) g.FillRectangle(b, textRect);
             if (ri is RepositoryItemCheckEdit)
               ControlPaint.DrawCheckBox(g, new Rectangle(textRect.Left + 3, textRect.Top + (rowHeight - 13) / 2, 13, 13), (CheckedValue(vi.EditValue) ? ButtonState.Checked : ButtonState.Normal) | (ri.ReadOnly || !ri.Enabled ? ButtonState.Inactive : ButtonState.Flat));
-            else if (vi.EditValue is Image img)
+            else if (ImageValue(vi.EditValue) is Image img)
               g.DrawImage(img, new Rectangle(textRect.Left + 2, textRect.Top + 1, Math.Min(img.Width, rowHeight - 2), Math.Min(img.Height, rowHeight - 2)));
             int right = textRect.Right;
             if (vi.ShowErrorIcon && vi.ErrorIcon != null)
@@ -583,7 +583,7 @@ namespace DevExpress.XtraTreeList
               g.DrawImage(vi.ErrorIcon, vi.ErrorIconBounds);
               right = vi.ErrorIconBounds.Left;
             }
-            if (!(ri is RepositoryItemCheckEdit) && !(vi.EditValue is Image))
+            if (!(ri is RepositoryItemCheckEdit) && ImageValue(vi.EditValue) == null)
               TextRenderer.DrawText(g, a.CellText, ap.Font ?? Font, new Rectangle(textRect.Left + 2, textRect.Top, Math.Max(0, right - textRect.Left - 2), textRect.Height), ap.ForeColor,
               TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine | TextFormatFlags.NoPrefix);
             if (foc && cb.Key == FocusedColumn && ActiveEditor == null) ControlPaint.DrawFocusRectangle(g, textRect);
@@ -600,6 +600,8 @@ namespace DevExpress.XtraTreeList
       var p = v?.GetType().GetProperty("Value");
       return p != null && p.GetValue(v) is bool w && w;
     }
+    /// <summary>An image value: an image, or the image a typed value (with a Value property) wraps.</summary>
+    static Image ImageValue(object v) { return v as Image ?? v?.GetType().GetProperty("Value")?.GetValue(v) as Image; }
     static bool SafeHasChildren(TreeListNode n) { try { return n.HasChildren; } catch { return false; } }
 
     internal static void DrawHeaderBox(Graphics g, Rectangle r, string caption, TreeListColumn c)
