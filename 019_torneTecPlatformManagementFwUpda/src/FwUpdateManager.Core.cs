@@ -800,19 +800,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
         /// </summary>
         private static string ProgramNameGet(Process process)
         {
-            try
-            {
-                if (!process.ProcessName.StartsWith("mono"))
-                {
-                    return process.ProcessName;
-                }
-                string exe = File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0').FirstOrDefault(arg => arg.EndsWith(".exe", StringComparison.OrdinalIgnoreCase));
-                return exe == null ? process.ProcessName : Path.GetFileNameWithoutExtension(exe);
-            }
-            catch (Exception)
-            {
-                return null;
-            }
+            return torneTec.SetupGen.Helpers.Processes.DsParentProcess.NamedAfterProgram(process)?.ProcessName;
         }
 
         /// <summary>The names of the platforms an update of the command list's platform touches.</summary>
