@@ -148,10 +148,12 @@ namespace torneTec.Common.Help.HelpInstallerHandler
 
         /// <summary>
         /// Stops accepting jobs, logs the code and ends the process with it; the return statement
-        /// is never reached.
+        /// is never reached. A second caller, such as the main thread whose message loop this call
+        /// ends, waits at the lock, so it has no log file open while Mono ends the process.
         /// </summary>
         public int Exit(int exitCode)
         {
+            Monitor.Enter(this);
             helpInstallerHandlerServiceHost?.SetReceiveReady(false);
             Environment.ExitCode = exitCode;
             Logger?.Log("Return code: " + Environment.ExitCode, HelpAbsLayerHelper.Logging.MessageType.Info);
