@@ -572,9 +572,10 @@ namespace DevExpress.XtraTreeList
             CustomDrawNodeCell?.Invoke(this, a);
             if (a.Handled) continue;
             using (var b = new SolidBrush(ap.BackColor)) g.FillRectangle(b, textRect);
+            var img = ImageValue(vi.EditValue);
             if (ri is RepositoryItemCheckEdit)
               ControlPaint.DrawCheckBox(g, new Rectangle(textRect.Left + 3, textRect.Top + (rowHeight - 13) / 2, 13, 13), (CheckedValue(vi.EditValue) ? ButtonState.Checked : ButtonState.Normal) | (ri.ReadOnly || !ri.Enabled ? ButtonState.Inactive : ButtonState.Flat));
-            else if (ImageValue(vi.EditValue) is Image img)
+            else if (img != null)
               g.DrawImage(img, new Rectangle(textRect.Left + 2, textRect.Top + 1, Math.Min(img.Width, rowHeight - 2), Math.Min(img.Height, rowHeight - 2)));
             int right = textRect.Right;
             if (vi.ShowErrorIcon && vi.ErrorIcon != null)
@@ -583,7 +584,7 @@ namespace DevExpress.XtraTreeList
               g.DrawImage(vi.ErrorIcon, vi.ErrorIconBounds);
               right = vi.ErrorIconBounds.Left;
             }
-            if (!(ri is RepositoryItemCheckEdit) && ImageValue(vi.EditValue) == null)
+            if (!(ri is RepositoryItemCheckEdit) && img == null)
               TextRenderer.DrawText(g, a.CellText, ap.Font ?? Font, new Rectangle(textRect.Left + 2, textRect.Top, Math.Max(0, right - textRect.Left - 2), textRect.Height), ap.ForeColor,
               TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine | TextFormatFlags.NoPrefix);
             if (foc && cb.Key == FocusedColumn && ActiveEditor == null) ControlPaint.DrawFocusRectangle(g, textRect);
