@@ -296,7 +296,7 @@ namespace torneTec.Simulation
         }
 
         /// <summary>
-        /// The board of the connection: by its address (the net client), serial number, bus
+        /// The board of the connection: by its address (the net client), serial number (a smart unit's Serial), bus
         /// address (a bus board's BusIndex × 0x10, as FwManagerCmd's -pa gives it, or its Clib
         /// board index, as a registered bus board gives it), name, or else the first board of the
         /// platform type (MABX is a DS1401).
@@ -310,7 +310,7 @@ namespace torneTec.Simulation
             if (!string.IsNullOrEmpty(netClient) || (connectionInfo.TryGetValue("NetClient", out value) && !string.IsNullOrEmpty(netClient = value)))
                 return boards.FirstOrDefault(b => (string)b.Attribute("Address") == netClient);
             if (connectionInfo.TryGetValue("SerialNumber", out value))
-                return boards.FirstOrDefault(b => (string)b.Attribute("SerialNumber") == value);
+                return boards.FirstOrDefault(b => ((string)b.Attribute("SerialNumber") ?? (string)b.Attribute("Serial")) == value);
             if (connectionInfo.TryGetValue("PhsBusAddress", out value))
                 return boards.FirstOrDefault(b => b.Attribute("BusIndex") != null && (((int)b.Attribute("BusIndex") * 0x10).ToString() == value || SimulatedHardware.BusBoardIndex(b).ToString() == value) && string.Equals((string)b.Attribute("Type"), type, StringComparison.OrdinalIgnoreCase));
             foreach (string key in new[] { "SubPlatformName", "PlatformName", "BoardName" })

@@ -147,6 +147,29 @@ namespace torneTec.PlatformManagement.PlatformObjects
 
         protected abstract ProcessingUnit NewProcessingUnit(IPlatformRegisterInfo puRegisterInfo, IObjectBase puObjectBase);
 
+        /// <summary>The platform's type as the firmware tools list it, its connection (the network) and its first unit's serial number.</summary>
+        protected override bool HasPlatformInformationInternal(PlatformInformation poInformation)
+        {
+            // A unit may have no serial number.
+            return poInformation == PlatformInformation.SerialNumber ? GetPlatformInformationInternal(poInformation) != null
+                : poInformation == PlatformInformation.PhysicalPlatformType || poInformation == PlatformInformation.ClibConnectionType || base.HasPlatformInformationInternal(poInformation);
+        }
+
+        protected override object GetPlatformInformationInternal(PlatformInformation poInformation)
+        {
+            switch (poInformation)
+            {
+                case PlatformInformation.PhysicalPlatformType:
+                    return GetPlatformInformation(PlatformInformation.PlatformType);
+                case PlatformInformation.ClibConnectionType:
+                    return InterfaceDefinitions.PlatformManagement.ClibAccess.ConnectionType.Network;
+                case PlatformInformation.SerialNumber:
+                    return processingUnits.Select(u => SmartSynchronizer.Instance.GetValue(u.ObjectBase, "SerialNumber")).FirstOrDefault();
+                default:
+                    return base.GetPlatformInformationInternal(poInformation);
+            }
+        }
+
         protected virtual bool CheckViewIsNetworkView() => platformView == PlatformView.PlatformViewNetwork;
 
         /// <summary>A setting of the platform's type in the product's configuration.</summary>

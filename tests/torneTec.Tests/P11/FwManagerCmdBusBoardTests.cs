@@ -14,10 +14,10 @@ namespace torneTec.Tests.P11
     [Collection("FwManagerCmd")]
     public class FwManagerCmdBusBoardTests
     {
-        private const string Firmware = "<Firmware Type=\"BASE_FW\" Version=\"{0}\"/><Firmware Type=\"IO_FPGA\" Version=\"3.0.0\"/>";
+        internal const string Firmware = "<Firmware Type=\"BASE_FW\" Version=\"{0}\"/><Firmware Type=\"IO_FPGA\" Version=\"3.0.0\"/>";
 
         /// <summary>FwManagerCmd's recent hardware (as CmdLoader writes it for its own): the platforms given.</summary>
-        private static void RecentHardware(FwManagerCmdRun run, string platforms)
+        internal static void RecentHardware(FwManagerCmdRun run, string platforms)
         {
             string settings = Path.Combine(run.Home, "data", "torneTec", "FwManagerCmd", "Settings.xml");
             Directory.CreateDirectory(Path.GetDirectoryName(settings));
@@ -25,7 +25,7 @@ namespace torneTec.Tests.P11
         }
 
         /// <summary>The run's archive (BASE_FW 1.2.0, IO_FPGA 3.1.0) as TYPE.arc for the platform type.</summary>
-        private static string Archive(FwManagerCmdRun run, string type)
+        internal static string Archive(FwManagerCmdRun run, string type)
         {
             string made = Path.Combine(run.Home, run.MakeArchive(type));
             FwManagerCmdPartialArchiveAndRestoreTests.CopyArchive(made, Path.Combine(run.Home, type + ".arc"), description => description.Replace(">MABX<", ">" + type + "<"));
