@@ -54,27 +54,36 @@ namespace ASAM.XIL.Implementation.Simulation
         public virtual object Value { get; set; }
     }
 
-    /// <summary>An element of a vector variable, named as the sub-element format "{0}[{1}]" names it.</summary>
+    /// <summary>
+    /// An element of a vector or matrix variable, named as the sub-element formats "{0}[{1}]" and
+    /// "{0}[{1}][{2}]" name it; a matrix element's name gives the row first (049 sizes a matrix with the
+    /// port's YSize, its row count, as X).
+    /// </summary>
     internal class SimElement : SimVariable
     {
         private readonly SimVariable vector;
         private readonly int index;
+        private readonly int row;
 
-        public SimElement(SimVariable vector, int index, string name)
+        public SimElement(SimVariable vector, int index, string name, int row = -1)
         {
             this.vector = vector;
             this.index = index;
+            this.row = row;
             Name = name;
-            DataType = vector.DataType - 5;
+            DataType = vector.DataType - (row < 0 ? 5 : 10);
             Writeable = vector.Writeable;
             AvailableTasks = vector.AvailableTasks;
         }
 
         public override object Value
         {
-            get => ((Array)vector.Value).GetValue(index);
-            set => ((Array)vector.Value).SetValue(value, index);
+            get => Elements.GetValue(index);
+            set => Elements.SetValue(value, index);
         }
+
+        /// <summary>The vector, or the matrix row that holds the element.</summary>
+        private Array Elements => (Array)(row < 0 ? vector.Value : ((Array)vector.Value).GetValue(row));
     }
 
     internal class SimModel

@@ -310,12 +310,14 @@ namespace ASAM.XIL.Implementation.Simulation
         internal SimVariable Find(string variableName)
         {
             SimVariable variable = null;
-            Match element = Regex.Match(variableName ?? string.Empty, @"^(.+)\[(\d+)\]$");
+            int row = -1;
+            Match element = Regex.Match(variableName ?? string.Empty, @"^(.+?)(?:\[(\d+)\])?\[(\d+)\]$");
             if (Model != null && !Model.Variables.ContainsKey(variableName ?? string.Empty) && element.Success
-                && Model.Variables.TryGetValue(element.Groups[1].Value, out SimVariable vector) && vector.Value is Array array && !(array is Array[])
-                && int.TryParse(element.Groups[2].Value, out int index) && index < array.Length)
+                && Model.Variables.TryGetValue(element.Groups[1].Value, out SimVariable vector) && vector.Value is Array array && (array is Array[]) == element.Groups[2].Success
+                && int.TryParse(element.Groups[3].Value, out int index) && (ulong)index < vector.XSize
+                && (!element.Groups[2].Success || int.TryParse(element.Groups[2].Value, out row) && (ulong)row < vector.YSize))
             {
-                variable = new SimElement(vector, index, variableName);
+                variable = new SimElement(vector, index, variableName, row);
             }
             else if (Model == null || !Model.Variables.TryGetValue(variableName ?? string.Empty, out variable))
             {
