@@ -95,9 +95,9 @@ namespace torneTec.InstallationSetArchive.Advanced
       {
         if (this.InternalInstance.GlobalResult == ExtractionResultState.GeneralException)
         {
-          // Exceptions are gathered from all entries. This assumes no null values, unlike
-          // GlobalResult, which skips them.
-          var whereCreated = ExtractionResultHelper.GetMessageForExtractResultWithExcepetion(this.InternalInstance.GlobalResult, this.Values);
+          // Exceptions are gathered from all entries. Null values are skipped, as in
+          // GlobalResult.
+          var whereCreated = ExtractionResultHelper.GetMessageForExtractResultWithExcepetion(this.InternalInstance.GlobalResult, this.Values.Where(x => x != null).ToList());
           if (whereCreated != null)
           {
             return whereCreated;
