@@ -85,6 +85,8 @@ namespace torneTec.InstallationSetArchive
             }
             
             var result = new ConcurrentBag<Exception>();
+            try
+            {
             if (File.Exists(logFilePath))
             {
                 IFileHandleManager handleManager = FileHandleManager.FactorHandle();
@@ -149,6 +151,9 @@ namespace torneTec.InstallationSetArchive
                 }
             }
 
+            }
+            finally
+            {
             // Unregisters the path so a later call can process this log again.
             lock (CurrentLogFilePathAdjustment)
             {
@@ -156,6 +161,7 @@ namespace torneTec.InstallationSetArchive
                 {
                     LogFilePaths.Remove(logFilePath);
                 }
+            }
             }
             return result;
         }
