@@ -520,6 +520,7 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
             // method returns false.
             if (Application.Current != null)
             {
+                DsModernDialog.SelectedPath = directoryInfo.FullName;
                 result = Application.Current.Dispatcher.Invoke<MessageBoxResult>(
                     delegate
                     {
@@ -531,11 +532,10 @@ namespace torneTec.SetupGen.MasterSetup.Main.Session
 
             if (result == MessageBoxResult.OK)
             {
-                // The result of the dialog is the starting folder computed above, not
-                // DsModernDialog.SelectedPath. Checking the path the user chose happens through
-                // VerifyNewDvdRootPath's fallback.
-                DsBasicInformation.InitialDvdRoot = directoryInfo.FullName;
-                this.InstallSession.DsMasterSetupInput.DsUserInputGlobal.DvdRootPath = directoryInfo.FullName;
+                // The result of the dialog is DsModernDialog.SelectedPath. Checking the path the
+                // user chose happens through VerifyNewDvdRootPath's fallback.
+                DsBasicInformation.InitialDvdRoot = DsModernDialog.SelectedPath;
+                this.InstallSession.DsMasterSetupInput.DsUserInputGlobal.DvdRootPath = DsModernDialog.SelectedPath;
                 return true;
             }
             return false;
