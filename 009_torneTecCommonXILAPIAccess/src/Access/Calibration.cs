@@ -344,12 +344,11 @@ namespace torneTec.Common.XILAPIAccess.Access
                 }
 
                 arr.SetValue(value, destIndex);
-                // The full array is written, but the observer is given the element position so
-                // that it can update just that element.
-                value = arr;
+                // The full array is written, but the observer is given the element and its
+                // position so that it can update just that element.
             }
 
-            calibrationWrapper.Write(variableInfo, value);
+            calibrationWrapper.Write(variableInfo, arr ?? value);
             try
             {
                 measurement.SynchronizeVariableObserver(variableInfo.UniqueName, value, xPosition, yPosition);
