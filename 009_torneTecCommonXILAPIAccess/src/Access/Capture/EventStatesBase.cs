@@ -107,6 +107,10 @@ namespace torneTec.Common.XILAPIAccess.Access.Capture
                             }
                             // evtD and evtE are tested only after the start/end pairs, so a pair
                             // such as evtT with evtD is decided by the evtD rule.
+                            if (et1.EventState == et2.EventState)
+                            {
+                                return 0;
+                            }
                             if (et2.EventState == EventState.evtD)
                             {
                                 return -1;
