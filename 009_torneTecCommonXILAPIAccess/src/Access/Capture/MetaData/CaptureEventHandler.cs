@@ -227,9 +227,9 @@ namespace torneTec.Common.XILAPIAccess.Access.Capture.MetaData
                 if (messagesSortList.Count > 0)
                 {
                     messagesSortList.Sort(
-                        (et1, et2) => et2.TimeStamp.CompareTo(et1.TimeStamp));
+                        (et1, et2) => et1.TimeStamp.CompareTo(et2.TimeStamp));
 
-                    // The list is sorted newest first, so this picks the newest start event if it
+                    // The list is sorted oldest first, so this picks the earliest start event if it
                     // is earlier than the given first timestamp, or whenever that timestamp is
                     // unset.
                     eventStates.AddEvent(EventState.RTC_CAP_MSG_ACTIVATE,
