@@ -93,6 +93,11 @@ namespace torneTec.Common.XILAPIAccess.Access.Capture.MetaData
                 captureStateHandler.StartTriggerOccurred = true;
             }
 
+            if (IsStopTrigger(eventState))
+            {
+                captureStateHandler.StopTriggerOccurred = true;
+            }
+
             AddEventState(new EventStateInfo(eventState, timeStamp));
 
             if (IsStartTrigger(eventState))
