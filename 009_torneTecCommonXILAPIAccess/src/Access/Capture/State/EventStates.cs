@@ -120,21 +120,24 @@ namespace torneTec.Common.XILAPIAccess.Access.Capture.State
 
             if (capture.DurationUnit == DurationUnit.Sample)
             {
-                sampleCount++;
-
-                // The negative delay is compared with the number of samples already counted.
-                // Example: delay -3 fires on the 4th sample, since sampleCount-1 = 3. A delay of 0
-                // or more fires on the first sample.
-                if (!captureStateHandler.StartTriggerOccurred &&
-                    ((delay < 0 && (long) delay == -(sampleCount - 1)) || delay >= 0))
+                using (new LockHandler(eventStatesInternalLock))
                 {
-                    // With no pending trigger notice a pre trigger is emitted, so every run gets
-                    // exactly one start trigger event, stamped with the current sample.
-                    AddEventState(new EventStateInfo(delayedStartEvent != null
-                        ? delayedStartEvent.EventState
-                        : EventState.RTC_CAP_MSG_PRE_TRIGGER, absolutTimeStamp));
-                    ResetDelayedStartEvent();
-                    captureStateHandler.StartTriggerOccurred = true;
+                    sampleCount++;
+
+                    // The negative delay is compared with the number of samples already counted.
+                    // Example: delay -3 fires on the 4th sample, since sampleCount-1 = 3. A delay of 0
+                    // or more fires on the first sample.
+                    if (!captureStateHandler.StartTriggerOccurred &&
+                        ((delay < 0 && (long) delay == -(sampleCount - 1)) || delay >= 0))
+                    {
+                        // With no pending trigger notice a pre trigger is emitted, so every run gets
+                        // exactly one start trigger event, stamped with the current sample.
+                        AddEventState(new EventStateInfo(delayedStartEvent != null
+                            ? delayedStartEvent.EventState
+                            : EventState.RTC_CAP_MSG_PRE_TRIGGER, absolutTimeStamp));
+                        ResetDelayedStartEvent();
+                        captureStateHandler.StartTriggerOccurred = true;
+                    }
                 }
             }
             // When no sample is selected the timebased calculation is alway used
@@ -142,6 +145,7 @@ namespace torneTec.Common.XILAPIAccess.Access.Capture.State
             {
                 // Time based: a negative delay fires once the elapsed relative time reaches its
                 // size. Example: delay -0.5 with an anchor of 2.0 fires at 2.5.
+                using (new LockHandler(eventStatesInternalLock))
                 if (!captureStateHandler.StartTriggerOccurred &&
                     ((delay < 0 && delay >= -(relativeTimeStamp - firstRelativeTimeStamp)) || delay >= 0))
                 {
