@@ -14,11 +14,26 @@ namespace torneTec.Common.XILAPIAccess.Helper
         /// <returns>the de-escaped C# code</returns>
         public static string DeEscape(string input)
         {
+            string[] parts = input.Split(new[] { "\\\\" }, System.StringSplitOptions.None);
+            for (int i = 0; i < parts.Length; i++)
+            {
+                parts[i] = DeEscapePart(parts[i]);
+            }
+            return string.Join("\\", parts);
+        }
+
+        /// <summary>
+        /// De-escape a part of c# code that contains no escaped backslash
+        /// </summary>
+        /// <param name="input">the code part for de-escaping</param>
+        /// <returns>the de-escaped part</returns>
+        private static string DeEscapePart(string input)
+        {
             // Each Replace pass runs over the output of the previous one, so the order of these
             // lines affects the result.
             input = input.Replace("\\'", "'");
-            // An escaped double quote is not converted back here, although Escape produces one.
-            input = input.Replace("\\\\", "\\");
+            // An escaped double quote is converted back here, as Escape produces one.
+            input = input.Replace("\\\"", "\"");
             input = input.Replace("\\0", "\0");
             input = input.Replace("\\a", "\a");
             input = input.Replace("\\b", "\b");
