@@ -295,7 +295,7 @@ namespace torneTec.Common.XILAPIAccess.Messages
             {
                 // The error module is initialized with the submodule number of the wrapper, so
                 // both resolve the same message catalogue.
-                this.messageWrapper = new MessageWrapper((int)MessageModule.mmsApi, 340, ModuleName);
+                this.messageWrapper = new MessageWrapper((int)MessageModule.mmsApi, 1847, ModuleName);
                 this.errorModuleWrapper = new MessageModuleImplClass();
                 this.errorModuleWrapper.Initialize(null, ModuleName, (uint)MessageModule.mmsApi, (uint)this.messageWrapper.SubModuleNumber);
             }
