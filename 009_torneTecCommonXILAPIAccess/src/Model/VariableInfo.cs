@@ -67,7 +67,7 @@ namespace torneTec.Common.XILAPIAccess.Model
                             {
                                 break;
                             }
-                            else if (i + 2 < structName.Length - 1)
+                            else if (i + 2 <= structName.Length - 1)
                             {
                                 emptyStruct = 0;
                                 continue;
