@@ -514,9 +514,8 @@ namespace torneTec.Common.XILAPIAccess.Wrapper
             // when one exists.
             var temp = XILAPIInfoProvider.GetInstance();
 
-            // The match is done through the ApiInfo's own Equals, which this class does not
-            // override, so this comparison is by reference against the identifier.
-            var result = (ApiInfo)temp.ApiInfos.FirstOrDefault(x => x.Equals(maPortIdentifier));
+            // The match is done by comparing each ApiInfo's port identifier with the given one.
+            var result = (ApiInfo)temp.ApiInfos.FirstOrDefault(x => x.MAPortIdentifier.Equals(maPortIdentifier));
             if (result == null)
             {
                 // If nothing matches, a fresh instance with all defaults is returned; it is not
