@@ -499,11 +499,11 @@ namespace torneTec.Common.ExtendedTreeView
         }
 
         /// <summary>
-        /// Gives the tree view the whole size of this control, at the control's Left and Top.
+        /// Gives the tree view the whole size of this control, at the control's top-left corner.
         /// </summary>
         private void ResetTreeViewPosition() {
             treeView.Size = new Size(this.Width, this.Height);
-            treeView.Location = new Point(this.Left, this.Top);
+            treeView.Location = new Point(0, 0);
         }
 
         /// <summary>
@@ -558,6 +558,12 @@ namespace torneTec.Common.ExtendedTreeView
                         resultVisualizationName.Add(mem);
                         visualizationNameList.Remove(mem);
                     }
+                    sameVisualizationBlock = false;
+                    memo.Clear();
+                }
+                else
+                {
+                    visualizationNameList.Remove(currentVisualizationName);
                     sameVisualizationBlock = false;
                     memo.Clear();
                 }
