@@ -93,12 +93,12 @@ namespace torneTec.Common.MessageHandler.LogFileView
                 // a non-negative finite height, so the division is defined. With infinite height
                 // all pairs stay in one column. Max keeps at least one pair per column. For
                 // example, 5 pairs of height 20 in height 50 give 2 per column, so the desired
-                // size is 2.5 column widths by 40.
+                // size is 3 column widths by 40.
                 colsPerRow = Math.Max(Math.Floor(constraint.Height / itemHeight), 1);
             }
 
             // Return the total size of the control half the item height determined above.
-            return new Size(colWidth * columns / colsPerRow, itemHeight * colsPerRow);
+            return new Size(colWidth * Math.Ceiling(columns / colsPerRow), itemHeight * colsPerRow);
         }
 
         // This helper method returns the maximum values for the width of the label and the value as well as the height
