@@ -39,7 +39,7 @@ namespace torneTec.Common.MessageHandler.LogFileView
 
 			this.DataContext = viewModel;
 			// Found once, right after InitializeComponent. If the template has no ScrollViewer
-			// yet, this stays null and scroll-to-end is skipped for the control's lifetime.
+			// yet, this stays null and the timer tick looks the scroll viewer up again.
 			messagesScrollViewer = WpfHelper.GetVisualDescendants(messagesList)
 				.FirstOrDefault(child => child is ScrollViewer) as ScrollViewer;
 
@@ -173,9 +173,12 @@ namespace torneTec.Common.MessageHandler.LogFileView
 			// The timer is one-shot: it is stopped before acting so each burst scrolls once.
 			scrollLastMessageIntoViewTimer.Stop();
 
-			if (messagesScrollViewer != null)
+			var scrollViewer = messagesScrollViewer
+				?? WpfHelper.GetVisualDescendants(messagesList)
+					.FirstOrDefault(child => child is ScrollViewer) as ScrollViewer;
+			if (scrollViewer != null)
 			{
-				messagesScrollViewer.ScrollToEnd();
+				scrollViewer.ScrollToEnd();
 			}
 
 			// Layout is forced after ScrollToEnd so the message column is fitted to the rows that
