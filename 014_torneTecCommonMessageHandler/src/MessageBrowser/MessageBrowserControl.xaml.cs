@@ -30,7 +30,7 @@ namespace torneTec.Common.MessageHandler.MessageBrowser
         private const string UserSection = "MessageBrowser";
 
         private readonly MessageBrowserViewModel viewModel;
-        private readonly ScrollViewer? messagesScrollViewer;
+        private ScrollViewer? messagesScrollViewer;
 
         private Predicate<IMessage>? messageFilter;
         private MessageBrowserSettings? userSettings;
@@ -47,9 +47,9 @@ namespace torneTec.Common.MessageHandler.MessageBrowser
 
             messagesGridView.ConnectColumns(viewModel);
             DataContext = viewModel;
-            // The ScrollViewer is looked up once, right after InitializeComponent. If the template
-            // has not produced it yet, the field stays null, which is why every use goes through
-            // ?. .
+            // The ScrollViewer is first looked up right after InitializeComponent. If the template
+            // has not produced it yet, the field is null and is looked up again before scrolling,
+            // which is why every use goes through ?. .
             messagesScrollViewer = messagesList.GetVisualDescendants().FirstOrDefault(child => child is ScrollViewer) as ScrollViewer;
             // Passing true for handledEventsToo lets this handler still see the drag events of the
             // column header thumbs after the header has marked them handled. That is how resizing
@@ -117,6 +117,7 @@ namespace torneTec.Common.MessageHandler.MessageBrowser
         /// </summary>
         private void OnScrollLastMessageIntoView()
         {
+            messagesScrollViewer ??= messagesList.GetVisualDescendants().FirstOrDefault(child => child is ScrollViewer) as ScrollViewer;
             messagesScrollViewer?.ScrollToEnd();
             UpdateLayout(); // This ensures correct horizontal scrolling if wrap mode is used. Is it imortant that the column extension (see below) does this. 
 
