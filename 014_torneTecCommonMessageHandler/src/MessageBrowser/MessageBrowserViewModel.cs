@@ -355,17 +355,28 @@ namespace torneTec.Common.MessageHandler.MessageBrowser
         /// </summary>
         static void EnqueuePendingMessage(LinkedList<IMessage> pending, IMessage newMessage)
         {
+            LinkedListNode<IMessage> insertAfter = null;
             for (var it = pending.Last; it != null; it = it.Previous)
             {
                 var current = it.Value;
                 if (newMessage == current)
                     return;
 
-                if (MessageHelper.CompareTimeStamps(newMessage, current) > 0)
+                var order = MessageHelper.CompareTimeStamps(newMessage, current);
+                if (order >= 0 && insertAfter == null)
+                    insertAfter = it;
+
+                if (order > 0)
                 {
-                    pending.AddAfter(it, newMessage);
+                    pending.AddAfter(insertAfter, newMessage);
                     return;
                 }
+            }
+
+            if (insertAfter != null)
+            {
+                pending.AddAfter(insertAfter, newMessage);
+                return;
             }
 
             // Older than every queued message, or the list is empty.
