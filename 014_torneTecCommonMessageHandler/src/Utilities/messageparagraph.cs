@@ -18,8 +18,9 @@ namespace torneTec.Common.MessageHandler.Utilities
         {
             var paragraph = (MessageParagraph)obj;
             paragraph.Inlines.Clear();
-            // A null new value throws here, since AddRange needs a collection.
-            paragraph.Inlines.AddRange((IList<Inline>)e.NewValue);
+            // A null new value leaves the paragraph empty, since AddRange needs a collection.
+            if (e.NewValue != null)
+                paragraph.Inlines.AddRange((IList<Inline>)e.NewValue);
         }
 
         public IList<Inline> MessageInlines { get => GetValue(MessageInlinesProperty) as IList<Inline>; set => SetValue(MessageInlinesProperty, value); }
