@@ -263,9 +263,12 @@ namespace torneTec.Common.BasicDotNetControls.Find
 		/// <param name="e"></param>
 		private void ReplaceAllClick(object sender, System.EventArgs e)
 		{
-			CheckSearchText();
-			// CheckSearchText only refreshes the error mark on the search box. Whether the replace
-			// runs depends on the stored state alone.
+			if (!CheckSearchText())
+			{
+				UpdateSearchState(FindDialogSearchState.SearchStateWrongSearchString);
+			}
+			// An invalid pattern moves the state to WrongSearchString. Whether the replace runs
+			// depends on the stored state alone.
 			if (m_SearchState == FindDialogSearchState.SearchStateSearchReady ||
 				m_SearchState == FindDialogSearchState.SearchStateSearchAgain)
 			{
@@ -280,7 +283,10 @@ namespace torneTec.Common.BasicDotNetControls.Find
 		/// <param name="e"></param>
 		private void ReplaceClick(object sender, System.EventArgs e)
 		{
-			CheckSearchText();
+			if (!CheckSearchText())
+			{
+				UpdateSearchState(FindDialogSearchState.SearchStateWrongSearchString);
+			}
 			// As in ReplaceAllClick, the stored state alone decides whether the replace runs.
 			if (m_SearchState == FindDialogSearchState.SearchStateSearchReady ||
 				m_SearchState == FindDialogSearchState.SearchStateSearchAgain)
@@ -296,7 +302,10 @@ namespace torneTec.Common.BasicDotNetControls.Find
 		/// <param name="e"></param>
 		private void SearchClick(object sender, System.EventArgs e)
 		{
-			CheckSearchText();
+			if (!CheckSearchText())
+			{
+				UpdateSearchState(FindDialogSearchState.SearchStateWrongSearchString);
+			}
 			// As in ReplaceAllClick, the stored state alone decides whether the search runs.
 			if (m_SearchState == FindDialogSearchState.SearchStateSearchReady ||
 				m_SearchState == FindDialogSearchState.SearchStateSearchAgain)
@@ -611,7 +620,10 @@ namespace torneTec.Common.BasicDotNetControls.Find
 		/// <param name="direction">Search direction. True: reverse search, false: forward search.</param>
 		private void StartSearchByKeyDown(bool direction)
 		{
-			CheckSearchText();
+			if (!CheckSearchText())
+			{
+				UpdateSearchState(FindDialogSearchState.SearchStateWrongSearchString);
+			}
 			if (m_SearchState == FindDialogSearchState.SearchStateSearchReady ||
 				m_SearchState == FindDialogSearchState.SearchStateSearchAgain)
 			{
@@ -697,7 +709,10 @@ namespace torneTec.Common.BasicDotNetControls.Find
 		[Browsable(false)]
 		internal void StartSearchNext(bool _reverseMode)
 		{
-			CheckSearchText();
+			if (!CheckSearchText())
+			{
+				UpdateSearchState(FindDialogSearchState.SearchStateWrongSearchString);
+			}
 			// The direction is applied before the search, for the same reason as in
 			// StartSearchByKeyDown.
 			CheckSearchDirection(_reverseMode);
