@@ -353,8 +353,8 @@ namespace torneTec.Common.BasicDotNetControls {
 			this.buttonDraw.Left = this.groupBoxEquation.Right + 5;
 
 			Rectangle rect = new Rectangle();
-			rect.X = this.Left;
-			rect.Y = this.Top;
+			rect.X = 0;
+			rect.Y = 0;
 			rect.Width = this.Width - 1;
 			rect.Height = this.groupBoxEquation.Top - 1;
 			this.linearGraphObject.SetGraphRectArea(rect);
@@ -404,7 +404,9 @@ namespace torneTec.Common.BasicDotNetControls {
 			}
 
 			// The handle flags are set on any press inside a handle rectangle. They are cleared
-			// only at the end of a completed drag in MouseUp.
+			// at each press and at the end of a completed drag in MouseUp.
+			this.draggingStartSide = false;
+			this.draggingEndSide = false;
 			if (this.linearGraphObject.CurveObject.IsGraphPointInStartSelectionRectangle(e.Location)) {
 				this.draggingStartSide = true;
 			}
@@ -544,6 +546,7 @@ namespace torneTec.Common.BasicDotNetControls {
 						if (pointLiesOnObject) {
 							this.linearGraphObject.CurveObject.DrawDraggingNewLine(gObj, newLinearEquationFromDragging);
 						}
+						gObj.Dispose();
 					}
 				}
 			}
