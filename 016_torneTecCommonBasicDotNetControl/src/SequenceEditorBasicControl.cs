@@ -1272,10 +1272,13 @@ namespace torneTec.Common.BasicDotNetControls
             ClearAvailableListViewControlSafe();
             ClearSelectedListViewControlSafe();
 
-            // The selected functor is invoked directly here, unlike in the other refresh tasks.
-            foreach (T item in setSelectedItemsFunctor())
+            // The selected functor and its result are checked for null, as in the other refresh tasks.
+            if ((null != setSelectedItemsFunctor) && (null != setSelectedItemsFunctor.Invoke()))
             {
-                AddToSelectedItems(item);
+                foreach (T item in setSelectedItemsFunctor.Invoke())
+                {
+                    AddToSelectedItems(item);
+                }
             }
 
             ClearAvailableListViewControlSafe();
