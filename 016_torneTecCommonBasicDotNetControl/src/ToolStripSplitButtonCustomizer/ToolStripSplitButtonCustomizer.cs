@@ -117,6 +117,7 @@ namespace torneTec.Common.BasicDotNetControls.ToolStripSplitButtonCustomizer
             // button's Tag, which is read first.
             toolStripSplitButton.DropDown.Tag =
                 Tuple.Create(isChecked, checkedItemsIndex.AsEnumerable());
+            toolStripSplitButton.Tag = null;
         }
 
         private void AllItemsOnClick(object sender, EventArgs args)
