@@ -2,6 +2,7 @@ namespace torneTec.Common.CorePlatformManagement.Operations.MigrationSteps
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Xml;
 
     using torneTec.CommonOperationsImplementations.ApplicationData;
@@ -255,7 +256,7 @@ namespace torneTec.Common.CorePlatformManagement.Operations.MigrationSteps
                             // set, so every matching reference anywhere is removed.
                             var possiblyVbatConnectorPotentialRefs = channelSet.SelectNodes("//" + XmlNames.ExchangeEntityref);
 
-                            foreach (XmlElement referencedPotential in possiblyVbatConnectorPotentialRefs)
+                            foreach (XmlElement referencedPotential in possiblyVbatConnectorPotentialRefs.Cast<XmlElement>().ToList())
                             {
                                 if (vbatConnectorIds.Contains(referencedPotential.GetAttribute(XmlNames.ExchangeEntityrefId)))
                                     referencedPotential.ParentNode?.RemoveChild(referencedPotential);
