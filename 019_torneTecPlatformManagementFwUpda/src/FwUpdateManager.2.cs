@@ -195,7 +195,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                         // Added only when the type taken from the parent, or the platform itself,
                         // is one of the listed types; all other types get no ClibConnectionType
                         // entry.
-                        value = platformInformation.GetPlatformInformation(PlatformInformation.ConnectionType).ToString();
+                        value = platformInformation.GetPlatformInformation(PlatformInformation.ClibConnectionType).ToString();
                         PlatformConnectionInfo.Add("ClibConnectionType", value);                        
                     }
                 }
