@@ -214,8 +214,9 @@ namespace torneTec.PlatformManagement.FwUpdateManager
         } // -> InstallationSet loop
 
         // For SCALEXIO, each release that has some archive product but no SCALEXIOFwArchive gets a
-        // 0.0.0 placeholder marked as part of the active release. InstalledArchives.Add throws if
-        // that release already has an entry, for example one from another platform token match.
+        // 0.0.0 placeholder marked as part of the active release. If that release already has an
+        // entry, for example one from another platform token match, the placeholder is added to it
+        // unless that entry already holds a 0.0.0 version.
         if (platformType == PlatformType.SCALEXIO)
         {
           foreach (KeyValuePair<string, string> singleArchive in archivesWithValidArcFilesAvailable)
@@ -232,7 +233,10 @@ namespace torneTec.PlatformManagement.FwUpdateManager
               Dictionary<string, string> invalidArchiveProperties = ArchiveInfoCreate("torneTec SCALEXIO Firmware Archive", release, "Invalid Archive", "", "0.0.0", archiveDirectoryELOOP, "SCALEXIOFwArchive0.0.0.arc", true, true);
               SortedDictionary<string, Dictionary<string, string>> dictionary2 = new SortedDictionary<string, Dictionary<string, string>>();
               dictionary2.Add("0.0.0", invalidArchiveProperties);
-              InstalledArchives.Add(release, dictionary2);
+              if (!InstalledArchives.ContainsKey(release))
+                InstalledArchives.Add(release, dictionary2);
+              else if (!InstalledArchives[release].ContainsKey("0.0.0"))
+                InstalledArchives[release].Add("0.0.0", invalidArchiveProperties);
             }
           }
         }
@@ -334,11 +338,9 @@ namespace torneTec.PlatformManagement.FwUpdateManager
               }
 
             }
-            // This Add sits inside the per-archive loop, so a release with two or more entries
-            // adds the same key twice; SortedDictionary.Add then throws, and the outer empty catch
-            // ends the method with InstalledArchives still holding the unfiltered data and
-            // PreferredInstalledArchive as set before.
-            savedInstalledArchives.Add(singleInstalledArchive.Key, filteredInstalledArchives);
+            // This assignment sits inside the per-archive loop, so a release with two or more
+            // entries stores the same filtered dictionary under its key again.
+            savedInstalledArchives[singleInstalledArchive.Key] = filteredInstalledArchives;
           }
         }
         // From here on, null means no preferred archive has been found yet; the break conditions
@@ -374,24 +376,27 @@ namespace torneTec.PlatformManagement.FwUpdateManager
               }
             }
             // Leaves the release loop as soon as a choice is made; for other platform types this
-            // happens after the first release, even when that release had no archives.
+            // happens after the first release that has archives.
             if (((platformType != newLocalPlatformType) && (platformType != newLocalPlatformType2)) || PreferredInstalledArchive != null)
               break;
           }
-          if (((platformType != newLocalPlatformType) && (platformType != newLocalPlatformType2)) || PreferredInstalledArchive != null)
+          if (PreferredInstalledArchive != null)
             break;
         }
         // Hide all archives except the selected preferred archive
         if ((platformType != newLocalPlatformType) && (platformType != newLocalPlatformType2))
         {
           InstalledArchives = new SortedDictionary<string, SortedDictionary<string, Dictionary<string, string>>>(new KeyStringComparer());
-          SortedDictionary<string, Dictionary<string, string>> fwArchives = new SortedDictionary<string, Dictionary<string, string>>(new KeyStringComparer());
-          string releaseInDictionaryValues;
-          string versionInDictionaryValues;
-          PreferredInstalledArchive.TryGetValue("TORNETEC_RELEASE", out releaseInDictionaryValues);
-          PreferredInstalledArchive.TryGetValue("VERSION", out versionInDictionaryValues);
-          fwArchives.Add(versionInDictionaryValues, PreferredInstalledArchive);
-          InstalledArchives.Add(releaseInDictionaryValues, fwArchives);
+          if (PreferredInstalledArchive != null)
+          {
+            SortedDictionary<string, Dictionary<string, string>> fwArchives = new SortedDictionary<string, Dictionary<string, string>>(new KeyStringComparer());
+            string releaseInDictionaryValues;
+            string versionInDictionaryValues;
+            PreferredInstalledArchive.TryGetValue("TORNETEC_RELEASE", out releaseInDictionaryValues);
+            PreferredInstalledArchive.TryGetValue("VERSION", out versionInDictionaryValues);
+            fwArchives.Add(versionInDictionaryValues, PreferredInstalledArchive);
+            InstalledArchives.Add(releaseInDictionaryValues, fwArchives);
+          }
         }
         else
           InstalledArchives = savedInstalledArchives;
