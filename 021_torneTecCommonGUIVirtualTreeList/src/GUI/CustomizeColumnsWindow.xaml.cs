@@ -118,14 +118,17 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
             }
 
             // Button state follows the item at SelectedIndex, which is the first selected item.
-            this.UpdateButtonStatus(this.Columns[this.ListColumns.SelectedIndex]);
+            if (this.ListColumns.SelectedIndex >= 0)
+            {
+                this.UpdateButtonStatus(this.Columns[this.ListColumns.SelectedIndex]);
+            }
         }
 
         private void ButtonMoveDownClick(object sender, RoutedEventArgs e)
         {
             var selectionIndex = this.ListColumns.SelectedIndex;
-            // The last column cannot move down.
-            if (selectionIndex + 1 < this.Columns.Count)
+            // The last column cannot move down, and nothing moves while no row is selected.
+            if (selectionIndex >= 0 && selectionIndex + 1 < this.Columns.Count)
             {
                 var column = this.Columns[selectionIndex];
                 // RemoveAt drops the selection and raises SelectionChanged. The flag keeps that
@@ -165,7 +168,10 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
                 columnInfo.IsVisible = true;
             }
 
-            this.UpdateButtonStatus(this.Columns[this.ListColumns.SelectedIndex]);
+            if (this.ListColumns.SelectedIndex >= 0)
+            {
+                this.UpdateButtonStatus(this.Columns[this.ListColumns.SelectedIndex]);
+            }
         }
 
         private void ListColumns_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
