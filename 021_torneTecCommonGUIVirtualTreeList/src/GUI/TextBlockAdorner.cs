@@ -38,6 +38,8 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
                               BorderBrush = Brushes.LightGray,
                               Child = this.TextBlock
                           };
+
+            this.AddVisualChild(this.border);
         }
 
         #endregion
