@@ -198,6 +198,10 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
             set
             {
                 string plainText = Tokenizer.PlainText;
+                if (plainText != value)
+                {
+                    Tokenizer.Text = value;
+                }
                 SetValue(TextProperty, value);
             }
         }
