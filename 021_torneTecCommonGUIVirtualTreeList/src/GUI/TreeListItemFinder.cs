@@ -52,9 +52,7 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
                 if (correctlyTyped != null)
                     result.Add(correctlyTyped);
 
-                T descendent = FindVisualChild<T>(child);
-                if (descendent != null)
-                    result.Add(descendent);
+                result.AddRange(FindVisualChilds<T>(child));
             }
 
             return result;
