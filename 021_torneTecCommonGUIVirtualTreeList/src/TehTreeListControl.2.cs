@@ -1490,7 +1490,7 @@ namespace torneTec.Common.GUI.VirtualTreeListControl
             for (int i = 0; i < cols.Count; i++)
             {
                 var column = cols[i];
-                var originalColumn = OriginalColumns.First(c => c.UniqueId == column.UniqueId);
+                var originalColumn = OriginalColumns.FirstOrDefault(c => c.UniqueId == column.UniqueId);
                 if (originalColumn != null)
                 {
                     originalColumn.Width = column.Width;
@@ -2143,7 +2143,7 @@ namespace torneTec.Common.GUI.VirtualTreeListControl
                 switch (e.Key)
                 {
                     case Key.Space:
-                        if (AllowCheckBySpace)
+                        if (AllowCheckBySpace && !e.Handled)
                         {
                             // When every selected row is already checked, Space unchecks them all.
                             // Otherwise it checks them all.
