@@ -629,12 +629,11 @@ namespace torneTec.PlatformManagement.FwManagerCmd
 
                     columnStringList = new List<List<string>>();
 
-                    // The headline loop checks only the first x format entries, while the row loop
-                    // checks all of them. The header and data columns therefore match only when
-                    // the entries with Order 1..x are within the first x.
+                    // The headline loop and the row loop both check all format entries, so the
+                    // header and data columns match.
                     for (j = 0; j < x; j++)
                     {
-                        for (i = 0; i < x; i++)
+                        for (i = 0; i < fwUpdateOutputFormat.Count; i++)
                         {
                             if (fwUpdateOutputFormat[i].Order == (j + 1))
                             {
@@ -749,9 +748,9 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                 }
                 else
                 {
-                    // Throws on a null archiveFilename when there are no blocks. A .arc archive
+                    // A null archiveFilename is treated as no installed archive. A .arc archive
                     // with a known platform name prints nothing here.
-                    if (archiveFilename.Contains(".arc"))
+                    if ((archiveFilename != null) && archiveFilename.Contains(".arc"))
                     {
                         if (platformName == null)
                         {
@@ -773,7 +772,7 @@ namespace torneTec.PlatformManagement.FwManagerCmd
         {
             if (ConsoleOutput.consoleOutputEnable && (userInformation != null))
             {
-                TextOutputAndLog(userInformation);
+                TextOutputAndLog("{0}", userInformation);
             }
         }
     }
