@@ -232,12 +232,15 @@ namespace torneTec.PlatformManagement.PlatformSeekers
       platformInfo.PlatformType = this.ProvidedPlatformType.ToString();
 
       torneTec.Common.XILAPIInterfaces.Interfaces.Model.IAPIInfo apiInfo = ExtractApiInfo(assignment);
-      // Dereferences apiInfo without a check, so the assignment must carry all four XIL API
-      // properties. Otherwise this throws.
-      platformInfo.Configuration["VendorName"] = apiInfo.MAPortIdentifier.VendorName;
-      platformInfo.Configuration["ProductName"] = apiInfo.MAPortIdentifier.ProductName;
-      platformInfo.Configuration["ProductVersion"] = apiInfo.MAPortIdentifier.ProductVersion;
-      platformInfo.Configuration["XILVersion"] = apiInfo.MAPortIdentifier.Version;
+      // The configuration is filled only when the assignment carries all four XIL API
+      // properties. Otherwise it stays empty.
+      if (apiInfo != null)
+      {
+        platformInfo.Configuration["VendorName"] = apiInfo.MAPortIdentifier.VendorName;
+        platformInfo.Configuration["ProductName"] = apiInfo.MAPortIdentifier.ProductName;
+        platformInfo.Configuration["ProductVersion"] = apiInfo.MAPortIdentifier.ProductVersion;
+        platformInfo.Configuration["XILVersion"] = apiInfo.MAPortIdentifier.Version;
+      }
 
       return platformInfo;
     }
