@@ -41,14 +41,15 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                 // The first installed implementation is the default choice until a client assigns
                 // another.
                 apiInfo = provider.ApiInfos[0];
-                UpdateConfiguration();
             }
 
-            // These resets run after UpdateConfiguration, so the Clear below discards the values
-            // that call just wrote.
+            // These resets run before UpdateConfiguration, so the values that call writes are
+            // kept.
             PortAddress = 0;
             m_ProcessorName = "---";
             Configuration.Clear();
+            if (apiInfo != null)
+                UpdateConfiguration();
         }
         #endregion
 
