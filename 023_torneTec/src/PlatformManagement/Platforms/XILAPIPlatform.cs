@@ -418,14 +418,19 @@ namespace torneTec.PlatformManagement.Platforms
           this.UpdateState(this.XILAPIAccessInternal.State, true, false);
         };
 
-        this.ExecuteActionWithTransaction(TransactionType.StopSimulation, mainAction, postAction, new IDS_CONFIGURE_MAPORT(this.OwnerPlatform.PoName));
-
-        // If no configuration has been done (because of exception, user reaction or whatever) and
-        // the state of the API before has been "disconnected" but has changed in the configure method 
-        // because of an exception in the online configuration service then disconnect the API.
-        if (!configurationSuccessfull && stateBefore == APIState.Disconnected && this.xilapiAccess.State != APIState.Disconnected)
+        try
         {
-          this.Disconnect(false);
+          this.ExecuteActionWithTransaction(TransactionType.StopSimulation, mainAction, postAction, new IDS_CONFIGURE_MAPORT(this.OwnerPlatform.PoName));
+        }
+        finally
+        {
+          // If no configuration has been done (because of exception, user reaction or whatever) and
+          // the state of the API before has been "disconnected" but has changed in the configure method 
+          // because of an exception in the online configuration service then disconnect the API.
+          if (!configurationSuccessfull && stateBefore == APIState.Disconnected && this.xilapiAccess.State != APIState.Disconnected)
+          {
+            this.Disconnect(false);
+          }
         }
       }
     }
