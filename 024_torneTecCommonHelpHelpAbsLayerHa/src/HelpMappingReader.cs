@@ -83,13 +83,21 @@ namespace torneTec.Common.Help.HelpAbsLayerHandler
                         continue;
                     }
 
-                    using (StreamReader streamReader = new StreamReader(filePath, true))
+                    try
                     {
-                        HelpDeskMapping helpDeskMapping = (HelpDeskMapping)this.HelpMappingSerializer.Deserialize(streamReader);
-                        this.HelpMappings.Add(filePath, helpDeskMapping);
-                        // A failed deserialize leaves the loop through the outer catch, so files
-                        // after it are never loaded and the spread products are not resolved.
-                        this.ReadReleaseFromHelpMapping(filePath);
+                        using (StreamReader streamReader = new StreamReader(filePath, true))
+                        {
+                            HelpDeskMapping helpDeskMapping = (HelpDeskMapping)this.HelpMappingSerializer.Deserialize(streamReader);
+                            this.HelpMappings.Add(filePath, helpDeskMapping);
+                            // A file that fails to deserialize is logged and skipped, so files
+                            // after it are still loaded and the spread products are resolved.
+                            this.ReadReleaseFromHelpMapping(filePath);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        this.Logger.Log("Unable to read help mapping file: " + filePath, MessageType.Error);
+                        this.Logger.Log(ex, MessageType.Error);
                     }
                 }
 
