@@ -72,13 +72,12 @@ namespace torneTec.Common.Help
         {
             try
             {
-                Process.Start("notepad.exe");
+                var startedProcess = Process.Start("notepad.exe");
                 // The fixed one second wait gives the new editor time to create its main window;
                 // if it is not ready, MainWindowHandle is zero and the text goes nowhere.
                 Thread.Sleep(1000);
-                // This looks up any running process named "notepad", so when several are open the
-                // text may land in an older instance rather than the one just started.
-                var process = Process.GetProcessesByName("notepad");
+                // Only the instance just started is used, so other open editors are left untouched.
+                var process = startedProcess != null ? new[] { startedProcess } : new Process[0];
                 if (process.Length > 0)
                 {
                     if (process[0] != null)
