@@ -125,7 +125,7 @@ namespace torneTec.Common.Help.HelpInstaller
             try
             {
                 // 64 bit
-                var key64 = Registry.LocalMachine.OpenSubKey(RegistryKeyPath, true);
+                var key64 = Registry.LocalMachine.OpenSubKey(RegistryKeyPath, false);
                 if (key64 == null)
                 {
                     logger.Log(
