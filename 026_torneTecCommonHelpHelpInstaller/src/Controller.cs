@@ -385,7 +385,7 @@ namespace torneTec.Common.Help.HelpInstaller
             }
 
             Logger.Log("Timed out while waiting for HelpInstallerHandler response.", MessageType.Warning);
-            Exit(9);
+            Environment.Exit(Exit(9));
         }
 
         private string GetConfigurationListString()
