@@ -447,9 +447,9 @@ namespace torneTec.Common.PlatformNavigator {
 
                     Set<object> sN = new Set<object>();
                     IOrderedEnumerable<object> oObj = set.OrderBy(o => ((IPlatformNode)o).DisplayText);
-                    // The ordered sequence is added to the new set as one element rather than node
-                    // by node.
-                    sN.Add((IEnumerable<object>)oObj);
+                    // The ordered sequence is added to the new set node by node.
+                    foreach (object o in oObj)
+                        sN.Add(o);
                     ret.Add(sN);
                 }
 
