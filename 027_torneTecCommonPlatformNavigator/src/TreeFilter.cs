@@ -47,10 +47,10 @@ namespace torneTec.Common.PlatformNavigator
             }
             // 40 pixels of padding beyond the widest check box; the height stays at 120 for the
             // four rows of check boxes.
-            m_groupBox1.Size = new System.Drawing.Size(newwidth+40, 120);
             // E.g. a group box of 182 with a gap of 120 gives a form width of 302; MinimumSize
             // still keeps the form at least 300 by 220.
-            this.Size = new System.Drawing.Size(m_groupBox1.Size.Width + wd, this.Size.Height);
+            this.Size = new System.Drawing.Size(newwidth + 40 + wd, this.Size.Height);
+            m_groupBox1.Size = new System.Drawing.Size(newwidth+40, 120);
 
             // These names replace the designer names after InitializeComponent, so accessibility
             // clients and UI automation see stable identifiers.
