@@ -56,9 +56,9 @@ internal class EntityTypeIdAccessor : DataAccessorBase<int>, IKernelDataAccessor
 
     public string Name => "EntityTypeId";
     /// <summary>
-    /// Type reports long while GetValue returns an int.
+    /// Type reports int, matching the values GetValue returns.
     /// </summary>
-    public Type Type => typeof(long);
+    public Type Type => typeof(int);
     /// <summary>
     /// The accessor is not bound to a single entity type, so these members throw
     /// NotSupportedException.
