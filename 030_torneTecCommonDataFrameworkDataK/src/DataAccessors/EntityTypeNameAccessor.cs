@@ -58,9 +58,9 @@ internal class EntityTypeNameAccessor : DataAccessorBase<string>, IKernelDataAcc
 
     public string Name => "EntityTypeName";
     /// <summary>
-    /// Type reports long even though the value is a string.
+    /// Type reports string, matching the value.
     /// </summary>
-    public Type Type => typeof(long);
+    public Type Type => typeof(string);
     /// <summary>
     /// The accessor spans all entity types, so dispatch, change events and unchecked writes are not
     /// supported.
