@@ -36,7 +36,7 @@ class IsInEntityTypeSetDataAccessor :
 
     /// <summary>
     /// Resolves a name first as an entity type and then as an EntityTypeSet entity. If neither
-    /// matches, the accessor is built with a null set.
+    /// matches, null is returned.
     /// </summary>
     internal static IDataAccessor<bool>? Get(DataKernelTemplate<DataKernelInMemory> kernel, IList args)
     {
@@ -57,6 +57,9 @@ class IsInEntityTypeSetDataAccessor :
                       ets =>
                         ets.Name == name)
                   );
+
+            if (entityTypeSet == null)
+                return null;
 
             return
               new IsInEntityTypeSetDataAccessor(
