@@ -39,7 +39,7 @@ namespace torneTec.Common.DataFramework.DataKernelORM.DataAccessors
 
             /// <summary>
             /// Deleted or non-entity objects are never members, so lookups ignore entities awaiting
-            /// removal. A null value from GetValue would throw on Equals.
+            /// removal. A null value from GetValue is compared without throwing.
             /// </summary>
             public override Bool3 IsIn(IObjectBase t1, T t2)
             {
@@ -47,7 +47,7 @@ namespace torneTec.Common.DataFramework.DataKernelORM.DataAccessors
                 
                 if (e != null && e.Deleted.IsFalse)
                 {
-                    return new Bool3(accessor.GetValue(t1).Equals(t2));
+                    return new Bool3(object.Equals(accessor.GetValue(t1), t2));
                 }
                 return Bool3.False;
             }
@@ -70,14 +70,15 @@ namespace torneTec.Common.DataFramework.DataKernelORM.DataAccessors
             }
 
             /// <summary>
-            /// This is a linear scan over every entity in the set, one GetValue call each. Unlike
-            /// IsIn, deleted entities are not filtered here.
+            /// This is a linear scan over every entity in the set, one GetValue call each. As in
+            /// IsIn, deleted entities are filtered out.
             /// </summary>
             public override IEnumerable<IObjectBase> GetRelatedBackward(T t)
             {
                 foreach (var e in accessor.entityType.EntitySet.Entities)
                 {
-                    if (accessor.GetValue(e).Equals(t))
+                    EntityBase entity = e as EntityBase;
+                    if (entity != null && entity.Deleted.IsFalse && object.Equals(accessor.GetValue(e), t))
                     {
                         yield return e;
                     }

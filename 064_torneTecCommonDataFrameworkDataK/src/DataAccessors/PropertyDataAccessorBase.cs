@@ -85,12 +85,12 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.DataAccessors
 
             /// <summary>
             /// Deleted entities and objects that are not EntityBase never count as holding a value.
-            /// Equals is called on the stored value, so a null value throws.
+            /// A null value is compared without throwing.
             /// </summary>
             public override Bool3 IsIn(IObjectBase t1, T t2)
             {
                 if (t1 is EntityBase e && e.Deleted.IsFalse)
-                    return new Bool3(accessor.GetValue(t1).Equals(t2));
+                    return new Bool3(object.Equals(accessor.GetValue(t1), t2));
                 return Bool3.False;
             }
 
@@ -111,12 +111,12 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.DataAccessors
 
             /// <summary>
             /// Reverse lookup is a linear scan with one GetValue call per entity, and deleted
-            /// entities are not filtered out. Lazy: nothing runs until enumerated.
+            /// entities are filtered out. Lazy: nothing runs until enumerated.
             /// </summary>
             public override IEnumerable<IObjectBase> GetRelatedBackward(T t)
             {
                 foreach (var n in accessor.entityType.EntitySet.Entities)
-                    if (accessor.GetValue(n).Equals(t))
+                    if (n is EntityBase e && e.Deleted.IsFalse && object.Equals(accessor.GetValue(n), t))
                         yield return n;
             }
         }
