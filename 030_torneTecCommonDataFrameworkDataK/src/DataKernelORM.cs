@@ -328,10 +328,10 @@ namespace torneTec.Common.DataFramework.DataKernelORM
                 this.database.Dispose();
             }
 
-            // The file is deleted only when its directory is part of the temp path, which is where
+            // The file is deleted only when its directory is the temp folder itself, which is where
             // files created without an explicit path are put.
             string dbPath = Path.GetDirectoryName(this.databaseFilePath);
-            if (dbPath != null && Path.GetTempPath().Contains(dbPath))
+            if (dbPath != null && string.Equals(dbPath + Path.DirectorySeparatorChar, Path.GetTempPath(), StringComparison.OrdinalIgnoreCase))
             {
                 // database file is located in temp folder
                 GC.Collect(2, GCCollectionMode.Forced, true);
@@ -485,9 +485,9 @@ namespace torneTec.Common.DataFramework.DataKernelORM
                 return;
             }
 
-            // File.Move fails if the target already exists, so any existing file at the new path
-            // is removed and lost.
-            if (File.Exists(newDatabaseFilePath))
+            // File.Move fails if the target already exists, so any other existing file at the new
+            // path is removed and lost.
+            if (File.Exists(newDatabaseFilePath) && !string.Equals(Path.GetFullPath(thisClass.databaseFilePath), Path.GetFullPath(newDatabaseFilePath), StringComparison.OrdinalIgnoreCase))
             {
                 File.Delete(newDatabaseFilePath);
             }
