@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using System.Threading;
 using System.Threading.Tasks;
 
 using torneTec.Common.DataFramework.DataKernelORM.Entities;
@@ -147,20 +148,23 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
         {
             this.EnsureValidDatabaseState();
 
-            SQLiteCommand command = preparedStmts[CmdLoadTypeIdAndPropertyValues];
-            command.Parameters[0].Value = id;
-
             object propSet = null;
-            using (var reader = command.ExecuteReader())
+            lock (this.lockObject)
             {
-                if (reader.Read())
+                SQLiteCommand command = preparedStmts[CmdLoadTypeIdAndPropertyValues];
+                command.Parameters[0].Value = id;
+
+                using (var reader = command.ExecuteReader())
                 {
-                    typeId = reader.GetInt64(0);
-                    propSet = reader.GetValue(1);
-                }
-                else
-                {
-                    throw new Exception(string.Format("Invalid entity id: {0}.", id));
+                    if (reader.Read())
+                    {
+                        typeId = reader.GetInt64(0);
+                        propSet = reader.GetValue(1);
+                    }
+                    else
+                    {
+                        throw new Exception(string.Format("Invalid entity id: {0}.", id));
+                    }
                 }
             }
 
@@ -469,11 +473,14 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
             command.Parameters[0].Value = entityType.Id;
 
             HashSet<EntityId> entityIds = new HashSet<EntityId>();
-            using (var reader = command.ExecuteReader())
+            lock (this.lockObject)
             {
-                while (reader.Read())
+                using (var reader = command.ExecuteReader())
                 {
-                    entityIds.Add(this.entityIdFactory.GetEntityId(reader.GetInt64(0), entityType.Id));
+                    while (reader.Read())
+                    {
+                        entityIds.Add(this.entityIdFactory.GetEntityId(reader.GetInt64(0), entityType.Id));
+                    }
                 }
             }
 
@@ -505,11 +512,14 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
 
         private IEnumerable<EntityId> LoadEntities(SQLiteCommand command)
         {
-            using (var reader = command.ExecuteReader())
+            lock (this.lockObject)
             {
-                while (reader.Read())
+                using (var reader = command.ExecuteReader())
                 {
-                    yield return this.entityIdFactory.GetEntityId(reader.GetInt64(0));
+                    while (reader.Read())
+                    {
+                        yield return this.entityIdFactory.GetEntityId(reader.GetInt64(0));
+                    }
                 }
             }
         }
@@ -562,6 +572,13 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
         /// </summary>
         public void ExecuteWrites()
         {
+            var failure = this.asyncWriteException;
+            if (failure != null)
+            {
+                this.asyncWriteException = null;
+                throw new Exception("A previous asynchronous write failed.", failure);
+            }
+
             var prepared = this.preparedWriteBatch;
             this.preparedWriteBatch = new List<KeyValuePair<Int32, Object[]>>(PreparedWriteBatchCapacity);
 
@@ -590,7 +607,22 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
                 return;
             }
 
-            Task.Run(() => { this.ExecuteWrites(batch, prepared); });
+            Interlocked.Increment(ref this.pendingWrites);
+            Task.Run(() =>
+            {
+                try
+                {
+                    this.ExecuteWrites(batch, prepared);
+                }
+                catch (Exception ex)
+                {
+                    this.asyncWriteException = ex;
+                }
+                finally
+                {
+                    Interlocked.Decrement(ref this.pendingWrites);
+                }
+            });
         }
 
         /// <summary>
@@ -659,7 +691,7 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
         /// </summary>
         private void ExecuteWrites(IEnumerable<string> writes, IEnumerable<KeyValuePair<Int32, Object[]>> preparedWrites)
         {
-            this.pendingWrites++;
+            Interlocked.Increment(ref this.pendingWrites);
             lock (this.lockObject)
             {
                 try
@@ -694,7 +726,7 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
                 }
                 finally
                 {
-                    this.pendingWrites--;
+                    Interlocked.Decrement(ref this.pendingWrites);
                 }
             }
         }
@@ -988,6 +1020,7 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
 
         private readonly object lockObject;
         private volatile int pendingWrites;
+        private volatile Exception asyncWriteException;
 
         private bool disposed;
 
