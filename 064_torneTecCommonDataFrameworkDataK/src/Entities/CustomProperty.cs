@@ -70,7 +70,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.Entities
                 }
 
                 var result = isDeleted.SetValue(t, v);
-                if (result.Succeeded)
+                if (result.Succeeded && v.IsTrue)
                 {
                     var prop = (CustomProperty) t;
                     // Runs only when the deleted flag was stored; the cleanup order is values
