@@ -27,9 +27,6 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Entities
                 return new EntityId { Id = id };
 
             EntityId result;
-            if (this.entityIdCache.TryGetValue(id, out result))
-                return result;
-
             lock (lockObject)
             {
                 if (this.entityIdCache.TryGetValue(id, out result))
