@@ -305,9 +305,9 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Entities
         public class IsMainDirectionAccessor : DataAccessors.MetaModelPropertyAccessorBase<bool, Relation>
         {
             /// <summary>
-            /// Uses the same "Cardinality" name as TargetMultiplicityAccessor.
+            /// Published under the name "IsMainDirection".
             /// </summary>
-            public IsMainDirectionAccessor(DataKernelBase.DataKernel kernel, EntityBase entityType) : base(kernel, "Cardinality", rel => rel.isMainDirection)
+            public IsMainDirectionAccessor(DataKernelBase.DataKernel kernel, EntityBase entityType) : base(kernel, "IsMainDirection", rel => rel.isMainDirection)
             {
 
             }
