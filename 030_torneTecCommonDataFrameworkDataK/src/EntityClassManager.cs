@@ -206,9 +206,9 @@ namespace torneTec.Common.DataFramework.DataKernelORM
 			parameters.CompilerOptions = string.Format(defineCompilerParameter, defines.TrimEnd(';')); 
 
 			CompilerResults results = codeProvider.CompileAssemblyFromSource(parameters, sources);
-			if (results.Errors.Count > 0)
+			if (results.Errors.HasErrors)
 			{
-				return null;
+				throw new InvalidOperationException(string.Join(Environment.NewLine, results.Errors.Cast<CompilerError>().Select(e => e.ToString())));
 			}
 			return results.CompiledAssembly;
 		}
