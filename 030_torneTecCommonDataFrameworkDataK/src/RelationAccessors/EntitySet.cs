@@ -320,6 +320,11 @@ namespace torneTec.Common.DataFramework.DataKernelORM.RelationAccessors
       // The first change is applied before the record is published in the field, so it is not
       // written twice.
       initialChangeCallback(changeRecord);
+      if (this.transactionChangeRecord != null)
+      {
+        initialChangeCallback(this.transactionChangeRecord);
+      }
+
       this.writePhaseChangeRecord = changeRecord;
       // The notification is one-shot, so the handler is subscribed again for every writing phase.
       this.Kernel.TransactionManager.OneShotTransactionLeavesWritingStateNotification +=
