@@ -35,10 +35,11 @@ namespace Tornetec.SetupGen.RFAMCConfigurator
 
             foreach (var argument in arguments)
             {
-                // A bare value gives one part and a switch like "-del" gives two. A value that
-                // itself contains ":" or "=" (for example "a:b") also gives two parts and is then
-                // read as a switch.
-                var splitted = splitter.Split(argument, 3);
+                // A bare value gives one part and a switch like "-del" gives two. Only an argument
+                // that starts with "-" or "/" is split, so a value such as "C:\x" stays one part.
+                var splitted = argument.StartsWith("-") || argument.StartsWith("/")
+                    ? splitter.Split(argument, 3)
+                    : new[] { argument };
 
                 switch (splitted.Length)
                 {
