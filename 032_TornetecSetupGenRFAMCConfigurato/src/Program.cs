@@ -264,9 +264,9 @@ namespace Tornetec.SetupGen.RFAMCConfigurator
         {
             if (File.Exists(configFile))
             {
-                // This is a case-insensitive prefix match, so "abc" also counts as present when
-                // the file contains "abcdef".
-                bool found = File.ReadLines(configFile, Encoding.Unicode).Any(line => line.StartsWith(fileName, true, CultureInfo.CurrentCulture));
+                // This is a case-insensitive whole-line match, so "abc" does not count as present
+                // when the file contains only "abcdef".
+                bool found = File.ReadLines(configFile, Encoding.Unicode).Any(line => string.Equals(line, fileName, StringComparison.CurrentCultureIgnoreCase));
                 if (found) return;
 
                 // The file is read and written as UTF-16 (Encoding.Unicode). A file saved in
@@ -300,8 +300,8 @@ namespace Tornetec.SetupGen.RFAMCConfigurator
             // source and the source cannot be rewritten while it is being read.
             string tempFileName = Path.GetTempFileName();
 
-            // The same prefix rule as in insert applies, so every line starting with fileName, in
-            // any letter case, is removed.
+            // Removal uses a prefix rule, so every line starting with fileName, in any letter case,
+            // is removed.
             IEnumerable<string> lines = File.ReadLines(configFile, Encoding.Unicode).Where(l => !l.StartsWith(fileName, true, CultureInfo.CurrentCulture));
             File.WriteAllLines(tempFileName, lines, Encoding.Unicode);
 
