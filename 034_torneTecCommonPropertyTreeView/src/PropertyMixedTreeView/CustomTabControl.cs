@@ -230,10 +230,10 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
 
             Control focused = GetFocusedControl();
             // Mnemonics are handled only when focus is on this control, a sibling, or a control
-            // two levels down. If focus is on a top-level control, focused.Parent.Parent is null
-            // and this throws.
+            // two levels down. Missing parents are skipped.
             if (focused == null ||
-                !(focused.Equals(this) || focused.Parent.Controls.Contains(this) || focused.Parent.Parent.Controls.Contains(this)))
+                !(focused.Equals(this) || (focused.Parent != null && (focused.Parent.Controls.Contains(this) ||
+                    (focused.Parent.Parent != null && focused.Parent.Parent.Controls.Contains(this))))))
             {
                 return base.ProcessMnemonic(charCode);
             }
