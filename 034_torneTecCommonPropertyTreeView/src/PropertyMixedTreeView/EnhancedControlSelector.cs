@@ -78,6 +78,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
                 ItemSize = new Size(0, 19),
                 Font = SystemFonts.MenuFont
             };
+            System.Windows.Forms.TabControl ownTab = tcrtl;
             tcrtl.Location = new Point(0, 0);
             tcrtl.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             tcrtl.SizeChanged += (sender, args) => RecalculateSize(constraint);
@@ -86,7 +87,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
                 // Selecting tabs inside RebuildTabs also raises this event. Skipping it while
                 // rebuilding keeps a rebuild from writing the setting back.
                 if (changing) return;
-                string internalSelectedName = getInternalSubName(tcrtl.SelectedTab.Text);
+                string internalSelectedName = getInternalSubName(ownTab.SelectedTab.Text);
                 visualizationModifierSettings.SetterFunction.Apply(new Pair<string, object>(visualizationModifierName, internalSelectedName));
             };
             usedCtrl = tcrtl;
@@ -96,11 +97,15 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
             // Changed, so after the control is disposed it still runs but does nothing.
             VoidFunctor<object, PropertyChangedEventArgs<string, object>> f = (c, e) =>
             {
-                if (!usedCtrl.IsDisposed)
+                if (!ownTab.IsDisposed)
                 {
                     // The flag is reset in finally so that an exception in RebuildTabs does not
                     // leave tab clicks ignored for good.
                     changing = true;
+                    System.Windows.Forms.TabControl prevTab = tcrtl;
+                    Control prevCtrl = usedCtrl;
+                    tcrtl = ownTab;
+                    usedCtrl = ownTab;
                     try
                     {
                         usedCtrl.Enabled = false;
@@ -111,6 +116,8 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
                     finally
                     {
                         changing = false;
+                        tcrtl = prevTab;
+                        usedCtrl = prevCtrl;
                     }
 
                 }
