@@ -172,9 +172,11 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView {
 					// Numeric comparison applies only when both runs are digits; a digit run
 					// against a letter run falls back to ordinary string comparison.
 					if (char.IsDigit(space1[0]) && char.IsDigit(space2[0])) {
-						var thisNumericChunk = int.Parse(str1);
-						var thatNumericChunk = int.Parse(str2);
-						result = thisNumericChunk.CompareTo(thatNumericChunk);
+						var thisNumericChunk = new string(space1, 0, loc).TrimStart('0');
+						var thatNumericChunk = new string(space2, 0, loc2).TrimStart('0');
+						result = thisNumericChunk.Length != thatNumericChunk.Length
+							? thisNumericChunk.Length.CompareTo(thatNumericChunk.Length)
+							: string.CompareOrdinal(thisNumericChunk, thatNumericChunk);
 					}
 					else {
 						result = str1.CompareTo(str2);
