@@ -618,7 +618,7 @@ namespace torneTec.Common.PropertyTreeView
         {
             helpEventHandler = delegate
             {
-                hF();
+                hF?.Invoke();
             };
 
 
@@ -647,7 +647,7 @@ namespace torneTec.Common.PropertyTreeView
         {
             InfoBox.HelpRequested += delegate
             {
-                hF();
+                hF?.Invoke();
             };
         }
 

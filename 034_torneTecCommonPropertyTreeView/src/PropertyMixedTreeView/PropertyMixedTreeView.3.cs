@@ -77,9 +77,9 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
         /// <param name="helpFunctor">The help functor</param>
         public void SetInfoTextBoxHelpFunctor(VoidFunctor helpFunctor)
         {
-            // Each call adds another handler, and the handler calls the functor without a null
-            // check.
-            InfoBox.HelpRequested += (c, e) => helpFunctor();
+            // Each call with a non-null functor adds another handler; a null functor adds none.
+            if (helpFunctor != null)
+                InfoBox.HelpRequested += (c, e) => helpFunctor();
         }
 
         public void SetTreeStyle(string style)

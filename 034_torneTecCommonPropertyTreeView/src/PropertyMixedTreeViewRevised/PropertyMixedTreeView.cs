@@ -126,7 +126,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised
 
             // Kept in a field so that WndProc can route help messages to the same handler that is
             // attached to TypeInfoBox.
-            this.helpEventHandler = (object c, HelpEventArgs e) => { this.arguments.TypeInfoBoxHelpFunctor(); };
+            this.helpEventHandler = (object c, HelpEventArgs e) => { this.arguments.TypeInfoBoxHelpFunctor?.Invoke(); };
             TypeInfoBox.HelpRequested += this.helpEventHandler;
 
             // The overlay was added to the tree view above, so Parent is the tree view here. The
