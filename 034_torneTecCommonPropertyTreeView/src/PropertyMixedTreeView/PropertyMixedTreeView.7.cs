@@ -121,27 +121,29 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
             {
                 // The check runs each time the children are asked for, so a change to the
                 // selection set is picked up the next time this node is expanded or refreshed.
-                if (addProperties || selectedObjectsHashSet.Contains(node.First))
+                var addProps = addProperties;
+                var entityFunctor = entityPropFunctor;
+                if (addProps || selectedObjectsHashSet.Contains(node.First))
                 {
                     // Once an object in the selection set is reached, this flag stays set for the
                     // whole subtree, so every descendant also shows its properties, even one that
                     // is not itself selected.
-                    addProperties = true;
-                    // The captured functor is replaced as well, so children built below use the
+                    addProps = true;
+                    // The functor is replaced as well, so children built below use the
                     // full object property functor and not the one that was passed in.
-                    entityPropFunctor = objectPropertyFunctor(false, true);
+                    entityFunctor = objectPropertyFunctor(false, true);
                 }
                 IEnumerable<torneTec.Common.Foundation.BasicDataStructures.GenericObject.PropertyBasedGenericObject<T, object>> childObjects =
                     forest.Children(node).Select(child =>
-                        new PropertyBasedGenericObject<T, object>(addProperties ? entityPropFunctor : objectPropertyFunctor(false, selectedObjectsHashSet.Contains(child.First)),
+                        new PropertyBasedGenericObject<T, object>(addProps ? entityFunctor : objectPropertyFunctor(false, selectedObjectsHashSet.Contains(child.First)),
                             child.First)
                         {
                             // Each child gets its own functor with the current flag, which is how
                             // property display spreads down from a selected ancestor.
-                            ChildrenFunctor = GetChildGenericObjects(forest, child, entityPropFunctor, addProperties)
+                            ChildrenFunctor = GetChildGenericObjects(forest, child, entityFunctor, addProps)
                         });
                 IEnumerable<torneTec.Common.Foundation.BasicDataStructureInterfaces.IGenericObject> propertyObjects;
-                if (addProperties)
+                if (addProps)
                 {
                     var propForest = node.Second;
                     propertyObjects = new FunctorApplyEnumerable
