@@ -584,9 +584,9 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
                 else
                 {
                     textSplitter.Orientation = Enum.TryParse<Orientation>(args.Apply("SplitterOrientation")?.ToString() ?? Orientation.Horizontal.ToString(), true, out Orientation orientation) ? orientation : Orientation.Horizontal;
-                    // float.TryParse uses the current culture, so a value stored as "0.75" may
-                    // fail to parse under a comma-decimal culture and fall back to 0.75.
-                    textSplitter.RelativeSplitterDistance = float.TryParse(args.Apply("RelativeSplitterDistance")?.ToString() ?? "0.75", out float dist) ? dist : 0.75f;
+                    // float.TryParse uses the current culture, so the fallback text is written in
+                    // that culture too.
+                    textSplitter.RelativeSplitterDistance = float.TryParse(args.Apply("RelativeSplitterDistance")?.ToString() ?? 0.75f.ToString(), out float dist) ? dist : 0.75f;
                 }
                 return null;
             };

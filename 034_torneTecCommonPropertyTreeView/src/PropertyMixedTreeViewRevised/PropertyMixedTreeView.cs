@@ -668,7 +668,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised
 
             float dist;
             // A missing or unparsable distance falls back to the default relative distance.
-            if (!float.TryParse(settings.Apply("RelativeSplitterDistance", x => true, "0.75"), out dist))
+            if (!float.TryParse(settings.Apply("RelativeSplitterDistance", x => true, DefaultSplitterDistance.ToString()), out dist))
             {
                 dist = DefaultSplitterDistance;
             }
