@@ -203,6 +203,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewMode
                 state.PropertyChanged += StateOnPropertyChanged;
 
                 state.SelectedTab = tab;
+                var tabState = state;
 
                 IForest<IPropertyMixedTreeViewNode<T>> tree;
                 if (arguments.AsynchronousComputationsEnabled)
@@ -228,9 +229,9 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewMode
                         state.TransactionHandler.EndReadTransaction(token);
                     }
                 }
-                // The field is read after the await, so the tree goes to whichever state is
-                // current when the computation finishes.
-                state.PropertyTree = tree;
+                // The tree goes to the state that was created for this tab change, even if
+                // another state is current when the computation finishes.
+                tabState.PropertyTree = tree;
             }
         }
 
@@ -246,6 +247,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewMode
             // The name property must follow the selected mode, or names would be shown for a
             // different hierarchy.
             state.NamePropertyInternal.SetHierarchyMode(hierarchyMode);
+            var modeState = state;
 
             if (state.SelectedEntities.Any())
             {
@@ -267,7 +269,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewMode
                         state.TransactionHandler.EndReadTransaction(token);
                     }
                 }
-                state.PropertyTree = tree;
+                modeState.PropertyTree = tree;
             }
         }
 
@@ -283,6 +285,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewMode
         [UsedImplicitly]
         private async void RecomputeEntirePropertyTree()
         {
+            var computedState = state;
             IForest<IPropertyMixedTreeViewNode<T>> tree;
             if (arguments.AsynchronousComputationsEnabled)
             {
@@ -301,7 +304,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeViewRevised.ViewMode
                     state.TransactionHandler.EndReadTransaction(token);
                 }
             }
-            state.PropertyTree = tree;
+            computedState.PropertyTree = tree;
         }
 
         /// <summary>
