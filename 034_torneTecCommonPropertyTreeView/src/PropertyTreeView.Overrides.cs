@@ -94,17 +94,19 @@ namespace torneTec.Common.PropertyTreeView
                         }
 
                         object value = null;
+                        bool firstValue = true;
                         foreach(IGenericObject gO in eN)
                         {
                             object o = gO.GetPropertyValue(s);
-                            if (value == null)
+                            if (firstValue)
                             {
+                                firstValue = false;
                                 value = o;
                             }
-                            // The values are compared by reference, so equal boxed values from
-                            // different objects still give null. A null value leaves the first
-                            // slot open, so a later value can fill it.
-                            if (value != o)
+                            // The values are compared by value, so equal boxed values from
+                            // different objects give the shared value. The first value, even
+                            // null, is the one every later value must match.
+                            else if (!Object.Equals(value, o))
                             {
                                 return null;
                             }
