@@ -401,7 +401,7 @@ namespace torneTec.PlatformManagement.BasicControls.Controls
          // An index at or beyond the pane count throws ArgumentOutOfRangeException.
          if (index < Panes.Count())
          {
-            CurrentPane = 0;
+            CurrentPane = index;
             if (_panes[CurrentPane] is IWizardControlProvider)
             {
                this.PaneContent.Content = ((IWizardControlProvider)_panes[CurrentPane]).Control;
