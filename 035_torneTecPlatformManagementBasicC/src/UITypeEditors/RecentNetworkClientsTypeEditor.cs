@@ -285,7 +285,7 @@ namespace torneTec.PlatformManagement.BasicControls.UITypeEditors
 
                 m_RecentNetworkClientsList.Items.Clear();
                 // Row 0 is always the current value, preselected.
-                m_RecentNetworkClientsList.Items.Add(resultValue.ToString().Trim());
+                m_RecentNetworkClientsList.Items.Add(Convert.ToString(resultValue).Trim());
                 m_RecentNetworkClientsList.SelectedIndex = 0;
 
                 if (null != recentNetworkClientsObject)
