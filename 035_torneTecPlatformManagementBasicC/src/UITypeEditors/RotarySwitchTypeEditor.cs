@@ -63,8 +63,12 @@ namespace torneTec.PlatformManagement.BasicControls.UITypeEditors
             // drop-down is closed.
             edSvc.DropDownControl(switchElement);
 
-            // The switch's value is returned as it stands, with no "0x" added back, even if
-            // nothing was changed.
+            // If nothing was changed, the original object is returned. Otherwise the switch's
+            // value is returned as it stands, with no "0x" added back.
+            if (Equals(switchElement.Value, previousValue))
+            {
+                return value;
+            }
             return switchElement.Value;
         }
 
