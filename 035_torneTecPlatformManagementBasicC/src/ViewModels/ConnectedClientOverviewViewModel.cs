@@ -89,7 +89,7 @@ namespace torneTec.PlatformManagement.BasicControls.ViewModels
         tmpResult = _infosToShow;
       }
 
-      if (!tmpResult.Item1 || (tmpResult.Item2 != null))
+      if (tmpResult.Item1 && (tmpResult.Item2 != null))
       {
         foreach (string puName in tmpResult.Item2.Keys)
         {
