@@ -206,6 +206,8 @@ namespace torneTec.PlatformManagement.BasicControls.ViewModels
       // Equals with a boxed true gives false for a null or non-bool Result, so any operation that
       // has not produced true counts as failure.
       watch.Stop();
+      // Wait until the dispatched operation has finished, so its result is available.
+      operation.Wait();
 
       // Retrieve return value of update
       return Equals(operation.Result, true);
