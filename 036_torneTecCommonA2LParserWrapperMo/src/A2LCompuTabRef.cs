@@ -24,16 +24,16 @@ namespace torneTec.Common.A2LParserWrapper.Model
             [FieldOffset(0)]
             internal IntPtr ConversionTable;
 
-            [FieldOffset(2)]
+            [FieldOffset(8)]
             internal A2LConvTableObjectHolderType ConvTableObjectHolderType;
 
-            [FieldOffset(6)]
+            [FieldOffset(12)]
             internal IntPtr ConvTableObject;
 
-            [FieldOffset(14)]
+            [FieldOffset(20)]
             internal IntPtr BlockComment;
 
-            [FieldOffset(22)]
+            [FieldOffset(28)]
             internal IntPtr ConversionTableComment;
 
             /// <summary>
