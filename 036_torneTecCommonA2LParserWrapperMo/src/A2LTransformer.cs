@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
 namespace torneTec.Common.A2LParserWrapper.Model
@@ -55,7 +56,14 @@ namespace torneTec.Common.A2LParserWrapper.Model
 
             internal A2LTransformer MarshalToManaged()
             {
+                return MarshalToManaged(IntPtr.Zero, new Dictionary<IntPtr, A2LTransformer>());
+            }
+
+            private A2LTransformer MarshalToManaged(IntPtr self, Dictionary<IntPtr, A2LTransformer> visited)
+            {
                 A2LTransformer e = new A2LTransformer();
+                if (self != IntPtr.Zero)
+                    visited[self] = e;
 
                 e.Name = Name;
                 // Fixed buffers are turned into strings with trailing NULs removed; an empty
@@ -78,9 +86,15 @@ namespace torneTec.Common.A2LParserWrapper.Model
                 e.TriggerComment = TriggerComment;
                 e.InverseTransformerComment = InverseTransformerComment;
 
-                // Follows the resolved inverse recursively; if the native data links two
-                // transformers to each other, this recursion does not stop.
-                e.InverseTransformerObject = (InverseTransformerObject == IntPtr.Zero) ? null : Marshal.PtrToStructure<A2LTransformer.Native>(InverseTransformerObject).MarshalToManaged();
+                // Follows the resolved inverse recursively; transformers already converted are
+                // reused, so transformers linked to each other end the recursion.
+                A2LTransformer known;
+                if (InverseTransformerObject == IntPtr.Zero)
+                    e.InverseTransformerObject = null;
+                else if (visited.TryGetValue(InverseTransformerObject, out known))
+                    e.InverseTransformerObject = known;
+                else
+                    e.InverseTransformerObject = Marshal.PtrToStructure<A2LTransformer.Native>(InverseTransformerObject).MarshalToManaged(InverseTransformerObject, visited);
 
                 return e;
             }
