@@ -697,6 +697,8 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
          return source.TryGetValue(item, out value) && source.Remove(item);
       }
 
+      private IEqualityComparer<T> Comparer => ((Dictionary<T, Item>)map).Comparer;
+
       public IEnumerator<T> GetEnumerator()
       {
          return new Enumerator(this);
@@ -716,7 +718,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
       {
          // The items to delete are collected first, because removing while enumerating this set
          // would change version and make the enumerator throw.
-         var otherAsHashSet = new HashSet<T>(other);
+         var otherAsHashSet = new HashSet<T>(other, Comparer);
          var deleted = new List<T>();
 
          foreach(T item in this) {
@@ -740,9 +742,8 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
 
       public void SymmetricExceptWith(IEnumerable<T> other)
       {
-         // Calling this with a collection that contains an item twice toggles that item twice, so
-         // it ends up unchanged.
-         foreach(T item in other) {
+         // An item that occurs more than once in the collection is toggled only once.
+         foreach(T item in other.Distinct(Comparer)) {
             if(!Remove(item)) {
                Add(item);
             }
@@ -751,7 +752,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
 
       public bool IsSubsetOf(IEnumerable<T> other)
       {
-         var otherAsHashSet = new HashSet<T>(other);
+         var otherAsHashSet = new HashSet<T>(other, Comparer);
          return map.Keys.All(otherAsHashSet.Contains);
       }
 
@@ -762,12 +763,11 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
 
       public bool IsProperSupersetOf(IEnumerable<T> other)
       {
-         // count counts the elements of other, including duplicates. A repeated element can
-         // therefore make the count larger than the number of distinct items. All also stops at
-         // the first element that is not a member, but that case returns false anyway.
+         // count counts the distinct elements of other. All also stops at the first element that
+         // is not a member, but that case returns false anyway.
          var count = 0;
 
-         return other.All(x =>
+         return other.Distinct(Comparer).All(x =>
                           {
                              ++count;
                              return map.ContainsKey(x);
@@ -776,7 +776,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
 
       public bool IsProperSubsetOf(IEnumerable<T> other)
       {
-         var otherAsHashSet = new HashSet<T>(other);
+         var otherAsHashSet = new HashSet<T>(other, Comparer);
 
          return map.Keys.All(otherAsHashSet.Contains) && otherAsHashSet.Count > map.Keys.Count;
       }
@@ -791,9 +791,9 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Containers
       {
          var count = 0;
 
-         // As with IsProperSupersetOf, duplicates in other are counted more than once. So a set
-         // {a, b} compared with {a, a} returns true here.
-         return other.All(x => {
+         // As with IsProperSupersetOf, duplicates in other are counted once. So a set
+         // {a, b} compared with {a, a} returns false here.
+         return other.Distinct(Comparer).All(x => {
                              ++count;
                              return map.ContainsKey(x);
                           }) && Count == count;
