@@ -90,6 +90,12 @@ namespace torneTec.Common.Foundation.BasicDataStructures.MessageHandling
 		private VoidFunctor<string,String,IList<Pair<string,object>>,IMessageContext> initializeThreadFunctor1 ;
 
 		/// <summary>
+		/// Set while the peek functor runs thread initialization, so nested peeks on the same thread return null instead of initializing again.
+		/// </summary>
+		[ThreadStatic]
+		private static bool initializingThread;
+
+		/// <summary>
 		/// Returns the current message context by invoking the peek functor.
 		/// </summary>
 		/// <param name="labelNamespace">Namespace of the label.</param>
@@ -171,7 +177,16 @@ namespace torneTec.Common.Foundation.BasicDataStructures.MessageHandling
 					}
 			
 					/* try to initialize thread first */
-					MessageHandlingFactory.GetMessageHandlingInstance("Foundation").InitializeThread("SimpleNamespacedMessageHandling.PeekMsgtxtFunctor");
+					if(initializingThread) {
+						return null;
+					}
+					initializingThread = true;
+					try {
+						MessageHandlingFactory.GetMessageHandlingInstance("Foundation").InitializeThread("SimpleNamespacedMessageHandling.PeekMsgtxtFunctor");
+					}
+					finally {
+						initializingThread = false;
+					}
 			
 					// Re-read the slot because the initialization above is expected to have pushed
 					// a first context into it.
