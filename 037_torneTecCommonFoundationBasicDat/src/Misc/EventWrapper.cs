@@ -407,13 +407,14 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Misc
                 // connection must be maintained
                 if (m_IsConnected && this.IsUnConnectNowFunctor != null)
                 {
-                    // With no handlers left, the state is only marked disconnected;
-                    // UnConnectFunctor is not called here.
+                    // With no handlers left, the state is marked disconnected and
+                    // UnConnectFunctor is called here.
                     if (this.UnConnectFunctor != null
                         && this.IsUnConnectNowFunctor(this))
                     {
                         // unconnect now
                         this.m_IsConnected = false;
+                        this.UnConnectFunctor(this);
                     }
                 }
             }
