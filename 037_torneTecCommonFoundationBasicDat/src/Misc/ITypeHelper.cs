@@ -283,19 +283,18 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Misc
 
       public override double RateIsValue(object v)
       {
-        // A functor, when present, decides alone, and the decorated type's rating is not
-        // consulted.
+        // A functor, when present, rates only values that the decorated type and the value list
+        // accept.
+        double baseRate = Decorated.RateIsValue(v);
+        if (baseRate <= 0.0) return 0.0;
+        if (values != null && !values.Contains(v)) return 0.0;
         if (f_rateIsValue != null)
         {
           return f_rateIsValue(v);
         }
-
-        double baseRate = Decorated.RateIsValue(v);
-        if (baseRate <= 0.0) return 0.0;
         if (values != null)
         {
           // A listed value rates 1.0 even when the decorated type rated it lower.
-          if (!values.Contains(v)) return 0.0;
           return 1.0;
         }
 
