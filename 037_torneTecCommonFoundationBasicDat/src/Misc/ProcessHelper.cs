@@ -108,15 +108,23 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Misc
             // ExitCode throws if the process still has not exited.
             r = oB.ExitCode;
 
-            // Gives the asynchronous readers a moment to deliver the last lines before reading is
+            // Waits until the asynchronous readers have delivered the last lines before reading is
             // cancelled.
-            System.Threading.Thread.Sleep(10); // because sometimes output is not finished
+            oB.WaitForExit(); // because sometimes output is not finished
 
             oB.CancelOutputRead();
             oB.CancelErrorRead();
 
-            var output = sBOutput.ToString();
-            var error = sBError.ToString();
+            string output;
+            lock (sBOutput)
+            {
+                output = sBOutput.ToString();
+            }
+            string error;
+            lock (sBError)
+            {
+                error = sBError.ToString();
+            }
             steerer.Query("logExecuteCommand", oB, output, error);
             if (!isExitCodeAllowedFunctor(r))
                 steerer.Error("Command encountered a problem", oB, error, output);
