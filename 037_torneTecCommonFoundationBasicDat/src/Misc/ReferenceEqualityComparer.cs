@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 namespace torneTec.Common.Foundation.BasicDataStructures.Misc
 {
@@ -11,13 +12,13 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Misc
 
         public int GetHashCode(T obj)
         {
-            // Null values share hash 11; the hash combines the value's own hash with its type, and
+            // Null values share hash 11; the hash combines the object's identity hash with its type, and
             // equality is by reference only.
             if (obj == null)
             {
                 return 11;
             }
-            return 13 * obj.GetHashCode() + obj.GetType().GetHashCode();
+            return 13 * RuntimeHelpers.GetHashCode(obj) + obj.GetType().GetHashCode();
         }
     }
 }
