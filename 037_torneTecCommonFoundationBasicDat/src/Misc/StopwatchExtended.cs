@@ -133,6 +133,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Misc
             if (numberOfMeasurements == 0)
                 firstStart = DateTime.Now;
             numberOfMeasurements = numberOfMeasurements + 1;
+            process.Refresh();
             startPeakVirtualMemorySize = process.PeakVirtualMemorySize64;
             startVirtualMemorySize = process.VirtualMemorySize64;
             startUserTime = process.UserProcessorTime;
@@ -150,6 +151,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Misc
             // largest change seen in any one interval.
             userTime = userTime + (nUserTime - startUserTime);
             priviledgedTime = priviledgedTime + (nPriviledgedTime - startPriviledgedTime);
+            process.Refresh();
             var nPeakVirtualMemorySize = process.PeakVirtualMemorySize64;
             var nVirtualMemorySize = process.VirtualMemorySize64;
             peakVirtualMemorySizeChange = Math.Max(peakVirtualMemorySizeChange,
