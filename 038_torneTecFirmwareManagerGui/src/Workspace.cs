@@ -1186,6 +1186,8 @@ namespace torneTec.FirmwareManager.Gui
                 currentProgress = this.FirmwareUpdateProgress;
                 currentSubProgress = this.FirmwareUpdateSubProgress;
             }
+            // Wait for the queued update to complete so its result is available.
+            invokeOp.Wait();
             // A boxed true from UpdateFirmware counts as success. False or a null result both
             // count as failure.
             return object.Equals(invokeOp.Result, true);
@@ -1233,9 +1235,9 @@ namespace torneTec.FirmwareManager.Gui
                     {
                         RecentFiles.Move(index, 0);
                     }
-                    for (int i = _maxRecentFiles - 1; i < RecentFiles.Count; i++)
+                    while (RecentFiles.Count > _maxRecentFiles)
                     {
-                        RecentFiles.RemoveAt(i);
+                        RecentFiles.RemoveAt(RecentFiles.Count - 1);
                     }
                 }
             }
