@@ -386,7 +386,7 @@ namespace torneTec.SessionManager.Licensing
                 wibuKey.UsedSubsystem.MoveFirst();
                 while (!wibuKey.UsedSubsystem.EOF)
                 {
-                    wibuKey.UsedSubsystem.MoveType = 1;
+                    wibuKey.UsedBoxEntry.MoveType = 1;
                     wibuKey.UsedBoxEntry.MoveFirst();
                     while (!wibuKey.UsedBoxEntry.EOF)
                     {
