@@ -28,7 +28,7 @@ namespace torneTec.PlatformManagement.Automation
         /// <summary>
         /// Reduced incompatibility ignored
         /// </summary>
-        [LocalizableEnumDescription("IDS_ENUM_REDUCEDCOMPATIBILITY_BEHAVIOR_ABORT", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
+        [LocalizableEnumDescription("IDS_ENUM_REDUCEDCOMPATIBILITY_BEHAVIOR_IGNORE", "torneTec.PlatformManagement.Automation.BaseTypes.Resources.EnumResources", "torneTec.InterfaceDefinitions.PlatformManagement.Automation19")]
         IgnoreReducedIncompatibility = 0x2,
         IgnoreIncompleteIO = 0x4,
         IgnoreIncompatibleIOSettings = 0x8,
