@@ -328,7 +328,7 @@ namespace torneTec.InstallationManager.Licensing.Models
             {
                 // The cast throws for a sender that is not a CmContainer; that exception is logged
                 // and no flag changes. A local refresh clears only the local tickets flag, and any
-                // other location clears the LAN collected flag.
+                // other location clears only the LAN tickets flag.
                 CmContainer cmContainer = (CmContainer)sender;
                 if (cmContainer.Location == CmContainerLocation.Local)
                 {
@@ -336,7 +336,7 @@ namespace torneTec.InstallationManager.Licensing.Models
                 }
                 else
                 {
-                    lanContainersCollected = false;
+                    lanContainersTicketsCollected = false;
                 }
             }
             catch (Exception exc)
