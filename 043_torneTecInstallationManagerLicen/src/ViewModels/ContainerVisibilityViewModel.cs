@@ -61,15 +61,9 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
 
       // Must run after all items exist, because LoadSettings dereferences each of them.
       LoadSettings();
-    }
 
-    /// <summary>
-    /// Copies the current choices back into Settings.Default when the instance is finalized, which
-    /// runs on the finalizer thread at no fixed time.
-    /// </summary>
-    ~ContainerVisibilityViewModel()
-    {
-      SaveSettings();
+      // Copies the current choices back into Settings.Default just before they are written to disk.
+      Settings.Default.SettingsSaving += (sender, e) => SaveSettings();
     }
 
     public BoolPropertyViewModel Name { get; }
