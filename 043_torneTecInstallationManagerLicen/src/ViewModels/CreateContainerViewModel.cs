@@ -29,6 +29,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
     private bool contextFileExamined = false;
     private string contextFileSerial = string.Empty;
     private string updateFilePath = string.Empty;
+    private bool updateFileCreated = false;
     private string lifFilePath = String.Empty;
 
     #region Constructors
@@ -192,7 +193,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
       {
         SessionManagerLogging.WriteInfoLogEntry(GetType(), "Start.", nameof(GenerateUpdateFile));
 
-        // The file was created empty in ConfirmNavigationRequest. If it is gone, no request is
+        // The file was opened or created in ConfirmNavigationRequest. If it is gone, no request is
         // sent, Finished stays false and the wizard stays on this step.
         if (File.Exists(UpdateFilePath))
         {
@@ -242,9 +243,9 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         {
           Result = CallResult.GenerateMessageString(result, LP.CreateContainerViewModel_ActivateProductCodeTornetecCompleted_Error, false);
 
-          // Removes the empty placeholder written before the request, so a failed run leaves no
-          // file behind.
-          if (File.Exists(UpdateFilePath))
+          // Removes the empty placeholder created before the request, so a failed run leaves no
+          // file behind; a file that existed before is kept.
+          if (updateFileCreated && File.Exists(UpdateFilePath))
           {
             try
             {
@@ -405,9 +406,10 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         {
           try
           {
-            // Creates or empties the target at once, which proves it is writable before the server
-            // is asked and gives GenerateUpdateFile a file to find.
-            File.WriteAllText(UpdateFilePath, string.Empty);
+            // Opens or creates the target at once without changing its contents, which proves it is
+            // writable before the server is asked and gives GenerateUpdateFile a file to find.
+            updateFileCreated = !File.Exists(UpdateFilePath);
+            using (File.Open(UpdateFilePath, FileMode.OpenOrCreate, FileAccess.Write)) { }
           }
           catch (Exception e)
           {

@@ -1128,7 +1128,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
                 string resultString = (string)resultArray[4];
 
                 // Success also requires non-empty update content, because an empty string would
-                // leave only the truncated file behind.
+                // write no update into the file.
                 bool success = callResult != null && callResult.Type == CallResultType.Success && !string.IsNullOrEmpty(resultString);
 
                 if (success)
@@ -1746,15 +1746,15 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
                                         return;
                                     }
 
-                                    // The chosen update file is created or truncated to empty now,
-                                    // so a path that cannot be written is rejected before
-                                    // activation starts. PerformLicenseActivation later requires
-                                    // this file to exist.
+                                    // The chosen update file is opened or created now without
+                                    // changing its contents, so a path that cannot be written is
+                                    // rejected before activation starts. PerformLicenseActivation
+                                    // later requires this file to exist.
                                     if (BrowseUpdateFile())
                                     {
                                         try
                                         {
-                                            File.WriteAllText(UpdateFilePath, string.Empty);
+                                            using (File.Open(UpdateFilePath, FileMode.OpenOrCreate, FileAccess.Write)) { }
                                         }
                                         catch (Exception ex)
                                         {

@@ -293,8 +293,8 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
                             {
                                 try
                                 {
-                                    // Clear the file content if a file is being reused
-                                    File.WriteAllText(UpdateFilePath, string.Empty);
+                                    // Checks that the file can be written, without changing a reused file
+                                    using (File.Open(UpdateFilePath, FileMode.OpenOrCreate, FileAccess.Write)) { }
                                 }
                                 catch (Exception ex)
                                 {

@@ -250,10 +250,10 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
                     // Try to create the file.
                     try
                     {
-                        // This writes an empty file at the chosen path so that an unwritable
-                        // location is reported now, before the update runs. The real content is
-                        // written only after a successful update.
-                        File.WriteAllText(UpdateFilePath, string.Empty);
+                        // This opens or creates the file at the chosen path without changing its
+                        // contents, so that an unwritable location is reported now, before the
+                        // update runs. The real content is written only after a successful update.
+                        using (File.Open(UpdateFilePath, FileMode.OpenOrCreate, FileAccess.Write)) { }
                     }
                     catch (Exception ex)
                     {

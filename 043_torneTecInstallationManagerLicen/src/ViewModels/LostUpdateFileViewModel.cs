@@ -464,7 +464,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
                     {
                         var data = result[2] as string;
                         // The path was checked as writable during navigation, and this overwrites
-                        // the empty placeholder written there.
+                        // the file opened there.
                         File.WriteAllText(this.UpdateFilePath!, data);
                         this.CurrentTicket!.Refresh();
 
@@ -581,10 +581,9 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
                     // check if location is valid
                     try
                     {
-                        // Writing an empty file checks that the chosen path is writable. It
-                        // creates or truncates the file right away, and the emptied file stays
-                        // there if the user then answers No below.
-                        File.WriteAllText(this.UpdateFilePath!, string.Empty);
+                        // Opening the file checks that the chosen path is writable. It creates
+                        // the file if needed and leaves an existing one as it is.
+                        using (File.Open(this.UpdateFilePath!, FileMode.OpenOrCreate, FileAccess.Write)) { }
                     }
                     catch (Exception e)
                     {
