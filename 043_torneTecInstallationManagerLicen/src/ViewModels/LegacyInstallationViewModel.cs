@@ -95,8 +95,8 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         {
             get
             {
-                // Returns the inverse of the strategy's Finished flag.
-                return !this.CurrentLegacyInstallationStrategy.Finished;
+                // Returns the strategy's Finished flag.
+                return this.CurrentLegacyInstallationStrategy.Finished;
             }
         }
 

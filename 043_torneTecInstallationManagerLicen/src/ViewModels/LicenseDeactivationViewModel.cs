@@ -81,11 +81,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
 
         public override string DisplayNameFinish => this.CurrentLicenseDeactivationStrategy.DisplayNameFinish;
         public bool Failed => !this.CurrentLicenseDeactivationStrategy.Succeeded;
-        /// <summary>
-        /// Inverts the strategy's Finished flag, so this is true while the strategy has not
-        /// finished.
-        /// </summary>
-        public bool Finished => !this.CurrentLicenseDeactivationStrategy.Finished;
+        public bool Finished => this.CurrentLicenseDeactivationStrategy.Finished;
         public string Result => this.CurrentLicenseDeactivationStrategy.Result;
         public ICommand ConfigureTicketVisibilityCommand { get; }
 
