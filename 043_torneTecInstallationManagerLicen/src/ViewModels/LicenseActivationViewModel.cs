@@ -366,8 +366,8 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
                 var tmp = from ticket in TicketsForActivation
                           select ticket.TargetContainer.CmActId;
 
-                // A null TargetContainer on a checked ticket throws here.
-                return tmp.Distinct().Count() == 1;
+                // A null TargetContainer on a checked ticket makes the ActId not unique.
+                return TicketsForActivation.All(ticket => ticket.TargetContainer != null) && tmp.Distinct().Count() == 1;
             }
         }
 
@@ -1825,10 +1825,12 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
             catch (Exception ex)
             {
                 SessionManagerLogging.WriteExceptionLogEntry(GetType(), true, ex, nameof(ConfirmNavigationRequest));
+                continuationCallback(false);
+                return;
             }
 
-            // Reached when no check refused the navigation, and also after an exception, which is
-            // logged and then lets navigation proceed.
+            // Reached when no check refused the navigation. An exception is logged and refuses
+            // navigation.
             continuationCallback(true);
         }
         #endregion
