@@ -742,11 +742,16 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
                 var containersToProcess =
                     new List<Tuple<string, string,
                         List<SessionManager.Licensing.CmTicket>>>();
-                // Iterates every cached container, including ones no longer checked, but only
-                // checked tickets are sent, so unchecked containers drop out through the
-                // empty-list test below.
+                // Iterates the cached containers that are still checked, and only checked
+                // tickets are sent; containers without any drop out through the empty-list
+                // test below.
                 foreach (var key in lanContainerInfos.Keys)
                 {
+                    if (CheckedContainers.All(container => container.Serial != key))
+                    {
+                        continue;
+                    }
+
                     var lanContainer = lanContainerInfos[key];
                     var ticketsToProcess = new List<SessionManager.Licensing.CmTicket>();
                     foreach (var ticket in lanContainer.Item3)
