@@ -40,6 +40,8 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
             BorrowSourceCmContainer.Visible = false;
             LingerTime.Visible = false;
             Type.Visible = false;
+
+            AppDomain.CurrentDomain.ProcessExit += (sender, args) => SaveSettings();
         }
 
         /// <summary>

@@ -43,6 +43,8 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
             UsagePeriod.Visible = false;
             UsagePeriodStart.Visible = false;
             UsagePeriodEnd.Visible = false;
+
+            AppDomain.CurrentDomain.ProcessExit += (sender, args) => SaveSettings();
         }
 
         /// <summary>

@@ -16,11 +16,11 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         public LicenseActivationTicketVisibilityViewModel()
         {
             this.LoadSettings();
+            System.AppDomain.CurrentDomain.ProcessExit += (sender, args) => this.SaveSettings();
         }
 
         /// <summary>
-        /// Saving runs in the finalizer, so the choices are written only when the garbage collector
-        /// finalizes this instance, possibly at process exit or not at all.
+        /// Also saves when the garbage collector finalizes this instance.
         /// </summary>
         ~LicenseActivationTicketVisibilityViewModel()
         {

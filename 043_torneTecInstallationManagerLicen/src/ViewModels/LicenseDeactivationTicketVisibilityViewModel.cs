@@ -17,11 +17,11 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         public LicenseDeactivationTicketVisibilityViewModel()
         {
             this.LoadSettings();
+            System.AppDomain.CurrentDomain.ProcessExit += (sender, args) => this.SaveSettings();
         }
 
         /// <summary>
-        /// Persistence depends on finalization; if the finalizer does not run, changes made in the
-        /// dialog are lost.
+        /// Also saves when the garbage collector finalizes this instance.
         /// </summary>
         ~LicenseDeactivationTicketVisibilityViewModel()
         {

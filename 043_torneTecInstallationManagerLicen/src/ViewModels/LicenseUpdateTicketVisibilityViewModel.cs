@@ -15,11 +15,11 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         public LicenseUpdateTicketVisibilityViewModel()
         {
             this.LoadSettings();
+            System.AppDomain.CurrentDomain.ProcessExit += (sender, args) => this.SaveSettings();
         }
 
         /// <summary>
-        /// The finalizer is the only caller of SaveSettings here, so nothing is stored before the
-        /// object is collected and finalized.
+        /// Also saves when the garbage collector finalizes this instance.
         /// </summary>
         ~LicenseUpdateTicketVisibilityViewModel()
         {

@@ -21,6 +21,8 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
       PropertyItems.Add(UnitCounter);
 
       LoadSettings();
+
+      AppDomain.CurrentDomain.ProcessExit += (sender, args) => SaveSettings();
     }
 
     /// <summary>

@@ -13,7 +13,11 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         /// <summary>
         ///     Constructs a new instance.
         /// </summary>
-        public TicketInfoTicketVisibilityViewModel() => LoadSettings();
+        public TicketInfoTicketVisibilityViewModel()
+        {
+            LoadSettings();
+            AppDomain.CurrentDomain.ProcessExit += (sender, args) => SaveSettings();
+        }
 
         /// <summary>
         ///     Destructs a TicketInfoTicketVisibilityViewModel instance.
@@ -62,9 +66,8 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         /// </summary>
         private void SaveSettings()
         {
-            // This is called from the finalizer, so it runs on the finalizer thread at a time the
-            // garbage collector chooses. An exception escaping a finalizer ends the process, which
-            // is why everything here is caught.
+            // This is called at process exit and from the finalizer. An exception escaping either
+            // ends the process, which is why everything here is caught.
             try
             {
                 Settings.Default.TicketInfoView_LicenseName_Visible = LicenseName.Value;
