@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using TorneTec.Hbc.Data;
 using torneTec.Common.AssemblyLoader;
@@ -130,7 +131,7 @@ namespace torneTec.Common.DataFramework.DataKernelBase
         parent = parent.Parent;
         if (parent == null)
         {
-          if (this.defaultModelPartElement == null)
+          if (this.defaultModelPartElement == null && modelParts != null)
           {
             this.defaultModelPartElement = new XElement(Namespace + "ModelPartDefinition");
             this.defaultModelPartElement.SetAttributeValue("name", "default");
@@ -528,11 +529,11 @@ namespace torneTec.Common.DataFramework.DataKernelBase
     public static Type Resolve(string typeName,
       IEnumerable<Pair<string, Type>> genTypeArgs)
     {
-      // Substitution is plain text replacement, so an argument name also replaces every occurrence
-      // inside longer names. Each argument is swapped for its full type name before the result is
+      // Substitution replaces an argument name only where it stands as a whole name, not inside
+      // longer names. Each argument is swapped for its full type name before the result is
       // parsed.
       foreach (var genType in genTypeArgs)
-        typeName = typeName.Replace(genType.First, genType.Second.FullName);
+        typeName = Regex.Replace(typeName, @"(?<![\w.`])" + Regex.Escape(genType.First) + @"(?![\w.`])", m => genType.Second.FullName);
 
       return ResolveTypeString(typeName);
     }
