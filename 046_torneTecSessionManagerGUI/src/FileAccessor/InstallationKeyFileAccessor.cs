@@ -7,7 +7,7 @@ namespace torneTec.SessionManagerGUI.FileAccessor
 {
     /// <summary>
     /// Wraps a key file reader and writer; Valid is set only after a load completes without an
-    /// exception.
+    /// exception or a non-zero return code.
     /// </summary>
     public class InstallationKeyFileAccessor
     {
@@ -28,7 +28,7 @@ namespace torneTec.SessionManagerGUI.FileAccessor
         public bool TryLoad(string file)
         {
             // Remembers the path even when loading fails, so a later Save writes to that path;
-            // non-zero return codes are not checked.
+            // a non-zero return code is treated as a failure.
             bool result = true;
             this.path = file;
 
@@ -36,7 +36,9 @@ namespace torneTec.SessionManagerGUI.FileAccessor
             {
                 int retVal = 0;
                 retVal = wrapper.MWClearKeyList();
+                if (retVal != 0) throw new InvalidOperationException(string.Format("MWClearKeyList returned {0}", retVal));
                 retVal = wrapper.MWLoadKeyFile(file);
+                if (retVal != 0) throw new InvalidOperationException(string.Format("MWLoadKeyFile returned {0}", retVal));
                 this.Valid = true;
             }
             catch (Exception ex)
@@ -65,10 +67,12 @@ namespace torneTec.SessionManagerGUI.FileAccessor
             {
                 int retVal = 0;
                 retVal = wrapper.MWClearKeyList();
+                if (retVal != 0) throw new InvalidOperationException(string.Format("MWClearKeyList returned {0}", retVal));
                 foreach (string file in files)
                 {
                     f = file;
                     retVal = wrapper.MWLoadKeyFile(file);
+                    if (retVal != 0) throw new InvalidOperationException(string.Format("MWLoadKeyFile returned {0}", retVal));
                 }
                 this.Valid = true;
             }
