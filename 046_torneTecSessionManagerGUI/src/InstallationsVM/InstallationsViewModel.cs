@@ -780,9 +780,9 @@ namespace torneTec.SessionManagerGUI.InstallationsVM
             // This is necessary, since the table updates do not refresh the `GridControl`, basically mirror AppExtentions
             SessionManagerView.ProductViewModel.ReInit(instSet);
 
-            // This sets the flag to false again, so unlike the app extension tab the product flag
-            // ends up false here.
-            this.IsProductTabVisible = false;
+            // Setting false and then true forces two change notifications, so the grid rebinds to
+            // the reinitialised table.
+            this.IsProductTabVisible = true;
         }
 
         internal void AssembleMatlabIntegrationInfos(SessionManagerView.InstallationSetInfo instSet)
@@ -945,9 +945,12 @@ namespace torneTec.SessionManagerGUI.InstallationsVM
                             // connectability is recomputed for the visible entries. This is done
                             // whether or not activation failed.
                             this.UpdateMatlabConnectabilityStateInIntegrationInfos(this.MatlabIntegrationInfos);
-                            // This runs even when e.Error is set. The MATLAB associations of
-                            // related sets are cleared as though activation had succeeded.
-                            this.ActivateTornetecHandleMatlabAssociations(instSet);
+                            // The MATLAB associations of related sets are cleared only when
+                            // activation succeeded.
+                            if (e.Error == null)
+                            {
+                                this.ActivateTornetecHandleMatlabAssociations(instSet);
+                            }
 
                             if (e.Error != null)
                             {
