@@ -106,6 +106,7 @@ namespace torneTec.SessionManagerGUI.LicenseBorrowing
                 if (!configAcc.Save(out failureReason))
                 {
                     UserMessages.MessageHandler.Instance.WriteToLog("Failed to save LicB configuration for the following reason: " + failureReason, true);
+                    return ret;
                 }
 
                 UserMessages.MessageHandler.Instance.WriteToLog("License borrowing administrator password changed.", false);
