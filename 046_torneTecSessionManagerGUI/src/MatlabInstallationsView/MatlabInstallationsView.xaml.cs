@@ -55,11 +55,11 @@ namespace torneTec.SessionManagerGUI.MatlabInstallationsView
 
         private void ButtonMatlabIntegrationClick(object sender, System.Windows.RoutedEventArgs e)
         {
-            var selectedEntry = listBoxMatlabInstallations.SelectedItem as MatlabInstallationInfo;
+            var clickedElement = sender as System.Windows.FrameworkElement;
+            var selectedEntry = clickedElement != null ? clickedElement.DataContext as MatlabInstallationInfo : null;
 
-            // The button lives inside the item template, but this reads the list box selection
-            // rather than the clicked row. Clicking a row's button without first selecting that
-            // row therefore acts on another entry, or on none.
+            // The button lives inside the item template, so its data context is the entry of the
+            // clicked row, whether or not that row is selected in the list box.
             if (selectedEntry == null)
             {
                 SessionManagerLogging.WriteErrorLogEntry("Error in method " +
@@ -83,7 +83,9 @@ namespace torneTec.SessionManagerGUI.MatlabInstallationsView
 
         private void buttonRemoveIntegration_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            HandleUserRequestToDeleteMatlabIntegrationEntry();
+            // The button lives inside the item template, so it removes the entry of its own row.
+            var clickedElement = sender as System.Windows.FrameworkElement;
+            viewModel.HandleUserRequestToDeleteMatlabIntegrationEntry(clickedElement != null ? clickedElement.DataContext as MatlabInstallationInfo : null);
         }
 
         private void listBoxMatlabInstallations_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
