@@ -18,7 +18,12 @@ namespace InstallationManager.ServiceHost
         /// <summary>
         /// Specify whether the executable should continue running and waiting for WCF communication or not.
         /// </summary>
-        internal static bool ContinueRunning { get; set; } = true;
+        internal static bool ContinueRunning { get => continueRunning; set => continueRunning = value; }
+
+        /// <summary>
+        /// Backing field of <see cref="ContinueRunning"/>, read fresh on every access.
+        /// </summary>
+        private static volatile bool continueRunning = true;
 
         /// <summary>
         /// Main method which is executed on startup.
@@ -27,6 +32,7 @@ namespace InstallationManager.ServiceHost
         /// <param name="args">Need to be three strings containing information about pipe name, URL for communication as well as a filename to be used for logging (may be empty).</param>
         internal static void Main(string[] args)
         {
+            bool hostOpened = false;
             try
             {
                 if (args != null)
@@ -63,8 +69,7 @@ namespace InstallationManager.ServiceHost
                         SessionManagerLogging.WriteInfoLogEntry(typeof(Program), $"Property ReceiveTimeout will be set to '{torneTec.InstallationManager.ServiceHost.ApplicationSettings.ArchiveDecryptionTimeOutMinutes}' minutes and '{torneTec.InstallationManager.ServiceHost.ApplicationSettings.ArchiveDecryptionTimeOutSeconds}' seconds.", "Main");
 
                         // Only this exact service name opens a host. With any other name nothing
-                        // listens, and the loop below keeps running until ContinueRunning is
-                        // cleared.
+                        // listens, and the loop below ends at once.
                         if (serviceName == @"net.pipe://localhost/ArchiveExtractionService/")
                         {
                             Uri address = ArchiveExtractionServiceTransport.GetAddress(serviceEndpoint);
@@ -82,6 +87,7 @@ namespace InstallationManager.ServiceHost
                             EventWaitHandle eventWaitHandle = new EventWaitHandle(false, EventResetMode.ManualReset, serviceEndpoint);
                             // set event if service is running
                             eventWaitHandle.Set();
+                            hostOpened = true;
                             ArchiveExtractionServiceTransport.MarkEventSet(serviceEndpoint);
                         }
                     }
@@ -103,8 +109,8 @@ namespace InstallationManager.ServiceHost
             do
             {
             }
-            while (ContinueRunning);
-            // This is reached only after Extract has cleared ContinueRunning.
+            while (hostOpened && ContinueRunning);
+            // This is reached after Extract has cleared ContinueRunning, or at once if no host was opened.
             SessionManagerLogging.WriteInfoLogEntry(typeof(Program), "End.", "Main");
         }
     }
