@@ -52,9 +52,9 @@ namespace torneTec.Common.XILAPIAccess.Wrapper.XIL
 				lock (this.monitor)
 				{
 					this.canExecute = true;
-					// Pulse wakes one waiting Execute; others wake as each one exits and its lock
-					// is released, not by further pulses.
-					System.Threading.Monitor.Pulse(this.monitor);
+					// PulseAll wakes every waiting Execute; they then run one at a time as each
+					// reacquires the monitor.
+					System.Threading.Monitor.PulseAll(this.monitor);
 				}
 			}
 		}
