@@ -445,7 +445,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 				}
 				using (new AutomationFlag(true))
 				{
-                    base.ConnectionType = value;
+                    this.ConnectionType = value;
 				}
 			}
 		}
