@@ -291,6 +291,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                     for (int i = 0; i < mpPlatform.Platforms.Count; i++)
                     {
                         IEnumerable<Pair<string, string>> result = new EmptyEnumerable<Pair<string, string>>();
+                        uri = string.Empty;
                         if (((PMI.IPlatformInformation)mpPlatform.Platforms.Item(i)).HasPlatformInformation(PMI.PlatformInformation.PlatformName))
                         {
                             List<Pair<string, string>> propertiesNode = new List<Pair<string, string>>();
@@ -337,11 +338,12 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 
                         }
 
-                        // Every member adds an entry, including one without a platform name. That
-                        // member reuses the URI of the previous member, or the empty string if it
-                        // is first, and gets an empty list. A repeated URI makes Dictionary.Add
-                        // throw ArgumentException.
-                        nddUpdate.Add(uri, result);
+                        // Every member that provides a platform name adds an entry; a member
+                        // without one adds no entry.
+                        if (!String.IsNullOrEmpty(uri))
+                        {
+                            nddUpdate.Add(uri, result);
+                        }
                     }
                 }
 
