@@ -251,9 +251,8 @@ namespace torneTec.PlatformManagement.Platforms
                     {
                         try
                         {
-                            // A null loader selects the RestartDSP path, so with the branch above
-                            // this call always returns false and the I/O boards are never reset
-                            // here.
+                            // A null loader selects the RestartDSP path; the I/O boards are reset
+                            // only when it succeeds.
                             result = StartHardwareCheckLoop(null, platformAccess, timeout);
                             if (result == true)
                             {
@@ -285,8 +284,7 @@ namespace torneTec.PlatformManagement.Platforms
                 if (lockboard.SafeLockBoard(out errorCode))
                 {
                     // With a loader the result is whatever the loader returns. Without one, the
-                    // result stays false even when RestartDSP succeeds, so the wait after it never
-                    // runs and the method returns false.
+                    // result is true when RestartDSP succeeds.
                     if (loader != null)
                     {
                         // start hardware check loop via loader
@@ -298,6 +296,7 @@ namespace torneTec.PlatformManagement.Platforms
                         try
                         {
                             platformAccess.RestartDSP(timeout);
+                            result = true;
                         }
                         catch (ClibAccessException ex)
                         {
