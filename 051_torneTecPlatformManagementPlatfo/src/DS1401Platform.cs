@@ -148,7 +148,8 @@ namespace torneTec.PlatformManagement.Platforms
                         // with verification off and no message dispatch; State then reports
                         // DefaultError and ApplicationState reports Prohibited.
                         IsPlatformFunctional = false;
-                        VerificationHelper.VerificationEnabled = false;
+                        if (null != VerificationHelper)
+                            VerificationHelper.VerificationEnabled = false;
                         RemoveFromMessageDispatcher();
                         this.MessageWrapper.SubmitAndForget(NewMessageWithModuleName(new PlatformNonFunctional(PoName), PoName));
                     }
