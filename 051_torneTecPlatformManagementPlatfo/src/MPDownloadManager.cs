@@ -290,9 +290,12 @@ namespace torneTec.PlatformManagement.Platforms
                 mpMember =>
             {
                 int portAddress = (int)mpMember.GetPlatformInformation(PlatformInformation.PortAddress);
-                // One access helper per port address. A later member with the same port overwrites
+                // One access helper per port address. A later member with the same port reuses
                 // the earlier entry, so each port is opened once and disposed once.
-                clibHelperMap[portAddress] = new ClibAccessHelper(portAddress, conType, clibManagement);
+                if (!clibHelperMap.ContainsKey(portAddress))
+                {
+                    clibHelperMap[portAddress] = new ClibAccessHelper(portAddress, conType, clibManagement);
+                }
             });
 
             try
@@ -665,7 +668,10 @@ namespace torneTec.PlatformManagement.Platforms
                             mpMember =>
                         {
                             int portAddress = (int)mpMember.GetPlatformInformation(PlatformInformation.PortAddress);
-                            clibHelperMap[portAddress] = new ClibAccessHelper(portAddress, conType, clibManagement);
+                            if (!clibHelperMap.ContainsKey(portAddress))
+                            {
+                                clibHelperMap[portAddress] = new ClibAccessHelper(portAddress, conType, clibManagement);
+                            }
                         }
                             );
 
@@ -1127,6 +1133,10 @@ namespace torneTec.PlatformManagement.Platforms
                 {
                     return false;
                 }
+            }
+            else
+            {
+                return false;
             }
 
             // An already tracked application object is reused. Otherwise a new one is created from
