@@ -232,6 +232,12 @@ namespace torneTec.PlatformManagement.Platforms
 
                 if (platforms.Add(NewPlatform))
                 {
+                    IMultiprocessorMember mpmem = NewPlatform as IMultiprocessorMember;
+                    if (mpmem != null)
+                    {
+                        mpmem.IsMpMember = true;
+                    }
+
                     FireEvent(PlatformInserted, new CollectionEventArgs(NewPlatform));
                 }
             }
