@@ -139,9 +139,9 @@ namespace torneTec.PlatformManagement.Platforms
 			basePlatform.OnRemovePlatformTree -= member_OnRemovePlatformTree;
 			basePlatform.OnCreatePlatformTree -= member_OnCreatePlatformTree;
 			IHardwareNode mpNode = FindMpNode();
-			// Here the root is looked up by this platform and not by the removed member. The
-			// removed member's subtree is found through its ProcessorBoard node's tree.
-			IHardwareNode memberRootNode = FindMemberRootNode2(this);
+			// Here the root is looked up by the removed member. The removed member's subtree is
+			// found through its ProcessorBoard node's tree.
+			IHardwareNode memberRootNode = FindMemberRootNode2(e.Platform as IHardwareTree);
 			if (mpNode != null && memberRootNode != null)
 			{
 				((MPHardwareNodesBuilder)base.HardwareNodesBuilderInternal).RemoveHardwareNode(memberRootNode as SimpleHardwareNode, mpNode as SimpleHardwareNode);
@@ -1755,9 +1755,12 @@ namespace torneTec.PlatformManagement.Platforms
 				foreach (IPlatformObject platform in Platforms)
 				{
 					KeyValuePair<string, string> keyValuePair = (platform as IFlashSupportingPlatform).RTApplicationsInFlash.FirstOrDefault();
-					// Each member gives its first flash entry. Two members with the same key, or
-					// empty ones, make Add throw.
-					dictionary.Add(keyValuePair.Key, keyValuePair.Value);
+					// Each member gives its first flash entry. Members with no entry are skipped,
+					// and a later member with the same key replaces the earlier value.
+					if (keyValuePair.Key != null)
+					{
+						dictionary[keyValuePair.Key] = keyValuePair.Value;
+					}
 				}
 				return dictionary;
 			}
