@@ -132,9 +132,12 @@ namespace torneTec.SetupGen.MasterSetup
                     }
 
                     MsResult = 1;
-                    // Releases the ownership requested above. The startup path then returns
-                    // without loading the session.
-                    _mutex.ReleaseMutex();
+                    // Releases the ownership requested above, if it was granted. The startup path
+                    // then returns without loading the session.
+                    if (hasHandle)
+                    {
+                        _mutex.ReleaseMutex();
+                    }
                     return;
                 }
 
