@@ -89,7 +89,7 @@ namespace torneTec.SetupGen.MasterSetup.Content.Release
             //    Search the eula by its DialogTitle
             DataContext = vm.CustomEulaDialogModels.Find(n => n.DialogTitle == e.Fragment);
             var baseModel = DataContext as BaseViewModel;
-            ((EulaViewModel2)DataContext).__RtfReloadCommand.Execute(RtfBox);
+            ((EulaViewModel2)DataContext)?.__RtfReloadCommand.Execute(RtfBox);
             // Resets the scroll so a newly selected EULA starts at the top, not at the previous
             // one's offset.
             this.Scroll.ScrollToTop();
