@@ -155,9 +155,10 @@ namespace torneTec.SetupGen.MasterSetup.Content.Release
                     // Check for maintenance state
                     if (!DialogConnector.Obj.CheckMaintenancePreconditions())
                     {
-                        // _checkedOnce is still set below even when navigation is cancelled here,
-                        // so a second attempt skips both checks and is let through.
+                        // A failed maintenance check cancels navigation and leaves _checkedOnce
+                        // false, so both checks run again on the next attempt.
                         e.Cancel = true;
+                        return;
                     }
 
                     _checkedOnce = true;
