@@ -2792,7 +2792,10 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
             // The old error for this property is removed first, so a now-valid value clears its
             // error. Only the first failing rule's message is stored, although the log lists them
             // all.
-            _modelErrors.TryRemove(propertyName, out var results);
+            if (_modelErrors.TryRemove(propertyName, out var results))
+            {
+                OnErrorsChanged(propertyName);
+            }
             var result = new List<ValidationResult>();
             var isValid = true;
             if (instance == null)

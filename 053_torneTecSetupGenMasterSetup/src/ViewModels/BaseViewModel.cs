@@ -54,7 +54,8 @@ namespace torneTec.SetupGen.MasterSetup.ViewModels
         protected bool Validate(string value, object instance = null, [CallerMemberName] string propertyName = "")
         {
             //reset errors
-            _modelErrors.TryRemove(propertyName, out List<ValidationResult> _);
+            if (_modelErrors.TryRemove(propertyName, out List<ValidationResult> _))
+                OnErrorsChanged(propertyName);
 
             var results = new List<ValidationResult>();
             var isValid = true;
@@ -72,7 +73,7 @@ namespace torneTec.SetupGen.MasterSetup.ViewModels
                         {
                             return new List<ValidationResult> { new ValidationResult(results[0].ErrorMessage) };
                         });
-                    // Raised only when an error is added; removing an error above raises no event.
+                    // Raised when an error is added; removing an error above raises its own event.
                     OnErrorsChanged(propertyName);
                     isValid = false;
                 }
