@@ -717,8 +717,8 @@ namespace torneTec.SetupGen.MasterSetup.ViewModels
             // as "update". Call this again whenever the run mode changes, because the title is not
             // recomputed on its own.
             this.__ProductsTitle = string.Format(Resources.ProductsTitle, DialogConnector.Obj.RunMode.ToString().ToLower());
-            // Only update mode sets the select-all link to "revert" and sets its tooltip here.
-            // Other modes leave both properties as they were before this call.
+            // Update mode sets the select-all link to "revert" and sets its tooltip here.
+            // Other modes set the link to "select" and clear the tooltip.
             if (DialogConnector.Obj.RunMode == InstallStateEnum.UPDATE)
             {
                 this.__ProductSelectAllLink = "revert";
@@ -726,8 +726,10 @@ namespace torneTec.SetupGen.MasterSetup.ViewModels
             }
             else
             {
-                // Outside update mode the details are reset with null instead. Any text already in
-                // the select-all link is left unchanged.
+                // Outside update mode the details are reset with null instead, and the select-all
+                // link is set to "select".
+                this.__ProductSelectAllLink = "select";
+                this.__ProductSelectAllTooltip = null;
                 SelectProductSetDependencyCommand.SetDetails(null);
             }
         }
