@@ -376,7 +376,8 @@ namespace Jaldevia
             }
             catch (Exception e)
             {
-                // After an exception the method still returns b_ret, which may be true.
+                // After an exception the method returns false.
+                b_ret = false;
                 mstr_lastErrorMessage = "Exception: " + e.Message + " --- StackTrace:\r\n" + e.StackTrace;
             }
 
