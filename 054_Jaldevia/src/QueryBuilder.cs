@@ -464,6 +464,13 @@ namespace Jaldevia
                 //Get phrases and remove them from searchtext, add them to list with query parser items
                 int iIndexOfFirstVariable = str_parsed_query.IndexOf('\"');
 
+                //Split the search text before the first phrase into one-word-tokens
+                foreach (String entryBeforeFirstVariable in str_parsed_query.Substring(0, iIndexOfFirstVariable).Split(' ').ToList<String>())
+                {
+                    String strTrimmedEntryBeforeFirstVariable = entryBeforeFirstVariable.Trim(array_delimiter);
+                    if (!String.IsNullOrEmpty(strTrimmedEntryBeforeFirstVariable) && strTrimmedEntryBeforeFirstVariable != "-" && strTrimmedEntryBeforeFirstVariable != "+") { list_queryparser_items.Add(strTrimmedEntryBeforeFirstVariable); }
+                }
+
                 while (iIndexOfFirstVariable != -1)
                 {
                     // An unmatched quote ends the loop. Text after it, and text after the last
@@ -472,7 +479,9 @@ namespace Jaldevia
                     if (iIndexOfSecondVariable != -1)
                     {
                         //get the phrase
-                        string strPhrase = str_parsed_query.Substring(iIndexOfFirstVariable, iIndexOfSecondVariable - iIndexOfFirstVariable + 1);
+                        int iPhraseStart = iIndexOfFirstVariable;
+                        if (iPhraseStart > 0 && (str_parsed_query[iPhraseStart - 1] == '-' || str_parsed_query[iPhraseStart - 1] == '+')) { iPhraseStart--; }
+                        string strPhrase = str_parsed_query.Substring(iPhraseStart, iIndexOfSecondVariable - iPhraseStart + 1);
 
                         //add phrase to searchlist
                         list_queryparser_items.Add(strPhrase);
@@ -489,7 +498,7 @@ namespace Jaldevia
                             foreach (String str_one_entry_in_rest in str_rest.Split(' ').ToList<String>())
                             {
                                 String strTrimmedOneEntryInRest = str_one_entry_in_rest.Trim(array_delimiter);
-                                if (!String.IsNullOrEmpty(strTrimmedOneEntryInRest)) { list_queryparser_items.Add(strTrimmedOneEntryInRest); }
+                                if (!String.IsNullOrEmpty(strTrimmedOneEntryInRest) && strTrimmedOneEntryInRest != "-" && strTrimmedOneEntryInRest != "+") { list_queryparser_items.Add(strTrimmedOneEntryInRest); }
                             }
                         }
                         else
@@ -499,7 +508,7 @@ namespace Jaldevia
                             foreach (String entryInRealSearchText in strFromLastVariableToNextVariable.Split(' ').ToList<String>())
                             {
                                 String strTrimmedEntryInRealSearchText = entryInRealSearchText.Trim(array_delimiter);
-                                if (!String.IsNullOrEmpty(strTrimmedEntryInRealSearchText)) { list_queryparser_items.Add(strTrimmedEntryInRealSearchText); }
+                                if (!String.IsNullOrEmpty(strTrimmedEntryInRealSearchText) && strTrimmedEntryInRealSearchText != "-" && strTrimmedEntryInRealSearchText != "+") { list_queryparser_items.Add(strTrimmedEntryInRealSearchText); }
                             }
                         }
                     }
