@@ -75,8 +75,12 @@ namespace Jaldevia
             if (xmlLanguageSettings != null)
             {
                 //SearchInAllLanguages
-                String strSearchInAllLanguages = xmlLanguageSettings.SelectSingleNode("SearchInAllLanguages").InnerText;
-                SearchInAllLanguages = strSearchInAllLanguages.Equals("true", StringComparison.InvariantCultureIgnoreCase);
+                XmlNode x0 = xmlLanguageSettings.SelectSingleNode("SearchInAllLanguages");
+                if (x0 != null)
+                {
+                    String strSearchInAllLanguages = x0.InnerText;
+                    SearchInAllLanguages = strSearchInAllLanguages.Equals("true", StringComparison.InvariantCultureIgnoreCase);
+                }
                 //BoostFactorForMainLanguage
                 XmlNode x1 = xmlLanguageSettings.SelectSingleNode("BoostFactorForMainLanguage");
                 if (x1 != null)
