@@ -51,9 +51,9 @@ namespace Jaldevia
                             {
                                 foreach (XmlNode xmlMetaValue in xmlMetaValues)
                                 {
-                                    // InnerXml keeps markup and entity escapes, so "&amp;" stays
-                                    // as written and is not decoded.
-                                    String strMetaValue = xmlMetaValue.InnerXml;
+                                    // InnerText decodes entity escapes, so "&amp;" becomes
+                                    // the plain character.
+                                    String strMetaValue = xmlMetaValue.InnerText;
 
                                     FlexLucene.Search.BooleanClauseOccur booleanClauseOccur = FlexLucene.Search.BooleanClauseOccur.MUST;
 
