@@ -352,9 +352,19 @@ namespace torneTec.SetupGen.SetupGenDB
         /// </remarks>
         public override int GetHashCode()
         {
-            // This keeps reference-based hashing. Two entries that Equals reports as equal can
-            // still give different hash codes.
-            return base.GetHashCode();
+            // The hash is built from the same fields that Equals compares, so equal entries give
+            // equal hash codes.
+            unchecked
+            {
+                int hash = 17;
+                foreach (object field in new object[] { Comments, Contact, DisplayName, EstimatedSize,
+                    HelpLink, HelpTelephone, IconFileComponent, IconFileName, NoModify, NoRepair,
+                    ProductId, Publisher, Readme, SystemComponent, UrlInfoAbout, UrlUpdateInfo })
+                {
+                    hash = hash * 31 + (field == null ? 0 : field.GetHashCode());
+                }
+                return hash;
+            }
         }
         #endregion
 
