@@ -2278,10 +2278,10 @@ namespace torneTec.SetupGen.Bootstrapper
 
             }
             // An empty instance name means the MSI install failed. In that case the value stored
-            // is +100, not -100, so in the exit-code sum it partly cancels negative values.
+            // is -100, the same pre-MSI error value used throughout this file.
             if (string.IsNullOrEmpty(myInstanceName))
             {
-                ErrorState.PreMsiErrorLevel_3 = 100;
+                ErrorState.PreMsiErrorLevel_3 = -100;
 
                 Logging.Logger.Instance.LogErrorMessage(@"Error installing the msi files. Can't continue.");
                 return;
