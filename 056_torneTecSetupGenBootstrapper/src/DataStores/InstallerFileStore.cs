@@ -518,7 +518,7 @@ namespace torneTec.SetupGen.Bootstrapper.DataStores
                 LogNotInstalledRequestedFeatures(installFeatureGuids, allInstalledFeatures);
                 // This is reached after the loop finishes or breaks, and commits only when no
                 // package failed.
-                MsiEndTransaction(commit);
+                msiResult = MsiEndTransaction(commit);
             }
             catch (Exception ex)
             {
