@@ -53,7 +53,7 @@ namespace torneTec.SetupGen.Bootstrapper.DataStores
                 // Examples for folders/files:[#c:\Windows]    - Prefix: ""         ReplType: "#"  ReplacementPattern: "c:\Windows" Postfix: ""
                 // Examples for nontype syntax:[abc[TEMP]def]   - Prefix: "[abc"    ReplType: ""   ReplacementPattern: "TEMP"   Postfix: "def]"
                 // Note: Replacment can occur multiple times, have to march any match.
-                foreach (Match match in Regex.Matches(resultStringBuilder.ToString(), @"(?<Prefix>.*?)\[(?<ReplType>[%&?$#]?)(?<ReplPattern>[^\]\[]+)\](?<Postfix>.*)"))
+                foreach (Match match in Regex.Matches(resultStringBuilder.ToString(), @"(?<Prefix>.*?)\[(?<ReplType>[%&?$#]?)(?<ReplPattern>[^\]\[]+)\](?<Postfix>.*)", RegexOptions.Singleline))
                 {
                     somethingToReplace = true;
 
@@ -76,8 +76,8 @@ namespace torneTec.SetupGen.Bootstrapper.DataStores
                         throw;
                     }
 
-                    // If the replace value still contains the current string, don´t replace it again (e.g. set property with name of the property).
-                    if (replValue.Contains(resultStringBuilder.ToString()))
+                    // If the replace value still contains the current token, don´t replace it again (e.g. set property with name of the property).
+                    if (replValue.Contains("[" + upperCasedReplType + replPattern + "]"))
                     {
                         somethingToReplace = false;
                         continue;
