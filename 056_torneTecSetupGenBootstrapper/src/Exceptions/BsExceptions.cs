@@ -14,9 +14,10 @@ namespace torneTec.SetupGen.Bootstrapper.Exceptions
         {
             Exception e = (Exception)args.ExceptionObject;
 
-            // The torneTecInstaller subfolder is not created here; the StreamWriter fails if it
-            // does not exist.
+            // The torneTecInstaller subfolder is created here if it does not exist yet, so the
+            // StreamWriter can open the log file.
             string filename = Path.Combine(Path.GetTempPath(), "torneTecInstaller", "torneTecInstaller.log");
+            Directory.CreateDirectory(Path.GetDirectoryName(filename));
 
             // The invariant culture keeps the timestamp format the same on every locale.
             String logEntry = DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture) + " ERROR torneTec.SetupGen.BootStrapper: Execution ended with error";
