@@ -46,7 +46,7 @@ namespace torneTec.Common.TreeView
             {
                 System.Windows.Forms.HelpEventArgs hA = m_EventArgs as System.Windows.Forms.HelpEventArgs;
                 if (hA != null)
-                    result = hA.MousePos;
+                    result = m_TreeView.TreeList.PointToClient(hA.MousePos);
             }
             if (result == null)
                 result = m_TreeView.TreeList.PointToClient(System.Windows.Forms.Control.MousePosition);
