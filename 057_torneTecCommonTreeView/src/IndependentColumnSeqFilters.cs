@@ -511,8 +511,12 @@ namespace torneTec.Common.TreeView
                     return result;
                 }
                 IForest<IColumn<T>> currentColumns = associatedTreeView.CurrentColumns;
+                if (currentColumns == null)
+                {
+                    return result;
+                }
                 // The handler on CurrentColumns is attached only once, on the first PreSet query
-                // with a tree view present, so repeated queries do not stack handlers. Columns
+                // with a tree view and columns present, so repeated queries do not stack handlers. Columns
                 // shown later are still reported, because PreSet is recomputed from the current
                 // columns each time.
                 if (!isConnected)
