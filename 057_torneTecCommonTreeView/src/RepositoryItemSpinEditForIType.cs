@@ -138,12 +138,17 @@ namespace torneTec.Common.TreeView
     }
    }
 
-   // Limits are set only when both bounds convert, so a half-open range keeps the previous
-   // MinValue and MaxValue.
+   // Limits are set only when both bounds convert; otherwise MinValue and MaxValue are reset to
+   // their defaults, which means no limits.
    if(lowerLimit.HasValue && upperLimit.HasValue)
    {
     this.MinValue = lowerLimit.Value;
     this.MaxValue = upperLimit.Value;
+   }
+   else
+   {
+    this.MinValue = 0;
+    this.MaxValue = 0;
    }
 
    // For non-integer types the mask is set to null, dropping any mask left from an earlier cell.
