@@ -32,7 +32,7 @@ namespace torneTec.Common.TreeView
    IType type = RepositoryItemHelper.ExtractInfo1(sender, out val);
    // Values the type rejects get one conversion attempt; if that fails the focus stays in the
    // editor.
-   if(type.IsValue(val) == false)
+   if(type != null && type.IsValue(val) == false)
    {
     if(type.FromArbitraryValue(ref val) == false)
     {
