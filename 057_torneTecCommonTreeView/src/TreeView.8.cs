@@ -297,12 +297,18 @@ namespace torneTec.Common.TreeView
                     if (m_SeqForest != null)
                     {
                         this.TreeList.BeginUpdate();
-                        using (this.GetForestTransaction())
+                        try
                         {
-                            var seq = Sequence.CreateEmpty();
-                            this.DoSynchronize(seq, m_SeqForest.Children(seq.GetEnumerable()), this.TreeList.Nodes);
+                            using (this.GetForestTransaction())
+                            {
+                                var seq = Sequence.CreateEmpty();
+                                this.DoSynchronize(seq, m_SeqForest.Children(seq.GetEnumerable()), this.TreeList.Nodes);
+                            }
                         }
-                        this.TreeList.EndUpdate();
+                        finally
+                        {
+                            this.TreeList.EndUpdate();
+                        }
                     }
 
                     AdjustExplanationForNoElements();
@@ -675,6 +681,9 @@ namespace torneTec.Common.TreeView
                             // failed sync.
                             ForceResetRowCount();
 
+                            this.TreeList.EndDelete();
+                            this.TreeList.EndUnboundLoad();
+
                             if (this.inDoHandleForestChangedWasCalledRecursively)
                             {
                                 var m = this.doHandleForestChangedStackTrace.ToString() + "END ORIGINAL STACKTRACE";
@@ -684,8 +693,6 @@ namespace torneTec.Common.TreeView
                                 throw new DoHandleForestChangedCalledTwice(m);
                             }
 
-                            this.TreeList.EndDelete();
-                            this.TreeList.EndUnboundLoad();
                             this.isInDoHandleForestChanged = false;
 
                             if (this.TreeList.FocusedNode != null)
