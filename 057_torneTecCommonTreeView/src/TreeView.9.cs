@@ -216,6 +216,8 @@ namespace torneTec.Common.TreeView
                     // resorts once, and the forest transaction spans all child queries.
                     tree.TreeList.BeginUpdate();
                     tree.TreeList.BeginSort();
+                    try
+                    {
                     using (TreeView.GetForestTransaction())
                     {
                         IEnumerable<T> seq = tree.GetSequenceOriginal(this);
@@ -230,8 +232,12 @@ namespace torneTec.Common.TreeView
                             AppendNode(tree, Nodes, ch, tree.ID, Nodes, enumerator.Current);
                         }
                     }
-                    tree.TreeList.EndSort();
-                    tree.TreeList.EndUpdate();
+                    }
+                    finally
+                    {
+                        tree.TreeList.EndSort();
+                        tree.TreeList.EndUpdate();
+                    }
                 }
             }
         }
