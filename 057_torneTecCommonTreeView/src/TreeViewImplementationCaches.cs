@@ -64,8 +64,8 @@ namespace torneTec.Common.TreeView
 
       // Both floating-point types start from the shared editable text editor held in
       // RepositoryItemGeneralFloatingPoint.
-      AddRepositoryItemToStandardMap(map, ITypeServicePoint.floatType, (RepositoryItem)CreateRepositoryItemGeneralFloatingPoint(false, ITypeServicePoint.floatType, "TreeView", "BasicRepositoryItem"));
-      AddRepositoryItemToStandardMap(map, ITypeServicePoint.doubleType, (RepositoryItem)CreateRepositoryItemGeneralFloatingPoint(false, ITypeServicePoint.doubleType, "TreeView", "BasicRepositoryItem"));
+      AddRepositoryItemToStandardMap(map, ITypeServicePoint.floatType, (RepositoryItem)((RepositoryItem)CreateRepositoryItemGeneralFloatingPoint(false, ITypeServicePoint.floatType, "TreeView", "BasicRepositoryItem")).Clone());
+      AddRepositoryItemToStandardMap(map, ITypeServicePoint.doubleType, (RepositoryItem)((RepositoryItem)CreateRepositoryItemGeneralFloatingPoint(false, ITypeServicePoint.doubleType, "TreeView", "BasicRepositoryItem")).Clone());
 
       AddRepositoryItemToStandardMap(map,ITypeServicePoint.imageType, new RepositoryItemExtendedPictureEdit());
 
