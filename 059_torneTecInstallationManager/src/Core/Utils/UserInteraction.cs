@@ -90,7 +90,7 @@ namespace torneTec.InstallationManager.Core.Utils
         /// <returns>A System.Windows.MessageBoxResult value that specifies which message box button is clicked by the user.</returns>
         internal static MessageBoxResult ShowMessageBox(string message, string caption, MessageBoxButton buttons, MessageBoxImage icon)
         {
-            // Same fallback: failures are logged and OK is returned, even when OKCancel buttons
+            // Failures are logged; OK is returned, or Cancel when OKCancel buttons
             // were requested.
             try
             {
@@ -102,7 +102,7 @@ namespace torneTec.InstallationManager.Core.Utils
                 SessionManagerLogging.WriteExceptionLogEntry(typeof(UserInteraction), true, ex, "ShowMessageBox");
             }
 
-            return MessageBoxResult.OK;
+            return buttons == MessageBoxButton.OKCancel ? MessageBoxResult.Cancel : MessageBoxResult.OK;
         }
 
         /// <summary>
