@@ -13,7 +13,7 @@ namespace torneTec.InstallationManager.Core.ViewModels
     /// <summary>
     /// Visibility switches for the columns of the encrypted installations view, one item per
     /// column. Values are loaded from user settings when the object is created and written back
-    /// when it is finalized.
+    /// when an item changes.
     /// </summary>
     public class EncryptedInstallationsVisisbilityViewModel : ComponentModel.INotifyPropertyChanged
     {
@@ -22,6 +22,8 @@ namespace torneTec.InstallationManager.Core.ViewModels
         /// so this is also the order in which it is enumerated.
         /// </summary>
         private readonly List<BoolPropertyViewModel> propertyItems = new List<BoolPropertyViewModel>();
+
+        private bool isLoading;
 
         public EncryptedInstallationsVisisbilityViewModel()
         {
@@ -62,16 +64,19 @@ namespace torneTec.InstallationManager.Core.ViewModels
             
             // This must run after all items exist, because it assigns a Value to each of them.
             LoadSettings();
+
+            foreach (var item in propertyItems)
+            {
+                item.PropertyChanged += OnItemPropertyChanged;
+            }
         }
 
-        /// <summary>
-        /// Settings are saved only here, when the garbage collector finalizes the object. Changes
-        /// are therefore not persisted before that point, and the save runs on the finalizer
-        /// thread.
-        /// </summary>
-        ~EncryptedInstallationsVisisbilityViewModel()
+        private void OnItemPropertyChanged(object sender, ComponentModel.PropertyChangedEventArgs e)
         {
-            SaveSettings();
+            if (!isLoading)
+            {
+                SaveSettings();
+            }
         }
 
         public BoolPropertyViewModel Type { get; }
@@ -110,6 +115,7 @@ namespace torneTec.InstallationManager.Core.ViewModels
         /// </summary>
         private void LoadSettings()
         {
+            isLoading = true;
             try
             {
                 Type.Value = Properties.Settings.Default.EncryptedParts_Type_Visible;
@@ -132,6 +138,7 @@ namespace torneTec.InstallationManager.Core.ViewModels
             {
                 SessionManagerLogging.WriteExceptionLogEntry(GetType(), true, exc);
             }
+            isLoading = false;
         }
 
         /// <summary>
