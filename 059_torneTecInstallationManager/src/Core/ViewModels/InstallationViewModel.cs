@@ -1509,6 +1509,11 @@ namespace torneTec.InstallationManager.Core.ViewModels
             catch (Exception exception)
             {
                 SessionManagerLogging.WriteExceptionLogEntry(this.GetType(), true, exception, nameof(this.PerformExtractionAsync));
+
+                if (this.DecryptionIsRunning)
+                {
+                    this.HandleArchiveExtractionResult(false, "Decryption failed", exception.Message);
+                }
             }
         }
 
