@@ -170,9 +170,14 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         /// <inheritdoc />
         protected override void Reset()
         {
-            // Settings.Reset restores defaults for every setting in the file, so the borrowed
-            // overview's columns are reset too, although only this overview reloads.
-            Properties.Settings.Default.Reset();
+            // Restores the defaults of this overview's columns only.
+            foreach (System.Configuration.SettingsProperty property in Properties.Settings.Default.Properties)
+            {
+                if (property.Name.StartsWith("BorrowLicenseOverview_"))
+                {
+                    Properties.Settings.Default[property.Name] = bool.Parse((string)property.DefaultValue);
+                }
+            }
             LoadSettings();
         }
 

@@ -121,9 +121,14 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         /// <inheritdoc />
         protected override void Reset()
         {
-            // This resets the whole shared settings file, including the borrow overview's stored
-            // columns, and then reloads only this overview.
-            Properties.Settings.Default.Reset();
+            // Restores the defaults of this overview's columns only.
+            foreach (System.Configuration.SettingsProperty property in Properties.Settings.Default.Properties)
+            {
+                if (property.Name.StartsWith("ReturnBorrowedLicense_"))
+                {
+                    Properties.Settings.Default[property.Name] = bool.Parse((string)property.DefaultValue);
+                }
+            }
             LoadSettings();
         }
         #endregion Utils

@@ -135,12 +135,18 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
     }
 
     /// <summary>
-    /// Settings.Default.Reset restores every setting of the class, including the LicenseOverview
-    /// ones, before these ten items are reloaded.
+    /// Restores the defaults of the ContainerOverview settings only, before these ten items are
+    /// reloaded.
     /// </summary>
     private void Reset()
     {
-      Settings.Default.Reset();
+      foreach (System.Configuration.SettingsProperty property in Settings.Default.Properties)
+      {
+        if (property.Name.StartsWith("ContainerOverview_"))
+        {
+          Settings.Default[property.Name] = bool.Parse((string)property.DefaultValue);
+        }
+      }
 
       LoadSettings();
     }

@@ -95,12 +95,19 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         }
 
         /// <summary>
-        /// Settings.Reset restores the defaults of every setting in the class, not only the
-        /// activation keys, and then reloads this instance from them.
+        /// Restores the defaults of the activation ticket visibility keys only, then reloads this
+        /// instance from them.
         /// </summary>
         protected override void Reset()
         {
-            K.Default.Reset();
+            foreach (System.Configuration.SettingsProperty property in K.Default.Properties)
+            {
+                if (property.Name.StartsWith("TicketVisibility_LicenseActivation_"))
+                {
+                    K.Default[property.Name] = bool.Parse((string)property.DefaultValue);
+                }
+            }
+
             this.LoadSettings();
         }
     }

@@ -96,12 +96,19 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         }
 
         /// <summary>
-        /// Resets all settings in the shared class to defaults, which also affects activation and
-        /// update visibility, then rereads them.
+        /// Restores the defaults of the deactivation ticket visibility keys only, then reloads this
+        /// instance from them.
         /// </summary>
         protected override void Reset()
         {
-            K.Default.Reset();
+            foreach (System.Configuration.SettingsProperty property in K.Default.Properties)
+            {
+                if (property.Name.StartsWith("TicketVisibility_LicenseDeactivation_"))
+                {
+                    K.Default[property.Name] = bool.Parse((string)property.DefaultValue);
+                }
+            }
+
             this.LoadSettings();
         }
     }

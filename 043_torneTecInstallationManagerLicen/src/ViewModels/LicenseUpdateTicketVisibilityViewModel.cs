@@ -94,12 +94,19 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         }
 
         /// <summary>
-        /// Settings.Reset discards stored values for the whole class, then this instance reloads
-        /// the defaults.
+        /// Restores the defaults of the update ticket visibility keys only, then reloads this
+        /// instance from them.
         /// </summary>
         protected override void Reset()
         {
-            K.Default.Reset();
+            foreach (System.Configuration.SettingsProperty property in K.Default.Properties)
+            {
+                if (property.Name.StartsWith("TicketVisibility_LicenseUpdate_"))
+                {
+                    K.Default[property.Name] = bool.Parse((string)property.DefaultValue);
+                }
+            }
+
             this.LoadSettings();
         }
     }

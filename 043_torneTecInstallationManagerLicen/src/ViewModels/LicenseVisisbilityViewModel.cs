@@ -114,12 +114,17 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
     }
 
     /// <summary>
-    /// Restores defaults for every setting of the class, including the ContainerOverview ones, but
-    /// only the items here are reloaded.
+    /// Restores the defaults of the LicenseOverview column settings only, then reloads the items.
     /// </summary>
     protected override void Reset()
     {
-      Settings.Default.Reset();
+      foreach (System.Configuration.SettingsProperty property in Settings.Default.Properties)
+      {
+        if (property.Name.StartsWith("LicenseOverview_"))
+        {
+          Settings.Default[property.Name] = bool.Parse((string)property.DefaultValue);
+        }
+      }
 
       LoadSettings();
     }

@@ -104,9 +104,15 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         /// </summary>
         protected override void Reset()
         {
-            // Reset restores every setting of Settings.Default, not only the TicketInfoView ones.
-            // LoadSettings must follow, or the items keep showing the old values.
-            Settings.Default.Reset();
+            // Restores the defaults of the TicketInfoView settings only. LoadSettings must follow,
+            // or the items keep showing the old values.
+            foreach (System.Configuration.SettingsProperty property in Settings.Default.Properties)
+            {
+                if (property.Name.StartsWith("TicketInfoView_"))
+                {
+                    Settings.Default[property.Name] = bool.Parse((string)property.DefaultValue);
+                }
+            }
             LoadSettings();
         }
     }

@@ -177,12 +177,18 @@ namespace torneTec.InstallationManager.Core.ViewModels
         }
 
         /// <summary>
-        /// Restores the settings defaults and then copies them into the items. The reset values are
-        /// not saved here.
+        /// Restores the defaults of this view's column settings only and then copies them into the
+        /// items. The reset values are not saved here.
         /// </summary>
         private void Reset()
         {
-            Settings.Default.Reset();
+            foreach (System.Configuration.SettingsProperty property in Settings.Default.Properties)
+            {
+                if (property.Name.StartsWith("EncryptedParts_"))
+                {
+                    Settings.Default[property.Name] = bool.Parse((string)property.DefaultValue);
+                }
+            }
             LoadSettings();
         }
     }

@@ -34,12 +34,14 @@ namespace torneTec.InstallationManager.Core.ViewModels
             // Stored values replace the defaults above. If loading fails, the columns not yet read
             // keep their defaults.
             LoadSettings();
+
+            // Store the column visibility when the process exits normally.
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => SaveSettings();
         }
 
         ~InstallationsVisisbilityViewModel()
         {
-            // Settings are saved only when the garbage collector finalizes this object, so the
-            // moment of saving is not fixed and it runs on the finalizer thread.
+            // Settings are also saved when the garbage collector finalizes this object.
             SaveSettings();
         }
            
@@ -138,10 +140,17 @@ namespace torneTec.InstallationManager.Core.ViewModels
         /// </summary>
         private void Reset()
         {
-            // Resets every value of Settings.Default, including the stored grouping and sorting of
-            // EncryptedInstallationsViewModel, not only the column visibility.
-            Settings.Default.Reset();
-            LoadSettings();
+            // Resets only the column visibility to the default values of the settings.
+            Type.Value = DefaultOf("InstallationOverview_Type_Visible");
+            Version.Value = DefaultOf("InstallationOverview_Version_Visible");
+            State.Value = DefaultOf("InstallationOverview_State_Visible");
+            Release.Value = DefaultOf("InstallationOverview_Release_Visible");
+            Path.Value = DefaultOf("InstallationOverview_Path_Visible");
+        }
+
+        private static bool DefaultOf(string name)
+        {
+            return bool.Parse((string)Settings.Default.Properties[name].DefaultValue);
         }
 
         #region INotifyPropertyChanged Stuff
