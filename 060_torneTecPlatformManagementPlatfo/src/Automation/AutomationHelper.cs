@@ -350,9 +350,9 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                     {
                         var platformInformation = processingUnit as IPlatformInformation;
 
-                        // When the single unit is not a ProcessingUnit, or it does not report
-                        // IsRTAEraseSupported, neither the dialog nor funcAlternative runs and the
-                        // call returns silently.
+                        // When the single unit is not a ProcessingUnit, neither the dialog nor
+                        // funcAlternative runs and the call returns silently. A unit that does not
+                        // report IsRTAEraseSupported is handed to funcAlternative.
                         if ((platformInformation != null) &&
                             (platformInformation.HasPlatformInformation(PlatformInformation.IsRTAEraseSupported)))
                         {
@@ -379,9 +379,13 @@ namespace torneTec.PlatformManagement.Platforms.Automation
                             else
                             {
                                 // funcAlternative is reached only for exactly one unit that
-                                // reports RTA erase support as true.
+                                // reports RTA erase support as true or does not report it.
                                 funcAlternative(ApplicationFullPath);
                             }
+                        }
+                        else
+                        {
+                            funcAlternative(ApplicationFullPath);
                         }
                     }
                 }
