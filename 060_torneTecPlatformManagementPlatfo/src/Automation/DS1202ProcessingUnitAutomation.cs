@@ -229,8 +229,8 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 		DS1202HardwareInformation hardware;
 		DS1202IdentificationInformation identification;
 		/// <summary>
-		/// Node taken once at construction; Properties always uses this snapshot and never calls
-		/// the getter again.
+		/// Node taken once at construction; Properties fetches the current node through the
+		/// stored getter instead.
 		/// </summary>
 		IHardwareNode node;
 
@@ -309,9 +309,11 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 		{
 			get
 			{
-				// Unlike the other public properties, this read skips the accessibility check and
-				// wraps the stored node in a new collection on every call.
-				return new HardwareNodeBasedPropertiesCollection(this.node);	
+				// Like the other public properties, this read checks accessibility first and
+				// wraps the current node in a new collection on every call.
+				this.ThrowIfNotAccessible();
+
+				return new HardwareNodeBasedPropertiesCollection(this.hwNodeGetter());	
 			}
 		}
 	}
