@@ -271,8 +271,8 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 
             // Success is judged by reading the value back, not by the error text. A case-only
             // difference counts as set, and any reported error is ignored if the value matches. A
-            // null Name, or a null read-back, throws NullReferenceException here.
-            if ((this.hwNode.GetProperty("Name").Value as String).ToUpper() != Name.ToUpper())
+            // null Name matches only a null read-back.
+            if (!string.Equals(this.hwNode.GetProperty("Name").Value as String, Name, StringComparison.CurrentCultureIgnoreCase))
             {
                 if (!string.IsNullOrEmpty(error))
                 {
@@ -339,7 +339,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 
             // Same read-back check as SetName: a case-insensitive match on "MemberOfRack" means
             // success, whatever messages were logged.
-            if ((this.hwNode.GetProperty("MemberOfRack").Value as String).ToUpper() != Name.ToUpper())
+            if (!string.Equals(this.hwNode.GetProperty("MemberOfRack").Value as String, Name, StringComparison.CurrentCultureIgnoreCase))
             {
                 if (!string.IsNullOrEmpty(error))
                 {
