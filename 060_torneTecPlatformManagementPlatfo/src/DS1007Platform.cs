@@ -79,7 +79,11 @@ namespace torneTec.PlatformManagement.Platforms
                     var res = obj.FirstOrDefault();
                     // Each child of the platform register info is one processing unit, so two
                     // children give puCount 2 and turn on core name seeding.
-                    puCount = (res.Value as IPlatformRegisterInfo).Children.Count();
+                    var registerInfo = res.Value as IPlatformRegisterInfo;
+                    if (registerInfo != null)
+                    {
+                        puCount = registerInfo.Children.Count();
+                    }
                 }
             }
         }
