@@ -1002,9 +1002,9 @@ namespace torneTec.Visualization.Layouter
             if (node.IsExpanded)
             {
                 maxWidth = Math.Max(maxWidth, node.Width);
-                foreach (IToolBoxNode n in node.Nodes)
+                foreach (ToolBoxNode n in node.Nodes)
                 {
-                    maxWidth = Math.Max(maxWidth, node.Width);
+                    maxWidth = Math.Max(maxWidth, n.Width);
                 }
             }
             return maxWidth;
@@ -1026,9 +1026,8 @@ namespace torneTec.Visualization.Layouter
                 ContentHight += GetVisibleSubItemsCount(category) * this.CellSize.Height;
                 ContentWidth = Math.Max(this.ContentWidth, category.Width);
 
-                // ContentWidth is overwritten by each category in turn, so the final value comes
-                // from the last category only.
-                ContentWidth = GetSubItemsMaxWidth(category);
+                // ContentWidth keeps the widest visible row across all categories.
+                ContentWidth = Math.Max(this.ContentWidth, GetSubItemsMaxWidth(category));
 
                 if(bInit)
                     category.Initialize();
