@@ -20,7 +20,7 @@ namespace torneTec.Visualization.Layouter
         {
             // An out-of-range index is ignored rather than thrown; an index equal to Count
             // appends.
-            if ((index >= 0) && (index <= m_NodesList.Count))
+            if ((item != null) && (index >= 0) && (index <= m_NodesList.Count))
             {
                 m_NodesList.Insert(index, item);
             }
