@@ -73,9 +73,9 @@ namespace torneTec.Common.Help.HelpAbsLayerViewers.HelpTypes.Chm
                         {
                             Logger.Log("No file at: '" + filePath + "'. Opening torneTecHelpDesk.chm", MessageType.Warn);
 
-                            // The folder is taken from the unstripped path, so the fallback file
+                            // The folder is taken from the stripped path, so the fallback file
                             // sits next to the file that was requested.
-                            string directoryName = Path.GetDirectoryName(filePathUrl);
+                            string directoryName = Path.GetDirectoryName(filePath);
                             if (string.IsNullOrEmpty(directoryName))
                             {
                                 Logger.Log("Unable to read folder for CHM files.", MessageType.Trace);
