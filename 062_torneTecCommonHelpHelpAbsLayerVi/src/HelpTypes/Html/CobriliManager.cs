@@ -257,6 +257,7 @@ namespace torneTec.Common.Help.HelpAbsLayerViewers.HelpTypes.Html
                 if (this.Document == null || this.Document.IsOpen == 0)
                 {
                      this.Logger.Log("Close: success", MessageType.Info);
+                     this.HasDocument = false;
                 }
                 else
                 {
