@@ -313,9 +313,8 @@ namespace torneTec.Common.FormulaParser
             Expression num;
             if (d == 0 && bNeg == 0)
             {
-                // This is an Int32 constant, unlike the double nodes elsewhere, so
-                // Expression.Divide with a double denominator will reject it at tree construction.
-                num = Expression.Constant(0);
+                // (a*x)/(c*x) is a constant, which has no inverse.
+                return null;
             }
             else if (d == 0)
             {
@@ -343,7 +342,7 @@ namespace torneTec.Common.FormulaParser
             Expression den;
             if (cNeg == 0 && aNeg == 0)
             {
-                den = Expression.Constant(0);
+                return null;
             }
             else if (cNeg == 0)
             {
