@@ -72,36 +72,46 @@ namespace torneTec.Common.FormulaParser
         public static Operator Power { get; }
             = new Operator(30, Associativity.Right, 2, args => Expression.Power(args[1], args[0]));
         /// <summary>
-        /// Logical operators map to Expression.And and Expression.Or on double operands without
-        /// conversion. Expression trees reject those, so building the node throws.
+        /// Logical operators treat a nonzero double operand as true and yield 1.0 for true and
+        /// 0.0 for false.
         /// </summary>
         public static Operator LogicalAnd { get; }
-            = new Operator(-11, Associativity.Left, 2, args => Expression.And(args[1], args[0]));
+            = new Operator(-11, Associativity.Left, 2, args => BoolToDouble(Expression.AndAlso(IsNonZero(args[1]), IsNonZero(args[0]))));
         public static Operator LogicalOr { get; }
-            = new Operator(-10, Associativity.Left, 2, args => Expression.Or(args[1], args[0]));
+            = new Operator(-10, Associativity.Left, 2, args => BoolToDouble(Expression.OrElse(IsNonZero(args[1]), IsNonZero(args[0]))));
         public static Operator BitwiseAnd { get; }
-            = new Operator(-5, Associativity.Left, 2, args => Expression.And(
-                Expression.Convert(args[1], typeof(ulong)), Expression.Convert(args[0], typeof(ulong))));
+            = new Operator(-3, Associativity.Left, 2, args => Expression.Convert(Expression.And(
+                Expression.Convert(args[1], typeof(ulong)), Expression.Convert(args[0], typeof(ulong))), typeof(double)));
         public static Operator BitwiseOr { get; }
-            = new Operator(-4, Associativity.Left, 2, args => Expression.Or(
-                Expression.Convert(args[1], typeof(ulong)), Expression.Convert(args[0], typeof(ulong))));
+            = new Operator(-5, Associativity.Left, 2, args => Expression.Convert(Expression.Or(
+                Expression.Convert(args[1], typeof(ulong)), Expression.Convert(args[0], typeof(ulong))), typeof(double)));
         public static Operator BitwiseExclusiveOr { get; }
-            = new Operator(3, Associativity.Left, 2, args => Expression.ExclusiveOr(
-                Expression.Convert(args[1], typeof(ulong)), Expression.Convert(args[0], typeof(ulong))));
+            = new Operator(-4, Associativity.Left, 2, args => Expression.Convert(Expression.ExclusiveOr(
+                Expression.Convert(args[1], typeof(ulong)), Expression.Convert(args[0], typeof(ulong))), typeof(double)));
         public static Operator LeftShift { get; }
-            = new Operator(-7, Associativity.Left, 2, args => Expression.LeftShift(
-                Expression.Convert(args[1], typeof(ulong)), Expression.Convert(args[0], typeof(int))));
+            = new Operator(-7, Associativity.Left, 2, args => Expression.Convert(Expression.LeftShift(
+                Expression.Convert(args[1], typeof(ulong)), Expression.Convert(args[0], typeof(int))), typeof(double)));
         public static Operator RightShift { get; }
-            = new Operator(-6, Associativity.Left, 2, args => Expression.RightShift(
-                Expression.Convert(args[1], typeof(ulong)), Expression.Convert(args[0], typeof(int))));
+            = new Operator(-6, Associativity.Left, 2, args => Expression.Convert(Expression.RightShift(
+                Expression.Convert(args[1], typeof(ulong)), Expression.Convert(args[0], typeof(int))), typeof(double)));
+
+        private static Expression IsNonZero(Expression operand)
+        {
+            return Expression.NotEqual(operand, Expression.Constant(0.0));
+        }
+
+        private static Expression BoolToDouble(Expression condition)
+        {
+            return Expression.Condition(condition, Expression.Constant(1.0), Expression.Constant(0.0));
+        }
 
         // Unary operators
         public static Operator UnaryMinus { get; }
             = new Operator(10, Associativity.Right, 1, args => Expression.Negate(args[0]));
         public static Operator LogicalNot { get; }
-            = new Operator(3, Associativity.Right, 1, args => Expression.Not(args[0]));
+            = new Operator(3, Associativity.Right, 1, args => BoolToDouble(Expression.Not(IsNonZero(args[0]))));
         public static Operator BitwiseNot { get; }
-            = new Operator(3, Associativity.Right, 1, args => Expression.Not(Expression.Convert(args[0], typeof(ulong))));
+            = new Operator(3, Associativity.Right, 1, args => Expression.Convert(Expression.Not(Expression.Convert(args[0], typeof(ulong))), typeof(double)));
 
         public bool IsFunction { get; }
 
