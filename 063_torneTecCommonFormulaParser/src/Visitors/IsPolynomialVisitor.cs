@@ -26,9 +26,9 @@ namespace torneTec.Common.FormulaParser.Visitors
 		protected override bool VisitBinary(BinaryExpression node)
 		{
 			// A power counts as polynomial only when no variable appears in its exponent. The base
-			// is not checked.
+			// must itself be polynomial.
 			if (node.NodeType == ExpressionType.Power)
-				return !VariableFinder.Visit(node.Right);
+				return Visit(node.Left) && !VariableFinder.Visit(node.Right);
 
 			return Visit(node.Left) && Visit(node.Right);
 		}
