@@ -252,6 +252,7 @@ namespace torneTec.Common.DataFramework.DataKernelORM
         {
             if (on)
             {
+                this.entityTypesWithoutAutomaticCleanup.Remove(entityType);
                 foreach (Relation relation in this.template.Relations)
                 {
                     if (!relation.IsMetaEntity)

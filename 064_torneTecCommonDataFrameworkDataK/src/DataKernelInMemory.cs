@@ -306,6 +306,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory
 		internal void SetAutomaticRelationCleanupUponEntityDeletion(Entities.EntityType entityType, bool on)
 		{
 			if (on) {
+				entityTypesWithoutAutomaticCleanup.Remove(entityType);
 				foreach (Entities.Relation relation in template.Relations) {
 					if (!relation.IsMetaEntity) {
 						Connect(entityType, relation);
