@@ -244,7 +244,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.Entities
         public class IsMainDirectionAccessor : MetaModelPropertyAccessorBase<bool, Relation>
         {
             public IsMainDirectionAccessor(DataKernel kernel, EntityBase entityType)
-                : base(kernel, "Cardinality", (Relation rel) => rel.isMainDirection)
+                : base(kernel, "IsMainDirection", (Relation rel) => rel.isMainDirection)
             {
             }
         }
