@@ -435,10 +435,11 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory
             param.CompilerOptions = string.Format(compilerSettings, validatorSettings.TrimEnd(';'));
 
             CompilerResults results = provider.CompileAssemblyFromSource(param, sources);
-            // Warnings also count toward Errors.Count, so they too lead to a null result.
-            if (results.Errors.Count > 0) // error while compiling
+            // Warnings also appear in Errors but do not prevent a compiled assembly.
+            if (results.Errors.HasErrors) // error while compiling
             {
-                return null;
+                throw new InvalidOperationException(string.Join(Environment.NewLine,
+                    results.Errors.Cast<CompilerError>().Select(e => e.ToString())));
             }
 
             return results.CompiledAssembly;
