@@ -30,7 +30,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.Generators
             {
                 string name;
                 System.Type type;
-                if (!ArgSplitter.Separate(args, out name, out type))
+                if (!this.ValidArgs(args, out name, out type))
                 {
                     return Enumerable.Empty<IObjectBase>();
                 }
