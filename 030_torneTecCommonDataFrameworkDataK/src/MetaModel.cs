@@ -190,9 +190,8 @@ namespace torneTec.Common.DataFramework.DataKernelORM
 				// this indexer throws.
 				var data = generators[keyValue.Key];
 				keyValue.Value.Initialize(eType, data.Item1, data.Item2);
-				// The argument is always eType, not the current type, so each pass repeats the
-				// same setting.
-				dataKernel.Complement.SetAutomaticRelationCleanupUponEntityDeletion(eType, true);
+				// The flag is set on each meta type as it is initialized.
+				dataKernel.Complement.SetAutomaticRelationCleanupUponEntityDeletion(keyValue.Value, true);
 			}
 
 			// Properties, entity type sets and relations are initialized only after every meta

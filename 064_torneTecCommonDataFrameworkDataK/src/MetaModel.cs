@@ -157,9 +157,8 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory
         // KeyNotFoundException while the write transaction is still open.
         var generatorInfo = generators[pair.Key];
         pair.Value.Initialize(metaType, generatorInfo.Item1, generatorInfo.Item2);
-        // The flag is set on the EntityType meta type on every pass, not on pair.Value, so
-        // repeated passes change nothing after the first.
-        dataKernel.Complement.SetAutomaticRelationCleanupUponEntityDeletion(metaType, true);
+        // The flag is set on each meta type as it is initialized.
+        dataKernel.Complement.SetAutomaticRelationCleanupUponEntityDeletion(pair.Value, true);
       }
 
       // These calls run after all meta types are initialized, so the initialization types passed
