@@ -254,6 +254,11 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.RelationAccessors
         {
             var cr = EntitySetChangeRecord.Create(this.kernel.TransactionManager.IsUndoRedoRequired, this);
             initialChangeCallback(cr);
+            // After an earlier write phase, the first change also goes to the transaction record.
+            if (this.transactionChangeRecord != null)
+            {
+                initialChangeCallback(this.transactionChangeRecord);
+            }
 
             this.writePhaseChangeRecord = cr;
 
