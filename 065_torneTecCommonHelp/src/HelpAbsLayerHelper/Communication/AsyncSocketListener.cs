@@ -130,13 +130,14 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Communication
 					return;
 				}
 				state.DataStringBuilder.Append(CommunicationSettings.CommonEncoding.GetString(state.Buffer, 0, bytesRead));
+				state.ReceivedBytes.Write(state.Buffer, 0, bytesRead);
 				// The whole accumulated text is checked, so a delimiter split over two reads is
 				// still found.
 				if (state.DataStringBuilder.ToString().EndsWith(MessageEndDelimiter))
 				{
-					// The decoder reads only the latest buffer, so a frame longer than one
-					// 4096-byte read is decoded from its tail bytes alone.
-					ProtocolDecoder.ProtocolBytes = state.Buffer;
+					// The decoder reads all received bytes, so a frame longer than one 4096-byte
+					// read is decoded in full.
+					ProtocolDecoder.ProtocolBytes = state.ReceivedBytes.ToArray();
 					if (!ProtocolDecoder.TryDecode(out var receivedString))
 					{
 						Logger.Log("unable to decode received data", MessageType.Warning);

@@ -175,14 +175,15 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Communication
 				if (bytes > 0)
 				{
 					state.DataStringBuilder.Append(CommunicationSettings.CommonEncoding.GetString(state.Buffer, 0, bytes));
+					state.ReceivedBytes.Write(state.Buffer, 0, bytes);
 					client.BeginReceive(state.Buffer, 0, StateObject.BufferSize, 0, ReceiveCallback, state);
 				}
 				else
 				{
-					// The decoder reads only the last buffer, not the accumulated text.
+					// The decoder reads all received bytes, not only the last buffer.
 					if (state.DataStringBuilder.Length > 1)
 					{
-						ProtocolDecoder.ProtocolBytes = state.Buffer;
+						ProtocolDecoder.ProtocolBytes = state.ReceivedBytes.ToArray();
 						if (!ProtocolDecoder.TryDecode(out var response))
 						{
 							Logger.Log("unable to decode received data", MessageType.Warning);

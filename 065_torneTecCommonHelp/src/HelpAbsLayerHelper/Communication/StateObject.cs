@@ -1,3 +1,4 @@
+using System.IO;
 using System.Net.Sockets;
 using System.Text;
 
@@ -13,6 +14,9 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Communication
 
 		// Receive buffer.	
 		public byte[] Buffer = new byte[BufferSize];
+
+		// Received bytes of all reads.	
+		public readonly MemoryStream ReceivedBytes = new MemoryStream();
 
 		public StateObject()
 		{
