@@ -31,6 +31,13 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Communication
 				return false;
 			}
 
+			if (ProtocolBytes.Length < 4)
+			{
+				logger.Log("Protocol bytes to decode are too short.", MessageType.Warning);
+				valueToDecode = null;
+				return false;
+			}
+
 			// The first four bytes give the protocol version; only version 1 is understood.
 			Decode(out version);
 
