@@ -41,7 +41,7 @@ namespace torneTec.Common.Help.HelpInstaller
             if (!File.Exists(this.pathToLogFile))
             {
                 var directoryName = Path.GetDirectoryName(this.pathToLogFile);
-                if (directoryName == null)
+                if (string.IsNullOrEmpty(directoryName))
                 {
                     return false;
                 }
