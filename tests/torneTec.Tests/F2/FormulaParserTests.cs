@@ -71,6 +71,13 @@ namespace torneTec.Tests.F2
         }
 
         [Fact]
+        public void Inverse_OfAConstantQuotient_IsNull()
+        {
+            Assert.Null(Parse("6/3").Inverse);
+            Assert.Null(Parse("(2*x)/x").Inverse);
+        }
+
+        [Fact]
         public void Malformed_Job()
         {
             ArithmeticExpressionParser parser = new ArithmeticExpressionParser();
@@ -172,6 +179,7 @@ namespace torneTec.Tests.F2
         [InlineData("2^x")]
         [InlineData("x*y")]
         [InlineData("x & 1")]
+        [InlineData("(2^x)^2")]
         public void Polynomial_NotPolynomial(string formula)
         {
             Assert.False(Parse(formula).IsPolynomial);
