@@ -116,6 +116,18 @@ namespace torneTec.Tests.X1
         }
 
         [Fact]
+        public void MetaDataEvents_AreActivatedAtTheEarliestStartTrigger()
+        {
+            Common.XILAPIAccess.Access.Capture.ICaptureEventHandler handler = new Common.XILAPIAccess.Access.Capture.MetaData.CaptureEventHandler();
+            handler.AddEvent(EventState.RTC_CAP_MSG_PRE_TRIGGER, 100);
+            handler.AddEvent(EventState.RTC_CAP_MSG_POST_TRIGGER, 200);
+
+            handler.UpdateCaptureState(Common.XILAPIAccess.Access.Capture.CaptureState.Running, 300, 400);
+
+            Assert.Equal(100, handler.EventStates.GetOccurredEvents().Single(e => e.EventState == EventState.RTC_CAP_MSG_ACTIVATE).TimeStamp);
+        }
+
+        [Fact]
         public void CreateTaskInfo_ForAnUnknownTask_AndDataOfAnUnknownCapture_AreRefused()
         {
             using (var bench = new SimulatedBench("6.2"))

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using torneTec.Common.XILAPIAccess.Access;
+using torneTec.Common.XILAPIAccess.Wrapper;
 using Xunit;
 
 namespace torneTec.Tests.X1
@@ -20,6 +21,17 @@ namespace torneTec.Tests.X1
                 Assert.Equal(bench.ManifestFolder, info.TestbenchManifestFolder.TrimEnd(Path.DirectorySeparatorChar));
                 Assert.True(info.SupportAvailableTasks);
                 Assert.Contains(bench.MessageTexts(), text => text.StartsWith("XIL API implementation found: "));
+            }
+        }
+
+        [Fact]
+        public void GetInstance_OfAPortIdentifier_ReturnsTheFoundImplementation()
+        {
+            using (var bench = new SimulatedBench("1.3"))
+            {
+                var info = bench.FindApiInfo();
+
+                Assert.Same(info, ApiInfo.GetInstance(new MAPortIdentifier(SimulatedBench.Vendor, SimulatedBench.Product, "1.3", "2.0.1")));
             }
         }
 
