@@ -205,7 +205,7 @@ namespace torneTec.Tests.MS2
                 var run = machine.Run("--install", "--test", "--msisearchpath", machine.Media, "--load", machine.WriteLoadFile(string.Empty, BootstrapperMachine.Core));
 
                 Assert.Contains("returned error code: 1620", run.Log);
-                AssertResult(100, run);
+                AssertResult(-100, run);
                 Assert.Null(machine.OpenArpEntry());
             }
         }
