@@ -50,5 +50,17 @@ namespace torneTec.Tests.MS2
                 Environment.SetEnvironmentVariable("MS2_TEST_VAR", null);
             }
         }
+
+        [Fact]
+        public void ReplaceVariables_KeepsOtherLinesAndEndsOnAValueHoldingItsOwnToken()
+        {
+            Globals.Properties.AddProperty("MS2_LINE", "x");
+            Globals.Properties.AddProperty("MS2_SELF", "<[MS2_SELF]>");
+
+            Assert.Equal("a\nx\nb", VariablePattern.ReplaceVariables("a\n[MS2_LINE]\nb"));
+            var replace = System.Threading.Tasks.Task.Run(() => VariablePattern.ReplaceVariables("([MS2_SELF])"));
+            Assert.True(replace.Wait(TimeSpan.FromSeconds(10)), "ReplaceVariables does not end");
+            Assert.Equal("([MS2_SELF])", replace.Result);
+        }
     }
 }
