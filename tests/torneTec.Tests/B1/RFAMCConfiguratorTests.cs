@@ -37,6 +37,22 @@ namespace torneTec.Tests.B1
         }
 
         [Fact]
+        public void Add_WritesANameThatALongerOneBeginsWith()
+        {
+            Run("-cfg:" + dir, "-f:a.dll.bak");
+            Assert.Equal(0, Run("-cfg:" + dir, "-f:a.dll"));
+            Assert.Equal(new[] { "a.dll.bak", "a.dll" }, File.ReadAllLines(DatFile, Encoding.Unicode));
+        }
+
+        [Fact]
+        public void Arguments_KeepASeparateValueWithAColon()
+        {
+            var cmdArgs = new CmdArgParser(new[] { "-cfg", @"C:\Config", "-f:a.dll" });
+            Assert.Equal(new object[] { @"C:\Config" }, cmdArgs["cfg"].ToArray());
+            Assert.Equal("a.dll", cmdArgs["f"][0]);
+        }
+
+        [Fact]
         public void Remove_DropsTheNameWithEitherSwitch()
         {
             Run("-cfg:" + dir, "-f:a.dll");
