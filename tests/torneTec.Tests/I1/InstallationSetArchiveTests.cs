@@ -108,6 +108,18 @@ namespace torneTec.Tests.I1
         }
 
         [Fact]
+        public void DeleteFileContent_AfterAnUnreadableLogTheRewrittenLogIsProcessed()
+        {
+            var handle = DeleteLogContentFiles.FactorDeleteHandle();
+            File.WriteAllBytes(this.layout.LogPath, new byte[] { 1, 2, 3, 4, 5, 6, 7, 8, 9 });
+            Assert.ThrowsAny<Exception>(() => handle.DeleteFileContent(this.layout.LogPath, true));
+
+            this.layout.WriteLog();
+            Assert.Empty(handle.DeleteFileContent(this.layout.LogPath, true));
+            Assert.False(File.Exists(this.layout.LogPath));
+        }
+
+        [Fact]
         public void PerformExtractions_LicenceRefusesNothingExtracted_EmptySelection()
         {
             var archives = this.layout.Archives();
