@@ -71,7 +71,7 @@ namespace torneTec.Tests.MS1
                 var (exitCode, output) = InstallTool(layout);
 
                 Assert.Equal(2, exitCode);
-                Assert.Contains("Error: 100", output); // the Windows Installer refused the Tool package
+                Assert.Contains("Error: " + (-100 & 0xFF), output); // the Windows Installer refused the Tool package
                 Assert.Contains("Finished: Failure", output);
                 Assert.Null(layout.InstalledFeatures("torneTec Tool"));
                 Assert.Equal(BootstrapperMachine.Docs, layout.InstalledFeatures("torneTec Docs"));
