@@ -338,6 +338,14 @@ namespace torneTec.Tests.U1
         }
 
         [Fact]
+        public void BorrowingPassword_AChangeThatCannotBeStored_ReportedAsFailed()
+        {
+            Directory.CreateDirectory(Path.Combine(InstallationSetServer.CommonApplicationDataFolder, "torneTec", "InstallationManager", "Data", "Config", "LicBConfiguration.xml"));
+
+            Assert.False(new LicBorrowingConfiguration().SaveNewPassword("new secret"));
+        }
+
+        [Fact]
         public void Borrowing_RefusedByTheFlexNetStandIn()
         {
             string serverFile = this.File("server.dat", "SERVER licence-server ANY 27000", "USE_SERVER");
