@@ -24,7 +24,9 @@ namespace torneTec.Tests.G6
             Assert.Equal(0, r.exitCode);
             Assert.Contains("status: 3 occurrences replaced", r.output);
             Assert.Contains("Text: N cats, N dogs, N cows |", r.output);
-            Assert.Contains("Message box:  parsing \"[0-9\" - Unterminated [] set.", r.output);
+            // The invalid pattern is flagged on the search box and nothing is replaced.
+            Assert.Contains("error: parsing \"[0-9\" - Unterminated [] set.", r.output);
+            Assert.DoesNotContain("Message box:", r.output);
         }
     }
 }
