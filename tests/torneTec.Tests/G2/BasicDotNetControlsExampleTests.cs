@@ -60,6 +60,15 @@ namespace torneTec.Tests.G2
         }
 
         [Fact]
+        public void Job5_LinearGraphControl_ABodyDragAfterAClickOnTheEndPointKeepsTheSlope()
+        {
+            // The click on the end point only selects the line; dragging its body down then moves it with slope 7.
+            var r = Run("--select", "Plant/Line A/Press", "--tab", "Graph", "--graph-click", "883,9", "--graph-drag", "459,66:459,120");
+            Assert.Equal(0, r.exitCode);
+            Assert.Contains("Graph: Y=7X-65.97 ", r.output);
+        }
+
+        [Fact]
         public void Job6_SequenceEditor_MovesFiltersKeepsTheMaximum_ApplyHandsTheSelection()
         {
             var r = Run("--tab", "Columns", "--columns", "remove=Comment,Tags", "--columns", "filter=o", "--columns", "add=Comment", "--columns", "filter=",

@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using torneTec.Visualization.Layouter;
 using Xunit;
@@ -47,6 +48,23 @@ namespace torneTec.Tests.G3
                 Assert.True(box.VerticalScroll.Value > 0);
                 Rectangle row = box.Selection.Cast<ToolBoxNode>().Single().DrawRectangle;
                 Assert.True(row.Bottom + box.AutoScrollPosition.Y <= box.ClientSize.Height);
+            }
+        }
+
+        [Fact]
+        public void AWideItemAboveTheLastCategoryWidensTheScrollRange()
+        {
+            using (ToolBoxHost host = new ToolBoxHost())
+            {
+                DrivenBox box = host.Box;
+                ToolBoxNode two = host.Node("Two");
+                box.Click(box.At(two, 80));
+                box.Key(Keys.F2);
+                RichTextBox edit = box.Controls.OfType<RichTextBox>().Single(c => !c.IsDisposed);
+                edit.Text = "Two, renamed to a caption far wider than the box";
+                typeof(RichTextBox).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(edit, new object[] { Keys.Enter });
+                Assert.True(two.Width > box.ClientSize.Width);
+                Assert.True(box.AutoScrollMinSize.Width >= two.Width);
             }
         }
     }
