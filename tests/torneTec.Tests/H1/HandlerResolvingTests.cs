@@ -37,9 +37,9 @@ namespace torneTec.Tests.H1
             }
         }
 
-        private static Command Resolve(string uri, string mapping)
+        private static Command Resolve(string uri, params string[] mappings)
         {
-            var reader = new HelpMappingReader(Logger, new MappingPaths(mapping));
+            var reader = new HelpMappingReader(Logger, new MappingPaths(mappings));
             reader.Read();
             var command = new Command();
             Assert.True(new ProtocolParser(Logger).Parse(uri, command));
@@ -88,6 +88,23 @@ namespace torneTec.Tests.H1
             Command domain = Resolve("dshelpdesk://me@host/Open?Caller=FirmwareManager&ProductVersionMajor=3&ProductVersionMinor=2&Domain=Nope", Sample);
             Assert.True(domain.ErrorDomainNotFound);
             Assert.Equal(Path.Combine(HelpLayout.Data, "Online", "torneTecHelpDesk.chm"), domain.HelpFilePath);
+        }
+
+        [Fact]
+        public void MalformedMappingFile_TheOtherMappingsStillResolve()
+        {
+            string bad = Path.GetTempFileName();
+            File.WriteAllText(bad, "<HelpDeskMapping><unclosed>");
+            try
+            {
+                Command command = Resolve("dshelpdesk://me@host/Open?Caller=FirmwareManager&ProductVersionMajor=3&ProductVersionMinor=2&Domain=FirmwareManager&Context=100", Sample, bad);
+                Assert.False(command.ErrorProductFound);
+                Assert.Equal("fm_update.htm", command.HelpDocId);
+            }
+            finally
+            {
+                File.Delete(bad);
+            }
         }
 
         [Fact]

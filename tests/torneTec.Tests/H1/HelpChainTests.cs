@@ -33,6 +33,17 @@ namespace torneTec.Tests.H1
         }
 
         [Fact]
+        public void Receiver_RequestLongerThanOneRead_ReachesTheViewer()
+        {
+            using (var layout = new HelpLayout())
+            {
+                using (Process search = layout.Start("HelpAbsLayerReceiver.exe", "dshelpdesk://me@localhost/Search?Caller=FirmwareManager&ProductVersionMajor=3&ProductVersionMinor=2&Domain=FirmwareManager&SearchText=" + new string('f', 5000)))
+                    Assert.True(search.WaitForExit(60000));
+                Assert.True(layout.WaitForLog("viewers", "Added opened CHM"));
+            }
+        }
+
+        [Fact]
         public void Handler_WithoutMappingFile_ExitsWithItsCode()
         {
             using (var layout = new HelpLayout(false))

@@ -70,6 +70,17 @@ namespace torneTec.Tests.H3
         }
 
         [Fact]
+        public void SearchFor_WordBeforeAnExcludedPhrase_IsRequired()
+        {
+            using (HelpSearchIndex help = new HelpSearchIndex())
+            {
+                LucenceAccessorCOM accessor = help.Open();
+                Assert.True(help.Search(accessor, "paper -\"firmware update\"", 1));
+                Assert.Equal(new[] { "1" }, HelpSearchIndex.TopicIds(accessor, 1));
+            }
+        }
+
+        [Fact]
         public void SearchFor_SimilarWords_FindsMisspelledWord()
         {
             using (HelpSearchIndex help = new HelpSearchIndex())
@@ -170,6 +181,15 @@ namespace torneTec.Tests.H3
                 accessor = help.Open();
                 Assert.True(help.Search(accessor, "paper", 1));
                 Assert.Equal(new[] { "2" }, HelpSearchIndex.TopicIds(accessor, 1));
+            }
+        }
+
+        [Fact]
+        public void DeleteDocuments_IndexThatCannotBeOpened_Fails()
+        {
+            using (HelpSearchIndex help = new HelpSearchIndex())
+            {
+                Assert.False(help.Open().DeleteDocumentsFromIndex_WithTopicsAsString("1", help.Settings));
             }
         }
     }
