@@ -114,6 +114,18 @@ namespace torneTec.Tests.H3
         }
 
         [Fact]
+        public void SearchFor_LanguageSectionWithoutSearchInAllLanguages_KeepsTheDefault()
+        {
+            using (HelpSearchIndex help = new HelpSearchIndex())
+            {
+                File.WriteAllText(help.QueryConfig, "<QueryConfiguration><Language><BoostFactorForMainLanguage>2</BoostFactorForMainLanguage></Language></QueryConfiguration>");
+                LucenceAccessorCOM accessor = help.Open();
+                Assert.True(help.Search(accessor, "firmware", 1, str_other_languages: "de-de"));
+                Assert.Equal(new[] { "12", "2" }, HelpSearchIndex.TopicIds(accessor, 1).OrderBy(s => s));
+            }
+        }
+
+        [Fact]
         public void SearchFor_ErrorPaths_AreReported()
         {
             using (HelpSearchIndex help = new HelpSearchIndex())
