@@ -246,6 +246,38 @@ namespace torneTec.Tests.K1
         }
 
         [Fact]
+        public void CustomProperty_KeepsItsValuesWhenSetNotDeleted()
+        {
+            Access access = CreateGarage();
+            IObjectBase colour = null, car = null;
+            Write(access, () =>
+            {
+                colour = access.DataAspect.GetGenerator<IObjectBase>("CustomProperty").Generate("Colour", typeof(string));
+                car = access.DataAspect.GetGenerator<IObjectBase>("Car").Generate();
+                return access.DataAspect.GetDataAccessor<string>("Colour").SetValue(car, "red");
+            });
+
+            Assert.True(Write(access, () => access.DataAspect.GetDataAccessor<torneTec.Common.Foundation.FundamentalTypes.Bool3>("IsDeleted").SetValue(colour, torneTec.Common.Foundation.FundamentalTypes.Bool3.False)).Succeeded);
+            Assert.Equal("red", access.DataAspect.GetDataAccessor<string>("Colour").GetValue(car));
+        }
+
+        [Fact]
+        public void Undo_RevertsEveryWritingPhaseOfTheTransaction()
+        {
+            Access access = CreateGarage();
+            IAccessTransaction t = access.TransactionAspect.StartWriteTransaction(true, false);
+            access.DataAspect.GetGenerator<IObjectBase>("Car").Generate();
+            access.TransactionAspect.SwitchToReadingState(t);
+            access.TransactionAspect.SwitchToWritingState(t);
+            access.DataAspect.GetGenerator<IObjectBase>("Car").Generate();
+            access.TransactionAspect.EndWriteTransaction(t);
+            Assert.Equal(2, access.DataAspect.GetRelationAccessor("CarEntities").TopNodes.Count());
+
+            Assert.True(access.TransactionAspect.Undo().Succeeded);
+            Assert.Empty(access.DataAspect.GetRelationAccessor("CarEntities").TopNodes);
+        }
+
+        [Fact]
         public void DeletedEntity_LeavesItsSetAndItsRelations()
         {
             Access access = CreateGarage();

@@ -144,6 +144,40 @@ namespace torneTec.Tests.K2
         }
 
         [Fact]
+        public void Dispose_KeepsAFileGivenByARelativePath()
+        {
+            string directory = Environment.CurrentDirectory;
+            try
+            {
+                Environment.CurrentDirectory = folder;
+                File.WriteAllBytes("data.db", new byte[0]);
+                Close(ORM.Create("data.db", Model()));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = directory;
+            }
+            Assert.True(File.Exists(Path.Combine(folder, "data.db")));
+        }
+
+        [Fact]
+        public void Undo_RevertsEveryWritingPhaseOfTheTransaction()
+        {
+            Access access = ORM.Create(Model());
+            IAccessTransaction t = access.TransactionAspect.StartWriteTransaction(true, false);
+            access.DataAspect.GetGenerator<IObjectBase>("Slot").Generate();
+            access.TransactionAspect.SwitchToReadingState(t);
+            access.TransactionAspect.SwitchToWritingState(t);
+            access.DataAspect.GetGenerator<IObjectBase>("Slot").Generate();
+            access.TransactionAspect.EndWriteTransaction(t);
+            Assert.Equal(2, access.DataAspect.GetRelationAccessor("SlotEntities").TopNodes.Count());
+
+            Assert.True(access.TransactionAspect.Undo().Succeeded);
+            Assert.Empty(access.DataAspect.GetRelationAccessor("SlotEntities").TopNodes);
+            Close(access);
+        }
+
+        [Fact]
         public void Create_OnAFileThatDoesNotExist_Fails()
         {
             Assert.Throws<System.Data.SQLite.SQLiteException>(() => ORM.Create(Path.Combine(folder, "missing.db"), Model()));
