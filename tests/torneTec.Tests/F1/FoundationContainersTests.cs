@@ -43,6 +43,15 @@ namespace torneTec.Tests.F1
         }
 
         [Fact]
+        public void OrderedSet_CountsARepeatedItemOnceInSetOperations()
+        {
+            var set = new OrderedSetDictionaryBased<string>(new[] { "a", "b" });
+            Assert.False(set.SetEquals(new[] { "a", "a" }));
+            set.SymmetricExceptWith(new[] { "c", "c" });
+            Assert.Equal(new[] { "a", "b", "c" }, set.ToArray());
+        }
+
+        [Fact]
         public void Set_IsItsCharacteristicFunctionAndRaisesChanged()
         {
             var set = new Set<int>();
