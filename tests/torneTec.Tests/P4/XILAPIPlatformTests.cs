@@ -53,7 +53,8 @@ namespace torneTec.Tests.P4
             {
                 host.Start();
                 var info = (XILMAPortRegisterInfo)host.Root.CreatePlatformRegistrationInfo(PlatformType.XILAPIMAPort);
-                Assert.Empty(info.Configuration);
+                Assert.Equal(info.MAPortImplementation.ProductVersion, info.Configuration["ProductVersion"]);
+                info.Configuration.Clear();
                 Assert.Throws<COMException>(() => host.Root.RegisterPlatform(info));
                 Assert.Contains("No XIL-API selected.", host.Bench.MessageTexts());
             }
