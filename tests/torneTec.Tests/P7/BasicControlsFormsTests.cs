@@ -127,7 +127,7 @@ namespace torneTec.Tests.P7
 
             // A value that is no switch position selects none; closing without a choice keeps it.
             service = new EditorService(control => selectedOnOpen = ((ListBox)control).SelectedIndex, null);
-            Assert.Equal("1G", editor.EditValue(service, service, "0x1G"));
+            Assert.Equal("0x1G", editor.EditValue(service, service, "0x1G"));
             Assert.Equal(-1, selectedOnOpen);
         }
 
