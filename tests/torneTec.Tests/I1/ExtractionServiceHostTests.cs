@@ -161,7 +161,7 @@ namespace torneTec.Tests.I1
         }
 
         [Fact]
-        public void WrongArgumentCount_LogsErrorAndKeepsWaiting()
+        public void WrongArgumentCount_LogsErrorAndEnds()
         {
             string tempPath = Path.Combine(this.layout.Root, "temp");
             Directory.CreateDirectory(tempPath);
@@ -174,12 +174,14 @@ namespace torneTec.Tests.I1
                     Thread.Sleep(100);
                 }
 
-                Thread.Sleep(500);
-                bool running = !host.HasExited;
-                host.Kill();
-                host.WaitForExit();
+                bool exited = host.WaitForExit(10000);
+                if (!exited)
+                {
+                    host.Kill();
+                    host.WaitForExit();
+                }
 
-                Assert.True(running);
+                Assert.True(exited);
                 Assert.Contains("ERROR Wrong number of arguments.", File.ReadAllText(log));
             }
         }
