@@ -50,6 +50,26 @@ namespace torneTec.Tests.P13
         }
 
         [Fact]
+        public void AnOlderReleaseWhoseArchiveFileIsGoneIsPassedOver()
+        {
+            using (var run = new FwManagerCmdRun())
+            {
+                run.AddMicroAutoBox("Box", "10.0.0.1");
+                InstallArchives(run, run.MakeArchive());
+                string product = Path.Combine(run.Home, "sets", "2025-B", "DS1401FwArchive");
+                Directory.CreateDirectory(product);
+                string sets = Path.Combine(run.Home, "common", "torneTec", "InstallationSets", "InstallationSets.xml");
+                var installationSets = XElement.Load(sets);
+                installationSets.Add(new XElement("InstallationSet", new XAttribute("Type", "ConfigurationData"), new XAttribute("DisplayName", "Data"), new XAttribute("RootDirectory", Path.GetDirectoryName(product)), new XAttribute("Release", "2025-B"), new XAttribute("Version", "25.2.0"), new XAttribute("IsActive", false),
+                    new XElement("Product", new XAttribute("UniqueName", "DS1401FwArchive"), new XAttribute("DisplayName", "DS1401FwArchive"), new XAttribute("Version", "1.1.0"), new XAttribute("RootDirectory", product))));
+                installationSets.Save(sets);
+                var result = run.Run("-v -ar -hw -pl Box");
+                Assert.Equal(0, result.ExitCode);
+                Assert.Contains("Archive filename: MABXFwArchive1.2.0.arc", result.Output);
+            }
+        }
+
+        [Fact]
         public void TheMicroAutoBoxIIIListsAndTakesItsOwnInstalledArchive()
         {
             using (var run = new FwManagerCmdRun())
