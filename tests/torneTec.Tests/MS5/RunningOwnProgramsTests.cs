@@ -18,10 +18,11 @@ namespace torneTec.Tests.MS5
     {
         private const string Program = "InstallationManager.ServiceHost.exe";
 
-        /// <summary>Starts the extraction host (047) under Mono; without its endpoint it waits until it is ended.</summary>
+        /// <summary>Starts the extraction host (047) under Mono with its service open; it waits until it is ended.</summary>
         private static Process StartOwnProgram()
         {
-            Process process = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Program) + "\" wrong") { UseShellExecute = false });
+            string service = "net.pipe://localhost/ArchiveExtractionService/";
+            Process process = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Program) + "\" " + service + " " + service + Guid.NewGuid().ToString("N") + " \"\"") { UseShellExecute = false });
             for (int i = 0; i < 100 && !File.ReadAllText("/proc/" + process.Id + "/cmdline").Contains(Program); i++)
             {
                 Thread.Sleep(50);
