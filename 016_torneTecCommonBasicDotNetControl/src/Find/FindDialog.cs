@@ -263,12 +263,9 @@ namespace torneTec.Common.BasicDotNetControls.Find
 		/// <param name="e"></param>
 		private void ReplaceAllClick(object sender, System.EventArgs e)
 		{
-			if (!CheckSearchText())
-			{
-				UpdateSearchState(FindDialogSearchState.SearchStateWrongSearchString);
-			}
-			// An invalid pattern moves the state to WrongSearchString. Whether the replace runs
-			// depends on the stored state alone.
+			CheckSearchText();
+			// CheckSearchText moves an invalid pattern to WrongSearchString. Whether the replace
+			// runs depends on the stored state alone.
 			if (m_SearchState == FindDialogSearchState.SearchStateSearchReady ||
 				m_SearchState == FindDialogSearchState.SearchStateSearchAgain)
 			{
@@ -283,10 +280,7 @@ namespace torneTec.Common.BasicDotNetControls.Find
 		/// <param name="e"></param>
 		private void ReplaceClick(object sender, System.EventArgs e)
 		{
-			if (!CheckSearchText())
-			{
-				UpdateSearchState(FindDialogSearchState.SearchStateWrongSearchString);
-			}
+			CheckSearchText();
 			// As in ReplaceAllClick, the stored state alone decides whether the replace runs.
 			if (m_SearchState == FindDialogSearchState.SearchStateSearchReady ||
 				m_SearchState == FindDialogSearchState.SearchStateSearchAgain)
@@ -302,10 +296,7 @@ namespace torneTec.Common.BasicDotNetControls.Find
 		/// <param name="e"></param>
 		private void SearchClick(object sender, System.EventArgs e)
 		{
-			if (!CheckSearchText())
-			{
-				UpdateSearchState(FindDialogSearchState.SearchStateWrongSearchString);
-			}
+			CheckSearchText();
 			// As in ReplaceAllClick, the stored state alone decides whether the search runs.
 			if (m_SearchState == FindDialogSearchState.SearchStateSearchReady ||
 				m_SearchState == FindDialogSearchState.SearchStateSearchAgain)
@@ -620,10 +611,7 @@ namespace torneTec.Common.BasicDotNetControls.Find
 		/// <param name="direction">Search direction. True: reverse search, false: forward search.</param>
 		private void StartSearchByKeyDown(bool direction)
 		{
-			if (!CheckSearchText())
-			{
-				UpdateSearchState(FindDialogSearchState.SearchStateWrongSearchString);
-			}
+			CheckSearchText();
 			if (m_SearchState == FindDialogSearchState.SearchStateSearchReady ||
 				m_SearchState == FindDialogSearchState.SearchStateSearchAgain)
 			{
@@ -635,7 +623,7 @@ namespace torneTec.Common.BasicDotNetControls.Find
 		}
 
 		/// <summary>
-		/// Checks the searchString.
+		/// Checks the searchString; an invalid one moves the search state to WrongSearchString.
 		/// </summary>
 		/// <returns>true - if searchstring is ok, false - if not.</returns>
 		private bool CheckSearchText()
@@ -653,6 +641,7 @@ namespace torneTec.Common.BasicDotNetControls.Find
 				{
 					// mark wrong search string
 					m_ErrorProvider.SetError(m_ComboSearch, failure);
+					UpdateSearchState(FindDialogSearchState.SearchStateWrongSearchString);
 
 					searchTextOk = false;
 				}
@@ -709,10 +698,7 @@ namespace torneTec.Common.BasicDotNetControls.Find
 		[Browsable(false)]
 		internal void StartSearchNext(bool _reverseMode)
 		{
-			if (!CheckSearchText())
-			{
-				UpdateSearchState(FindDialogSearchState.SearchStateWrongSearchString);
-			}
+			CheckSearchText();
 			// The direction is applied before the search, for the same reason as in
 			// StartSearchByKeyDown.
 			CheckSearchDirection(_reverseMode);
