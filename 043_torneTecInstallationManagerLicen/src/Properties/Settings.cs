@@ -14,6 +14,18 @@ namespace torneTec.InstallationManager.Licensing.Properties {
             }
         }
 
+        /// <summary>
+        /// Restores the defaults of the settings whose names start with the given prefix (column
+        /// visibility flags), leaving all other settings as they are.
+        /// </summary>
+        internal void ResetToDefaults(string prefix) {
+            foreach (global::System.Configuration.SettingsProperty property in this.Properties) {
+                if (property.Name.StartsWith(prefix)) {
+                    this[property.Name] = bool.Parse((string)property.DefaultValue);
+                }
+            }
+        }
+
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("True")]
         public bool BorrowLicenseOverview_Accessibility_Visible {

@@ -122,13 +122,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         protected override void Reset()
         {
             // Restores the defaults of this overview's columns only.
-            foreach (System.Configuration.SettingsProperty property in Properties.Settings.Default.Properties)
-            {
-                if (property.Name.StartsWith("ReturnBorrowedLicense_"))
-                {
-                    Properties.Settings.Default[property.Name] = bool.Parse((string)property.DefaultValue);
-                }
-            }
+            Properties.Settings.Default.ResetToDefaults("ReturnBorrowedLicense_");
             LoadSettings();
         }
         #endregion Utils

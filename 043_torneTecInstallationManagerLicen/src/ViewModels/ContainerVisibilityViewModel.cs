@@ -140,13 +140,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
     /// </summary>
     private void Reset()
     {
-      foreach (System.Configuration.SettingsProperty property in Settings.Default.Properties)
-      {
-        if (property.Name.StartsWith("ContainerOverview_"))
-        {
-          Settings.Default[property.Name] = bool.Parse((string)property.DefaultValue);
-        }
-      }
+      Settings.Default.ResetToDefaults("ContainerOverview_");
 
       LoadSettings();
     }

@@ -100,13 +100,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         /// </summary>
         protected override void Reset()
         {
-            foreach (System.Configuration.SettingsProperty property in K.Default.Properties)
-            {
-                if (property.Name.StartsWith("TicketVisibility_LicenseActivation_"))
-                {
-                    K.Default[property.Name] = bool.Parse((string)property.DefaultValue);
-                }
-            }
+            K.Default.ResetToDefaults("TicketVisibility_LicenseActivation_");
 
             this.LoadSettings();
         }

@@ -99,13 +99,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         /// </summary>
         protected override void Reset()
         {
-            foreach (System.Configuration.SettingsProperty property in K.Default.Properties)
-            {
-                if (property.Name.StartsWith("TicketVisibility_LicenseUpdate_"))
-                {
-                    K.Default[property.Name] = bool.Parse((string)property.DefaultValue);
-                }
-            }
+            K.Default.ResetToDefaults("TicketVisibility_LicenseUpdate_");
 
             this.LoadSettings();
         }

@@ -118,13 +118,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
     /// </summary>
     protected override void Reset()
     {
-      foreach (System.Configuration.SettingsProperty property in Settings.Default.Properties)
-      {
-        if (property.Name.StartsWith("LicenseOverview_"))
-        {
-          Settings.Default[property.Name] = bool.Parse((string)property.DefaultValue);
-        }
-      }
+      Settings.Default.ResetToDefaults("LicenseOverview_");
 
       LoadSettings();
     }

@@ -106,13 +106,7 @@ namespace torneTec.InstallationManager.Licensing.ViewModels
         {
             // Restores the defaults of the TicketInfoView settings only. LoadSettings must follow,
             // or the items keep showing the old values.
-            foreach (System.Configuration.SettingsProperty property in Settings.Default.Properties)
-            {
-                if (property.Name.StartsWith("TicketInfoView_"))
-                {
-                    Settings.Default[property.Name] = bool.Parse((string)property.DefaultValue);
-                }
-            }
+            Settings.Default.ResetToDefaults("TicketInfoView_");
             LoadSettings();
         }
     }
