@@ -39,7 +39,7 @@ namespace torneTec.Common.MessageHandler.LogFileView
 
 			this.DataContext = viewModel;
 			// Found once, right after InitializeComponent. If the template has no ScrollViewer
-			// yet, this stays null and the timer tick looks the scroll viewer up again.
+			// yet, this stays null and the timer tick looks it up again until it is found.
 			messagesScrollViewer = WpfHelper.GetVisualDescendants(messagesList)
 				.FirstOrDefault(child => child is ScrollViewer) as ScrollViewer;
 
@@ -173,12 +173,11 @@ namespace torneTec.Common.MessageHandler.LogFileView
 			// The timer is one-shot: it is stopped before acting so each burst scrolls once.
 			scrollLastMessageIntoViewTimer.Stop();
 
-			var scrollViewer = messagesScrollViewer
-				?? WpfHelper.GetVisualDescendants(messagesList)
-					.FirstOrDefault(child => child is ScrollViewer) as ScrollViewer;
-			if (scrollViewer != null)
+			messagesScrollViewer ??= WpfHelper.GetVisualDescendants(messagesList)
+				.FirstOrDefault(child => child is ScrollViewer) as ScrollViewer;
+			if (messagesScrollViewer != null)
 			{
-				scrollViewer.ScrollToEnd();
+				messagesScrollViewer.ScrollToEnd();
 			}
 
 			// Layout is forced after ScrollToEnd so the message column is fitted to the rows that
@@ -538,7 +537,7 @@ namespace torneTec.Common.MessageHandler.LogFileView
 		}
 
 		private readonly LogFileViewViewModel viewModel;
-		private readonly ScrollViewer messagesScrollViewer;
+		private ScrollViewer messagesScrollViewer;
 		private LogFileViewSettings userSettings;
 
 		private const string UserSection = "LogFileView";

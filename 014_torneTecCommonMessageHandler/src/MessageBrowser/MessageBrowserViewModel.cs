@@ -366,21 +366,17 @@ namespace torneTec.Common.MessageHandler.MessageBrowser
                 if (order >= 0 && insertAfter == null)
                     insertAfter = it;
 
+                // A queued copy of the message has its timestamp, so the scan ends at the first
+                // older message.
                 if (order > 0)
-                {
-                    pending.AddAfter(insertAfter, newMessage);
-                    return;
-                }
-            }
-
-            if (insertAfter != null)
-            {
-                pending.AddAfter(insertAfter, newMessage);
-                return;
+                    break;
             }
 
             // Older than every queued message, or the list is empty.
-            pending.AddFirst(newMessage);
+            if (insertAfter == null)
+                pending.AddFirst(newMessage);
+            else
+                pending.AddAfter(insertAfter, newMessage);
         }
 
         void InternalAddMessages(IEnumerable<IMessage> newMessages)
