@@ -200,9 +200,16 @@ namespace torneTec.Common.Help.HelpInstaller
                     return;
                 }
 
-                // The command string is treated as a plain path. A quoted value or one carrying
-                // arguments would not yield a usable directory.
-                var directory = Path.GetDirectoryName(registry);
+                // A quoted command string yields the executable path between its first pair of quotes.
+                // An unquoted value is treated as a plain path.
+                var executablePath = registry;
+                if (executablePath.StartsWith("\""))
+                {
+                    var closingQuote = executablePath.IndexOf('"', 1);
+                    executablePath = closingQuote > 0 ? executablePath.Substring(1, closingQuote - 1) : executablePath.Trim('"');
+                }
+
+                var directory = Path.GetDirectoryName(executablePath);
 
                 if (!Directory.Exists(directory))
                 {
