@@ -318,8 +318,10 @@ namespace torneTec.Common.Help.HelpInstallerHandler
                 if (helpInstallerOptions == null)
                 {
                     Logger.Log("Failed to parse job.", MessageType.Warn);
-                    // This early return, and the one above, leave the job at the head of the
-                    // queue, so the next pass retries the same job.
+                    // The early return above leaves the job at the head of the queue, so the next
+                    // pass retries it; a job that cannot be parsed is dropped so later jobs run.
+                    JobQueue.TryDequeue(out _);
+                    WriteJobFile();
                     return;
                 }
 

@@ -127,6 +127,22 @@ namespace torneTec.Tests.H2
         }
 
         [Fact]
+        public void Autostart_AJobThatCannotBeParsed_IsDropped_AndTheJobAfterItRuns()
+        {
+            var jobFile = Path.Combine(new DefaultLogDirectoryManager(null, null).GetDefaultLogDirectory(), "HelpInstallerJobs.xml");
+            File.WriteAllText(jobFile,
+                "<HelpInstallerJobs><Job State=\"Initial\" Added=\"2026-01-01 10:00:00\" Guid=\"j0\" File=\"" + helpSet + "\" Arguments=\"--nosuchoption;\" />" +
+                "<Job State=\"Initial\" Added=\"2026-01-01 10:00:01\" Guid=\"j1\" File=\"" + helpSet + "\" " +
+                "Arguments=\"--action;Install;--helpsetpath;" + helpSet + ";--jobid;j1;--filetype;Helpset;--cobrililogfile;" + Path.Combine(folder, "cobrili.log") + ";\" /></HelpInstallerJobs>");
+
+            Assert.Equal(0, Run("HelpInstallerHandler.exe", $"--autostart --quiet --logfile \"{Path.Combine(folder, "autostart.log")}\""));
+
+            Assert.Contains("Failed to parse job.", File.ReadAllText(Path.Combine(folder, "autostart.log")));
+            Assert.True(File.Exists(Record(".helpset")));
+            Assert.False(File.Exists(jobFile));
+        }
+
+        [Fact]
         public void SecondHandlerInstance_EndsWithSeven()
         {
             // A standby long enough that the first handler still runs when the second one starts,
