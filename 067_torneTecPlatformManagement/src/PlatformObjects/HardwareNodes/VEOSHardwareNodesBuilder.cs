@@ -396,8 +396,8 @@ namespace torneTec.PlatformManagement.PlatformObjects.HardwareNodes
         protected override SimpleHardwareNode CreateProcessorNode()
         {
             // Read once when the node is created: the getters and setters below keep using this
-            // simulation object, and a null access object throws here.
-            var sim = this.veosAccessFunctor().Simulation;
+            // simulation object, which is null when no access object exists.
+            var sim = this.veosAccessFunctor()?.Simulation;
 
             var processorNode = AdvancedHardwareNodeFactory<IPlatformObject>.GetNew(
                 base.NewId(),
