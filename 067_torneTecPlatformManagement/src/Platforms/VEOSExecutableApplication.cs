@@ -20,6 +20,7 @@ namespace torneTec.PlatformManagement.Platforms
         private Action SignalUnloadFunctor;
         private IExecutableApplication exeApp;
         private object currentState = ApplicationState.Unloaded;
+        private readonly object stateLock = new object();
         private bool disposedValue = false;
 
         delegate bool StateChangeFunctor();
@@ -96,7 +97,7 @@ namespace torneTec.PlatformManagement.Platforms
                 if ((ApplicationState)currentState != value 
                     && value != ApplicationState.Unknown)
                 {
-                    lock (currentState)
+                    lock (stateLock)
                     {
                         if ((ApplicationState)currentState != value 
                             && value != ApplicationState.Unknown)
@@ -134,7 +135,7 @@ namespace torneTec.PlatformManagement.Platforms
         {
             if (disposedValue == false)
             {
-                lock (this.currentState)
+                lock (stateLock)
                 {
                     simulation.Start();
                     // The state is set right after the call instead of waiting for the simulator
@@ -150,7 +151,7 @@ namespace torneTec.PlatformManagement.Platforms
         {
             if (disposedValue == false)
             {
-                lock (this.currentState)
+                lock (stateLock)
                 {
                     simulation.Stop();
                     State = ApplicationState.Stopped;
@@ -188,7 +189,7 @@ namespace torneTec.PlatformManagement.Platforms
         {
             if (!disposedValue)
             {
-                lock (this.currentState)
+                lock (stateLock)
                 {
                     simulation.Pause();
                     State = ApplicationState.Paused;
