@@ -1066,6 +1066,7 @@ namespace torneTec.PlatformManagement.Platforms
                     {
                         var errorMsg = NewMessageWithModuleName(new ErrorStartingApplicationFailed { DialogFormat = bHideDialogs ? DialogFormat.None : DialogFormat.NonBlockingInformation }, PoName);
                         MessageWrapper.Submit(errorMsg);
+                        retVal = false;
                     }
                 }
             }
