@@ -37,6 +37,10 @@ namespace torneTec.Common.Help.HelpAbsLayerReceiver
                     return;
                 }
 
+                // An argument that is not a switch counts as success; Register and Unregister
+                // set their own result.
+                ProcessingSuccess = true;
+
                 // Indexing [0] relies on the earlier argument validation; an empty array would
                 // throw here and be caught below.
                 switch (CommandLineArguments[0].ToLower())
@@ -51,10 +55,6 @@ namespace torneTec.Common.Help.HelpAbsLayerReceiver
                         ProcessingSuccess = Unregister();
                         break;
                 }
-
-                // Overwrites the result of Register and Unregister, so only an exception makes
-                // processing fail.
-                ProcessingSuccess = true;
             }
             catch (Exception ex)
             {
@@ -67,8 +67,8 @@ namespace torneTec.Common.Help.HelpAbsLayerReceiver
         {
             try
             {
-                // Example: a receiver path C:\x\r.exe gives the command "C:\x\r.exe %1".
-                var protocolReceiverValue = PathManager.PathToReceiver + @" " + ReceiverSettings.ProtocolReceiverArgumentName;
+                // Example: a receiver path C:\x\r.exe gives the command "\"C:\x\r.exe\" %1".
+                var protocolReceiverValue = @"""" + PathManager.PathToReceiver + @""" " + ReceiverSettings.ProtocolReceiverArgumentName;
                 // CreateSubKey's returned key is not kept; the key is reopened writable on the
                 // next line.
                 Registry.ClassesRoot.CreateSubKey(ReceiverSettings.ProtocolRegistrySubKey);

@@ -36,7 +36,7 @@ namespace torneTec.Tests.H1
             {
                 Assert.Equal("URL:DSHelpDesk Protocol", protocol.GetValue(string.Empty));
                 Assert.Equal(string.Empty, protocol.GetValue("URL Protocol"));
-                Assert.Equal("/opt/help/bin/HelpAbsLayerReceiver.exe %1", command.GetValue(string.Empty));
+                Assert.Equal("\"/opt/help/bin/HelpAbsLayerReceiver.exe\" %1", command.GetValue(string.Empty));
             }
 
             registrator.CommandLineArguments = new[] { "-silentuninstall" };
