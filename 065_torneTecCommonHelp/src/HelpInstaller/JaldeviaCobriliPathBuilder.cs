@@ -202,13 +202,7 @@ namespace torneTec.Common.Help.HelpInstaller
 
                 // A quoted command string yields the executable path between its first pair of quotes.
                 // An unquoted value is treated as a plain path.
-                var executablePath = registry;
-                if (executablePath.StartsWith("\""))
-                {
-                    var closingQuote = executablePath.IndexOf('"', 1);
-                    executablePath = closingQuote > 0 ? executablePath.Substring(1, closingQuote - 1) : executablePath.Trim('"');
-                }
-
+                var executablePath = registry.StartsWith("\"") ? registry.Split('"')[1] : registry;
                 var directory = Path.GetDirectoryName(executablePath);
 
                 if (!Directory.Exists(directory))

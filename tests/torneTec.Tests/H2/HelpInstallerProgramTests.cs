@@ -111,35 +111,36 @@ namespace torneTec.Tests.H2
             Assert.Contains("HELPINSTALLERHANDLER SESSION END", File.ReadAllText(Path.Combine(folder, "hi_HIH.log")));
         }
 
-        [Fact]
-        public void Autostart_ResumesTheJobsLeftInTheJobFile_AndEndsWhenTheyAreDone()
+        private static string JobFile => Path.Combine(new DefaultLogDirectoryManager(null, null).GetDefaultLogDirectory(), "HelpInstallerJobs.xml");
+
+        // Leaves the given jobs, then an install job of the help set, in the job file and resumes them as at logon.
+        private int Autostart(string jobsBefore = "")
         {
-            var jobFile = Path.Combine(new DefaultLogDirectoryManager(null, null).GetDefaultLogDirectory(), "HelpInstallerJobs.xml");
-            File.WriteAllText(jobFile,
-                "<HelpInstallerJobs><Job State=\"Initial\" Added=\"2026-01-01 10:00:00\" Guid=\"j1\" File=\"" + helpSet + "\" " +
+            File.WriteAllText(JobFile,
+                "<HelpInstallerJobs>" + jobsBefore + "<Job State=\"Initial\" Added=\"2026-01-01 10:00:00\" Guid=\"j1\" File=\"" + helpSet + "\" " +
                 "Arguments=\"--action;Install;--helpsetpath;" + helpSet + ";--jobid;j1;--filetype;Helpset;--cobrililogfile;" + Path.Combine(folder, "cobrili.log") + ";\" /></HelpInstallerJobs>");
 
             // With a log file named, the handler writes no HIH_A_<guid>.log into the machine's log folder.
-            Assert.Equal(0, Run("HelpInstallerHandler.exe", $"--autostart --quiet --logfile \"{Path.Combine(folder, "autostart.log")}\""));
+            return Run("HelpInstallerHandler.exe", $"--autostart --quiet --logfile \"{Path.Combine(folder, "autostart.log")}\"");
+        }
+
+        [Fact]
+        public void Autostart_ResumesTheJobsLeftInTheJobFile_AndEndsWhenTheyAreDone()
+        {
+            Assert.Equal(0, Autostart());
 
             Assert.True(File.Exists(Record(".helpset")));
-            Assert.False(File.Exists(jobFile));
+            Assert.False(File.Exists(JobFile));
         }
 
         [Fact]
         public void Autostart_AJobThatCannotBeParsed_IsDropped_AndTheJobAfterItRuns()
         {
-            var jobFile = Path.Combine(new DefaultLogDirectoryManager(null, null).GetDefaultLogDirectory(), "HelpInstallerJobs.xml");
-            File.WriteAllText(jobFile,
-                "<HelpInstallerJobs><Job State=\"Initial\" Added=\"2026-01-01 10:00:00\" Guid=\"j0\" File=\"" + helpSet + "\" Arguments=\"--nosuchoption;\" />" +
-                "<Job State=\"Initial\" Added=\"2026-01-01 10:00:01\" Guid=\"j1\" File=\"" + helpSet + "\" " +
-                "Arguments=\"--action;Install;--helpsetpath;" + helpSet + ";--jobid;j1;--filetype;Helpset;--cobrililogfile;" + Path.Combine(folder, "cobrili.log") + ";\" /></HelpInstallerJobs>");
-
-            Assert.Equal(0, Run("HelpInstallerHandler.exe", $"--autostart --quiet --logfile \"{Path.Combine(folder, "autostart.log")}\""));
+            Assert.Equal(0, Autostart("<Job State=\"Initial\" Added=\"2026-01-01 10:00:00\" Guid=\"j0\" File=\"" + helpSet + "\" Arguments=\"--nosuchoption;\" />"));
 
             Assert.Contains("Failed to parse job.", File.ReadAllText(Path.Combine(folder, "autostart.log")));
             Assert.True(File.Exists(Record(".helpset")));
-            Assert.False(File.Exists(jobFile));
+            Assert.False(File.Exists(JobFile));
         }
 
         [Fact]
