@@ -9,7 +9,7 @@ namespace torneTec.Tests.A2lAddressReplacer
     public class A2lAddressReplacerProgramTests : IDisposable
     {
         // An absolute path in mixed case: the values reach the replacer as given.
-        private readonly string dir = Path.Combine(Path.GetTempPath(), "A1-" + Path.GetRandomFileName());
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "A2lAddressReplacer-" + Path.GetRandomFileName());
 
         public A2lAddressReplacerProgramTests()
         {

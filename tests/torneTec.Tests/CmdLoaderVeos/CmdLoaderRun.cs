@@ -7,7 +7,7 @@ using System.Linq;
 namespace torneTec.Tests.CmdLoaderVeos
 {
     /// <summary>
-    /// Starts the programs of P2 (CmdLoader, the VEOS kernel stand-in) with mono, as a user would,
+    /// Starts the programs (CmdLoader, the VEOS kernel stand-in) with mono, as a user would,
     /// in their own home folder (settings, recent hardware, logs) and kernel port.
     /// </summary>
     public sealed class CmdLoaderRun : IDisposable

@@ -9,7 +9,7 @@ using Xunit;
 namespace torneTec.Tests.CppCliParts
 {
   /// <summary>Part 070: the common dialog wrappers, driven under Xvfb like a user would.</summary>
-  [Collection("D1 dialogs")]
+  [Collection("Common dialogs")]
   public class CommonDialogsTests : IDisposable
   {
     readonly string m_Folder = Path.Combine(Path.GetTempPath(), "D1Dialogs" + Guid.NewGuid().ToString("N"));

@@ -17,7 +17,7 @@ namespace torneTec.Tests.ExtractionHosts
     /// </summary>
     public class ArchiveExtractionServiceProxyHostTests : IDisposable
     {
-        private readonly string logName = "I3-" + Guid.NewGuid().ToString("N") + ".log";
+        private readonly string logName = "ExtractionHosts-" + Guid.NewGuid().ToString("N") + ".log";
 
         public void Dispose()
         {

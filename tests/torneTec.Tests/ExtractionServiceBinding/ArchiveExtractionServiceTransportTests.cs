@@ -12,7 +12,7 @@ namespace torneTec.Tests.ExtractionServiceBinding
     /// Part 080: the extraction service's binding under Mono. A client that has opened it leaves no
     /// ambient transaction on its thread, which a SQLite kernel opened later would enlist in.
     /// </summary>
-    [Collection("K2 kernels")]
+    [Collection("Data kernels")]
     public class ArchiveExtractionServiceTransportTests
     {
         [Fact]

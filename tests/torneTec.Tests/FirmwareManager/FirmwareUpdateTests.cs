@@ -18,7 +18,7 @@ namespace torneTec.Tests.FirmwareManager
     /// Job 4, the firmware manager GUI's update: the coordinator in its product context
     /// FwManagerGui (in the test's process) with a MicroAutoBox of the simulated hardware
     /// registered, its feature UpdateFirmwareProvider2 (the components that 035's control shows
-    /// and updates), an archive made as P3's tests make it, and the events that 038's main window
+    /// and updates), an archive made as the FwManagerCmdJobs tests make it, and the events that 038's main window
     /// takes: the coordinator's transaction state (a local firmware update Doing locks the
     /// platform commands, Completed or Aborted frees them) and the provider's start, progress, end.
     /// </summary>

@@ -19,7 +19,7 @@ namespace torneTec.Tests.FoundationCore
         {
             var handling = new SimpleNamespacedMessageHandling();
             var closed = new List<string>();
-            handling.SetDefaultContextFunctors("F1.Tests.MessageContexts",
+            handling.SetDefaultContextFunctors("FoundationCore.Tests.MessageContexts",
                 (ns, label, args, parent) => new Context { Name = label },
                 (ns, label, args, c) => closed.Add(((Context)c).Name));
             var infos = new List<string>();

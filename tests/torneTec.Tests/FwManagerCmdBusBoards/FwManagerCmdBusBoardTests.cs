@@ -7,7 +7,7 @@ using Xunit;
 namespace torneTec.Tests.FwManagerCmdBusBoards
 {
     /// <summary>
-    /// FwManagerCmd (022) on the engine (019) and P5's PHS boards: the firmware of the bus boards
+    /// FwManagerCmd (022) on the engine (019) and 051's PHS boards: the firmware of the bus boards
     /// (each board its own), a MicroLabBox in the platform list, a restore for a serial number
     /// that no board has.
     /// </summary>

@@ -4,8 +4,8 @@ using Xunit;
 
 namespace torneTec.Tests.FwManagerCmdJobs
 {
-    // FwManagerCmd (022) on the firmware update engine (019, FwUpdateManager.dll) and P5's
-    // simulated MicroAutoBox, each job started as a user starts it (issue 28). One collection: a
+    // FwManagerCmd (022) on the firmware update engine (019, FwUpdateManager.dll) and 051's
+    // simulated MicroAutoBox, each job started as a user starts it. One collection: a
     // FwManagerCmd refuses to work while another runs.
     [Collection("FwManagerCmd")]
     public class FwManagerCmdCommandLineTests

@@ -11,7 +11,7 @@ namespace torneTec.Tests.FwManagerCmdRestore
     /// 012's notice of a DS1401 that booted its fallback firmware reaches a sink that a caller
     /// attaches to the dispatcher after several polls of the board, once.
     /// </summary>
-    [Collection("K2 kernels")]
+    [Collection("Data kernels")]
     public class GoldenCodeNoticeTests
     {
         [Fact]

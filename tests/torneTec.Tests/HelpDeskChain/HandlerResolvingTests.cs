@@ -15,7 +15,7 @@ namespace torneTec.Tests.HelpDeskChain
     /// </summary>
     public class HandlerResolvingTests
     {
-        private static readonly ILogger Logger = new FileLogger("H1_NO_LOG", false);
+        private static readonly ILogger Logger = new FileLogger("HELP_TEST_NO_LOG", false);
 
         private sealed class MappingPaths : IPathManager
         {

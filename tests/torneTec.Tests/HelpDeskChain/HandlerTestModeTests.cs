@@ -10,7 +10,7 @@ namespace torneTec.Tests.HelpDeskChain
         [Fact]
         public void TestModeDialog_ShowsTheParsedCommand()
         {
-            var logger = new FileLogger("H1_NO_LOG", false);
+            var logger = new FileLogger("HELP_TEST_NO_LOG", false);
             var command = new Command();
             Assert.True(new ProtocolParser(logger).Parse("dshelpdesk://me@host/Search?Caller=FirmwareManager&ProductVersionMajor=3&ProductVersionMinor=2&Domain=Flash", command));
 

@@ -13,7 +13,7 @@ namespace torneTec.Tests.HelpDeskChain
         [Fact]
         public void TimeoutReached_AfterTheIdleTimeOnlyWhileStarted()
         {
-            var timer = new IdleTimer(new FileLogger("H1_NO_LOG", false), 300);
+            var timer = new IdleTimer(new FileLogger("HELP_TEST_NO_LOG", false), 300);
             var reached = new ManualResetEvent(false);
             timer.TimeoutReached += (s, e) => reached.Set();
 

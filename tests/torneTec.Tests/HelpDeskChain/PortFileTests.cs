@@ -14,7 +14,7 @@ namespace torneTec.Tests.HelpDeskChain
         [Fact]
         public void NoHandlerPortFile_GivesTheDefaultPort()
         {
-            var logger = new FileLogger("H1_NO_LOG", false);
+            var logger = new FileLogger("HELP_TEST_NO_LOG", false);
             new SignalWriter(logger, CommunicationSettings.EventGuidPortFileWritten).Reset();
             new PortFileWriter(logger).DeletePortFile();
 

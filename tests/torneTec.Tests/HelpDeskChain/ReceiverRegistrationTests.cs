@@ -26,7 +26,7 @@ namespace torneTec.Tests.HelpDeskChain
         [Fact]
         public void InstallAndUninstall_WriteAndDeleteTheProtocolKeys()
         {
-            var registrator = new ProtocolRegistrator(new FileLogger("H1_NO_LOG", false), new ReceiverPath());
+            var registrator = new ProtocolRegistrator(new FileLogger("HELP_TEST_NO_LOG", false), new ReceiverPath());
 
             registrator.CommandLineArguments = new[] { "-Install" };
             registrator.Process();

@@ -12,7 +12,7 @@ namespace torneTec.Tests.HelpInstaller
     {
         public static string NewFolder()
         {
-            var folder = Path.Combine(Path.GetTempPath(), "H2-" + Guid.NewGuid().ToString("N"));
+            var folder = Path.Combine(Path.GetTempPath(), "HelpInstaller-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             return folder;
         }

@@ -20,7 +20,7 @@ namespace torneTec.Tests.InstallationArchives
 
         internal ArchiveLayout()
         {
-            this.Root = Path.Combine(Path.GetTempPath(), "I1-" + Guid.NewGuid().ToString("N"));
+            this.Root = Path.Combine(Path.GetTempPath(), "InstallationArchives-" + Guid.NewGuid().ToString("N"));
             this.CommonAppData = Path.Combine(this.Root, "ProgramData");
             this.SetRoot = Path.Combine(this.Root, "Set");
             Directory.CreateDirectory(Path.Combine(this.SetRoot, "Archives"));

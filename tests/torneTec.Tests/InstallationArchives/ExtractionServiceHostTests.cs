@@ -20,7 +20,7 @@ namespace torneTec.Tests.InstallationArchives
 
         private readonly ArchiveLayout layout = new ArchiveLayout();
 
-        private readonly string logName = "I1-" + Guid.NewGuid().ToString("N") + ".log";
+        private readonly string logName = "InstallationArchives-" + Guid.NewGuid().ToString("N") + ".log";
 
         public void Dispose()
         {

@@ -18,7 +18,7 @@ namespace torneTec.Tests.InstallationManagerCore
     {
         private readonly ArchiveLayout layout = new ArchiveLayout();
 
-        private readonly string logName = "I2-" + Guid.NewGuid().ToString("N") + ".log";
+        private readonly string logName = "InstallationManagerCore-" + Guid.NewGuid().ToString("N") + ".log";
 
         public void Dispose()
         {

@@ -16,7 +16,7 @@ namespace torneTec.Tests.InstallationManagerCore
 
         internal MachineLayout()
         {
-            this.Root = Path.Combine(Path.GetTempPath(), "I2-" + Guid.NewGuid().ToString("N"));
+            this.Root = Path.Combine(Path.GetTempPath(), "InstallationManagerCore-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable(InstallationSetServer.CommonApplicationDataVariable, Path.Combine(this.Root, "ProgramData"));
             Directory.CreateDirectory(Path.Combine(this.SetRoot("Other"), "InstallationSet", "FactorySettings", "Config"));
             File.WriteAllText(Path.Combine(this.SetRoot("Other"), "InstallationSet", "FactorySettings", "Config", "app.ini"), "factory");

@@ -24,7 +24,7 @@ using Xunit;
 namespace torneTec.Tests.InstallationManagerGui
 {
     /// <summary>
-    /// 046, the older installation manager: what its jobs run without WPF, on a machine made by I2's layout.
+    /// 046, the older installation manager: what its jobs run without WPF, on a machine made by InstallationManagerCore's layout.
     /// </summary>
     [Collection("InstallationManager")]
     public class InstallationManagerTests : IDisposable
@@ -273,12 +273,12 @@ namespace torneTec.Tests.InstallationManagerGui
         [Fact]
         public void DevelopTab_LogCleared()
         {
-            torneTec.SessionManagerGUI.UserMessages.MessageHandler.Instance.WriteToLog("U1 marker before clearing");
+            torneTec.SessionManagerGUI.UserMessages.MessageHandler.Instance.WriteToLog("InstallationManagerGui marker before clearing");
             string log = torneTec.SessionManager.Logging.LogItemServer.Instance.LogFilePath;
-            Assert.Contains("U1 marker before clearing", System.IO.File.ReadAllText(log));
+            Assert.Contains("InstallationManagerGui marker before clearing", System.IO.File.ReadAllText(log));
 
             torneTec.SessionManagerGUI.UserMessages.MessageHandler.Instance.ClearTrace();
-            Assert.DoesNotContain("U1 marker before clearing", System.IO.File.ReadAllText(log));
+            Assert.DoesNotContain("InstallationManagerGui marker before clearing", System.IO.File.ReadAllText(log));
             Assert.Contains("Clearing log file.", System.IO.File.ReadAllText(log));
         }
 

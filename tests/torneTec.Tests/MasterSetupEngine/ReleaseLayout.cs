@@ -23,7 +23,7 @@ namespace torneTec.Tests.MasterSetupEngine
 
         internal ReleaseLayout(string masterSetupFolder = "MasterSetup", bool withSetups = true, bool toolRefused = false)
         {
-            Root = Path.Combine(Path.GetTempPath(), "MS1-" + Guid.NewGuid().ToString("N"));
+            Root = Path.Combine(Path.GetTempPath(), "MasterSetupEngine-" + Guid.NewGuid().ToString("N"));
             DvdId = "MS1TEST-" + Guid.NewGuid().ToString("N").Substring(0, 8);
             MasterSetupDir = Path.Combine(Root, "dvd", masterSetupFolder);
             Directory.CreateDirectory(Path.Combine(MasterSetupDir, "Resources"));

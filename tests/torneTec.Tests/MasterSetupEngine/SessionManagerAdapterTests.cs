@@ -13,7 +13,7 @@ namespace torneTec.Tests.MasterSetupEngine
     [Collection("MasterSetup")]
     public class SessionManagerAdapterTests : IDisposable
     {
-        private readonly string root = Path.Combine(Path.GetTempPath(), "MS1-" + Guid.NewGuid().ToString("N"));
+        private readonly string root = Path.Combine(Path.GetTempPath(), "MasterSetupEngine-" + Guid.NewGuid().ToString("N"));
         private readonly string original = Environment.GetEnvironmentVariable(InstallationSetServer.CommonApplicationDataVariable);
 
         public SessionManagerAdapterTests()

@@ -20,9 +20,9 @@ namespace torneTec.Tests.MasterSetupPages
             using (var fixture = new MasterSetupFixture())
             {
                 Assert.False(MsCmdLineStates.Unattended);
-                Environment.SetEnvironmentVariable("MS4_RELEASE_ROOT", fixture.Layout.Root);
+                Environment.SetEnvironmentVariable("MASTER_SETUP_RELEASE_ROOT", fixture.Layout.Root);
                 var connector = fixture.Connector;
-                connector.GlobalInstallationPath = " %MS4_RELEASE_ROOT%/Tools";
+                connector.GlobalInstallationPath = " %MASTER_SETUP_RELEASE_ROOT%/Tools";
 
                 Assert.True(connector.SaveDataToCore());
                 Assert.Equal(Path.Combine(fixture.Layout.Root, "Tools"), connector.GlobalInstallationPath);

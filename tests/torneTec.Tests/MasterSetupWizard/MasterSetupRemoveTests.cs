@@ -6,7 +6,7 @@ using Xunit;
 namespace torneTec.Tests.MasterSetupWizard
 {
     /// <summary>
-    /// 053's remove sequence, unattended (--uninstall) through the program's start (the MS1 host,
+    /// 053's remove sequence, unattended (--uninstall) through the program's start (the MasterSetupEngine host,
     /// as WPF doesn't run here): the installed master setup removes the products of the release,
     /// then, as App.OnExit does, its own Add/Remove-Programs entry, and writes the batch file that
     /// removes its folder (which needs the Windows shell).

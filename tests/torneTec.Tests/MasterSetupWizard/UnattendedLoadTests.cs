@@ -6,7 +6,7 @@ namespace torneTec.Tests.MasterSetupWizard
 {
     /// <summary>
     /// 053's unattended path (--install --load, started as App.OnStartup starts it; on Mono through
-    /// the MS1 host): a configuration that names no product set, or selects none, is refused with
+    /// the MasterSetupEngine host): a configuration that names no product set, or selects none, is refused with
     /// the program's exit code.
     /// </summary>
     [Collection("MasterSetup")]

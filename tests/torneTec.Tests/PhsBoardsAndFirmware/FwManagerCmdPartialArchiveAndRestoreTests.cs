@@ -10,7 +10,7 @@ namespace torneTec.Tests.PhsBoardsAndFirmware
 {
     /// <summary>
     /// FwManagerCmd on the engine 019: a partial archive is programmed only with -ap (the -rb
-    /// restore is tested in P10, with the archive copy below).
+    /// restore is tested in FwManagerCmdRestore, with the archive copy below).
     /// </summary>
     [Collection("FwManagerCmd")]
     public class FwManagerCmdPartialArchiveAndRestoreTests

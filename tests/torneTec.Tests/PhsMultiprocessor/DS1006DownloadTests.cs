@@ -6,7 +6,7 @@ using Xunit;
 namespace torneTec.Tests.PhsMultiprocessor
 {
     /// <summary>
-    /// 051's DS1006 download through CmdLoader (issue 57, items 2 and 3): two DS1006 boards that
+    /// 051's DS1006 download through CmdLoader: two DS1006 boards that
     /// a Gigalink cable joins, loaded alone and as a system, with and without -suppress_start;
     /// and a file of another board type.
     /// </summary>

@@ -5,8 +5,8 @@ using Xunit;
 namespace torneTec.Tests.PhsMultiprocessor
 {
     /// <summary>
-    /// The application of 051's multiprocessor system through the automation client (issue 57,
-    /// item 4): after a stop, and in a later start, the one that its members hold, as a single board's.
+    /// The application of 051's multiprocessor system through the automation client:
+    /// after a stop, and in a later start, the one that its members hold, as a single board's.
     /// </summary>
     public class MPSystemApplicationTests
     {

@@ -5,7 +5,7 @@ using Xunit;
 namespace torneTec.Tests.PhsMultiprocessor
 {
     /// <summary>
-    /// 051's multiprocessor system of DS1005 boards (issue 57, item 1): two DS1005 boards that a
+    /// 051's multiprocessor system of DS1005 boards: two DS1005 boards that a
     /// Gigalink cable joins load the system's .sdf through CmdLoader and stop through the
     /// automation client, as a DS1006 system does.
     /// </summary>

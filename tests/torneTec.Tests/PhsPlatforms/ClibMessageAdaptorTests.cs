@@ -16,7 +16,7 @@ namespace torneTec.Tests.PhsPlatforms
     /// 012's Clib adaptor, as a platform subscribes its board with the dispatcher: it polls the
     /// message modules of the simulated boards and hands new messages on, once each.
     /// </summary>
-    [Collection("K2 kernels")]
+    [Collection("Data kernels")]
     public class ClibMessageAdaptorTests
     {
         internal class Sink : IPlatformMessageSink
@@ -49,7 +49,7 @@ namespace torneTec.Tests.PhsPlatforms
         [Fact]
         public void RunningApplicationsMessagesReachTheSinkOnceAndAnUnpluggedBoardIsUnreachable()
         {
-            var file = Path.Combine(Path.GetTempPath(), "P5clib" + Guid.NewGuid().ToString("N"), "SimulatedHardware.xml");
+            var file = Path.Combine(Path.GetTempPath(), "PhsPlatformsClib" + Guid.NewGuid().ToString("N"), "SimulatedHardware.xml");
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             new XElement("SimulatedHardware",
                 new XElement("Board", new XAttribute("Type", "DS1401"), new XAttribute("Name", "mabx"), new XAttribute("Address", "127.0.0.1"), new XAttribute("BootState", "GoldenCode"),

@@ -7,7 +7,7 @@ using Xunit;
 namespace torneTec.Tests.PhsPlatforms
 {
     /// <summary>
-    /// Part 051's multiprocessor system (issue 30 job 6, job 7's multiprocessor verbs) through the
+    /// Part 051's multiprocessor system (job 6, job 7's multiprocessor verbs) through the
     /// programs' starts: two DS1006 boards that a Gigalink cable joins in the simulated-hardware
     /// file, their applications and the system's .sdf, made in a home folder of the test's own.
     /// </summary>

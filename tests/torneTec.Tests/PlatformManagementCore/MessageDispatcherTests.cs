@@ -12,7 +12,7 @@ namespace torneTec.Tests.PlatformManagementCore
     /// 012's dispatcher layer: a family's adaptor found by its decorator, its messages handed to the
     /// sinks, the error paths of subscription.
     /// </summary>
-    [Collection("K2 kernels")]
+    [Collection("Data kernels")]
     public class MessageDispatcherTests
     {
         internal const PlatformFamily TestFamily = (PlatformFamily)100;

@@ -8,7 +8,7 @@ namespace torneTec.Tests.PlatformRegistration
     /// <summary>
     /// The automation client example's verbs, started as a user starts it: menu on a node of the
     /// tree, processor-name alone, smart-flash on a hybrid type and set with an unknown option (the
-    /// I/O units of units: P6's smart verbs test).
+    /// I/O units of units: the SmartPlatforms smart verbs test).
     /// </summary>
     public class PmAutomationClientVerbTests
     {

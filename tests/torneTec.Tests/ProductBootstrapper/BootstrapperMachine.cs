@@ -20,14 +20,14 @@ namespace torneTec.Tests.ProductBootstrapper
 
         internal BootstrapperMachine(string extraMsiRows = "")
         {
-            this.Root = Path.Combine(Path.GetTempPath(), "MS2-" + Guid.NewGuid().ToString("N"));
+            this.Root = Path.Combine(Path.GetTempPath(), "ProductBootstrapper-" + Guid.NewGuid().ToString("N"));
             this.Media = Path.Combine(this.Root, "media");
             Directory.CreateDirectory(this.Media);
             Directory.CreateDirectory(Path.Combine(this.Root, "tmp"));
             string main = Guid.NewGuid().ToString("B").ToUpperInvariant();
             this.MainProductCode = main.Substring(0, 36) + "0}";
             this.MsiProductCode = Guid.NewGuid().ToString("B").ToUpperInvariant();
-            this.DisplayName = "MS2 Product " + main.Substring(1, 8);
+            this.DisplayName = "Bootstrapper Product " + main.Substring(1, 8);
             this.TargetDir = Path.Combine(this.Root, "target") + "/";
             File.WriteAllText(Path.Combine(this.Media, "SetupInfo.xml"),
                 "<SetupInfo DisplayName=\"" + this.DisplayName + "\" ReleaseVersion=\"1.0\" CreationTimestamp=\"2026-12-01 10:00:00\" />");

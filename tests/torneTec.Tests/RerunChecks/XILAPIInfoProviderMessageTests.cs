@@ -16,11 +16,11 @@ namespace torneTec.Tests.RerunChecks
                 string folder = Path.Combine(bench.Root, "Xil300");
                 Directory.CreateDirectory(folder);
                 File.WriteAllText(Path.Combine(folder, "Bench.imf"),
-                    "<Manifest><NetTestbenchImplementation VendorName=\"R1 Vendor\" ProductName=\"R1 Bench\" ProductVersion=\"19.3\" XilVersion=\"3.0.0\" /></Manifest>");
+                    "<Manifest><NetTestbenchImplementation VendorName=\"Info Vendor\" ProductName=\"Info Bench\" ProductVersion=\"19.3\" XilVersion=\"3.0.0\" /></Manifest>");
 
                 XILAPIInfoProvider.GetInstance().TestbenchSearchDirectories.Add(folder);
 
-                Assert.Contains(bench.MessageTexts(), text => text.StartsWith("XIL API implementation ") && text.Contains("R1 Bench")
+                Assert.Contains(bench.MessageTexts(), text => text.StartsWith("XIL API implementation ") && text.Contains("Info Bench")
                     && text.EndsWith(" found, but it is not supported: it implements XIL API 3.0.0, and only 2.0.1 and 2.1.0 are supported."));
             }
         }

@@ -15,7 +15,7 @@ namespace torneTec.Tests.SessionManagerCore
     {
         internal MachineLayout()
         {
-            this.Root = Path.Combine(Path.GetTempPath(), "S1-" + Guid.NewGuid().ToString("N"));
+            this.Root = Path.Combine(Path.GetTempPath(), "SessionManagerCore-" + Guid.NewGuid().ToString("N"));
             this.CommonAppData = Path.Combine(this.Root, "ProgramData");
             Directory.CreateDirectory(Path.Combine(this.CommonAppData, "torneTec", "InstallationSets"));
         }

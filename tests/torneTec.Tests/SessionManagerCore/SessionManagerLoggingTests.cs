@@ -14,7 +14,7 @@ namespace torneTec.Tests.SessionManagerCore
         [Fact]
         public void WriteErrorLogEntry_WritesCallerAndMessageToLogFile()
         {
-            string message = "S1 test " + Guid.NewGuid();
+            string message = "SessionManagerCore test " + Guid.NewGuid();
 
             SessionManagerLogging.WriteErrorLogEntry(typeof(SessionManagerLoggingTests), message, "Run");
 

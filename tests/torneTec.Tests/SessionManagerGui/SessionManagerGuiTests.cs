@@ -20,7 +20,7 @@ namespace torneTec.Tests.SessionManagerGui
 {
     /// <summary>
     /// 046, the session manager GUI: its main window, licence tab, set actions, set details, classic integration and
-    /// pending-reboot flag, on a machine made by I2's layout. The views are checked as built (CompiledViews); what
+    /// pending-reboot flag, on a machine made by InstallationManagerCore's layout. The views are checked as built (CompiledViews); what
     /// they call runs where it needs no PresentationFramework.
     /// </summary>
     [Collection("InstallationManager")]

@@ -6,7 +6,7 @@ namespace torneTec.Tests.SetupRepairAndReboot
 {
     /// <summary>
     /// 005 and 088: an unattended repair (--repair --dvdroot --load) from the installed master
-    /// setup, through the program's start (the MS1 host, as WPF doesn't run here): each product's
+    /// setup, through the program's start (the MasterSetupEngine host, as WPF doesn't run here): each product's
     /// bootstrapper is called to repair its installed instance, without the configuration that it
     /// takes only to install or modify.
     /// </summary>

@@ -15,12 +15,12 @@ namespace torneTec.Tests.SmartPlatforms
     /// 002 and the CorePlatformManagement back end: BasicInitialization1 fills 018's facades, which then reach
     /// the units of the simulated-hardware file. The facades are process-wide, so each job runs in a domain of its own.
     /// </summary>
-    [Collection("K2 kernels")]
+    [Collection("Data kernels")]
     public class CorePlatformManagementTests
     {
         private static void InDomain(CrossAppDomainDelegate job)
         {
-            AppDomain domain = AppDomain.CreateDomain("P6", null, AppDomain.CurrentDomain.SetupInformation);
+            AppDomain domain = AppDomain.CreateDomain("SmartPlatforms", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
                 domain.DoCallBack(job);

@@ -9,7 +9,7 @@ namespace torneTec.Tests.SmartPlatforms
     {
         internal static string Create()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "P6_" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Path.GetTempPath(), "SmartPlatforms_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "hw.xml"), @"<SimulatedHardware>
   <Board Type=""SCALEXIO"" Address=""10.2.0.1"" Serial=""SX1"" Firmware=""4.6"" Cluster=""Rack1"" Name=""RTPC1"">

@@ -11,7 +11,7 @@ using Xunit;
 namespace torneTec.Tests.SmartPlatforms
 {
     /// <summary>012's SmartMessageAdaptor: a started application's messages and an unplugged unit reach the dispatcher's sinks.</summary>
-    [Collection("K2 kernels")]
+    [Collection("Data kernels")]
     public class SmartMessageAdaptorTests
     {
         private class Sink : IPlatformMessageSink

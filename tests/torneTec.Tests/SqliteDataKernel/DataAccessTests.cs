@@ -7,8 +7,8 @@ using ORM = torneTec.Common.DataFramework.DataKernelORM.DataKernelORM;
 
 namespace torneTec.Tests.SqliteDataKernel
 {
-    /// <summary>Part 017: the typed access on a kernel whose names are 017's. Its kernels share the entity classes of one process, so the K2 tests run one at a time.</summary>
-    [Collection("K2 kernels")]
+    /// <summary>Part 017: the typed access on a kernel whose names are 017's. Its kernels share the entity classes of one process, so the SqliteDataKernel tests run one at a time.</summary>
+    [Collection("Data kernels")]
     public class DataAccessTests
     {
         [Fact]

@@ -10,13 +10,13 @@ using ORM = torneTec.Common.DataFramework.DataKernelORM.DataKernelORM;
 
 namespace torneTec.Tests.SqliteDataKernel
 {
-    /// <summary>Part 030: the SQLite-backed kernel on the Rack metamodel. Its kernels share the entity classes of one process, so the K2 tests run one at a time.</summary>
-    [Collection("K2 kernels")]
+    /// <summary>Part 030: the SQLite-backed kernel on the Rack metamodel. Its kernels share the entity classes of one process, so the SqliteDataKernel tests run one at a time.</summary>
+    [Collection("Data kernels")]
     public class DataKernelORMTests : IDisposable
     {
         internal static string RackModel => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SqliteDataKernel", "Data", "Rack.xml");
 
-        private readonly string folder = Path.Combine(Path.GetTempPath(), "K2_" + Guid.NewGuid().ToString("N"));
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "SqliteDataKernel_" + Guid.NewGuid().ToString("N"));
 
         public DataKernelORMTests()
         {
@@ -136,7 +136,7 @@ namespace torneTec.Tests.SqliteDataKernel
             IObjectBase found = again.DataAspect.GetRelationAccessor("RackEntities").TopNodes.Single();
             Assert.Equal("moved", again.DataAspect.GetDataAccessor<string>("Name").GetValue(found));
 
-            string temp = Path.Combine(Path.GetTempPath(), "K2_" + Guid.NewGuid().ToString("N") + ".db");
+            string temp = Path.Combine(Path.GetTempPath(), "SqliteDataKernel_" + Guid.NewGuid().ToString("N") + ".db");
             ORM.Move((DataKernelTemplate<ORM>)again.DataAspect, temp);
             Assert.True(File.Exists(temp));
             Close(again);

@@ -9,8 +9,8 @@ using ORM = torneTec.Common.DataFramework.DataKernelORM.DataKernelORM;
 
 namespace torneTec.Tests.SqliteDataKernel
 {
-    /// <summary>Part 018: the set-once facades and the migration of data sets. Its kernels share the entity classes of one process, so the K2 tests run one at a time.</summary>
-    [Collection("K2 kernels")]
+    /// <summary>Part 018: the set-once facades and the migration of data sets. Its kernels share the entity classes of one process, so the SqliteDataKernel tests run one at a time.</summary>
+    [Collection("Data kernels")]
     public class OperationsTests
     {
         /// <summary>A data set with one mark for each migration step (the version goes in {0}).</summary>
@@ -88,7 +88,7 @@ namespace torneTec.Tests.SqliteDataKernel
         [Fact]
         public void Facades_UnsetRefuse_SetCallTheDelegate_SetTwiceRefuse()
         {
-            AppDomain domain = AppDomain.CreateDomain("K2 facades", null, AppDomain.CurrentDomain.SetupInformation);
+            AppDomain domain = AppDomain.CreateDomain("Data kernel facades", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
                 domain.DoCallBack(CheckFacades);

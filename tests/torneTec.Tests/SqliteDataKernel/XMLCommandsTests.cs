@@ -11,8 +11,8 @@ using ORM = torneTec.Common.DataFramework.DataKernelORM.DataKernelORM;
 
 namespace torneTec.Tests.SqliteDataKernel
 {
-    /// <summary>Part 031: the copy command of the interpreter, and the copy it hands out. Its kernels share the entity classes of one process, so the K2 tests run one at a time.</summary>
-    [Collection("K2 kernels")]
+    /// <summary>Part 031: the copy command of the interpreter, and the copy it hands out. Its kernels share the entity classes of one process, so the SqliteDataKernel tests run one at a time.</summary>
+    [Collection("Data kernels")]
     public class XMLCommandsTests
     {
         private static CopyFunctor GetCopyFunctor()

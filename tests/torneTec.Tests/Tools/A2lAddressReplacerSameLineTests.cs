@@ -10,7 +10,7 @@ namespace torneTec.Tests.Tools
         [Fact]
         public void Replace_SecondObjectOnOneLine_GetsItsOwnAddress()
         {
-            var dir = Path.Combine(Path.GetTempPath(), "T1-" + Path.GetRandomFileName());
+            var dir = Path.Combine(Path.GetTempPath(), "Tools-" + Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
             try
             {

@@ -23,7 +23,7 @@ namespace torneTec.Tests.Tools
         [Fact]
         public void Search_InAnIndexMadeWithAnAnalyzer_TakesTheAnalyzer()
         {
-            var dir = Path.Combine(Path.GetTempPath(), "T1-" + Path.GetRandomFileName());
+            var dir = Path.Combine(Path.GetTempPath(), "Tools-" + Path.GetRandomFileName());
             Directory.CreateDirectory(Path.Combine(dir, "en"));
             try
             {

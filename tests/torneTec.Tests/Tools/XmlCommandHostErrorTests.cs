@@ -17,7 +17,7 @@ namespace torneTec.Tests.Tools
         [InlineData("Rack.xml", "Copy.xml", "Slot", "-1", 2, "usage:")]
         public void Mistake_ReportedInOneLine_WithItsExitCode(string metamodel, string commands, string type, string quantity, int exitCode, string message)
         {
-            var dir = Path.Combine(Path.GetTempPath(), "T1-" + Path.GetRandomFileName());
+            var dir = Path.Combine(Path.GetTempPath(), "Tools-" + Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
             try
             {

@@ -10,7 +10,7 @@ namespace torneTec.Tests.XilMAPortPlatform
 {
     /// <summary>
     /// The host of the MA-Port platforms as the automation client has it: the simulated bench's
-    /// manifest folder, port configuration and model (X1), the user settings in the bench's folder,
+    /// manifest folder, port configuration and model (XilApiAccess), the user settings in the bench's folder,
     /// and the automation root over the product XILAPI.
     /// </summary>
     internal sealed class MAPortHost : IDisposable
