@@ -303,7 +303,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
 			int index;
 			bool EmptyFoundFlag = false;
 			// Scans from the front, so the lowest free index is always reused first.
-			for (index = 0; index < (int)Data.Count; index++)
+			for (index = 0; index < Data.Count; index++)
 			{
 				if ((Data[index] == null))
 				{

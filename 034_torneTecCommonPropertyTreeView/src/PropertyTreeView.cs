@@ -82,7 +82,7 @@ namespace torneTec.Common.PropertyTreeView
 				Functor<object> e = delegate
 				{
 					PropertySelectionChangedEventHandler(sender, eA);
-					return (object)null;
+					return null;
 				};
 				// The call is queued with BeginInvoke, so the boxes are updated later, after the
 				// current handler has returned.

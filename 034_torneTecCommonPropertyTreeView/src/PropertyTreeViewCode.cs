@@ -40,7 +40,7 @@ namespace torneTec.Common.PropertyTreeView
                 Functor<object> e = delegate
                 {
                     ResetForest(forceDisplay);
-                    return (object)null;
+                    return null;
                 };
                 DoInvoke(e);
             }
@@ -70,7 +70,7 @@ namespace torneTec.Common.PropertyTreeView
                 Functor<object> e = delegate
                 {
                     ShowTreeView(show, text);
-                    return (object)null;
+                    return null;
                 };
                 DoInvoke(e);
             }

@@ -979,7 +979,7 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
             {
                 Bool3 b3 = (Bool3)obj;
 
-                int val = b3.IsTrue ? (int)2 : b3.IsFalse ? (int)1 : (int)0;
+                int val = b3.IsTrue ? 2 : b3.IsFalse ? 1 : 0;
 
                 info.AddValue("value", val);
             }

@@ -118,8 +118,8 @@ namespace torneTec.Common.ECUDiagnostics.Base.UCDAccess
         /// </summary>
         private static readonly Dictionary<string, object> DefaultValues = new Dictionary<string, object>
             {
-                {@"Platforms\XILAPIMAPort\ConfigureMAPortStartUp", (int)0 },
-                {@"Platforms\XILAPIMAPort\ConfigureMAPortRefreshInterfaces", (int)1 },
+                {@"Platforms\XILAPIMAPort\ConfigureMAPortStartUp", 0 },
+                {@"Platforms\XILAPIMAPort\ConfigureMAPortRefreshInterfaces", 1 },
             };
 
         private static readonly char PathSeparator = '\\';
