@@ -3,7 +3,7 @@ using System.Windows.Forms;
 namespace torneTec.Common.BasicDotNetControls
 {
     /// <summary>
-    /// The split container of the property views (034): a SplitContainer whose orientation can be switched by
+    /// The split container of the property views: a SplitContainer whose orientation can be switched by
     /// a double click on the splitter.
     /// </summary>
     public class DSSplitContainer : SplitContainer

@@ -1,7 +1,7 @@
 namespace torneTec.PlatformManagement.FwUpdateManager
 {
     /// <summary>
-    /// The application states (042's ApplicationState) that the engine tells apart on the newer
+    /// The application states (the Automation ApplicationState) that the engine tells apart on the newer
     /// platforms before an update. They are values, not members of the enum: as its members they
     /// would change the names that its ToString gives.
     /// </summary>

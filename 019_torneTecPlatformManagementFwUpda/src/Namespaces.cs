@@ -1,4 +1,4 @@
-// Namespaces that 019's files name in using directives and whose types they don't use; the
+// Namespaces that FwUpdateManager's files name in using directives and whose types they don't use; the
 // library's empty declarations of some of them don't reach this assembly, so they are declared here.
 namespace torneTec.Common.MessageHandlerInterfaces
 {

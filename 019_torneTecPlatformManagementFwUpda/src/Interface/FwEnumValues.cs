@@ -3,8 +3,8 @@ using torneTec.PlatformManagement.Automation;
 namespace torneTec.PlatformManagement.FwUpdateManager
 {
     /// <summary>
-    /// The platform types, plug state and Clib connection types that the firmware update engine (019) and FwManagerCmd
-    /// (022) name beside 042's members. They are values, not members of the enums: more members
+    /// The platform types, plug state and Clib connection types that the firmware update engine and FwManagerCmd
+    /// name beside the Automation enums' members. They are values, not members of the enums: more members
     /// would change the names that the enums' ToString gives for their aliased values.
     /// </summary>
     public static class FwEnumValues

@@ -16,9 +16,9 @@ namespace torneTec.PlatformManagement.FwUpdateManager
     /// through the firmware update engine, FwUpdateManager.dll beside the library, from the
     /// current archive (else the installed release's), in a firmware update transaction of the
     /// coordinator, and reports the update's start, progress and end. Where WPF is loaded (a WPF
-    /// host, the firmware manager GUI) its view (Control) is 035's UpdateFirmwareControl with the
+    /// host, the firmware manager GUI) its view (Control) is the BasicControls UpdateFirmwareControl with the
     /// registered platforms' components of the current archive, and a platform's update shows
-    /// 035's UpdateFirmwareWizard; their update command updates (repairs) the chosen components.
+    /// the BasicControls UpdateFirmwareWizard; their update command updates (repairs) the chosen components.
     /// </summary>
     public class UpdateFirmwareProvider : IUpdateFirmwareProvider3
     {
@@ -45,7 +45,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
 
         public string CurrentArchiveName => currentArchiveName;
 
-        /// <summary>035's UpdateFirmwareControl where WPF is loaded; null elsewhere (WPF doesn't load there).</summary>
+        /// <summary>The BasicControls UpdateFirmwareControl where WPF is loaded; null elsewhere (WPF doesn't load there).</summary>
         public object Control => control ?? (control = WpfLoaded ? View.CreateControl(this) : null);
 
         /// <summary>Whether WPF is loaded (a WPF host); the coordinator's dialogs ask it too.</summary>
@@ -236,7 +236,7 @@ namespace torneTec.PlatformManagement.FwUpdateManager
         }
 
         /// <summary>
-        /// The join with 035's WPF views, called only where WPF is loaded: under Mono a method
+        /// The join with the BasicControls WPF views, called only where WPF is loaded: under Mono a method
         /// that names a WPF type fails as it is compiled, so none of the provider's own names one.
         /// </summary>
         private static class View
