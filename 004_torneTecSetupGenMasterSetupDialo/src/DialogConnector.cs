@@ -1937,19 +1937,19 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
 
             foreach (var item in ProductSets)
             {
-                foreach (var item2 in item.DsProductSetInstances)
+                foreach (var productSetInstance in item.DsProductSetInstances)
                 {
-                    if (item2.UiActionState == InstallationActionStateEnum.Install ||
-                        item2.UiActionState == InstallationActionStateEnum.Manage ||
-                        item2.UiActionState == InstallationActionStateEnum.Repair ||
-                        item2.UiActionState == InstallationActionStateEnum.Uninstall)
+                    if (productSetInstance.UiActionState == InstallationActionStateEnum.Install ||
+                        productSetInstance.UiActionState == InstallationActionStateEnum.Manage ||
+                        productSetInstance.UiActionState == InstallationActionStateEnum.Repair ||
+                        productSetInstance.UiActionState == InstallationActionStateEnum.Uninstall)
                     {
-                        foreach (var item3 in item2.DsProductFeatures)
+                        foreach (var feature in productSetInstance.DsProductFeatures)
                         {
                             // Product codes of every feature in instances that will be installed,
                             // managed, repaired or uninstalled. Later entries overwrite earlier
                             // ones with the same code.
-                            guidsOut[item3.MainProductCode] = item3;
+                            guidsOut[feature.MainProductCode] = feature;
                         }
                     }
                 }

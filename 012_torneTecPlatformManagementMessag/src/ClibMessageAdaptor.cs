@@ -119,10 +119,10 @@ namespace torneTec.PlatformManagement.MessageHandling
 					}
 				}
 			}
-			catch (ClibAccessException ex2)
+			catch (ClibAccessException ex)
 			{
-				var msg = $"Clib error {ex2.DspErrorCode} occured in module {nameof(ClibMessageAdaptor)} while creating ClibAccessManagement wrapper";
-				throw new MessageDispatcherException(msg, ex2);
+				var msg = $"Clib error {ex.DspErrorCode} occured in module {nameof(ClibMessageAdaptor)} while creating ClibAccessManagement wrapper";
+				throw new MessageDispatcherException(msg, ex);
 			}
 			return result;
 		}

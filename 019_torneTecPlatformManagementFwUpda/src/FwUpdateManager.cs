@@ -231,10 +231,10 @@ namespace torneTec.PlatformManagement.FwUpdateManager
               archiveDirectoryELOOP = archiveDirectoryELOOP.TrimEnd(new char[] { '\\' });
 
               Dictionary<string, string> invalidArchiveProperties = ArchiveInfoCreate("torneTec SCALEXIO Firmware Archive", release, "Invalid Archive", "", "0.0.0", archiveDirectoryELOOP, "SCALEXIOFwArchive0.0.0.arc", true, true);
-              SortedDictionary<string, Dictionary<string, string>> dictionary2 = new SortedDictionary<string, Dictionary<string, string>>();
-              dictionary2.Add("0.0.0", invalidArchiveProperties);
+              SortedDictionary<string, Dictionary<string, string>> fwArchives = new SortedDictionary<string, Dictionary<string, string>>();
+              fwArchives.Add("0.0.0", invalidArchiveProperties);
               if (!InstalledArchives.ContainsKey(release))
-                InstalledArchives.Add(release, dictionary2);
+                InstalledArchives.Add(release, fwArchives);
               else if (!InstalledArchives[release].ContainsKey("0.0.0"))
                 InstalledArchives[release].Add("0.0.0", invalidArchiveProperties);
             }
@@ -256,9 +256,9 @@ namespace torneTec.PlatformManagement.FwUpdateManager
               archiveDirectoryELOOP = archiveDirectoryELOOP.TrimEnd(new char[] { '\\' });
 
               Dictionary<string, string> invalidArchiveProperties = ArchiveInfoCreate("torneTec DS1403 Firmware Archive", release, "Invalid Archive", "", "0.0.0", archiveDirectoryELOOP, "DS1403FwArchive0.0.0.arc", true, true);
-              SortedDictionary<string, Dictionary<string, string>> dictionary2 = new SortedDictionary<string, Dictionary<string, string>>();
-              dictionary2.Add("0.0.0", invalidArchiveProperties);
-              InstalledArchives.Add(release, dictionary2);
+              SortedDictionary<string, Dictionary<string, string>> fwArchives = new SortedDictionary<string, Dictionary<string, string>>();
+              fwArchives.Add("0.0.0", invalidArchiveProperties);
+              InstalledArchives.Add(release, fwArchives);
             }
           }
         }

@@ -222,21 +222,21 @@ namespace torneTec.Common.PlatformNavigator {
             SimpleProperty<object, object> rProperty = SimpleProperty<object, object>.CreateWithDictionary();
             Functor<object, object> fNode = new Functor<object, object>(pN => {
                 if (pN != null) {
-                    object o2 = null;
+                    object membershipIcon = null;
                     // check for IPlatformNode object
                     IPlatformNode n = pN as IPlatformNode;
                     // The node's own membership icon takes precedence; the collection is searched
                     // only when it is null.
                     if (n != null) {
-                        o2 = n.GetIcon(IconPurpose.Membership);
+                        membershipIcon = n.GetIcon(IconPurpose.Membership);
                     }
-                    if (o2 == null) {
+                    if (membershipIcon == null) {
                         IEnumerable<object> nc = pN as IEnumerable<object>;
                         if (nc != null) {
                             foreach (object x in nc) {
                                 n = x as IPlatformNode;
                                 if (n != null) {
-                                    o2 = n.GetIcon(IconPurpose.Membership);
+                                    membershipIcon = n.GetIcon(IconPurpose.Membership);
                                     break;
                                 }
                             }
@@ -244,10 +244,10 @@ namespace torneTec.Common.PlatformNavigator {
                     }
                     // Every value read is recorded in the shared membership set, and the type
                     // raises a change event so the combo box value list is refreshed.
-                    membershipValues.Add(o2 as Pair<Image, string>);
+                    membershipValues.Add(membershipIcon as Pair<Image, string>);
                     membershipType.RaiseEvent(null);
                     // A membership value that is not an image and caption pair is shown as null.
-                    return o2 as Pair<Image, string>;
+                    return membershipIcon as Pair<Image, string>;
                 }
                 return null;
             });

@@ -531,10 +531,10 @@ namespace torneTec.Common.XILAPIAccess.Wrapper
                         // A node without productVersion first triggers a search of the whole list
                         // for a four-attribute exact match. That match is returned at once,
                         // wherever it appears in the list.
-                        XmlNode node2 = this.FindSpecificNodeForApiInfo(apiInfo, nodeList);
-                        if (node2 != null)
+                        XmlNode exactMatchNode = this.FindSpecificNodeForApiInfo(apiInfo, nodeList);
+                        if (exactMatchNode != null)
                         {
-                            return node2;
+                            return exactMatchNode;
                         }
                     }
 

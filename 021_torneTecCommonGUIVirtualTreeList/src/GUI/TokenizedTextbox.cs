@@ -256,9 +256,9 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
         /// <param name="token"></param>
         public void AddNewTokenAtCaretPosition(string token)
         {
-            MemoryStream stream2 = new
+            MemoryStream tokenStream = new
                 MemoryStream(Encoding.Default.GetBytes(token));
-            Selection.Load(stream2, DataFormats.Text);
+            Selection.Load(tokenStream, DataFormats.Text);
         }
 
         /// <summary>

@@ -47,16 +47,16 @@ namespace DsDTADotNetWrapper
 		public uint getNumEntries()
 		{
 			byte b = 0;
-			uint num = 1u;
+			uint numEntries = 1u;
 			// With zero dimensions the product stays 1.
 			for (; b < m_uiNumDimensions; b++)
 			{
 				// Unsigned arithmetic: max + 1 - min is the size of one dimension, e.g. min 2 and
 				// max 5 give 4.
 				uint num2 = 1 - m_puiMin[b];
-				num *= m_puiMax[b] + num2;
+				numEntries *= m_puiMax[b] + num2;
 			}
-			return num;
+			return numEntries;
 		}
 	}
 }

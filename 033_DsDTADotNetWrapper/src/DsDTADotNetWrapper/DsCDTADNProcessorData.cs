@@ -15,14 +15,14 @@ namespace DsDTADotNetWrapper
 
 		public uint getNumTaskData()
 		{
-			int num = 0;
+			int numTaskData = 0;
 			IList<DsCDTADNTaskData> taskDataList = m_TaskDataList;
 			// A null list counts as zero tasks.
 			if (null != taskDataList)
 			{
-				num = taskDataList.Count;
+				numTaskData = taskDataList.Count;
 			}
-			return (uint)num;
+			return (uint)numTaskData;
 		}
 
 		public int getProcessorIndex()

@@ -11,12 +11,12 @@ namespace DsDTADotNetWrapper
 
 		public uint getNumSteps()
 		{
-			int num = 0;
+			int numSteps = 0;
 			if (m_xAxis != null)
 			{
-				num = m_xAxis.Length;
+				numSteps = m_xAxis.Length;
 			}
-			return (uint)num;
+			return (uint)numSteps;
 		}
 
 		public double getTimeStep(uint ulStep)
@@ -26,7 +26,7 @@ namespace DsDTADotNetWrapper
 
 		public void appendTimeStep(double dStepTime)
 		{
-			int num = 0;
+			int newIndex = 0;
 			// The first step creates a one-element array; later steps grow it by exactly one.
 			if (null == m_xAxis)
 			{
@@ -34,11 +34,11 @@ namespace DsDTADotNetWrapper
 			}
 			else
 			{
-				num = m_xAxis.Length;
+				newIndex = m_xAxis.Length;
 				// Resizing copies the whole array, so appending n steps costs O(n²).
-				Array.Resize(ref m_xAxis, num + 1);
+				Array.Resize(ref m_xAxis, newIndex + 1);
 			}
-			m_xAxis[num] = dStepTime;
+			m_xAxis[newIndex] = dStepTime;
 		}
 
 		internal DsCDTADNTimeAxisData()

@@ -275,10 +275,10 @@ namespace torneTec.Common.XILAPIAccess.Access.Capture
             {
                 // Assumes every list in the dictionary holds at least one entry, which
                 // AddSignalInfoToCollection guarantees because it never adds an empty list.
-                var array = signalInfos.Values.FirstOrDefault(signalInfos => signalInfos[0].UniqueVariableName == variableName);
-                if (array != null)
+                var matchingSignalInfos = signalInfos.Values.FirstOrDefault(signalInfos => signalInfos[0].UniqueVariableName == variableName);
+                if (matchingSignalInfos != null)
                 {
-                    var enumerator = array.GetEnumerator();
+                    var enumerator = matchingSignalInfos.GetEnumerator();
                     enumerator.MoveNext();
                     result = enumerator.Current;
                 }
