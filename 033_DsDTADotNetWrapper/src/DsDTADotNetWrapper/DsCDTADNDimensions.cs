@@ -53,8 +53,7 @@ namespace DsDTADotNetWrapper
 			{
 				// Unsigned arithmetic: max + 1 - min is the size of one dimension, e.g. min 2 and
 				// max 5 give 4.
-				uint num2 = 1 - m_puiMin[b];
-				numEntries *= m_puiMax[b] + num2;
+				numEntries *= m_puiMax[b] + 1 - m_puiMin[b];
 			}
 			return numEntries;
 		}
