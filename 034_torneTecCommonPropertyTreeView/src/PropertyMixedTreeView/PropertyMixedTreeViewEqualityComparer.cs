@@ -67,7 +67,7 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
             switch (hierarchyModeFunctor())
             {
                 case PropertyMixedTreeView.HierarchyMode.Intersect:
-                    return TypeOf(genObj) == "RootObjectNode" ? (object)"RootObjectNode" : genObj.GetPropertyValue("Name");
+                    return TypeOf(genObj) == "RootObjectNode" ? "RootObjectNode" : genObj.GetPropertyValue("Name");
                 case PropertyMixedTreeView.HierarchyMode.Condense:
                     return genObj.GetPropertyValue("UIType");
                 default:
