@@ -1896,16 +1896,16 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
 
         private string GetAllOrphanSetups()
         {
-            var tmp = new List<string>();
+            var orphanInstallPaths = new List<string>();
             foreach (var item in ProductSets)
             {
                 // Each set returns a string, and identical strings, including empty ones, collapse
                 // into a single entry before joining.
-                tmp.Add(item.GetOrphanInstallPathes(IngoredOrpahGuids));
+                orphanInstallPaths.Add(item.GetOrphanInstallPathes(IngoredOrpahGuids));
             }
 
-            tmp = tmp.Distinct().ToList();
-            return string.Join("\n", tmp.ToArray());
+            orphanInstallPaths = orphanInstallPaths.Distinct().ToList();
+            return string.Join("\n", orphanInstallPaths.ToArray());
         }
 
         /// <summary>

@@ -601,10 +601,10 @@ namespace torneTec.PlatformManagement.Platforms
           string version = this.platformCreationInfo.CreationInfo["XILVersion"].ToString();
 
           // All four identifiers must match exactly; the first matching implementation is used.
-          var mapport = apiinfoprovider.ApiInfos.FirstOrDefault(temp => temp.MAPortIdentifier.ProductName == productName &&
-            temp.MAPortIdentifier.ProductVersion == productVersion &&
-            temp.MAPortIdentifier.VendorName == vendorName &&
-            temp.MAPortIdentifier.Version == version);
+          var mapport = apiinfoprovider.ApiInfos.FirstOrDefault(apiInfo => apiInfo.MAPortIdentifier.ProductName == productName &&
+            apiInfo.MAPortIdentifier.ProductVersion == productVersion &&
+            apiInfo.MAPortIdentifier.VendorName == vendorName &&
+            apiInfo.MAPortIdentifier.Version == version);
 
           if (mapport != null)
           {
