@@ -21,8 +21,8 @@ namespace torneTec.PlatformManagement.SmartPlatforms.Messages
             this.DialogFormat = DialogFormat.STDMESSAGE;
             // Parameters are added in order, application first and platform second; swapping them
             // would swap the placeholders in the localized text.
-            this.AddParameter((object)applicationName);
-            this.AddParameter((object)platformName);
+            this.AddParameter(applicationName);
+            this.AddParameter(platformName);
         }
     }
 
@@ -38,8 +38,8 @@ namespace torneTec.PlatformManagement.SmartPlatforms.Messages
             this.SubModuleNumber = 1849;
             this.MessageCode = 2;
             this.DialogFormat = DialogFormat.STDMESSAGE;
-            this.AddParameter((object)applicationName);
-            this.AddParameter((object)platformName);
+            this.AddParameter(applicationName);
+            this.AddParameter(platformName);
         }
     }
 
@@ -80,8 +80,8 @@ namespace torneTec.PlatformManagement.SmartPlatforms.Messages
             this.SubModuleNumber = 1849;
             this.MessageCode = 4;
             this.DialogFormat = DialogFormat.STDLIST;
-            this.AddParameter((object)applicationName);
-            this.AddParameter((object)platformName);
+            this.AddParameter(applicationName);
+            this.AddParameter(platformName);
         }
     }
 
@@ -97,8 +97,8 @@ namespace torneTec.PlatformManagement.SmartPlatforms.Messages
             this.SubModuleNumber = 1849;
             this.MessageCode = 5;
             this.DialogFormat = DialogFormat.STDLIST;
-            this.AddParameter((object)applicationName);
-            this.AddParameter((object)platformName);
+            this.AddParameter(applicationName);
+            this.AddParameter(platformName);
         }
     }
 
@@ -115,7 +115,7 @@ namespace torneTec.PlatformManagement.SmartPlatforms.Messages
             this.SubModuleNumber = 1849;
             this.MessageCode = 6;
             this.DialogFormat = DialogFormat.STDLIST;
-            this.AddParameter((object)platformName);
+            this.AddParameter(platformName);
         }
     }
 
@@ -129,8 +129,8 @@ namespace torneTec.PlatformManagement.SmartPlatforms.Messages
             this.SubModuleNumber = 1849;
             this.MessageCode = 7;
             this.DialogFormat = DialogFormat.STDLIST;
-            this.AddParameter((object)applicationName);
-            this.AddParameter((object)platformName);
+            this.AddParameter(applicationName);
+            this.AddParameter(platformName);
         }
     }
 
@@ -148,8 +148,8 @@ namespace torneTec.PlatformManagement.SmartPlatforms.Messages
             this.SubModuleNumber = 1849;
             this.MessageCode = 8;
             this.DialogFormat = DialogFormat.STDMESSAGE;
-            this.AddParameter((object)applicationName);
-            this.AddParameter((object)platformName);
+            this.AddParameter(applicationName);
+            this.AddParameter(platformName);
         }
     }
 
@@ -163,8 +163,8 @@ namespace torneTec.PlatformManagement.SmartPlatforms.Messages
             this.SubModuleNumber = 1849;
             this.MessageCode = 9;
             this.DialogFormat = DialogFormat.STDMESSAGE;
-            this.AddParameter((object)applicationName);
-            this.AddParameter((object)platformName);
+            this.AddParameter(applicationName);
+            this.AddParameter(platformName);
         }
     }
 
@@ -178,8 +178,8 @@ namespace torneTec.PlatformManagement.SmartPlatforms.Messages
             this.SubModuleNumber = 1849;
             this.MessageCode = 10;
             this.DialogFormat = DialogFormat.STDMESSAGE;
-            this.AddParameter((object)applicationName);
-            this.AddParameter((object)platformName);
+            this.AddParameter(applicationName);
+            this.AddParameter(platformName);
         }
     }
 
@@ -197,8 +197,8 @@ namespace torneTec.PlatformManagement.SmartPlatforms.Messages
             this.SubModuleNumber = 1849;
             this.MessageCode = 11;
             this.DialogFormat = DialogFormat.DETAILS;
-            this.AddParameter((object)applicationName);
-            this.AddParameter((object)applicationStatus);
+            this.AddParameter(applicationName);
+            this.AddParameter(applicationStatus);
         }
     }
 
@@ -216,9 +216,9 @@ namespace torneTec.PlatformManagement.SmartPlatforms.Messages
             this.SubModuleNumber = 1849;
             this.MessageCode = 12;
             this.DialogFormat = DialogFormat.DETAILS;
-            this.AddParameter((object)applicationname);
-            this.AddParameter((object)state);
-            this.AddParameter((object)platformname);
+            this.AddParameter(applicationname);
+            this.AddParameter(state);
+            this.AddParameter(platformname);
         }
     }
 }
