@@ -175,7 +175,7 @@ namespace torneTec.FirmwareManager.Gui
             // Commands, MainWindow_Loaded and the closing logic all use PlatformManagementAccess,
             // so Initialize must run before they do.
             this.PlatformManagementAccess = new PlatformManagementAccess(this.ResourceManager);
-            this.VersionText = string.Format("{0}: {1}", (object) Properties.Resources.TextVersion, (object) VersionProvider.GetAssemblyVersion());
+            this.VersionText = string.Format("{0}: {1}", Properties.Resources.TextVersion, VersionProvider.GetAssemblyVersion());
             // Dispose only unregisters services once this flag is set.
             this._isInitialized = true;
         }
