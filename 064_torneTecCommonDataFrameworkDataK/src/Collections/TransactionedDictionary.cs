@@ -71,11 +71,11 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.Collections
 		/// </summary>
 		public TransactionedDictionary(string propertyName, EntityBase entity, EntityBase entityType, IEnumerable<KeyValuePair<TKey, TValue>> collection)
 		{
-			EntityType kernelEntityType = (EntityType)(object)entityType;
+			EntityType kernelEntityType = (EntityType)entityType;
 
 			this.kernel = kernelEntityType.Kernel;
 			this.entity = entity;
-			this.accessor = (CollectionDataAccessorBase<IDictionary<TKey, TValue>>)(object)kernelEntityType.GetDataAccessor<IDictionary<TKey, TValue>>(propertyName);
+			this.accessor = (CollectionDataAccessorBase<IDictionary<TKey, TValue>>)kernelEntityType.GetDataAccessor<IDictionary<TKey, TValue>>(propertyName);
 			this.decorated = new Dictionary<TKey, TValue>();
 			foreach (var entry in collection)
 			{

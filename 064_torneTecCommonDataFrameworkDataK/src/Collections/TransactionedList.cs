@@ -62,11 +62,11 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory.Collections
 		}
 		public TransactionedList(string propertyName, EntityBase entity, EntityBase entityType, IEnumerable<T> collection)
 		{
-			EntityType kernelEntityType = (EntityType)(object)entityType;
+			EntityType kernelEntityType = (EntityType)entityType;
 
 			this.kernel = kernelEntityType.Kernel;
 			this.entity = entity;
-			this.accessor = (CollectionDataAccessorBase<IList<T>>)(object)kernelEntityType.GetDataAccessor<IList<T>>(propertyName);
+			this.accessor = (CollectionDataAccessorBase<IList<T>>)kernelEntityType.GetDataAccessor<IList<T>>(propertyName);
 			this.decorated = new List<T>(collection);
 		}
 
