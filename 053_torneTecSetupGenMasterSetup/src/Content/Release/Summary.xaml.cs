@@ -154,16 +154,16 @@ namespace torneTec.SetupGen.MasterSetup.Content.Release
                             line = line.Replace("[/i]", string.Empty);
                             line = line.Replace("[p]", "#");
                             line = line.Replace("[/p]", string.Empty);
-                            string array1 = line.Split('#')[0];
-                            string array2 = line.Split('#')[1];
-                            paragraph.Inlines.Add(array1);
+                            string text = line.Split('#')[0];
+                            string footnoteMarker = line.Split('#')[1];
+                            paragraph.Inlines.Add(text);
 
                             // When this release is referenced by a newer one, the footnote marker
                             // is dropped. This keeps the line consistent with the
                             // referenced-releases list, which is also left empty in that case.
                             if (!isReferenced)
                             {
-                                paragraph.Inlines.Add(new Run(array2) { Style = Application.Current.Resources["SummarySuperscript"] as Style });
+                                paragraph.Inlines.Add(new Run(footnoteMarker) { Style = Application.Current.Resources["SummarySuperscript"] as Style });
                             }
                         }
                         else if (line.Contains("[i]"))
