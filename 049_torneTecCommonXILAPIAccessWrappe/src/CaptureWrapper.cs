@@ -51,9 +51,9 @@ namespace torneTec.Common.XILAPIAccess.Wrapper.XIL
 		/// </summary>
 		private bool AllowConfigurationNoAutorepeat {
 			get {
-				bool flag = task.Trigger != null && task.Trigger.AutoRepead && task.Trigger.AutoRepeadBehavior == AutoRepeadBehavior.Trial;
-				bool flag1 = task.Trigger == null || task.Trigger.StartTrigger == null && task.Trigger.StopTrigger == null;
-				return flag || flag1;
+				bool autoRepeatTrial = task.Trigger != null && task.Trigger.AutoRepead && task.Trigger.AutoRepeadBehavior == AutoRepeadBehavior.Trial;
+				bool noStartOrStopTrigger = task.Trigger == null || task.Trigger.StartTrigger == null && task.Trigger.StopTrigger == null;
+				return autoRepeatTrial || noStartOrStopTrigger;
 			}
 		}
 
