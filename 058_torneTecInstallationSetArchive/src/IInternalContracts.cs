@@ -43,9 +43,9 @@ namespace torneTec.InstallationSetArchive
     /// </summary>
     internal interface IFileHandleManager : IDisposable
     {
-        string PerformFromFile(string val1);
+        string PerformFromFile(string fileName);
 
-        bool PerformToFile(string val1, string val2);
+        bool PerformToFile(string content, string fileName);
     }
 
     /// <summary>
