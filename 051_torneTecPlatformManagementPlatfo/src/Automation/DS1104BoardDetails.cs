@@ -81,7 +81,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 					STAInvoker.STACallWrapper<double> caller = new STAInvoker.STACallWrapper<double>(() => ((IPmDS1104BoardDetails)this).ProcessorFrequency);
 					// The casts repeat the type already given by the typed wrapper and do not
 					// change the value.
-					return (double) (Double)m_STAInvoker.Call(caller);
+					return (double)m_STAInvoker.Call(caller);
 				}
 				using (new AutomationFlag(true))
 				{
@@ -96,7 +96,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 				if (m_STAInvoker.InvokeRequired)
 				{
 					STAInvoker.STACallWrapper<string> caller = new STAInvoker.STACallWrapper<string>(() => ((IPmDS1104BoardDetails)this).ProcessorType);
-					return (string) (String)m_STAInvoker.Call(caller);
+					return (string)m_STAInvoker.Call(caller);
 				}
 				using (new AutomationFlag(true))
 				{
@@ -111,7 +111,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 				if (m_STAInvoker.InvokeRequired)
 				{
 					STAInvoker.STACallWrapper<ProcessorState> caller = new STAInvoker.STACallWrapper<ProcessorState>(() => ((IPmDS1104BoardDetails)this).ProcessorState);
-					return (ProcessorState) (ProcessorState)m_STAInvoker.Call(caller);
+					return (ProcessorState)m_STAInvoker.Call(caller);
 				}
 				using (new AutomationFlag(true))
 				{
@@ -128,7 +128,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 					STAInvoker.STACallWrapper<ProcessorState> caller = new STAInvoker.STACallWrapper<ProcessorState>(() => ((IPmDS1104BoardDetails)this).SlaveProcessorState);
 					// The call runs on the STA thread and returns the SlaveProcessorState from the
 					// public getter, which performs the access check first.
-					return (ProcessorState) (ProcessorState)m_STAInvoker.Call(caller);
+					return (ProcessorState)m_STAInvoker.Call(caller);
 				}
 				using (new AutomationFlag(true))
 				{
@@ -143,7 +143,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 				if (m_STAInvoker.InvokeRequired)
 				{
 					STAInvoker.STACallWrapper<int> caller = new STAInvoker.STACallWrapper<int>(() => ((IPmDS1104BoardDetails)this).SerialNumber);
-					return (int) (Int32)m_STAInvoker.Call(caller);
+					return (int)m_STAInvoker.Call(caller);
 				}
 				using (new AutomationFlag(true))
 				{
@@ -158,7 +158,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 				if (m_STAInvoker.InvokeRequired)
 				{
 					STAInvoker.STACallWrapper<string> caller = new STAInvoker.STACallWrapper<string>(() => ((IPmDS1104BoardDetails)this).BoardVersion);
-					return (string) (String)m_STAInvoker.Call(caller);
+					return (string)m_STAInvoker.Call(caller);
 				}
 				using (new AutomationFlag(true))
 				{
@@ -173,7 +173,7 @@ namespace torneTec.PlatformManagement.Platforms.Automation
 				if (m_STAInvoker.InvokeRequired)
 				{
 					STAInvoker.STACallWrapper<double> caller = new STAInvoker.STACallWrapper<double>(() => ((IPmDS1104BoardDetails)this).BusFrequency);
-					return (double) (Double)m_STAInvoker.Call(caller);
+					return (double)m_STAInvoker.Call(caller);
 				}
 				using (new AutomationFlag(true))
 				{
