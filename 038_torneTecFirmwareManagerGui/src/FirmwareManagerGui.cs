@@ -886,8 +886,7 @@ namespace torneTec.FirmwareManager.Gui
 
         public bool ShutDownRequest()
         {
-            bool result = Coordinator.ShutDownRequest();
-            return result;
+            return Coordinator.ShutDownRequest();
         }
 
         public torneTec.PlatformManagement.PlatformManagementCoordinator Coordinator

@@ -30,8 +30,7 @@ namespace torneTec.Common.DataFramework.DataKernelInMemory
 		public static Access Create()
 		{
 			DataKernelTemplate<DataKernelInMemory> dataKernel = CreateDataKernel();
-			Access access = dataKernel.Access;
-			return access;
+			return dataKernel.Access;
 		}
 
 		public static Access Create(IEnumerable<TextReader> configFileReaders)

@@ -199,8 +199,7 @@ namespace torneTec.InstallationManager.Core.ViewModels
             {
                 // Depends only on write access, not on how many installations exist or are
                 // selected.
-                bool result = PreconditionRequest.Instance.HasGeneralWriteAccessRight;
-                return result ;
+                return PreconditionRequest.Instance.HasGeneralWriteAccessRight;
             }
         }
         /// <summary>
@@ -210,8 +209,7 @@ namespace torneTec.InstallationManager.Core.ViewModels
         {
             get
             {
-                bool result = PreconditionRequest.Instance.HasGeneralWriteAccessRight;
-                return result;
+                return PreconditionRequest.Instance.HasGeneralWriteAccessRight;
             }
         }
 
