@@ -1101,9 +1101,9 @@ namespace torneTec.SetupGen.Bootstrapper.DataStores
 
                 try
                 {
-                    IntPtr foo = IntPtr.Zero;
+                    IntPtr window = IntPtr.Zero;
                     //Disable only msinstaller UI: Suppress A+R status messages and suppress translations
-                    MsInstallerComInterop.MsiSetInternalUI(MsInstallerComInterop.INSTALLUILEVEL.NONE | MsInstallerComInterop.INSTALLUILEVEL.SOURCERESONLY, ref foo);
+                    MsInstallerComInterop.MsiSetInternalUI(MsInstallerComInterop.INSTALLUILEVEL.NONE | MsInstallerComInterop.INSTALLUILEVEL.SOURCERESONLY, ref window);
                     // bypass IACTIONREQUIRED
                     if (Helpers.SetIsActionRequired(true) != 0)
                     {
@@ -1340,9 +1340,9 @@ namespace torneTec.SetupGen.Bootstrapper.DataStores
                         }
 
                         Logger.Instance.LogTraceMessage("Uninstall: MsiConfigureProductEx({0} msiProductCode: {1})", pr, msiProductCodeInstalled);
-                        IntPtr foo = IntPtr.Zero;
+                        IntPtr window = IntPtr.Zero;
                         //Disable only msinstaller UI: Suppress A+R status messages and suppress translations
-                        MsInstallerComInterop.MsiSetInternalUI(MsInstallerComInterop.INSTALLUILEVEL.NONE | MsInstallerComInterop.INSTALLUILEVEL.SOURCERESONLY, ref foo);
+                        MsInstallerComInterop.MsiSetInternalUI(MsInstallerComInterop.INSTALLUILEVEL.NONE | MsInstallerComInterop.INSTALLUILEVEL.SOURCERESONLY, ref window);
                         msiResult = MsInstallerComInterop.MsiConfigureProductEx(msiProductCodeInstalled, MsInstallerComInterop.InstallLevel.Default,
                                                                                 MsInstallerComInterop.MsiInstallState.Absent, pr);
                         Logger.Instance.LogTraceMessage("Uninstall: MsiConfigureProductEx done");
@@ -1366,9 +1366,9 @@ namespace torneTec.SetupGen.Bootstrapper.DataStores
                         }
 
                         Logger.Instance.LogTraceMessage("Uninstall firstproductcode: MsiConfigureProductEx({0} msiProductCode: {1})", pr, msiProductCodeInstalled);
-                        IntPtr foo = IntPtr.Zero;
+                        IntPtr window = IntPtr.Zero;
                         //Disable only msinstaller UI: Suppress A+R status messages and suppress translations
-                        MsInstallerComInterop.MsiSetInternalUI(MsInstallerComInterop.INSTALLUILEVEL.NONE | MsInstallerComInterop.INSTALLUILEVEL.SOURCERESONLY, ref foo);
+                        MsInstallerComInterop.MsiSetInternalUI(MsInstallerComInterop.INSTALLUILEVEL.NONE | MsInstallerComInterop.INSTALLUILEVEL.SOURCERESONLY, ref window);
                         // bypass IACTIONREQUIRED
                         if (Helpers.SetIsActionRequired(true) != 0)
                         {
@@ -1616,9 +1616,9 @@ namespace torneTec.SetupGen.Bootstrapper.DataStores
                         Logger.Instance.LogWarningMessage("Failed to set MsiSourceListSetInfo. Return value is: {0}. MSI will ask for source Media.", _result);
                     }
 
-                    IntPtr foo = IntPtr.Zero;
+                    IntPtr window = IntPtr.Zero;
                     //Disable only msinstaller UI: Suppress A+R status messages and suppress translations
-                    MsInstallerComInterop.MsiSetInternalUI(MsInstallerComInterop.INSTALLUILEVEL.NONE | MsInstallerComInterop.INSTALLUILEVEL.SOURCERESONLY, ref foo);
+                    MsInstallerComInterop.MsiSetInternalUI(MsInstallerComInterop.INSTALLUILEVEL.NONE | MsInstallerComInterop.INSTALLUILEVEL.SOURCERESONLY, ref window);
 
                     Logger.Instance.LogTraceMessage("Start Repair: MsiConfigureProductEx, ProductCode is: \"{0}\"", msiProductCodeToRepair);
                     Logger.Instance.LogTraceMessage("Start Repair commandLine is: \"{0}\"", properties.ToString());
