@@ -75,26 +75,26 @@ namespace Jaldevia
             if (xmlLanguageSettings != null)
             {
                 //SearchInAllLanguages
-                XmlNode x0 = xmlLanguageSettings.SelectSingleNode("SearchInAllLanguages");
-                if (x0 != null)
+                XmlNode searchInAllLanguagesNode = xmlLanguageSettings.SelectSingleNode("SearchInAllLanguages");
+                if (searchInAllLanguagesNode != null)
                 {
-                    String strSearchInAllLanguages = x0.InnerText;
+                    String strSearchInAllLanguages = searchInAllLanguagesNode.InnerText;
                     SearchInAllLanguages = strSearchInAllLanguages.Equals("true", StringComparison.InvariantCultureIgnoreCase);
                 }
                 //BoostFactorForMainLanguage
-                XmlNode x1 = xmlLanguageSettings.SelectSingleNode("BoostFactorForMainLanguage");
-                if (x1 != null)
+                XmlNode boostFactorForMainLanguageNode = xmlLanguageSettings.SelectSingleNode("BoostFactorForMainLanguage");
+                if (boostFactorForMainLanguageNode != null)
                 {
-                    String strBoostFactorForMainLanguage = x1.InnerText;
+                    String strBoostFactorForMainLanguage = boostFactorForMainLanguageNode.InnerText;
                     // The invariant culture makes "1.5" parse the same way on every system locale.
                     BoostFactorForMainLanguage = float.Parse(strBoostFactorForMainLanguage, CultureInfo.InvariantCulture);
                 }
 
                 //BoostFactorForOtherLanguages
-                XmlNode x2 = xmlLanguageSettings.SelectSingleNode("BoostFactorForOtherLanguages");
-                if (x2 != null)
+                XmlNode boostFactorForOtherLanguagesNode = xmlLanguageSettings.SelectSingleNode("BoostFactorForOtherLanguages");
+                if (boostFactorForOtherLanguagesNode != null)
                 {
-                    String strBoostFactorForOtherLanguages = x2.InnerText;
+                    String strBoostFactorForOtherLanguages = boostFactorForOtherLanguagesNode.InnerText;
                     BoostFactorForOtherLanguages = float.Parse(strBoostFactorForOtherLanguages, CultureInfo.InvariantCulture);
                 }
             }
