@@ -12,8 +12,7 @@ namespace torneTec.PlatformManagement.CmdLoader
         internal const Int32 ERROR_BY_CHECK_MECHANISM_OF_BOARD = 2;
 
         /// <summary>
-        /// Upper bound in seconds; CommandOptions.CheckErrorTime clamps to the literal 120 rather
-        /// than to this constant.
+        /// Upper bound in seconds, to which CommandOptions.CheckErrorTime clamps.
         /// </summary>
         internal const Int32 MAX_CHECK_ERROR_TIME = 120;
 

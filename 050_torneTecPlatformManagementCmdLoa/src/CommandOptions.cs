@@ -69,7 +69,7 @@ namespace torneTec.PlatformManagement.CmdLoader
                 checkErrorTime = value;
                 // Clamped to 0 to 120 seconds, for example -5 becomes 0 and 300 becomes 120.
                 checkErrorTime = checkErrorTime < 0 ? 0 : checkErrorTime;
-                checkErrorTime = checkErrorTime > 120 ? 120 : checkErrorTime;
+                checkErrorTime = checkErrorTime > CmdLoaderConstants.MAX_CHECK_ERROR_TIME ? CmdLoaderConstants.MAX_CHECK_ERROR_TIME : checkErrorTime;
             }
         }
 

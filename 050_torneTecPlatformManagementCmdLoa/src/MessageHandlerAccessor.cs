@@ -33,12 +33,12 @@ namespace torneTec.PlatformManagement.CmdLoader
             this.OutputLevel = OutputLevel.OL_3_Error_ChkError_Warning;
 
             MessageHandlerAdvancedFactory factory = new MessageHandlerAdvancedFactory();
-            // The numbers 6 and 1826 must match the main and sub module numbers used by every
+            // These must match the main and sub module numbers used by every
             // CmdLoader message class, or OnNewMessageReceived would echo this tool's own messages
             // a second time.
             messageHandler = factory.CreateMessageHandlerAdvanced(
-                6,
-                1826,
+                CmdLoaderConstants.MAIN_MODULE_NUMBER,
+                CmdLoaderConstants.SUB_MODULE_NUMBER,
                 CmdLoader.ProductName
                 );
 
@@ -160,8 +160,8 @@ namespace torneTec.PlatformManagement.CmdLoader
             {
                 // Messages from this tool are skipped because WriteToLogAndConsole already prints
                 // them.
-                bool IsOwnMessage = m.MainModuleNumber == 6
-                    && m.SubModuleNumber == 1826;
+                bool IsOwnMessage = m.MainModuleNumber == CmdLoaderConstants.MAIN_MODULE_NUMBER
+                    && m.SubModuleNumber == CmdLoaderConstants.SUB_MODULE_NUMBER;
 
                 if (IsOwnMessage) continue;
 
