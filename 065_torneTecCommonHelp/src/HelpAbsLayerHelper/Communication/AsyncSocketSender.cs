@@ -19,8 +19,7 @@ namespace torneTec.Common.Help.HelpAbsLayerHelper.Communication
 			ConnectDone = new ManualResetEvent(false);
 			SendDone = new ManualResetEvent(false);
 			ReceiveDone = new ManualResetEvent(false);
-			// Milliseconds; the same as CommunicationSettings.TimeoutSend.
-			SendTimeout = 2000;
+			SendTimeout = CommunicationSettings.TimeoutSend;
 			MessageEndDelimiter = "<EOF>";
 		}
 
