@@ -43,9 +43,9 @@ namespace torneTec.InstallationSetArchive
     /// </summary>
     internal interface IFileHandleManager : IDisposable
     {
-        string PerformFromFile(string fileName);
+        string PerformFromFile(string val1);
 
-        bool PerformToFile(string content, string fileName);
+        bool PerformToFile(string val1, string val2);
     }
 
     /// <summary>
