@@ -45,7 +45,7 @@ namespace torneTec.Common.Foundation.BasicDataStructures.ITypeImpl
         public override object StringToValue(string s)
         {
             object v;
-            var parts = (s ?? "").Split(',').Select(x => x.Trim()).Where(x => x.Length > 0).Select(x => (object)ElementType.StringToValue(x));
+            var parts = (s ?? "").Split(',').Select(x => x.Trim()).Where(x => x.Length > 0).Select(x => ElementType.StringToValue(x));
             if (!TryCreate(out v, parts))
             {
                 throw new Exception("String cannot be converted to value of IType: " + s);

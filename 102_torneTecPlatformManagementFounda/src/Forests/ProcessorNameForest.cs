@@ -109,7 +109,7 @@ namespace torneTec.PlatformManagement.Foundation.Forests
                         child.Configuration["ProcessorName"] = names[member];
                     }
                 }
-                (owner.FeatureManager?.Coordinator?.PlatformObjectManager as IPlatformObjectManager)?.PlatformRegisterInfoServer.RecentHardware.UpdateItems(new[] { registerInfo });
+                owner.FeatureManager?.Coordinator?.PlatformObjectManager?.PlatformRegisterInfoServer.RecentHardware.UpdateItems(new[] { registerInfo });
             }
             return true;
         }

@@ -132,7 +132,7 @@ namespace torneTec.Common.CorePlatformManagement.ConnectionHandling
             string[] keys = { "Type", "Name", "IPAddress", "SerialNumber", "FirmwareVersion", "MacAddress", "Cluster" };
             string[] attributes = { "Type", "Name", "Address", "Serial", "Firmware", "MacAddress", "Cluster" };
             return FTuple.Get<IResult, IEnumerable<IFunction<string, object>>>(Result.Success, units.Select(u =>
-                (IFunction<string, object>)new SimpleFunction<string, object>(k => (object)(string)u.Attribute(attributes[Array.IndexOf(keys, k)]), keys)).ToList());
+                (IFunction<string, object>)new SimpleFunction<string, object>(k => (string)u.Attribute(attributes[Array.IndexOf(keys, k)]), keys)).ToList());
         }
 
         /// <summary>The inventory of each processing unit, in the exchange format that InventoryReader adopts.</summary>

@@ -60,7 +60,7 @@ namespace torneTec.Common.CorePlatformManagement.ConnectionHandling
             {
                 return CorePlatformManager.Fail("The application '" + applicationFile + "' can't be read: " + e.Message);
             }
-            var id = (ulong)Path.GetFullPath(applicationFile).Aggregate(14695981039346656037UL, (h, c) => (h ^ c) * 1099511628211UL);
+            var id = Path.GetFullPath(applicationFile).Aggregate(14695981039346656037UL, (h, c) => (h ^ c) * 1099511628211UL);
             var result = Change(platform, units =>
             {
                 if (parts.Count > units.Count)
