@@ -100,8 +100,7 @@ namespace torneTec.Common.TreeViewExample
                 var a = e.GetAttributeNode(column.ToLowerInvariant());
                 if (a == null)
                     continue;
-                object v = types[column].StringToValue(a.Value);
-                n.Values[column] = v;
+                n.Values[column] = types[column].StringToValue(a.Value);
             }
             foreach (XmlElement c in e.ChildNodes.OfType<XmlElement>())
                 n.Children.Add(ReadNode(c, n));
@@ -173,8 +172,7 @@ namespace torneTec.Common.TreeViewExample
             filters.OriginalForest = forest;
             tree.SetAdditionalData("IndependentColumnFilters", filters);
 
-            var rowController = new BasicViewController { ContextMenuFunctor = RowMenu };
-            tree.ViewController = rowController;
+            tree.ViewController = new BasicViewController { ContextMenuFunctor = RowMenu };
             var dragDrop = new DefaultViewControllerDragDrop<Node>();
             var dropOn = new DefaultViewControllerDragDrop<Node>.DragDropOnNode();
             dropOn.Install(dragDrop);
