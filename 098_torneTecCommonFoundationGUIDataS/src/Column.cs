@@ -42,7 +42,7 @@ namespace torneTec.Common.Foundation.GUIDataStructures.Column
 
         public int Width
         {
-            get { object w = AdditionalInformation("Width"); return w is int i ? i : 100; }
+            get { object w = AdditionalInformation("Width"); return w is int i ? i : ColumnBase<T>.DefaultWidth; }
             set { local["Width"] = value; }
         }
 
