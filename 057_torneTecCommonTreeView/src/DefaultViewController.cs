@@ -83,7 +83,7 @@ namespace torneTec.Common.TreeView {
       // Filtering is only possible when the tree has an "IndependentColumnFilters" entry of the
       // matching node type; otherwise the click does nothing.
       var filters=tv.GetAdditionalData("IndependentColumnFilters")
-        as IndependentColumnFilterBase1<T>;
+        as IndependentColumnFilterBase<T>;
       if (filters==null)
         return;
       filters.QueryNewFilterValueRegularExpression(column, pt);

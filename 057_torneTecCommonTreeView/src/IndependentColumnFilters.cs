@@ -17,7 +17,7 @@ namespace torneTec.Common.TreeView {
     /// implementation of the IColumnFilters interface where each column can have its own property value (false, unknown (shown in the treeview as an in-between check state) , true(shown as checked in the treeview))
     /// </summary>
     /// <typeparam name="T">type of the nodes in the forest</typeparam>
-    public partial class IndependentColumnFilters<T> : IndependentColumnFilterBase1<T> {
+    public partial class IndependentColumnFilters<T> : IndependentColumnFilterBase<T> {
         private IForest<T> originalForest;
         private IForest<T> inheritPropertyForest;
         private bool flattenForest;

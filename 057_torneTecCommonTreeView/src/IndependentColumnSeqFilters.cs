@@ -32,7 +32,7 @@ namespace torneTec.Common.TreeView
     /// predecessor that passes the filter are kept.
     /// </summary>
     /// <typeparam name="T"></typeparam>
-    public partial class IndependentColumnSeqFilters<T> : IndependentColumnFilterBase1<T>
+    public partial class IndependentColumnSeqFilters<T> : IndependentColumnFilterBase<T>
     {
         /// <summary>
         /// The ISeqForest on which the filter is applied.

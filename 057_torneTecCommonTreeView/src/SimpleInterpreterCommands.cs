@@ -318,7 +318,7 @@ namespace torneTec.Common.TreeView
             // The filter object is looked up by name in the control's additional data; the name
             // defaults to "IndependentColumnFilters" and can be changed by attribute so one
             // TreeView can carry several filter sets.
-            IndependentColumnFilterBase1<T> iCF = AdditionalControlData.GetAdditionalData(tV, sI.GetStringAttribute(node, "IndependentColumnFiltersName", "IndependentColumnFilters")) as IndependentColumnFilterBase1<T>;
+            IndependentColumnFilterBase<T> iCF = AdditionalControlData.GetAdditionalData(tV, sI.GetStringAttribute(node, "IndependentColumnFiltersName", "IndependentColumnFilters")) as IndependentColumnFilterBase<T>;
             // A TreeView without a registered filter object of the matching type gets no filter
             // menu items and the command yields null.
             if (iCF == null)

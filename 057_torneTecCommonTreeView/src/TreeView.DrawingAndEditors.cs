@@ -42,7 +42,7 @@ namespace torneTec.Common.TreeView
 
         MenuHelper.AddSeparatorItem(contextMenu);
 
-        IndependentColumnFilterBase1<T> independentColumnFilters = AdditionalControlData.GetAdditionalData(this, "IndependentColumnFilters") as IndependentColumnFilterBase1<T>;
+        IndependentColumnFilterBase<T> independentColumnFilters = AdditionalControlData.GetAdditionalData(this, "IndependentColumnFilters") as IndependentColumnFilterBase<T>;
         if (independentColumnFilters != null)
         {
           VoidFunctor<IColumn<T>, Point> columnFilterSetterFunctor = independentColumnFilters.ColumnFilterSetterFunctor;

@@ -164,7 +164,7 @@ namespace torneTec.Common.TreeView
             MenuHelper.AddMenuItem(menu, setColumnFilterM);
         }
 
-        public void AddClearColumnFiltersMenuItem(object menu, string dynEnv, ViewControllerEventArgs eA, IndependentColumnFilterBase1<T> independentColumnFilters)
+        public void AddClearColumnFiltersMenuItem(object menu, string dynEnv, ViewControllerEventArgs eA, IndependentColumnFilterBase<T> independentColumnFilters)
         {
             if (independentColumnFilters == null) return;
             IProperty<IColumn<T>, object> fp = independentColumnFilters.ColumnFilterProperty;

@@ -19,12 +19,12 @@ namespace torneTec.Common.TreeView
     /// Base for column filters over items of type T; a column's filter is stored in
     /// ColumnFilterProperty and turned into a Bool3 property per item or per path of items.
     /// </summary>
-    public abstract class IndependentColumnFilterBase1<T> : IndependentColumnFilterBase
+    public abstract class IndependentColumnFilterBase<T> : IndependentColumnFilterBase
     {
         // this function will be used as the set function for the IProperty that specifies the filter for a column
         public VoidFunctor<IColumn<T>, Point> ColumnFilterSetterFunctor { get; set; }
 
-        protected IndependentColumnFilterBase1()
+        protected IndependentColumnFilterBase()
         {
         }
 
