@@ -18,7 +18,7 @@ namespace torneTec.Tests.MasterSetupPages
         {
             for (var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
             {
-                string file = Path.Combine(dir.FullName, "053_torneTecSetupGenMasterSetup", "src", page);
+                string file = Path.Combine(dir.FullName, "src", "torneTec.MasterSetup", page);
                 if (File.Exists(file))
                 {
                     return XElement.Load(file);

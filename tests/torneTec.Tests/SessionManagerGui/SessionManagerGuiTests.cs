@@ -26,7 +26,7 @@ namespace torneTec.Tests.SessionManagerGui
     [Collection("InstallationManager")]
     public class SessionManagerGuiTests : IDisposable
     {
-        private const string Views = "046_torneTecSessionManagerGUI/src/SessionManagerView/";
+        private const string Views = "src/torneTec.SessionManagerGUI/SessionManagerView/";
 
         private readonly MachineLayout layout = new MachineLayout();
 
