@@ -6,7 +6,7 @@ namespace torneTec.InstallationSetArchive
   {
     private const char wildcard = '*';
 
-    private readonly string nameFilter;
+    private readonly string nameFilter = string.Empty;
 
     private readonly FilterVariant currentFilterVariant;
 

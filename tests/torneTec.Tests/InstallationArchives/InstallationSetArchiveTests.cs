@@ -75,6 +75,14 @@ namespace torneTec.Tests.InstallationArchives
         }
 
         [Fact]
+        public void ArchiveContainsNameFilter_EmptyNamePart_PassesAll()
+        {
+            var archives = this.layout.Archives();
+
+            Assert.Equal(2, archives.AllArchives(FilterCollection.CreateArchiveContainsNameFilter(" ")).Count());
+        }
+
+        [Fact]
         public void RemoveExtracted_DeletesLoggedFilesAndLog_UndeletableFileIsFailure()
         {
             // A logged file that the system lets no one delete.
