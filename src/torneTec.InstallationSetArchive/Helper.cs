@@ -91,11 +91,31 @@ namespace torneTec.InstallationSetArchive
         {
             // logfile name has the schema
             // fileAndDirectoryName + product.UniqueName + version.ToString() + .dsal
-            int hashCodeArchive = archiveInternal.ArchiveFullFilePath.GetHashCode();
-            int hashCodeProduct = archiveInternal.ProductUniqueName.GetHashCode();
+            int hashCodeArchive = StableHashCode(archiveInternal.ArchiveFullFilePath);
+            int hashCodeProduct = StableHashCode(archiveInternal.ProductUniqueName);
             string version = archiveInternal.Version == null ? "0" : archiveInternal.Version.GetHashCode().ToString(CultureInfo.InvariantCulture);
             string hashCodeFileName = hashCodeArchive.ToString(CultureInfo.InvariantCulture) + "_" + hashCodeProduct.ToString(CultureInfo.InvariantCulture) + "_" + version + LogExt;
             return hashCodeFileName;
+        }
+
+        /// <summary>
+        /// A fixed string hash, the one 64-bit .NET Framework gives by default, so every process
+        /// builds the same log file name for the same archive.
+        /// </summary>
+        private static int StableHashCode(string text)
+        {
+            int hash1 = 5381;
+            int hash2 = hash1;
+            for (int i = 0; i < text.Length; i += 2)
+            {
+                hash1 = ((hash1 << 5) + hash1) ^ text[i];
+                if (i + 1 < text.Length)
+                {
+                    hash2 = ((hash2 << 5) + hash2) ^ text[i + 1];
+                }
+            }
+
+            return hash1 + (hash2 * 1566083941);
         }
 
         /// <summary>

@@ -83,6 +83,16 @@ namespace torneTec.Tests.InstallationArchives
         }
 
         [Fact]
+        public void LogFileName_IsFixedForTheArchive_InEveryProcess()
+        {
+            var a = (IArchiveInternal)this.Single(this.layout.Archives(), "ProdA");
+            a.ArchiveFullFilePath = "/Set/Archives/ProdA.dsar";
+
+            // A log that an earlier process wrote for this archive has this name.
+            Assert.Equal("-250406810_781985978_270536703.dsal", Path.GetFileName(Helper.SelectBestMatchingFile(a)));
+        }
+
+        [Fact]
         public void RemoveExtracted_DeletesLoggedFilesAndLog_UndeletableFileIsFailure()
         {
             // A logged file that the system lets no one delete.
