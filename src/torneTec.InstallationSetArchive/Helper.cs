@@ -99,8 +99,8 @@ namespace torneTec.InstallationSetArchive
         }
 
         /// <summary>
-        /// A fixed string hash, the one 64-bit .NET Framework gives by default, so every process
-        /// builds the same log file name for the same archive.
+        /// A string hash that is the same in every process, so every process builds the same log
+        /// file name for the same archive.
         /// </summary>
         private static int StableHashCode(string text)
         {
