@@ -2321,7 +2321,7 @@ namespace torneTec.SetupGen.MasterSetup.DialogConfiguration
                 Logger.Instance.LogWarningMessage("Value of main installation path (TargetDirectory) will be set to default value: <{0}>", GlobalInstallationPath);
                 invalidPathChanged = true;
             }
-            else
+            else if (!invalidPathChanged)
             {
                 GlobalInstallationPath = globalInstallationPath;
             }

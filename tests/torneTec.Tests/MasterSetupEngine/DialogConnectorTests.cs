@@ -85,6 +85,11 @@ namespace torneTec.Tests.MasterSetupEngine
                 Assert.Equal("The specified root does not exist.", error(@"C:\Program Files\torneTec"));
                 Assert.Equal(fixture.Layout.ProgramFiles, connector.GlobalInstallationPath); // reset to the default
 
+                string link = System.IO.Path.Combine(fixture.Layout.Root, "Link");
+                System.Diagnostics.Process.Start("ln", "-s \"" + fixture.Layout.CommonFilesX86 + "\" \"" + link + "\"").WaitForExit();
+                error(link); // a reparse point that passes the other checks
+                Assert.Equal(fixture.Layout.ProgramFiles, connector.GlobalInstallationPath);
+
                 fixture.Session.SessionState = InstallStateEnum.Modify;
                 Assert.Equal("The installation path cannot be changed in maintenance mode.", error(@"C:\Other"));
             }
