@@ -285,12 +285,12 @@ namespace torneTec.PlatformManagement.BasicControls.ViewModels
         {
             if (!this.isConfigurationModeChangeEventRunning)
             {
-                // Unchecking the other modes raises PropertyChanged on each of them. This flag
-                // keeps those nested events from re-entering the loop.
-                this.isConfigurationModeChangeEventRunning = true;
                 SwitchConfigurationMode configurationMode = sender as SwitchConfigurationMode;
                 if (e.PropertyName != "IsChecked" || !configurationMode.IsChecked)
                     return;
+                // Unchecking the other modes raises PropertyChanged on each of them. This flag
+                // keeps those nested events from re-entering the loop.
+                this.isConfigurationModeChangeEventRunning = true;
                 // Radio-button behaviour: checking one mode unchecks every other mode.
                 foreach (SwitchConfigurationMode checkedSwitchConfigurationMode in SwitchConfigurationModes.Where(x => x != configurationMode))
                 {
