@@ -83,9 +83,8 @@ namespace torneTec.PlatformManagement.Platforms
 
                 VEOSExecutableApps = null;
                 var args = (ExecutableApplicationInitializedEventArgs)e;
-                // An initialized state reported by the event is recorded as deinitialized. Any
-                // other state is passed on unchanged.
-                VEOSExecutableApps = new VEOSExecutableApplication[] { new VEOSExecutableApplication(Simulation, UnloadEventFunctor, IPAddress, args.ExecutableApplication, args.State == SimulatorStateType.initialized ? SimulatorStateType.deinitialized : args.State) };
+                // The state reported by the event is passed on unchanged.
+                VEOSExecutableApps = new VEOSExecutableApplication[] { new VEOSExecutableApplication(Simulation, UnloadEventFunctor, IPAddress, args.ExecutableApplication, args.State) };
             }
             else if (e is SimulatorStateEventArgs)
             {
