@@ -634,6 +634,8 @@ namespace torneTec.PlatformManagement.FwUpdateManager
 
                 Pfcd.SCALEXIORebootWaitTerminate = false;
 
+                Pfcd.PlatformConnectionInfo.TryGetValue("NetClient", out ClientName);
+
                 // Wait for termination of SCALEXIO reboot wait parent/child process.
                 bwChild.DoWork += delegate (object o, DoWorkEventArgs args)
                 {
@@ -679,8 +681,6 @@ namespace torneTec.PlatformManagement.FwUpdateManager
                     Application.DoEvents();
                     Thread.Sleep(100);
                 }
-
-                Pfcd.PlatformConnectionInfo.TryGetValue("NetClient", out ClientName);
 
                 LogFileHelper.LogFileWrite(new Messages.InfoOutputToLog("Waiting for reboot ..."));
 
