@@ -1529,7 +1529,8 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                                                     (TmpPlatformType == FwEnumValues.eMicroLabBoxFactory ||
                                                      TmpPlatformType == FwEnumValues.eMicroLabBoxProduction))
                                             {
-                                                Thread SeperateThread = new Thread(() => FwUpdateInstance.FwUpdateManagerCmdListInventoryReload(ProcessId));
+                                                Exception reloadException = null;
+                                                Thread SeperateThread = new Thread(() => { try { FwUpdateInstance.FwUpdateManagerCmdListInventoryReload(ProcessId); } catch (Exception e) { reloadException = e; } });
                                                 SeperateThread.Start();
                                                 do
                                                 {
@@ -1537,6 +1538,10 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                                                     System.Threading.Thread.Sleep(100);
                                                 }
                                                 while (SeperateThread.IsAlive);
+                                                if (reloadException != null)
+                                                {
+                                                    throw reloadException;
+                                                }
                                             }
                                             else
                                             {
@@ -2119,7 +2124,8 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                                                     (TmpPlatformType == FwEnumValues.eMicroLabBoxFactory ||
                                                      TmpPlatformType == FwEnumValues.eMicroLabBoxProduction))
                                             {
-                                                Thread SeperateThread = new Thread(() => FwUpdateInstance.FwUpdateManagerCmdListInventoryReload(ProcessId));
+                                                Exception reloadException = null;
+                                                Thread SeperateThread = new Thread(() => { try { FwUpdateInstance.FwUpdateManagerCmdListInventoryReload(ProcessId); } catch (Exception e) { reloadException = e; } });
                                                 SeperateThread.Start();
                                                 do
                                                 {
@@ -2127,6 +2133,10 @@ namespace torneTec.PlatformManagement.FwManagerCmd
                                                     System.Threading.Thread.Sleep(100);
                                                 }
                                                 while (SeperateThread.IsAlive);
+                                                if (reloadException != null)
+                                                {
+                                                    throw reloadException;
+                                                }
                                             }
                                             else
                                             {
