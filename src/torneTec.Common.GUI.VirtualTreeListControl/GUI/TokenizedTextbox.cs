@@ -340,12 +340,13 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
                             else
                             {
                                 string currText = currentRun.Text;
+                                bool lastRunRemoved = false;
                                 if (lastRun != null)
                                 {
                                     // The previous run was already added as a plain inline; it is
                                     // removed because its text is reprocessed here joined to the
-                                    // current run.
-                                    normalInlines.Remove(lastRun);
+                                    // current run, and put back below when no token is found.
+                                    lastRunRemoved = normalInlines.Remove(lastRun);
                                     currText = lastRun.Text + currentRun.Text;
                                 }
 
@@ -393,6 +394,10 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
 
                                 if (res.Count == 0)
                                 {
+                                    if (lastRunRemoved)
+                                    {
+                                        normalInlines.Add(lastRun);
+                                    }
                                     normalInlines.Add(ninline);
                                 }
                             }
