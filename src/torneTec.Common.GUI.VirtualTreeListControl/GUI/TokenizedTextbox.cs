@@ -90,11 +90,11 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
                     TextRange range = new TextRange(myTextBox.Document.ContentStart,
                         myTextBox.Document.ContentEnd);
 
-                    // Replaces the content of the first block only; the load goes into the current
-                    // selection.
+                    // Replaces the content of the first block only; the load goes into that range,
+                    // not into the user's selection.
                     range.Select(myTextBox.Document.Blocks.FirstBlock.ContentStart,
                         myTextBox.Document.Blocks.FirstBlock.ContentEnd);
-                    myTextBox.Selection.Load(stream, DataFormats.Text);
+                    range.Load(stream, DataFormats.Text);
                     myTextBox.oldText = newStr;
                 }
             }
