@@ -61,8 +61,8 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
                 new FrameworkPropertyMetadata("", MyTextChanged));
 
         /// <summary>
-        /// Last text loaded through the Text property; used to skip reloading the document when the
-        /// new value differs only by case.
+        /// Last text loaded through the Text property or written back from the document; used to
+        /// skip reloading the document when the new value differs only by case.
         /// </summary>
         internal string oldText;
 
@@ -455,6 +455,7 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
             // token was rebuilt.
             AllowUpdate = false;
             Text = PlainText;
+            oldText = Text;
             AllowUpdate = true;
         }
 
