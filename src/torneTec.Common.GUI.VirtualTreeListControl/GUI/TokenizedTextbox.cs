@@ -61,8 +61,8 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
                 new FrameworkPropertyMetadata("", MyTextChanged));
 
         /// <summary>
-        /// Last text loaded through the Text property; used to skip reloading the document when the
-        /// new value differs only by case.
+        /// Last text loaded through the Text property or written back from the document; used to
+        /// skip reloading the document when the new value differs only by case.
         /// </summary>
         internal string oldText;
 
@@ -90,11 +90,11 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
                     TextRange range = new TextRange(myTextBox.Document.ContentStart,
                         myTextBox.Document.ContentEnd);
 
-                    // Replaces the content of the first block only; the load goes into the current
-                    // selection.
+                    // Replaces the content of the first block only; the load goes into that range,
+                    // not into the user's selection.
                     range.Select(myTextBox.Document.Blocks.FirstBlock.ContentStart,
                         myTextBox.Document.Blocks.FirstBlock.ContentEnd);
-                    myTextBox.Selection.Load(stream, DataFormats.Text);
+                    range.Load(stream, DataFormats.Text);
                     myTextBox.oldText = newStr;
                 }
             }
@@ -340,12 +340,13 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
                             else
                             {
                                 string currText = currentRun.Text;
+                                bool lastRunRemoved = false;
                                 if (lastRun != null)
                                 {
                                     // The previous run was already added as a plain inline; it is
                                     // removed because its text is reprocessed here joined to the
-                                    // current run.
-                                    normalInlines.Remove(lastRun);
+                                    // current run, and put back below when no token is found.
+                                    lastRunRemoved = normalInlines.Remove(lastRun);
                                     currText = lastRun.Text + currentRun.Text;
                                 }
 
@@ -393,6 +394,10 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
 
                                 if (res.Count == 0)
                                 {
+                                    if (lastRunRemoved)
+                                    {
+                                        normalInlines.Add(lastRun);
+                                    }
                                     normalInlines.Add(ninline);
                                 }
                             }
@@ -450,6 +455,7 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
             // token was rebuilt.
             AllowUpdate = false;
             Text = PlainText;
+            oldText = Text;
             AllowUpdate = true;
         }
 
