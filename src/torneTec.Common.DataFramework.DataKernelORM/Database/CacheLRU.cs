@@ -306,20 +306,20 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
 
         /// <summary>
         /// A hit moves the node to the tail of the list, marking it as most recently used. The map
-        /// lookup itself is done outside the lock.
+        /// lookup is done under the same lock as the loads that add and evict entries.
         /// </summary>
         private bool TryGetEntry<T>(long key, out T entry)
         {
-            if (map.TryGetValue(key, out LinkedListNode<Entry> node))
+            lock (this.lockObject)
             {
-                lock (this.lockObject)
+                if (map.TryGetValue(key, out LinkedListNode<Entry> node))
                 {
                     lrulist.Remove(node);
                     lrulist.AddLast(node);
-                }
 
-                entry = (T)node.Value.value;
-                return true;
+                    entry = (T)node.Value.value;
+                    return true;
+                }
             }
 
             entry = default;

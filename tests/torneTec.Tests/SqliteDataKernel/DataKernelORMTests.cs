@@ -2,7 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using torneTec.Common.DataFramework.DataKernelBase;
+using torneTec.Common.DataFramework.DataKernelORM.Database;
+using torneTec.Common.DataFramework.DataKernelORM.Entities;
+using torneTec.Common.DataFramework.DataKernelORM.RelationAccessors;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using TorneTec.Hbc.Data;
 using Xunit;
@@ -174,6 +178,24 @@ namespace torneTec.Tests.SqliteDataKernel
 
             Assert.True(access.TransactionAspect.Undo().Succeeded);
             Assert.Empty(access.DataAspect.GetRelationAccessor("SlotEntities").TopNodes);
+            Close(access);
+        }
+
+        [Fact]
+        public void Cache_LookupsOnTwoThreadsWhileEachEvictsTheOthersEntry_DoNotFail()
+        {
+            Access access = ORM.Create(Model());
+            var kernel = (DataKernelTemplate<ORM>)access.DataAspect;
+            var cache = new CacheLRU(kernel, 1);
+            EntityType[] types = new[] { "RackEntities", "SlotEntities" }.Select(n => (EntityType)((EntitySet)kernel.GetRelationAccessor(n)).EntityType).ToArray();
+            Task[] readers = types.Select((type, i) => Task.Run(() =>
+            {
+                for (int n = 0; n < 100000; n++)
+                {
+                    cache.GetTopNodes(types[(n + i) % 2]).Count();
+                }
+            })).ToArray();
+            Task.WaitAll(readers);
             Close(access);
         }
 
