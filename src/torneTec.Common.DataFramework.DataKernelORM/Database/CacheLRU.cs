@@ -112,22 +112,26 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
 
                 // Turned off so that the AddEntity call made while generating a loaded entity does
                 // not create a second row for a record that already exists in the database; set
-                // back to true after Load.
+                // back to true after Load, or when the load fails.
                 createEntitiesInDatabase = false;
+                try
+                {
+                    IEnumerable<object> dbValues = dataKernel.Complement.Database.LoadProperties(entityId.Id, out long entityTypeId);
 
-                IEnumerable<object> dbValues = dataKernel.Complement.Database.LoadProperties(entityId.Id, out long entityTypeId);
+                    var entityType = (EntityType)((EntitySet)this.dataKernel.GetRelationAccessor("EntityTypeEntities")).Get(entityTypeId);
 
-                var entityType = (EntityType)((EntitySet)this.dataKernel.GetRelationAccessor("EntityTypeEntities")).Get(entityTypeId);
+                    ((IKernelGenerator)entityType.EntityGenerator).GenerateUnchecked(entityType, entityId.Id, null);
 
-                ((IKernelGenerator)entityType.EntityGenerator).GenerateUnchecked(entityType, entityId.Id, null);
-
-                // The generator is expected to call AddEntity, which puts the new entity into the
-                // map under this id; reading map directly here relies on that, and throws if the
-                // entry was not added.
-                entity = (EntityBase)map[entityId.Id].Value.value;
-                entity.Load(dbValues);
-
-                createEntitiesInDatabase = true;
+                    // The generator is expected to call AddEntity, which puts the new entity into the
+                    // map under this id; reading map directly here relies on that, and throws if the
+                    // entry was not added.
+                    entity = (EntityBase)map[entityId.Id].Value.value;
+                    entity.Load(dbValues);
+                }
+                finally
+                {
+                    createEntitiesInDatabase = true;
+                }
 
                 return true;
             }
@@ -333,10 +337,10 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
         /// </summary>
         private Dictionary<long, IObjectBase> GetMetaEntityTypeTopNodesInternal(EntityType entityType)
         {
-            // Double-checked locking pattern
-            if (!metaEntityTypeTopNodes.TryGetValue(entityType, out Dictionary<long, IObjectBase> result))
+            // The first lookup is made under the lock too, as Add may grow the dictionary meanwhile
+            lock (this.lockObject)
             {
-                lock (this.lockObject)
+                if (!metaEntityTypeTopNodes.TryGetValue(entityType, out Dictionary<long, IObjectBase> result))
                 {
                     // Double-checked locking pattern
                     if (!metaEntityTypeTopNodes.TryGetValue(entityType, out result))
@@ -345,9 +349,9 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
                         metaEntityTypeTopNodes.Add(entityType, result);
                     }
                 }
-            }
 
-            return result;
+                return result;
+            }
         }
 
         /// <summary>

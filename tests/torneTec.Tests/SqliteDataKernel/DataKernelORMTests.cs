@@ -200,6 +200,28 @@ namespace torneTec.Tests.SqliteDataKernel
         }
 
         [Fact]
+        public void Cache_AfterALoadThatFails_NewEntitiesStillGetTheirRows()
+        {
+            string path = NewFile();
+            Access first = ORM.Create(path, Model());
+            Write(first, () => first.DataAspect.GetGenerator<IObjectBase>("Rack").Generate());
+            Close(first);
+            Access again = ORM.Create(path, Model());
+            IObjectBase storedElsewhere = again.DataAspect.GetRelationAccessor("RackEntities").TopNodes.Single();
+            Close(again);
+
+            string other = Path.Combine(folder, "other.db");
+            File.WriteAllBytes(other, new byte[0]);
+            Access access = ORM.Create(other, Model());
+            Assert.ThrowsAny<Exception>(() => access.DataAspect.GetDataAccessor<string>("Name").GetValue(storedElsewhere));
+            Write(access, () => access.DataAspect.GetGenerator<IObjectBase>("Slot").Generate());
+            Close(access);
+            Access reopened = ORM.Create(other, Model());
+            Assert.Single(reopened.DataAspect.GetRelationAccessor("SlotEntities").TopNodes);
+            Close(reopened);
+        }
+
+        [Fact]
         public void Create_OnAFileThatDoesNotExist_Fails()
         {
             Assert.Throws<System.Data.SQLite.SQLiteException>(() => ORM.Create(Path.Combine(folder, "missing.db"), Model()));
