@@ -112,22 +112,26 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
 
                 // Turned off so that the AddEntity call made while generating a loaded entity does
                 // not create a second row for a record that already exists in the database; set
-                // back to true after Load.
+                // back to true after Load, or when the load fails.
                 createEntitiesInDatabase = false;
+                try
+                {
+                    IEnumerable<object> dbValues = dataKernel.Complement.Database.LoadProperties(entityId.Id, out long entityTypeId);
 
-                IEnumerable<object> dbValues = dataKernel.Complement.Database.LoadProperties(entityId.Id, out long entityTypeId);
+                    var entityType = (EntityType)((EntitySet)this.dataKernel.GetRelationAccessor("EntityTypeEntities")).Get(entityTypeId);
 
-                var entityType = (EntityType)((EntitySet)this.dataKernel.GetRelationAccessor("EntityTypeEntities")).Get(entityTypeId);
+                    ((IKernelGenerator)entityType.EntityGenerator).GenerateUnchecked(entityType, entityId.Id, null);
 
-                ((IKernelGenerator)entityType.EntityGenerator).GenerateUnchecked(entityType, entityId.Id, null);
-
-                // The generator is expected to call AddEntity, which puts the new entity into the
-                // map under this id; reading map directly here relies on that, and throws if the
-                // entry was not added.
-                entity = (EntityBase)map[entityId.Id].Value.value;
-                entity.Load(dbValues);
-
-                createEntitiesInDatabase = true;
+                    // The generator is expected to call AddEntity, which puts the new entity into the
+                    // map under this id; reading map directly here relies on that, and throws if the
+                    // entry was not added.
+                    entity = (EntityBase)map[entityId.Id].Value.value;
+                    entity.Load(dbValues);
+                }
+                finally
+                {
+                    createEntitiesInDatabase = true;
+                }
 
                 return true;
             }
@@ -306,20 +310,20 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
 
         /// <summary>
         /// A hit moves the node to the tail of the list, marking it as most recently used. The map
-        /// lookup itself is done outside the lock.
+        /// lookup is done under the same lock as the loads that add and evict entries.
         /// </summary>
         private bool TryGetEntry<T>(long key, out T entry)
         {
-            if (map.TryGetValue(key, out LinkedListNode<Entry> node))
+            lock (this.lockObject)
             {
-                lock (this.lockObject)
+                if (map.TryGetValue(key, out LinkedListNode<Entry> node))
                 {
                     lrulist.Remove(node);
                     lrulist.AddLast(node);
-                }
 
-                entry = (T)node.Value.value;
-                return true;
+                    entry = (T)node.Value.value;
+                    return true;
+                }
             }
 
             entry = default;
@@ -333,10 +337,10 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
         /// </summary>
         private Dictionary<long, IObjectBase> GetMetaEntityTypeTopNodesInternal(EntityType entityType)
         {
-            // Double-checked locking pattern
-            if (!metaEntityTypeTopNodes.TryGetValue(entityType, out Dictionary<long, IObjectBase> result))
+            // The first lookup is made under the lock too, as Add may grow the dictionary meanwhile
+            lock (this.lockObject)
             {
-                lock (this.lockObject)
+                if (!metaEntityTypeTopNodes.TryGetValue(entityType, out Dictionary<long, IObjectBase> result))
                 {
                     // Double-checked locking pattern
                     if (!metaEntityTypeTopNodes.TryGetValue(entityType, out result))
@@ -345,9 +349,9 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
                         metaEntityTypeTopNodes.Add(entityType, result);
                     }
                 }
-            }
 
-            return result;
+                return result;
+            }
         }
 
         /// <summary>
