@@ -161,10 +161,8 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
             // The cast yields null when the base forest is not a DisposableBase, and then no
             // release of the base is registered.
             rearrangedForest.RegisterDecrementRefCounterOnDispose(baseForest as DisposableBase);
-            // The reference count is decremented twice here but only once for the result forest
-            // below. Keep the two sides in step when changing ownership, or a forest is freed
-            // early or never.
-            rearrangedForest.DecrementRefCountNoFree1();
+            // Gives up the creator's reference, as for the result forest below, so that the
+            // rearranged forest lives as long as the result forest that registers it.
             rearrangedForest.DecrementRefCountNoFree1();
 
             // Forwards changes from the base to the rearranged forest. Like the handler below, it

@@ -1,5 +1,11 @@
 using System;
+using System.Reflection;
+using System.Runtime.Serialization;
+using torneTec.Common.Foundation.BasicDataStructureInterfaces;
+using torneTec.Common.Foundation.BasicDataStructures.Forest;
+using torneTec.Common.Foundation.BasicDataStructures.Misc;
 using Xunit;
+using MixedView = torneTec.Common.PropertyTreeView.PropertyMixedTreeView.PropertyMixedTreeView<string>;
 
 namespace torneTec.Tests.PropertyViewsAndControls
 {
@@ -65,6 +71,22 @@ namespace torneTec.Tests.PropertyViewsAndControls
             var collapsed = Print(output, 3);
             Assert.StartsWith("CollapseAll, Condense", collapsed);
             Assert.Contains("Mixed: Name\tValue\nMixed: 2 instances of type Folder\t\nMixed: 3 instances of type Item\t\nMixed type box", collapsed);
+        }
+
+        [Fact]
+        public void Job3_CondenseTopNodesForest_ReleasedByItsUser_ReleasesTheForestItWasBuiltFrom()
+        {
+            var view = (MixedView)FormatterServices.GetUninitializedObject(typeof(MixedView));
+            GC.SuppressFinalize(view);
+            var baseForest = new FunctorBasedForest<IGenericObject>(() => new IGenericObject[0]);
+            baseForest.DecrementRefCountNoFree1();
+            bool released = false;
+            baseForest.DisposeEvent += (s, e) => released = true;
+            var result = (DisposableBase)typeof(MixedView).GetMethod("GenericObjectForestToTopNodesForest", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(view, new object[] { baseForest });
+            result.IncrementRefCounter();
+            result.DecrementRefCounter();
+            Assert.True(released);
         }
 
         [Fact]
