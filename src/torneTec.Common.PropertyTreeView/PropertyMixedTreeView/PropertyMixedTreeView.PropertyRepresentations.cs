@@ -420,11 +420,11 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
                     // The original type is captured by the closure below, so each call builds a
                     // fresh wrapper bound to that node's type.
                     IType originalType = objectNameProperty.ValueTypeFunction.Apply(t);
-                    // The returned type keeps only the runtime class of the original type; string
-                    // rendering still goes through the original type, and if that yields null the
-                    // value is shown as-is when it is a string, otherwise as null.
-                    return new torneTec.Common.Foundation.BasicDataStructures.ITypeImpl.SimpleType(originalType.GetType()) {
-                        ValueToStringFunctor = new Functor<object, string>(o => originalType.ValueToString(o) ?? o as string)
+                    // The returned type takes any name value; string rendering still goes through
+                    // the original type, and if there is none or it yields null the value is shown
+                    // as-is when it is a string, otherwise as null.
+                    return new torneTec.Common.Foundation.BasicDataStructures.ITypeImpl.SimpleType(typeof(object)) {
+                        ValueToStringFunctor = new Functor<object, string>(o => originalType?.ValueToString(o) ?? o as string)
                     };
                 }
 

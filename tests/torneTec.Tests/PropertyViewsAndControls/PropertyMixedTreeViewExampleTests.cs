@@ -3,7 +3,9 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.BasicDataStructures.Forest;
+using torneTec.Common.Foundation.BasicDataStructures.ITypeImpl;
 using torneTec.Common.Foundation.BasicDataStructures.Misc;
+using torneTec.Common.Foundation.BasicDataStructures.Property;
 using Xunit;
 using MixedView = torneTec.Common.PropertyTreeView.PropertyMixedTreeView.PropertyMixedTreeView<string>;
 
@@ -87,6 +89,23 @@ namespace torneTec.Tests.PropertyViewsAndControls
             result.IncrementRefCounter();
             result.DecrementRefCounter();
             Assert.True(released);
+        }
+
+        [Fact]
+        public void Job3_TheNameCellsType_TakesTheNames_AlsoWhereTheNamePropertyHasNoType()
+        {
+            var special = typeof(MixedView).GetNestedType("SpecialNameProperty", BindingFlags.NonPublic).MakeGenericType(typeof(string));
+            var typed = SimpleProperty<string, object>.CreateWithDictionary();
+            typed.SetGetterFunction(s => s);
+            typed.SetValueTypeFunction(s => new SimpleType(typeof(string)));
+            var untyped = SimpleProperty<string, object>.CreateWithDictionary();
+            untyped.SetGetterFunction(s => s);
+            foreach (var name in new[] { typed, untyped })
+            {
+                var type = ((IProperty<string, object>)Activator.CreateInstance(special, name)).ValueTypeFunction.Apply("Press");
+                Assert.True(type.IsValue("Press"));
+                Assert.Equal("Press", type.ValueToString("Press"));
+            }
         }
 
         [Fact]
