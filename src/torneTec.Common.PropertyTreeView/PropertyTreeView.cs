@@ -479,10 +479,9 @@ namespace torneTec.Common.PropertyTreeView
                 if (m_DisplayedObjects != null)
                 {
                     m_DisplayedObjects.Changed += DisplayedObjectsChangedEventHandler;
-                    // The forest is rebuilt only for a non-null set; setting null keeps the last
-                    // forest on screen.
-                    ResetForest(false);
                 }
+                // The forest is rebuilt also for null, which shows an empty tree.
+                ResetForest(false);
             }
         }
 

@@ -98,8 +98,8 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
             set
             {
                 // The handler is removed from the old set before replacing it, so a set that is no
-                // longer displayed cannot trigger a refresh. Assigning null only detaches; the
-                // forest is not reset.
+                // longer displayed cannot trigger a refresh. Assigning null detaches and resets the
+                // forest to an empty one.
                 if (SelectedObjects != null)
                     SelectedObjects.Changed -= DisplayedObjectsChangedEventHandler;
 
@@ -108,8 +108,8 @@ namespace torneTec.Common.PropertyTreeView.PropertyMixedTreeView
                 if (SelectedObjects != null)
                 {
                     SelectedObjects.Changed += DisplayedObjectsChangedEventHandler;
-                    ResetForest(true);
                 }
+                ResetForest(true);
             }
         }
 

@@ -1,3 +1,12 @@
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraTreeList;
+using torneTec.Common.ExtendedTreeView;
+using torneTec.Common.Foundation.BasicDataStructureInterfaces;
+using torneTec.Common.Foundation.BasicDataStructures.Containers;
+using torneTec.Common.Foundation.BasicDataStructures.Forest;
+using torneTec.Common.Foundation.BasicDataStructures.Property;
+using torneTec.Common.PropertyTreeView;
 using Xunit;
 
 namespace torneTec.Tests.PropertyViewsAndControls
@@ -48,6 +57,33 @@ namespace torneTec.Tests.PropertyViewsAndControls
             Assert.Contains("Rejected: 500", r.output);
             Assert.DoesNotContain("Set: Plant/Line A/Press Weight", r.output);
             Assert.Contains("Properties:   Weight\t1.5", r.output);
+        }
+
+        [Fact]
+        public void Job1_DisplayedObjectsSetToNull_TheRowsOfTheObjectsShownBeforeGo()
+        {
+            var name = SimpleProperty<string, object>.CreateWithDictionary();
+            name.SetGetterFunction(s => s);
+            name.SetAdditionalInformation("Caption", "Name");
+            var relevant = SimpleProperty<string, IForest<IProperty<string, object>>>.CreateWithDictionary();
+            relevant.SetGetterFunction(s => new FunctorBasedForest<IProperty<string, object>>(() => new IProperty<string, object>[] { name }));
+            using (var form = new Form())
+            {
+                var view = new PropertyTreeView<string>(relevant, false) { Dock = DockStyle.Fill };
+                var shown = new Set<string>();
+                shown.Add("Press");
+                view.DisplayedObjects = shown;
+                form.Controls.Add(view);
+                view.FinishInitialization();
+                form.Show();
+                Application.DoEvents();
+                var list = (TreeList)((ExtendedTreeView<IGenericObject>)view.GetInternalControl()).TreeView.TreeViewImplementation;
+                Assert.Contains("Name\tPress", list.GetPrintLines());
+
+                view.DisplayedObjects = null;
+                Application.DoEvents();
+                Assert.Equal(new[] { "Name\tValue" }, list.GetPrintLines().ToArray());
+            }
         }
 
         [Fact]
