@@ -1,5 +1,13 @@
 using System;
+using System.Reflection;
+using System.Runtime.Serialization;
+using torneTec.Common.Foundation.BasicDataStructureInterfaces;
+using torneTec.Common.Foundation.BasicDataStructures.Forest;
+using torneTec.Common.Foundation.BasicDataStructures.ITypeImpl;
+using torneTec.Common.Foundation.BasicDataStructures.Misc;
+using torneTec.Common.Foundation.BasicDataStructures.Property;
 using Xunit;
+using MixedView = torneTec.Common.PropertyTreeView.PropertyMixedTreeView.PropertyMixedTreeView<string>;
 
 namespace torneTec.Tests.PropertyViewsAndControls
 {
@@ -65,6 +73,39 @@ namespace torneTec.Tests.PropertyViewsAndControls
             var collapsed = Print(output, 3);
             Assert.StartsWith("CollapseAll, Condense", collapsed);
             Assert.Contains("Mixed: Name\tValue\nMixed: 2 instances of type Folder\t\nMixed: 3 instances of type Item\t\nMixed type box", collapsed);
+        }
+
+        [Fact]
+        public void Job3_CondenseTopNodesForest_ReleasedByItsUser_ReleasesTheForestItWasBuiltFrom()
+        {
+            var view = (MixedView)FormatterServices.GetUninitializedObject(typeof(MixedView));
+            GC.SuppressFinalize(view);
+            var baseForest = new FunctorBasedForest<IGenericObject>(() => new IGenericObject[0]);
+            baseForest.DecrementRefCountNoFree1();
+            bool released = false;
+            baseForest.DisposeEvent += (s, e) => released = true;
+            var result = (DisposableBase)typeof(MixedView).GetMethod("GenericObjectForestToTopNodesForest", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(view, new object[] { baseForest });
+            result.IncrementRefCounter();
+            result.DecrementRefCounter();
+            Assert.True(released);
+        }
+
+        [Fact]
+        public void Job3_TheNameCellsType_TakesTheNames_AlsoWhereTheNamePropertyHasNoType()
+        {
+            var special = typeof(MixedView).GetNestedType("SpecialNameProperty", BindingFlags.NonPublic).MakeGenericType(typeof(string));
+            var typed = SimpleProperty<string, object>.CreateWithDictionary();
+            typed.SetGetterFunction(s => s);
+            typed.SetValueTypeFunction(s => new SimpleType(typeof(string)));
+            var untyped = SimpleProperty<string, object>.CreateWithDictionary();
+            untyped.SetGetterFunction(s => s);
+            foreach (var name in new[] { typed, untyped })
+            {
+                var type = ((IProperty<string, object>)Activator.CreateInstance(special, name)).ValueTypeFunction.Apply("Press");
+                Assert.True(type.IsValue("Press"));
+                Assert.Equal("Press", type.ValueToString("Press"));
+            }
         }
 
         [Fact]
