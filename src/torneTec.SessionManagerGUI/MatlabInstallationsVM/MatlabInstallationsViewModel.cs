@@ -72,8 +72,8 @@ namespace torneTec.SessionManagerGUI.MatlabInstallationsVM
             // Remember last used Matlab: porpulate the CurrentMatlabPath property, if applicable.
             if (this.MruMatlabPaths.Count > 0)
             {
-                // Goes through the setter, so a path that still validates as an installation is
-                // not taken over and the property stays unset.
+                // Goes through the setter, so a path that no longer validates as an installation
+                // is not taken over and the property stays unset.
                 CurrentMatlabPath = MruMatlabPaths[0];
             }
 
@@ -154,10 +154,10 @@ namespace torneTec.SessionManagerGUI.MatlabInstallationsVM
             }
             set
             {
-                // The value is stored only when it does NOT validate as an installation and is not
-                // blank. A valid path or an empty one leaves the field unchanged, and validation
-                // may still update the status message as a side effect.
-                if ((!IsValidMatlabInstallationPath(value)) && (!string.IsNullOrWhiteSpace(value)))
+                // The value is stored only when it validates as an installation and is not blank.
+                // An invalid path or an empty one leaves the field unchanged, and validation may
+                // still update the status message as a side effect.
+                if ((IsValidMatlabInstallationPath(value)) && (!string.IsNullOrWhiteSpace(value)))
                 {
                     currentMatlabPath = value;
                     OnPropertyChanged("CurrentMatlabPath");
@@ -426,8 +426,8 @@ namespace torneTec.SessionManagerGUI.MatlabInstallationsVM
 
         internal void AddCustomMatlabInstallationByPath(string path)
         {
-            // The setter ignores a valid path, so this assignment only takes effect for a
-            // non-empty invalid one. The validation message is then set by the call below.
+            // The setter ignores an invalid path, so this assignment only takes effect for a
+            // valid one. For an invalid one the validation message is set by the call below.
             this.CurrentMatlabPath = path;
             AddMatlabInstallationByPath(path);
         }

@@ -220,6 +220,25 @@ namespace torneTec.Tests.InstallationManagerGui
         }
 
         [Fact]
+        public void MatlabPaths_RecentValidPathRestoredIntoTheField_InvalidPathNotTaken()
+        {
+            InstallationSetServer server = this.layout.Server();
+            ApplicationState.Instance.SessionManager = server;
+            string matlab = Path.Combine(this.layout.Root, "MATLAB", "R2023a");
+            Directory.CreateDirectory(Path.Combine(matlab, "bin", "glnxa64"));
+            System.IO.File.WriteAllText(Path.Combine(matlab, "VersionInfo.xml"), "<MathWorks_version_info><version>9.14.0.2206163</version><release>R2023a</release></MathWorks_version_info>");
+            var recent = new MruMatlabPathManager();
+            recent.MRUHandler(matlab);
+            recent.SaveMRUToSettings();
+            var matlabs = new MatlabInstallationsViewModel();
+            Assert.True(matlabs.Initialize(server));
+
+            Assert.Equal(matlab, matlabs.CurrentMatlabPath);
+            matlabs.CurrentMatlabPath = this.layout.SetRoot("Active");
+            Assert.Equal(matlab, matlabs.CurrentMatlabPath);
+        }
+
+        [Fact]
         public void AppExtensionsListedButHidden_SetRemovedOnlyWhereRemovable_MacAddressesListed_NoDongles()
         {
             XElement sets = XElement.Load(InstallationSetServer.InstallationSetsFilePath);
