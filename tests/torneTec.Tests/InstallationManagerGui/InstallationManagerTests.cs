@@ -220,7 +220,7 @@ namespace torneTec.Tests.InstallationManagerGui
         }
 
         [Fact]
-        public void MatlabPaths_RecentValidPathRestoredIntoTheField_InvalidPathNotTaken()
+        public void MatlabPaths_RecentValidPathRestoredIntoTheField_InvalidPathNotTaken_ViewsListsBoundToTheViewModel()
         {
             InstallationSetServer server = this.layout.Server();
             ApplicationState.Instance.SessionManager = server;
@@ -236,6 +236,9 @@ namespace torneTec.Tests.InstallationManagerGui
             Assert.Equal(matlab, matlabs.CurrentMatlabPath);
             matlabs.CurrentMatlabPath = this.layout.SetRoot("Active");
             Assert.Equal(matlab, matlabs.CurrentMatlabPath);
+            XDocument view = SessionManagerGui.CompiledViews.Xaml("src/torneTec.SessionManagerGUI/MatlabInstallationsView/MatlabInstallationsView.xaml");
+            Assert.All(view.Descendants().Where(list => list.Attribute("ItemsSource") != null),
+                list => Assert.NotNull(typeof(MatlabInstallationsViewModel).GetProperty(SessionManagerGui.CompiledViews.BindingPath(list, "ItemsSource").Replace("Path=", ""))));
         }
 
         [Fact]
