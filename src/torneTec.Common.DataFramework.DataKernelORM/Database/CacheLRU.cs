@@ -337,17 +337,13 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
         /// </summary>
         private Dictionary<long, IObjectBase> GetMetaEntityTypeTopNodesInternal(EntityType entityType)
         {
-            // The first lookup is made under the lock too, as Add may grow the dictionary meanwhile
+            // The lookup is made under the lock, as Add may grow the dictionary meanwhile
             lock (this.lockObject)
             {
                 if (!metaEntityTypeTopNodes.TryGetValue(entityType, out Dictionary<long, IObjectBase> result))
                 {
-                    // Double-checked locking pattern
-                    if (!metaEntityTypeTopNodes.TryGetValue(entityType, out result))
-                    {
-                        result = new Dictionary<long, IObjectBase>();
-                        metaEntityTypeTopNodes.Add(entityType, result);
-                    }
+                    result = new Dictionary<long, IObjectBase>();
+                    metaEntityTypeTopNodes.Add(entityType, result);
                 }
 
                 return result;
