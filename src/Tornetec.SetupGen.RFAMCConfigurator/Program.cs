@@ -288,7 +288,7 @@ namespace Tornetec.SetupGen.RFAMCConfigurator
         }
 
         /// <summary>
-        /// Removes all lines from a configuration file which start with fileName.
+        /// Removes all lines from a configuration file which equal fileName.
         /// </summary>
         /// <param name="configFile">The name of the configuration file.</param>
         /// <param name="fileName">The text of the lines that shall be removed.</param>
@@ -300,9 +300,9 @@ namespace Tornetec.SetupGen.RFAMCConfigurator
             // source and the source cannot be rewritten while it is being read.
             string tempFileName = Path.GetTempFileName();
 
-            // Removal uses a prefix rule, so every line starting with fileName, in any letter case,
-            // is removed.
-            IEnumerable<string> lines = File.ReadLines(configFile, Encoding.Unicode).Where(l => !l.StartsWith(fileName, true, CultureInfo.CurrentCulture));
+            // Removal uses the same whole-line match as insertion, so every line equal to fileName,
+            // in any letter case, is removed and a longer name that starts with it stays.
+            IEnumerable<string> lines = File.ReadLines(configFile, Encoding.Unicode).Where(l => !string.Equals(l, fileName, StringComparison.CurrentCultureIgnoreCase));
             File.WriteAllLines(tempFileName, lines, Encoding.Unicode);
 
             // Between the delete and the move the config file does not exist. The move can fail if

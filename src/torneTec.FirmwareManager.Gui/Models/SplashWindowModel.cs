@@ -52,11 +52,15 @@ namespace torneTec.FirmwareManager.Gui.Models
             }
             catch (Exception ex)
             {
-                // An initialization failure is shown to the user and the splash closes with
-                // DialogResult false.
+                // An initialization failure is shown to the user and reported as a failed start,
+                // whose handler closes the splash; the worker is not started on the failed
+                // workspace. The splash is shown with Show, so it takes no DialogResult.
                 MessageBox.Show(ex.Message, "Firmware Manager", MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                _view.DialogResult = false;
-                _view.Close();
+                if (InitializationFailed != null)
+                {
+                    InitializationFailed(this, new EventArgs());
+                }
+                return;
             }
 
             // The access object is the worker's argument; if it is null or of another type, DoWork

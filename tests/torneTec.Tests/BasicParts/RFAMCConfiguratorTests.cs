@@ -64,6 +64,15 @@ namespace torneTec.Tests.BasicParts
         }
 
         [Fact]
+        public void Remove_KeepsALongerNameThatBeginsWithIt()
+        {
+            Run("-cfg:" + dir, "-f:a.dll");
+            Run("-cfg:" + dir, "-f:a.dll.bak");
+            Assert.Equal(0, Run("-r", "-cfg:" + dir, "-f:a.dll"));
+            Assert.Equal(new[] { "a.dll.bak" }, File.ReadAllLines(DatFile, Encoding.Unicode));
+        }
+
+        [Fact]
         public void Usage_AndExitCodesOfBadArguments()
         {
             var output = new StringWriter();

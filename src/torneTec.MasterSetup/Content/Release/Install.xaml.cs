@@ -187,7 +187,16 @@ namespace torneTec.SetupGen.MasterSetup.Content.Release
                 bi.BeginInit();
                 bi.StreamSource = fs;
                 bi.CacheOption = BitmapCacheOption.OnLoad;
-                bi.EndInit();
+                try
+                {
+                    bi.EndInit();
+                }
+                catch (NotSupportedException)
+                {
+                    // A file that is no image, such as a text file or a thumbnail database, shows
+                    // nothing and the current slide stays.
+                    return;
+                }
 
                 // Check, that all images have the same size
                 if (_imageHight == 0 || _imageWidth == 0)

@@ -58,9 +58,9 @@ namespace torneTec.SetupGen.MasterSetup.Content.Release
         {
             if (_imageSlidePath.Exists)
             {
-                // Every file in the folder becomes a slide, whatever its type, and GetFiles
-                // guarantees no order. When the folder is missing, imageInfos stays null and the
-                // slideshow does nothing.
+                // Every file in the folder becomes a slide, whatever its type (one that no decoder
+                // reads is skipped when its turn comes), and GetFiles guarantees no order. When
+                // the folder is missing, imageInfos stays null and the slideshow does nothing.
                 imageInfos = _imageSlidePath.GetFiles();
             }
             InitializeComponent();
@@ -182,7 +182,16 @@ namespace torneTec.SetupGen.MasterSetup.Content.Release
                 // OnLoad decodes the whole image during EndInit, so the bitmap no longer needs the
                 // stream once the using block closes it.
                 img.CacheOption = BitmapCacheOption.OnLoad;
-                img.EndInit();
+                try
+                {
+                    img.EndInit();
+                }
+                catch (NotSupportedException)
+                {
+                    // A file that is no image, such as a text file or a thumbnail database, shows
+                    // nothing and the current slide stays.
+                    return;
+                }
                 // Later slides of a different size are only logged. Stretch.Fill stretches every
                 // slide to the image area, so other aspect ratios appear distorted.
                 if (_imageHight == 0 || _imageWidth == 0)
