@@ -1234,6 +1234,7 @@ namespace torneTec.Common.BasicDotNetControls.TextBox
                     }
                 }
             }
+            base.OnKeyDown(e);
         }
 
         /// <summary>

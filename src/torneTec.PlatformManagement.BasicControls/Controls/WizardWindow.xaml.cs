@@ -361,14 +361,14 @@ namespace torneTec.PlatformManagement.BasicControls.Controls
 
       private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
       {
-         // The close is always cancelled unless Dispose set bClosing. A user close becomes Cancel
-         // in SetupBefore mode and Finish otherwise, and both only hide the window. While the
-         // window is disabled, the close is simply swallowed.
+         // The close is always cancelled unless Dispose set bClosing. A user close becomes Finish
+         // in Ok mode, which has no Cancel button, and Cancel otherwise, and both only hide the
+         // window. While the window is disabled, the close is simply swallowed.
          if (!bClosing)
          {
             if (this.IsEnabled)
             {
-               if (Mode == WizardOperationMode.SetupBefore)
+               if (Mode != WizardOperationMode.Ok)
                {
                   this.CancelButton_Click(this, new RoutedEventArgs());
                }

@@ -267,8 +267,8 @@ namespace torneTec.PlatformManagement.BasicControls.UITypeEditors
                 IRecentNetworkClients recentNetworkClientsObject = null;
                 List<String> recentNetworkClients = null;
                 // With several objects selected in the grid, Instance is an array. The first one
-                // implementing IRecentNetworkClients supplies the list. For a single non-array
-                // instance only the current value is shown.
+                // implementing IRecentNetworkClients supplies the list. A single selected object
+                // supplies it itself.
                 object[] firstSelectedObjectHolder = context.Instance as object[];
 
                 if (null != firstSelectedObjectHolder)
@@ -281,6 +281,10 @@ namespace torneTec.PlatformManagement.BasicControls.UITypeEditors
                             break;
                         }
                     }
+                }
+                else
+                {
+                    recentNetworkClientsObject = context.Instance as IRecentNetworkClients;
                 }
 
                 m_RecentNetworkClientsList.Items.Clear();

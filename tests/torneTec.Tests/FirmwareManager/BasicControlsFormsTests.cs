@@ -158,6 +158,28 @@ namespace torneTec.Tests.FirmwareManager
         }
 
         [Fact]
+        public void RecentNetworkClientsEditorOffersTheClientsOfTheOneSelectedObject()
+        {
+            var clients = new Clients { RecentNetworkClients = new List<string> { "host-a", "host-b" } };
+            var editor = new RecentNetworkClientsTypeEditor();
+            var offered = new List<string>();
+            var service = new EditorService(control =>
+            {
+                var list = (ListBox)control;
+                foreach (var item in list.Items)
+                {
+                    offered.Add((string)item);
+                }
+                list.SelectedIndex = 1;
+                Raise(list, "OnKeyUp", new KeyEventArgs(Keys.Delete));
+            }, clients);
+
+            Assert.Equal("host-c", editor.EditValue(service, service, "host-c"));
+            Assert.Equal(new[] { "host-c", "host-a", "host-b" }, offered);
+            Assert.Equal(new List<string> { "host-c", "host-b" }, clients.RecentNetworkClients);
+        }
+
+        [Fact]
         public void SwitchConfigurationModesHaveTheirBoardsTooltips()
         {
             var ds1403 = new SwitchConfigurationMode("DS1403", 5);

@@ -38,6 +38,20 @@ namespace torneTec.Tests.PropertyViewsAndControls
         }
 
         [Fact]
+        public void Job4_ExtendedRichTextBox_KeyDownReachesTheHostsHandler()
+        {
+            using (var box = new torneTec.Common.BasicDotNetControls.TextBox.ExtendedRichTextBox())
+            {
+                var keys = new System.Collections.Generic.List<string>();
+                box.KeyDown += (s, e) => keys.Add(e.KeyCode.ToString());
+                var onKeyDown = typeof(System.Windows.Forms.Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                onKeyDown.Invoke(box, new object[] { new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Space) });
+                onKeyDown.Invoke(box, new object[] { new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.B) });
+                Assert.Equal(new[] { "Space", "B" }, keys);
+            }
+        }
+
+        [Fact]
         public void Job4_FindDialog_InvalidRegexAndTextNotFound_AreReported()
         {
             var r = Run("--tab", "Text", "--text", "one two", "--text-key", "Ctrl+F", "--find-set", "regex=true", "--find-set", "find=t(w", "--find-click", "Find",
