@@ -126,15 +126,17 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Misc
                     // add if not
                     this.m_ExposedObjects.Add(t);
                 }
-            }
 
-            if (!alreadyInSet)
-            {
-                // expose if not
-                if (ExposeFunctor != null)
+                if (!alreadyInSet)
                 {
-                    // Called outside the lock so the functor may call back into this manager.
-                    ExposeFunctor(t);
+                    // expose if not
+                    if (ExposeFunctor != null)
+                    {
+                        // Called under the lock, so an UnExpose of the object on another thread
+                        // waits until it is exposed; the functor may call back into this manager
+                        // on this thread.
+                        ExposeFunctor(t);
+                    }
                 }
             }
         }
@@ -187,14 +189,14 @@ namespace torneTec.Common.Foundation.BasicDataStructures.Misc
                     // remove if so
                     this.m_ExposedObjects.Remove(t);
                 }
-            }
 
-            if (wasInSet)
-            {
-                // unexpose if so
-                if (this.UnExposeFunctor != null)
+                if (wasInSet)
                 {
-                    UnExposeFunctor(t);
+                    // unexpose if so
+                    if (this.UnExposeFunctor != null)
+                    {
+                        UnExposeFunctor(t);
+                    }
                 }
             }
         }

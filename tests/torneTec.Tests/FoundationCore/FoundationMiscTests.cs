@@ -4,6 +4,8 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Xml;
 using torneTec.Common.Foundation.BasicDataStructureInterfaces;
 using torneTec.Common.Foundation.BasicDataStructures.Misc;
@@ -84,6 +86,26 @@ namespace torneTec.Tests.FoundationCore
             m.UnExpose("a");
             m.UnExposeAll();
             Assert.Equal(new[] { "+a", "+b", "-a", "-b" }, log);
+        }
+
+        [Fact]
+        public void ExposedObjectsManager_UnExposeOnAnotherThreadWhileExposing_UnexposesAfterTheExpose()
+        {
+            var log = new List<string>();
+            var exposing = new ManualResetEventSlim();
+            var release = new ManualResetEventSlim();
+            var m = new ExposedObjectsManager<string>
+            {
+                ExposeFunctor = s => { exposing.Set(); release.Wait(5000); lock (log) log.Add("+" + s); },
+                UnExposeFunctor = s => { lock (log) log.Add("-" + s); }
+            };
+            Task expose = Task.Run(() => m.Expose("a"));
+            exposing.Wait(5000);
+            Task unexpose = Task.Run(() => m.UnExpose("a"));
+            unexpose.Wait(500);
+            release.Set();
+            Task.WaitAll(expose, unexpose);
+            Assert.Equal(new[] { "+a", "-a" }, log);
         }
 
         [Fact]
