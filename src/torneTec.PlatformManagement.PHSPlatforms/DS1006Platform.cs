@@ -494,14 +494,16 @@ namespace torneTec.PlatformManagement.Platforms {
         /// <param name="loader">Application loader.</param>
         protected override void PrepareForClearFlashStep(IClibAccess clibAccess, IPNGLoader loader) {
             // The order matters: the board is locked only while the hardware check loop starts.
-            // Any exception is rethrown unchanged, and in that case UnlockBoard is not reached.
+            // Any exception is rethrown unchanged; UnlockBoard runs in any case, as in the download
+            // managers.
             try {
                 clibAccess.UnlockProgram();
                 clibAccess.LockBoard();
                 loader.StartHardwareCheckLoop();
-                clibAccess.UnlockBoard();
             } catch {
                 throw;
+            } finally {
+                clibAccess.UnlockBoard();
             }
         }
 
