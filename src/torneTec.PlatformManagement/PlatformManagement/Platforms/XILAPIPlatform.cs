@@ -197,12 +197,12 @@ namespace torneTec.PlatformManagement.Platforms
       {
         if (this.AssociatedExtension != null)
         {
-          // Quiet mode is on only when the extension reports the suppression flag as false; a
+          // Quiet mode is on only when the extension reports the suppression flag as true; a
           // missing flag or no extension means off, and a null value throws.
           if (this.AssociatedExtension is IPlatformInformation info && info.HasPlatformInformation(PlatformInformation.SuppressPluggedMessages))
           {
             bool? isPluggedMessagesSuppressed = (bool?)info.GetPlatformInformation(PlatformInformation.SuppressPluggedMessages);
-            if (isPluggedMessagesSuppressed.Value == false)
+            if (isPluggedMessagesSuppressed.Value == true)
             {
               return true;
             }
