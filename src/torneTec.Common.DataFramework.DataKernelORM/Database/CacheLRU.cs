@@ -48,11 +48,15 @@ namespace torneTec.Common.DataFramework.DataKernelORM.Database
 
         public void AddEntity(EntityBase entity)
         {
-            this.AddEntry(entity.Id, entity);
-
-            if (createEntitiesInDatabase)
+            // Under the lock of the loads, which turn the creation of rows off while they run
+            lock (this.lockObject)
             {
-                dataKernel.Complement.Database.CreateEntity(entity.EntityType, entity.Id);
+                this.AddEntry(entity.Id, entity);
+
+                if (createEntitiesInDatabase)
+                {
+                    dataKernel.Complement.Database.CreateEntity(entity.EntityType, entity.Id);
+                }
             }
         }
 

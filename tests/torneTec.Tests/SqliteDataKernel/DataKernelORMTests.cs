@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Threading.Tasks;
 using torneTec.Common.DataFramework.DataKernelBase;
 using torneTec.Common.DataFramework.DataKernelORM.Database;
@@ -217,6 +220,69 @@ namespace torneTec.Tests.SqliteDataKernel
             Write(access, () => access.DataAspect.GetGenerator<IObjectBase>("Slot").Generate());
             Close(access);
             Access reopened = ORM.Create(other, Model());
+            Assert.Single(reopened.DataAspect.GetRelationAccessor("SlotEntities").TopNodes);
+            Close(reopened);
+        }
+
+        /// <summary>The kernel's database, which runs an action once when an entity's properties are first loaded.</summary>
+        private sealed class DatabaseWithLoadHook : RealProxy
+        {
+            private readonly IDatabase database;
+            private Action onLoad;
+
+            public DatabaseWithLoadHook(IDatabase database, Action onLoad)
+                : base(typeof(IDatabase))
+            {
+                this.database = database;
+                this.onLoad = onLoad;
+            }
+
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage message)
+            {
+                var call = (IMethodCallMessage)message;
+                if (call.MethodName == nameof(IDatabase.LoadProperties))
+                {
+                    Action action = onLoad;
+                    onLoad = null;
+                    action?.Invoke();
+                }
+                object[] args = call.Args;
+                try
+                {
+                    return new ReturnMessage(call.MethodBase.Invoke(database, args), args, args.Length, call.LogicalCallContext, call);
+                }
+                catch (TargetInvocationException e)
+                {
+                    return new ReturnMessage(e.InnerException, call);
+                }
+            }
+        }
+
+        [Fact]
+        public void Cache_AnEntityCreatedWhileAnotherThreadLoadsOne_GetsItsRow()
+        {
+            string path = NewFile();
+            Access first = ORM.Create(path, Model());
+            Write(first, () => first.DataAspect.GetGenerator<IObjectBase>("Rack").Generate());
+            Close(first);
+
+            Access access = ORM.Create(path, Model());
+            ORM complement = ((DataKernelTemplate<ORM>)access.DataAspect).Complement;
+            FieldInfo field = typeof(ORM).GetField("database", BindingFlags.Instance | BindingFlags.NonPublic);
+            var database = (IDatabase)field.GetValue(complement);
+            Task creating = null;
+            field.SetValue(complement, new DatabaseWithLoadHook(database, () =>
+            {
+                creating = Task.Run(() => Write(access, () => access.DataAspect.GetGenerator<IObjectBase>("Slot").Generate()));
+                creating.Wait(1000);
+            }).GetTransparentProxy());
+            IObjectBase rack = access.DataAspect.GetRelationAccessor("RackEntities").TopNodes.Single();
+            Assert.True(complement.Cache.TryGetEntity(rack, out EntityBase loaded));
+            creating.Wait();
+            field.SetValue(complement, database);
+            Close(access);
+
+            Access reopened = ORM.Create(path, Model());
             Assert.Single(reopened.DataAspect.GetRelationAccessor("SlotEntities").TopNodes);
             Close(reopened);
         }
