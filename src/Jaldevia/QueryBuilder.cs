@@ -458,6 +458,20 @@ namespace Jaldevia
             List<string> list_queryparser_items = new List<string>();
             char[] array_delimiter = { ' ', '(', ')' };
 
+            //A group in brackets, such as "(haus garten)" for "(haus OR garten)", must stay one part, or its OR becomes
+            //an AND: its spaces, quotes and brackets are masked here and restored at the end
+            System.Text.StringBuilder sb_masked = new System.Text.StringBuilder();
+            int iGroupDepth = 0;
+            bool bInPhrase = false;
+            foreach (char c in str_parsed_query)
+            {
+                if (c == '\"' && iGroupDepth == 0) { bInPhrase = !bInPhrase; }
+                if (c == '(' && !bInPhrase) { iGroupDepth++; }
+                sb_masked.Append(iGroupDepth > 0 && "\"() ".IndexOf(c) >= 0 ? (char)(c + 0xE000) : c);
+                if (c == ')' && !bInPhrase && iGroupDepth > 0) { iGroupDepth--; }
+            }
+            str_parsed_query = sb_masked.ToString();
+
             //Has query phrases?
             if (str_parsed_query.Contains("\""))
             {
@@ -528,7 +542,7 @@ namespace Jaldevia
                 }
             }
 
-            return list_queryparser_items;
+            return list_queryparser_items.Select(item => new String(item.Select(c => "\uE022\uE028\uE029\uE020".IndexOf(c) >= 0 ? (char)(c - 0xE000) : c).ToArray())).ToList();
         }
 
     }

@@ -70,9 +70,17 @@ namespace torneTec.Common.FormulaParser
         public IArithmeticExpression[] Parse(string[] expressions)
         {
             IArithmeticExpression[] result = new IArithmeticExpression[expressions.Length];
-            Parallel.ForEach(
-                expressions,
-                (ex, _, i) => result[i] = Parse(ex));
+            try
+            {
+                Parallel.ForEach(
+                    expressions,
+                    (ex, _, i) => result[i] = Parse(ex));
+            }
+            catch (System.AggregateException e)
+            {
+                // The loop wraps what Parse throws; the first error is passed on unwrapped, as documented.
+                throw e.InnerException;
+            }
 
             return result;
         }
@@ -85,7 +93,7 @@ namespace torneTec.Common.FormulaParser
         /// <exception cref="ArgumentException">Thrown when any of the provided <paramref name="expressions"/> cannot be parsed.</exception>
         public IEnumerable<IArithmeticExpression> Parse(IEnumerable<string> expressions)
         {
-            return expressions.AsParallel().AsOrdered().Select(Parse);
+            return Parse(expressions.ToArray());
         }
 
         /// <summary>

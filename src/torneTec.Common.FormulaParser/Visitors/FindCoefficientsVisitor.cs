@@ -135,9 +135,14 @@ namespace torneTec.Common.FormulaParser.Visitors
             }
 
             // Only a monomial base can be raised: (2x)^3 moves 2 from index 1 to index 3, giving
-            // [0, 0, 0, 8].
+            // [0, 0, 0, 8]. An all-zero base, index -1, stays zero.
             if (IsMonomial(left, out var monomialIndex))
             {
+                if (monomialIndex < 0)
+                {
+                    return left;
+                }
+
                 var resultIndex = monomialIndex * (int)exponent;
                 EnsureSize(left, resultIndex);
                 left[resultIndex] = Math.Pow(left[monomialIndex], exponent);

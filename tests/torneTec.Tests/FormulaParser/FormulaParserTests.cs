@@ -140,6 +140,15 @@ namespace torneTec.Tests.FormulaParser
         }
 
         [Fact]
+        public void ParseMany_OneInvalid_ThrowsArgumentException()
+        {
+            ArithmeticExpressionParser parser = new ArithmeticExpressionParser();
+            string[] formulas = { "1", "2 3", "x" };
+            Assert.Equal("Missing operator.", Assert.Throws<ArgumentException>(() => parser.Parse(formulas)).Message);
+            Assert.Equal("Missing operator.", Assert.Throws<ArgumentException>(() => parser.Parse(formulas.AsEnumerable()).ToList()).Message);
+        }
+
+        [Fact]
         public void Evaluate_Errors()
         {
             IArithmeticExpression expression = Parse("x + y");
@@ -167,6 +176,7 @@ namespace torneTec.Tests.FormulaParser
         [InlineData("(x + 1)*(x - 1)", new double[] { -1, 0, 1 })]
         [InlineData("6*x^3/(2*x)", new double[] { 0, 0, 3 })]
         [InlineData("0*x + 3", new double[] { 3 })]
+        [InlineData("(x - x)^2", new double[0])]
         public void Polynomial_Coefficients(string formula, double[] expected)
         {
             Assert.Equal(expected, Parse(formula).PolynomialCoefficients);

@@ -81,6 +81,17 @@ namespace torneTec.Tests.HelpSearch
         }
 
         [Fact]
+        public void SearchFor_GroupedOrBeforeAnExcludedWord_KeepsTheOr()
+        {
+            using (HelpSearchIndex help = new HelpSearchIndex())
+            {
+                LucenceAccessorCOM accessor = help.Open();
+                Assert.True(help.Search(accessor, "(printer OR licence) -firmware", 1));
+                Assert.Equal(new[] { "1", "3" }, HelpSearchIndex.TopicIds(accessor, 1).OrderBy(s => s));
+            }
+        }
+
+        [Fact]
         public void SearchFor_SimilarWords_FindsMisspelledWord()
         {
             using (HelpSearchIndex help = new HelpSearchIndex())
