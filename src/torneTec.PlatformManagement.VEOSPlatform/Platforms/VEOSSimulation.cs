@@ -49,9 +49,9 @@ namespace torneTec.PlatformManagement.Platforms
                 if(connectResult.ExecutableApplication != null)
                 {
                     // When the two-argument constructor is used, this runs before it assigns
-                    // UnloadEventFunctor, so the application created here gets a null unload
-                    // callback.
-                    VEOSExecutableApps = new VEOSExecutableApplication[] { new VEOSExecutableApplication(Simulation, UnloadEventFunctor, IPAddress, connectResult.ExecutableApplication, connectResult.State) };
+                    // UnloadEventFunctor, so the application created here reads the callback
+                    // only when it signals its unload.
+                    VEOSExecutableApps = new VEOSExecutableApplication[] { new VEOSExecutableApplication(Simulation, () => UnloadEventFunctor?.Invoke(), IPAddress, connectResult.ExecutableApplication, connectResult.State) };
                 }
             }
         }
@@ -103,9 +103,12 @@ namespace torneTec.PlatformManagement.Platforms
             // A second call does nothing.
             if (!isDisposed)
             {
-                Simulation.ExecutableApplicationInitialized -= Simulation_ExecutableApplicationChanged;
-                Simulation.ExecutableApplicationUnloaded -= Simulation_ExecutableApplicationChanged;
-                Simulation.SimulationSettings.SimulationSettingChanged -= SimulationSettings_SimulationSettingChanged;
+                if (Simulation != null)
+                {
+                    Simulation.ExecutableApplicationInitialized -= Simulation_ExecutableApplicationChanged;
+                    Simulation.ExecutableApplicationUnloaded -= Simulation_ExecutableApplicationChanged;
+                    Simulation.SimulationSettings.SimulationSettingChanged -= SimulationSettings_SimulationSettingChanged;
+                }
                 UnloadEventFunctor = null;
                 isDisposed = true;
 
