@@ -62,7 +62,7 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
 
         /// <summary>
         /// Last text loaded through the Text property or written back from the document; used to
-        /// skip reloading the document when the new value differs only by case.
+        /// skip reloading the document when the new value is the same text.
         /// </summary>
         internal string oldText;
 
@@ -78,14 +78,14 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
                     return;
                 }
                 var newStr = Convert.ToString(e.NewValue);
-                if (string.Compare(myTextBox.oldText, newStr, StringComparison.CurrentCultureIgnoreCase) != 0)
+                if (string.Compare(myTextBox.oldText, newStr, StringComparison.Ordinal) != 0)
                 {
                     // Line breaks are stripped because the box holds a single paragraph and does
                     // not accept returns.
                     var str = newStr.Replace("\r", "").Replace("\n", "");
 
                     MemoryStream stream = new
-                        MemoryStream(Encoding.Default.GetBytes(str));
+                        MemoryStream(Encoding.UTF8.GetBytes(str));
 
                     TextRange range = new TextRange(myTextBox.Document.ContentStart,
                         myTextBox.Document.ContentEnd);
@@ -257,7 +257,7 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
         public void AddNewTokenAtCaretPosition(string token)
         {
             MemoryStream tokenStream = new
-                MemoryStream(Encoding.Default.GetBytes(token));
+                MemoryStream(Encoding.UTF8.GetBytes(token));
             Selection.Load(tokenStream, DataFormats.Text);
         }
 
@@ -309,11 +309,11 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
         /// <param name="e">Event arguments</param>
         protected override void OnTextChanged(TextChangedEventArgs e)
         {
+            base.OnTextChanged(e);
             // Rebuilding is skipped while the rebuild itself edits the document and when no
             // complete token is present.
             if (updateAllowed && IsNewTokenPresent())
             {
-                base.OnTextChanged(e);
                 TextPointer tp = null;
                 string escapedBegin = Regex.Escape(TokenBegin);
                 string escapedEnd = Regex.Escape(TokenEnd);
@@ -340,13 +340,13 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
                             else
                             {
                                 string currText = currentRun.Text;
-                                bool lastRunRemoved = false;
-                                if (lastRun != null)
+                                // A previous run that was added as a plain inline is removed
+                                // because its text is reprocessed here joined to the current run,
+                                // and put back below when no token is found; a previous run whose
+                                // tokens were already taken out is not joined again.
+                                bool lastRunRemoved = lastRun != null && normalInlines.Remove(lastRun);
+                                if (lastRunRemoved)
                                 {
-                                    // The previous run was already added as a plain inline; it is
-                                    // removed because its text is reprocessed here joined to the
-                                    // current run, and put back below when no token is found.
-                                    lastRunRemoved = normalInlines.Remove(lastRun);
                                     currText = lastRun.Text + currentRun.Text;
                                 }
 
@@ -489,8 +489,7 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
 
                         if (container != null)
                         {
-                            // Only inlines lying wholly inside the selection are copied; partly
-                            // selected runs are left out.
+                            // A token is copied only when it lies wholly inside the selection.
                             if (Selection.Contains(container.ContentStart) &&
                                 Selection.Contains(container.ContentEnd))
                             {
@@ -503,10 +502,13 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
 
                             if (run != null)
                             {
-                                if (Selection.Contains(run.ContentStart) &&
-                                    Selection.Contains(run.ContentEnd))
+                                // A run is copied as far as it lies inside the selection, so a partly
+                                // selected run gives its selected part.
+                                TextPointer start = Selection.Start.CompareTo(run.ContentStart) > 0 ? Selection.Start : run.ContentStart;
+                                TextPointer end = Selection.End.CompareTo(run.ContentEnd) < 0 ? Selection.End : run.ContentEnd;
+                                if (start.CompareTo(end) < 0)
                                 {
-                                    selectedText.Add(run.Text);
+                                    selectedText.Add(new TextRange(start, end).Text);
                                 }
                             }
                         }
@@ -527,7 +529,7 @@ namespace torneTec.Common.GUI.VirtualTreeListControl.GUI
                     // Pasted line breaks are stripped so a paste never adds a second paragraph.
                     pastedText = pastedText.Replace("\r", "").Replace("\n", "");
                     MemoryStream stream = new
-                            MemoryStream(Encoding.Default.GetBytes(pastedText));
+                            MemoryStream(Encoding.UTF8.GetBytes(pastedText));
                     Selection.Load(stream, DataFormats.Text);
                     // The default paste is cancelled because the text has already been inserted
                     // through the load above.
